@@ -1,0 +1,66 @@
+using JalreTec;
+using SharedUtils;
+using System;
+using System.Windows.Forms;
+
+namespace Authentication
+{
+    public sealed partial class ProjectCreateForm : Form
+    {
+		/// <summary>
+		/// Both delegates take a string, an optional file and a required file, and return either an
+		/// optional file or an Exception instead of throwing.
+		/// </summary>
+		public Func<string, Maybe<System.IO.FileInfo>, System.IO.FileInfo, Union2<Maybe<System.IO.FileInfo>, Exception>> createProjectAsync;
+		/// <summary>
+		/// Same signature as createProjectAsync so either can be called in its place.
+		/// </summary>
+		public Func<string, Maybe<System.IO.FileInfo>, System.IO.FileInfo, Union2<Maybe<System.IO.FileInfo>, Exception>> createProjectFallback;
+
+		private System.ComponentModel.IContainer components;
+		private RadioButton radioButton1;
+		private RadioButton radioButton2;
+		private Label label1;
+		private Label label2;
+		private TextBox textBox1;
+		private Button button1;
+		private Button button2;
+		private GroupBox groupBox1;
+		private SplitContainer splitContainer1;
+		private Button button3;
+		private Button button4;
+		private Label label3;
+		private DataGridView dataGridView1;
+		private Panel panel1;
+		private Button button5;
+		private TextBox textBox2;
+		private Label label4;
+		private Panel panel2;
+		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
+
+		/// <summary>
+		/// The delegates are public fields left null here; the owner must assign them before they
+		/// are invoked.
+		/// </summary>
+		public ProjectCreateForm()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Releases designer components only when disposing explicitly.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (this.components != null)
+                {
+                    this.components.Dispose();
+                }
+            }
+            base.Dispose(disposing);
+        }
+
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Hangers
+{
+    /// <summary>
+    /// Collection of hanger spacing objects.
+    /// </summary>
+    public sealed class HangerList : List<HangerSpacing> { }
+}

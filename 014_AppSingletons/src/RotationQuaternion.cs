@@ -1,0 +1,69 @@
+using System;
+using System.Windows.Media.Media3D;
+using Autodesk.Navisworks.Api.Interop.ComApi;
+
+namespace App.Singletons
+{
+    internal sealed class RotationQuaternion
+    {
+        private double[] m_values = new double[4];
+
+        /// <summary>
+        /// Components are stored in the order x, y, z, w.
+        /// </summary>
+        public RotationQuaternion(double x, double y, double z, double w)
+            {
+            m_values[0] = x;
+            m_values[1] = y;
+            m_values[2] = z;
+            m_values[3] = w;
+            }
+
+        /// <summary>
+        /// Converts from axis and angle: q = (axis·sin(θ/2), cos(θ/2)); for 180° about Z that gives
+        /// (0,0,1,0).
+        /// </summary>
+        public RotationQuaternion(InwLRotation3f rotation)
+            {
+            double angle = rotation.angle;
+            InwLUnitVec3f axis = rotation.GetAxis();
+            double sin = Math.Sin(angle / 2d);
+            m_values[0] = axis.data1 * sin;
+            m_values[1] = axis.data2 * sin;
+            m_values[2] = axis.data3 * sin;
+            m_values[3] = Math.Cos(angle / 2d);
+            }
+
+        /// <summary>
+        /// Uses the trace formula w = √(1+trace)/2; this relies on 1+trace being greater than 0,
+        /// otherwise w is 0 or NaN and the division fails.
+        /// </summary>
+        public RotationQuaternion(Matrix3D matrix)
+            {
+            m_values[3] = Math.Sqrt(1d + matrix.M11 + matrix.M22 + matrix.M33) / 2d;
+            double divisor = 4d * m_values[3];
+            m_values[0] = (matrix.M32 - matrix.M23) / divisor;
+            m_values[1] = (matrix.M13 - matrix.M31) / divisor;
+            m_values[2] = (matrix.M21 - matrix.M12) / divisor;
+            }
+
+        /// <summary>
+        /// Equals 1 for a unit quaternion.
+        /// </summary>
+        public double Length
+            {
+            get
+                {
+                return Math.Sqrt(m_values[0] * m_values[0] + m_values[1] * m_values[1] + m_values[2] * m_values[2] + m_values[3] * m_values[3]);
+                }
+            }
+
+        private double VectorLength
+            {
+            get
+                {
+                return Math.Sqrt(m_values[0] * m_values[0] + m_values[1] * m_values[1] + m_values[2] * m_values[2]);
+                }
+            }
+    }
+}

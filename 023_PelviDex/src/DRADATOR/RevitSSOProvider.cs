@@ -1,0 +1,83 @@
+using System;
+using Support;
+
+namespace DRADATOR
+{
+    public partial class RevitSSOProvider : ISsoProvider, IDisposable
+    {
+        public RevitSSOProvider()
+        {
+            this._signRequest = string.Empty;
+            this.serviceUI = Singleton194.GetServiceUI();
+            this.service = ServiceFactory.CreateService();
+        }
+        /// <summary>
+        /// CanBeUsed is true as soon as the type is first touched.
+        /// </summary>
+        static RevitSSOProvider()
+        {
+            CanBeUsed = true;
+        }
+        public bool Login()
+        {
+            // Any pending sign request is cleared before signing in, so SignRequest never carries
+            // over into the new session.
+            this._signRequest = string.Empty;
+            return LoginDispatcher.Login(this.serviceUI);
+        }
+        public bool Logout()
+        {
+            this._signRequest = string.Empty;
+            return SingletonHolder067.Logout(this.serviceUI);
+        }
+        public bool IsLoginValid
+        {
+            get
+            {
+                // Validity is asked of the service on each read and never cached.
+                return SingletonHolder163.IsValid(this.service);
+            }
+        }
+        public string oAuthUrl
+        {
+            set
+            {
+                this._oAuthUrl = value;
+            }
+        }
+        public string CurrentUserName
+        {
+            get
+            {
+                // Returns null rather than a stale name once the login is no longer valid.
+                if (SingletonHolder163.IsValid(this.service))
+                {
+                    return SingletonHolder258.GetUserName(this.service);
+                }
+                return null;
+            }
+        }
+        public string Password
+        {
+            get
+            {
+                // Always null; no password is ever exposed.
+                return null;
+            }
+        }
+        public void Dispose()
+        {
+        }
+        public string SignRequest
+        {
+            get
+            {
+                return this._signRequest;
+            }
+        }
+        public void ResetSignRequest()
+        {
+            this._signRequest = string.Empty;
+        }
+    }
+}

@@ -1,0 +1,1132 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using System;
+using System.Windows.Forms;
+using System.Linq;
+using System.Collections.Generic;
+
+namespace PelviDex
+{
+    /// <summary>
+    /// Manual transaction mode lets Execute open, commit and roll back its own transaction; a
+    /// single transaction wraps every pick made during this run.
+    /// </summary>
+    [Autodesk.Revit.Attributes.Transaction(Autodesk.Revit.Attributes.TransactionMode.Manual)]
+    [Autodesk.Revit.Attributes.Regeneration(Autodesk.Revit.Attributes.RegenerationOption.Manual)]
+    public class CmdAddFacePts : IExternalCommand
+    {
+        Autodesk.Revit.UI.ExternalCommandData m_revit;
+        string m_errorMessage = " ";
+
+        public Autodesk.Revit.UI.Result Execute(Autodesk.Revit.UI.ExternalCommandData cmdData, ref string msg, ElementSet elems)
+        {
+            // When egh reports false, the command fails before any transaction is opened, so the
+            // model is never touched.
+            bool isLicensed = RevitMainApp.ModuleSecurity.egh();
+            if (!isLicensed)
+            {
+                msg = "License could not be found.";
+                return Autodesk.Revit.UI.Result.Failed;
+            }
+            m_revit = cmdData;
+            Autodesk.Revit.UI.Result result = Autodesk.Revit.UI.Result.Succeeded;
+            // All markers placed across repeated picks land in this one transaction, so a failure
+            // or exception anywhere rolls back every point from the run, not just the last pick.
+            using (Transaction transaction = new Transaction(Support.DocumentProvider.lzk(Support.UiDocumentProvider.ozv(Support.Holder394.oju(m_revit)))))
+            {
+                transaction.Start("Face Points");
+                try
+                {
+                    m_revit = cmdData;
+                    // A false result from MarkFace fails the command with m_errorMessage. Every
+                    // path shown in MarkFace returns true, so in practice only an exception leads
+                    // to rollback.
+                    if (!MarkFace())
+                    {
+                        msg = m_errorMessage;
+                        result = Autodesk.Revit.UI.Result.Failed;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    msg = ex.Message;
+                    result = Autodesk.Revit.UI.Result.Failed;
+                }
+                // Commit only on success. Cancelling a dialog inside MarkFace still returns true,
+                // so points placed before the cancel are kept.
+                if (result != Autodesk.Revit.UI.Result.Succeeded)
+                {
+                    TransactionStatus transactionStatus = transaction.RollBack();
+                }
+                else
+                {
+                    TransactionStatus transactionStatus2 = transaction.Commit();
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Asks a chain of dialogs (selection type, mark type, spacing, grid units and size,
+        /// description), then loops on picks until the user cancels. Each pick gathers candidate
+        /// points, drops duplicates and places a "Wall Pt" instance at each new point.
+        /// </summary>
+        private bool MarkFace()
+        {
+            UIDocument revitDoc = Support.UiDocumentProvider.ozv(Support.Holder394.oju(m_revit));
+
+            Support.ProjectParameterWriter bac = new Support.ProjectParameterWriter(Support.DocumentProvider.lzk(revitDoc));
+
+            // Running point number. It starts at 3000 unless the project parameter keyed by djl
+            // holds a stored value, in which case numbering continues from that value.
+            int num = 3000;
+            Dictionary<string, int> projectWirelessCounting = bac.dkt();
+            if (projectWirelessCounting.Count > 0)
+            {
+                if (projectWirelessCounting.ContainsKey(Support.ProjectParameterWriter.djl))
+                {
+                    num = projectWirelessCounting[Support.ProjectParameterWriter.djl];
+                }
+            }
+            // Snapshot of the starting number, so the counter is written back only when at least
+            // one numbered point was created.
+            int num2 = num;
+            List<Element> ownedElements = Support.ElementCollector2.myf(Support.DocumentProvider.lzk(revitDoc), false, false);
+            List<XYZ> newPoints = new List<XYZ>();
+            HashSet<string> viaGroupIDs = new HashSet<string>();
+            // Seeds newPoints with locations taken from existing elements. Points already present
+            // are skipped at placement, so re-running over the same geometry adds no duplicates.
+            Support.RevitConstants.dwq(ownedElements, ref newPoints, ref viaGroupIDs);
+            // Default interior spacing value. It is used only when the user picks "Distance" or
+            // "Percentage" below; "Automatic" ignores it.
+            double num3 = 3.0;
+            // Each -1 means the matching question was never asked or was cancelled. Later branches
+            // test these values, so the -1 default matters.
+            int num4 = -1;
+            int num5 = -1;
+            int num6 = -1;
+            int num7 = -1;
+            int num8 = -1;
+            string message = "Select Elements, Faces, Edges or Topography?";
+            string title = "Selection type";
+            var list = Support.StringListFactory.myp();
+            Support.ListAppender.mkk(list, "Elements");
+            Support.ListAppender.mkk(list, "Faces");
+            Support.ListAppender.mkk(list, "Edges");
+            Support.ListAppender.mkk(list, "Topography");
+            num4 = Support.UserPrompt.fmx(message, title, list);
+            // Closing a dialog returns -1. That ends the command with success and no changes.
+            if (num4 == -1)
+            {
+                return true;
+            }
+            if (num4 == 0)
+            {
+                string message2 = "Mark Faces or Edges of select Element?";
+                string title2 = "Selection type";
+                var list2 = Support.StringListFactory.myp();
+                Support.ListAppender.mkk(list2, "Faces");
+                Support.ListAppender.mkk(list2, "Edges");
+                num5 = Support.UserPrompt.fmx(message2, title2, list2);
+                if (num5 == -1)
+                {
+                    return true;
+                }
+            }
+            // Mark type is asked for "Faces" selection, or for "Elements" when the user then chose
+            // to mark element faces. Element edges skip this, leaving num6 at -1.
+            if (num4 == 1 || (num5 == 0 && num4 != 3))
+            {
+                string message3 = "Mark edges of face, create a grid on the face, or create a traingular mesh on face?";
+                string title3 = "Mark type";
+                var list3 = Support.StringListFactory.myp();
+                Support.ListAppender.mkk(list3, "Edges");
+                Support.ListAppender.mkk(list3, "Grid");
+                Support.ListAppender.mkk(list3, "Mesh");
+                num6 = Support.UserPrompt.fmx(message3, title3, list3);
+                if (num6 == -1)
+                {
+                    return true;
+                }
+            }
+            if (num4 == 3)
+            {
+                string message4 = "Mark edges of surface, Create a grid on the Surface, or create a traingular mesh on Surface?";
+                string title4 = "Mark type";
+                var list4 = Support.StringListFactory.myp();
+                Support.ListAppender.mkk(list4, "Edges");
+                Support.ListAppender.mkk(list4, "Grid");
+                Support.ListAppender.mkk(list4, "Mesh");
+                num6 = Support.UserPrompt.fmx(message4, title4, list4);
+                if (num6 == -1)
+                {
+                    return true;
+                }
+                // Grid on a surface ray-casts through the active view further down, which needs a
+                // View3D, so other view types stop here.
+                if (num6 == 1 && Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)).ViewType != ViewType.ThreeD)
+                {
+                    DialogResult dialogResult = Support.MessageDisplay.oou("Grid creation on a topographic surface requires a 3D view.  Please switch to a 3D view.");
+                    return true;
+                }
+            }
+            // Spacing applies only to edge marking: num6 is 0 (Edges) or -1 (never asked). Grid
+            // and mesh modes place points without it.
+            if (num6 <= 0)
+            {
+                string message5 = "How should points be spaced?  Start and end points will always be marked.  Interior points can be based upon a set distance apart, or a percentage of the edge length.";
+                string title5 = "Point Spacing";
+                var list5 = Support.StringListFactory.myp();
+                Support.ListAppender.mkk(list5, "Automatic");
+                Support.ListAppender.mkk(list5, "Distance");
+                Support.ListAppender.mkk(list5, "Percentage");
+                num8 = Support.UserPrompt.fmx(message5, title5, list5);
+                if (num8 == -1)
+                {
+                    return true;
+                }
+                // "Automatic" (0) keeps num3 and uses the edge's own tessellation points. Distance
+                // and Percentage read a value here.
+                if (num8 > 0)
+                {
+                    string text = "";
+                    string defaultText = "";
+                    if (num8 == 1)
+                    {
+                        text = "Distance";
+                        defaultText = "3'";
+                    }
+                    else if (num8 == 2)
+                    {
+                        text = "Percentage (1 to 100)";
+                        defaultText = "50";
+                    }
+                    double value;
+                    string entered;
+                    do
+                    {
+                        entered = Support.UserPrompt.fmy(string.Concat("Enter ", text, " value for interior points."), text, defaultText);
+                        // Plain numbers are taken as-is. Text such as 3' falls through to dyq,
+                        // which reads it against the document.
+                        if (!double.TryParse(entered, out value))
+                        {
+                            value = Support.UnitConversion.dyq(Support.DocumentProvider.lzk(revitDoc), entered);
+                        }
+                    }
+                    while (value == 0.0);
+                    num3 = value;
+                }
+            }
+            double num9 = -1.0;
+            double num10 = -1.0;
+            double num11 = -1.0;
+            string value2 = "10";
+            // Grid sizes for faces. Topography grid asks its own spacing later, after the surface
+            // is picked.
+            if (num6 == 1 && num4 != 3)
+            {
+                value2 = "25x25";
+                do
+                {
+                    // The unit question is asked once. A re-prompt for malformed grid text keeps
+                    // the chosen unit.
+                    if (num7 == -1)
+                    {
+                        string message6 = "Entered values will be in what unit of measure?";
+                        string title6 = "Unit value";
+                        var list6 = Support.StringListFactory.myp();
+                        Support.ListAppender.mkk(list6, "Decimal Feet");
+                        Support.ListAppender.mkk(list6, "Decimal Inches");
+                        Support.ListAppender.mkk(list6, "Decimal Yards");
+                        Support.ListAppender.mkk(list6, "Meters");
+                        Support.ListAppender.mkk(list6, "Milimeters");
+                        Support.ListAppender.mkk(list6, "Centimeters");
+                        Support.ListAppender.mkk(list6, "X x Y count");
+                        Support.ListAppender.mkk(list6, "% x %");
+                        num7 = Support.UserPrompt.fmx(message6, title6, list6);
+                        if (num7 == -1)
+                        {
+                            return true;
+                        }
+                    }
+                    value2 = Support.UserPrompt.fmy("Enter grid values in X x Y format.", "Grid Dimensions", value2);
+                    // An empty entry cancels the whole command with success.
+                    if (value2.Equals(string.Empty))
+                    {
+                        return true;
+                    }
+                    string[] array = value2.Split('x');
+                    if (array.Length == 2)
+                    {
+                        // Units 0–5 are lengths converted by dyk. 6 (count) and 7 (percentage)
+                        // keep the raw numbers for the per-face step math below.
+                        if (double.TryParse(array[0].Trim(), out num9) && num7 < 6)
+                        {
+                            num9 = Support.RevitConstants.dyk(num7, num9);
+                        }
+                        if (double.TryParse(array[1].Trim(), out num10) && num7 < 6)
+                        {
+                            num10 = Support.RevitConstants.dyk(num7, num10);
+                        }
+                    }
+                }
+                while (num9 < 1.0 || num10 < 1.0);
+            }
+            string text2 = "Location Pt";
+            bool flag = true;
+            Reference postWorker;
+            // One pass per pick. The loop repeats while a pick returns a reference, so the user
+            // can mark several selections in one run.
+            do
+            {
+                // Once "Don't ask again" is chosen, later picks reuse the last description without
+                // prompting.
+                if (flag)
+                {
+                    Support.UserPrompt eiResult = new Support.UserPrompt();
+                    string defaultValue = "Enter description for Location points:";
+                    title = "Description";
+                    string text3 = text2;
+                    var list7 = Support.StringListFactory.myp();
+                    Support.ListAppender.mkk(list7, "Cancel");
+                    Support.ListAppender.mkk(list7, "Ok");
+                    Support.ListAppender.mkk(list7, "Don't ask again");
+                    string enteredDescription = eiResult.fnb(defaultValue, title, text3, list7);
+                    int num12 = eiResult.flr;
+                    eiResult.Dispose();
+                    // Dialog result 5 switches off further description prompts. Result 3 leaves
+                    // the pick loop entirely.
+                    if (num12 == 5)
+                    {
+                        flag = false;
+                    }
+                    if (num12 == 3)
+                    {
+                        break;
+                    }
+                    text2 = Support.RevitConstants.dyj(enteredDescription);
+                }
+                // Fresh collections each pass, so points and geometry from an earlier pick are
+                // never placed twice through these lists.
+                List<XYZ> list8 = Support.XyzListFactory.pbl();
+                List<Face> list9 = Support.Holder443.jbl();
+                List<Edge> list10 = Support.Singleton361.lon();
+                List<Line> list11 = Support.Singleton124.kvq();
+                List<Mesh> list12 = Support.Singleton267.lgz();
+                try
+                {
+                    switch (num4)
+                    {
+                        case 0:
+                            postWorker = Support.RevitConstants.dub(revitDoc);
+                            break;
+                        case 1:
+                            postWorker = Support.RevitConstants.dud(revitDoc);
+                            break;
+                        case 2:
+                            postWorker = Support.RevitConstants.duc(revitDoc);
+                            break;
+                        case 3:
+                            postWorker = Support.RevitConstants.duf(revitDoc);
+                            break;
+                        default:
+                            postWorker = null;
+                            break;
+                    }
+                }
+                catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                {
+                    postWorker = null;
+                }
+                if (postWorker != null)
+                {
+                    if (num6 == 1 && num4 == 3)
+                    {
+                        Autodesk.Revit.DB.Architecture.TopographySurface topographySurface = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
+                        if (topographySurface != null)
+                        {
+                            // Reached only for topography grid, where the face-grid unit dialog
+                            // never ran. This list has no count or percentage options, so num7
+                            // here is always a length unit.
+                            if (num7 == -1)
+                            {
+                                string message7 = "Entered values will be in what unit of measure?";
+                                title = "Unit value";
+                                var list13 = Support.StringListFactory.myp();
+                                Support.ListAppender.mkk(list13, "Decimal Feet");
+                                Support.ListAppender.mkk(list13, "Decimal Inches");
+                                Support.ListAppender.mkk(list13, "Decimal Yards");
+                                Support.ListAppender.mkk(list13, "Meters");
+                                Support.ListAppender.mkk(list13, "Milimeters");
+                                Support.ListAppender.mkk(list13, "Centimeters");
+                                num7 = Support.UserPrompt.fmx(message7, title, list13);
+                                if (num7 == -1)
+                                {
+                                    return true;
+                                }
+                            }
+                            BoundingBoxXYZ boundingBoxXYZ = Support.BoundingBoxGetter.nah(topographySurface, Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
+                            // Shows the surface's X and Y extents, rounded to 2 places, to help
+                            // the user choose a spacing.
+                            string text4 = string.Concat(Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
+                            do
+                            {
+                                value2 = Support.UserPrompt.fmy(string.Concat("Enter grid density. Surface Boundaries are ", text4), "Grid spacing", value2);
+                                if (double.TryParse(value2.Trim(), out num11))
+                                {
+                                    num11 = Support.RevitConstants.dyk(num7, num11);
+                                }
+                            }
+                            while (!(num11 >= 0.5));
+                        }
+                    }
+                    if (num4 == 0)
+                    {
+                        // Collects every solid of the picked element, including solids one level
+                        // inside geometry instances. Deeper nesting is not walked.
+                        Element element = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc));
+                        if (element != null)
+                        {
+                            Options options = Support.OptionsFactory.pqj();
+                            // Fine detail and the true setting on ppd are applied before reading
+                            // geometry, so the faces and edges come from that representation.
+                            Support.GeometryOptionsSetter.ppd(options, true);
+                            Support.DetailLevelSetter.pqf(options, ViewDetailLevel.Fine);
+                            GeometryElement geometryElement = Support.GeometryElementGetter.ppn(element, options);
+                            List<Solid> solids = new List<Solid>();
+                            IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement);
+                            try
+                            {
+                                while (Support.Holder423.ome(enumerator3))
+                                {
+                                    GeometryObject geometryObject = Support.GeometryCurrentGetter.poz(enumerator3);
+                                    Solid solid = geometryObject as Solid;
+                                    if (Support.NullChecker.mlm(null, solid))
+                                    {
+                                        Support.SingletonHolder235.jur(solids, solid);
+                                        continue;
+                                    }
+                                    GeometryInstance geometryInstance = geometryObject as GeometryInstance;
+                                    if (!Support.NullChecker.mlm(null, geometryInstance))
+                                    {
+                                        continue;
+                                    }
+                                    IEnumerator<GeometryObject> enumerator4 = Support.GeometryEnumeratorFactory.ppj(Support.SingletonHolder140.jnb(geometryInstance));
+                                    try
+                                    {
+                                        while (Support.Holder423.ome(enumerator4))
+                                        {
+                                            if (Support.GeometryCurrentGetter.poz(enumerator4) is Solid solid2 && Support.NullChecker.mlm(null, solid2))
+                                            {
+                                                Support.SingletonHolder235.jur(solids, solid2);
+                                            }
+                                        }
+                                    }
+                                    finally
+                                    {
+                                        if (enumerator4 != null)
+                                        {
+                                            Support.DisposeHelper.mwh(enumerator4);
+                                        }
+                                    }
+                                }
+                            }
+                            finally
+                            {
+                                if (enumerator3 != null)
+                                {
+                                    Support.DisposeHelper.mwh(enumerator3);
+                                }
+                            }
+                            List<Solid>.Enumerator enumerator5 = Support.SingletonHolder044.jfh(solids);
+                            try
+                            {
+                                while (enumerator5.MoveNext())
+                                {
+                                    Solid solid3 = enumerator5.Current;
+                                    // num5 0 gathers all faces of each solid; 1 gathers all edges.
+                                    // The continue skips the edge branch once faces are taken.
+                                    if (num5 == 0)
+                                    {
+                                        System.Collections.IEnumerator enumerator6 = Support.FaceEnumeratorFactory.mud(solid3.Faces);
+                                        try
+                                        {
+                                            while (Support.Holder423.ome(enumerator6))
+                                            {
+                                                Face f = (Face)enumerator6.Current;
+                                                Support.Holder1202.ibm(list9, f);
+                                            }
+                                            continue;
+                                        }
+                                        finally
+                                        {
+                                            if (enumerator6 is IDisposable disposable)
+                                            {
+                                                Support.DisposeHelper.mwh(disposable);
+                                            }
+                                        }
+                                    }
+                                    if (num5 == 1)
+                                    {
+                                        System.Collections.IEnumerator enumerator7 = Support.EdgeEnumeratorFactory.mlw(solid3.Edges);
+                                        try
+                                        {
+                                            while (Support.Holder423.ome(enumerator7))
+                                            {
+                                                Edge edge = (Edge)enumerator7.Current;
+                                                Support.Holder0722.hxq(list10, edge);
+                                            }
+                                        }
+                                        finally
+                                        {
+                                            if (enumerator7 is IDisposable disposable2)
+                                            {
+                                                Support.DisposeHelper.mwh(disposable2);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                            finally
+                            {
+                                enumerator5.Dispose();
+                            }
+                        }
+                    }
+                    else if (num4 == 1)
+                    {
+                        Face face2 = Support.RevitConstants.dsu(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Face;
+                        if (Support.NullChecker.mlm(null, face2))
+                        {
+                            // Edge mode on a single face takes every edge of every loop, so outer
+                            // and inner boundaries are both marked.
+                            if (num6 == 0)
+                            {
+                                System.Collections.IEnumerator enumerator8 = Support.SingletonHolder439.kla(face2.EdgeLoops);
+                                try
+                                {
+                                    while (Support.Holder423.ome(enumerator8))
+                                    {
+                                        System.Collections.IEnumerator enumerator9 = Support.EdgeEnumeratorFactory.mlw((EdgeArray)enumerator8.Current);
+                                        try
+                                        {
+                                            while (Support.Holder423.ome(enumerator9))
+                                            {
+                                                Edge edge2 = (Edge)enumerator9.Current;
+                                                Support.Holder0722.hxq(list10, edge2);
+                                            }
+                                        }
+                                        finally
+                                        {
+                                            if (enumerator9 is IDisposable disposable3)
+                                            {
+                                                Support.DisposeHelper.mwh(disposable3);
+                                            }
+                                        }
+                                    }
+                                }
+                                finally
+                                {
+                                    if (enumerator8 is IDisposable disposable)
+                                    {
+                                        Support.DisposeHelper.mwh(disposable);
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                Support.Holder1202.ibm(list9, face2);
+                            }
+                        }
+                    }
+                    else if (num4 == 2)
+                    {
+                        Edge edge3 = Support.RevitConstants.dsu(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Edge;
+                        if (Support.NullChecker.mlm(null, edge3))
+                        {
+                            Support.Holder0722.hxq(list10, edge3);
+                        }
+                    }
+                    else if (num4 == 3)
+                    {
+                        if (num6 == 0)
+                        {
+                            // Topography edges come from dxm, run on each mesh in the surface
+                            // geometry. Empty results are skipped.
+                            Mesh mesh = null;
+                            Options options2 = Support.OptionsFactory.pqj();
+                            Support.DetailLevelSetter.pqf(options2, ViewDetailLevel.Fine);
+                            Support.GeometryOptionsSetter.ppd(options2, true);
+                            GeometryElement geometryElement2 = Support.GeometryElementGetter.ppn(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)), options2);
+                            IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement2);
+                            try
+                            {
+                                while (Support.Holder423.ome(enumerator3))
+                                {
+                                    mesh = (Support.GeometryCurrentGetter.poz(enumerator3) as Mesh);
+                                    if (Support.NullChecker.mlm(null, mesh))
+                                    {
+                                        List<Line> item = Support.RevitConstants.dxm(Support.SingletonHolder342.kdf(Support.Holder394.oju(m_revit)), mesh);
+                                        if (Support.Holder3592.iuv(item) > 0)
+                                        {
+                                            Support.Holder2632.imy(list11, item);
+                                        }
+                                    }
+                                }
+                            }
+                            finally
+                            {
+                                if (enumerator3 != null)
+                                {
+                                    Support.DisposeHelper.mwh(enumerator3);
+                                }
+                            }
+                        }
+                        else if (num6 == 2)
+                        {
+                            // Topography mesh mode keeps the meshes whole. Their vertices are
+                            // added after the face loop.
+                            Mesh mesh2 = null;
+                            Options options3 = Support.OptionsFactory.pqj();
+                            Support.DetailLevelSetter.pqf(options3, ViewDetailLevel.Fine);
+                            Support.GeometryOptionsSetter.ppd(options3, true);
+                            GeometryElement geometryElement3 = Support.GeometryElementGetter.ppn(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)), options3);
+                            IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement3);
+                            try
+                            {
+                                while (Support.Holder423.ome(enumerator3))
+                                {
+                                    mesh2 = (Support.GeometryCurrentGetter.poz(enumerator3) as Mesh);
+                                    if (Support.NullChecker.mlm(null, mesh2))
+                                    {
+                                        Support.Holder0232.hts(list12, mesh2);
+                                    }
+                                }
+                            }
+                            finally
+                            {
+                                if (enumerator3 != null)
+                                {
+                                    Support.DisposeHelper.mwh(enumerator3);
+                                }
+                            }
+                        }
+                        else if (num6 == 1)
+                        {
+                            Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
+                            if (topographySurface2 != null)
+                            {
+                                BoundingBoxXYZ boundingBoxXYZ2 = Support.BoundingBoxGetter.nah(topographySurface2, Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
+                                // The grid covers the bounding box in plan with equal X and Y
+                                // steps of num11, starting from the box's minimum corner. Example:
+                                // X from 0 to 10 with step 2.5 gives X = 0, 2.5, 5, 7.5, 10.
+                                double x = Support.Holder057.nja(Support.Holder074.nkm(boundingBoxXYZ2));
+                                double x2 = Support.Holder057.nja(Support.BoxMaxGetter.lwq(boundingBoxXYZ2));
+                                double num13 = num11;
+                                double y = Support.Holder131.nox(Support.BoxMaxGetter.lwq(boundingBoxXYZ2));
+                                double num14 = num11;
+                                // Rays start at the box's minimum elevation and point up along
+                                // BasisZ, so they hit the surface from below.
+                                double z = Support.ElevationReader.mky(Support.Holder074.nkm(boundingBoxXYZ2));
+                                XYZ direction = XYZ.BasisZ;
+                                View3D view3D = Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)) as View3D;
+                                for (double num15 = Support.Holder131.nox(Support.Holder074.nkm(boundingBoxXYZ2)); num15 <= y; num15 += num14)
+                                {
+                                    for (double num16 = x; num16 <= x2; num16 += num13)
+                                    {
+                                        XYZ xYZ = Support.XyzFactory.mvb(num16, num15, z);
+                                        IList<ReferenceWithContext> list13 = Support.Holder1672.ifk(Support.SingletonHolder295.jzj(view3D), xYZ, direction);
+                                        if (Support.SingletonHolder200.jrt(list13) <= 0)
+                                        {
+                                            continue;
+                                        }
+                                        for (int i = 0; i < Support.SingletonHolder200.jrt(list13); i++)
+                                        {
+                                            // Only a hit on the picked surface counts. The first
+                                            // such hit gives the point, and later hits on the same
+                                            // ray are ignored.
+                                            if (Support.ElementIdMatcher.mck(Support.Holder123.nog(Support.Singleton325.llp(list13, i).GetReference()), Support.ElementIdConverter.mvp(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)))))
+                                            {
+                                                xYZ = Support.ReferencePointGetter.mul(Support.Singleton325.llp(list13, i).GetReference());
+                                                if (Support.RevitConstants.dtt(xYZ, list8) != -1)
+                                                {
+                                                    break;
+                                                }
+                                                Support.Holder082.nlc(list8, xYZ);
+                                                break;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    List<Face>.Enumerator enumerator2 = list9.GetEnumerator();
+                    try
+                    {
+                        while (Support.Singleton087.ksm(ref enumerator2))
+                        {
+                            Face face3 = Support.Singleton231.lec(ref enumerator2);
+                            // Grid on a face walks its UV bounding box. Each UV sample is kept
+                            // only when iyp accepts it for the face, so points outside trimmed
+                            // regions are dropped.
+                            if (num6 == 1)
+                            {
+                                BoundingBoxUV boundingBoxUV = Support.Holder139.npp(face3);
+                                double uVMin = Support.Singleton008.kmk(Support.Holder1382.idc(boundingBoxUV));
+                                double uVMax = Support.Singleton008.kmk(Support.Holder3772.iwh(boundingBoxUV));
+                                double vVMax = Support.SingletonHolder360.ket(Support.Holder3772.iwh(boundingBoxUV));
+                                double vVMin = Support.SingletonHolder360.ket(Support.Holder1382.idc(boundingBoxUV));
+                                double num17 = num9;
+                                double num18 = num11;
+                                if (num7 == 6)
+                                {
+                                    // Count mode divides the UV span by the count. Example: U from
+                                    // 0 to 10 with 5 gives a step of 2, so samples at 0, 2, 4, 6,
+                                    // 8, 10.
+                                    num17 = (uVMax - uVMin) / num9;
+                                    num18 = (vVMax - vVMin) / num10;
+                                }
+                                else if (num7 == 7)
+                                {
+                                    // Percentage mode takes that share of the span. Example: a
+                                    // span of 10 at 20 gives a step of 2.
+                                    num17 = (uVMax - uVMin) / 100.0 * num9;
+                                    num18 = (vVMax - vVMin) / 100.0 * num10;
+                                }
+                                else
+                                {
+                                    // Distance mode steps in UV units directly. These match
+                                    // lengths on planar faces, but not in general on curved ones,
+                                    // which is why the warning is shown.
+                                    num18 = num10;
+                                    num17 = num9;
+                                    PlanarFace planarFace = face3 as PlanarFace;
+                                    if (Support.CurveNullChecker.ncx(null, planarFace))
+                                    {
+                                        MessageBox.Show("Adding grid marks by distance only works well on planar faces, it is suggested that you use count or percentage spacing for curved face types.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                    }
+                                }
+                                for (double num19 = Support.SingletonHolder360.ket(Support.Holder1382.idc(boundingBoxUV)); num19 <= vVMax; num19 += num18)
+                                {
+                                    for (double num20 = uVMin; num20 <= uVMax; num20 += num17)
+                                    {
+                                        UV uV = Support.Holder390.ojm(num20, num19);
+                                        if (Support.Holder4072.iyp(face3, uV))
+                                        {
+                                            XYZ xYZ2 = Support.Holder2812.ion(face3, uV);
+                                            if (xYZ2 != null && Support.RevitConstants.dtt(xYZ2, list8) == -1)
+                                            {
+                                                Support.Holder082.nlc(list8, xYZ2);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                            else if (num6 == 2)
+                            {
+                                // Mesh mode adds all three vertices of every triangle. Shared
+                                // vertices are added once through the dtt check.
+                                Mesh mesh3 = Support.SingletonHolder104.jkf(face3);
+                                for (int i = 0; i < Support.Holder1712.ifs(mesh3); i++)
+                                {
+                                    MeshTriangle triangle = Support.Holder0272.hua(mesh3, i);
+                                    XYZ xYZ3 = Support.SingletonHolder299.jzr(triangle, 0);
+                                    XYZ xYZ4 = Support.SingletonHolder299.jzr(triangle, 1);
+                                    XYZ xYZ5 = Support.SingletonHolder299.jzr(triangle, 2);
+                                    if (Support.RevitConstants.dtt(xYZ3, list8) == -1)
+                                    {
+                                        Support.Holder082.nlc(list8, xYZ3);
+                                    }
+                                    if (Support.RevitConstants.dtt(xYZ4, list8) == -1)
+                                    {
+                                        Support.Holder082.nlc(list8, xYZ4);
+                                    }
+                                    if (Support.RevitConstants.dtt(xYZ5, list8) == -1)
+                                    {
+                                        Support.Holder082.nlc(list8, xYZ5);
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                // Edge mode on collected faces adds every loop edge into list10,
+                                // to be handled with the directly picked edges.
+                                for (int j = 0; j < Support.SingletonHolder46.pzt(Support.FaceEdgeSourceGetter.mng(face3)); j++)
+                                {
+                                    System.Collections.IEnumerator enumerator8 = Support.EdgeEnumeratorFactory.mlw(Support.LoopGetter.mmo(Support.FaceEdgeSourceGetter.mng(face3), j));
+                                    try
+                                    {
+                                        while (Support.Holder423.ome(enumerator8))
+                                        {
+                                            Edge edge4 = (Edge)enumerator8.Current;
+                                            Support.Holder0722.hxq(list10, edge4);
+                                        }
+                                    }
+                                    finally
+                                    {
+                                        if (enumerator8 is IDisposable disposable)
+                                        {
+                                            Support.DisposeHelper.mwh(disposable);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    finally
+                    {
+                        enumerator2.Dispose();
+                    }
+
+                    // One flag per edge in list10. A set flag marks the edge for removal before
+                    // points are placed along edges.
+                    var array = Support.SingletonHolder391.khe();
+                    for (int i = 0; i < Support.SingletonHolder009.jcj(list10); i++)
+                    {
+                        Support.Holder2152.ijg(array, false);
+                    }
+                    // Pairs edges sharing both endpoints, in either direction, so the same
+                    // boundary from two faces is not processed twice. Index 0 is only ever the
+                    // inner partner, and edges at least 120 long are never paired from the outer
+                    // side.
+                    for (int k = Support.SingletonHolder009.jcj(list10) - 1; k > 0; k--)
+                    {
+                        double num21 = 120.0;
+                        if (Support.Singleton373.lpl(list10, k).ApproximateLength >= num21)
+                        {
+                            continue;
+                        }
+                        if (Support.SingletonHolder152.jnz(array, k))
+                        {
+                            continue;
+                        }
+                        Edge edge5 = Support.Singleton373.lpl(list10, k);
+                        XYZ xYZ6 = Support.CurveEndpointGetter.mmm(edge5, 0.0);
+                        XYZ xYZ7 = Support.CurveEndpointGetter.mmm(edge5, 1.0);
+                        for (int l = k - 1; l >= 0; l--)
+                        {
+                            if (Support.SingletonHolder152.jnz(array, l))
+                            {
+                                continue;
+                            }
+                            Edge edge6 = Support.Singleton373.lpl(list10, l);
+                            XYZ xYZ8 = Support.CurveEndpointGetter.mmm(edge6, 0.0);
+                            XYZ xYZ9 = Support.CurveEndpointGetter.mmm(edge6, 1.0);
+                            if ((Support.Holder252.nyn(xYZ6, xYZ8) && Support.Holder252.nyn(xYZ7, xYZ9)) || (Support.Holder252.nyn(xYZ6, xYZ9) && Support.Holder252.nyn(xYZ7, xYZ8)))
+                            {
+                                Line line = null;
+                                Line line2 = null;
+                                try
+                                {
+                                    line = Support.Holder261.nzf(Support.CurveEndpointGetter.mmm(edge5, 0.0), Support.CurveEndpointGetter.mmm(edge5, 1.0));
+                                    // line2 joins the midpoints of the two edges. Its midpoint
+                                    // lands on the first edge's chord midpoint only when both
+                                    // edges pass through the same middle point, within 0.001.
+                                    line2 = Support.Holder261.nzf(Support.CurveEndpointGetter.mmm(edge5, 0.5), Support.CurveEndpointGetter.mmm(edge6, 0.5));
+                                }
+                                catch
+                                {
+                                }
+                                // If either line cannot be built (for example, coincident points),
+                                // the search for this edge stops and both edges stay.
+                                if (!Support.NullChecker.mlm(null, line) || !Support.NullChecker.mlm(null, line2))
+                                {
+                                    break;
+                                }
+                                XYZ point = Support.CurvePointFromExtentsProvider.pqt(line, 0.5, true);
+                                XYZ xYZ10 = Support.CurvePointFromExtentsProvider.pqt(line2, 0.5, true);
+                                if (Support.Singleton136.kwo(point, xYZ10, 0.001))
+                                {
+                                    // Matching midpoints: the midpoint is added and both edges are
+                                    // removed, so only that point stands for the pair. Endpoints
+                                    // are still added later if other edges reach them.
+                                    Support.Holder082.nlc(list8, point);
+                                    Support.Singleton277.lhx(array, k, true);
+                                    Support.Singleton277.lhx(array, l, true);
+                                    break;
+                                }
+                                else if (num4 == 2)
+                                {
+                                    break;
+                                }
+                                Support.Singleton277.lhx(array, k, true);
+                                Support.Singleton277.lhx(array, l, true);
+                                break;
+                            }
+                        }
+                    }
+                    // Removal runs from the highest index down, so earlier indices stay valid
+                    // while items are taken out.
+                    for (int m = Support.Holder3112.iqz(array) - 1; m >= 0; m--)
+                    {
+                        if (Support.SingletonHolder152.jnz(array, m))
+                        {
+                            Support.SingletonHolder247.jvr(list10, m);
+                        }
+                    }
+                    List<Edge>.Enumerator enumerator10 = Support.SingletonHolder056.jgf(list10);
+                    try
+                    {
+                        while (enumerator10.MoveNext())
+                        {
+                            Edge edge7 = enumerator10.Current;
+                            if (!Support.NullChecker.mlm(null, edge7))
+                            {
+                                continue;
+                            }
+                            // Automatic spacing uses the points Revit tessellates for the edge.
+                            if (num8 < 1)
+                            {
+                                IEnumerator<XYZ> enumerator11 = Support.Holder180.nst(Support.Singleton184.lai(edge7));
+                                try
+                                {
+                                    while (Support.Holder423.ome(enumerator11))
+                                    {
+                                        XYZ xYZ11 = Support.XyzCurrentGetter.poh(enumerator11);
+                                        if (Support.RevitConstants.dtt(xYZ11, list8) == -1)
+                                        {
+                                            Support.Holder082.nlc(list8, xYZ11);
+                                        }
+                                    }
+                                    continue;
+                                }
+                                finally
+                                {
+                                    if (enumerator11 != null)
+                                    {
+                                        Support.DisposeHelper.mwh(enumerator11);
+                                    }
+                                }
+                            }
+                            if (num8 == 1)
+                            {
+                                // Distance spacing steps the normalized parameter by distance ÷
+                                // length. Example: spacing 3 on a 10-long edge gives 0.3, 0.6,
+                                // 0.9, then 1.2 ends the loop. The points are start, the three
+                                // interior points, then end.
+                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 0.0));
+                                double num22 = 0.0;
+                                double num23 = edge7.ApproximateLength;
+                                do
+                                {
+                                    num22 += num3 / num23;
+                                    if (num22 < 1.0 && num22 > 0.0)
+                                    {
+                                        XYZ xYZ12 = Support.CurveEndpointGetter.mmm(edge7, num22);
+                                        if (Support.RevitConstants.dtt(xYZ12, list8) == -1)
+                                        {
+                                            Support.Holder082.nlc(list8, xYZ12);
+                                        }
+                                    }
+                                }
+                                while (num22 < 1.0 && num22 > 0.0);
+                                // End points are added without the duplicate check, so the same
+                                // corner can enter list8 once per edge that reaches it.
+                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 1.0));
+                                continue;
+                            }
+                            if (num8 == 2)
+                            {
+                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 0.0));
+                                double num24 = 0.0;
+                                do
+                                {
+                                    // Percentage steps by value/100. Example: 25 gives 0.25, 0.5,
+                                    // 0.75, and reaching 1.0 ends the loop before the explicit end
+                                    // point. A value of 100 or more gives only the end points.
+                                    num24 += num3 / 100.0;
+                                    if (num24 < 1.0 && num24 > 0.0)
+                                    {
+                                        XYZ xYZ13 = Support.CurveEndpointGetter.mmm(edge7, num24);
+                                        if (Support.RevitConstants.dtt(xYZ13, list8) == -1)
+                                        {
+                                            Support.Holder082.nlc(list8, xYZ13);
+                                        }
+                                    }
+                                }
+                                while (num24 < 1.0 && num24 > 0.0);
+                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 1.0));
+                            }
+                        }
+                    }
+                    finally
+                    {
+                        enumerator10.Dispose();
+                    }
+                    List<Line>.Enumerator enumerator12 = Support.SingletonHolder443.kli(list11);
+                    try
+                    {
+                        while (Support.SingletonHolder346.kdn(ref enumerator12))
+                        {
+                            Line line3 = Support.Holder1242.ibu(ref enumerator12);
+                            if (!Support.NullChecker.mlm(null, line3))
+                            {
+                                continue;
+                            }
+                            // Same three spacing rules as for edges, applied to the lines gathered
+                            // from topography meshes.
+                            if (num8 < 1)
+                            {
+                                IEnumerator<XYZ> enumerator11 = Support.Holder180.nst(Support.SingletonHolder72.qbx(line3));
+                                try
+                                {
+                                    while (Support.Holder423.ome(enumerator11))
+                                    {
+                                        XYZ xYZ14 = Support.XyzCurrentGetter.poh(enumerator11);
+                                        if (Support.RevitConstants.dtt(xYZ14, list8) == -1)
+                                        {
+                                            Support.Holder082.nlc(list8, xYZ14);
+                                        }
+                                    }
+                                    continue;
+                                }
+                                finally
+                                {
+                                    if (enumerator11 != null)
+                                    {
+                                        Support.DisposeHelper.mwh(enumerator11);
+                                    }
+                                }
+                            }
+                            if (num8 == 1)
+                            {
+                                Support.Holder082.nlc(list8, Support.Holder152.nqp(line3, 0));
+                                double num25 = 0.0;
+                                double num26 = Support.SingletonHolder87.qdb(line3);
+                                do
+                                {
+                                    num25 += num3 / num26;
+                                    if (num25 < 1.0 && num25 > 0.0)
+                                    {
+                                        // Lines are sampled by normalized parameter, so 0.5 is the
+                                        // midpoint whatever the line's length.
+                                        XYZ xYZ15 = Support.CurvePointFromExtentsProvider.pqt(line3, num25, true);
+                                        if (Support.RevitConstants.dtt(xYZ15, list8) == -1)
+                                        {
+                                            Support.Holder082.nlc(list8, xYZ15);
+                                        }
+                                    }
+                                }
+                                while (num25 < 1.0 && num25 > 0.0);
+                                Support.Holder082.nlc(list8, Support.CurvePointFromExtentsProvider.pqt(line3, 1.0, true));
+                                continue;
+                            }
+                            if (num8 == 2)
+                            {
+                                Support.Holder082.nlc(list8, Support.CurvePointFromExtentsProvider.pqt(line3, 0.0, true));
+                                double num27 = 0.0;
+                                do
+                                {
+                                    num27 += num3 / 100.0;
+                                    if (num27 < 1.0 && num27 > 0.0)
+                                    {
+                                        XYZ xYZ16 = Support.CurvePointFromExtentsProvider.pqt(line3, num27, true);
+                                        if (Support.RevitConstants.dtt(xYZ16, list8) == -1)
+                                        {
+                                            Support.Holder082.nlc(list8, xYZ16);
+                                        }
+                                    }
+                                }
+                                while (num27 < 1.0 && num27 > 0.0);
+                                Support.Holder082.nlc(list8, Support.CurvePointFromExtentsProvider.pqt(line3, 1.0, true));
+                            }
+                        }
+                    }
+                    finally
+                    {
+                        enumerator12.Dispose();
+                    }
+                    List<Mesh>.Enumerator enumerator13 = Support.Holder3632.ivd(list12);
+                    try
+                    {
+                        while (enumerator13.MoveNext())
+                        {
+                            Mesh mesh4 = Support.Holder2672.ing(ref enumerator13);
+                            for (int i = 0; i < Support.Holder1712.ifs(mesh4); i++)
+                            {
+                                MeshTriangle triangle2 = Support.Holder0272.hua(mesh4, i);
+                                XYZ xYZ17 = Support.SingletonHolder299.jzr(triangle2, 0);
+                                XYZ xYZ18 = Support.SingletonHolder299.jzr(triangle2, 1);
+                                XYZ xYZ19 = Support.SingletonHolder299.jzr(triangle2, 2);
+                                if (Support.RevitConstants.dtt(xYZ17, list8) == -1)
+                                {
+                                    Support.Holder082.nlc(list8, xYZ17);
+                                }
+                                if (Support.RevitConstants.dtt(xYZ18, list8) == -1)
+                                {
+                                    Support.Holder082.nlc(list8, xYZ18);
+                                }
+                                if (Support.RevitConstants.dtt(xYZ19, list8) == -1)
+                                {
+                                    Support.Holder082.nlc(list8, xYZ19);
+                                }
+                            }
+                        }
+                    }
+                    finally
+                    {
+                        enumerator13.Dispose();
+                    }
+                    // Past 10000 candidates the user confirms first. Choice 0 passes list8 to qbj
+                    // before placement.
+                    if (Support.Holder376.oii(list8) > 10000)
+                    {
+                        int num28 = Support.Holder376.oii(list8);
+                        title = string.Concat(Support.FormatIndex.lwk(ref num28), " Location points would result from adding a grid to the selected face/s, this could take a significant amount of time.");
+                        string defaultValue2 = "Warning!";
+                        var list14 = Support.StringListFactory.myp();
+                        Support.ListAppender.mkk(list14, "Cancel");
+                        Support.ListAppender.mkk(list14, "Continue");
+                        if (Support.UserPrompt.fmx(title, defaultValue2, list14) == 0)
+                        {
+                            Support.SingletonHolder66.qbj(list8);
+                        }
+                    }
+                    // Markers use the family symbol returned for "Wall Pt". If that lookup returns
+                    // null, nothing is placed this pass, and nothing is added to newPoints either.
+                    FamilySymbol familySymbol = Support.RevitConstants.dwl(Support.RevitConstants.dwa(Support.DocumentProvider.lzk(revitDoc)), "Wall Pt");
+                    if (familySymbol != null)
+                    {
+                        for (int n = 0; n < Support.Holder376.oii(list8); n++)
+                        {
+                            // Points already in newPoints are skipped. Each placed point is added
+                            // back below, so later picks in the same run skip it as well.
+                            if (Support.RevitConstants.dtt(Support.ListItemGetter.nax(list8, n), newPoints) != -1)
+                            {
+                                continue;
+                            }
+                            // When onc is true, instances carry only the description, no number is
+                            // used and the counter is left alone.
+                            if (Support.Holder434.onc(Support.DocumentProvider.lzk(revitDoc)))
+                            {
+                                FamilyInstance familyInstance = Support.RevitConstants.dwo(Support.ListItemGetter.nax(list8, n), familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                                bool flag3 = Support.RevitConstants.dyi(Support.DocumentProvider.lzk(revitDoc), familyInstance, text2, "");
+                            }
+                            else
+                            {
+                                // Post-increment: this point takes the current number and the next
+                                // point gets one more. Example: a stored 3000 numbers three points
+                                // 3000, 3001 and 3002, leaving num at 3003.
+                                int pointNumber = num++;
+                                FamilyInstance familyInstance = Support.RevitConstants.CreateAdaptiveInstance(Support.ListItemGetter.nax(list8, n), familySymbol, Support.DocumentProvider.lzk(revitDoc), Support.FormatIndex.lwk(ref pointNumber), text2, Support.DocumentLevelGetter.ppb(Support.ActiveUserKeyProvider.otc()), "");
+                            }
+                            Support.Holder082.nlc(newPoints, Support.ListItemGetter.nax(list8, n));
+                        }
+                    }
+                    Support.RevitConstants.FinishUpdate(Support.DocumentProvider.lzk(revitDoc));
+                }
+            }
+            while (postWorker != null);
+            // The counter is saved only if at least one numbered point was made and onc is false.
+            // It is stored through dkj under djl, then dkr writes it, so the next run continues
+            // the sequence.
+            if (num > num2 && !Support.Holder434.onc(Support.DocumentProvider.lzk(revitDoc)))
+            {
+                Support.Holder274.oah(bac.dkj, Support.ProjectParameterWriter.djl, num);
+                bac.dkr();
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,684 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Media.Media3D;
+using Support;
+
+namespace PelviDex
+{
+  [Transaction(TransactionMode.Manual)]
+  [Regeneration(RegenerationOption.Manual)]
+
+  public class CmdControlPts : IExternalCommand
+  {
+    //private
+    #region variables
+
+    private ExternalCommandData m_revit;
+    private string m_errorMessage = " ";
+
+    #endregion variables
+
+    #region ctor
+
+    public CmdControlPts()
+    {
+    }
+
+    #endregion ctor
+    ///------------------------------------
+    #region Properties
+
+    #endregion
+
+    ///------------------------------------
+    #region Methods
+
+    ///======================================
+    public Result Execute(
+      ExternalCommandData cmdData,
+      ref string msg,
+      ElementSet elems)
+    {
+      //document and transaction set up
+
+      //license checker
+      if (!RevitMainApp.ModuleSecurity.CheckLicense())
+      {
+        msg = "License could not be found.";
+        return Result.Failed;
+      }
+
+      Result rc = Result.Succeeded;
+      m_revit = cmdData as ExternalCommandData;
+      UIApplication uiApp = Holder394.GetApplication(m_revit);
+      UIDocument uiDoc = UiDocumentProvider.GetActiveUIDocument(uiApp);
+      Document doc = DocumentProvider.GetDocument(uiDoc);
+      TransactionGroup gr0 = TransactionFactory.CreateGroup(doc);
+
+      try
+      {
+        TransactionStatus gs0 = Holder399.Start(gr0, "");
+        try
+        {
+          if (!this.SetBldgPts())
+          {
+            msg = m_errorMessage;
+            rc = Result.Failed;
+          }
+        }
+        catch (Exception ex)
+        {
+          msg = ex.Message;
+          rc = Result.Failed;
+        }
+
+        // The group is assimilated even after an exception, so any changes committed inside it are
+        // kept as one undo step.
+        Holder292.Assimilate(gr0);      //this commits the operation
+      }
+      finally
+      {
+        if (null != gr0)
+        {
+          {
+            DisposeHelper.Dispose(gr0);
+          }
+        }
+      }
+      return rc;
+    }
+
+    ///-------------------------------------
+    ///<summary>
+    ///Add Control pts to help coorinate to other models.
+    ///</summary>
+    public bool SetBldgPts()
+    {
+      double wrkElev = 0;  //keep track of the selected workelevation of host model.
+
+      Document doc = DocumentProvider.GetDocument(UiDocumentProvider.GetActiveUIDocument(Holder394.GetApplication(m_revit)));
+      double conversion = 1;
+      ProjectParameterWriter mnr = new ProjectParameterWriter(doc);
+      string selectedLevel = string.Empty;
+
+      // Host and building control point locations are collected together so that later placements
+      // skip any location already used.
+      List<Element> rdls = ElementCollector2.Collect(doc, true, true);
+
+      //building control pts are cached here.
+      List<Element> brs = Holder150.CollectControlPoints(doc, true);
+
+      List<XYZ> bldgListAll = XyzListFactory.Create();
+
+      //list of the folder options make list
+      List<string> fnames = StringListFactory.Create();
+
+      //add host control pts
+      foreach (Element e in rdls)
+      {
+        Holder082.Add(bldgListAll, RevitConstants.ToXyz(ElementLocationGetter.GetLocation(e)));
+      }
+      //add bldg control pts
+      foreach (Element e in brs)
+      {
+        //get xyz, add to list
+        Holder082.Add(bldgListAll, RevitConstants.ToXyz(ElementLocationGetter.GetLocation(e)));
+
+        //get the existing folder names to make the selection list
+        string folder = ParameterStringReader.Read(RevitConstants.LookupParameter("pointdescription", Holder191.GetParameters(e)));
+        //make sure we don't re-add what is already there
+        if (!Holder024.Contains(fnames, folder))
+        {
+          // Each folder name is kept once, then the list is sorted to give the form a stable
+          // order.
+          fnames.Add(folder);
+        }
+      }
+      Holder322.Sort(fnames);
+
+      Dictionary<string, int> ow1 = mnr.GetIntValues();
+      if (Holder093.Count(ow1) > 0 && Holder078.ContainsKey(ow1, ProjectParameterWriter.CurrentLevelKey))
+      {
+        int value = 0;
+        value = Holder176.GetValue(ow1, ProjectParameterWriter.CurrentLevelKey);
+        selectedLevel = FormatIndex.Format(ref value);
+      }
+
+      if (Holder414.IsNullOrEmpty(selectedLevel))
+      {
+        // With no stored numbering, counting starts at 1.
+        selectedLevel = "1";
+      }
+
+      ApplyFoldersConfig af = new ApplyFoldersConfig(doc, selectedLevel);
+      af.ApplyFolders = 1;
+      af.ExistingFolderNames = fnames;
+      af.NewFolderName = "1";
+      af.SelectedFolderName = "1";
+      af.SearchKey = ProjectSettingsReader.Read(ActiveUserKeyProvider.GetKey());
+      af.ControlPointConfig = mnr;
+
+      //open the form to find the location
+      DialogResult dr = Holder272.ShowDialog(af);
+
+      //Cancel was clicked
+      if (dr == DialogResult.Cancel)
+      {
+        // Cancelling the first form is not a failure, so nothing is placed and the command reports
+        // success.
+        return true;
+      }
+
+      Transform dirT = null;
+      SiteTransform setTransform = null;
+      int qqUnits = -1;
+      Transaction gr0 = Holder125.CreateTransaction(DocumentProvider.GetDocument(UiDocumentProvider.GetActiveUIDocument(Holder394.GetApplication(m_revit))));
+
+      try
+      {
+        TransactionStatus gs0 = TransactionStarter.Start(gr0, "Add Control Points");
+
+        // Yes is a single pick, OK is typed coordinates, Retry is repeated picks, and Ignore is
+        // grid intersections. The form is shown again after each pass until another result ends
+        // the loop.
+        while (dr == DialogResult.Yes || dr == DialogResult.OK || dr == DialogResult.Retry || dr == DialogResult.Ignore)
+        {
+          //the control pt to place
+          var bcp = af.ControlPointType;
+
+          ControlPointPlacer.Apply(bcp, RevitConstants.NormalizeDescription(Holder235.GetDescription(bcp)));
+
+          XYZ selectedLoc = Holder306.GetOrigin();
+          bool esc1 = false;
+
+          if (dr == DialogResult.Yes || dr == DialogResult.OK)
+          {
+            if (dr == DialogResult.Yes)
+            {
+              string question = "Use Workplane based snapping, or Element based?";
+              string title = "Snap Style";
+              List<string> l1 = StringListFactory.Create();
+              ListAppender.Append(l1, "Workplane");
+              ListAppender.Append(l1, "Element");
+              int TaskDialogResult = UserPrompt.ShowOptions(question, title, l1);
+              if (TaskDialogResult == -1)
+              {
+                esc1 = true;
+              }
+              else
+              {
+                RevitConstants.PickPoint(Holder394.GetApplication(m_revit), TaskDialogResult, "Select a location to place Control Point:", out selectedLoc, out esc1);
+              }
+            }
+
+            else if (dr == DialogResult.OK)
+            {
+              string qks = "";
+              while (qks != null)
+              {
+                // The workplane is asked for only once per command run; later passes reuse the
+                // first choice.
+                if (dirT == null && setTransform == null)
+                {
+                  //show the select workplane form
+                  LevelTreeForm awp = new LevelTreeForm(doc, false);
+                  //show the select workplane
+                  if (Holder272.ShowDialog(awp) == DialogResult.OK)
+                  {
+                    //get the selected node
+                    TreeView twp = awp.TV_WorkPlanes;
+                    if (TreeNodeTagReader.GetSelectedNode(twp) != null)
+                    {
+                      // A tree node tag holds either a Transform or a SiteTransform, so at most
+                      // one of these is non-null and the other stays null.
+                      dirT = Holder232.GetTag(TreeNodeTagReader.GetSelectedNode(twp)) as Transform;
+                      setTransform = Holder232.GetTag(TreeNodeTagReader.GetSelectedNode(twp)) as SiteTransform;
+                    }
+                  }
+                  else
+                  {
+                    qks = null;
+                  }
+                }
+
+                // -1 means no unit chosen yet; after the first choice the same unit is used for
+                // every later entry in this run.
+                if (qqUnits == -1)
+                {
+                  string question = "Entered values will be in what unit of measure?";
+                  string title = "Unit value";
+                  List<string> l1 = StringListFactory.Create();
+                  ListAppender.Append(l1, "Decimal Feet");
+                  ListAppender.Append(l1, "Decimal Inches");
+                  ListAppender.Append(l1, "Decimal Yards");
+                  ListAppender.Append(l1, "Meters");
+                  ListAppender.Append(l1, "Milimeters");
+                  ListAppender.Append(l1, "Centimeters");
+                  ListAppender.Append(l1, "US Survey Ft");
+                  qqUnits = UserPrompt.ShowOptions(question, title, l1);
+
+                  if (qqUnits == -1)
+                  {
+                    qks = null;
+                  }
+                }
+
+                if (qks != null)
+                {
+                  // The previous entry text is passed back as the default, so a bad entry can be
+                  // edited rather than retyped.
+                  qks = UserPrompt.ShowInput("Enter Control point location in X,Y,Z (ENH) format:", "Place Control Point", qks);
+
+                  if (!Holder414.IsNullOrEmpty(qks))
+                  {
+                    string[] ptTxt = Holder386.Split(qks, ",");
+                    // Input needs exactly three comma-separated values; any other count, or a
+                    // value that fails to parse, ends the prompt without a location.
+                    if (ptTxt.Length == 3)
+                    {
+                      try
+                      {
+                        selectedLoc = XyzFactory.Create(RevitConstants.ConvertToFeet(qqUnits, DoubleParser.Parse(ptTxt[0], ComparisonOptions.GetCulture())), RevitConstants.ConvertToFeet(qqUnits, DoubleParser.Parse(ptTxt[1], ComparisonOptions.GetCulture())), RevitConstants.ConvertToFeet(qqUnits, DoubleParser.Parse(ptTxt[2], ComparisonOptions.GetCulture())));
+                        qks = null;
+                      }
+                      catch { qks = null; }
+                    }
+                  }
+                  else
+                  {
+                    qks = null;
+                  }
+                }
+              }
+            }
+
+            //only continue when a location was set
+            if (RevitConstants.Compare(Holder306.GetOrigin(), selectedLoc) != 0)
+            {
+              //if the picked point is on a 2d plane
+              if (dirT != null) { selectedLoc = PointFactory.Apply(dirT, selectedLoc); }
+
+              //if the selected xyz uses a site transform
+              else if (setTransform != null)
+              {
+                Matrix3D mtx = setTransform.Matrix;
+                MatrixNormalizer.Normalize(ref mtx);
+                // The site matrix is normalized before use, and the point is transformed as a WPF
+                // Point3D and then turned back into an XYZ.
+                Point3D itemP = SingletonHolder67.Transform(new Point3D(Holder057.GetX(selectedLoc), Holder131.GetY(selectedLoc), ElevationReader.GetZ(selectedLoc)), mtx);
+                selectedLoc = XyzFactory.Create(Point3DXReader.GetX(ref itemP), Holder257.GetY(ref itemP), Holder183.GetZ(ref itemP));
+              }
+
+              Holder036.SetLocation(bcp, selectedLoc);
+              XYZ loc = ControlPointLocationReader.GetLocation(bcp);
+
+              // Points already in the host or building control points are not placed again.
+              if (RevitConstants.IndexOf(loc, bldgListAll) == -1)
+              {
+                conversion = ControlPointElevationReader.Read(bcp);
+                // The next point number is the current sequence value plus one; for example, a
+                // sequence of 12 shows 13 as the next number in the form.
+                conversion = conversion + 1;
+                af.NextPointNumber = DoubleFormatter.Format(ref conversion);
+                FamilySymbol fsyw1 = RevitConstants.FindSymbol(RevitConstants.GetFamilySymbols(doc), "Control Pt");
+                if (null != fsyw1)
+                {
+                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(loc, fsyw1, doc, ControlPointLevelReader.GetLevel(bcp), Holder235.GetDescription(bcp), ControlPointNumberReader.GetNumber(bcp), "");
+                  RevitConstants.FinishUpdate(doc);
+                  Holder082.Add(bldgListAll, loc);
+                }
+              }
+            }
+          }
+          else if (dr == DialogResult.Retry)
+          {
+            string question = "Use Workplane based snapping, or Element based?";
+            string title = "Snap Style";
+            List<string> l1 = StringListFactory.Create();
+            ListAppender.Append(l1, "Workplane");
+            ListAppender.Append(l1, "Element");
+            int TaskDialogResult = UserPrompt.ShowOptions(question, title, l1);
+
+            if (TaskDialogResult == -1)
+            {
+              esc1 = true;
+            }
+
+            // Picking repeats until ESC, placing one point per pick with the same control point
+            // settings.
+            while (false == esc1)
+            {
+              RevitConstants.PickPoint(Holder394.GetApplication(m_revit), TaskDialogResult, "Select a location to place Control Point(ESC to finish):", out selectedLoc, out esc1);
+              if (!esc1)
+              {
+                Holder036.SetLocation(bcp, selectedLoc);
+                XYZ loc = ControlPointLocationReader.GetLocation(bcp);
+
+                if (RevitConstants.IndexOf(loc, bldgListAll) == -1)
+                {
+                  conversion = ControlPointElevationReader.Read(bcp);
+                  conversion = conversion + 1;
+                  af.NextPointNumber = DoubleFormatter.Format(ref conversion);
+                  FamilySymbol fsyw2 = RevitConstants.FindSymbol(RevitConstants.GetFamilySymbols(doc), "Control Pt");
+                  if (null != fsyw2)
+                  {
+                    FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(loc, fsyw2, doc, bcp);
+                    RevitConstants.FinishUpdate(doc);
+                    // Unlike the single-pick path, this path writes the new sequence value back to
+                    // the control point after each placement.
+                    ControlPointSequenceWriter.Write(bcp, conversion);
+                    Holder082.Add(bldgListAll, loc);
+                  }
+                }
+              }
+            }
+          }
+          else if (dr == DialogResult.Ignore)
+          {
+            ///==============================
+            ///Grid extractor
+            string question = "Append Grid Line names to the description?";
+            string title = "Grid Description";
+            List<string> l1 = StringListFactory.Create();
+            ListAppender.Append(l1, "Yes");
+            ListAppender.Append(l1, "No");
+            int gridDesc = UserPrompt.ShowOptions(question, title, l1);
+
+            string question2 = "Use Grid elevations(commonly 0), specify custom elevation, or set elevations to a specific Levels elevation?";
+            string title2 = "Elevation";
+            List<string> l2 = StringListFactory.Create();
+            ListAppender.Append(l2, "Grid");
+            ListAppender.Append(l2, "Custom");
+            ListAppender.Append(l2, "Choose Level");
+            int gridElevation = UserPrompt.ShowOptions(question2, title2, l2);
+
+            double overrideElev = -999999;
+
+            string sUqX = "";
+
+            if (gridElevation == 1)
+            {
+              // The workplane and unit choices are shared with the typed-coordinate path, so once
+              // chosen in this session they are not asked for again.
+              if (dirT == null && setTransform == null)
+              {
+                //show the select workplane form
+                LevelTreeForm awp = new LevelTreeForm(doc, false);
+                //show the select workplane
+                if (Holder272.ShowDialog(awp) == DialogResult.OK)
+                {
+                  //get the selected node
+                  TreeView twp = awp.TV_WorkPlanes;
+                  if (TreeNodeTagReader.GetSelectedNode(twp) != null)
+                  {
+                    dirT = Holder232.GetTag(TreeNodeTagReader.GetSelectedNode(twp)) as Transform;
+                    setTransform = Holder232.GetTag(TreeNodeTagReader.GetSelectedNode(twp)) as SiteTransform;
+                  }
+                }
+                else
+                {
+                  // Cancelling the workplane form skips the custom elevation, and the grid points
+                  // keep their own elevations.
+                  sUqX = null;
+                }
+              }
+
+              if (qqUnits == -1)
+              {
+                string question3 = "Elevation value will be in what unit of measure?";
+                string title3 = "Unit value";
+                List<string> l3 = StringListFactory.Create();
+                ListAppender.Append(l3, "Decimal Feet");
+                ListAppender.Append(l3, "Decimal Inches");
+                ListAppender.Append(l3, "Decimal Yards");
+                ListAppender.Append(l3, "Meters");
+                ListAppender.Append(l3, "Milimeters");
+                ListAppender.Append(l3, "Centimeters");
+                ListAppender.Append(l3, "US Survey Ft");
+                qqUnits = UserPrompt.ShowOptions(question3, title3, l3);
+
+                if (qqUnits == -1)
+                {
+                  sUqX = null;
+                }
+              }
+
+              if (sUqX != null)
+              {
+                bool success;
+                do
+                {
+                  sUqX = UserPrompt.ShowInput("Enter elevation value for grid points.", "Custom Elevation", "");
+                  // This repeats until the text parses, with no way out, even if the input box is
+                  // cancelled.
+                  success = SingletonHolder43.TryParse(sUqX, ref wrkElev);
+                }
+                while (!success);
+
+                //update wrkElev based on the selected Length unit
+                wrkElev = RevitConstants.ConvertToFeet(qqUnits, wrkElev);
+
+                // The custom elevation is in the entered unit and relative to the chosen
+                // workplane; it is converted to feet first, then moved through the workplane or
+                // site transform, taking only the resulting Z.
+                if (null != dirT)
+                {
+                  // update wrkElev based on wrkplane solution
+                  wrkElev = ElevationReader.GetZ(PointFactory.Apply(dirT, XyzFactory.Create(0, 0, wrkElev)));
+                }
+                else if (null != setTransform)
+                {
+                  // update wrkElev based on the site transform solution
+                  Matrix3D mtx = setTransform.Matrix;
+                  MatrixNormalizer.Normalize(ref mtx);
+                  Point3D itemP = SingletonHolder67.Transform(new Point3D(0, 0, wrkElev), mtx);
+                  wrkElev = Holder183.GetZ(ref itemP);
+                }
+
+                //override default value
+                overrideElev = wrkElev;
+              }
+            }
+            else if (gridElevation == 2)
+            {
+              //this will prompt to pick a level
+              List<double> aElevations = Holder220.CreateDoubleList();
+              List<string> aLevels = StringListFactory.Create();
+
+              foreach (Level lvl in Holder134.ToElements(Holder060.OfClass(Holder426.Filter(ElementCollectorFactory.Create(doc)), Holder331.TypeFromHandle(typeof(Level).TypeHandle))))
+              {
+                double elev = lvl.Elevation;
+                ListAppender.Append(aLevels, ElementNameReader.GetName(lvl) + " (" + NumberFormatter.Format(ref elev, "00.#") + "FT)");
+                Holder122.Add(aElevations, lvl.Elevation);
+              }
+
+              ListSelectionOptions box = new ListSelectionOptions();
+              DialogTitleSetter.SetTitle(box, "Select Level:");
+              box.VisibleItemCount = 20;
+              ListBoxItemsSetter.SetItems(box.ItemList, aLevels);
+
+              IWin32Window hWin = Holder011.CreateWindow(HandleProvider.GetMainWindowHandle(Holder378.GetCurrentProcess()));
+
+              DialogResult dialogResult = Holder158.ShowDialog(box, hWin);
+              if (Holder207.Count(box.SelectedItems) == 0)
+              {
+                // Choosing no level ends the whole command here; the transaction is committed with
+                // whatever was placed in earlier passes, and the folder and numbering settings
+                // below are not saved.
+                TransactionStatus status = Holder346.Commit(gr0);
+
+                return true;
+              }
+
+              int index = Holder109.IndexOf(aLevels, Holder267.GetAt(box.SelectedItems, 0));
+              overrideElev = DoubleListItemReader.Get(aElevations, index);
+            }
+
+            List<Grid> grds = Holder401.CreateGridList();
+            List<XYZ> gridPoints = XyzListFactory.Create();
+
+            List<string> cpg = StringListFactory.Create();
+
+            ISelectionFilter selFilter = Holder303.CreateGridFilter();
+
+            foreach (Reference r2 in Holder243.PickObjects(Holder071.GetSelection(UiDocumentProvider.GetActiveUIDocument(Holder394.GetApplication(m_revit))), ObjectType.Element, selFilter, "Please select Grid Lines. ESC for Cancel."))
+            {
+              try
+              {
+                Holder033.Add(grds, RevitConstants.GetElement(r2, doc) as Grid);
+              }
+              catch { }
+            }
+
+            ///==============================================
+            ///find intersections in grid lines, skipping any duplicate intersections
+            ///between grids since those points already exist
+
+            for (int pt = 0; pt < Holder328.Count(grds) - 1; pt++)
+            {
+              string gridName = ElementNameReader.GetName(Holder229.GetAt(grds, pt));
+              Curve crvA = CurveReader.GetCurve(Holder229.GetAt(grds, pt));
+
+              if (!CurveNullChecker.AreEqual(null, crvA))
+              {
+                double checkX0 = 0;
+
+                for (int pt2 = pt + 1; pt2 < Holder328.Count(grds); pt2++)
+                {
+                  try
+                  {
+                    string gridName2 = ElementNameReader.GetName(Holder229.GetAt(grds, pt2));
+                    Curve crvB = CurveReader.GetCurve(Holder229.GetAt(grds, pt2));
+
+                    IntersectionResultArray ira = IntersectionResultArrayFactory.Create();
+                    SetComparisonResult src = CurveComparer.Intersect(crvA, crvB, ref ira);
+
+                    List<IntersectionResult> iraL = SingletonHolder64.ToList(ira);
+                    Func<IntersectionResult, XYZ> u = ir => ir.XYZPoint;
+
+                    // Only Disjoint and Overlap results are read for points; any other comparison
+                    // result adds nothing for this grid pair.
+                    if (src == SetComparisonResult.Disjoint || src == SetComparisonResult.Overlap)
+                    {
+                      foreach (XYZ p3 in iraL.Select(u))
+                      {
+                        // A point shared by three or more grids is added once, so cpg gets one
+                        // name per kept point and stays index-aligned with gridPoints.
+                        if (RevitConstants.IndexOf(p3, gridPoints) == -1)
+                        {
+                          Holder082.Add(gridPoints, p3);
+
+                          if (gridDesc == 0)
+                          {
+                            if (!Holder414.IsNullOrEmpty(gridName))
+                            {
+                              // When the first grid name parses as a number, the pair is written
+                              // as the other name first, so a letter grid leads a numbered one in
+                              // the description.
+                              if (!SingletonHolder43.TryParse(gridName, ref checkX0))
+                              {
+                                ListAppender.Append(cpg, Holder284.Concat(gridName, "-", gridName2));
+                              }
+                              else
+                              {
+                                ListAppender.Append(cpg, Holder284.Concat(gridName2, "-", gridName));
+                              }
+                            }
+                            else
+                            {
+                              if (!Holder414.IsNullOrEmpty(gridName2))
+                              {
+                                ListAppender.Append(cpg, gridName2);
+                              }
+                              else
+                              {
+                                // An empty entry is still appended so cpg keeps one entry per
+                                // point; the lookup by point index relies on that.
+                                ListAppender.Append(cpg, "");
+                              }
+                            }
+                          }
+                        }
+                      }
+                    }
+                  }
+                  catch { }
+                }
+              }
+            }
+
+            FamilySymbol fsyw = RevitConstants.FindSymbol(RevitConstants.GetFamilySymbols(doc), "Control Pt");
+            if (null != fsyw)
+            {
+              for (int pt = 0; pt < Holder376.Count(gridPoints); pt++)
+              {
+                // -999999 marks that no custom or level elevation was chosen; any other value
+                // replaces every grid point's Z before the duplicate check.
+                if (overrideElev != -999999)
+                {
+                  Holder352.SetAt(gridPoints, pt, XyzFactory.Create(Holder057.GetX(ListItemGetter.Get(gridPoints, pt)), Holder131.GetY(ListItemGetter.Get(gridPoints, pt)), overrideElev));
+                }
+
+                // The point is compared after the elevation override, so a grid point that matches
+                // an existing control point at the new Z is skipped.
+                if (RevitConstants.IndexOf(ListItemGetter.Get(gridPoints, pt), bldgListAll) == -1)
+                {
+                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(ListItemGetter.Get(gridPoints, pt), fsyw, doc, ControlPointLevelReader.GetLevel(bcp), Holder196.Concat(Holder235.GetDescription(bcp), gridDesc == 0 ? Holder267.GetAt(cpg, pt) : ""), ControlPointNumberReader.GetNumber(bcp), Holder278.Read(bcp));
+                  Holder082.Add(bldgListAll, ListItemGetter.Get(gridPoints, pt));
+                  // The sequence advances only when an instance is created, so skipped duplicates
+                  // do not consume a number.
+                  ControlPointSequenceWriter.Write(bcp, ControlPointElevationReader.Read(bcp) + 1);
+                }
+              }
+
+              RevitConstants.FinishUpdate(doc);
+              double nextNumber = ControlPointElevationReader.Read(bcp);
+              af.NextPointNumber = DoubleFormatter.Format(ref nextNumber);
+            }
+          }
+
+          dr = Holder272.ShowDialog(af);
+        }
+
+        Holder008.Save(ActiveUserKeyProvider.GetKey(), af.SearchKey);
+        Holder155.Flush(ActiveUserKeyProvider.GetKey());
+
+        //lets store the last use folder
+        if (!Holder414.IsNullOrEmpty(af.SearchKey))
+        {
+          if (!Holder024.Contains(mnr.ControlPointFolders, af.SearchKey))
+          {
+            ListAppender.Append(mnr.ControlPointFolders, af.SearchKey);
+            Holder204.SetList(mnr.ListValues, ProjectParameterWriter.ControlPointsKey, mnr.ControlPointFolders);
+          }
+        }
+        // The last number used is stored as the start for the next run; with no point placed in
+        // this run, conversion is still 1.
+        Holder269.SetValue(mnr.IntValues, ProjectParameterWriter.CurrentLevelKey, Holder106.ToInt(conversion));
+        mnr.Save();//save properties
+
+        // The command's own group is only assimilated after this method returns, so settings and
+        // placed points commit together.
+        TransactionStatus gs1 = Holder346.Commit(gr0);
+      }
+      finally
+      {
+        if (null != gr0)
+        {
+          {
+            DisposeHelper.Dispose(gr0);
+          }
+        }
+      }
+      return true;
+    }
+
+    #endregion methods
+  }
+}

@@ -1,0 +1,555 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Support;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace PelviDex
+{
+    [Transaction(TransactionMode.Manual)]
+    [Regeneration(RegenerationOption.Manual)]
+    public class CmdLocateDuplicates : IExternalCommand
+    {
+        public static string path_;
+        ExternalCommandData m_revit = null;
+        
+        public Result Execute(ExternalCommandData cmdData, ref string msg, ElementSet elems)
+        {
+            // The license check runs before any transaction is created, so an unlicensed run
+            // leaves the document untouched.
+            if (RevitMainApp.ModuleSecurity.IsLicensed() != true)
+            {
+                msg = "License could not be found.";
+                return Result.Failed;
+            }
+            m_revit = cmdData;
+            Result istat = Result.Succeeded;
+            
+            Transaction ThisTran = RevitHelpers.Holder125.CreateTransaction(RevitHelpers.DocumentProvider.GetDocument(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit))));
+            try
+            {
+                // Every renumber and delete made during the command runs inside this one
+                // transaction, so a rollback undoes all of them together.
+                TransactionStatus ts = RevitHelpers.TransactionStarter.Start(ThisTran, "Locate Duplicate Points");
+                try
+                {
+                    if (RevitHelpers.RevitConstants.ShouldRegenerate(RevitHelpers.DocumentProvider.GetDocument(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit)))))
+                    {
+                        RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit))));
+                    }
+                    int iDupes = RevitHelpers.Holder290.LocateDuplicates(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit)));
+                }
+                catch (Exception ex)
+                {
+                    msg = RevitHelpers.Holder358.GetMessage(ex);
+                    istat = Result.Failed;
+                }
+                // Commit only when no exception reached the catch above. Otherwise roll back,
+                // which discards every edit made through the duplicate dialogs as well.
+                if (Result.Succeeded == istat)
+                {
+                    TransactionStatus st1 = RevitHelpers.Holder346.Commit(ThisTran);
+                }
+                else
+                {
+                    TransactionStatus st1 = RevitHelpers.Holder096.RollBack(ThisTran);
+                }                
+            }
+            finally
+            {
+                if (null != ThisTran)
+                {
+                    RevitHelpers.DisposeHelper.Dispose(ThisTran);
+                }
+            }
+            return istat;
+        }
+        public static int LocateDupes(UIDocument doc)
+        {
+            // Done stays false until one of the exit paths below sets it. That includes the early
+            // returns for "no points" and "no duplicates".
+            RevitHelpers.CommandState.Done = false;
+            List<Element> AllpointLocations = RevitHelpers.ElementCollector2.CollectPoints(RevitHelpers.DocumentProvider.GetDocument(doc), false, true);
+            if (RevitHelpers.Holder101.Count(AllpointLocations) == 0)
+            {
+                DialogResult dr29 = RevitHelpers.MessageDisplay.Show("No Point locations found, thus no duplicates check could be performed.");
+                RevitHelpers.CommandState.Done = true;
+                // -1 means no check could be made, which is distinct from a count of remaining
+                // duplicates.
+                return -1;
+            }
+            int counter = 0;
+            List<Element> OrderedDML = RevitHelpers.ElementListFactory.Create();
+            List<string> PreviousPointNums = RevitHelpers.StringListFactory.Create();
+            List<string> ListOfCurrentPointNums = RevitHelpers.StringListFactory.Create();
+            // OrderedDML and PreviousPointNums are filled together and must stay index-aligned.
+            // Index i in one always refers to the same element as index i in the other, and every
+            // later lookup depends on that.
+            foreach (Element dml in AllpointLocations)
+            {
+                try
+                {
+                    double dNew = 0;
+                    string sPointNumber = RevitHelpers.ParameterStringReader.Read(RevitHelpers.RevitConstants.LookupParameter("PointNumber", dml));
+                    if (!RevitHelpers.Holder414.IsEmpty(sPointNumber))
+                    {
+                        // Only numbers whose second split part parses as a number can be flagged
+                        // as duplicates. Points with non-numeric suffixes are still recorded
+                        // below, so they keep the two lists aligned and block those names from
+                        // reuse.
+                        if (RevitHelpers.SingletonHolder43.TryParse(RevitHelpers.Holder267.GetAt(RevitHelpers.Holder154.Split(sPointNumber), 1), ref dNew))
+                        {
+                            // A number counts as duplicated the second time it is seen. The inner
+                            // check keeps each duplicated number only once in
+                            // ListOfCurrentPointNums, however many points share it.
+                            if (PreviousPointNums.Contains(sPointNumber, RevitHelpers.ComparerProvider.Get()))
+                            {
+                                if (!ListOfCurrentPointNums.Contains(sPointNumber, RevitHelpers.ComparerProvider.Get()))
+                                {
+                                    RevitHelpers.ListAppender.Add(ListOfCurrentPointNums, sPointNumber);
+                                }
+                            }
+                        }
+                        // Points with an empty number are skipped entirely. They never enter
+                        // either list and can never be renumbered or deleted here.
+                        RevitHelpers.ListAdder.Add(OrderedDML, dml);
+                        RevitHelpers.ListAppender.Add(PreviousPointNums, sPointNumber);
+                        counter++;
+                    }
+                }
+                catch (Exception) 
+                {
+                    
+                }
+                
+            }
+            // ListOfCurrentPointNums empty means every non-empty number was unique.
+            if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) == 0)
+            {
+                DialogResult dr68 = RevitHelpers.MessageDisplay.Show("No duplicates were found.");
+                RevitHelpers.CommandState.Done = true;
+                return -1;
+            }
+            int ccon = RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+            string sMsg = RevitHelpers.Holder196.Concat(RevitHelpers.FormatIndex.Format(ref ccon), " duplicates detected:  Would you like Manual or Automatic renumbering.");
+            string sTitle = "Duplicates";
+            List<string> sButtons = RevitHelpers.StringListFactory.Create();
+            RevitHelpers.ListAppender.Add(sButtons, RevitHelpers.ManualStyleProvider.GetText());
+            RevitHelpers.ListAppender.Add(sButtons, "Automatic");
+            int dmt = RevitHelpers.UserPrompt.ShowButtons(sMsg, sTitle, sButtons);
+            // 1 is the second button, "Automatic". Any other answer falls through to the manual
+            // dialog loop below.
+            if (dmt == 1)
+            {
+                for (int npp = 0; npp < RevitHelpers.Holder207.Count(ListOfCurrentPointNums); npp++)
+                {
+                    string sOg = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, npp);
+                    List<string> splt = RevitHelpers.Holder154.Split(sOg);
+                    double dlast = RevitHelpers.DoubleParser.Parse(RevitHelpers.Holder267.GetAt(splt, 1));
+                    List<Element> ElementsToRenumber = RevitHelpers.ElementListFactory.Create();
+                    //  Get the old duplicate Points.
+                    for (int nbg = 0; nbg < RevitHelpers.Holder207.Count(PreviousPointNums); nbg++)
+                    {
+                        if (RevitHelpers.Holder147.AreEqual(RevitHelpers.ProjectLocationNameReader.Read(RevitHelpers.Holder267.GetAt(PreviousPointNums, nbg)), RevitHelpers.ProjectLocationNameReader.Read(sOg)))
+                        {
+                            RevitHelpers.ListAdder.Add(ElementsToRenumber, RevitHelpers.Holder280.GetAt(OrderedDML, nbg));
+                        }
+                    }
+                    //  Order the Points by their element id.
+                    RevitHelpers.SingletonHolder204.Sort(ElementsToRenumber, (e1, e2) => RevitHelpers.TextComparer.Compare(RevitHelpers.Holder053.AsText(RevitHelpers.ElementIdConverter.GetId(e1)), RevitHelpers.Holder053.AsText(RevitHelpers.ElementIdConverter.GetId(e2))));
+                    //  skipping first subsidiary Point.
+                    for (int num3 = 1; num3 < RevitHelpers.Holder101.Count(ElementsToRenumber); num3++)
+                    {
+                        //  Increment the Point name
+                        double dCounter = dlast + 1;
+                        // Probe upward from the current number plus one until the prefixed name is
+                        // unused. Example: prefix "A", original A5, with A6 already taken, gives
+                        // A7. Because each new name is written back into PreviousPointNums below,
+                        // the next duplicate probes past it too.
+                        while (PreviousPointNums.Contains(RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)), RevitHelpers.ComparerProvider.Get()))
+                        {
+                            dCounter += 1;
+                        }
+                        try
+                        {
+                            Parameter ThisParameter = null;
+                            // A point nested in a family has its number held on the outermost
+                            // host. The host parameter named by the point's LinkedParam value is
+                            // the one set. A nested point with an empty LinkedParam gets no
+                            // parameter written.
+                            Element PointElem = RevitHelpers.Holder058.GetSuperComponent(RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3) as FamilyInstance);
+                            if (PointElem != null)
+                            {
+                                string sPar = RevitHelpers.RevitConstants.GetText(RevitHelpers.RevitConstants.LookupParameter("LinkedParam", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3)));
+                                if (!RevitHelpers.Holder414.IsEmpty(sPar))
+                                {
+                                    FamilyInstance m1 = PointElem as FamilyInstance;
+                                    while (m1 != null && RevitHelpers.Holder058.GetSuperComponent(m1) != null)
+                                    {
+                                        PointElem = RevitHelpers.Holder058.GetSuperComponent(m1);
+                                        m1 = PointElem as FamilyInstance;
+                                    }
+                                    Parameter par = RevitHelpers.RevitConstants.LookupParameter(sPar, PointElem);
+                                    if (par != null)
+                                    {
+                                        ThisParameter = par;
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                ThisParameter = RevitHelpers.RevitConstants.LookupParameter("PointNumber", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3));
+                            }
+                            if (ThisParameter != null)
+                            {
+                                bool lpt = RevitHelpers.ParamStringSetter.Set(ThisParameter, RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)));
+                            }
+                            // The new name is recorded even when no parameter was set, so the name
+                            // is never handed out twice in this run. The OrderedDML index locates
+                            // the matching slot in PreviousPointNums.
+                            RevitHelpers.Holder4112.SetItem(PreviousPointNums, RevitHelpers.Singleton235.IndexOf(OrderedDML, RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3)), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)));
+                        }
+                        catch (Exception ex)
+                        {
+                            // A failure on one point is reported and the loop moves on to the
+                            // remaining duplicates.
+                            DialogResult dl4 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", RevitHelpers.Holder358.GetMessage(ex)));
+                        }
+                    }
+                }
+
+                // Regenerate so the model reflects all renumbered values before the summary
+                // message.
+                RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(doc));
+                DialogResult dl70 = RevitHelpers.MessageDisplay.Show("All Duplicates Resolved.");
+                RevitHelpers.CommandState.Done = true;
+                return 0;
+            }
+
+            // The manual pass starts on the first duplicated number and zooms to the first point
+            // carrying it.
+            RevitHelpers.SingletonHolder395.ShowElement(doc, RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.Holder109.IndexOf(PreviousPointNums, RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0))));
+            int onm = 0;
+            double dActualPNtValue = 0.0;
+            // Deleted points get the values -1000, -999 and so on, formatted without a prefix.
+            // These can never equal a prefixed point number, so a deleted slot never matches a
+            // duplicate or blocks a new number.
+            double dRemovedValue = -1000;
+            string sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0);
+            List<string> sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+            List<int> duplicates = RevitHelpers.Holder240.Create();
+            int msn = 0;
+            string sLastPntNum = sCurrentPntNum;
+            double df16 = -1;
+
+            // duplicates holds indexes into OrderedDML and PreviousPointNums for every point
+            // sharing the current number. msn selects which of them is shown.
+            for (int num11 = 0; num11 < RevitHelpers.Holder207.Count(PreviousPointNums); num11++)
+            {
+                if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, num11), sCurrentPntNum))
+                {
+                    RevitHelpers.IntListAdder.Add(duplicates, num11);
+                }
+            }
+
+            //  launch form to resolve duplicates.
+            ccon = RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+            int iShown = msn + 1;
+            int iDupCount = RevitHelpers.Holder314.Count(duplicates);
+            string sHeader = RevitHelpers.StringArrayJoiner.Join(new string[] { "Current Duplicate #", RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0), " (", RevitHelpers.FormatIndex.Format(ref ccon), ")-(", RevitHelpers.FormatIndex.Format(ref iShown), "/", RevitHelpers.FormatIndex.Format(ref iDupCount), ")" });
+            List<string> sHolder = RevitHelpers.StringListFactory.Create();
+            RevitHelpers.ListAppender.Add(sHolder, "Renumber");
+            RevitHelpers.ListAppender.Add(sHolder, "Delete");
+            RevitHelpers.ListAppender.Add(sHolder, "Next #)");
+            RevitHelpers.ListAppender.Add(sHolder, "(Prev #");
+            RevitHelpers.ListAppender.Add(sHolder, "Cancel");
+            RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0)), ")"));
+            RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0))));
+            // Button indexes follow the list order: 0 Renumber, 1 Delete, 2 next number, 3
+            // previous number, 4 Cancel, 5 next point, 6 previous point.
+            int mng = RevitHelpers.UserPrompt.ShowButtons(sHeader, "Locate Duplicates:", sHolder);
+            double dNextPoint = 0.0;
+            // The loop ends on Cancel (4) or -1.
+            while (mng != 4 && mng != -1)
+            {
+                //  On Renumber the point passed will always be the current duplicate of the current point number.
+                if (mng == 0)
+                {
+                    // df16 is -1 until the first successful renumber. After that, each prompt
+                    // offers one more than the last number used. Example: after entering 12, the
+                    // next prompt suggests 13.
+                    if (df16 > -1)
+                    {
+                        df16++;
+                    }
+                    bool llx = RevitHelpers.SingletonHolder43.TryParse(RevitHelpers.UserPrompt.AskInput("New Location Point #:", "Autodesk Point Layout", (df16 > -1) ? RevitHelpers.DoubleFormatter.Format(ref df16) : ""), ref dNextPoint);
+
+                    // A value of zero is treated as no new number, and the dialog is shown again
+                    // unchanged.
+                    if (dNextPoint != 0)
+                    {
+                        //  can't allow Points with the same number as one that already exists.
+                        dActualPNtValue = RevitHelpers.NumberNormalizer.Normalize(dNextPoint);
+
+                        int csr = 0;
+                        for (csr = 0; csr < RevitHelpers.Holder207.Count(PreviousPointNums); csr++)
+                        {
+                            // The new name is checked against every recorded point, including
+                            // those already renumbered in this run. Entries for deleted points
+                            // carry no prefix, so they never match here.
+                            if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, csr), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue))))
+                            {
+                                break;
+                            }
+                        }
+
+                        if (csr < RevitHelpers.Holder207.Count(PreviousPointNums))
+                        {
+                            DialogResult dr04 = RevitHelpers.MessageDisplay.Show(RevitHelpers.MessageFormatter.Concat("Invalid # entered, ", RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue), " is already in use."));
+                        }
+                        else
+                        {
+                            try
+                            {
+                                Parameter sFinished = null;
+                                // Nested points are resolved the same way as in the automatic
+                                // pass: their number is set on the outermost host through the
+                                // parameter named by LinkedParam.
+                                Element PointElem = RevitHelpers.Holder058.GetSuperComponent(RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)) as FamilyInstance);
+                                if (PointElem != null)
+                                {
+                                    string sParm = RevitHelpers.RevitConstants.GetText(RevitHelpers.RevitConstants.LookupParameter("LinkedParam", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
+                                    if (!RevitHelpers.Holder414.IsEmpty(sParm))
+                                    {
+                                        FamilyInstance m2 = PointElem as FamilyInstance;
+                                        while (m2 != null && RevitHelpers.Holder058.GetSuperComponent(m2) != null)
+                                        {
+                                            PointElem = RevitHelpers.Holder058.GetSuperComponent(m2);
+                                            m2 = PointElem as FamilyInstance;
+                                        }
+                                        Parameter par = RevitHelpers.RevitConstants.LookupParameter(sParm, PointElem);
+                                        if (par != null)
+                                        {
+                                            sFinished = par;
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    sFinished = RevitHelpers.RevitConstants.LookupParameter("PointNumber", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)));
+                                }
+                                if (sFinished != null)
+                                {
+                                    bool lny = RevitHelpers.ParamStringSetter.Set(sFinished, RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
+                                }
+                                RevitHelpers.Holder4112.SetItem(PreviousPointNums, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
+                                df16 = dActualPNtValue;
+                                // With more than two points sharing the number, one is dropped
+                                // from duplicates and the rest are still duplicates. With exactly
+                                // two, changing one leaves the other unique, so the number itself
+                                // leaves ListOfCurrentPointNums.
+                                if (RevitHelpers.Holder314.Count(duplicates) > 2)
+                                {
+                                    RevitHelpers.SingletonHolder108.RemoveAt(duplicates, msn);
+                                    // msn wraps to the first point when the removed entry was the
+                                    // last one.
+                                    if (msn >= RevitHelpers.Holder314.Count(duplicates))
+                                    {
+                                        msn = 0;
+                                    }
+                                }
+                                else
+                                {
+                                    RevitHelpers.StringListRemover.Remove(ListOfCurrentPointNums, RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm));
+                                    // onm wraps to the first number when the removed entry was the
+                                    // last one in the list.
+                                    if (onm == RevitHelpers.Holder207.Count(ListOfCurrentPointNums))
+                                    {
+                                        onm = 0;
+                                    }
+                                    // When the list is now empty, sCurrentPntNum is left as is,
+                                    // and the check after the button handling ends the loop.
+                                    if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
+                                    {
+                                        sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
+                                        sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                                    }
+                                }
+                                RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(doc));
+                            }
+                            catch (Exception m6)
+                            {
+                                DialogResult dl81 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", RevitHelpers.Holder358.GetMessage(m6)));
+                            }
+                        }
+
+                    }
+                }   //  End Renumber Button.
+                else if (mng == 1)
+                {
+                    //  On Delete, the point passed will always be the current duplicate of the current point number.
+                    try
+                    {
+                        FamilyInstance PointElem = RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)) as FamilyInstance;
+                        Element parentelem = RevitHelpers.Holder058.GetSuperComponent(PointElem);
+                        // A nested point cannot be deleted from the project, so only a message is
+                        // shown and nothing changes.
+                        if (parentelem != null)
+                        {
+                            DialogResult drq2 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder284.Concat("That location point is embeded within a family, you will have to manually delete it from the family: ", RevitHelpers.ElementNameReader.GetName(RevitHelpers.Holder058.GetSuperComponent(PointElem)), "."));
+                        }
+                        else
+                        {
+                            ICollection<ElementId> QRLcns = RevitHelpers.Singleton042.Delete(RevitHelpers.DocumentProvider.GetDocument(doc), RevitHelpers.ElementIdConverter.GetId(RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
+                            // An empty result from the delete call is treated as the delete having
+                            // failed, and the lists are left unchanged.
+                            if (RevitHelpers.CollectionCounter.Count(QRLcns) == 0)
+                            {
+                                DialogResult dr06 = RevitHelpers.MessageDisplay.Show("Deleting the point in Revit failed.");
+                            }
+                            else
+                            {
+                                //  making sure this point can never be used.
+                                double dRemoved = dRemovedValue++;
+                                // The slot is overwritten rather than removed, so OrderedDML and
+                                // PreviousPointNums stay index-aligned.
+                                RevitHelpers.Holder4112.SetItem(PreviousPointNums, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn), RevitHelpers.DoubleFormatter.Format(ref dRemoved));
+                                if (RevitHelpers.Holder314.Count(duplicates) > 2)
+                                {
+                                    RevitHelpers.SingletonHolder108.RemoveAt(duplicates, msn);
+                                    if (msn >= RevitHelpers.Holder314.Count(duplicates))
+                                    {
+                                        msn = 0;
+                                    }
+                                }
+                                else
+                                {
+                                    RevitHelpers.StringListRemover.Remove(ListOfCurrentPointNums, RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm));
+                                    if (onm == RevitHelpers.Holder207.Count(ListOfCurrentPointNums))
+                                    {
+                                        onm = 0;
+                                    }
+                                    if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
+                                    {
+                                        sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
+                                        sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                                    }
+                                }
+                                RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(doc));
+                            }
+
+                        }
+
+                    }
+                    catch (Exception m7)
+                    {
+                        DialogResult dl96 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", RevitHelpers.Holder358.GetMessage(m7)));
+                    }
+                }   //  End Delete Button.
+                else if (mng == 3)
+                {   //  previous duplicate point number.
+                    // Moving to the previous number wraps from the first to the last.
+                    if (onm == 0)
+                    {
+                        onm = RevitHelpers.Holder207.Count(ListOfCurrentPointNums) - 1;
+                    }
+                    else
+                    {
+                        onm--;
+                    }
+                    sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
+                    sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                }
+                else if (mng == 2)
+                {   //  next duplicate point number.
+                    // Moving to the next number wraps from the last to the first.
+                    if (onm == RevitHelpers.Holder207.Count(ListOfCurrentPointNums) - 1)
+                    {
+                        onm = 0;
+                    }
+                    else
+                    {
+                        onm++;
+                    }
+                    sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
+                    sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                }
+                else if (mng == 6)
+                {   //  previous point carrying the current number.
+                    // Moving to the previous point wraps within the points that share the current
+                    // number.
+                    if (msn == 0)
+                    {
+                        msn = RevitHelpers.Holder314.Count(duplicates) - 1;
+                    }
+                    else
+                    {
+                        msn--;
+                    }
+                }
+                else if (mng == 5)
+                {   //  next point carrying the current number.
+                    if (msn == RevitHelpers.Holder314.Count(duplicates) - 1)
+                    {
+                        msn = 0;
+                    }
+                    else
+                    {
+                        msn++;
+                    }
+                }
+                else
+                {
+                    // Any other button answer ends the command and returns the count of numbers
+                    // still duplicated.
+                    return RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+                }
+                if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
+                {
+                    // The duplicates index list is rebuilt only when the current number has
+                    // changed, and the point selection resets to the first entry.
+                    if (RevitHelpers.Holder354.AreDifferent(sCurrentPntNum, sLastPntNum))
+                    {
+                        sLastPntNum = sCurrentPntNum;
+                        RevitHelpers.Holder0762.Clear(duplicates);
+                        for (int num10 = 0; num10 < RevitHelpers.Holder207.Count(PreviousPointNums); num10++)
+                        {
+                            if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, num10), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), sCurrentPntNum)))
+                            {
+                                RevitHelpers.IntListAdder.Add(duplicates, num10);
+                            }
+                        }
+                        msn = 0;
+                    }
+                    // Zoom to the selected point before asking again, so the header's (n/m) count
+                    // matches what is highlighted.
+                    RevitHelpers.SingletonHolder395.ShowElement(doc, RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)));
+                    ccon = RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+                    iShown = msn + 1;
+                    iDupCount = RevitHelpers.Holder314.Count(duplicates);
+                    sHeader = RevitHelpers.StringArrayJoiner.Join(new string[] { "Current Duplicate #", RevitHelpers.Holder053.AsText(sCurrentPntNum), " (", RevitHelpers.FormatIndex.Format(ref ccon), ")-(", RevitHelpers.FormatIndex.Format(ref iShown), "/", RevitHelpers.FormatIndex.Format(ref iDupCount), ")" });
+                    sHolder = RevitHelpers.StringListFactory.Create();
+                    RevitHelpers.ListAppender.Add(sHolder, "Renumber");
+                    RevitHelpers.ListAppender.Add(sHolder, "Delete");
+                    RevitHelpers.ListAppender.Add(sHolder, "Next #)");
+                    RevitHelpers.ListAppender.Add(sHolder, "(Prev #");
+                    RevitHelpers.ListAppender.Add(sHolder, "Cancel");
+                    RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(sCurrentPntNum), ")"));
+                    RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(sCurrentPntNum)));
+                    mng = RevitHelpers.UserPrompt.ShowButtons(sHeader, "Locate Duplicates:", sHolder);
+                }
+                else
+                {
+                    // Reached when the last duplicated number has been resolved.
+                    DialogResult dr55 = RevitHelpers.MessageDisplay.Show("All Duplicates Resolved.");
+                    RevitHelpers.CommandState.Done = true;
+                    break;
+                }
+            }   //  while loop.
+            return RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+        }
+    }
+}

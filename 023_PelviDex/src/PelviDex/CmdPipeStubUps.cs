@@ -1,0 +1,418 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using Application = Autodesk.Revit.ApplicationServices.Application;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Support;
+
+namespace PelviDex
+{
+    [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)]
+    public class CmdPipeStubUps : IExternalCommand
+    {
+        // Instance variables
+        private ExternalCommandData m_revit = null;
+        List<Element> SelElements = new List<Element>();
+        string m_errorMessage = " ";
+
+        public Result Execute(ExternalCommandData cmdData, ref string msg, ElementSet elems)
+        {
+            if (!RevitMainApp.ModuleSecurity.CheckLicense()) { msg = "License could not be found."; return Result.Failed; }
+
+            m_revit = cmdData;
+            Result rc = Result.Succeeded;
+            using Transaction oTx = Holder125.Create(DocumentProvider.Get(UiDocumentProvider.Get(UiApplicationProvider.Get(m_revit))));
+            TransactionStarter.Start(oTx, "Mark Pipe");
+            try
+            {
+                m_revit = cmdData;
+                if (!PipeSelector.Invoke(this)) { msg = m_errorMessage; rc = Result.Failed; }
+            }
+            catch (Exception ex) { msg = Holder358.GetMessage(ex); rc = Result.Failed; }
+            // All placement happens in one transaction; any failure or exception rolls back every
+            // point created in this run.
+            if (rc == Result.Failed) { TransactionStatus cy = Holder096.RollBack(oTx); } else { TransactionStatus by = Holder346.Commit(oTx); }
+
+            return rc;
+        }
+
+        /// <summary>
+        /// Collects pipes according to the dialog's selection type, works out candidate points for
+        /// the marking style, then places numbered adaptive instances and saves the next counter
+        /// value. Returns false to fail the command, with the reason in m_errorMessage where one is
+        /// set.
+        /// </summary>
+        private bool AddPipePts()
+        {
+            UIDocument uidoc = UiDocumentProvider.Get(UiApplicationProvider.Get(m_revit));
+            Autodesk.Revit.DB.Document doc = DocumentProvider.Get(UiDocumentProvider.Get(UiApplicationProvider.Get(m_revit)));
+            // Pipes already selected before the command make the dialog start in from-selection
+            // mode with the first one as its sample; otherwise the first existing reference point
+            // is used, if there is one.
+            foreach (Element oElem in RevitConstants.GetElements(ElementCollector.GetElementIds(Holder071.GetSelection(uidoc)), doc))
+            {
+                if (oElem is Pipe) { ListAdder.Add(SelElements, oElem); }
+            }
+            var ofrm = new ConduitPointOptions();
+            if (Holder101.Count(SelElements) > 0) {
+                ofrm.FromSelection = true;
+                ofrm.SampleElement = Holder280.Get(SelElements, 0);
+            }
+            else { List<Element> oRefPts = RevitConstants.GetReferencePoints(doc); if (Holder101.Count(oRefPts) > 0) ofrm.SampleElement = Holder280.Get(oRefPts, 0); }
+            ofrm.Document = doc;
+            ofrm.PointName = "Pipe Pt";
+            ofrm.IsConduit = false;
+            ofrm.Heading = "Add Pipe Run Points:";
+            ofrm.DefaultPrefix = SingletonHolder76.Get(ActiveUserKeyProvider.Get());
+            ofrm.DefaultSuffix = SingletonHolder81.Get(ActiveUserKeyProvider.Get());
+            ofrm.DefaultSeparator = SettingsReader.Get(ActiveUserKeyProvider.Get());
+            ofrm.DefaultStart = SingletonHolder93.Get(ActiveUserKeyProvider.Get());
+            ofrm.DefaultEnd = SingletonHolder96.Get(ActiveUserKeyProvider.Get());
+            ofrm.DefaultSpacing = SingletonHolder78.Get(ActiveUserKeyProvider.Get());
+            ofrm.StyleLabel = "Marking Style:";
+            ofrm.StyleOptions = new List<string>() { "Along Run", "Top/Start", "Bottom/End", "Both T/S B/E", "Clash/Intersections" };
+            ofrm.DirectionLabel = "Filter by direction:";
+            ofrm.DirectionOptions = new List<string>() { "All", "Horizontal", "Vertical" };
+            ofrm.NumberFormat = Holder420.Get(ActiveUserKeyProvider.Get());
+            ofrm.AppendDiameterText = "Append Diameter to description?"; ofrm.OffsetTopText = "Offset Top"; ofrm.OffsetBottomText = "Offset Bottom";
+            ofrm.ShowOffsetOptions = true;
+            ofrm.RemoveClashes = true;
+            var gap = HandleProvider.GetMainWindowHandle(Holder378.GetCurrentProcess());
+            DialogResult result = Holder158.ShowDialog(ofrm, Holder011.CreateOwner(gap));
+            // Cancelling the options dialog returns true, so the transaction is committed with no
+            // changes rather than reported as a failure.
+            if (result == DialogResult.Cancel || result == DialogResult.Abort) { return true; }
+            int oMp = (int)ofrm.StartNumber;
+            int holdMp = oMp;
+            int selType = ofrm.SelectionType;
+            int selShape = ofrm.MarkingStyle;
+            int selOrient = ofrm.Orientation;
+            int selDir = ofrm.DescriptionSource;
+            int ptOffset = ofrm.PointOffset;
+            double dClash = ofrm.ClashDistance;
+            double dSlope = ofrm.SlopeTolerance;
+            string sDir = ofrm.DescriptionText;
+            string sTargetArea = ofrm.TargetArea;
+            string sFamType = ofrm.FamilyType;
+            bool bAppendDia = ofrm.AppendDiameter;
+            bool bClash1 = ofrm.OffsetTop;
+            bool bClash2 = ofrm.OffsetBottom; bool bClashRm = bClash1 | bClash2;
+            SingletonHolder84.Set(ActiveUserKeyProvider.Get(), ofrm.DescriptionSource);
+            SingletonHolder86.Set(ActiveUserKeyProvider.Get(), ofrm.MarkingStyle);
+            SingletonHolder82.Set(ActiveUserKeyProvider.Get(), ofrm.Orientation);
+            // The stored setting is 1 for whole-model selection types 0 and 3 and 2 for the
+            // picking types 1 and 2.
+            MarkingStyleSetter.Set(ActiveUserKeyProvider.Get(), ofrm.SelectionType == 0 || ofrm.SelectionType == 3 ? 1 : 2);
+            SingletonHolder94.Set(ActiveUserKeyProvider.Get(), ofrm.SelectionType == 0 || ofrm.SelectionType == 2);
+            FilterSetter.Set(ActiveUserKeyProvider.Get(), ofrm.AppendDiameter);
+            Holder300.Set(ActiveUserKeyProvider.Get(), ofrm.PointOffset);
+            Holder155.Save(ActiveUserKeyProvider.Get());
+            bool bNoFloorST = ofrm.SkipFloors;
+            bool bKeepDir = ofrm.KeepLastDescription;
+
+
+            //All
+            if (selType == 0)
+            {
+                ListClearer.Clear(SelElements);
+                List<string> oSeTs = StringListFactory.Create();
+                foreach (Element oE in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_PipeCurves))
+                {
+                    Pipe oP = oE as Pipe;
+                    if (oP != null)
+                    {
+                        if (!Holder024.Contains(oSeTs, ElementNameReader.GetName(oP))) { ListAppender.Add(oSeTs, ElementNameReader.GetName(oP)); }
+                    }
+                }
+                Holder322.Sort(oSeTs);
+                if (Holder207.Count(oSeTs) > 0)
+                {
+                    ListSelectionOptions sForm = new ListSelectionOptions();
+                    DialogTitleSetter.SetTitle(sForm, "Select Types:"); sForm.SelectionStyle = 2;
+                    ListBoxItemsSetter.SetItems(sForm.ItemList, oSeTs);
+                    // Closing the type list with nothing chosen ends the command as a failure
+                    // before any points are made.
+                    DialogResult sresult = Holder158.ShowDialog(sForm, Holder011.CreateOwner(gap)); if (Holder207.Count(sForm.SelectedItems) == 0) { return false; }
+                    List<string> lSeTsIn = Holder215.ToList(sForm.SelectedItems);
+                    foreach (Element oE in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_PipeCurves))
+                    {
+                        Pipe oP = oE as Pipe;
+                        if (oP != null)
+                        {
+                            if (Holder024.Contains(lSeTsIn, ElementNameReader.GetName(oP))) { ListAdder.Add(SelElements, oP); }
+                        }
+                    }
+                }
+            }
+            //Selection
+            else if (selType == 1)
+            {
+                ListClearer.Clear(SelElements);
+                ISelectionFilter oSelFltr;
+                // Orientation 2 keeps pipes steeper than 85 degrees and 1 keeps those flatter than
+                // 15; -1 turns that bound off. The type filter and the model-wide scan use the
+                // same limits.
+                if (selOrient == 2) { oSelFltr = SelectionFilterFactory2.Create(-1, 85); }
+                else if (selOrient == 1) { oSelFltr = SelectionFilterFactory2.Create(15, -1); }
+                else { oSelFltr = Holder251.Create(); }
+                foreach (Reference oPik in Holder243.PickObjects(Holder071.GetSelection(uidoc), ObjectType.Element, oSelFltr, "Please select Pipe Runs. ESC for Cancel."))
+                {
+                    ListAdder.Add(SelElements, RevitConstants.GetElement(oPik, doc));
+                }
+            }
+            //types
+            else if (selType == 2)
+            {
+                ListClearer.Clear(SelElements);
+                List<string> oSeTs = StringListFactory.Create();
+                foreach (Element oE in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_PipeCurves))
+                {
+                    Pipe oP = oE as Pipe;
+                    if (oP != null) { if (!Holder024.Contains(oSeTs, ElementNameReader.GetName(oP))) { ListAppender.Add(oSeTs, ElementNameReader.GetName(oP)); } }
+                }
+                Holder322.Sort(oSeTs);
+                if (Holder207.Count(oSeTs) > 0)
+                {
+                    ListSelectionOptions sForm = new ListSelectionOptions();
+                    DialogTitleSetter.SetTitle(sForm, "Select Pipe Types:"); sForm.SelectionStyle = 2;
+                    ListBoxItemsSetter.SetItems(sForm.ItemList, oSeTs);
+                    DialogResult sresult = Holder158.ShowDialog(sForm, Holder011.CreateOwner(gap)); if (Holder207.Count(sForm.SelectedItems) == 0) { return false; }
+                    List<string> lSeTsIn = Holder215.ToList(sForm.SelectedItems);
+                    ISelectionFilter ospfltrt;
+                    if (selOrient == 2) { ospfltrt = Holder030.CreateFilter(lSeTsIn, -1, 85); }
+                    else if (selOrient == 1) { ospfltrt = Holder030.CreateFilter(lSeTsIn, 15, -1); }
+                    else { ospfltrt = Holder030.CreateFilter(lSeTsIn, -1, -1); }
+                    foreach (Reference oPik in Holder243.PickObjects(Holder071.GetSelection(uidoc), ObjectType.Element, ospfltrt, "Please select Pipe Runs. ESC for Cancel."))
+                    {
+                        ListAdder.Add(SelElements, RevitConstants.GetElement(oPik, doc));
+                    }
+                }
+            }
+            else if (selType == 3)
+            {
+                ListClearer.Clear(SelElements);
+                foreach (Element oE in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_PipeCurves))
+                {
+                    Pipe oP = oE as Pipe;
+                    if (oP != null)
+                    {
+                        if (selOrient == 1)
+                        {
+                            LocationCurve locCrv = ElementLocationGetter.Get(oP) as LocationCurve;
+                            if (RevitConstants.GetSlopeAngle(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) < 15) { ListAdder.Add(SelElements, oP); }
+                        }
+                        else if (selOrient == 2)
+                        {
+                            LocationCurve locCrv = ElementLocationGetter.Get(oP) as LocationCurve;
+                            if (RevitConstants.GetSlopeAngle(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) > 85) { ListAdder.Add(SelElements, oP); }
+                        }
+                        else
+                        {
+                            ListAdder.Add(SelElements, oP);
+                        }
+                    }
+                }
+            }
+            else if (selType == 4)
+            {
+
+            }
+            else { m_errorMessage = Holder196.Concat(m_errorMessage, "Canceled"); return false; }
+            //RUN
+            if (Holder101.Count(SelElements) == 0) { m_errorMessage = Holder196.Concat(m_errorMessage, "Please select Pipe Runs"); return false; }
+            // Existing point positions and their marks are collected first, so new points avoid
+            // both occupied places and used numbers.
+            List<Element> moPs = ElementCollector2.Collect(doc, false, false);
+            List<XYZ> oPSet = XyzListFactory.Create();
+            HashSet<string> sMs = HashSetFactory.Create();
+            RevitConstants.CollectExistingPoints(moPs, ref oPSet, ref sMs);
+            Options oOptns = OptionsFactory.Create(); GeometryOptionsSetter.Set(oOptns, true);
+            var ostr = new ProjectParameterWriter(doc);
+
+            List<XYZ> oTPs = XyzListFactory.Create();
+            List<string> sAuts = StringListFactory.Create();
+            List<string> sDias = StringListFactory.Create();
+            List<Element> oFloros = ElementListFactory.Create();
+            // Hosts for clash marks are gathered once, before the pipe loop, and then reused for
+            // every pipe.
+            if (selShape == 4) {
+                //add floors, walls clash walls
+                foreach (Element oFldrs in RevitConstants.GetWallFoundations(doc))
+                {
+                    WallFoundation oFF = oFldrs as WallFoundation;
+                    if (oFF != null) { ListAdder.Add(oFloros, oFF); }
+                }
+                List<Element> oFlors = RevitConstants.GetFloors(doc);
+                foreach (Element oFldrs in oFlors)
+                {
+                    Floor oF = oFldrs as Floor;
+                    if (oF != null) { ListAdder.Add(oFloros, oF); }
+                }
+                foreach (Element oFldrs in RevitConstants.GetParts(doc))
+                {
+                    Part oF = oFldrs as Part;
+                    if (oF != null) { ListAdder.Add(oFloros, oF); }
+                }
+                // Parts are read again after the update, from the floor list; only elements that
+                // are Part instances are added.
+                RevitConstants.UpdateParts(doc);
+                foreach (Element oFldrs in oFlors)
+                {
+                    Part oF = oFldrs as Part;
+                    if (oF != null) { ListAdder.Add(oFloros, oF); }
+                }
+                foreach (Element oFldrs in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_Walls))
+                {
+                    Wall oF = oFldrs as Wall;
+                    if (oF != null) { ListAdder.Add(oFloros, oF); }
+                }
+            }
+            foreach (Pipe oPipe in SelElements)
+            {
+                string sAut = "";
+                if (selDir == 1)
+                {
+                    // A fixed description containing "@" has its tokens filled in per pipe, so
+                    // each pipe can get its own text.
+                    sAut = sDir; if (Holder005.IndexOf(sAut, "@") > -1) { RevitConstants.ReplaceTokens(oPipe, ref sAut); }
+                }
+                else if (selDir == 0) { sAut = ElementNameReader.GetName(oPipe); }
+                LocationCurve oLnCrv = ElementLocationGetter.Get(oPipe) as LocationCurve;
+                XYZ oNXYZ = Holder152.GetEndPoint(CurveGetter.GetCurve(oLnCrv), 0);
+                XYZ oEXYZ = Holder152.GetEndPoint(CurveGetter.GetCurve(oLnCrv), 1);
+                // The endpoints are swapped so oNXYZ is always the lower one. Bottom/End (style 2)
+                // then marks the lower end and Top/Start (style 1) the upper end, whatever way the
+                // pipe was drawn.
+                if (ElevationReader.GetZ(oNXYZ) > ElevationReader.GetZ(oEXYZ)) { XYZ hold = oNXYZ; oNXYZ = oEXYZ; oEXYZ = hold; }
+                double pipeDia = 0;
+                // The outer diameter is read only when an offset is wanted; a missing or empty
+                // parameter leaves it at zero and the points stay on the centreline.
+                if (bClashRm)
+                { Parameter oP = oPipe.get_Parameter(BuiltInParameter.RBS_PIPE_OUTER_DIAMETER); pipeDia = (oP != null && Holder201.HasValue(oP) ? Holder103.AsDouble(oP) : 0); }
+                // pipeDia ends up as the signed vertical shift: minus half the outer diameter for
+                // Offset Bottom, plus half for Offset Top. Top is checked last, so it wins when
+                // both are ticked. Example: a 0.5 ft pipe moves by +0.25 or -0.25.
+                if (pipeDia != 0)
+                {
+                    if (bClash2) { pipeDia = -(pipeDia / 2); }
+                    if (bClash1) { pipeDia = pipeDia / 2; }
+                    if (pipeDia != 0)
+                    {
+                        // Both endpoints are shifted here, so the end styles use the offset
+                        // points, but clash points in style 4 are taken from the unshifted curve.
+                        oNXYZ = Holder068.Add(oNXYZ, XyzFactory.Create(0, 0, pipeDia)); oEXYZ = Holder068.Add(oEXYZ, XyzFactory.Create(0, 0, pipeDia));
+                    }
+                }
+
+                if (selShape == 2 || selShape == 3)
+                {
+                    // Each point added to oTPs gets a diameter in sDias and a description in sAuts
+                    // at the same index; all three lists must grow together or the labels drift.
+                    // Points already present are skipped, so connected pipes sharing an end give a
+                    // single mark.
+                    if (RevitConstants.IndexOfPoint(oNXYZ, oTPs) == -1) { Holder082.Add(oTPs, oNXYZ); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                }
+                if (selShape == 1 || selShape == 3)
+                {
+                    if (RevitConstants.IndexOfPoint(oEXYZ, oTPs) == -1) { Holder082.Add(oTPs, oEXYZ); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                }
+                if (selShape == 0)
+                {
+                    List<XYZ> oRTPs = XyzListFactory.Create();
+                    RevitConstants.GetRunPoints(oLnCrv, ptOffset, ref oRTPs, dClash, dSlope);
+                    if (Holder376.Count(oRTPs) > 0)
+                    {
+                        foreach (XYZ oXYZ in oRTPs)
+                        {
+                            XYZ newXYZ = oXYZ;
+                            if (pipeDia != 0)
+                            {
+                                // Run points come from the unshifted location curve, so the same
+                                // offset is applied to each one.
+                                newXYZ = Holder068.Add(oXYZ, XyzFactory.Create(0, 0, pipeDia));
+                            }
+                            // Unlike the end styles, run points are not checked for duplicates
+                            // here; they are only filtered against existing points when placing.
+                            Holder082.Add(oTPs, newXYZ); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut);
+                        }
+                    }
+                }
+                if (selShape == 4)
+                {
+                    foreach (Element oEffct in oFloros)
+                    {
+                        Options oOptionsF = OptionsFactory.Create(); GeometryOptionsSetter.Set(oOptionsF, true); DetailLevelSetter.Set(oOptionsF, ViewDetailLevel.Fine);
+                        foreach (GeometryObject oGeometryObject in GeometryElementGetter.Get(oEffct, oOptionsF))
+                        {
+                            Solid oSld = oGeometryObject as Solid;
+                            if (!CurveNullChecker.AreEqual(oSld, null))
+                            {
+                                SolidCurveIntersectionOptions oXO = IntersectionOptionsFactory.Create();
+                                //returns a set of intersections with regions or curve segments of the original lines.
+                                SolidCurveIntersection oSCI = SolidCurveIntersectionFactory.Intersect(oSld, CurveGetter.GetCurve(oLnCrv), oXO);
+                                // The upper bound is count minus one with "<=", so an empty
+                                // intersection set runs zero times.
+                                for (int iSCI = 0; iSCI <= IntersectionCountGetter.Get(oSCI) - 1; iSCI++)
+                                {
+                                    Curve setset = CurveFromIntersectionReader.GetCurve(oSCI, iSCI);
+                                    CurveExtents ieieo = CurveExtentsGetter.Get(oSCI, iSCI);
+                                    // Each intersection segment gives two marks, where the pipe
+                                    // enters and where it leaves the solid, found by evaluating
+                                    // the pipe curve at the segment's extents.
+                                    XYZ oNX = CurvePointFromExtentsProvider.Evaluate(CurveGetter.GetCurve(oLnCrv), ieieo.MinimumParameter, false);
+                                    XYZ oCX = CurvePointFromExtentsProvider.Evaluate(CurveGetter.GetCurve(oLnCrv), ieieo.MaximumParameter, false);
+                                    if (RevitConstants.IndexOfPoint(oNX, oTPs) == -1) { Holder082.Add(oTPs, oNX); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                                    if (RevitConstants.IndexOfPoint(oCX, oTPs) == -1) { Holder082.Add(oTPs, oCX); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                                }
+                            }
+                        }
+                    }
+                }
+
+            }
+            // With no family type matching the chosen target area, nothing is placed and the
+            // command fails, which rolls back the transaction.
+            FamilySymbol oFS = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilySymbols(doc), sTargetArea);
+            if (oFS != null)
+            {
+                for (int i = 0; i < Holder376.Count(oTPs); i++)
+                {
+                    // A candidate that lands on an existing point gets no new instance and uses no
+                    // number; the index i still advances so sAuts and sDias stay aligned with
+                    // oTPs.
+                    if (RevitConstants.IndexOfPoint(ListItemGetter.Get(oTPs, i), oPSet) == -1)
+                    {
+                        string sAut = Holder267.Get(sAuts, i);
+                        // Marks already present on existing points are in sMs, so the counter
+                        // skips any number whose text is taken; HashSet.Add returning false means
+                        // a clash. Example: start 5 with "5" and "6" used gives mark 7.
+                        while (!Holder409.Add(sMs, FormatIndex.ToText(ref oMp))) { oMp++; }
+                        // The mark uses the current value and the counter then moves past it, so
+                        // the next point starts its search one higher.
+                        int iMark = oMp++;
+                        RevitConstants.CreateAdaptiveInstance(ListItemGetter.Get(oTPs, i), oFS, doc, FormatIndex.ToText(ref iMark), (bAppendDia ? Holder284.Concat(Holder267.Get(sDias, i), " ", sAut) : sAut), DocumentLevelGetter.Get(ActiveUserKeyProvider.Get()), "", sTargetArea);
+                        // Adding the new position to oPSet stops a second candidate at the same
+                        // spot from placing a duplicate within this run.
+                        Holder082.Add(oPSet, ListItemGetter.Get(oTPs, i));
+                    }
+                }
+                RevitConstants.FinishUpdate(doc);
+                // The counter is only written back when at least one number was used. Example:
+                // start 10 with three points placed leaves oMp at 13, which is stored as the next
+                // start.
+                if (holdMp < oMp)
+                {
+                    bool bOk1 = CounterContains.ContainsKey(ostr.Counters, ProjectParameterWriter.GetName(sTargetArea)); Holder274.SetValue(ostr.Counters, ProjectParameterWriter.GetName(sTargetArea), oMp); ostr.Save();
+                }
+                return true;
+            }
+            return false;
+        }
+    }
+}

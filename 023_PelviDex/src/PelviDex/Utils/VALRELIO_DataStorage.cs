@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using SharedUtils;
+using System.Windows.Forms;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.DB;
+
+namespace PelviDex.Utils {
+   /// <summary>
+   /// Every dictionary is created in the constructor, so a new instance never holds null
+   /// collections.
+   /// </summary>
+   [Serializable]
+   internal sealed class VALRELIO_DataStorage {
+      /// <summary>
+      /// Keyed collections of layers and descriptions, with the last used value per key kept beside
+      /// each list.
+      /// </summary>
+      public Dictionary<string, List<string>> LayerDict_;
+      public Dictionary<string, string> LastLayerDict_;
+      public Dictionary<string, List<string>> DescDict_;
+      public Dictionary<string, string> LastDescDict_;
+      /// <summary>
+      /// Generic typed stores keyed by name, one for each value type and list type.
+      /// </summary>
+      public Dictionary<string, int> PointNumDict_;
+      public Dictionary<string, int> dictInt_;
+      public Dictionary<string, double> dictDouble_;
+      public Dictionary<string, string> dictString_;
+      public Dictionary<string, List<int>> dictIntList_;
+      public Dictionary<string, List<double>> dictDoubleList_;
+      public Dictionary<string, List<string>> dictStringList_;
+      public VALRELIO_DataStorage() {
+         LayerDict_ = new Dictionary<string, List<string>>();
+         LastLayerDict_ = new Dictionary<string, string>();
+         DescDict_ = new Dictionary<string, List<string>>();
+         LastDescDict_ = new Dictionary<string, string>();
+         PointNumDict_ = new Dictionary<string, int>();
+         dictInt_ = new Dictionary<string, int>();
+         dictDouble_ = new Dictionary<string, double>();
+         dictString_ = new Dictionary<string, string>();
+         dictIntList_ = new Dictionary<string, List<int>>();
+         dictDoubleList_ = new Dictionary<string, List<double>>();
+         dictStringList_ = new Dictionary<string, List<string>>();
+      }
+   }
+}
