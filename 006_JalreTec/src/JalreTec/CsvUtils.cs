@@ -24,7 +24,7 @@ namespace JalreTec
         public static string decode(string value)
         {
             // Reverses encode; a lone quote character is returned as it is.
-            if (value.Length > 1 && value.StartsWith('"') && value.EndsWith('"'))
+            if (value.Length > 1 && value.StartsWith("\"") && value.EndsWith("\""))
                 return value.Substring(1, value.Length - 2).Replace("\"\"", "\"");
             else
                 return value;

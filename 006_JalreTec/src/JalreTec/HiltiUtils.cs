@@ -11,7 +11,7 @@ using System.Reflection;
 using System.IO.Compression;
 using Microsoft.Win32;
 using System.Xml;
-using HeXMLSupp;
+using static JalreTec.HeXMLSupp;
 using SharedUtils;
 
 namespace JalreTec
@@ -31,7 +31,7 @@ namespace JalreTec
         /// </summary>
         private static bool IsInsideDirectory(string baseDir, string path)
         {
-            var basePath = Path.TrimEndingDirectorySeparator(Path.GetFullPath(baseDir)) + Path.DirectorySeparatorChar;
+            var basePath = Path.GetFullPath(baseDir).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return Path.GetFullPath(path).StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
         public static void Save(string filepath, XmlDocument xdoc)

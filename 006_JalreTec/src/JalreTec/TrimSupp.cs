@@ -46,7 +46,7 @@ namespace JalreTec
             TFL_records.ScaleFactor = 1.0;
             // The record size is passed so the native side can check the struct layout it
             // receives.
-            hFileWrite = TFLFileAPI.TFLCreate(Filename, TFL_records, TFLFileAPI.TFL_FORMAT.FORMAT_1, (UInt32)System.Runtime.InteropServices.Marshal.SizeOf(TFL_records));
+            hFileWrite = TFLFileAPI.TFLCreate(Filename, TFL_records, TFLFileAPI.TFL_FORMAT.FORMAT_1, (UIntPtr)(UInt32)System.Runtime.InteropServices.Marshal.SizeOf(TFL_records));
 
             // A zero handle means creation failed; the API is still shut down so the next call
             // starts from a fresh init.
@@ -62,7 +62,7 @@ namespace JalreTec
             // create record to write into the file
             TFLFileAPI.TFL_COORD_SPACE_RECORD TFLCoord_Record = new();
             // Layers and points below are tied to this default coordinate space through its ID.
-            TFLFileAPI.TFLGetDefaultCSpace(hFileWrite, ref TFLCoord_Record, (UInt32)System.Runtime.InteropServices.Marshal.SizeOf(TFLCoord_Record));
+            TFLFileAPI.TFLGetDefaultCSpace(hFileWrite, ref TFLCoord_Record, (UIntPtr)(UInt32)System.Runtime.InteropServices.Marshal.SizeOf(TFLCoord_Record));
 
             // Add Layer
             List<TFLFileAPI.TFL_LAYER_RECORD> LayerRecords = new List<TFLFileAPI.TFL_LAYER_RECORD>();
@@ -89,7 +89,7 @@ namespace JalreTec
                 // back; without the write-back the point loop would read an empty ID.
                 TFLFileAPI.TFL_LAYER_RECORD record = LayerRecords[i];
                 record.ID = TFLFileAPI.TFLGenerateGUID();
-                TFLFileAPI.TFLAddLayer(hFileWrite, record, (UInt32)System.Runtime.InteropServices.Marshal.SizeOf(record));
+                TFLFileAPI.TFLAddLayer(hFileWrite, record, (UIntPtr)(UInt32)System.Runtime.InteropServices.Marshal.SizeOf(record));
                 LayerRecords[i] = record;
             }
 
@@ -117,7 +117,7 @@ namespace JalreTec
                 // IDs.
                 TFLPoint_Record.ID = TFLFileAPI.TFLGenerateGUID();
                 
-                TFLFileAPI.TFLAddDPoint(hFileWrite, ref TFLPoint_Record, (UInt32)System.Runtime.InteropServices.Marshal.SizeOf(TFLPoint_Record)); 
+                TFLFileAPI.TFLAddDPoint(hFileWrite, ref TFLPoint_Record, (UIntPtr)(UInt32)System.Runtime.InteropServices.Marshal.SizeOf(TFLPoint_Record)); 
             }
 
             // Resume file writing
@@ -164,7 +164,7 @@ namespace JalreTec
             MEP_records.Units = MEPFileAPI.TL_UNITS.TL_Meters;
             MEP_records.DispUnits = localUOM;
 
-            hFileWrite = MEPFileAPI.TLCreate(Filename, MEP_records, MEPFileAPI.TL_FORMAT.TL_5, (UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEP_records));
+            hFileWrite = MEPFileAPI.TLCreate(Filename, MEP_records, MEPFileAPI.TL_FORMAT.TL_5, (UIntPtr)(UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEP_records));
 
             if (hFileWrite.p == (System.UIntPtr)0)
             {
@@ -193,7 +193,7 @@ namespace JalreTec
                 // Struct copy is updated and written back so later lookups see the generated ID.
                 MEPFileAPI.TL_LAYER_RECORD record = LayerRecords[i];
                 record.ID = MEPFileAPI.TLGenerateGUID();
-                MEPFileAPI.TLAddLayer(hFileWrite, record, (UInt32)System.Runtime.InteropServices.Marshal.SizeOf(record));
+                MEPFileAPI.TLAddLayer(hFileWrite, record, (UIntPtr)(UInt32)System.Runtime.InteropServices.Marshal.SizeOf(record));
                 LayerRecords[i] = record;
             }
 
@@ -220,7 +220,7 @@ namespace JalreTec
                 MEPPoint_Record.ID = MEPFileAPI.TLGenerateGUID();
                 // A failed point add does not stop the loop or change the returned value; the
                 // remaining points are still written.
-                if (!MEPFileAPI.TLAddPoint(hFileWrite, ref MEPPoint_Record, (UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEPPoint_Record)))
+                if (!MEPFileAPI.TLAddPoint(hFileWrite, ref MEPPoint_Record, (UIntPtr)(UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEPPoint_Record)))
                 {
                     MEPFileAPI.TLGetErrorString(hFileWrite);
                 }
@@ -239,7 +239,7 @@ namespace JalreTec
 
             TFLFileAPI.H_TFLFILE hFileRead = new();
             TFLFileAPI.TFL_FILEREC TFL_records = new();
-            hFileRead = TFLFileAPI.TFLOpen(Filename, ref TFL_records, (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(TFL_records));
+            hFileRead = TFLFileAPI.TFLOpen(Filename, ref TFL_records, (UIntPtr)(System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(TFL_records));
 
             if (hFileRead.p != (System.UIntPtr)0)
             {
@@ -256,14 +256,14 @@ namespace JalreTec
                 position_id = new();
 
                 // iterate through all design points in the file
-                if (TFLFileAPI.TFLGetFirstDPoint(hFileRead, ref position_id, ref dPoint, (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(dPoint)))
+                if (TFLFileAPI.TFLGetFirstDPoint(hFileRead, ref position_id, ref dPoint, (UIntPtr)(System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(dPoint)))
                 {
                     // loop until no more points are found
                     do
                     {
                         // add point to managed list
                         designPoints.Add(dPoint);
-                    } while (TFLFileAPI.TFLGetNextDPoint(hFileRead, ref position_id, ref dPoint, (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(dPoint)));
+                    } while (TFLFileAPI.TFLGetNextDPoint(hFileRead, ref position_id, ref dPoint, (UIntPtr)(System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(dPoint)));
                 }
 
                 //////////////////////////////////////////////////////////////////
@@ -279,14 +279,14 @@ namespace JalreTec
                 position_id = new();
 
                 // iterate through all measured points in the file
-                if (TFLFileAPI.TFLGetFirstMPoint(hFileRead, ref position_id, ref mPoint, (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(mPoint)))
+                if (TFLFileAPI.TFLGetFirstMPoint(hFileRead, ref position_id, ref mPoint, (UIntPtr)(System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(mPoint)))
                 {
                     // loop until no more points are found
                     do
                     {
                         // add point to managed list
                         measuredPoints.Add(mPoint);
-                    } while (TFLFileAPI.TFLGetNextMPoint(hFileRead, ref position_id, ref mPoint, (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(mPoint)));
+                    } while (TFLFileAPI.TFLGetNextMPoint(hFileRead, ref position_id, ref mPoint, (UIntPtr)(System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(mPoint)));
                 }
 
                 foreach (var designPoint in designPoints)
@@ -323,7 +323,7 @@ namespace JalreTec
             LinkMEPAPI();
             MEPFileAPI.H_TLFILE hFileRead = new();
             MEPFileAPI.TL_FILEREC MEP_records = new();
-            hFileRead = MEPFileAPI.TLOpen(Filename, ref MEP_records, (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEP_records));
+            hFileRead = MEPFileAPI.TLOpen(Filename, ref MEP_records, (UIntPtr)(System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEP_records));
 
             if (hFileRead.p != (System.UIntPtr)0)
             {
@@ -335,14 +335,14 @@ namespace JalreTec
 
                 MEPFileAPI.TL_POINTREC MEPpoint = new();
                 position_id = new();
-                if (MEPFileAPI.TLGetFirstPoint(hFileRead, ref position_id, ref MEPpoint, (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEPpoint)))
+                if (MEPFileAPI.TLGetFirstPoint(hFileRead, ref position_id, ref MEPpoint, (UIntPtr)(System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEPpoint)))
                 {
                     // loop until no more points are found
                     do
                     {
                         // add point to managed list
                         MEPpoints.Add(MEPpoint);
-                    } while (MEPFileAPI.TLGetNextPoint(hFileRead, ref position_id, ref MEPpoint, (System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEPpoint)));
+                    } while (MEPFileAPI.TLGetNextPoint(hFileRead, ref position_id, ref MEPpoint, (UIntPtr)(System.UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEPpoint)));
                 }
 
                 foreach (var mep in MEPpoints)
