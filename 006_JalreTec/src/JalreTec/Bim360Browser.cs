@@ -32,7 +32,9 @@ namespace JalreTec
             m_http_client = new HttpClient();
             m_token_getter = token_getter;
             m_username_getter = username_getter;
-            m_host = use_staging ? "https://developer-stg.api.autodesk.com" : "https://developer.api.autodesk.com/";
+            // JALRETEC_CLOUD_HOST, when set, points the browser at another host (the local stand-in on
+            // 127.0.0.1). Hosts carry no trailing "/", as every path starts with one.
+            m_host = Environment.GetEnvironmentVariable("JALRETEC_CLOUD_HOST")?.TrimEnd('/') ?? (use_staging ? "https://developer-stg.api.autodesk.com" : "https://developer.api.autodesk.com");
         }
 
         public Union2<IEnumerable<Union3<Account, Tuple<Account, Project>, Tuple<Account, Project, Item>>>, Exception> GetAccounts()
