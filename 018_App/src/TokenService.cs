@@ -13,13 +13,13 @@ namespace App
         private static string client_id;
         private static DateTime client_expiration;
         private static string client_secret;
+        private static string owner_id;
 
         public static async Task<Union2<Tuple<string, string>, Exception>> auth(HttpClient httpClient, string url,
             CancellationToken cancellationToken)
         {
-            // The pair is always refresh token first, then access token, in the same order as the
-            // fresh result below.
-            if (hasValidToken()) return Tuple.Create(client_secret, client_id);
+            // The pair is owner id first, then access token, as the callers take it (URL, header).
+            if (hasValidToken()) return Tuple.Create(owner_id, client_id);
 
             try
             {
@@ -39,9 +39,10 @@ namespace App
                     client_id = deserialized.GetValue("access_token").ToString();
                     var expiresIn = deserialized.GetValue("expires_in").ToString();
                     client_secret = deserialized.GetValue("refresh_token").ToString();
+                    owner_id = deserialized.GetValue("owner_id").ToString();
                     // Expiry is local time: an expires_in of "3600" received at 10:00 gives 11:00.
                     client_expiration = DateTime.Now.AddSeconds(double.Parse(expiresIn));
-                    return Tuple.Create(client_secret, client_id);
+                    return Tuple.Create(owner_id, client_id);
                 }
 
                 // A non-success status leaves the cached tokens and expiry unchanged.

@@ -3,30 +3,18 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using HandlebarsDotNet;
-using HandlebarsDotNet.Compiler.Resolvers;
 using System.Collections.Concurrent;
 using SharedUtils;
 using JalreTec;
-using Calveto.Moleman;
-using Gears;
 
 using Newtonsoft.Json;
 using System.IO.Compression;
-using Sop.Translator.FBX;
 using DRADATOR.Magnet;
 using DRADATOR.Magnet.Models;
-using Calveto.Moleware;
-using RestSharp;
 using System.Net.Http;
-using System.IO.Enumeration;
 using System.Security.Policy;
 using System.Net.Http.Headers;
 using Authentication;
-using Bim_Data_Utils;
-using Autodesk.Forge;
-using Autodesk.Forge.Util;
-using Autodesk.Forge.Serialization;
 
 namespace Authentication
 {

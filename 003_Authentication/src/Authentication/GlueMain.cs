@@ -1,19 +1,13 @@
 using System.Windows.Forms;
 using JalreTec;
-using Calveto.Moleman;
 using System.Collections.Concurrent;
 using SharedUtils;
-using HandlebarsDotNet;
-using Gears;
-using Autodesk;
 using DRADATOR.Magnet;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using DRADATOR.Magnet.Models;
-using CsvHelper;
-using CsvHelper.Configuration;
 using System.Threading;
 
 namespace Authentication

@@ -5,7 +5,7 @@ namespace Authentication
     /// Static state is shared by the whole process; the fields start as null and DateTime.MinValue
     /// until assigned.
     /// </summary>
-    public static class SessionCache
+    public static partial class SessionCache
     {
         private static string cachedToken;
         private static DateTime cachedAt;

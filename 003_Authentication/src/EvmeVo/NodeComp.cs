@@ -20,11 +20,11 @@ namespace EvmeVo
             bool f1 = one.Value.Match(
                 acc => true,
                 path => true,
-                item => item.Item2.Subtype == ItemType.Folder);
+                item => item.Item3.Type == ItemType.Folder);
             bool f2 = two.Value.Match(
                 acc => true,
                 path => true,
-                item => item.Item2.Subtype == ItemType.Folder);
+                item => item.Item3.Type == ItemType.Folder);
 
             // Both containers or both files: fall through to text order, for example "Docs" before
             // "Plans".

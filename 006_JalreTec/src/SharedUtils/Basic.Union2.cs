@@ -34,6 +34,9 @@ public sealed class Union2<A, B>
     {
     }
 
+    public static implicit operator Union2<A, B>(A item) => new Union2<A, B>(item);
+    public static implicit operator Union2<A, B>(B item) => new Union2<A, B>(item);
+
     [System.Diagnostics.DebuggerStepThrough]
     public T Match<T>(Func<A, T> f, Func<B, T> g)
     {

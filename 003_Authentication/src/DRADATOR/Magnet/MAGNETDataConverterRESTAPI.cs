@@ -10,6 +10,7 @@ namespace DRADATOR.Magnet
     using System.Text;
     using System.Threading;
     using System.Threading.Tasks;
+    using Microsoft.Rest;
     using Newtonsoft.Json;
     using SharedUtils;
     using Authentication;
@@ -203,7 +204,7 @@ namespace DRADATOR.Magnet
         /// </summary>
         public Maybe<string> StartTracing(string name, params object[] tracingParams) {
             if(ServiceClientTracing.IsEnabled) {
-                string invocationId = Interlocked.Increment(ref ServiceClientTracing.NextInvocationId).ToString();
+                string invocationId = ServiceClientTracing.NextInvocationId.ToString();
                 Dictionary<string, object> tracingParameters = new Dictionary<string, object>(
                     tracingParams
                     .Where((v, i) => i%2==0)

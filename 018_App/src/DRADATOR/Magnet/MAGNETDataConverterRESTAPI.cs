@@ -357,7 +357,7 @@ namespace DRADATOR.Magnet
             // The token tuple supplies two parts: Item1 is substituted into the URL path and Item2
             // goes into the auth header. A failure to get credentials ends the trace here and no
             // upload is attempted.
-            var credentials = await TokenService.GetTokenAsync(httpClient, RootUrl, cancellationToken);
+            var credentials = await TokenService.auth(httpClient, RootUrl, cancellationToken);
 
             return await credentials.Match<Task<Union2<string, Exception>>>(
                 token => SendUploadStreamAsync(trace, httpClient, contentName, contentStream, token, cancellationToken),
@@ -398,7 +398,7 @@ namespace DRADATOR.Magnet
         public async Task<Union2<string, Exception>> SendModelAsync(HttpClient httpClient, TitleRecord model, CancellationToken cancellationToken = default(CancellationToken))
         {
             var trace = StartTrace(EmbeddedResourceLoader.GetString(7992), EmbeddedResourceLoader.GetString(8011), model, "cancellationToken", cancellationToken);
-            var credentials = await TokenService.GetTokenAsync(httpClient, RootUrl, cancellationToken);
+            var credentials = await TokenService.auth(httpClient, RootUrl, cancellationToken);
 
             return await credentials.Match<Task<Union2<string, Exception>>>(
                 token => SendModelRequestAsync(trace, httpClient, model, token, cancellationToken),
@@ -435,7 +435,7 @@ namespace DRADATOR.Magnet
             var trace = StartTrace(EmbeddedResourceLoader.GetString(7965), "inputFile", inputFile, "contentStream", contentStream, "cancellationToken", cancellationToken);
             // The token fetch here uses a default token, so cancelling affects only the upload
             // that follows, not the credential request.
-            var credentials = await TokenService.GetTokenAsync(httpClient, RootUrl, default(CancellationToken));
+            var credentials = await TokenService.auth(httpClient, RootUrl, default(CancellationToken));
 
             return await credentials.Match<Task<Union2<Tuple<string, string>, Exception>>>(
                 token => SendNamedFileAsync(trace, httpClient, inputFile, contentName, contentStream, token, cancellationToken),
@@ -494,7 +494,7 @@ namespace DRADATOR.Magnet
                 return new Union2<Tuple<string, string>, Exception>(validationError);
 
             var trace = StartTrace(operationName, "inputFile", inputFile, "filename", filename, "property", property, "contentStream", contentStream, "cancellationToken", cancellationToken);
-            var credentials = await TokenService.GetTokenAsync(httpClient, RootUrl, cancellationToken);
+            var credentials = await TokenService.auth(httpClient, RootUrl, cancellationToken);
 
             return await credentials.Match<Task<Union2<Tuple<string, string>, Exception>>>(
                 token => SendFileRequestAsync(trace, pathSegment, httpClient, inputFile, property, contentName, contentStream, filename, token, cancellationToken),
@@ -545,7 +545,7 @@ namespace DRADATOR.Magnet
                 return new Union2<Tuple<string, string>, Exception>(validationError);
 
             var trace = StartTrace(EmbeddedResourceLoader.GetString(7900), "inputFile", inputFile, "filename", filename, "contentStream", contentStream, "cancellationToken", cancellationToken);
-            var credentials = await TokenService.GetTokenAsync(httpClient, RootUrl, cancellationToken);
+            var credentials = await TokenService.auth(httpClient, RootUrl, cancellationToken);
 
             return await credentials.Match<Task<Union2<Tuple<string, string>, Exception>>>(
                 token => SendFileWithOptionsAsync(trace, httpClient, inputFile, contentName, contentStream, filename, token, cancellationToken),
@@ -598,7 +598,7 @@ namespace DRADATOR.Magnet
                 return new Maybe<Exception>(validationError);
 
             var trace = StartTrace(EmbeddedResourceLoader.GetString(7900), "inputFile", inputFile, "filename", filename, "cancellationToken", cancellationToken);
-            var credentials = await TokenService.GetTokenAsync(httpClient, RootUrl, cancellationToken);
+            var credentials = await TokenService.auth(httpClient, RootUrl, cancellationToken);
 
             return await credentials.Match<Task<Maybe<Exception>>>(
                 token => SendEmptyRequestAsync(trace, httpClient, inputFile, filename, token, cancellationToken),
@@ -638,7 +638,7 @@ namespace DRADATOR.Magnet
                 return new Maybe<Exception>(validationError);
 
             var trace = StartTrace(EmbeddedResourceLoader.GetString(8033), "inputFile", inputFile, "cancellationToken", cancellationToken);
-            var credentials = await TokenService.GetTokenAsync(httpClient, RootUrl, cancellationToken);
+            var credentials = await TokenService.auth(httpClient, RootUrl, cancellationToken);
 
             return await credentials.Match<Task<Maybe<Exception>>>(
                 token => SendIdRequestAsync(trace, httpClient, inputFile, token, cancellationToken),
@@ -667,7 +667,7 @@ namespace DRADATOR.Magnet
                 return new Union2<Stream, Exception>(validationError);
 
             var trace = StartTrace(EmbeddedResourceLoader.GetString(8052), "inputFile", inputFile, "cancellationToken", cancellationToken);
-            var credentials = await TokenService.GetTokenAsync(httpClient, RootUrl, cancellationToken);
+            var credentials = await TokenService.auth(httpClient, RootUrl, cancellationToken);
 
             return await credentials.Match<Task<Union2<Stream, Exception>>>(
                 token => GetStreamRequestAsync(trace, httpClient, inputFile, token, cancellationToken),
@@ -709,7 +709,7 @@ namespace DRADATOR.Magnet
                 return new Union2<JobInfo, Exception>(validationError);
 
             var trace = StartTrace(EmbeddedResourceLoader.GetString(8052), "inputFile", inputFile, "cancellationToken", cancellationToken);
-            var credentials = await TokenService.GetTokenAsync(httpClient, RootUrl, cancellationToken);
+            var credentials = await TokenService.auth(httpClient, RootUrl, cancellationToken);
 
             return await credentials.Match<Task<Union2<JobInfo, Exception>>>(
                 token => GetModelRequestAsync(trace, httpClient, inputFile, token, cancellationToken),
