@@ -21,11 +21,9 @@ namespace Authentication
             this.showInfoBtn.Location = new System.Drawing.Point(297, 322);
             this.showInfoBtn.Name = "showInfoBtn";
             this.showInfoBtn.Size = new System.Drawing.Size(75, 23);
-            this.showInfoBtn.Text = "Cancel";
-            this.showInfoBtn.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.showInfoBtn.Text = "Info";
             this.showInfoBtn.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.AcceptButton = this.viewContentsBtn;
-            this.CancelButton = this.showInfoBtn;
             this.ClientSize = new System.Drawing.Size(384, 357);
             this.Controls.Add(this.accountTree);
             this.Controls.Add(this.viewContentsBtn);

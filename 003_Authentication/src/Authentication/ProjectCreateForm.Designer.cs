@@ -95,6 +95,7 @@ namespace Authentication
             this.splitContainer1.Name = "splitContainer1";
             this.splitContainer1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.splitContainer1.FixedPanel = System.Windows.Forms.FixedPanel.Panel2;
+            this.splitContainer1.Size = new System.Drawing.Size(390, 206);
             this.splitContainer1.SplitterDistance = 300;
             // panel2: status and OK / Cancel
             this.label2.Name = "label2";

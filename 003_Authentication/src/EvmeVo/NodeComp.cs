@@ -15,7 +15,7 @@ namespace EvmeVo
         public int Compare(KeyValuePair<TreeNode, Union3<Account, Tuple<Account, Project>, Tuple<Account, Project, Item>>> one,
             KeyValuePair<TreeNode, Union3<Account, Tuple<Account, Project>, Tuple<Account, Project, Item>>> two)
         {
-            // Accounts and projects count as containers; items count only when their subtype is
+            // Accounts and projects count as containers; items count only when their type is
             // Folder.
             bool f1 = one.Value.Match(
                 acc => true,
