@@ -15,16 +15,16 @@ namespace EvmeVo
         public int Compare(KeyValuePair<TreeNode, Union3<Account, Tuple<Account, Project>, Tuple<Account, Project, Item>>> one,
             KeyValuePair<TreeNode, Union3<Account, Tuple<Account, Project>, Tuple<Account, Project, Item>>> two)
         {
-            // Accounts and projects count as containers; items count only when their subtype is
+            // Accounts and projects count as containers; items count only when their type is
             // Folder.
             bool f1 = one.Value.Match(
                 acc => true,
                 path => true,
-                item => item.Item2.Subtype == ItemType.Folder);
+                item => item.Item3.Type == ItemType.Folder);
             bool f2 = two.Value.Match(
                 acc => true,
                 path => true,
-                item => item.Item2.Subtype == ItemType.Folder);
+                item => item.Item3.Type == ItemType.Folder);
 
             // Both containers or both files: fall through to text order, for example "Docs" before
             // "Plans".
