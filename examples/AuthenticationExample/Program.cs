@@ -11,29 +11,35 @@ using Newtonsoft.Json;
 using SharedUtils;
 using Stubs.Web;
 
-// Usage: mono AuthenticationExample.exe [cloud base URL]
+// Usage (from the repository root): mono AuthenticationExample.exe
 // 1. Opens Bim360TreeForm on a Bim360Browser pointed at the cloud base URL (a local stand-in) and
 //    lists the accounts it gets; the form closes itself after two seconds.
 // 2. Runs the MAGNET client against the local MAGNET stand-in: create a job, upload a file, read
 //    its status, download it, delete it, read the status again.
 static class Program
 {
+    // The browser reaches the cloud stand-in through the JALRETEC_CLOUD_HOST setting.
+    static Bim360Browser NewBrowser(CloudServer cloud)
+    {
+        Environment.SetEnvironmentVariable("JALRETEC_CLOUD_HOST", cloud.BaseUrl);
+        var browser = new Bim360Browser();
+        browser.Setup(() => "example-token", () => "example-user");
+        return browser;
+    }
+
     [STAThread]
     static int Main(string[] args)
     {
-        var browser = new Bim360Browser();
-        browser.Setup(() => "example-token", () => "example-user");
-        if (args.Length > 0) browser.m_host = args[0];
-        using (var form = new Bim360TreeForm(browser))
+        using (var cloud = new CloudServer("examples/cloud.json", "example-token"))
+        using (var form = new Bim360TreeForm(NewBrowser(cloud)))
         {
             var timer = new Timer { Interval = 2000 };
             timer.Tick += (s, e) => { timer.Stop(); form.Close(); };
             form.Shown += (s, e) =>
             {
                 Console.WriteLine($"tree browser open: {form.accountTree.Nodes[0].Text}");
-                if (args.Length == 0) { Console.WriteLine("no cloud URL given: accounts not fetched"); timer.Start(); return; }
-                Console.WriteLine($"accounts from {browser.m_host}");
-                browser.GetAccounts().Match<object>(
+                Console.WriteLine($"accounts from {cloud.BaseUrl}");
+                form.browser.GetAccounts().Match<object>(
                     nodes =>
                     {
                         form.accountTree.Nodes.Clear();
