@@ -48,8 +48,13 @@ namespace Stubs.Hosts
             {
                 string line = script.Dequeue().Substring(1).Trim();
                 echo("dialog '" + form.Text + "': " + line);
-                try { Apply(form, line); }
-                catch (Exception ex) { echo("dialog error: " + ex.Message); }
+                // Applied from the message loop, not inside Tick: a click may open another modal
+                // dialog, and the timer does not tick again until its Tick handler has returned.
+                form.BeginInvoke((Action)(() =>
+                {
+                    try { Apply(form, line); }
+                    catch (Exception ex) { echo("dialog error: " + ex.Message); }
+                }));
             }
             else
             {
