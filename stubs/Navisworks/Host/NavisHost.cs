@@ -1,0 +1,139 @@
+// Stand-in for the Navisworks host program:
+//   mono NavisHost.exe <add-in.dll> <model file> [script]
+// opens the model file (format: ../Api/ModelFile.cs) as the active document, loads the add-in, creates each
+// [Plugin] AddInPlugin class and calls Execute on the UI thread; script lines starting with '>' drive the open
+// dialogs (stubs/DialogDriver). At the end it prints the document's state: hidden items, colours, selection.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Autodesk.Navisworks.Api;
+using Autodesk.Navisworks.Api.Plugins;
+
+namespace Stubs.Hosts
+{
+    public static class NavisHost
+    {
+        public static int Main(string[] args)
+        {
+            return Run(args, Console.Out);
+        }
+
+        /// <summary>Runs the host on its own UI thread and returns 0, or 1 when the add-in or the model can't be used.</summary>
+        public static int Run(string[] args, TextWriter output)
+        {
+            if (args.Length < 2)
+            {
+                output.WriteLine("usage: NavisHost <add-in.dll> <model file> [script]");
+                return 1;
+            }
+            int rc = 1;
+            Thread ui = new Thread(() => rc = RunOnUiThread(args, output));
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            ui.Join();
+            return rc;
+        }
+
+        private static int RunOnUiThread(string[] args, TextWriter output)
+        {
+            Action<string> echo = s => output.WriteLine(s);
+            Document doc = new Document();
+            try
+            {
+                doc.OpenFile(args[1]);
+            }
+            catch (Exception ex) when (ex is IOException || ex is FormatException)
+            {
+                echo("cannot open model: " + ex.Message);
+                return 1;
+            }
+            Application.SetActiveDocument(doc);
+            echo(string.Format("model {0}: {1} models, {2} items, units {3}", Path.GetFileName(args[1]), doc.Models.Count, doc.Models.RootItemDescendants.Count(), doc.Units));
+
+            Queue<string> script = new Queue<string>(args.Length > 2 ? File.ReadAllLines(args[2]).Where(l => l.Trim().Length > 0) : new string[0]);
+            System.Windows.Forms.Timer reattach = ReattachOnNewDialog(script, echo);
+            try
+            {
+                Assembly addIn = Assembly.LoadFrom(args[0]);
+                foreach (Type type in addIn.GetTypes().Where(t => typeof(AddInPlugin).IsAssignableFrom(t) && !t.IsAbstract))
+                {
+                    PluginAttribute plugin = type.GetCustomAttribute<PluginAttribute>();
+                    if (plugin == null) continue;
+                    echo(string.Format("plugin {0}.{1}: Execute", plugin.Name, plugin.DeveloperId));
+                    try
+                    {
+                        int result = ((AddInPlugin)Activator.CreateInstance(type)).Execute();
+                        echo("Execute returned " + result);
+                    }
+                    catch (Exception ex)
+                    {
+                        Exception inner = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
+                        echo("plugin failed: " + inner.GetType().Name + ": " + inner.Message);
+                    }
+                }
+            }
+            catch (Exception ex) when (ex is IOException || ex is BadImageFormatException || ex is ReflectionTypeLoadException)
+            {
+                echo("cannot load add-in: " + ex.Message);
+                return 1;
+            }
+            finally
+            {
+                reattach.Dispose();
+                DialogDriver.Detach();
+            }
+            foreach (string line in script) echo("unused script line: " + line);
+            PrintState(doc, echo);
+            return 0;
+        }
+
+        /// <summary>
+        /// Mono's WinForms timer does not tick again while its Tick handler runs, so a dialog opened by a
+        /// scripted click (inside the driver's tick) would wait forever: when a new modal form comes on top,
+        /// the driver is attached (again) on a fresh timer.
+        /// </summary>
+        private static System.Windows.Forms.Timer ReattachOnNewDialog(Queue<string> script, Action<string> echo)
+        {
+            System.Windows.Forms.Form top = null;
+            HashSet<System.Windows.Forms.Form> seen = new HashSet<System.Windows.Forms.Form>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 20 };
+            timer.Tick += (s, e) =>
+            {
+                System.Windows.Forms.Form now = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().LastOrDefault(f => f.Visible && f.Modal);
+                if (now == top) return;
+                top = now;
+                if (now != null && seen.Add(now)) PrintDialog(now, echo);
+                DialogDriver.Detach();
+                DialogDriver.Attach(script, echo);
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>Prints a dialog as it opens: the items of its lists and the text of its filled text boxes.</summary>
+        private static void PrintDialog(System.Windows.Forms.Control parent, Action<string> echo)
+        {
+            if (parent is System.Windows.Forms.Form) echo("dialog '" + parent.Text + "' open");
+            foreach (System.Windows.Forms.Control c in parent.Controls)
+            {
+                if (c is System.Windows.Forms.ListBox list) echo("  " + c.Name + ": " + string.Join(" ", list.Items.Cast<object>()));
+                else if (c is System.Windows.Forms.TextBox && c.Text.Length > 0) echo("  " + c.Name + ": " + c.Text);
+                PrintDialog(c, echo);
+            }
+        }
+
+        private static void PrintState(Document doc, Action<string> echo)
+        {
+            foreach (ModelItem item in doc.Models.RootItemDescendants)
+            {
+                Color color = doc.Models.GetPermanentColor(item);
+                if (item.IsHidden) echo("hidden: " + item.DisplayName);
+                if (color != null) echo("colour: " + item.DisplayName + " " + color);
+            }
+            echo("selected: " + string.Join(" ", doc.CurrentSelection.SelectedItems.Select(i => i.DisplayName)));
+        }
+    }
+}

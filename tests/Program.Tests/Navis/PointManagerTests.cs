@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using App.Singletons;
+using Autodesk.Navisworks.Api;
+using Stubs.Hosts;
+using Xunit;
+
+namespace Program.Tests.Navis
+{
+    public class PointManagerTests
+    {
+        private static readonly string Model = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Navis", "site.nwf");
+
+        private static string RunHost(string model, params string[] script)
+        {
+            string scriptFile = Path.GetTempFileName();
+            File.WriteAllLines(scriptFile, script);
+            StringWriter output = new StringWriter();
+            int rc = NavisHost.Run(new[] { typeof(MainForm).Assembly.Location, model, scriptFile }, output);
+            File.Delete(scriptFile);
+            return rc + "\n" + output;
+        }
+
+        [Fact]
+        public void HostStartsPointManagerOnThePointsModelAndEachDialogOpensAndCloses()
+        {
+            string[] dialogs = { "Point lists...", "Edit points...", "Filter...", "Tree...", "Data...", "Properties..." };
+            string output = RunHost(Model, dialogs.SelectMany(d => new[] { "> click " + d, "> close" }).Concat(new[] { "> click Close" }).ToArray());
+            Assert.StartsWith("0\n", output);
+            // Only the leaf items of APL_XYZ.nwd are points; the selected one is counted.
+            Assert.Contains("lbPoints: P-001 P-002 P-003 CP-1\n", output);
+            Assert.Contains("txtSelectedPoints: 1\n", output);
+            foreach (string title in new[] { "Point lists", "Edit points", "Filter points", "Tree editor", "Data", "Properties" })
+                Assert.Contains("dialog '" + title + "' open", output);
+            Assert.Contains("Execute returned 0", output);
+            Assert.DoesNotContain("error", output);
+        }
+
+        [Fact]
+        public void HostRefusesABadModelFile()
+        {
+            string bad = Path.GetTempFileName();
+            File.WriteAllText(bad, "model APL_XYZ.nwd\nitem P-1 Point 1 x 0\n");
+            string output = RunHost(bad);
+            File.Delete(bad);
+            Assert.StartsWith("1\n", output);
+            Assert.Contains("(2): ", output);
+            Assert.DoesNotContain("plugin", output);
+        }
+
+        [Fact]
+        public void PointListsAndDeletingAPoint()
+        {
+            Document doc = new Document();
+            doc.OpenFile(Model);
+            Autodesk.Navisworks.Api.Application.SetActiveDocument(doc);
+            PointLists lists = new PointLists();
+            lists.ExcludedNames.Add("P-001");
+            Assert.Contains("p-001", lists.ExcludedNames);
+
+            ModelItem[] items = doc.Models.RootItemDescendants.ToArray();
+            PointItem point = new PointItem { MItem = items.First(i => i.DisplayName == "P-003") };
+            Assert.False(point.IsPointItem(items.First(i => i.DisplayName == "Points")));
+            Assert.False(point.IsPointItem(items.First(i => i.DisplayName == "Tripod")));
+            Assert.True(point.CanDelete());
+            ModelFiles.DeletePoint(point);
+            Assert.True(point.Deleted && point.MItem.IsHidden);
+            Assert.False(point.CanDelete());
+        }
+
+        [Fact]
+        public void FilterIncludesOrExcludesAsTheRadioButtonsShow()
+        {
+            using (PointFilterForm form = new PointFilterForm(new List<PointItem>()))
+            {
+                Assert.True(form.IsIncluding);
+                DialogDriver.Apply(form, "rbtnExclude=true");
+                Assert.False(form.IsIncluding);
+                DialogDriver.Apply(form, "rbtnInclude=true");
+                Assert.True(form.IsIncluding);
+            }
+        }
+
+        [Fact]
+        public void TreeEditorRowsAndItsTwinIn002()
+        {
+            foreach (Form form in new Form[] { new TreeEditorForm(true), new App.Configuration.MainForm(true) })
+            {
+                GroupBox rows = form.Controls.OfType<GroupBox>().Single();
+                // Rows of 4, 3 and 3 boxes, each on its label's line, in tab order left to right.
+                int[] perRow = rows.Controls.OfType<TextBox>().OrderBy(t => t.TabIndex).GroupBy(t => t.Top).Select(g => g.Count()).ToArray();
+                Assert.Equal(new[] { 4, 3, 3 }, perRow);
+                Assert.Equal(4, rows.Controls.OfType<Label>().Count());
+                form.Dispose();
+                Assert.True(form.IsDisposed);
+            }
+        }
+    }
+}
