@@ -73,7 +73,7 @@ namespace App.Singletons
             _JalraVo = MainD;
             }
 
-        public static string DefaultKey = @"Â\\fileserver.example\Projects\Repository\000_Model\Navisworks\";
+        public static string DefaultKey = @"\\fileserver.example\Projects\Repository\000_Model\Navisworks\";
 
         /// <summary>
         /// Hidden from the designer so the form designer never writes these runtime values into

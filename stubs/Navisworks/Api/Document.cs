@@ -1,6 +1,5 @@
 // Stand-in for Autodesk.Navisworks.Api.Document, DocumentModels, DocumentCurrentSelection and Units:
 // one in-memory document holding appended models, the hidden flags, permanent colour overrides and the selection.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,17 +60,12 @@ namespace Autodesk.Navisworks.Api
     {
         private readonly ModelItemCollection selected = new ModelItemCollection();
 
-        public event EventHandler<EventArgs> Changed;
-
         public ModelItemCollection SelectedItems { get { return selected; } }
 
         public void CopyFrom(IEnumerable<ModelItem> items)
         {
             selected.Clear();
             selected.AddRange(items);
-            Changed?.Invoke(this, EventArgs.Empty);
         }
-
-        public void Clear() { CopyFrom(new ModelItem[0]); }
     }
 }

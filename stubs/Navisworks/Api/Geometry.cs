@@ -5,8 +5,6 @@ namespace Autodesk.Navisworks.Api
 {
     public partial class Point3D
     {
-        public Point3D() { }
-
         public Point3D(double x, double y, double z)
         {
             X = x;
@@ -17,11 +15,6 @@ namespace Autodesk.Navisworks.Api
         public double X { get; private set; }
         public double Y { get; private set; }
         public double Z { get; private set; }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", X, Y, Z);
-        }
     }
 
     /// <summary>An RGB colour with components from 0 to 1.</summary>

@@ -1,5 +1,4 @@
-// Stand-in for Autodesk.Navisworks.Api.Model, ModelItem, ModelItemCollection and BoundingBox3D:
-// a tree of items, each with a name, a class name, a hidden flag and the box of its geometry.
+// Stand-in for Autodesk.Navisworks.Api.Model, ModelItem and ModelItemCollection: a tree of named items with a hidden flag.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +10,7 @@ namespace Autodesk.Navisworks.Api
         public Model(string fileName)
         {
             FileName = fileName;
-            RootItem = new ModelItem(System.IO.Path.GetFileName(fileName), "File") { Model = this };
+            RootItem = new ModelItem(System.IO.Path.GetFileName(fileName)) { Model = this };
         }
 
         public string FileName { get; private set; }
@@ -21,16 +20,13 @@ namespace Autodesk.Navisworks.Api
     public partial class ModelItem
     {
         private readonly List<ModelItem> children = new List<ModelItem>();
-        private BoundingBox3D box;
 
-        public ModelItem(string displayName, string classDisplayName)
+        public ModelItem(string displayName)
         {
             DisplayName = displayName;
-            ClassDisplayName = classDisplayName;
         }
 
         public string DisplayName { get; set; }
-        public string ClassDisplayName { get; set; }
         public bool IsHidden { get; set; }
         public ModelItem Parent { get; private set; }
         public Model Model { get; internal set; }
@@ -47,37 +43,16 @@ namespace Autodesk.Navisworks.Api
             get { for (ModelItem i = this; i != null; i = i.Parent) yield return i; }
         }
 
-        /// <summary>The box of the item's own geometry joined with its children's; null for an item with none.</summary>
-        public BoundingBox3D BoundingBox()
-        {
-            BoundingBox3D result = box;
-            foreach (ModelItem child in children)
-            {
-                BoundingBox3D b = child.BoundingBox();
-                if (b != null) result = result == null ? b : result.Extend(b);
-            }
-            return result;
-        }
-
         public void AddChild(ModelItem child)
         {
             child.Parent = this;
             children.Add(child);
         }
-
-        /// <summary>Gives the item geometry: a box from min to max.</summary>
-        public void SetGeometry(Point3D min, Point3D max) { box = new BoundingBox3D(min, max); }
-
-        public override string ToString() { return DisplayName; }
     }
 
     public partial class ModelItemCollection : IEnumerable<ModelItem>
     {
         private readonly List<ModelItem> items = new List<ModelItem>();
-
-        public int Count { get { return items.Count; } }
-        public bool IsEmpty { get { return items.Count == 0; } }
-        public ModelItem this[int index] { get { return items[index]; } }
 
         public void Add(ModelItem item) { items.Add(item); }
         public void AddRange(IEnumerable<ModelItem> range) { items.AddRange(range); }
@@ -86,25 +61,5 @@ namespace Autodesk.Navisworks.Api
 
         public IEnumerator<ModelItem> GetEnumerator() { return items.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-    }
-
-    public partial class BoundingBox3D
-    {
-        public BoundingBox3D(Point3D min, Point3D max)
-        {
-            Min = min;
-            Max = max;
-        }
-
-        public Point3D Min { get; private set; }
-        public Point3D Max { get; private set; }
-        public Point3D Center { get { return new Point3D((Min.X + Max.X) / 2, (Min.Y + Max.Y) / 2, (Min.Z + Max.Z) / 2); } }
-
-        public BoundingBox3D Extend(BoundingBox3D other)
-        {
-            return new BoundingBox3D(
-                new Point3D(System.Math.Min(Min.X, other.Min.X), System.Math.Min(Min.Y, other.Min.Y), System.Math.Min(Min.Z, other.Min.Z)),
-                new Point3D(System.Math.Max(Max.X, other.Max.X), System.Math.Max(Max.Y, other.Max.Y), System.Math.Max(Max.Z, other.Max.Z)));
-        }
     }
 }

@@ -15,7 +15,7 @@ namespace Autodesk.Navisworks.Api.Interop.ComApi
     /// <summary>A rotation as a unit axis and an angle in radians.</summary>
     public partial interface InwLRotation3f
     {
-        double angle { get; set; }
+        double angle { get; }
         InwLUnitVec3f GetAxis();
     }
 }

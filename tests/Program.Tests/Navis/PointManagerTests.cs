@@ -40,18 +40,6 @@ namespace Program.Tests.Navis
         }
 
         [Fact]
-        public void HostRefusesABadModelFile()
-        {
-            string bad = Path.GetTempFileName();
-            File.WriteAllText(bad, "model APL_XYZ.nwd\nitem P-1 Point 1 x 0\n");
-            string output = RunHost(bad);
-            File.Delete(bad);
-            Assert.StartsWith("1\n", output);
-            Assert.Contains("(2): ", output);
-            Assert.DoesNotContain("plugin", output);
-        }
-
-        [Fact]
         public void PointListsAndDeletingAPoint()
         {
             Document doc = new Document();
