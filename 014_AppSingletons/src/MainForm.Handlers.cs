@@ -75,35 +75,35 @@ namespace App.Singletons
 
         private void button1_Click(object sender, EventArgs e)
             {
-            ShowDialog(new PointListForm(m_loadedPoints));
+            OpenDialog(new PointListForm(m_loadedPoints));
             }
 
         private void button2_Click(object sender, EventArgs e)
             {
-            ShowDialog(new PointEditorForm(m_loadedPoints));
+            OpenDialog(new PointEditorForm(m_loadedPoints));
             }
 
         private void button3_Click(object sender, EventArgs e)
             {
-            ShowDialog(new PointFilterForm(m_loadedPoints));
+            OpenDialog(new PointFilterForm(m_loadedPoints));
             }
 
         private void btnTreeSearch_Click(object sender, EventArgs e)
             {
-            ShowDialog(new TreeEditorForm());
+            OpenDialog(new TreeEditorForm());
             }
 
         private void btnCMIsearch_Click(object sender, EventArgs e)
             {
-            ShowDialog(new DataViewerForm());
+            OpenDialog(new DataViewerForm());
             }
 
         private void btnFileSearch_Click(object sender, EventArgs e)
             {
-            ShowDialog(new PropertiesForm());
+            OpenDialog(new PropertiesForm());
             }
 
-        private void ShowDialog(System.Windows.Forms.Form dialog)
+        private void OpenDialog(System.Windows.Forms.Form dialog)
             {
             using (dialog)
                 {
