@@ -978,7 +978,7 @@ namespace JalreTec
                 {
                     if (pts.Count == 0)
                     {
-                        layereastnorthelevIndex.Remove(namelayereastnorthelev);
+                        namelayereastnorthelevIndex.Remove(namelayereastnorthelev);
                     }
                     else
                     {
