@@ -554,6 +554,7 @@ namespace JalreTec
             private Func<List<string>, SharedUtils.Maybe<string>> m_askWhichJobFn;
             private string m_destWorkingDir;
             private string m_tempBackup;
+            private bool m_zipped;
 
             public bool IsCancelled;
 
@@ -813,11 +814,12 @@ namespace JalreTec
                 m_tempBackup = Path.Combine((new FileInfo(m_fname)).DirectoryName, Path.GetRandomFileName());
                 // The original file is moved aside before zipping, so a failed write leaves the
                 // previous project recoverable under the backup name. CleanUp deletes that backup
-                // afterwards.
+                // afterwards, or puts it back when zipping failed.
                 File.Move(m_fname, m_tempBackup);
 
                 // Build the project into a single .hpl30 file
                 Zip.ZipFolderAs(m_destWorkingDir, m_fname);
+                m_zipped = true;
 
                 // And the magic ends here
                 yield return new Tuple<int, int, string>(10, 10, "Complete");
@@ -838,9 +840,10 @@ namespace JalreTec
                         m_destWorkingDir = "";
                     }
                     // The backup exists only when the run got as far as the move. If zipping then
-                    // failed, the backup is deleted here as well.
+                    // failed, the backup is put back in place of the unfinished file.
                     if (File.Exists(m_tempBackup))
                     {
+                        if (!m_zipped) { File.Delete(m_fname); File.Move(m_tempBackup, m_fname); }
                         File.Delete(m_tempBackup);
                         m_tempBackup = "";
                     }

@@ -119,5 +119,33 @@ namespace Program.Tests.JalreTec
             Assert.IsType<OperationCanceledException>(Error(r));
             Assert.False(File.Exists(other));
         }
+
+        [Fact]
+        public void ReadOptions_FileOverridesDefaults()
+        {
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, "<options><layerName>Site</layerName><jobsDirName></jobsDirName><unknown>1</unknown></options>");
+            var o = HiltiOptions.ReadOptions(file);
+            Assert.Equal(new[] { "Site", "", "Job.xml" }, new[] { o.layerName, o.jobsDirName, o.jobFilename });
+            Assert.Equal("APL", HiltiOptions.ReadOptions(file + ".missing").layerName);
+        }
+
+        [Fact]
+        public void UpdateHpl30_FailedZipKeepsTheOldProject()
+        {
+            var file = NewProject(out var dir);
+            var before = File.ReadAllBytes(file);
+            // The thumbnail step leaves a link to nothing in the job folder, so zipping the new
+            // project fails after the old one was moved aside.
+            Func<string, uint, uint, bool> brokenThumbnail = (path, w, h) =>
+            {
+                System.Diagnostics.Process.Start("ln", "-s /nonexistent \"" + path + "\"").WaitForExit();
+                return true;
+            };
+            var r = Ui.Run(() => HiltiUtils.UpdateHpl30(file, new List<PointRec>(), new Maybe<FileInfo>(), jobs => new Maybe<string>("Job B"), Options, brokenThumbnail));
+            Assert.IsType<FileNotFoundException>(Error(r));
+            Assert.Equal(before, File.ReadAllBytes(file));
+            Assert.Equal(new[] { file }, Directory.GetFiles(dir));
+        }
     }
 }
