@@ -90,11 +90,7 @@ namespace Stubs.Hosts
             return 0;
         }
 
-        /// <summary>
-        /// Mono's WinForms timer does not tick again while its Tick handler runs, so a dialog opened by a
-        /// scripted click (inside the driver's tick) would wait forever: when a new modal form comes on top,
-        /// the driver is attached (again) on a fresh timer.
-        /// </summary>
+        /// <summary>Prints each new modal form as it comes on top.</summary>
         private static System.Windows.Forms.Timer ReattachOnNewDialog(Queue<string> script, Action<string> echo)
         {
             System.Windows.Forms.Form top = null;
@@ -106,8 +102,6 @@ namespace Stubs.Hosts
                 if (now == top) return;
                 top = now;
                 if (now != null && seen.Add(now)) PrintDialog(now, echo);
-                DialogDriver.Detach();
-                DialogDriver.Attach(script, echo);
             };
             timer.Start();
             return timer;
