@@ -16,12 +16,13 @@ namespace Stubs.Hosts
 {
     public static class NavisHost
     {
+        [STAThread]
         public static int Main(string[] args)
         {
             return Run(args, Console.Out);
         }
 
-        /// <summary>Runs the host on its own UI thread and returns 0, or 1 when the add-in or the model can't be used.</summary>
+        /// <summary>Runs the host on the calling (UI) thread and returns 0, or 1 when the add-in or the model can't be used.</summary>
         public static int Run(string[] args, TextWriter output)
         {
             if (args.Length < 2)
@@ -29,12 +30,7 @@ namespace Stubs.Hosts
                 output.WriteLine("usage: NavisHost <add-in.dll> <model file> [script]");
                 return 1;
             }
-            int rc = 1;
-            Thread ui = new Thread(() => rc = RunOnUiThread(args, output));
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            ui.Join();
-            return rc;
+            return RunOnUiThread(args, output);
         }
 
         private static int RunOnUiThread(string[] args, TextWriter output)
@@ -54,7 +50,8 @@ namespace Stubs.Hosts
             echo(string.Format("model {0}: {1} models, {2} items, units {3}", Path.GetFileName(args[1]), doc.Models.Count, doc.Models.RootItemDescendants.Count(), doc.Units));
 
             Queue<string> script = new Queue<string>(args.Length > 2 ? File.ReadAllLines(args[2]).Where(l => l.Trim().Length > 0) : new string[0]);
-            System.Windows.Forms.Timer reattach = ReattachOnNewDialog(script, echo);
+            System.Windows.Forms.Timer printer = PrintEachNewDialog(script, echo);
+            DialogDriver.Attach(script, echo);
             try
             {
                 Assembly addIn = Assembly.LoadFrom(args[0]);
@@ -82,7 +79,7 @@ namespace Stubs.Hosts
             }
             finally
             {
-                reattach.Dispose();
+                printer.Dispose();
                 DialogDriver.Detach();
             }
             foreach (string line in script) echo("unused script line: " + line);
@@ -91,7 +88,7 @@ namespace Stubs.Hosts
         }
 
         /// <summary>Prints each new modal form as it comes on top.</summary>
-        private static System.Windows.Forms.Timer ReattachOnNewDialog(Queue<string> script, Action<string> echo)
+        private static System.Windows.Forms.Timer PrintEachNewDialog(Queue<string> script, Action<string> echo)
         {
             System.Windows.Forms.Form top = null;
             HashSet<System.Windows.Forms.Form> seen = new HashSet<System.Windows.Forms.Form>();

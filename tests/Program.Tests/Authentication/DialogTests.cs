@@ -39,11 +39,14 @@ namespace Program.Tests.Authentication
         [Fact]
         public void TreeFormStartsWithLoadingNodeAndDisabledOpenButton()
         {
-            using (var form = new Bim360TreeForm(new Bim360Browser()))
+            Ui.Run(() =>
             {
-                Assert.Equal("Loading...", form.accountTree.Nodes.Cast<TreeNode>().Single().Text);
-                Assert.False(form.Controls.Find("viewContentsBtn", true).Single().Enabled);
-            }
+                using (var form = new Bim360TreeForm(new Bim360Browser()))
+                {
+                    Assert.Equal("Loading...", form.accountTree.Nodes.Cast<TreeNode>().Single().Text);
+                    Assert.False(form.Controls.Find("viewContentsBtn", true).Single().Enabled);
+                }
+            });
         }
 
         [Fact]

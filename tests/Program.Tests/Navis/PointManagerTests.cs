@@ -19,7 +19,7 @@ namespace Program.Tests.Navis
             string scriptFile = Path.GetTempFileName();
             File.WriteAllLines(scriptFile, script);
             StringWriter output = new StringWriter();
-            int rc = NavisHost.Run(new[] { typeof(MainForm).Assembly.Location, model, scriptFile }, output);
+            int rc = Ui.Run(() => NavisHost.Run(new[] { typeof(MainForm).Assembly.Location, model, scriptFile }, output));
             File.Delete(scriptFile);
             return rc + "\n" + output;
         }
@@ -62,19 +62,24 @@ namespace Program.Tests.Navis
         [Fact]
         public void FilterIncludesOrExcludesAsTheRadioButtonsShow()
         {
-            using (PointFilterForm form = new PointFilterForm(new List<PointItem>()))
+            Ui.Run(() =>
             {
-                Assert.True(form.IsIncluding);
-                DialogDriver.Apply(form, "rbtnExclude=true");
-                Assert.False(form.IsIncluding);
-                DialogDriver.Apply(form, "rbtnInclude=true");
-                Assert.True(form.IsIncluding);
-            }
+                using (PointFilterForm form = new PointFilterForm(new List<PointItem>()))
+                {
+                    Assert.True(form.IsIncluding);
+                    DialogDriver.Apply(form, "rbtnExclude=true");
+                    Assert.False(form.IsIncluding);
+                    DialogDriver.Apply(form, "rbtnInclude=true");
+                    Assert.True(form.IsIncluding);
+                }
+            });
         }
 
         [Fact]
         public void TreeEditorRowsAndItsTwinIn002()
         {
+            Ui.Run(() =>
+            {
             foreach (Form form in new Form[] { new TreeEditorForm(true), new App.Configuration.MainForm(true) })
             {
                 GroupBox rows = form.Controls.OfType<GroupBox>().Single();
@@ -85,6 +90,7 @@ namespace Program.Tests.Navis
                 form.Dispose();
                 Assert.True(form.IsDisposed);
             }
+            });
         }
     }
 }

@@ -3,12 +3,12 @@ using System.Collections.Concurrent;
 using System.Threading;
 using System.Windows.Forms;
 
-namespace Program.Tests.JalreTec
+namespace Program.Tests
 {
     // Runs code that shows a WinForms dialog on one lasting STA thread with a WinForms
     // synchronization context, as a host's UI thread. Mono binds that context to the first
     // thread that uses it, so every dialog must run on the same thread.
-    static class Ui
+    public static class Ui
     {
         static readonly BlockingCollection<Action> jobs = new BlockingCollection<Action>();
 
@@ -23,6 +23,8 @@ namespace Program.Tests.JalreTec
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
         }
+
+        public static void Run(Action fn) => Run<object>(() => { fn(); return null; });
 
         public static T Run<T>(Func<T> fn)
         {
