@@ -254,7 +254,7 @@ public class CmdImportAutomatePts : IExternalCommand {
             }
             // The count is reset so the importer treats the whole new list as unprocessed.
             RevitMainApp.TSPointslastCount = 0;
-            RevitMainApp.revitAuto.Points = RevitMainApp.TSPoints;
+            RevitMainApp.revitAuto.TSPoints = RevitMainApp.TSPoints;
             // The transaction starts only after all filtering and transforming, so cancelling the
             // dialog or an early return leaves the document untouched.
             trans.Start("Import Existing Objects");
@@ -262,7 +262,7 @@ public class CmdImportAutomatePts : IExternalCommand {
                 // Exceptions from the import are swallowed. The transaction still refreshes and
                 // commits whatever was created before the failure, and the command reports
                 // success.
-                RevitMainApp.revitAuto.ImportPoints(document);
+                RevitMainApp.revitAuto.drawPoints(document);
             }
             catch {
             }

@@ -70,7 +70,7 @@ namespace PelviDex
       RevitMainApp.revitAuto = new AutoImporter();
       // If importer initialisation fails the settings dialog never opens and the command fails,
       // which rolls the transaction back.
-      if(RevitMainApp.revitAuto.eef(IF.getDoc(curUIDoc))==false)
+      if(RevitMainApp.revitAuto.Initialize(IF.getDoc(curUIDoc))==false)
         return false;
       
       pf.ShowDialog();

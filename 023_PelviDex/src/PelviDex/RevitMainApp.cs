@@ -77,7 +77,7 @@ namespace PelviDex
             Autodesk.Revit.AdWebServicesBase webbase = new ADWebService();
             // The browser gets the Revit web service's token, user name and login check as
             // callbacks, so it reads the current sign-in state whenever it calls them.
-            m_browser.Initialize(webbase.GetOAuth2AccessToken, webbase.GetLoginUserName, webbase.LoggedinOnServer);
+            m_browser.Setup(webbase.GetOAuth2AccessToken, webbase.GetLoginUserName, webbase.LoggedinOnServer);
 
 
             return Result.Succeeded;
@@ -249,9 +249,9 @@ namespace PelviDex
             var pt = o11 + (diff_ratio_x * xvector) + (diff_ratio_y * yvector);
             var height = vf.Min.DistanceTo(vf.Max);
             var direction = vi.ViewDirection;
-            if (exEventHandler.m_servers != null)
+            if (m_servers != null)
             {
-                if (exEventHandler.m_servers.Count > 0)
+                if (m_servers.Count > 0)
                 {
                     // Placements is cleared on every hit test that has servers, even when nothing
                     // is hit.
@@ -264,7 +264,7 @@ namespace PelviDex
                     var lsp = line.GetEndPoint(0);
                     var esp = line.GetEndPoint(1);
                     var hitPoint = new XYZ();
-                    foreach (var server in exEventHandler.m_servers)
+                    foreach (var server in m_servers)
                     {
                         var olb = server.GetBoundingBox(null);
                         if (RevitConstants.RayBoxIntersection(

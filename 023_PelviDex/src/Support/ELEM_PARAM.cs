@@ -7,11 +7,11 @@ namespace Support
         /// </summary>
         DUCT, PIPE, SLEEVE, CHASE, ELEC, ESLEEVE, SPRINK, FSLEEVE, TRAPEZE, WALL, STRAP, Rod, WIRE, NONE,
     }
-    public enum Phase { First, Second, Third, Fourth, }
+    public enum Phase { Round, Second, Third, Fourth, }
 
-    public enum Level2 { Alpha, Beta, Gamma, }
+    public enum Level2 { PointNumber, Type, Gamma, }
 /// <summary>
-/// Zero is declared last but has value 0, so default(Rank) is Zero.
+/// Feet is declared last but has value 0, so default(Rank) is Feet.
 /// </summary>
-public enum Rank { One = 1, Two = 2, Three = 3, Four = 4, Zero = 0,}
+public enum Rank { LL = 1, UL = 2, LR = 3, UR = 4, Feet = 0,}
 }

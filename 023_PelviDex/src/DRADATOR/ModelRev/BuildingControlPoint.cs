@@ -360,7 +360,7 @@ namespace DRADATOR.ModelRev
         {
             try
             {
-                UpdatePointNumber(RevitConstants.GetElementById(BlockId_, doc), this.PointString);
+                UpdatePointNumber(RevitConstants.GetElement(BlockId_, doc), this.PointString);
             }
             catch (Exception)
             {
@@ -405,7 +405,7 @@ namespace DRADATOR.ModelRev
         {
             try
             {
-                UpdatePointDescription(RevitConstants.GetElementById(BlockId_, doc), this.PointDesc);
+                UpdatePointDescription(RevitConstants.GetElement(BlockId_, doc), this.PointDesc);
             }
             catch (Exception)
             {
@@ -435,7 +435,7 @@ namespace DRADATOR.ModelRev
         {
             try
             {
-                UpdatePointRole(RevitConstants.GetElementById(BlockId_, doc), this.Role);
+                UpdatePointRole(RevitConstants.GetElement(BlockId_, doc), this.Role);
             }
             catch (Exception)
             {
@@ -483,7 +483,7 @@ namespace DRADATOR.ModelRev
         {
             try
             {
-                UpdatePointType(RevitConstants.GetElementById(BlockId_, doc), this.Type);
+                UpdatePointType(RevitConstants.GetElement(BlockId_, doc), this.Type);
             }
             catch (Exception)
             {
@@ -523,10 +523,10 @@ namespace DRADATOR.ModelRev
             Family family = RevitConstants.GetFamilyByName(doc);
             if (family != null)
             {
-                List<Element> list2 = RevitConstants.GetSymbolsFromDoc(doc, BuiltInCategory.OST_GenericModel, family.Id, CurViewOnly);
+                List<Element> list2 = RevitConstants.GetElementsByFamily(doc, BuiltInCategory.OST_GenericModel, family.Id, CurViewOnly);
                 foreach (Element element in list2)
                 {
-                    if ((RevitConstants.GetElementById(element.GetTypeId(), element.Document) as FamilySymbol).Family.Name == "VALRELIO")
+                    if ((RevitConstants.GetElement(element.GetTypeId(), element.Document) as FamilySymbol).Family.Name == "VALRELIO")
                     {
                         if (element.Name.ToLower() == "control pt")
                         {
@@ -586,14 +586,14 @@ namespace DRADATOR.ModelRev
             this.Elements = "";
             this.Scale = 1.0;
             this.TextHeight = RevitConstants.ConvertToDouble(e.Name);
-            Element levelElement = RevitConstants.GetElementById(e.LevelId, doc);
+            Element levelElement = RevitConstants.GetElement(e.LevelId, doc);
             this.Level = levelElement == null ? null : levelElement.Name;
             if (e.CreatedPhaseId != null)
             {
                 // A phase id of -1 means no phase is set, so Phase keeps its earlier value.
                 if (e.CreatedPhaseId.ToString() != "-1")
                 {
-                    this.Phase = RevitConstants.GetElementById(e.CreatedPhaseId, doc).Name;
+                    this.Phase = RevitConstants.GetElement(e.CreatedPhaseId, doc).Name;
                 }
             }            
             foreach (Parameter parameter in e.Parameters)
@@ -659,7 +659,7 @@ namespace DRADATOR.ModelRev
 
         public bool AllowElement(Element e)
         {
-            FamilySymbol f_Symbol = RevitConstants.GetElementById(e.GetTypeId(), e.Document) as FamilySymbol;
+            FamilySymbol f_Symbol = RevitConstants.GetElement(e.GetTypeId(), e.Document) as FamilySymbol;
             //CATEGORY IS CURRENTLY GenericModel = "Generic Models ,-2000151"
             if (e.Category != null && e.Category.Id.Value == -2000151)
             {

@@ -13,12 +13,12 @@ using System.Text.RegularExpressions;
 
 namespace DRADATOR.ModelRev
 {
-    public class LocationPointRev : IHangerPoint, System.IComparable<LocationPointRev>
+    public partial class LocationPointRev : IHangerPoint, System.IComparable<LocationPointRev>
     {
         const string kBlockName_ = "GTP";
 
-        private double pointNumber_;
-        private Autodesk.Revit.DB.XYZ location_;
+        internal double pointNumber_;
+        internal Autodesk.Revit.DB.XYZ location_;
         private string type_;
         public MepSystem mepSys_;
         public Support.Phase Shape;
@@ -258,8 +258,8 @@ namespace DRADATOR.ModelRev
         }
         /// <summary>
         /// Fills this point from a placed family instance. It returns false for "control pt"
-        /// instances when LpOnly is set. Otherwise it returns true only when Elevation differs from
-        /// the -999999 sentinel after Location is set.
+        /// instances when LpOnly is set. Otherwise it returns true only when the element has a
+        /// location.
         /// </summary>
         public bool CreateLocationPointFromBlk(Autodesk.Revit.DB.Element e, Autodesk.Revit.DB.Document doc, bool LpOnly)
         {
@@ -281,10 +281,9 @@ namespace DRADATOR.ModelRev
                     }
             }
 
-            this.Location = elelocation;
-            // Elevation rebuilds location_, so Location has to be assigned first. -999999 works as
-            // the "not found" sentinel checked on return.
-            this.Elevation = -999999;
+            // An element without a location gets elevation -999999, the "not found" sentinel
+            // checked on return.
+            this.Location = elelocation ?? new XYZ(0, 0, -999999);
             PointPrefix = "";
             this.scale_ = 1.0;
             BlockId_ = e.Id;
@@ -310,7 +309,7 @@ namespace DRADATOR.ModelRev
                 string ps = p.Definition.Name;
                 if (ps.ToLower() == "pointnumber")
                 {
-                    List<string> ptlist = ParsePointString(GetParameterAsString(p));
+                    List<string> ptlist = ParsePointString(GetParameterString(p));
                     this.PointPrefix = ptlist[0];
                     double db = 0;
                     // If the numeric part does not parse, the earlier number (1 by default) is
@@ -321,19 +320,19 @@ namespace DRADATOR.ModelRev
                 }
                 else if (ps.ToLower() == "pointdescription")
                 {
-                    this.PointDesc = GetParameterAsString(p);
+                    this.PointDesc = GetParameterString(p);
                     // The description is passed by reference, so the helper may replace the value
                     // just read from the parameter.
-                    GetBlockParameterValueString(e, ref pointDesc_);
+                    GetPointDescription(e, ref pointDesc_);
                 }
                 else if (ps.ToLower() == "pointrole")
                 {
-                    role = GetParameterAsString(p);
+                    role = GetParameterString(p);
 
                 }
                 else if (ps.ToLower() == "pointtype")
                 {
-                    string temp_type = GetParameterAsString(p);
+                    string temp_type = GetParameterString(p);
                     // An empty PointType parameter keeps the type given at construction.
                     if (temp_type.IsNotEmpty())
                         type_ = temp_type;
@@ -461,7 +460,7 @@ namespace DRADATOR.ModelRev
             {
                 Autodesk.Revit.DB.Parameter p = GetParameter("PointNumber", e);
                 if (p != null)
-                    ptlist = ParsePointString(GetParameterAsString(p));
+                    ptlist = ParsePointString(GetParameterString(p));
             }
             return ptlist;
         }
@@ -512,14 +511,14 @@ namespace DRADATOR.ModelRev
             Parameter p = GetParameter("PointNumber", e);
             if (p != null)
             {
-                var x = GetParameterAsString(p);
+                var x = GetParameterString(p);
 
                 if (e is FamilyInstance fi)
                 {
                     Element parent = fi.SuperComponent;
                     if (parent != null)
                     {
-                        string strLink = GetParameterAsString(GetParameter("LinkedParam", e));
+                        string strLink = GetParameterString(GetParameter("LinkedParam", e));
 
                         if (strLink.IsNotEmpty())
                         {
@@ -565,13 +564,13 @@ namespace DRADATOR.ModelRev
             Parameter p = GetParameter("PointRole", e);
             if (p != null)
             {
-                var x = GetParameterAsString(p);
+                var x = GetParameterString(p);
                 if (e is FamilyInstance fi)
                 {
                     Element parent = fi.SuperComponent;
                     if (parent != null)
                     {
-                        string strLink = GetParameterAsString(GetParameter("LinkedParam", e));
+                        string strLink = GetParameterString(GetParameter("LinkedParam", e));
 
                         if (strLink.IsNotEmpty())
                         {

@@ -94,7 +94,7 @@ namespace DRADATOR.ModelRev
             foreach (var lp in LocationPts_)
             {
                 lp.pointNumber_ = index;
-                lp.pType_ = PointPrefix;
+                lp.PointPrefix = PointPrefix;
                 lp.setupLocation(Pattern);
                 index++;
             }
@@ -109,7 +109,7 @@ namespace DRADATOR.ModelRev
             {
                 var sp = new LocationPointRev(p);
                 sp.setupLocation(Pattern);
-                sp.pType_ = PointPrefix;
+                sp.PointPrefix = PointPrefix;
                 LocationPts_.Add(sp);
             }
         }
@@ -131,7 +131,7 @@ namespace DRADATOR.ModelRev
                 foreach (Element e in selSet)
                 {
                     LocationPointRev lp = new LocationPointRev();
-                    var success = lp.setupLocationPt(e, doc, false);
+                    var success = lp.CreateLocationPointFromBlk(e, doc, false);
 
                     // Unless sys contains "NONE", a block is kept only when sys starts with the
                     // first four letters of its name, ignoring case.
@@ -144,7 +144,7 @@ namespace DRADATOR.ModelRev
 
                     // Blocks at whole-number elevation get their own sequence numbers; the rest
                     // are held back as stacked points to be given decimal sub-numbers.
-                    if (Math.Floor(lp.BlockElevation_) == lp.BlockElevation_)
+                    if (Math.Floor(lp.Elevation) == lp.Elevation)
                         LocationPts_.Add(lp);
                     else
                     {
@@ -173,19 +173,19 @@ namespace DRADATOR.ModelRev
                 {
                     var v = results[i];
 
-                    if (Math.Floor(v.BlockElevation_) == lp.BlockElevation_)
+                    if (Math.Floor(v.Elevation) == lp.Elevation)
                     {
                         // The fraction is taken in decimal so that it stays exact; for index 12
                         // and elevation 3.25 the number is 12.25.
-                        v.pointNumber_ = index + (double)((decimal)v.BlockElevation_ - Math.Floor((decimal)v.BlockElevation_));
-                        v.Update(doc);
+                        v.pointNumber_ = index + (double)((decimal)v.Elevation - Math.Floor((decimal)v.Elevation));
+                        v.UpdatePointNumber(doc);
 
                         results.RemoveAt(i);
                     }
                 }
 
                 lp.pointNumber_ = index;
-                lp.Update(doc);
+                lp.UpdatePointNumber(doc);
                 count++;
                 index++;
             }
@@ -199,10 +199,10 @@ namespace DRADATOR.ModelRev
                 {
                     var v = results[i];
 
-                    if (Math.Floor(v.BlockElevation_) == Math.Floor(lp.BlockElevation_))
+                    if (Math.Floor(v.Elevation) == Math.Floor(lp.Elevation))
                     {
-                        v.pointNumber_ = index + (double)((decimal)v.BlockElevation_ - Math.Floor((decimal)v.BlockElevation_));
-                        v.Update(doc);
+                        v.pointNumber_ = index + (double)((decimal)v.Elevation - Math.Floor((decimal)v.Elevation));
+                        v.UpdatePointNumber(doc);
 
                         results.RemoveAt(i);
                     }
@@ -210,8 +210,8 @@ namespace DRADATOR.ModelRev
 
                 // The lead point of a group keeps its own fraction as well, so no point in the
                 // group ends on a bare whole number.
-                lp.pointNumber_ = index + (double)((decimal)lp.BlockElevation_ - Math.Floor((decimal)lp.BlockElevation_));
-                lp.Update(doc);
+                lp.pointNumber_ = index + (double)((decimal)lp.Elevation - Math.Floor((decimal)lp.Elevation));
+                lp.UpdatePointNumber(doc);
 
                 count++;
                 index++;

@@ -274,7 +274,7 @@ public class RequestHandler : IExternalEventHandler
 						}
 						else if (result == 0)
 						{
-							ISelectionFilter selFilter = new VALRELIO_Point_FenceSelectionFilter(uidoc.Document, false, null);
+							ISelectionFilter selFilter = new VALRELIOSelFilter(uidoc.Document, false, null);
 
                             foreach (Reference selectedRef in uidoc.Selection.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, selFilter,
 								"Please pick the points to modify. ESC for Cancel."))
@@ -332,20 +332,20 @@ public class RequestHandler : IExternalEventHandler
 	private static void UpdatePointDeviations(Element e, double A, double X, double Y, double Z)
 	{
 		Parameter parm;
-		parm = e.GetParameter("PointDeviation");
+		parm = e.LookupParameter("PointDeviation");
 		if (parm != null && parm.IsShared)
 		{
 			return;
 		}
 		if (parm != null) { parm.Set(A); }
 
-		parm = e.GetParameter("PointDeviationX");
+		parm = e.LookupParameter("PointDeviationX");
 		if (parm != null) { parm.Set((double)X); }
 
-		parm = e.GetParameter("PointDeviationY");
+		parm = e.LookupParameter("PointDeviationY");
 		if (parm != null) { parm.Set((double)Y); }
 
-		parm = e.GetParameter("PointDeviationZ");
+		parm = e.LookupParameter("PointDeviationZ");
 		if (parm != null) { parm.Set((double)Z); }
 	}
 }

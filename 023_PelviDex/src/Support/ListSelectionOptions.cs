@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using VALRELIO.Types;
+
+namespace Support
+{
+    /// <summary>
+    /// The list picker: shows the names given in UpdateControlsWithCallBackNameArray; OK keeps the
+    /// selected ones in WizardParmResults.
+    /// </summary>
+    public class ListSelectionOptions : Form
+    {
+        private readonly ListBox lstItems = new ListBox { Name = "lstItems", Left = 10, Top = 10, Width = 260, Height = 200, SelectionMode = SelectionMode.MultiExtended };
+
+        public ListSelectionOptions()
+        {
+            Width = 300;
+            Height = 290;
+            var ok = new Button { Name = "OK", Text = "OK", Left = 110, Top = 215, DialogResult = DialogResult.OK };
+            Controls.Add(lstItems);
+            Controls.Add(ok);
+            AcceptButton = ok;
+            Load += (s, e) => lstItems.Items.AddRange(UpdateControlsWithCallBackNameArray.Cast<object>().ToArray());
+            FormClosing += (s, e) =>
+            {
+                if (DialogResult == DialogResult.OK)
+                    WizardParmResults.AddRange(lstItems.SelectedItems.Cast<string>());
+            };
+        }
+
+        public string Title { get => Text; set => Text = value; }
+        public WizardType WizardType { get; set; }
+        public List<string> UpdateControlsWithCallBackNameArray { get; } = new List<string>();
+        public List<string> WizardParmResults { get; } = new List<string>();
+    }
+}

@@ -1,0 +1,148 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace Support
+{
+    /// <summary>
+    /// Element, parameter and family look-ups of the point classes.
+    /// </summary>
+    internal sealed partial class RevitConstants
+    {
+        /// <summary>How StringTrimmerExt treats the text from the separator on.</summary>
+        public enum SuffixOption
+        {
+            truncate
+        }
+
+        public static Element GetElement(ElementId id, Document doc) => id == null ? null : doc.GetElement(id);
+
+        public static List<ElementId> ids(List<Element> elements) => elements.Select(e => e.Id).ToList();
+
+        /// <summary>The element's parameter of that name, ignoring case; null for a null element.</summary>
+        public static Parameter GetParameter(string name, Element e)
+        {
+            if (e == null)
+                return null;
+            foreach (Parameter p in e.Parameters)
+                if (string.Equals(p.Definition.Name, name, StringComparison.OrdinalIgnoreCase))
+                    return p;
+            return null;
+        }
+
+        /// <summary>The parameter's value as text ("" for no parameter or no value).</summary>
+        public static string GetParameterString(Parameter p)
+        {
+            if (p == null || !p.HasValue)
+                return "";
+            switch (p.StorageType)
+            {
+                case StorageType.String:
+                    return p.AsString() ?? "";
+                case StorageType.Double:
+                    return p.AsDouble().ToString("G15", CultureInfo.CurrentCulture);
+                default:
+                    return p.AsValueString() ?? "";
+            }
+        }
+
+        /// <summary>Writes text into the parameter as its storage type takes it; false when it cannot.</summary>
+        public static bool SetParameter(Parameter p, string value)
+        {
+            if (p == null || p.IsReadOnly)
+                return false;
+            switch (p.StorageType)
+            {
+                case StorageType.String:
+                    return p.Set(value);
+                case StorageType.Double:
+                    return double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out double d) && p.Set(d);
+                case StorageType.Integer:
+                    return int.TryParse(value, out int i) && p.Set(i);
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>An element without a description of its own takes its type's PointDescription.</summary>
+        public static void GetPointDescription(Element e, ref string description)
+        {
+            if (!string.IsNullOrEmpty(description))
+                return;
+            string typeDesc = GetParameterString(GetParameter("PointDescription", e.Document.GetElement(e.GetTypeId())));
+            if (typeDesc.Length > 0)
+                description = typeDesc;
+        }
+
+        public static string GetCategoryName(Category c) => c == null ? "" : c.Name;
+
+        /// <summary>The number in the text (0 when there is none), e.g. 2.5 for "2.5".</summary>
+        public static double ConvertToDouble(string text) =>
+            double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out double d) ? d : 0.0;
+
+        public static string ConvertToString(MepSystem system) => system.ToString();
+
+        public static string GetDescriptionMEPSystemType(MepSystem system) => system.ToString();
+
+        /// <summary>The system named at the start of a point type name ("Duct Pt" gives DUCT); GENERIC otherwise.</summary>
+        public static MepSystem MepSystemFromString(string name)
+        {
+            string upper = (name ?? "").ToUpperInvariant();
+            foreach (MepSystem s in Enum.GetValues(typeof(MepSystem)))
+                if (upper.StartsWith(s.ToString()))
+                    return s;
+            return MepSystem.GENERIC;
+        }
+
+        public static XYZ GetRevitElementLocation(Location location)
+        {
+            if (location is LocationPoint lp)
+                return lp.Point;
+            if (location is LocationCurve lc)
+                return (lc.Curve.GetEndPoint(0) + lc.Curve.GetEndPoint(1)) / 2.0;
+            return null;
+        }
+
+        /// <summary>The placed links of the document, with the transform into host coordinates.</summary>
+        public static List<PlacedTransform> GetLinkedTransforms(Document doc) =>
+            new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_RvtLinks).OfClass(typeof(Instance)).Cast<Instance>()
+                .Select(i => new PlacedTransform { Name = i.Name, Transform = i.GetTransform() }).ToList();
+
+        private static Family FamilyNamed(Document doc, string name) =>
+            new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>().FirstOrDefault(f => f.Name == name);
+
+        /// <summary>The layout points' family.</summary>
+        public static Family GetRevitFamily(Document doc) => FamilyNamed(doc, "GTP");
+
+        /// <summary>The control points' family.</summary>
+        public static Family GetFamilyByName(Document doc) => FamilyNamed(doc, "VALRELIO");
+
+        /// <summary>The instances of the family in that category, in the active view or the whole document.</summary>
+        public static List<Element> GetElementsByFamily(Document doc, BuiltInCategory category, ElementId familyId, bool curViewOnly)
+        {
+            var collector = curViewOnly && doc.ActiveView != null
+                ? new FilteredElementCollector(doc, doc.ActiveView.Id)
+                : new FilteredElementCollector(doc);
+            return collector.OfCategory(category).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(fi => fi.Symbol.Family.Id == familyId).Cast<Element>().ToList();
+        }
+
+        /// <summary>The types of point families that are nested in other instances (allowNested lets their hosts be picked).</summary>
+        public static List<ElementId> FillNestedIds(Document doc, bool pointsOnly)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(fi => fi.GetSubComponentIds().Any(id => !pointsOnly
+                    || (doc.GetElement(doc.GetElement(id).GetTypeId()) as FamilySymbol)?.Family.Name.Contains("VALRELIO") == true))
+                .Select(fi => fi.Symbol.Id).Distinct().ToList();
+        }
+
+        /// <summary>The geometry a reference points at (the element itself stands for it here).</summary>
+        public static object GetGeomFromRef(Reference r, Document doc) => r == null ? null : doc.GetElement(r);
+
+        public static bool isFamily(Document doc) => doc != null && doc.IsFamilyDocument;
+    }
+}

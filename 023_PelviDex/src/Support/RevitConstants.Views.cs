@@ -1,0 +1,57 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using System;
+using System.IO;
+using System.Linq;
+
+namespace Support
+{
+    /// <summary>
+    /// View helpers: the active UI view, the ray test of the hit test, and the DXF export of the view.
+    /// </summary>
+    internal sealed partial class RevitConstants
+    {
+        public static UIView GetActiveUIView(UIDocument uidoc) =>
+            uidoc.GetOpenUIViews().FirstOrDefault(v => v.ViewId == uidoc.ActiveView.Id);
+
+        /// <summary>
+        /// Whether the segment from start to end crosses the box min..max (slab test); hit is the entry point.
+        /// </summary>
+        public static bool RayBoxIntersection(XYZ min, XYZ max, XYZ start, XYZ end, ref XYZ hit)
+        {
+            double[] lo = { min.X, min.Y, min.Z }, hi = { max.X, max.Y, max.Z };
+            double[] s = { start.X, start.Y, start.Z }, d = { end.X - start.X, end.Y - start.Y, end.Z - start.Z };
+            double t0 = 0.0, t1 = 1.0;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(d[i]) < CompareEpsilon)
+                {
+                    if (s[i] < lo[i] || s[i] > hi[i])
+                        return false;
+                    continue;
+                }
+                double a = (lo[i] - s[i]) / d[i], b = (hi[i] - s[i]) / d[i];
+                if (a > b) { double t = a; a = b; b = t; }
+                t0 = Math.Max(t0, a);
+                t1 = Math.Min(t1, b);
+                if (t0 > t1)
+                    return false;
+            }
+            hit = start + (end - start) * t0;
+            return true;
+        }
+
+        /// <summary>
+        /// Exports the active view as DXF into folder (the document's folder when null) under name (the
+        /// document's title when empty).
+        /// </summary>
+        public static bool ExportViewDxf(Document doc, string folder, string name)
+        {
+            if (string.IsNullOrEmpty(folder))
+                folder = string.IsNullOrEmpty(doc.PathName) ? Path.GetTempPath() : Path.GetDirectoryName(doc.PathName);
+            if (string.IsNullOrEmpty(name))
+                name = Path.GetFileNameWithoutExtension(doc.Title);
+            return doc.Export(folder, name, new[] { doc.ActiveView.Id }, new DXFExportOptions());
+        }
+    }
+}

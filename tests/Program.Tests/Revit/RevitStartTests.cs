@@ -1,0 +1,78 @@
+extern alias revit;
+
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using revit::Autodesk.Revit.DB;
+using revit::Autodesk.Revit.UI;
+using revit::DRADATOR.ModelRev;
+using revit::PelviDex;
+using revit::Stubs.Revit;
+using Xunit;
+
+namespace Program.Tests.Revit
+{
+    /// <summary>The add-in started by the stand-in Revit host, as the README's start command runs it.</summary>
+    public class RevitStartTests
+    {
+        internal static string Data(string name) => Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Data", "Revit", name);
+
+        internal static string Run(string model, params string[] script)
+        {
+            var output = new StringWriter();
+            Host.Run(typeof(RevitMainApp).Assembly.Location, Data(model), script, output);
+            return output.ToString();
+        }
+
+        [Fact]
+        public void Start_BuildsRibbonAndLicenceRefusesEveryCommand()
+        {
+            string output = Run("tower.json", File.ReadAllLines(Data("start.txt")));
+            Assert.Contains("OnStartup PelviDex.RevitMainApp: Succeeded", output);
+            Assert.Contains("  panel 'Point Layout'\n    button APL_Get_License 'Get License' -> PelviDex.CmdGetLicense\n    button APL_Return_License 'Return License' -> PelviDex.CmdReturnLicense (disabled)", output);
+            Assert.Contains("  panel 'Import / Export' (disabled)\n    button APL_CreateDXF 'Create DXF' -> PelviDex.CmdCreateDXF", output);
+            Assert.Contains("> button APL_Get_License\nResult: Failed\nMessage: License could not be found.", output);
+            Assert.Contains("button APL_CreateDXF is disabled", output);
+            Assert.Contains("> command PelviDex.CmdCreateDXF\nResult: Failed\nMessage: License could not be found.", output);
+            Assert.DoesNotContain("changed:", output);
+            Assert.Contains("OnShutdown PelviDex.RevitMainApp: Succeeded", output);
+        }
+
+        [Fact]
+        public void Export_NumbersNestedPointsOfFamilyOnly()
+        {
+            string family = Run("bracket_family.json", "export");
+            Assert.Contains("changed: 502 'Wall Pt' PointNumber:  -> 3", family);
+            Assert.Contains("changed: 503 'Wall Pt' PointNumber: 1 -> 4", family);
+            Assert.Contains("transaction 'APL_CheckNumberNested' committed", family);
+            string project = Run("tower.json", "export");
+            Assert.DoesNotContain("PointNumber:", project);
+        }
+
+        [Fact]
+        public void Idle_DrawsPendingPointsOnce()
+        {
+            Document doc = ModelFile.Load(Data("tower.json"));
+            var uiapp = new UIApplication(new revit::Autodesk.Revit.ApplicationServices.Application());
+            uiapp.ActiveUIDocument = new UIDocument(doc);
+            var uicapp = new UIControlledApplication(uiapp);
+            new RevitMainApp().OnStartup(uicapp);
+            RevitMainApp.Unsubscribe();
+            RevitMainApp.Subscribe();
+            RevitMainApp.revitAuto = new AutoImporter();
+            var lp = new LocationPointRev(new XYZ(4, 5, 0), "DUCT", 1.0, "riser") { PointPrefix = "D", PointNumber = 12 };
+            RevitMainApp.TSPoints.Add(lp);
+
+            uicapp.RaiseIdling();
+            uicapp.RaiseIdling();
+
+            Assert.True(lp.BlockId_ != null, string.Join("\n", doc.Changes));
+            var drawn = doc.GetElement(lp.BlockId_);
+            Assert.Equal("Duct Pt", drawn.Name);
+            Assert.Equal("D12", drawn.LookupParameter("PointNumber").AsString());
+            Assert.Equal("riser", drawn.LookupParameter("PointDescription").AsString());
+            Assert.Single(doc.Changes, c => c.StartsWith("added"));
+            RevitMainApp.Unsubscribe();
+        }
+    }
+}
