@@ -27,6 +27,15 @@ namespace Autodesk.Revit.DB
         OST_SpotCoordinates = -2000263,
         OST_SpotElevations = -2000264,
         OST_Phases = -2000283,
+        OST_Ceilings = -2000038,
+        OST_StructuralFoundation = -2001300,
+        OST_Parts = -2002000,
+        OST_ConduitRun = -2008133,
+        OST_FabricationDuctwork = -2008193,
+        OST_FabricationPipework = -2008208,
+        OST_FabricationContainment = -2008209,
+        OST_FabricationHangers = -2008203,
+        OST_FabricationPart = -2008211,
     }
 
     public enum BuiltInParameter : long
@@ -36,6 +45,11 @@ namespace Autodesk.Revit.DB
         ELEM_TYPE_PARAM = -1002052,
         ELEM_FAMILY_AND_TYPE_PARAM = -1002051,
         ALL_MODEL_INSTANCE_COMMENTS = -1010106,
+        DPART_ORIGINAL_CATEGORY = -1152383,
+        DPART_ORIGINAL_FAMILY = -1152384,
+        DPART_ORIGINAL_TYPE = -1152385,
+        DPART_MATERIAL_ID_PARAM = -1152370,
+        FABRICATION_CONTENTDEFINITION_NAME = -1140917,
     }
 
     public partial class ElementId : IEquatable<ElementId>, IComparable<ElementId>

@@ -105,7 +105,7 @@ namespace DRADATOR.ModelRev
                     List<string> buttons = new List<string> { };
                     buttons.Add("Cancel");
                     buttons.Add("Clear");
-                    int result = VALRELIODialogRev.ShowButtons(toAsk, title, buttons);
+                    int result = VALRELIO.Functions.MessageBox(toAsk, title, buttons);
                     // Button 0 is "Cancel", which rolls back and leaves every point untouched.
                     // "Clear" falls through and applies the empty prefix to every point.
                     if (result == 0)
@@ -119,10 +119,10 @@ namespace DRADATOR.ModelRev
                     var pt = p as BuildingControlPoint;
                     // Points that already carry this prefix are skipped, so their panels are not
                     // rebuilt.
-                    if (pt.Prefix != prefix)
+                    if (pt.PointPrefix != prefix)
                     {
-                        pt.SetPrefix(prefix);
-                        pt.UpdatePanels(doc);
+                        pt.PointPrefix = prefix;
+                        pt.UpdatePointNumber(doc);
                     }
                 }
                 trans.Commit();
@@ -266,7 +266,7 @@ namespace DRADATOR.ModelRev
         {
 
             var singlePanel = parameters[0] as BuildingControlPoint;
-            var pname = singlePanel.DisplayName;
+            var pname = singlePanel.PointString;
             if (singlePanel.BlockId_ != null)
             {
                 var el = doc.GetElement(singlePanel.BlockId_);
