@@ -2,6 +2,7 @@
 // { "title", "family": true|false, "levels": [{id,name,elevation}],
 //   "families": [{ "name", "category": "OST_...", "parameters" (of every instance), "types": [{id,name,parameters}] }],
 //   "elements": [{ id, type, level, location: [x,y,z], host, parameters: {name: value} }],
+//   "familyParameters" (family document): { name: ["elementId.parameter", ...] }, "familyTypes": [names],
 //   "view": { "type": "ThreeD"|"FloorPlan", "min": [..], "max": [..], "direction": [..] } }
 // A parameter's storage follows its JSON value: text = String, whole number = Integer, else Double.
 using System;
@@ -49,6 +50,14 @@ namespace Stubs.Revit
                 if (e["level"] != null) fi.LevelId = new ElementId((long)e["level"]);
                 if (e["host"] != null) fi.SetSuperComponent((FamilyInstance)doc.GetElement(new ElementId((long)e["host"])));
                 Params(fi, e["parameters"]);
+            }
+            if (doc.IsFamilyDocument)
+            {
+                foreach (var fp in (m["familyParameters"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                    doc.FamilyManager.Define(fp.Name, fp.Value.Select(l => ((string)l).Split(new[] { '.' }, 2))
+                        .Select(l => doc.GetElement(new ElementId(long.Parse(l[0]))).LookupParameter(l[1])));
+                foreach (var t in m["familyTypes"] ?? new JArray())
+                    doc.FamilyManager.DefineType((string)t);
             }
             var v = m["view"];
             doc.SetNextId(NextFree(doc));

@@ -50,6 +50,21 @@ namespace Program.Tests.Revit
         }
 
         [Fact]
+        public void FamilyTools_LinkNestedPointSetsThenCleanUnlinked()
+        {
+            string output = Run("bracket_family.json", File.ReadAllLines(Data("family_tools.txt")));
+            Assert.Contains("family parameter GTP_PointNumber_0 linked to 500.GTP_PointNumber_0", output);
+            Assert.Contains("family parameter GTP_PointNumber_1 added", output);
+            Assert.Contains("type 'Heavy': GTP_LinkedParam_1 = GTP_PointNumber_1", output);
+            Assert.Contains("family parameter GTP_PointNumber_3 removed", output);
+            Assert.DoesNotContain("GTP_PointNumber_0 removed", output);
+            Assert.Equal(2, output.Split('\n').Count(l => l == "Result: Succeeded"));
+            string project = Run("tower.json", "command PelviDex.CmdCleanFamily");
+            Assert.Contains("Result: Succeeded", project);
+            Assert.DoesNotContain("changed:", project);
+        }
+
+        [Fact]
         public void Idle_DrawsPendingPointsOnce()
         {
             Document doc = ModelFile.Load(Data("tower.json"));
