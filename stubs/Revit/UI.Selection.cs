@@ -25,7 +25,11 @@ namespace Autodesk.Revit.UI.Selection
         internal Selection(Document doc) { this.doc = doc; }
 
         public ICollection<ElementId> GetElementIds() => new List<ElementId>(current);
-        public void SetElementIds(ICollection<ElementId> ids) => current = new List<ElementId>(ids);
+        public void SetElementIds(ICollection<ElementId> ids)
+        {
+            current = new List<ElementId>(ids);
+            doc.Log("selection: " + string.Join(" ", current));
+        }
 
         public Reference PickObject(ObjectType type, string prompt) => PickObject(type, null, prompt);
         public Reference PickObject(ObjectType type, ISelectionFilter filter, string prompt)

@@ -9,6 +9,9 @@ namespace JalreTec
     {
         public static bool IsNotEmpty(this string text) => !string.IsNullOrEmpty(text);
 
+        /// <summary>What went wrong, for a command's message: the exception's kind and text.</summary>
+        public static string getExceptionDetails(System.Exception ex) => ex.GetType().Name + ": " + ex.Message;
+
         /// <summary>The whole number in the text, 0 when it is not one ("24" gives 24).</summary>
         public static int ToInt(this string text) => int.TryParse(text, NumberStyles.Integer, CultureInfo.CurrentCulture, out int i) ? i : 0;
     }

@@ -67,7 +67,7 @@ namespace PelviDex
 			// This command requires a View with Levels showing,
 			// as well as a Point-Based Family.
 			Autodesk.Revit.UI.UIDocument document = m_revit.Application.ActiveUIDocument;
-			View view = document.Document.ActiveView;
+			Autodesk.Revit.DB.View view = document.Document.ActiveView;
 
 			string fr = "Select all points in current view, use Filter wizard, or select specific points on screen?";
 			string key = "Set Selection";
@@ -93,20 +93,20 @@ namespace PelviDex
 			}
 			else if (TagStyle == 0)
 			{
-				ISelectionFilter pointfilter = new APointsSelectionFilter(document.Document, true);
+				ISelectionFilter pointfilter = new VALRELIOSelFilter(document.Document, true);
 				RevitConstants.AddElementsFromReferences(document.Selection.PickObjects(ObjectType.Element, pointfilter, "Select points: ESC for Cancel."), document.Document, ref points);
 			}
 			else if (TagStyle == 2)
 			{
 				// Called with false as the first flag, whereas tagging passes true.
-				points = RevitGeometryHelpers.GetElementsInView(document.Document, false, true);
+				points = DRADATOR.ModelRev.ElementUtils.GetElements(document.Document, false, true);
 			}
 			else if (TagStyle == -1)
 				return;
 
 			if (points.Count == 0)
 			{
-				DialogResult dr = FlexForm.AlertMessage("No Point locations found.");
+				DialogResult dr = MessageDisplay.InformationBox("No Point locations found.");
 				return;
 			}
 

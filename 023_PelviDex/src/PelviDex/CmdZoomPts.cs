@@ -46,7 +46,7 @@ namespace PelviDex
 
             catch (Exception ex)
             {
-                msg = Utils.getExceptionDetails(ex);
+                msg = JalreTec.Utils.getExceptionDetails(ex);
                 return Autodesk.Revit.UI.Result.Failed;
             }
         }
@@ -67,7 +67,7 @@ namespace PelviDex
             foreach (Autodesk.Revit.DB.Element ele_ in xSel_)
             {
                 string ptNum_ = string.Empty;
-                Autodesk.Revit.DB.Parameter numParam_ = Support.RevitConstants.GetBuildingControlPointParam("PointNumber", ele_);
+                Autodesk.Revit.DB.Parameter numParam_ = Support.RevitConstants.GetParameter("PointNumber", ele_);
                 if (numParam_ != null)
                 {
                     ptNum_ = Convert.ToString(numParam_.AsString());
@@ -78,12 +78,12 @@ namespace PelviDex
                         if (ptNum_ == pntNum)
                         {
                             exactMatch_.Add(ele_);
-                            exactMatchStrs_.Add(ptNum_ + " : " + Support.RevitConstants.GetLocationPoint(ele_.Location).ToString());
+                            exactMatchStrs_.Add(ptNum_ + " : " + Support.RevitConstants.GetRevitElementLocation(ele_.Location).ToString());
                         }
                         else if (ptNum_.Contains(pntNum))
                         {
                             containsMatch_.Add(ele_);
-                            containsMatchStrs_.Add(ptNum_ + " : " + Support.RevitConstants.GetLocationPoint(ele_.Location).ToString());
+                            containsMatchStrs_.Add(ptNum_ + " : " + Support.RevitConstants.GetRevitElementLocation(ele_.Location).ToString());
                         }
                     }
                 }

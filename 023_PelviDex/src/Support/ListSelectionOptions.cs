@@ -9,7 +9,7 @@ namespace Support
     /// The list picker: shows the names given in UpdateControlsWithCallBackNameArray; OK keeps the
     /// selected ones in WizardParmResults.
     /// </summary>
-    public class ListSelectionOptions : Form
+    public partial class ListSelectionOptions : Form
     {
         private readonly ListBox lstItems = new ListBox { Name = "lstItems", Left = 10, Top = 10, Width = 260, Height = 200, SelectionMode = SelectionMode.MultiExtended };
 
@@ -33,5 +33,16 @@ namespace Support
         public WizardType WizardType { get; set; }
         public List<string> UpdateControlsWithCallBackNameArray { get; } = new List<string>();
         public List<string> WizardParmResults { get; } = new List<string>();
+
+        // The same list and choice under the names other callers use.
+        public List<string> fltrList => UpdateControlsWithCallBackNameArray;
+        public List<string> fterdLstIndx => WizardParmResults;
+
+        /// <summary>The width of the list, in characters.</summary>
+        public int lstWidth
+        {
+            get => lstItems.Width / (int)Font.Size;
+            set => lstItems.Width = value * (int)Font.Size;
+        }
     }
 }

@@ -143,6 +143,17 @@ namespace Support
         /// <summary>The geometry a reference points at (the element itself stands for it here).</summary>
         public static object GetGeomFromRef(Reference r, Document doc) => r == null ? null : doc.GetElement(r);
 
+        /// <summary>The points of the types the user picks from the document's point types (null when none).</summary>
+        public static List<object> GetPointsFromFilter(Document doc) => DRADATOR.ModelServices.PointManager.SelectPoints(doc, null);
+
+        /// <summary>Adds the referenced elements to the list.</summary>
+        public static void AddElementsFromReferences(IList<Reference> refs, Document doc, ref List<Element> elements)
+        {
+            foreach (Reference r in refs)
+                if (doc.GetElement(r) is Element e)
+                    elements.Add(e);
+        }
+
         public static bool isFamily(Document doc) => doc != null && doc.IsFamilyDocument;
     }
 }
