@@ -67,6 +67,8 @@ namespace Autodesk.Revit.DB
             return gone;
         }
         public void Regenerate() { }
+        /// <summary>Saves the document (kept in memory here: the save is logged).</summary>
+        public void Save() => Log($"document '{Title}' saved");
 
         internal void CheckModifiable()
         {

@@ -92,6 +92,7 @@ namespace Autodesk.Revit.DB
         public ElementId GetTypeId() => typeId;
         public void SetTypeId(ElementId id) => typeId = id;
         public ParameterSet Parameters => new ParameterSet(parameters);
+        public ParameterMap ParametersMap => new ParameterMap(parameters);
         public Parameter LookupParameter(string name) => parameters.FirstOrDefault(p => p.Definition.Name == name);
         public Parameter get_Parameter(BuiltInParameter bip) => parameters.FirstOrDefault(p => p.BuiltIn == bip);
         /// <summary>Adds a parameter to the element, in place of one of that name (model building).</summary>

@@ -73,4 +73,14 @@ namespace Autodesk.Revit.DB
         public bool IsEmpty => items.Count == 0;
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
+
+    /// <summary>The element's parameters by name.</summary>
+    public partial class ParameterMap
+    {
+        private readonly List<Parameter> items;
+        internal ParameterMap(List<Parameter> items) { this.items = items; }
+        public int Size => items.Count;
+        public bool Contains(string name) => get_Item(name) != null;
+        public Parameter get_Item(string name) => items.Find(p => p.Definition.Name == name);
+    }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using SharedUtilsCore;
 using Support;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -74,10 +73,10 @@ namespace PelviDex
           {
             // The offset must be exactly three comma-separated numbers in pts units, for example
             // "1.5,-2,0".
-            string offset = UserPrompt.fmy("Enter offset in same units as pts file:", "Offset X,Y,Z", "");
+            string offset = UserPrompt.CustomInput("Enter offset in same units as pts file:", "Offset X,Y,Z", "");
             if (offset != string.Empty)
             {
-              string[] vals = offset.Split(",");
+              string[] vals = offset.Split(',');
               if (vals.Length == 3)
               {
                 try

@@ -80,12 +80,12 @@ namespace PelviDex
                 {
                     // The first line must be the header. Files with fewer than two columns import
                     // nothing, and an empty file makes ReadLine return null.
-                    headerList.AddRange(reader.ReadLine().Split(delimiter));
+                    headerList.AddRange(reader.ReadLine().Split(delimiter[0]));
                     if (headerList.Count() >= 2)
                     {
                         while (!reader.EndOfStream)
                         {
-                            List<string> valueList = new List<string>(reader.ReadLine().Split(delimiter));
+                            List<string> valueList = new List<string>(reader.ReadLine().Split(delimiter[0]));
                             // Rows whose column count differs from the header are skipped whole,
                             // which keeps headerList[i] aligned with each row's values.
                             if (valueList.Count() == headerList.Count())
@@ -107,7 +107,7 @@ namespace PelviDex
                         {
                             // Non-numeric or unknown IDs throw or give null, and that row is
                             // skipped silently.
-                            el = RevitConstants.getElementById(new ElementId(Convert.ToInt64(ids[id])), doc);
+                            el = RevitConstants.GetElement(new ElementId(Convert.ToInt64(ids[id])), doc);
                         }
                         catch { }
                         if (el != null)
@@ -129,7 +129,7 @@ namespace PelviDex
                                             {
                                                 // Values are compared as displayed strings, so
                                                 // parameters that already match are not rewritten.
-                                                if (RevitConstants.getParameterValue(elPs, doc) != importfile[id][i])
+                                                if (RevitConstants.GetParameterString(elPs) != importfile[id][i])
                                                 {
                                                     switch (elPs.StorageType)
                                                     {

@@ -154,6 +154,9 @@ namespace Support
                     elements.Add(e);
         }
 
+        public static FilteredElementCollector dsa(Document doc, Type type, BuiltInCategory category) =>
+            new FilteredElementCollector(doc).OfClass(type).OfCategory(category);
+
         public static bool isFamily(Document doc) => doc != null && doc.IsFamilyDocument;
     }
 }

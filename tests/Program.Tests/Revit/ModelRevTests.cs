@@ -1,6 +1,7 @@
 extern alias revit;
 
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using revit::Autodesk.Revit.DB;
 using revit::DRADATOR.ModelRev;
@@ -96,6 +97,17 @@ namespace Program.Tests.Revit
             Assert.Equal(3, count);
             Assert.Equal(new[] { "W3", "W1", "2", "1.25" }, sel.Select(e => e.LookupParameter("PointNumber").AsString()));
             Assert.Equal(0, new SortPoints(1, revit::Support.Rank.LL).SortPointsFromBlocks(doc, sel, "PIPE"));
+        }
+    
+        [Fact]
+        public void PtsFileCopy_OffsetsPointsKeepsOtherValues()
+        {
+            string src = Path.GetTempFileName(), dst = Path.GetTempFileName();
+            File.WriteAllLines(src, new[] { "2", "1.0 2.0 3.0 10 255 0 0", "4.5 5 6 20 0 255 0" });
+            Assert.True(revit::SSONET.AplInterfaceFunctions.createNewPTSFile(src, dst, 100m, -2m, 0.5m));
+            Assert.Equal(new[] { "2", "101.0 0.0 3.5 10 255 0 0", "104.5 3 6.5 20 0 255 0" }, File.ReadAllLines(dst));
+            File.WriteAllLines(src, new[] { "1", "a b c" });
+            Assert.False(revit::SSONET.AplInterfaceFunctions.createNewPTSFile(src, dst, 1m, 1m, 1m));
         }
     }
 }

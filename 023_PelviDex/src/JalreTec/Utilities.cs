@@ -1,0 +1,19 @@
+using Autodesk.Revit.DB;
+using System.Windows.Forms;
+
+namespace JalreTec
+{
+    /// <summary>
+    /// Steps the Revit commands share: regenerate and save the document, show a message.
+    /// </summary>
+    public static class Utilities
+    {
+        public static void RegenAndSave(Document doc)
+        {
+            doc.Regenerate();
+            doc.Save();
+        }
+
+        public static void DisplayMessage(string message) => MessageBox.Show(message, PelviDex.LicMsg.App_Name);
+    }
+}
