@@ -14,6 +14,40 @@ namespace Autodesk.Revit.DB
         public WallType(Document doc) : base(doc) { }
         public WallKind Kind { get; set; } = WallKind.Basic;
         public double Width { get; set; }
+        /// <summary>The layers from the exterior side (model building).</summary>
+        public List<CompoundStructureLayer> Layers { get; } = new List<CompoundStructureLayer>();
+        public CompoundStructure GetCompoundStructure() => Kind == WallKind.Basic ? new CompoundStructure(Layers) : null;
+    }
+
+    public enum MaterialFunctionAssignment { None = 0, Structure = 1, Substrate = 2, Insulation = 3, Finish1 = 4, Finish2 = 5, Membrane = 100, StructuralDeck = 200 }
+
+    public partial class CompoundStructureLayer
+    {
+        public CompoundStructureLayer(double width, MaterialFunctionAssignment function, ElementId materialId)
+        {
+            Width = width; Function = function; MaterialId = materialId;
+        }
+        public double Width { get; set; }
+        public MaterialFunctionAssignment Function { get; set; }
+        public ElementId MaterialId { get; set; }
+    }
+
+    public partial class CompoundStructure
+    {
+        private readonly List<CompoundStructureLayer> layers;
+        internal CompoundStructure(List<CompoundStructureLayer> layers) { this.layers = layers; }
+        public IList<CompoundStructureLayer> GetLayers() => new List<CompoundStructureLayer>(layers);
+        public int LayerCount => layers.Count;
+    }
+
+    public enum ViewDetailLevel { Undefined = 0, Coarse = 1, Medium = 2, Fine = 3 }
+
+    /// <summary>Options for reading an element's geometry.</summary>
+    public partial class Options
+    {
+        public bool ComputeReferences { get; set; }
+        public bool IncludeNonVisibleObjects { get; set; }
+        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
     }
 
     public partial class Wall : Element

@@ -21,7 +21,11 @@ namespace Support
             Controls.Add(lstItems);
             Controls.Add(ok);
             AcceptButton = ok;
-            Load += (s, e) => lstItems.Items.AddRange(UpdateControlsWithCallBackNameArray.Cast<object>().ToArray());
+            Load += (s, e) =>
+            {
+                if (lstItems.DataSource == null)
+                    lstItems.Items.AddRange(UpdateControlsWithCallBackNameArray.Cast<object>().ToArray());
+            };
             FormClosing += (s, e) =>
             {
                 if (DialogResult == DialogResult.OK)
@@ -37,6 +41,16 @@ namespace Support
         // The same list and choice under the names other callers use.
         public List<string> fltrList => UpdateControlsWithCallBackNameArray;
         public List<string> fterdLstIndx => WizardParmResults;
+
+        public List<string> selection => WizardParmResults;
+        public ListBox list => lstItems;
+
+        /// <summary>1 picks one item, 2 several.</summary>
+        public int selFlag
+        {
+            get => lstItems.SelectionMode == SelectionMode.One ? 1 : 2;
+            set => lstItems.SelectionMode = value == 1 ? SelectionMode.One : SelectionMode.MultiExtended;
+        }
 
         /// <summary>The width of the list, in characters.</summary>
         public int lstWidth

@@ -157,6 +157,13 @@ namespace Support
         public static FilteredElementCollector dsa(Document doc, Type type, BuiltInCategory category) =>
             new FilteredElementCollector(doc).OfClass(type).OfCategory(category);
 
+        /// <summary>The elements (not types) of the category.</summary>
+        public static IList<Element> Collect_Elements(Document doc, BuiltInCategory category) =>
+            new FilteredElementCollector(doc).OfCategory(category).WhereElementIsNotElementType().ToElements();
+
+        public static List<Element> Get_Elements(ICollection<ElementId> ids, Document doc) =>
+            ids.Select(doc.GetElement).Where(e => e != null).ToList();
+
         public static bool isFamily(Document doc) => doc != null && doc.IsFamilyDocument;
     }
 }

@@ -5,6 +5,7 @@
 //   button <name>     runs the command of the ribbon push button with that name (if it is enabled)
 //   export            raises FileExporting for the document (as an export does) and prints what changed
 //   idle              runs raised external events, raises Idling and prints what changed
+//   select <ids>      selects those elements (as the user does before a command)
 //   # ...             a comment
 // A pick takes the next line as its answer (element ids; id@x,y,z; empty or *Cancel* cancels);
 // '>' lines drive the open dialog (stubs/DialogDriver). At the end OnShutdown is called.
@@ -84,6 +85,9 @@ namespace Stubs.Revit
                         case "export":
                             uicapp.ControlledApplication.RaiseFileExporting(doc, arg);
                             echo("exported " + doc.Title);
+                            break;
+                        case "select":
+                            uiapp.ActiveUIDocument.Selection.SetElementIds(arg.Split(' ').Select(id => new ElementId(long.Parse(id))).ToList());
                             break;
                         case "idle":
                             foreach (var name in ExternalEvent.RunPending(uiapp)) echo("external event: " + name);

@@ -2,6 +2,7 @@
 // { "title", "family": true|false, "levels": [{id,name,elevation}],
 //   "families": [{ "name", "category": "OST_...", "parameters" (of every instance), "types": [{id,name,parameters}] }],
 //   "elements": [{ id, type, level, location: [x,y,z], host, parameters: {name: value} }],
+//   "wallTypes": [{id,name,kind: "Basic"|"Curtain",layers: ["Finish1","Structure",...]}], "walls": [{id,type,start,end}],
 //   "familyParameters" (family document): { name: ["elementId.parameter", ...] }, "familyTypes": [names],
 //   "view": { "type": "ThreeD"|"FloorPlan", "min": [..], "max": [..], "direction": [..] } }
 // A parameter's storage follows its JSON value: text = String, whole number = Integer, else Double.
@@ -50,6 +51,20 @@ namespace Stubs.Revit
                 if (e["level"] != null) fi.LevelId = new ElementId((long)e["level"]);
                 if (e["host"] != null) fi.SetSuperComponent((FamilyInstance)doc.GetElement(new ElementId((long)e["host"])));
                 Params(fi, e["parameters"]);
+            }
+            foreach (var t in m["wallTypes"] ?? new JArray())
+            {
+                doc.SetNextId((long)t["id"]);
+                var wt = doc.Add(new WallType(doc) { Name = (string)t["name"], Kind = (WallKind)Enum.Parse(typeof(WallKind), (string)t["kind"] ?? "Basic") });
+                foreach (var l in t["layers"] ?? new JArray())
+                    wt.Layers.Add(new CompoundStructureLayer(0.1, (MaterialFunctionAssignment)Enum.Parse(typeof(MaterialFunctionAssignment), (string)l), ElementId.InvalidElementId));
+            }
+            var walls = new Category(BuiltInCategory.OST_Walls, "Walls");
+            foreach (var w in m["walls"] ?? new JArray())
+            {
+                doc.SetNextId((long)w["id"]);
+                var wt = (WallType)doc.GetElement(new ElementId((long)w["type"]));
+                doc.Add(new Wall(doc, wt) { Name = wt.Name, Category = walls, Location = new LocationCurve(Line.CreateBound(Xyz((JArray)w["start"]), Xyz((JArray)w["end"]))) });
             }
             if (doc.IsFamilyDocument)
             {

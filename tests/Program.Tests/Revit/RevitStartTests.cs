@@ -76,6 +76,17 @@ namespace Program.Tests.Revit
         }
 
         [Fact]
+        public void FindAsymWalls_SelectsWallsOfChosenAsymmetricType()
+        {
+            string output = Run("tower.json", File.ReadAllLines(Data("walls.txt")));
+            Assert.Contains("> command PelviDex.CmdFindAsymWalls\n", output);
+            Assert.EndsWith("Result: Succeeded\n  changed: selection: 2001 2004\n", output.Substring(0, output.IndexOf("OnShutdown")));
+            // a symmetric type is not offered, so its wall is not selected
+            string symmetric = Run("tower.json", "select 2002", "command PelviDex.CmdFindAsymWalls", "> lstItems=Interior - Partition", "> click OK");
+            Assert.Contains("Result: Succeeded\n  changed: selection: \n", symmetric);
+        }
+
+        [Fact]
         public void Idle_DrawsPendingPointsOnce()
         {
             Document doc = ModelFile.Load(Data("tower.json"));
