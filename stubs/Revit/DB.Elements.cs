@@ -182,6 +182,7 @@ namespace Autodesk.Revit.DB
     {
         public View(Document doc) : base(doc) { }
         public ViewType ViewType { get; set; } = ViewType.FloorPlan;
+        public bool IsTemplate { get; set; }
         public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
         public BoundingBoxXYZ CropBox { get; set; }
         public override BoundingBoxXYZ get_BoundingBox(View v) => CropBox;

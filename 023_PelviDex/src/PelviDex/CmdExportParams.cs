@@ -59,7 +59,7 @@ namespace PelviDex
                 catch (Exception e)
                 {
                     // Captura un posible error
-                    msg = JalreTec.RevitUtils.GetErrorMessage(e);
+                    msg = JalreTec.Utils.getExceptionDetails(e);
                     resultCode = Result.Failed;
                 }
                 // Finaliza la transacción
@@ -98,7 +98,7 @@ namespace PelviDex
             selectform.m_lbSelections.DataSource = strScheduleNames;
 
             // Revit's main window is passed as owner so the dialog stays modal over it.
-            System.Windows.Forms.IWin32Window revitMainWindow = new HwndWrapper(Process.GetCurrentProcess().MainWindowHandle);
+            System.Windows.Forms.IWin32Window revitMainWindow = new Utils.RevWindowHandle(Process.GetCurrentProcess().MainWindowHandle);
             DialogResult drSchedule = selectform.ShowDialog(revitMainWindow);
 
             // Closing the dialog without a selection ends the command quietly and still counts as
@@ -195,7 +195,7 @@ namespace PelviDex
                                 XYZ elementLocation;
                                 try
                                 {
-                                    elementLocation = RevitConstants.GetLocationPoint(eElement.Location);
+                                    elementLocation = RevitConstants.GetRevitElementLocation(eElement.Location);
                                 }
                                 catch
                                 {
@@ -248,7 +248,7 @@ namespace PelviDex
 
                                 if (pParameter != null) 
                                 { 
-                                    strElementParams.Add(RevitConstants.GetParameterAsString(pParameter, doc)); 
+                                    strElementParams.Add(RevitConstants.GetParameterString(pParameter)); 
                                 } 
                                 else 
                                 { 

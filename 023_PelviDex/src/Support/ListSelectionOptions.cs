@@ -43,6 +43,15 @@ namespace Support
         public List<string> fterdLstIndx => WizardParmResults;
 
         public List<string> selection => WizardParmResults;
+        public List<string> m_selectedItems => WizardParmResults;
+        public ListBox m_lbSelections => lstItems;
+
+        /// <summary>The height of the list, in rows.</summary>
+        public int m_listHeight
+        {
+            get => lstItems.Height / lstItems.ItemHeight;
+            set => lstItems.Height = value * lstItems.ItemHeight;
+        }
         public ListBox list => lstItems;
 
         /// <summary>1 picks one item, 2 several.</summary>
