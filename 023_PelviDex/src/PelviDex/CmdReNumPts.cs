@@ -85,7 +85,7 @@ namespace PelviDex
         private Boolean ReNumberPtsManual()
         {
             Document doc = m_revit.Application.ActiveUIDocument.Document;
-            ISelectionFilter sPoint = new PointSelectionFilter(doc, false, null);
+            ISelectionFilter sPoint = new VALRELIOSelFilter(doc, false, null);
             int ptNum = 0;
             // Cancelling the box or typing a non-integer returns true. The command then reports
             // success and commits a transaction with no changes.
@@ -104,7 +104,7 @@ namespace PelviDex
                 Element oElem = RevitConstants.LoadElementFromRef(pickPoint, doc);
                 if (oElem != null)
                 {
-                    List<string> oNames = ModelUtilities.GetPointTypeList(oElem);
+                    List<string> oNames = LocationPointRev.GetPointStringFromElement(oElem);
                     // The number is the first type-list entry with the counter appended. For a
                     // prefix "S" and ptNum 7 this writes "S7", and the next pick gets "S8".
                     SharedUtilities.SetPointNumber(oElem, oNames[0] + ptNum.ToString());
@@ -173,8 +173,8 @@ namespace PelviDex
             // LastSequence picks the point source. 1 means pick now, 2 means use the selection
             // made before the command started, and any other value scans the whole model.
             if (userOptions_.LastSequence == 1)      //points in the short list...get the locations using selection
-            {   ISelectionFilter sPoint = new PointSelectionFilter(userOptions_.ModelDocument, true, null);
-                RevitConstants.GetSelectedPoints(m_revit.Application.ActiveUIDocument.Selection.PickObjects(ObjectType.Element, sPoint, "Please select the points to renumber(Note that fencing will select the parent family of nested points, if you want individual points in a family they must be clicked on). ESC for Cancel."), userOptions_.ModelDocument, ref originPts);
+            {   ISelectionFilter sPoint = new VALRELIOSelFilter(userOptions_.ModelDocument, true, null);
+                RevitConstants.AddElementsFromReferences(m_revit.Application.ActiveUIDocument.Selection.PickObjects(ObjectType.Element, sPoint, "Please select the points to renumber(Note that fencing will select the parent family of nested points, if you want individual points in a family they must be clicked on). ESC for Cancel."), userOptions_.ModelDocument, ref originPts);
             }
             else if (userOptions_.LastSequence == 2)     //only the points selected by the user before entering the command
             {   List<object> selAllList = RevitConstants.GetSelectedItems(userOptions_.ModelDocument, null);
@@ -186,7 +186,7 @@ namespace PelviDex
                 // here, Execute catches it, and the transaction rolls back.
                 foreach (LocationPointRev oLocationPoint in selAllList)
                 {
-                    originPts.Add(RevitConstants.GetElementfromId(oLocationPoint.BlockId_, userOptions_.ModelDocument));
+                    originPts.Add(RevitConstants.GetElement(oLocationPoint.BlockId_, userOptions_.ModelDocument));
                 }
             }
             else        //searching for all points
@@ -211,54 +211,54 @@ namespace PelviDex
                 switch (ptType)
                 {
                     case MepSystem.NONE:
-                        oSortObj.prefix_ = userOptions_.Step;
-                        oSortObj.insertIncomming_ = PenetrationKind.NONE.ToString();
+                        oSortObj.StartNumber = userOptions_.Step;
+                        oSortObj.Type = PenetrationKind.NONE.ToString();
                         // The NONE type is retagged but saves no start number, so its next run
                         // keeps whatever was stored before.
                         counter += ModelUtilities.DuctAutoRetag(oSortObj, userOptions_.ModelDocument, allPts, "NONE");
                         break;
                     case MepSystem.DUCT:
-                        oSortObj.prefix_ = userOptions_.PipeCode;
-                        oSortObj.insertIncomming_ = PenetrationKind.DUCT.ToString();
+                        oSortObj.StartNumber = userOptions_.PipeCode;
+                        oSortObj.Type = PenetrationKind.DUCT.ToString();
                         counter += ModelUtilities.DuctAutoRetag(oSortObj, userOptions_.ModelDocument, allPts, "DUCT");
                         // The start number is read after the retag so the saved value reflects
                         // this run, keyed to this type's entry.
-                        int tagStartNumberDuct = oSortObj.GetStartNumber();
+                        int tagStartNumberDuct = oSortObj.EndNumber;
                         oSharedParamsConfig.TagStartNumbers[ProjectParameterWriter.DuctStartKey] = tagStartNumberDuct;
                         break;
                     case MepSystem.PIPE:
-                        oSortObj.prefix_ = userOptions_.SleeveCode;
-                        oSortObj.insertIncomming_ = PenetrationKind.PIPE.ToString();
+                        oSortObj.StartNumber = userOptions_.SleeveCode;
+                        oSortObj.Type = PenetrationKind.PIPE.ToString();
                         counter += ModelUtilities.DuctAutoRetag(oSortObj, userOptions_.ModelDocument, allPts, "PIPE");
-                        int tagStartNumberPipe = oSortObj.GetStartNumber();
+                        int tagStartNumberPipe = oSortObj.EndNumber;
                         oSharedParamsConfig.TagStartNumbers[ProjectParameterWriter.PipeStartKey] = tagStartNumberPipe;
                         break;
                     case MepSystem.SLEEVE:
-                        oSortObj.prefix_ = userOptions_.ControlCode;
-                        oSortObj.insertIncomming_ = PenetrationKind.SLEEVE.ToString();
+                        oSortObj.StartNumber = userOptions_.ControlCode;
+                        oSortObj.Type = PenetrationKind.SLEEVE.ToString();
                         counter += ModelUtilities.DuctAutoRetag(oSortObj, userOptions_.ModelDocument, allPts, "SLEEVE");
-                        int tagStartNumberSlv = oSortObj.GetStartNumber();
+                        int tagStartNumberSlv = oSortObj.EndNumber;
                         oSharedParamsConfig.TagStartNumbers[ProjectParameterWriter.SleeveStartKey] = tagStartNumberSlv;
                         break;
                     case MepSystem.WALL:
-                        oSortObj.prefix_ = userOptions_.WallCode;
-                        oSortObj.insertIncomming_ = PenetrationKind.WALL.ToString();
+                        oSortObj.StartNumber = userOptions_.WallCode;
+                        oSortObj.Type = PenetrationKind.WALL.ToString();
                         counter += ModelUtilities.DuctAutoRetag(oSortObj, userOptions_.ModelDocument, allPts, "WALL");
-                        int tagStartNumberWall = oSortObj.GetStartNumber();
+                        int tagStartNumberWall = oSortObj.EndNumber;
                         oSharedParamsConfig.TagStartNumbers[ProjectParameterWriter.WallStartKey] = tagStartNumberWall;
                         break;
                     case MepSystem.ELEC:
-                        oSortObj.prefix_ = userOptions_.DuctCode;
-                        oSortObj.insertIncomming_ = PenetrationKind.ELEC.ToString();
+                        oSortObj.StartNumber = userOptions_.DuctCode;
+                        oSortObj.Type = PenetrationKind.ELEC.ToString();
                         counter += ModelUtilities.DuctAutoRetag(oSortObj, userOptions_.ModelDocument, allPts, "ELEC");
-                        int tagStartNumberElec = oSortObj.GetStartNumber();
+                        int tagStartNumberElec = oSortObj.EndNumber;
                         oSharedParamsConfig.TagStartNumbers[ProjectParameterWriter.ElecStartKey] = tagStartNumberElec;
                         break;
                     case MepSystem.HANGER:
-                        oSortObj.prefix_ = userOptions_.ElectricalCode;
-                        oSortObj.insertIncomming_ = PenetrationKind.NONE.ToString();
+                        oSortObj.StartNumber = userOptions_.ElectricalCode;
+                        oSortObj.Type = PenetrationKind.NONE.ToString();
                         counter += ModelUtilities.DuctAutoRetag(oSortObj, userOptions_.ModelDocument, allPts, "CONTROL");
-                        int tagStartNumberControl = oSortObj.GetStartNumber();
+                        int tagStartNumberControl = oSortObj.EndNumber;
                         oSharedParamsConfig.TagStartNumbers[ProjectParameterWriter.ControlStartKey] = tagStartNumberControl;
                         break;
                     default:

@@ -164,6 +164,23 @@ namespace Support
         public static List<Element> Get_Elements(ICollection<ElementId> ids, Document doc) =>
             ids.Select(doc.GetElement).Where(e => e != null).ToList();
 
+        public static Element LoadElementFromRef(Reference r, Document doc) => doc.GetElement(r);
+
+        /// <summary>The points among the elements selected in the document (those the filter allows).</summary>
+        public static List<object> GetSelectedItems(Document doc, Autodesk.Revit.UI.Selection.ISelectionFilter filter)
+        {
+            var points = new List<object>();
+            foreach (ElementId id in new UIDocument(doc).Selection.GetElementIds())
+            {
+                Element e = doc.GetElement(id);
+                var lp = new DRADATOR.ModelRev.LocationPointRev();
+                if (e != null && (filter == null || filter.AllowElement(e)) && GetParameter("PointNumber", e) != null
+                    && lp.CreateLocationPointFromBlk(e, doc, false))
+                    points.Add(lp);
+            }
+            return points;
+        }
+
         public static bool isFamily(Document doc) => doc != null && doc.IsFamilyDocument;
     }
 }

@@ -109,5 +109,22 @@ namespace Program.Tests.Revit
             File.WriteAllLines(src, new[] { "1", "a b c" });
             Assert.False(revit::SSONET.AplInterfaceFunctions.createNewPTSFile(src, dst, 1m, 1m, 1m));
         }
+    
+        [Fact]
+        public void ProjectParameterWriter_StartNumbersKeptWithDocument()
+        {
+            Document doc = Tower();
+            var writer = new revit::Support.ProjectParameterWriter(doc);
+            writer.TagStartNumbers[revit::Support.ProjectParameterWriter.WallStartKey] = 3010;
+            Assert.Throws<revit::Autodesk.Revit.Exceptions.ModificationOutsideTransactionException>(() => writer.SaveFile());
+            using (var t = new Transaction(doc, "save"))
+            {
+                t.Start();
+                writer.SaveFile();
+                t.Commit();
+            }
+            Assert.Equal(3010, new revit::Support.ProjectParameterWriter(doc).TagStartNumbers["WallStart"]);
+            Assert.Empty(new revit::Support.ProjectParameterWriter(Tower()).TagStartNumbers);
+        }
     }
 }
