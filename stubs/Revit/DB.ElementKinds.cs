@@ -103,7 +103,21 @@ namespace Autodesk.Revit.DB
         public override string ToString() => $"RGB {Red} {Green} {Blue}";
     }
 
-    public partial class FillPatternElement : Element { public FillPatternElement(Document doc) : base(doc) { } }
+    public partial class FillPattern
+    {
+        public FillPattern(string name, bool solid) { Name = name; IsSolidFill = solid; }
+        public string Name { get; }
+        public bool IsSolidFill { get; }
+    }
+
+    public partial class FillPatternElement : Element
+    {
+        public FillPatternElement(Document doc, FillPattern pattern) : base(doc) { Name = pattern.Name; pattern_ = pattern; }
+        private readonly FillPattern pattern_;
+        public FillPattern GetFillPattern() => pattern_;
+    }
+
+    public enum TemporaryViewMode { TemporaryHideIsolate = 1, RevealHiddenElements = 2 }
 
     public partial class OverrideGraphicSettings
     {
@@ -125,14 +139,27 @@ namespace Autodesk.Revit.DB
             overrides[id] = o;
             Document.Log($"view '{Name}' overrides {id}: line colour {o.ProjectionLineColor}, pattern {o.SurfaceForegroundPatternId}");
         }
+        private readonly HashSet<ElementId> temporary = new HashSet<ElementId>();
         public void HideElementsTemporary(ICollection<ElementId> ids)
         {
-            foreach (var id in ids) hidden.Add(id);
+            foreach (var id in ids) { hidden.Add(id); temporary.Add(id); }
             Document.Log($"view '{Name}' hides {string.Join(",", ids)} for now");
+        }
+        public void HideElements(ICollection<ElementId> ids)
+        {
+            Document.CheckModifiable();
+            foreach (var id in ids) hidden.Add(id);
+            Document.Log($"view '{Name}' hides {string.Join(",", ids)}");
+        }
+        public bool IsInTemporaryViewMode(TemporaryViewMode mode) => mode == TemporaryViewMode.TemporaryHideIsolate && temporary.Count > 0;
+        public void DisableTemporaryViewMode(TemporaryViewMode mode)
+        {
+            foreach (var id in temporary) hidden.Remove(id);
+            temporary.Clear();
         }
         public void UnhideElements(ICollection<ElementId> ids)
         {
-            foreach (var id in ids) hidden.Remove(id);
+            foreach (var id in ids) { hidden.Remove(id); temporary.Remove(id); }
             Document.Log($"view '{Name}' shows {string.Join(",", ids)}");
         }
         public bool IsHidden(ElementId id) => hidden.Contains(id);
@@ -149,8 +176,16 @@ namespace Autodesk.Revit.DB
         public static bool IsAdaptiveComponentInstance(FamilyInstance fi) => fi?.Symbol.Family.IsAdaptive == true;
     }
 
+    public partial class Element
+    {
+        public bool IsHidden(View view) => view.IsHidden(Id);
+    }
+
     public partial class Document
     {
+        /// <summary>The phases of the project, in order.</summary>
+        public IEnumerable<Phase> Phases => elements.Values.OfType<Phase>().ToList();
+
         /// <summary>Saves the document's settings; nothing is kept apart from the document here.</summary>
         public void SaveConfig() { }
     }

@@ -63,7 +63,7 @@ namespace PelviDex
                 {
                     // Any exception becomes the command message and a Failed result, and the
                     // rollback below then discards partial edits.
-                    msg = Utils.getExceptionDetails(ex);
+                    msg = JalreTec.Utils.getExceptionDetails(ex);
                     functionReturnValue = Result.Failed;
                 }
                 // call commit or rollback on the transaction based on isSuccessful
@@ -123,7 +123,7 @@ namespace PelviDex
             if (thisScope_ == 1)
             {
                 // FILTER
-                List<object> locPts = Support.RevitConstants.FilterLocationPointRevsForm(_cr.doc.Document, null);
+                List<object> locPts = DRADATOR.ModelServices.PointManager.SelectPoints(_cr.doc.Document, null);
                 // A null list means the filter form was cancelled; an empty list falls through to
                 // the "No Points" message.
                 if (locPts == null)
@@ -136,16 +136,16 @@ namespace PelviDex
                 {
                     // Each filtered entry is resolved back to its element by BlockId_, so the
                     // later branches can treat all three scopes alike.
-                    xSel_.Add(Support.RevitConstants.GetElementFromID(lPt.BlockId_, _cr.doc.Document));
+                    xSel_.Add(Support.RevitConstants.GetElement(lPt.BlockId_, _cr.doc.Document));
                 }
             }
             else if (thisScope_ == 0)
             {
                 // FENCE / SURFACE
-                ISelectionFilter selFilter_ = DRADATOR.ModelRev.FilterUtils.FilterBuildingControlPoint(_cr.doc.Document, true, null);
+                ISelectionFilter selFilter_ = new DRADATOR.ModelRev.VALRELIOSelFilter(_cr.doc.Document, true, null);
                 // PickObjects throws when the user presses ESC, and Execute turns that into a
                 // Failed result with a rolled-back transaction.
-                Support.RevitConstants.PickElements(_cr.doc.Selection.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, selFilter_, "Please select some points to modify. ESC for Cancel."), _cr.doc.Document, ref xSel_);
+                Support.RevitConstants.AddElementsFromReferences(_cr.doc.Selection.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, selFilter_, "Please select some points to modify. ESC for Cancel."), _cr.doc.Document, ref xSel_);
             }
             else if (thisScope_ == 2)
             {
@@ -192,15 +192,15 @@ namespace PelviDex
                 List<string> prefList_ = new List<string>();
                 // PrefixList_ may be null, and the input dialog then gets an empty suggestion
                 // list.
-                if (DRADATOR.ModelRev.GlobalTrackingPoint.PrefixList_ != null)
+                if (DRADATOR.ModelRev.AppData.Config.Standards.Prefixes != null)
                 {
-                    foreach (string str_ in DRADATOR.ModelRev.GlobalTrackingPoint.PrefixList_)
+                    foreach (string str_ in DRADATOR.ModelRev.AppData.Config.Standards.Prefixes)
                     {
                         prefList_.Add(str_);
                     }
                 }
 
-                string prefix_ = Support.UserPrompt.CustomInput("Select/Enter Prefix to use.", "Prefix", "", prefList_);
+                string prefix_ = DRADATOR.ModelRev.VALRELIOInputDialogRev.ShowPicklist("Select/Enter Prefix to use.", "Prefix", "", prefList_);
 
                 // An empty entry means either cancel or clear. Choosing Clear keeps the empty
                 // value, and it is then written to every point.
@@ -225,9 +225,9 @@ namespace PelviDex
                     {
                         // Parameters are written only when the value changes, so unchanged points
                         // are not touched.
-                        if (bPt_.SetPrefix != prefix_)
+                        if (bPt_.PointPrefix != prefix_)
                         {
-                            bPt_.SetPrefix = prefix_;
+                            bPt_.PointPrefix = prefix_;
                             DRADATOR.ModelRev.BuildingControlPointUtils.SetBuildingControlPtParams(bPt_, _cr.doc.Document);
                         }
                     }
@@ -255,9 +255,9 @@ namespace PelviDex
                     DRADATOR.ModelRev.BuildingControlPoint bPt_ = new DRADATOR.ModelRev.BuildingControlPoint();
                     if (DRADATOR.ModelRev.BuildingControlPointUtils.GetBuildingControlPt(bPt_, ele_, _cr.doc.Document, false))
                     {
-                        if (bPt_.SetDescription != descrip_)
+                        if (bPt_.PointDesc != descrip_)
                         {
-                            bPt_.SetDescription = descrip_;
+                            bPt_.PointDesc = descrip_;
                             DRADATOR.ModelRev.BuildingControlPointUtils.SetBuildingControlPtParams(bPt_, _cr.doc.Document);
                         }
                     }
@@ -377,7 +377,7 @@ namespace PelviDex
                     // empty id list.
                     if (xSel_.Count > 0)
                     {
-                        List<Autodesk.Revit.DB.ElementId> eIdHiddenIds_ = Support.RevitConstants.GetElementIds(xSel_);
+                        List<Autodesk.Revit.DB.ElementId> eIdHiddenIds_ = Support.RevitConstants.ids(xSel_);
                         _cr.doc.Document.ActiveView.UnhideElements(eIdHiddenIds_);
                     }
                 }
@@ -388,7 +388,7 @@ namespace PelviDex
                     int ret_ = xSel_.RemoveAll(new Predicate<Autodesk.Revit.DB.Element>(_cr.IsHidden));
                     if (xSel_.Count > 0)
                     {
-                        List<Autodesk.Revit.DB.ElementId> eIdHiddenIds_ = Support.RevitConstants.GetElementIds(xSel_);
+                        List<Autodesk.Revit.DB.ElementId> eIdHiddenIds_ = Support.RevitConstants.ids(xSel_);
                         if (showHide == 1)
                         {
                             _cr.doc.Document.ActiveView.HideElements(eIdHiddenIds_);
@@ -422,9 +422,9 @@ namespace PelviDex
                     DRADATOR.ModelRev.BuildingControlPoint bPt_ = new DRADATOR.ModelRev.BuildingControlPoint();
                     if (DRADATOR.ModelRev.BuildingControlPointUtils.GetBuildingControlPt(bPt_, ele_, _cr.doc.Document, false))
                     {
-                        if (bPt_.SetRole != key_)
+                        if (bPt_.Role != key_)
                         {
-                            bPt_.SetRole = key_;
+                            bPt_.Role = key_;
                             DRADATOR.ModelRev.BuildingControlPointUtils.SetBuildingControlPtParams(bPt_, _cr.doc.Document);
                         }
                     }
@@ -452,9 +452,9 @@ namespace PelviDex
                     DRADATOR.ModelRev.BuildingControlPoint bPt_ = new DRADATOR.ModelRev.BuildingControlPoint();
                     if (DRADATOR.ModelRev.BuildingControlPointUtils.GetBuildingControlPt(bPt_, ele_, _cr.doc.Document, false))
                     {
-                        if (bPt_.SetType != foo_)
+                        if (bPt_.FamilyType != foo_)
                         {
-                            bPt_.SetType = foo_;
+                            bPt_.FamilyType = foo_;
                             DRADATOR.ModelRev.BuildingControlPointUtils.SetBuildingControlPtParams(bPt_, _cr.doc.Document);
                         }
                     }

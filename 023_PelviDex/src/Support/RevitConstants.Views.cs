@@ -11,6 +11,9 @@ namespace Support
     /// </summary>
     internal sealed partial class RevitConstants
     {
+        /// <summary>Whether the active view has elements hidden for now (a temporary hide/isolate).</summary>
+        public static bool IsTemporaryVisible(Document doc) => doc.ActiveView != null && doc.ActiveView.IsInTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate);
+
         public static UIView GetActiveUIView(UIDocument uidoc) =>
             uidoc.GetOpenUIViews().FirstOrDefault(v => v.ViewId == uidoc.ActiveView.Id);
 

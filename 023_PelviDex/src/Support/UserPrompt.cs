@@ -1,12 +1,17 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace Support
 {
     /// <summary>
-    /// Asks the user for a line of text; "" when cancelled.
+    /// Asks the user: a line of text ("" when cancelled), or one of several buttons (its index, -1 when
+    /// the box is closed).
     /// </summary>
     public static partial class UserPrompt
     {
+        public static int CommandButtons(string message, string title, List<string> buttons) =>
+            VALRELIO.Functions.MessageBox(message, title, buttons);
+
         public static string CustomInput(string prompt, string title, string defaultValue)
         {
             using (var form = new Form { Text = title, Width = 320, Height = 150, StartPosition = FormStartPosition.CenterScreen })

@@ -27,3 +27,25 @@ namespace DRADATOR.ModelRev
         public static System.Windows.Forms.IWin32Window IWin32Window(IntPtr handle) => new PelviDex.Utils.RevWindowHandle(handle);
     }
 }
+
+namespace DRADATOR.ModelRev
+{
+    /// <summary>
+    /// Reads a point element into a BuildingControlPoint and writes its values back to the element.
+    /// </summary>
+    public static class BuildingControlPointUtils
+    {
+        public static bool GetBuildingControlPt(BuildingControlPoint pt, Autodesk.Revit.DB.Element e, Autodesk.Revit.DB.Document doc, bool controlPointsOnly) =>
+            pt.CreateBuildingControlPointFromBlk(e, doc, controlPointsOnly);
+
+        /// <summary>Writes number (with prefix), description, role and point type (FamilyType) to the element.</summary>
+        public static void SetBuildingControlPtParams(BuildingControlPoint pt, Autodesk.Revit.DB.Document doc)
+        {
+            Autodesk.Revit.DB.Element e = doc.GetElement(pt.BlockId_);
+            BuildingControlPoint.UpdatePointNumber(e, pt.PointString);
+            BuildingControlPoint.UpdatePointDescription(e, pt.PointDesc);
+            BuildingControlPoint.UpdatePointRole(e, pt.Role);
+            BuildingControlPoint.UpdatePointType(e, pt.FamilyType);
+        }
+    }
+}
