@@ -8,10 +8,42 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public partial class ForgeTypeId
+    public partial class ForgeTypeId : IEquatable<ForgeTypeId>
     {
         public ForgeTypeId(string typeId) { TypeId = typeId; }
         public string TypeId { get; }
+        public bool Equals(ForgeTypeId o) => o is object && o.TypeId == TypeId;
+        public override bool Equals(object o) => Equals(o as ForgeTypeId);
+        public override int GetHashCode() => TypeId.GetHashCode();
+        public static bool operator ==(ForgeTypeId a, ForgeTypeId b) => a is null ? b is null : a.Equals(b);
+        public static bool operator !=(ForgeTypeId a, ForgeTypeId b) => !(a == b);
+    }
+
+    public static partial class UnitTypeId
+    {
+        public static ForgeTypeId Feet { get; } = new ForgeTypeId("unit.feet");
+        public static ForgeTypeId FeetFractionalInches { get; } = new ForgeTypeId("unit.feetFractionalInches");
+        public static ForgeTypeId UsSurveyFeet { get; } = new ForgeTypeId("unit.usSurveyFeet");
+        public static ForgeTypeId Millimeters { get; } = new ForgeTypeId("unit.millimeters");
+        public static ForgeTypeId Centimeters { get; } = new ForgeTypeId("unit.centimeters");
+        public static ForgeTypeId Decimeters { get; } = new ForgeTypeId("unit.decimeters");
+        public static ForgeTypeId Meters { get; } = new ForgeTypeId("unit.meters");
+        public static ForgeTypeId MetersCentimeters { get; } = new ForgeTypeId("unit.metersCentimeters");
+    }
+
+    public partial class FormatOptions
+    {
+        private readonly ForgeTypeId unit;
+        public FormatOptions(ForgeTypeId unit) { this.unit = unit; }
+        public ForgeTypeId GetUnitTypeId() => unit;
+    }
+
+    /// <summary>The document's display units: lengths in one unit (feet unless the model says otherwise).</summary>
+    public partial class Units
+    {
+        internal ForgeTypeId length = UnitTypeId.Feet;
+        public FormatOptions GetFormatOptions(ForgeTypeId spec) => new FormatOptions(length);
+        public void SetLengthUnit(ForgeTypeId unit) => length = unit;
     }
 
     public static partial class GroupTypeId
@@ -128,6 +160,8 @@ namespace Autodesk.Revit.DB
 
     public partial class Document
     {
+        private readonly Units units = new Units();
+        public Units GetUnits() => units;
         private FamilyManager familyManager;
         public FamilyManager FamilyManager => IsFamilyDocument ? familyManager ?? (familyManager = new FamilyManager(this)) : null;
     }

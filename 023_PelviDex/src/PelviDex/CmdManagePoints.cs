@@ -88,12 +88,12 @@ namespace PelviDex
 				SiteTransform myProjPos = new SiteTransform(projectLocation);
 				foreach (BuildingControlPoint controlPoint in pts)
 				{
-					XYZ pt = controlPoint.XYZ;
+					XYZ pt = controlPoint.Location;
 					Matrix3D matrix = myProjPos.Matrix;
 
 					// transform the translated point
 					Point3D myOutPoint = Point3D.Multiply(new Point3D(pt.X, pt.Y, pt.Z), matrix);
-					controlPoint.XYZ = new XYZ(myOutPoint.X, myOutPoint.Y, myOutPoint.Z);
+					controlPoint.Location = new XYZ(myOutPoint.X, myOutPoint.Y, myOutPoint.Z);
 				}
 				dialog.myProjPos = myProjPos;
 				dialog.lbl_FileLocation.Text = "Coordinate System: " + projectLocation.Name;
@@ -119,7 +119,7 @@ namespace PelviDex
 				while (points.MoveNext())
 				{
 					BuildingControlPoint pt = (BuildingControlPoint)points.Current;
-					if (!types.Contains(pt.PointType)) { types.Add(pt.PointType); }
+					if (!types.Contains(pt.Type)) { types.Add(pt.Type); }
 					// PointPrefix and PointNumber are turned into strings here, so a null value
 					// would throw.
 					if (!prefixes.Contains(pt.PointPrefix.ToString())) { prefixes.Add(pt.PointPrefix.ToString()); }

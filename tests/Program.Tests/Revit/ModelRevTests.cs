@@ -42,6 +42,7 @@ namespace Program.Tests.Revit
             Assert.True(cp.CreateBuildingControlPointFromBlk(El(doc, 1101), doc, true));
             Assert.Equal(("CP", 7.0, "site control", "Control", "Benchmark", "Level 1"),
                 (cp.PointPrefix, cp.PointNumber, cp.PointDesc, cp.Role, cp.FamilyType, cp.Level));
+            Assert.Equal((100.0, 200.0), (cp.Easting, cp.Northing));
             Assert.False(new BuildingControlPoint().CreateBuildingControlPointFromBlk(El(doc, 1001), doc, true));
             Assert.Equal(new[] { 1101L }, BuildingControlPoint.GetBlocks(doc, false).Select(e => e.Id.Value));
         }

@@ -574,8 +574,9 @@ namespace DRADATOR.ModelRev
             this.Layer = e.Name;
             this.FamilyType = e.Name;
             this.PointCategory = RevitConstants.GetCategoryName(e.Category);
-            // These assign the current location to itself, so the position is not read from the
-            // element here.
+            // The position is the element's placement point; Northing, Easting and Elevation keep
+            // their copies of it.
+            this.Location = RevitConstants.GetRevitElementLocation(e.Location) ?? this.Location;
             this.Northing = this.Location.Y;
             this.Easting = this.Location.X;
             this.Elevation = this.Location.Z;

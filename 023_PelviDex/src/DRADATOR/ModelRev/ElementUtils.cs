@@ -49,3 +49,34 @@ namespace DRADATOR.ModelRev
         }
     }
 }
+
+namespace DRADATOR.ModelRev
+{
+    /// <summary>
+    /// The control points of the active document, read from their elements.
+    /// </summary>
+    public static class BuildingPointCollector
+    {
+        public static List<BuildingControlPoint> GetBuildingControlPts(Autodesk.Revit.UI.ExternalCommandData cmdData)
+        {
+            Autodesk.Revit.DB.Document doc = cmdData.Application.ActiveUIDocument.Document;
+            var points = new List<BuildingControlPoint>();
+            foreach (Autodesk.Revit.DB.Element e in BuildingControlPoint.GetBlocks(doc, false))
+            {
+                var pt = new BuildingControlPoint();
+                if (pt.CreateBuildingControlPointFromBlk(e, doc, true))
+                    points.Add(pt);
+            }
+            return points;
+        }
+    }
+
+    /// <summary>
+    /// The point set a point table works on: the manager of the points' model actions.
+    /// </summary>
+    public static class PointSetFactory
+    {
+        internal static VALRELIOManagerRev Create(Autodesk.Revit.UI.ExternalCommandData cmdData, List<BuildingControlPoint> points) =>
+            new VALRELIOManagerRev(cmdData, points);
+    }
+}
