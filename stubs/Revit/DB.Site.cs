@@ -3,6 +3,7 @@
 // (Architecture.TopographySurface, Extrusion, ImportInstance, PointCloudInstance).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -22,6 +23,13 @@ namespace Autodesk.Revit.DB
     {
         private ProjectPosition position = new ProjectPosition(0, 0, 0, 0);
         public ProjectLocation(Document doc) : base(doc) { }
+        public ProjectLocation Duplicate(string name)
+        {
+            Document.CheckModifiable();
+            var copy = Document.Add(new ProjectLocation(Document) { Name = name });
+            copy.position = new ProjectPosition(position.EastWest, position.NorthSouth, position.Elevation, position.Angle);
+            return copy;
+        }
         public ProjectPosition GetProjectPosition(XYZ point) => position;
         public void SetProjectPosition(XYZ point, ProjectPosition p)
         {
@@ -29,6 +37,11 @@ namespace Autodesk.Revit.DB
             position = p;
             Document.Log($"project position set to E/W {p.EastWest}, N/S {p.NorthSouth}, elevation {p.Elevation}, angle {p.Angle}");
         }
+    }
+
+    public partial class Document
+    {
+        public IEnumerable<ProjectLocation> ProjectLocations => elements.Values.OfType<ProjectLocation>().ToList();
     }
 
     public partial class DataStorage : Element

@@ -39,6 +39,16 @@ namespace Autodesk.Revit.UI.Selection
             return refs[0];
         }
         public IList<Reference> PickObjects(ObjectType type, string prompt) => PickObjects(type, null, prompt);
+
+        /// <summary>Answer: a point "x,y,z"; an empty line or *Cancel* cancels.</summary>
+        public XYZ PickPoint(string prompt)
+        {
+            var line = Answer(prompt);
+            if (line == null || line.Trim().Length == 0 || line.Trim() == "*Cancel*")
+                throw new Exceptions.OperationCanceledException();
+            var c = line.Split(',').Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+            return new XYZ(c[0], c[1], c.Length > 2 ? c[2] : 0);
+        }
         public IList<Reference> PickObjects(ObjectType type, ISelectionFilter filter, string prompt) => Pick(type, filter, prompt);
 
         /// <summary>Answer: element ids separated by spaces ("1001 1002"); for a point on an element "id@x,y,z";

@@ -93,7 +93,7 @@ namespace PelviDex
 
             // The returned index is passed straight to ToInternalUnits, so the option order above
             // must match the unit order that method expects.
-            int unitSelect = UserPrompt.PromptListSelect(prompt, title, options);
+            int unitSelect = UserPrompt.CommandButtons(prompt, title, options);
             if (unitSelect == -1)
             {
                 return true;
@@ -109,7 +109,7 @@ namespace PelviDex
 
             // Index 0 is workplane snapping and 1 is element snapping, as passed to
             // PointFromSelect.
-            int snapStyle = UserPrompt.PromptListSelect(prompt, title, options2);
+            int snapStyle = UserPrompt.CommandButtons(prompt, title, options2);
             if (snapStyle == -1)
             {
                 return true;
@@ -121,7 +121,7 @@ namespace PelviDex
             XYZ p2View = new XYZ();
             bool cancel = false;
 
-            RevitConstants.PointFromSelect(m_revit.Application, snapStyle, "Select first match point in view.", out p1Model, out cancel);
+            RevitConstants.PickPoint(m_revit.Application, snapStyle, "Select first match point in view.", out p1Model, out cancel);
             if (cancel == true)
             {
                 return true;
@@ -134,12 +134,12 @@ namespace PelviDex
             {
                 prompt = @"Enter alternate point location for first match point in X,Y or X,Y,Z format:";
                 title = "First Point Coordinate";
-                val = UserPrompt.FormStringPrompt(prompt, title, val);
+                val = UserPrompt.CustomInput(prompt, title, val);
                 // An empty reply is treated as cancel. A null return would not be caught here and
                 // would throw on Split.
                 if (val != string.Empty)
                 {
-                    string[] args = val.Split(",");
+                    string[] args = val.Split(',');
                     // Three values give X,Y,Z; any other count except two falls through and
                     // reprompts.
                     if (args.Length == 3) // has 3 args
@@ -181,7 +181,7 @@ namespace PelviDex
                 }
             }
 
-            RevitConstants.PointFromSelect(m_revit.Application, snapStyle, "Select second match point in view.", out p2Model, out cancel);
+            RevitConstants.PickPoint(m_revit.Application, snapStyle, "Select second match point in view.", out p2Model, out cancel);
             if (cancel == true)
             {
                 return true;
@@ -193,10 +193,10 @@ namespace PelviDex
             {
                 prompt = @"Enter alternate point location for second match point in X,Y or X,Y,Z format:";
                 title = "Second Point Coordinate";
-                val = UserPrompt.FormStringPrompt(prompt, title, val);
+                val = UserPrompt.CustomInput(prompt, title, val);
                 if (val != string.Empty)
                 {
-                    string[] args = val.Split(",");
+                    string[] args = val.Split(',');
                     if (args.Length == 3) // has 3 args
                     {
                         try
@@ -276,7 +276,7 @@ namespace PelviDex
             // reply exits with nothing created.
             while (dupeName == false)
             {
-                msg2 = UserPrompt.FormStringPrompt(msg1, "Name", msg2);
+                msg2 = UserPrompt.CustomInput(msg1, "Name", msg2);
                 if (string.IsNullOrEmpty(msg2)) // checking for cancel
                     return true;
 

@@ -14,6 +14,43 @@ namespace Support
         /// <summary>Whether the active view has elements hidden for now (a temporary hide/isolate).</summary>
         public static bool IsTemporaryVisible(Document doc) => doc.ActiveView != null && doc.ActiveView.IsInTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate);
 
+        /// <summary>
+        /// Asks the user for a point: on the work plane (snap 0) or on an element (snap 1); cancel is set
+        /// when the user escapes.
+        /// </summary>
+        public static void PickPoint(UIApplication uiapp, int snap, string prompt, out XYZ point, out bool cancel)
+        {
+            point = null;
+            cancel = false;
+            try
+            {
+                var sel = uiapp.ActiveUIDocument.Selection;
+                point = snap == 0 ? sel.PickPoint(prompt) : sel.PickObject(Autodesk.Revit.UI.Selection.ObjectType.PointOnElement, prompt).GlobalPoint;
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                cancel = true;
+            }
+        }
+
+        /// <summary>
+        /// A length in the unit chosen from the list (decimal feet, inches, yards, metres, millimetres,
+        /// centimetres, US survey feet) in feet.
+        /// </summary>
+        public static double ToInternalUnits(int unit, double value)
+        {
+            switch (unit)
+            {
+                case 1: return value / 12.0;
+                case 2: return value * 3.0;
+                case 3: return UnitMath.ConvertMetersToFeet(value);
+                case 4: return UnitMath.ConvertMetersToFeet(value / 1000.0);
+                case 5: return UnitMath.ConvertMetersToFeet(value / 100.0);
+                case 6: return UnitMath.ConvertSurveyFeetToFeet(value);
+                default: return value;
+            }
+        }
+
         public static UIView GetActiveUIView(UIDocument uidoc) =>
             uidoc.GetOpenUIViews().FirstOrDefault(v => v.ViewId == uidoc.ActiveView.Id);
 
