@@ -75,7 +75,7 @@ namespace Autodesk.Revit.DB
     }
 
     public abstract partial class GeometryObject { }
-    public abstract partial class Edge : GeometryObject { }
+    public partial class Edge : GeometryObject { }
     public abstract partial class Face : GeometryObject { }
 
     public abstract partial class Curve : GeometryObject

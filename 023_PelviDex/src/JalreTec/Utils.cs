@@ -15,4 +15,14 @@ namespace JalreTec
         /// <summary>The whole number in the text, 0 when it is not one ("24" gives 24).</summary>
         public static int ToInt(this string text) => int.TryParse(text, NumberStyles.Integer, CultureInfo.CurrentCulture, out int i) ? i : 0;
     }
+
+    /// <summary>
+    /// Point look-ups of the Revit tools.
+    /// </summary>
+    public static class Global
+    {
+        /// <summary>All point elements, nested ones too (of the active view or the document; with or without control points).</summary>
+        public static System.Collections.Generic.List<Autodesk.Revit.DB.Element> Get_Location_PointsNested(Autodesk.Revit.DB.Document doc, bool curViewOnly, bool withControlPoints) =>
+            DRADATOR.ModelRev.ElementUtils.GetElements(doc, curViewOnly, withControlPoints);
+    }
 }

@@ -85,7 +85,7 @@ namespace PelviDex
             else {
                 // The option order fixes the result codes: 0 means Fence, 1 means Selected, and -1
                 // means the dialog was dismissed.
-                fromFence = UserPrompt.Show_Dialog( "Use currently selected extrusions, or Fence off a selection", "Extrusion Selection", new List<string>( "Fence,Selected".Split( ',' ) ) );
+                fromFence = UserPrompt.CommandButtons( "Use currently selected extrusions, or Fence off a selection", "Extrusion Selection", new List<string>( "Fence,Selected".Split( ',' ) ) );
 
                 if ( fromFence == -1 ) { return true; }
 
@@ -95,10 +95,10 @@ namespace PelviDex
                 // Fencing discards the pre-selection, so the set is only what is picked now.
                 walls.Clear();
 
-                Autodesk.Revit.UI.Selection.ISelectionFilter wallFilter = new ExtrusionSelectionFilter();
+                Autodesk.Revit.UI.Selection.ISelectionFilter wallFilter = new Utils.ExtrusionFilter();
 
                 foreach ( Autodesk.Revit.DB.Reference r in uidoc.Selection.PickObjects( ObjectType.Element, wallFilter, "Please select Extrusions. ESC for Cancel." ) ) {
-                    walls.Add( RevitConstants.Get_Element( r, doc ) );
+                    walls.Add( RevitConstants.LoadElementFromRef( r, doc ) );
                 }
             }
 
@@ -131,13 +131,13 @@ namespace PelviDex
             string tag = "";
             // The option order maps to 0 for Custom and 1 for Standard. TagFlag later selects
             // which description is written.
-            int TagFlag = UserPrompt.Show_Dialog(
+            int TagFlag = UserPrompt.CommandButtons(
                 "Use standard Description, custom description?", "Point Description", new List<string>( "Custom,Standard".Split(',') ) );
             if (TagFlag == -1) return true;
-            if (TagFlag == 0) tag = UserPrompt.Show_Dialog_Text_Field("Enter custom Point description.", "Custom Point description", "Extrusion Point");
+            if (TagFlag == 0) tag = UserPrompt.CustomInput("Enter custom Point description.", "Custom Point description", "Extrusion Point");
 
             //Determine Scope
-            int markFlag = UserPrompt.Show_Dialog(
+            int markFlag = UserPrompt.CommandButtons(
                 "Mark Top, Bottom, or Both?", "Mark Selection", new List<string>( "Both,Bottom,Top".Split(',') ) );
 
             //Cancel Selected

@@ -181,6 +181,43 @@ namespace Support
             return points;
         }
 
+        public static Document Doc(Document doc) => doc;
+
+        /// <summary>The point family type of that name (layout or control point family); null when not loaded.</summary>
+        public static FamilySymbol FamilySymbol(Document doc, string name) =>
+            new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .FirstOrDefault(s => s.Name == name && (s.Family.Name == "GTP" || s.Family.Name == "VALRELIO"));
+
+        /// <summary>Places an instance of the type at the point (inside the caller's transaction).</summary>
+        public static FamilyInstance FamilyInstance(XYZ point, FamilySymbol symbol, Autodesk.Revit.DB.Structure.StructuralType structuralType) =>
+            symbol.Document.Create.NewFamilyInstance(point, symbol, structuralType);
+
+        /// <summary>Writes the point's description, and its number when one is given.</summary>
+        public static void Set_Parameter(Document doc, Element e, string description, string number)
+        {
+            SetParameter(GetParameter("PointDescription", e), description);
+            if (!string.IsNullOrEmpty(number))
+                SetParameter(GetParameter("PointNumber", e), number);
+        }
+
+        /// <summary>The index of the first point within misalignment tolerance of p; -1 when none is.</summary>
+        public static int Find(XYZ p, List<XYZ> points) => points.FindIndex(q => q.DistanceTo(p) < EPS_Misalignment);
+
+        /// <summary>Whether the direction leans up or down more than the tolerance (|Z| above it).</summary>
+        public static bool Z_Determine(XYZ direction, double tolerance) => Math.Abs(direction.Z) > tolerance;
+
+        /// <summary>The locations and ids of the point elements.</summary>
+        public static void Get_Location_Point_Information(List<Element> points, ref List<XYZ> locations, ref HashSet<string> ids)
+        {
+            foreach (Element e in points)
+            {
+                XYZ p = GetRevitElementLocation(e.Location);
+                if (p != null)
+                    locations.Add(p);
+                ids.Add(e.Id.ToString());
+            }
+        }
+
         public static bool isFamily(Document doc) => doc != null && doc.IsFamilyDocument;
     }
 }

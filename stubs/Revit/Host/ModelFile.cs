@@ -3,6 +3,7 @@
 //   "families": [{ "name", "category": "OST_...", "parameters" (of every instance), "types": [{id,name,parameters}] }],
 //   "elements": [{ id, type, level, location: [x,y,z], host, parameters: {name: value} }],
 //   "wallTypes": [{id,name,kind: "Basic"|"Curtain",layers: ["Finish1","Structure",...]}], "walls": [{id,type,start,end}],
+//   "extrusions": [{id, profile: [[x,y],...], bottom, top}],
 //   "familyParameters" (family document): { name: ["elementId.parameter", ...] }, "familyTypes": [names],
 //   "view": { "type": "ThreeD"|"FloorPlan", "min": [..], "max": [..], "direction": [..] } }
 // A parameter's storage follows its JSON value: text = String, whole number = Integer, else Double.
@@ -65,6 +66,12 @@ namespace Stubs.Revit
                 doc.SetNextId((long)w["id"]);
                 var wt = (WallType)doc.GetElement(new ElementId((long)w["type"]));
                 doc.Add(new Wall(doc, wt) { Name = wt.Name, Category = walls, Location = new LocationCurve(Line.CreateBound(Xyz((JArray)w["start"]), Xyz((JArray)w["end"]))) });
+            }
+            foreach (var x in m["extrusions"] ?? new JArray())
+            {
+                doc.SetNextId((long)x["id"]);
+                var ex = doc.Add(new Extrusion(doc) { Name = "Extrusion", StartOffset = (double)x["bottom"], EndOffset = (double)x["top"] });
+                foreach (JArray p in x["profile"]) ex.Profile.Add(new UV((double)p[0], (double)p[1]));
             }
             if (doc.IsFamilyDocument)
             {

@@ -87,6 +87,18 @@ namespace Program.Tests.Revit
         }
 
         [Fact]
+        public void AddExtrusionPts_MarksTopCornersOnce()
+        {
+            var script = File.ReadAllLines(Data("extrusion.txt")).ToList();
+            script.AddRange(script.Skip(1).ToList());    // the same command again: the corners have points now
+            string output = Run("tower.json", script.ToArray());
+            Assert.Equal(new[] { "(20, 20, 10)", "(24, 20, 10)", "(24, 24, 10)", "(20, 24, 10)" },
+                output.Split('\n').Where(l => l.Contains("added FamilyInstance")).Select(l => l.Substring(l.IndexOf(" at ") + 4)));
+            Assert.Equal(4, output.Split('\n').Count(l => l.EndsWith("PointDescription:  -> Extrusion Pt")));
+            Assert.Equal(2, output.Split('\n').Count(l => l == "Result: Succeeded"));
+        }
+
+        [Fact]
         public void Idle_DrawsPendingPointsOnce()
         {
             Document doc = ModelFile.Load(Data("tower.json"));

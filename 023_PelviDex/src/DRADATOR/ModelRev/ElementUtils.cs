@@ -12,7 +12,7 @@ namespace DRADATOR.ModelRev
     {
         public static List<Element> GetElements(Document doc, bool curViewOnly, bool withControlPoints)
         {
-            List<Element> points = LocationPointRev.GetBlocks(doc, withControlPoints, curViewOnly);
+            List<Element> points = LocationPointRev.GetBlocks(doc, !withControlPoints, curViewOnly);
             if (withControlPoints)
                 points.AddRange(BuildingControlPoint.GetBlocks(doc, curViewOnly));
             return points;
