@@ -51,7 +51,7 @@ namespace PelviDex
                 }
                 catch (Exception ex)
                 {
-                    msg = Utils.getExceptionDetails(ex);
+                    msg = JalreTec.Utils.getExceptionDetails(ex);
                     functionReturnValue = Result.Failed;
                 }
                 // call commit or rollback on the transaction based on isSuccessful

@@ -183,6 +183,17 @@ namespace Support
 
         public static Document Doc(Document doc) => doc;
 
+        public static Element GetElement(Reference r, Document doc) => doc.GetElement(r);
+
+        /// <summary>The elements of the ids (those still in the document) as an element set.</summary>
+        public static ElementSet GetExistingElementSet(ICollection<ElementId> ids, Document doc)
+        {
+            var set = new ElementSet();
+            foreach (Element e in Get_Elements(ids, doc))
+                set.Insert(e);
+            return set;
+        }
+
         /// <summary>The point family type of that name (layout or control point family); null when not loaded.</summary>
         public static FamilySymbol FamilySymbol(Document doc, string name) =>
             new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()

@@ -80,3 +80,21 @@ namespace DRADATOR.ModelRev
             new VALRELIOManagerRev(cmdData, points);
     }
 }
+
+namespace DRADATOR.ModelRev
+{
+    /// <summary>
+    /// Selection filters of the point tools.
+    /// </summary>
+    public static class FilterUtils
+    {
+        /// <summary>Model objects: elements placed in the model (with a location).</summary>
+        public static Autodesk.Revit.UI.Selection.ISelectionFilter GenericObjFilter() => new PlacedObjectFilter();
+
+        private sealed class PlacedObjectFilter : Autodesk.Revit.UI.Selection.ISelectionFilter
+        {
+            public bool AllowElement(Autodesk.Revit.DB.Element e) => e.Location != null;
+            public bool AllowReference(Autodesk.Revit.DB.Reference r, Autodesk.Revit.DB.XYZ p) => true;
+        }
+    }
+}
