@@ -6,7 +6,6 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public partial class Application
     {
-        public string VersionNumber => "2024";
     }
 
     public partial class ControlledApplication

@@ -72,7 +72,7 @@ namespace Autodesk.Revit.DB
         public Category(BuiltInCategory bic, string name) { Id = new ElementId(bic); Name = name; }
         public ElementId Id { get; }
         public string Name { get; }
-        public bool AllowsBoundParameters => true;
+        public bool AllowsBoundParameters { get; set; } = true;
         public BuiltInCategory BuiltInCategory => (BuiltInCategory)Id.Value;
     }
 
@@ -103,6 +103,7 @@ namespace Autodesk.Revit.DB
             parameters.Add(p);
             return p;
         }
+        /// <summary>An element placed at a point occupies a 1 ft cube around it; other elements have no box.</summary>
         public virtual BoundingBoxXYZ get_BoundingBox(View v)
         {
             var lp = Location as LocationPoint;
