@@ -75,8 +75,8 @@ namespace PelviDex
             exEvent = ExternalEvent.Create(exEventHandler);
             m_browser = new Bim360Browser();
             Autodesk.Revit.AdWebServicesBase webbase = new ADWebService();
-            // The browser gets the Revit web service's token, user name and login check as
-            // callbacks, so it reads the current sign-in state whenever it calls them.
+            // The browser gets the Revit web service's token and user name as callbacks, so it
+            // reads the current sign-in state whenever it calls them; the login flag is read once.
             m_browser.Setup(webbase.GetOAuth2AccessToken, webbase.GetLoginUserName, webbase.LoggedinOnServer);
 
 

@@ -39,6 +39,16 @@ namespace Program.Tests.Revit
         }
 
         [Fact]
+        public void EveryLicensedCommand_StopsAtItsCheck()
+        {
+            string[] gated = { "CmdCreateDXF", "CmdCreateSharedCoord", "CmdExportParams", "CmdImportParams", "CmdManagePoints",
+                               "CmdModifyPoints", "CmdReNumPts", "CmdTransformObject", "CmdReturnLicense" };
+            string output = Run("tower.json", gated.Select(c => "command PelviDex." + c).ToArray());
+            Assert.Equal(gated.Length, output.Split('\n').Count(l => l == "Message: License could not be found."));
+            Assert.DoesNotContain("changed:", output);
+        }
+
+        [Fact]
         public void Export_NumbersNestedPointsOfFamilyOnly()
         {
             string family = Run("bracket_family.json", "export");
