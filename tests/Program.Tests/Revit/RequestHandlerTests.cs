@@ -32,18 +32,21 @@ namespace Program.Tests.Revit
 
         private void Run(RequestHandler h, GridSlot request, params string[] dialogLines)
         {
-            DialogDriver.Attach(new Queue<string>(dialogLines), s => { });
-            try
+            Ui.Run(() =>
             {
-                h.Request.Make(request);
-                ExternalEvent e = ExternalEvent.Create(h);
-                e.Raise();
-                ExternalEvent.RunPending(uiapp);
-            }
-            finally
-            {
-                DialogDriver.Detach();
-            }
+                DialogDriver.Attach(new Queue<string>(dialogLines), s => { });
+                try
+                {
+                    h.Request.Make(request);
+                    ExternalEvent e = ExternalEvent.Create(h);
+                    e.Raise();
+                    ExternalEvent.RunPending(uiapp);
+                }
+                finally
+                {
+                    DialogDriver.Detach();
+                }
+            });
         }
 
         [Fact]

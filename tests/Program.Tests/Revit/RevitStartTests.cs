@@ -20,7 +20,7 @@ namespace Program.Tests.Revit
         internal static string Run(string model, params string[] script)
         {
             var output = new StringWriter();
-            Host.Run(typeof(RevitMainApp).Assembly.Location, Data(model), script, output);
+            Ui.Run(() => Host.Run(typeof(RevitMainApp).Assembly.Location, Data(model), script, output));
             return output.ToString();
         }
 
