@@ -1,7 +1,8 @@
 // Example: the JalreTec library used as the add-ins use it. It reads points from a CSV file,
 // writes a Hilti project (.hpl30) and a HeXML file from them, shifts a .pts point cloud by the
-// first point, and prints each file it wrote.
-// Usage: JalreTecExample.exe <points.csv> <cloud.pts> <output folder>
+// first point, and prints each file it wrote; given a cloud data file, it lists the hubs and projects
+// of the local cloud stand-in (stubs/Web) through Bim360Browser.
+// Usage: JalreTecExample.exe <points.csv> <cloud.pts> <output folder> [cloud.json]
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,7 +22,7 @@ namespace JalreTecExample
         {
             if (args.Length < 3)
             {
-                Console.WriteLine("Usage: JalreTecExample.exe <points.csv> <cloud.pts> <output folder>");
+                Console.WriteLine("Usage: JalreTecExample.exe <points.csv> <cloud.pts> <output folder> [cloud.json]");
                 return 2;
             }
             string outDir = Directory.CreateDirectory(args[2]).FullName;
@@ -31,7 +32,8 @@ namespace JalreTecExample
 
             bool ok = WriteHiltiProject(points, Path.Combine(outDir, "points.hpl30"))
                 && WriteHeXml(points, Path.Combine(outDir, "points.xml"))
-                && ShiftPointCloud(args[1], Path.Combine(outDir, "shifted.pts"), points[0]);
+                && ShiftPointCloud(args[1], Path.Combine(outDir, "shifted.pts"), points[0])
+                && (args.Length < 4 || ListCloud(args[3]));
             return ok ? 0 : 1;
         }
 
@@ -96,6 +98,25 @@ namespace JalreTecExample
             Console.WriteLine(ok ? "Wrote " + Path.GetFullPath(file) + " (shifted by " + origin.Pointstring + ")" + Environment.NewLine + File.ReadAllText(file)
                                  : "Could not shift " + ptsFile);
             return ok;
+        }
+
+        // The cloud browser on the local stand-in (stubs/Web CloudServer), reached through JALRETEC_CLOUD_HOST.
+        static bool ListCloud(string cloudJson)
+        {
+            using (var cloud = new Stubs.Web.CloudServer(cloudJson, "example-token"))
+            {
+                Environment.SetEnvironmentVariable("JALRETEC_CLOUD_HOST", cloud.BaseUrl);
+                var browser = new Bim360Browser();
+                browser.Setup(() => "example-token", () => "example");
+                foreach (var hub in browser.GetAccounts().Match(n => n, e => throw e))
+                {
+                    var account = hub.Match(a => a, p => p.Item1, i => i.Item1);
+                    Console.WriteLine("hub " + account.Name + " (" + account.Id + ")");
+                    foreach (var node in browser.GetProjects(account).Match(n => n, e => throw e))
+                        Console.WriteLine("  project " + node.Match(a => "", p => p.Item2.Name, i => i.Item2.Name));
+                }
+            }
+            return true;
         }
     }
 }
