@@ -281,7 +281,7 @@ namespace BraneVo
 
 
             PlacementOptions placementOptions = PS_Last.Settings;
-            MEPsystem mepmode = PS_Last.MepSystem;
+            MEPsystem mepmode = PS_Last.SystemType;
             double iAllowOffset = PS_Last.Size;
             // A start number of zero is raised to 1, so numbering never begins at 0.
             if (iAllowOffset == 0)
@@ -473,7 +473,7 @@ namespace BraneVo
             // An unparsable or empty size leaves 0, which gives a zero scale. Parse failure is not
             // reported.
             bool ptoutPartSizes = double.TryParse(PS_Last.Material, out ptPartSizes);
-            mypoint.ScalingFactor = new Scale3d(ptPartSizes);
+            mypoint.Scale = new Scale3d(ptPartSizes);
 
             double ptPartLengths = 0.0;
             bool ptoutPartLengths = double.TryParse(PS_Last.HangerType, out ptPartLengths);
@@ -652,9 +652,9 @@ namespace BraneVo
                                   doc,
                                   null);
 
-                    mypoint.Position = result.Value;
+                    mypoint.Location = result.Value;
 
-                    Point3d mypointPts = mypoint.Position;
+                    Point3d mypointPts = mypoint.Location;
 
                     if (is_APL_BlockEdit)
                     {
@@ -677,7 +677,7 @@ namespace BraneVo
                     else
                     {
 
-                        Scale3d MyInsertScale = mypoint.ScalingFactor;
+                        Scale3d MyInsertScale = mypoint.Scale;
 
                         // When the system value read here is anything other than 131072, the
                         // running number is passed through DrawingSizeConverter before use. This
@@ -687,10 +687,10 @@ namespace BraneVo
                             iAllowOffset = DrawingSizeConverter.Convert(iAllowOffset);
                         }
 
-                        mypoint.PPoint2 = iAllowOffset;
+                        mypoint.PointNumber = iAllowOffset;
 
 
-                        if (SharedInstance278.InsertLocationPoint(refScheme, "LocationPoint", ref mypointPts, ref MyInsertScale, mypoint.LocationPointName, mypoint.GetAttributeName(), mypoint.GetWallSizeSummary(), mypoint.GetServiceType(), mypoint.GetWallSize(), "", mypoint.GetRefScheme(), "") != ErrorStatus.OK)
+                        if (SharedInstance278.InsertLocationPoint(refScheme, "LocationPoint", ref mypointPts, ref MyInsertScale, mypoint.LocationPointName, mypoint.PointString, mypoint.GetWallSizeSummary(), mypoint.GetServiceType(), mypoint.GetWallSize(), "", mypoint.GetRefScheme(), "") != ErrorStatus.OK)
                         {
                             MyEditor_.WriteMessage("\nError finding LocationPoint block !!!");
                             documentLocked.Dispose();
@@ -729,7 +729,7 @@ namespace BraneVo
                                 // 5.1.2. The return status is not checked, so a failed copy does
                                 // not stop the loop.
                                 SharedInstance278.InsertLocationPoint(refScheme, "LocationPoint", ref offsetP, ref MyInsertScale,
-                                                mypoint.LocationPointName, mypoint.GetAttributeName() + "." + pt.ToString(),
+                                                mypoint.LocationPointName, mypoint.PointString + "." + pt.ToString(),
                                                 mypoint.GetWallSizeSummary(), location_Item1, mypoint.GetWallSize(), "",
                                                 mypoint.GetRefScheme(), "");
                             }

@@ -10,7 +10,6 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.Internal;
 using System.Threading.Tasks;
-using static JalreTec.AutoCADUtility;
 using ClicLicensing;
 using Autodesk.AutoCAD.GraphicsInterface;
 using DRADATOR.Model;
@@ -31,7 +30,7 @@ namespace BraneVo
             path_ = "file:\\" + System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             curDoc_ = Application.DocumentManager.MdiActiveDocument;
             _db = curDoc_.Database;
-            AppWinIntPtr = new WinHandle(Application.MainWindow.Handle);
+            AppWinIntPtr = new DRADATOR.WinHndl(Application.MainWindow.Handle);
         }
 
         public static bool MEPmode = false;
@@ -100,7 +99,7 @@ namespace BraneVo
 				GTPSCommands.GetClicSaves();
 				ProductInitializer.Initialize();
 				m_browser = new Bim360Browser();
-				m_browser.Configure(Calveto_IdSDK.IdSDK.OAuth2AccessToken, Calveto_IdSDK.IdSDK.UserName, !CommandUtils.IsOfflineMode());
+				m_browser.Setup(() => Calveto_IdSDK.IdSDK.OAuth2AccessToken, () => Calveto_IdSDK.IdSDK.UserName, !CommandUtils.IsOfflineMode());
 
 				try
 				{
@@ -249,9 +248,9 @@ namespace BraneVo
 							// Names are compared after uppercasing, so hangerbasename must be
 							// stored in upper case to match. Only the first matching template
 							// receives the block.
-							if (string.Compare(_frm.Templates[i].hangerbasename, blkName.ToUpper()) == 0)
+							if (string.Compare(_frm.Templates[i].Name, blkName.ToUpper()) == 0)
 							{
-								_frm.Templates[i].hangerblocks.Add(blk);
+								_frm.Templates[i].BlockRefs.Add(blk);
 								break;
 							}
 						}
@@ -571,7 +570,7 @@ namespace BraneVo
 		public void AddManualPt()
         {
             if (!ModuleSecurity.IsFullyLicensed()) { return; }
-            AddPtphb(this, false);
+            AddManualPts(false);
 
 		}
 
@@ -579,7 +578,7 @@ namespace BraneVo
 		public void AddBlockInsert()
         {
             if (!ModuleSecurity.IsFullyLicensed()) { return; }
-            AddPtphb(this, true);
+            AddManualPts(true);
 
 		}
 

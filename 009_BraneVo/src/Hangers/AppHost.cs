@@ -6,6 +6,7 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.GraphicsInterface;
 using DRADATOR;
 using DRADATOR.Model;
+using App.Markers;
 
 namespace Hangers;
 

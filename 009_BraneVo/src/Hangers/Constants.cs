@@ -36,7 +36,11 @@ namespace Hangers
         Round = 0,
         Rectangular = 1,
         Oval = 2,
-        Square = 3
+        Square = 3,
+        Trapeze = 4,
+        Cantilieve = 5,
+        Clevis = 6,
+        Riser = 7
     }
     public enum PipeFlowKind : int
     {
@@ -55,7 +59,8 @@ namespace Hangers
         New = 2,
         Demolished = 3,
         Relocated = 4,
-        Unknown = 0
+        Unknown = 0,
+        ReplaceXYZ = 5
     }
     /// <summary>
     /// The same point contract as ISurveyPoint, with the building-services system added. Position
@@ -138,13 +143,19 @@ namespace Hangers
         Elbow = 0,
         Tee = 1,
         Reducer = 2,
-        Coupling = 3
+        Coupling = 3,
+        Square = 4
     }
     public enum InsulationKind : int
     {
         None = 0,
         Internal = 1,
-        External = 2
+        External = 2,
+        pn = 3,
+        elev = 4,
+        layer = 5,
+        NAME = 6,
+        ELEVATION = 7
     }
 
 }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
-using GTP_Entity;
 using DRADATOR;
 using DRADATOR.Model;
 

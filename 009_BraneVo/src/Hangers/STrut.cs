@@ -11,7 +11,7 @@ namespace Hangers
 	/// Fixed catalogue of hanger block templates in a set order. The five parameter lists start
 	/// empty and are not filled here.
 	/// </summary>
-	internal sealed class BlockCatalog
+	internal sealed partial class BlockCatalog
 	{
 		/// <summary>
 		/// Style key names shared by several templates. RODSTYLE appears on both the trapeze and

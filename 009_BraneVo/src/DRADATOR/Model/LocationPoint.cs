@@ -14,7 +14,7 @@ namespace DRADATOR.Model
     /// Equality and ordering both depend on the static SortingBy, so changing it re-keys every
     /// comparison and sort across all instances.
     /// </summary>
-    public class LocationPoint : IMepPoint, IComparable<LocationPoint>, IEquatable<LocationPoint>
+    public partial class LocationPoint : IMepPoint, IComparable<LocationPoint>, IEquatable<LocationPoint>
         {
         #region Fields
         private double pointNumber_;

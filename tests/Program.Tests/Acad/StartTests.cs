@@ -1,0 +1,40 @@
+extern alias acad;
+using System.IO;
+using acad::DRADATOR.DataAccess;
+using acad::valrelio_Core.FileUtils;
+using Xunit;
+using Welcome = acad::WELCOME.WELCOME;
+
+namespace Program.Tests.Acad
+{
+    public class StartTests
+    {
+        [Fact]
+        public void HostLoadsRunsScriptAndTerminates()
+        {
+            Welcome.SettingsFile = Path.Combine(Path.GetTempPath(), "acad-start-" + System.Guid.NewGuid().ToString("N"), "settings.ini");
+            string output = AcadRun.Host(File.ReadAllLines(Path.Combine(RepoRoot(), "examples", "acad", "start.scr")));
+
+            Assert.Contains("Initialize BraneVo.GTPSCommands: done", output);
+            Assert.Contains("Registered 6 commands: GTPS_AddBlkInsert, GTPS_AddPt, GTPS_AlignAnnotations, GTPS_AltSettingsFrm, GTPS_GetPts", output);
+            // The first system-variable change runs the licence branch (refused), then WSCURRENT reaches scalechange.
+            Assert.Contains("licence (PreLicensed): License could not be found.", output);
+            Assert.Contains("Workspace changed from (none) to 3D Modeling.", output);
+            Assert.Contains("dialog 'Alternate Settings': close", output);
+            // GTPS_GetPts and GTPS_AddPt both stop at their licence check.
+            Assert.Equal(2, output.Split(new[] { "licence (Full): License could not be found." }, System.StringSplitOptions.None).Length - 1);
+            Assert.Contains("Terminate BraneVo.GTPSCommands: done", output);
+            Assert.Contains("Workspace=3D Modeling", File.ReadAllText(Welcome.SettingsFile));
+            // The PPP file shipped beside the add-in was read at start-up and set the flat-file mode.
+            Assert.Equal(DataStoreModes.FlatFile, UPKDataStore.CurrentMode);
+            Assert.Contains("Supply Air", DXMLProjectParameters.Parameters["Systems"]);
+        }
+
+        internal static string RepoRoot()
+        {
+            string dir = Path.GetDirectoryName(new System.Uri(typeof(StartTests).Assembly.CodeBase).LocalPath);
+            while (!File.Exists(Path.Combine(dir, "test.sh"))) dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+    }
+}
