@@ -195,3 +195,17 @@ namespace Autodesk.AutoCAD.Geometry
         }
     }
 }
+
+namespace Autodesk.AutoCAD.Geometry
+{
+    /// <summary>A plane through a point with a normal (or spanned by two vectors).</summary>
+    public partial class Plane
+    {
+        public Point3d PointOnPlane { get; }
+        public Vector3d Normal { get; }
+        public Plane() : this(Point3d.Origin, Vector3d.ZAxis) { }
+        public Plane(Point3d origin, Vector3d normal) { PointOnPlane = origin; Normal = normal.GetNormal(); }
+        public Plane(Point3d origin, Vector3d uAxis, Vector3d vAxis) : this(origin, uAxis.CrossProduct(vAxis)) { }
+        public double DistanceTo(Point3d p) => Math.Abs(PointOnPlane.GetVectorTo(p).DotProduct(Normal));
+    }
+}

@@ -29,7 +29,8 @@ namespace Hangers
     {
         None = 0,
         Read = 1,
-        Write = 2
+        Write = 2,
+        Cross = 3
     }
     public enum PipeShapeKind : int
     {

@@ -7,12 +7,8 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.Windows;
-using Autodesk.AutoCAD.Windows.Data;
 using VALRELIO = Autodesk.AutoCAD.ApplicationServices;
 using DRADATOR.Model;
-using static DRADATOR.Model.DRADATOR_InteropUtility;
-using DBFactory = DRADATOR.Model.HVAC_AutoCAD_DBLinkProvider;
-using DBStrategy = DRADATOR.Model.IHVAC_AutoCAD_DBLink;
 using Autodesk.AutoCAD;
 
 namespace Hangers
