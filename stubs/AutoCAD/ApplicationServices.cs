@@ -188,3 +188,12 @@ namespace Autodesk.AutoCAD.GraphicsInterface
 {
     public enum TransientDrawingMode { DirectShortTerm = 0, DirectTopmost = 1, Highlight = 2, Main = 3 }
 }
+
+namespace Autodesk.AutoCAD.LayerManager
+{
+    /// <summary>The drawing's layer filters (none in a stand-in drawing).</summary>
+    public partial class LayerFilterTree
+    {
+        public System.Collections.Generic.List<string> Filters { get; } = new System.Collections.Generic.List<string>();
+    }
+}

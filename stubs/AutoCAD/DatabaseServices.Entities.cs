@@ -217,3 +217,38 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 }
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    public partial class MText : Entity
+    {
+        public string Contents { get; set; } = "";
+        public Point3d Location { get; set; }
+        public string Text => Contents;
+        internal override Point3d Anchor => Location;
+        public override void TransformBy(Matrix3d m) => Location = Location.TransformBy(m);
+    }
+
+    /// <summary>A multileader: leaders made of leader lines with their vertices, a dogleg and its MText.</summary>
+    public partial class MLeader : Entity
+    {
+        private readonly List<List<Point3d>> lines = new List<List<Point3d>>();
+        private readonly Dictionary<int, Vector3d> doglegs = new Dictionary<int, Vector3d>();
+        private int leaders;
+        private MText mtext;
+        public int AddLeader() => leaders++;
+        public int AddLeaderLine(int leaderIndex) { lines.Add(new List<Point3d> { Point3d.Origin, Point3d.Origin }); return lines.Count - 1; }
+        public void SetFirstVertex(int line, Point3d p) => lines[line][0] = p;
+        public void SetLastVertex(int line, Point3d p) => lines[line][lines[line].Count - 1] = p;
+        public Point3d GetFirstVertex(int line) => lines[line][0];
+        public Point3d GetLastVertex(int line) => lines[line][lines[line].Count - 1];
+        public void SetDogleg(int leaderIndex, Vector3d direction) => doglegs[leaderIndex] = direction;
+        /// <summary>The text, placed at the end of the first leader line.</summary>
+        public MText MText
+        {
+            get => mtext;
+            set { mtext = value; if (lines.Count > 0 && value != null) value.Location = GetLastVertex(0); }
+        }
+        internal override Point3d Anchor => lines.Count > 0 ? GetFirstVertex(0) : Point3d.Origin;
+    }
+}

@@ -209,7 +209,7 @@ namespace BraneVo
                                     // returns false, are skipped without a message.
                                     if (pAttRef.Tag.CompareTo("POINTNUMBER") == 0)
                                     {
-                                        if(!pt.setData(pId, doc, false))
+                                        if(!pt.CreateLocationPointFromBlk(pId, doc, false))
                                         {
                                             break;
                                         }

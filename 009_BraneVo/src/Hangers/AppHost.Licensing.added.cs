@@ -45,3 +45,9 @@ public sealed partial class AppHost
 		session.Tag = session.HasKey ? session.Key : null;
 	}
 }
+
+public sealed partial class AppHost
+{
+	/// <summary>The licence level of the model-annotation commands.</summary>
+	public bool HasModelSetup() => Licensed("ModelSetup");
+}

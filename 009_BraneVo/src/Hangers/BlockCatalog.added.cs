@@ -10,6 +10,22 @@ namespace Hangers
 	{
 		public int TotalSelected() => Templates.Sum(t => t.BlockRefs.Count);
 
+		/// <summary>Whether the object is a reference to one of the catalogue's hanger blocks (by its dynamic block's name).</summary>
+		public bool isHangerBlock(ObjectId id)
+		{
+			using (Transaction t = id.Database.TransactionManager.StartTransaction())
+			{
+				bool found = false;
+				if (t.GetObject(id, OpenMode.ForRead) is BlockReference br)
+				{
+					string name = ((BlockTableRecord)t.GetObject(br.DynamicBlockTableRecord, OpenMode.ForRead)).Name;
+					found = Templates.Any(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
+				}
+				t.Commit();
+				return found;
+			}
+		}
+
 		/// <summary>
 		/// Sets the height properties of each selected hanger block: the block's elevation (its Z)
 		/// less the fixed parts of the template's HeightFormula ("@HEIGHT" stands for the elevation).

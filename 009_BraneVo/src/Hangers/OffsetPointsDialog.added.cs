@@ -25,6 +25,8 @@ namespace Hangers
 		public List<string> Items = new List<string>();
 		public List<string> SelectedItems = new List<string>();
 		public UcPopupLayer ucPopupLayer1;
+		/// <summary>The layers chosen (layer mode).</summary>
+		public List<string> Layerlist => ucPopupLayer1.selectedLayers.ToList();
 		private ListBox listBox1;
 		private Button buttonOK;
 		private Button buttonCancel;

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Hangers
+{
+	/// <summary>Option dialogs: a prompt with one button per option; the result is the option's index, -1 when cancelled.</summary>
+	public static partial class BlockSelectionDialogRunner
+	{
+		public static int getKeyWordUsingWindowsForms(string prompt, string title, List<string> options)
+		{
+			using (var form = new Form { Text = title, Name = "OptionDialog", FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(300, 60 + 30 * options.Count) })
+			{
+				int chosen = -1;
+				form.Controls.Add(new Label { Text = prompt, Name = "labelPrompt", Bounds = new Rectangle(12, 12, 276, 36) });
+				for (int i = 0; i < options.Count; i++)
+				{
+					int index = i;
+					var button = new Button { Text = options[i], Name = "option" + i, Bounds = new Rectangle(12, 50 + 30 * i, 276, 24) };
+					button.Click += (s, e) => { chosen = index; form.DialogResult = DialogResult.OK; };
+					form.Controls.Add(button);
+				}
+				return form.ShowDialog() == DialogResult.OK ? chosen : -1;
+			}
+		}
+	}
+}
