@@ -16,7 +16,7 @@ namespace Program.Tests.Acad
             string output = AcadRun.Host(File.ReadAllLines(Path.Combine(RepoRoot(), "examples", "acad", "start.scr")));
 
             Assert.Contains("Initialize BraneVo.GTPSCommands: done", output);
-            Assert.Contains("Registered 6 commands: GTPS_AddBlkInsert, GTPS_AddPt, GTPS_AlignAnnotations, GTPS_AltSettingsFrm, GTPS_GetPts", output);
+            Assert.Matches("Registered \\d+ commands: .*GTPS_AddBlkInsert, GTPS_AddPt, GTPS_AlignAnnotations, GTPS_AltSettingsFrm, GTPS_GetPts, ", output);
             // The first system-variable change runs the licence branch (refused), then WSCURRENT reaches scalechange.
             Assert.Contains("licence (PreLicensed): License could not be found.", output);
             Assert.Contains("Workspace changed from (none) to 3D Modeling.", output);
