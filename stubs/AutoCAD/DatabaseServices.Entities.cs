@@ -72,10 +72,34 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override void TransformBy(Matrix3d m) => Position = Position.TransformBy(m);
     }
 
-    public partial class Line : Entity
+    public enum Intersect { OnBothOperands = 0, ExtendThis = 1, ExtendArgument = 2, ExtendBoth = 3 }
+
+    public abstract partial class Curve : Entity
     {
-        public Point3d StartPoint { get; set; }
-        public Point3d EndPoint { get; set; }
+        public virtual Point3d StartPoint { get; set; }
+        public virtual Point3d EndPoint { get; set; }
+    }
+
+    public partial class Entity
+    {
+        /// <summary>Adds the points where this entity crosses the other; computed for two lines (in plan, Z from this line).</summary>
+        public void IntersectWith(Entity other, Intersect type, Point3dCollection points, IntPtr thisGraphicSystemMarker, IntPtr otherGraphicSystemMarker)
+        {
+            if (!(this is Line a) || !(other is Line b)) return;
+            double dx1 = a.EndPoint.X - a.StartPoint.X, dy1 = a.EndPoint.Y - a.StartPoint.Y;
+            double dx2 = b.EndPoint.X - b.StartPoint.X, dy2 = b.EndPoint.Y - b.StartPoint.Y;
+            double den = dx1 * dy2 - dy1 * dx2;
+            if (Math.Abs(den) < 1e-12) return;
+            double t = ((b.StartPoint.X - a.StartPoint.X) * dy2 - (b.StartPoint.Y - a.StartPoint.Y) * dx2) / den;
+            double u = ((b.StartPoint.X - a.StartPoint.X) * dy1 - (b.StartPoint.Y - a.StartPoint.Y) * dx1) / den;
+            bool inA = t >= -1e-9 && t <= 1 + 1e-9, inB = u >= -1e-9 && u <= 1 + 1e-9;
+            bool keep = type == Intersect.ExtendBoth || (type == Intersect.OnBothOperands && inA && inB) || (type == Intersect.ExtendThis && inB) || (type == Intersect.ExtendArgument && inA);
+            if (keep) points.Add(new Point3d(a.StartPoint.X + t * dx1, a.StartPoint.Y + t * dy1, a.StartPoint.Z + t * (a.EndPoint.Z - a.StartPoint.Z)));
+        }
+    }
+
+    public partial class Line : Curve
+    {
         public Line() { }
         public Line(Point3d a, Point3d b) { StartPoint = a; EndPoint = b; }
         public double Length => StartPoint.DistanceTo(EndPoint);

@@ -52,6 +52,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public bool IsFrozen { get; set; }
         public bool IsOff { get; set; }
         public bool IsLocked { get; set; }
+        public string LinetypeName { get; set; } = "Continuous";
         public Colors.Color Color { get; set; } = Colors.Color.FromColorIndex(Colors.ColorMethod.ByAci, 7);
     }
 

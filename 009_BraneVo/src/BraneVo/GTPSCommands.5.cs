@@ -249,21 +249,21 @@ namespace BraneVo
                         Transaction acTrans = curDoc_.Database.TransactionManager.StartTransaction();
                         try
                         {
-                            build_ctrl_pt.InsertionPoint = origin_pnt1;
+                            build_ctrl_pt.Location = origin_pnt1;
                             ObjectId blkId_for_eid1 = BlockInserter.InsertColumnBlk(curDoc_, build_ctrl_pt.PlacementKey, Properties.Settings.Default.BlockLineType);
 
                             // UpdateBldgBlockObject receives copies of the point and scale by ref,
                             // so whatever it writes there does not reach build_ctrl_pt.
-                            origin_pnt1 = build_ctrl_pt.InsertionPoint;
+                            origin_pnt1 = build_ctrl_pt.Location;
 
                             Scale3d scl_pnt = build_ctrl_pt.Scale;
 
                             if (BlockCreator.UpdateBldgBlockObject(block_file_path_, cControlPointBlockName, ref origin_pnt1, ref scl_pnt, build_ctrl_pt.PlacementKey,
-                                                                   build_ctrl_pt.PointName,
+                                                                   build_ctrl_pt.PointString,
                                                                    build_ctrl_pt.Northing.ToString(),
                                                                    build_ctrl_pt.Easting.ToString(),
                                                                    build_ctrl_pt.Elevation.ToString(),
-                                                                   build_ctrl_pt.Description.Trim(),
+                                                                   build_ctrl_pt.PointDesc.Trim(),
                                                                    dScaleYY,
                                                                    build_ctrl_pt.Level) != ErrorStatus.OK)
                             {
@@ -309,18 +309,18 @@ namespace BraneVo
                         {
                             using (Transaction pickTrans = curDoc_.Database.TransactionManager.StartTransaction())
                             {
-                                build_ctrl_pt.InsertionPoint = origin_pnt1;
+                                build_ctrl_pt.Location = origin_pnt1;
                                 BlockInserter.InsertColumnBlk(curDoc_, build_ctrl_pt.PlacementKey, Properties.Settings.Default.BlockLineType);
 
-                                Point3d insertPoint = build_ctrl_pt.InsertionPoint;
+                                Point3d insertPoint = build_ctrl_pt.Location;
                                 Scale3d insertScale = build_ctrl_pt.Scale;
 
                                 if (BlockCreator.UpdateBldgBlockObject(block_file_path_, cControlPointBlockName, ref insertPoint, ref insertScale, build_ctrl_pt.PlacementKey,
-                                                                       build_ctrl_pt.PointName,
+                                                                       build_ctrl_pt.PointString,
                                                                        build_ctrl_pt.Northing.ToString(),
                                                                        build_ctrl_pt.Easting.ToString(),
                                                                        build_ctrl_pt.Elevation.ToString(),
-                                                                       build_ctrl_pt.Description.Trim(),
+                                                                       build_ctrl_pt.PointDesc.Trim(),
                                                                        dScaleYY,
                                                                        build_ctrl_pt.Level) != ErrorStatus.OK)
                                 {
@@ -494,16 +494,16 @@ namespace BraneVo
                             for (int pointIndex = 0; pointIndex < gridPoints.Count; pointIndex++)
                             {
                                 Point3d gridPoint = gridPoints[pointIndex];
-                                build_ctrl_pt.InsertionPoint = gridPoint;
-                                string pointDesc = build_ctrl_pt.Description + (gridChoice == 0 ? gridDescs[pointIndex] : "");
+                                build_ctrl_pt.Location = gridPoint;
+                                string pointDesc = build_ctrl_pt.PointDesc + (gridChoice == 0 ? gridDescs[pointIndex] : "");
                                 // Exact point equality is used both to skip existing markers and
                                 // to skip the second find of each crossing. Only points that
                                 // really get a marker are added to PointList1.
-                                if (!PointList1.Contains(build_ctrl_pt.InsertionPoint))
+                                if (!PointList1.Contains(build_ctrl_pt.Location))
                                 {
-                                    Point3d insertPoint = build_ctrl_pt.InsertionPoint;
+                                    Point3d insertPoint = build_ctrl_pt.Location;
                                     if (BlockCreator.UpdateBldgBlockObject(block_file_path_, cControlPointBlockName, ref insertPoint, ref gridScale, build_ctrl_pt.PlacementKey,
-                                                                           build_ctrl_pt.PointName,
+                                                                           build_ctrl_pt.PointString,
                                                                            build_ctrl_pt.Northing.ToString(),
                                                                            build_ctrl_pt.Easting.ToString(),
                                                                            build_ctrl_pt.Elevation.ToString(),
@@ -520,7 +520,7 @@ namespace BraneVo
                                     overall_scale = build_ctrl_pt.PointNumber;
                                     overall_scale++;
                                     build_ctrl_pt.PointNumber = overall_scale;
-                                    PointList1.Add(build_ctrl_pt.InsertionPoint);
+                                    PointList1.Add(build_ctrl_pt.Location);
                                 }
                             }
 

@@ -50,4 +50,7 @@ public sealed partial class AppHost
 {
 	/// <summary>The licence level of the model-annotation commands.</summary>
 	public bool HasModelSetup() => Licensed("ModelSetup");
+
+	/// <summary>The licence level of the building-control-point commands.</summary>
+	public bool CheckALLLevels() => Licensed("AllLevels");
 }

@@ -73,7 +73,7 @@ namespace Hangers
 
 		/// <summary>Inserts the named block (imported when missing) at the point on the layer, with
 		/// its attributes filled from the tag/value pairs.</summary>
-		public static ErrorStatus InsertWithAttributes(Document doc, string blockName, Point3d position, Scale3d scale, string layer, params string[] tagValues)
+		public static ErrorStatus InsertWithAttributes(Document doc, string blockName, Point3d position, Scale3d scale, double rotation, string layer, params string[] tagValues)
 		{
 			ObjectId btrId = ImportBlock(doc, blockName, doc.Database.CurrentSpaceId);
 			if (btrId.IsNull)
@@ -87,7 +87,7 @@ namespace Hangers
 			using (Transaction t = doc.TransactionManager.StartTransaction())
 			{
 				var space = (BlockTableRecord)t.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForWrite);
-				var br = new BlockReference(position, btrId) { ScaleFactors = scale };
+				var br = new BlockReference(position, btrId) { ScaleFactors = scale, Rotation = rotation };
 				space.AppendEntity(br);
 				t.AddNewlyCreatedDBObject(br, true);
 				if (!string.IsNullOrEmpty(layer))
@@ -118,10 +118,25 @@ namespace Hangers
 			return ErrorStatus.OK;
 		}
 
+		/// <summary>Makes the layer of a placement key ready, drawn with the given linetype; returns its id.</summary>
+		public static ObjectId InsertColumnBlk(Document doc, string placementKey, string lineType)
+		{
+			ObjectId id = EnsureLayer(doc, string.IsNullOrEmpty(placementKey) ? "0" : placementKey);
+			if (!string.IsNullOrEmpty(lineType))
+			{
+				using (Transaction t = doc.TransactionManager.StartTransaction())
+				{
+					((LayerTableRecord)t.GetObject(id, OpenMode.ForWrite)).LinetypeName = lineType;
+					t.Commit();
+				}
+			}
+			return id;
+		}
+
 		/// <summary>A point object on the custom layer at the marker's position.</summary>
 		public static BlockReference InsertBlockReference(Document doc, Point3d position, string layer)
 		{
-			return InsertWithAttributes(doc, "LocationPoint", position, new Scale3d(1), layer) == ErrorStatus.OK ? LastReference(doc) : null;
+			return InsertWithAttributes(doc, "LocationPoint", position, new Scale3d(1), 0, layer) == ErrorStatus.OK ? LastReference(doc) : null;
 		}
 
 		private static BlockReference LastReference(Document doc)
@@ -147,9 +162,22 @@ namespace Hangers
 		public static ErrorStatus InsertLocationPoint(string folder, string blockName, ref Point3d position, ref Scale3d scale,
 			string layer, string pointNumber, string description, string system, string size, string role, string scheme, string note)
 		{
-			return BlockInserter.InsertWithAttributes(ActiveDocumentProvider.Get(), blockName, position, scale, layer,
+			return BlockInserter.InsertWithAttributes(ActiveDocumentProvider.Get(), blockName, position, scale, 0, layer,
 				"POINTNUMBER", pointNumber, "DESCRIPTION", description, "SYSTEM", system, "SIZE", size,
 				"POINTROLE", role, "SCHEME", scheme, "NOTE", note);
+		}
+	}
+
+	/// <summary>Inserts building-control-point marker blocks.</summary>
+	public static class BlockCreator
+	{
+		/// <summary>Inserts block "blockName" at the point, turned by the angle (degrees), on the placement
+		/// key's layer, with POINTNUMBER, NORTHING, EASTING, ELEVATION, DESCRIPTION and LEVEL filled.</summary>
+		public static ErrorStatus UpdateBldgBlockObject(string folder, string blockName, ref Point3d position, ref Scale3d scale, string placementKey,
+			string pointName, string northing, string easting, string elevation, string description, double angle, string level)
+		{
+			return BlockInserter.InsertWithAttributes(ActiveDocumentProvider.Get(), blockName, position, scale, angle * Math.PI / 180.0, placementKey,
+				"POINTNUMBER", pointName, "NORTHING", northing, "EASTING", easting, "ELEVATION", elevation, "DESCRIPTION", description, "LEVEL", level);
 		}
 	}
 }

@@ -23,5 +23,22 @@ namespace Hangers
 				return form.ShowDialog() == DialogResult.OK ? chosen : -1;
 			}
 		}
+	
+		public static int ChooseOption(string prompt, string title, List<string> options) => getKeyWordUsingWindowsForms(prompt, title, options);
+
+		/// <summary>A prompt with a text box; the text on OK, null when cancelled.</summary>
+		public static string InputBox(string prompt, string title, string value)
+		{
+			using (var form = new Form { Text = title, Name = "InputBox", FormBorderStyle = FormBorderStyle.FixedDialog, ClientSize = new Size(360, 130) })
+			{
+				var text = new TextBox { Name = "textBox1", Text = value ?? "", Bounds = new Rectangle(12, 64, 336, 20) };
+				var ok = new Button { Name = "buttonOK", Text = "OK", DialogResult = DialogResult.OK, Bounds = new Rectangle(192, 96, 75, 23) };
+				var cancel = new Button { Name = "buttonCancel", Text = "Cancel", DialogResult = DialogResult.Cancel, Bounds = new Rectangle(273, 96, 75, 23) };
+				form.Controls.AddRange(new Control[] { new Label { Text = prompt, Bounds = new Rectangle(12, 12, 336, 48) }, text, ok, cancel });
+				form.AcceptButton = ok;
+				form.CancelButton = cancel;
+				return form.ShowDialog() == DialogResult.OK ? text.Text : null;
+			}
+		}
 	}
 }

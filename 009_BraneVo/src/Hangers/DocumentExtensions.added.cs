@@ -12,4 +12,9 @@ namespace Hangers
 			return r.Status == PromptStatus.OK ? r.Value : null;
 		}
 	}
+
+	public static class SharedInstance390
+	{
+		public static SelectionSet GetPickfirstSelection(Document doc) => doc.GetPickSet();
+	}
 }

@@ -100,5 +100,39 @@ namespace BraneVo.Properties
 			get => (string)this["FlatFileConnectionString"];
 			set => this["FlatFileConnectionString"] = value;
 		}
+
+		/// <summary>The next control-point number when the drawing has none stored.</summary>
+		[System.Configuration.UserScopedSetting]
+		[System.Configuration.DefaultSettingValue("1")]
+		public int LastPointNumber
+		{
+			get => (int)this["LastPointNumber"];
+			set => this["LastPointNumber"] = value;
+		}
+
+		[System.Configuration.UserScopedSetting]
+		[System.Configuration.DefaultSettingValue("CP")]
+		public string PlacementKey
+		{
+			get => (string)this["PlacementKey"];
+			set => this["PlacementKey"] = value;
+		}
+
+		[System.Configuration.UserScopedSetting]
+		[System.Configuration.DefaultSettingValue("")]
+		public string LastDescription
+		{
+			get => (string)this["LastDescription"];
+			set => this["LastDescription"] = value;
+		}
+
+		/// <summary>The linetype of the control-point layers.</summary>
+		[System.Configuration.UserScopedSetting]
+		[System.Configuration.DefaultSettingValue("Continuous")]
+		public string BlockLineType
+		{
+			get => (string)this["BlockLineType"];
+			set => this["BlockLineType"] = value;
+		}
 	}
 }

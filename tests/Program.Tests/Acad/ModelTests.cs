@@ -110,3 +110,35 @@ namespace Program.Tests.Acad
         }
     }
 }
+
+namespace Program.Tests.Acad
+{
+    public class ControlPointInsertTests
+    {
+        /// <summary>GTPS_BldgPts's insert behind its check: the block it writes reads back as the same control point.</summary>
+        [Fact]
+        public void InsertedControlPointReadsBack()
+        {
+            AcadRun.OnUiThread(() =>
+            {
+                Document doc = AcadRun.NewDocument();
+                var dialog = new MarkerOptions(doc, "CP4") { PlacemntKey = "Grid", Description = "Column A-1", ScltbxControl = "2" };
+                BuildingControlPoint cp = dialog.NewCOntrolPoint;
+                cp.Location = new Point3d(100, 200, 10);
+                Point3d at = cp.Location;
+                Scale3d scale = cp.Scale;
+                Assert.Equal(acad::Autodesk.AutoCAD.Runtime.ErrorStatus.OK, BlockCreator.UpdateBldgBlockObject("", "BuildingControlPoint", ref at, ref scale,
+                    cp.PlacementKey, cp.PointString, cp.Northing.ToString(), cp.Easting.ToString(), cp.Elevation.ToString(), cp.PointDesc, 90, cp.Level));
+
+                ObjectId id = doc.Editor.SelectAll(new acad::Autodesk.AutoCAD.EditorInput.SelectionFilter(new BuildingControlPoint().BlkFilter)).Value.GetObjectIds().Single();
+                var read = new BuildingControlPoint();
+                Assert.True(read.CreateBuildingControlPointFromBlk(id, doc, true));
+                Assert.Equal(4, read.PointNumber);
+                Assert.Equal("Column A-1", read.PointDesc);
+                Assert.Equal("Grid", read.Layer);
+                Assert.Equal(200, read.Northing);
+                Assert.Equal(new Scale3d(2).X, read.Scale.X);
+            });
+        }
+    }
+}

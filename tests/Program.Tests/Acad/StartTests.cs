@@ -1,5 +1,6 @@
 extern alias acad;
 using System.IO;
+using System.Linq;
 using acad::DRADATOR.DataAccess;
 using acad::valrelio_Core.FileUtils;
 using Xunit;
@@ -16,7 +17,9 @@ namespace Program.Tests.Acad
             string output = AcadRun.Host(File.ReadAllLines(Path.Combine(RepoRoot(), "examples", "acad", "start.scr")));
 
             Assert.Contains("Initialize BraneVo.GTPSCommands: done", output);
-            Assert.Matches("Registered \\d+ commands: .*GTPS_AddBlkInsert, GTPS_AddPt, GTPS_AlignAnnotations, GTPS_AltSettingsFrm, GTPS_GetPts, ", output);
+            string registered = output.Split('\n').Single(l => l.StartsWith("Registered "));
+            foreach (string name in new[] { "GTPS_AltSettingsFrm", "GTPS_SetValrelioHangerBlockHeights", "GTPS_AlignAnnotations", "GTPS_GetPts", "GTPS_AddPt", "GTPS_AddBlkInsert" })
+                Assert.Contains(" " + name + ",", registered + ",");
             // The first system-variable change runs the licence branch (refused), then WSCURRENT reaches scalechange.
             Assert.Contains("licence (PreLicensed): License could not be found.", output);
             Assert.Contains("Workspace changed from (none) to 3D Modeling.", output);

@@ -10,7 +10,7 @@ using Hangers;
 
 namespace DRADATOR.Model
 {
-    public class BuildingControlPoint : ISurveyPoint, IComparable<BuildingControlPoint>
+    public partial class BuildingControlPoint : ISurveyPoint, IComparable<BuildingControlPoint>
     {
         private const String kBlockName_ = "BuildingControlPoint";
         private String pointDesc_;
