@@ -392,3 +392,27 @@ namespace Autodesk.AutoCAD.EditorInput
         public void UpdateScreen() { }
     }
 }
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    /// <summary>A view: its centre and size in the drawing.</summary>
+    public partial class ViewTableRecord : SymbolTableRecord
+    {
+        public Geometry.Point2d CenterPoint { get; set; }
+        public double Width { get; set; } = 100;
+        public double Height { get; set; } = 100;
+        public Geometry.Vector3d ViewDirection { get; set; } = Geometry.Vector3d.ZAxis;
+    }
+}
+
+namespace Autodesk.AutoCAD.EditorInput
+{
+    public partial class Editor
+    {
+        private Autodesk.AutoCAD.DatabaseServices.ViewTableRecord view = new Autodesk.AutoCAD.DatabaseServices.ViewTableRecord();
+        /// <summary>A copy of the current view.</summary>
+        public Autodesk.AutoCAD.DatabaseServices.ViewTableRecord GetCurrentView() =>
+            new Autodesk.AutoCAD.DatabaseServices.ViewTableRecord { CenterPoint = view.CenterPoint, Width = view.Width, Height = view.Height, ViewDirection = view.ViewDirection };
+        public void SetCurrentView(Autodesk.AutoCAD.DatabaseServices.ViewTableRecord value) => view = value;
+    }
+}

@@ -33,7 +33,7 @@ namespace BraneVo
 			{
 				LocationPoint locPoint = new LocationPoint();
 
-				if (locPoint.ReadFromBlock(bref, curDoc_, false))
+				if (locPoint.CreateLocationPointFromBlk(bref, curDoc_, false))
 				{
 					locPoints.Add(locPoint);
 				}
@@ -52,25 +52,25 @@ namespace BraneVo
 
 			foreach (LocationPoint lp in showLocPanel.Items)
 			{
-				if (!PointDescs.Contains(lp.PtDescription))
+				if (!PointDescs.Contains(lp.PointDesc))
 				{
-					PointDescs.Add(lp.PtDescription);
+					PointDescs.Add(lp.PointDesc);
 				}
-				if (!PointPrefixes.Contains(lp.Prefix.ToUpper()))
+				if (!PointPrefixes.Contains(lp.PointPrefix.ToUpper()))
 				{
-					PointPrefixes.Add(lp.Prefix.ToUpper());
+					PointPrefixes.Add(lp.PointPrefix.ToUpper());
 				}
-				if (!PointNumbers.Contains(lp.PtNumber.ToString()))
+				if (!PointNumbers.Contains(lp.PointNumber.ToString()))
 				{
-					PointNumbers.Add(lp.PtNumber.ToString());
+					PointNumbers.Add(lp.PointNumber.ToString());
 				}
-				if (!SystemDescs.Contains(lp.GetSystemDesc()))
+				if (!SystemDescs.Contains(lp.SystemDesc))
 				{
-					SystemDescs.Add(lp.GetSystemDesc());
+					SystemDescs.Add(lp.SystemDesc);
 				}
-				if (!Layers.Contains(lp.GetLayer()))
+				if (!Layers.Contains(lp.Layer))
 				{
-					Layers.Add(lp.GetLayer());
+					Layers.Add(lp.Layer);
 				}
 				// Elevations are compared as two-decimal text, so values that round to the same
 				// text become one filter entry.

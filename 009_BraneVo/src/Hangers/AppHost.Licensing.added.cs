@@ -53,4 +53,7 @@ public sealed partial class AppHost
 
 	/// <summary>The licence level of the building-control-point commands.</summary>
 	public bool CheckALLLevels() => Licensed("AllLevels");
+
+	/// <summary>The licence level of the point-management commands.</summary>
+	public bool GetPass() => Licensed("Pass");
 }

@@ -118,6 +118,16 @@ namespace Hangers
 			return ErrorStatus.OK;
 		}
 
+		/// <summary>Zooms the view onto the box from min to max, widened by the factor around its centre.</summary>
+		public static void Zoom(Document doc, Point3d min, Point3d max, Point3d center, double factor)
+		{
+			var view = doc.Editor.GetCurrentView();
+			view.CenterPoint = new Point2d((min.X + max.X) / 2, (min.Y + max.Y) / 2);
+			view.Width = Math.Max(max.X - min.X, 1e-6) * factor;
+			view.Height = Math.Max(max.Y - min.Y, 1e-6) * factor;
+			doc.Editor.SetCurrentView(view);
+		}
+
 		/// <summary>Makes the layer of a placement key ready, drawn with the given linetype; returns its id.</summary>
 		public static ObjectId InsertColumnBlk(Document doc, string placementKey, string lineType)
 		{
