@@ -209,3 +209,11 @@ namespace Autodesk.AutoCAD.Geometry
         public double DistanceTo(Point3d p) => Math.Abs(PointOnPlane.GetVectorTo(p).DotProduct(Normal));
     }
 }
+
+namespace Autodesk.AutoCAD.Geometry
+{
+    public partial struct Point2d
+    {
+        public double GetDistanceTo(Point2d p) => Math.Sqrt((p.X - X) * (p.X - X) + (p.Y - Y) * (p.Y - Y));
+    }
+}

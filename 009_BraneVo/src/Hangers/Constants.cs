@@ -61,7 +61,12 @@ namespace Hangers
         Demolished = 3,
         Relocated = 4,
         Unknown = 0,
-        ReplaceXYZ = 5
+        ReplaceXYZ = 5,
+        None = 6,
+        LowerLeft = 7,
+        UpperLeft = 8,
+        LowerRight = 9,
+        UpperRight = 10
     }
     /// <summary>
     /// The same point contract as ISurveyPoint, with the building-services system added. Position

@@ -133,13 +133,13 @@ namespace DRADATOR.Presenter
 
             // The comparer is given the whole list before sorting, so its ordering can depend on
             // the full set of points, for example their extents.
-            comparer.SetPoints(this.LocationPts_);
+            comparer.SetExtents(this.LocationPts_);
             this.LocationPts_.Sort(comparer);
             int startNumber = this.StartNumber;
             foreach (LocationPoint locationPt in this.LocationPts_)
             {
                 locationPt.PointNumber = startNumber;
-                locationPt.MyType = this.Type;
+                locationPt.Type = this.Type;
                 locationPt.PointPrefix = this.PointPrefix;
                 startNumber += 1;
             }
@@ -158,7 +158,7 @@ namespace DRADATOR.Presenter
             {
                 LocationPoint locationPoint = new LocationPoint(acadPt);
                 locationPoint.PointPrefix = this.PointPrefix;
-                locationPoint.MyType = this.Type;
+                locationPoint.Type = this.Type;
                 this.LocationPts_.Add(locationPoint);
             }
         }
@@ -185,12 +185,12 @@ namespace DRADATOR.Presenter
                         // That aborts the whole read, and nothing is renumbered.
                         AttributeCollection attCol = ((BlockReference)transaction.GetObject(id, OpenMode.ForRead)).AttributeCollection;
                         LocationPoint locationPoint = new LocationPoint();
-                        if (LocationPoint.ReadAtts(locationPoint, id, doc, false))
+                        if (locationPoint.CreateLocationPointFromBlk(id, doc, false))
                         {
                             // Keeps a block when no system filter is set, when its system matches,
                             // or when a HANGER filter meets a block with no system. Everything
                             // else is skipped.
-                            if (sys != MEPsystem.NONE && locationPoint.MyMEP != sys && (locationPoint.MyMEP != MEPsystem.NONE || sys != MEPsystem.HANGER))
+                            if (sys != MEPsystem.NONE && locationPoint.MepSys != sys && (locationPoint.MepSys != MEPsystem.NONE || sys != MEPsystem.HANGER))
                             {
                                 continue;
                             }
@@ -219,7 +219,7 @@ namespace DRADATOR.Presenter
                 transaction.Commit();
             }
             PointComparer comparer = this.Pattern.X_Y_Z();
-            comparer.SetPoints(this.LocationPts_);
+            comparer.SetExtents(this.LocationPts_);
             this.LocationPts_.Sort(comparer);
             int startNumber = this.StartNumber;
             foreach (LocationPoint locationPoint in this.LocationPts_)
@@ -245,10 +245,10 @@ namespace DRADATOR.Presenter
                         }
                         if (!string.IsNullOrEmpty(this.Type))
                         {
-                            other.MyType = this.Type;
+                            other.Type = this.Type;
                         }
 
-                        other.editSortObject(doc);
+                        other.UpdatePointNumber(doc);
 
                         others.RemoveAt(index);
                     }
@@ -256,9 +256,9 @@ namespace DRADATOR.Presenter
                 locationPoint.PointNumber = startNumber;
                 if (!string.IsNullOrEmpty(this.Type))
                 {
-                    locationPoint.MyType = this.Type;
+                    locationPoint.Type = this.Type;
                 }
-                locationPoint.editSortObject(doc);
+                locationPoint.UpdatePointNumber(doc);
                 startNumber += 1;
             }
             // Blocks whose alphabetic prefix had no base point are grouped by that prefix here.
@@ -276,20 +276,20 @@ namespace DRADATOR.Presenter
                         other2.PointNumber = startNumber + Convert.ToDouble(Math.Round(other2.PointPrefix.GetNumericalSuffix(), other2.PointPrefix.GetNumericalSuffix().GetUnitsAfterDecimal()));
                         if (!string.IsNullOrEmpty(this.Type))
                         {
-                            other2.MyType = this.Type;
+                            other2.Type = this.Type;
                         }
 
-                        other2.editSortObject(doc);
+                        other2.UpdatePointNumber(doc);
                         others.RemoveAt(index);
                     }
                 }
                 other1.PointNumber = startNumber + Convert.ToDouble(Math.Round(other1.PointPrefix.GetNumericalSuffix(), other1.PointPrefix.GetNumericalSuffix().GetUnitsAfterDecimal()));
                 if (!string.IsNullOrEmpty(this.Type))
                 {
-                    other1.MyType = this.Type;
+                    other1.Type = this.Type;
                 }
 
-                other1.editSortObject(doc);
+                other1.UpdatePointNumber(doc);
                 ++startNumber;
                 others.RemoveAt(0);
             }
