@@ -59,7 +59,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         IEnumerator IEnumerable.GetEnumerator() => ids.GetEnumerator();
     }
 
-    public partial class DBObject : IDisposable
+    public partial class DBObject : Autodesk.AutoCAD.GraphicsInterface.Drawable, IDisposable
     {
         internal Database db;
         internal long handle;
