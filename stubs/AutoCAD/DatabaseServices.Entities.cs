@@ -40,6 +40,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         public string Linetype { get; set; } = "ByLayer";
         public int ColorIndex { get; set; } = 256;
+        public Colors.Color Color { get; set; } = new Colors.Color();
+        /// <summary>Draws the entity on screen (no screen in the stand-in).</summary>
+        public void Draw() { }
         public bool Visible { get; set; } = true;
         public RXClass GetRXClass() => RXObject.GetClass(GetType());
         public void SetLayerId(ObjectId id, bool doSubents) => LayerId = id;
@@ -78,6 +81,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public virtual Point3d StartPoint { get; set; }
         public virtual Point3d EndPoint { get; set; }
+        public virtual double Length => StartPoint.DistanceTo(EndPoint);
+        /// <summary>The point at that distance along the curve from its start.</summary>
+        public virtual Point3d GetPointAtDist(double distance) =>
+            Length == 0 ? StartPoint : StartPoint + StartPoint.GetVectorTo(EndPoint) * (distance / Length);
     }
 
     public partial class Entity
@@ -102,7 +109,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public Line() { }
         public Line(Point3d a, Point3d b) { StartPoint = a; EndPoint = b; }
-        public double Length => StartPoint.DistanceTo(EndPoint);
         internal override Point3d Anchor => StartPoint;
         public override Extents3d GeometricExtents { get { var e = new Extents3d(StartPoint, StartPoint); e.AddPoint(EndPoint); return e; } }
         public override void TransformBy(Matrix3d m) { StartPoint = StartPoint.TransformBy(m); EndPoint = EndPoint.TransformBy(m); }
@@ -274,5 +280,26 @@ namespace Autodesk.AutoCAD.DatabaseServices
             set { mtext = value; if (lines.Count > 0 && value != null) value.Location = GetLastVertex(0); }
         }
         internal override Point3d Anchor => lines.Count > 0 ? GetFirstVertex(0) : Point3d.Origin;
+    }
+}
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    public partial class Circle : Curve
+    {
+        public Point3d Center { get; set; }
+        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
+        public double Radius { get; set; }
+        public Circle() { }
+        public Circle(Point3d center, Vector3d normal, double radius) { Center = center; Normal = normal; Radius = radius; }
+        public override Point3d StartPoint { get => Center + new Vector3d(Radius, 0, 0); set { } }
+        public override Point3d EndPoint { get => StartPoint; set { } }
+        public override double Length => 2 * Math.PI * Radius;
+        /// <summary>Along the circumference, counter-clockwise from the start point (angle 0).</summary>
+        public override Point3d GetPointAtDist(double distance) =>
+            Center + new Vector3d(Radius * Math.Cos(distance / Radius), Radius * Math.Sin(distance / Radius), 0);
+        internal override Point3d Anchor => Center;
+        public override Extents3d GeometricExtents => new Extents3d(Center - new Vector3d(Radius, Radius, 0), Center + new Vector3d(Radius, Radius, 0));
+        public override void TransformBy(Matrix3d m) => Center = Center.TransformBy(m);
     }
 }

@@ -24,6 +24,7 @@ namespace Autodesk.AutoCAD.EditorInput
         public string Message { get; set; } = "";
         public KeywordCollection Keywords { get; } = new KeywordCollection();
         public UserInputControls UserInputControls { get; set; }
+        public bool AppendKeywordsToMessage { get; set; } = true;
         public void SetMessageAndKeywords(string message, string globalKeywords)
         {
             Message = message;
@@ -132,6 +133,13 @@ namespace Autodesk.AutoCAD.GraphicsInterface
     public partial class WorldDraw
     {
         public WorldGeometry Geometry { get; } = new WorldGeometry();
+        public SubEntityTraits SubEntityTraits { get; } = new SubEntityTraits();
+    }
+
+    public partial class SubEntityTraits
+    {
+        public Colors.EntityColor TrueColor { get; set; }
+        public short Color { get; set; }
     }
 
     public partial class WorldGeometry
@@ -139,7 +147,27 @@ namespace Autodesk.AutoCAD.GraphicsInterface
         public List<Drawable> Drawn { get; } = new List<Drawable>();
         public bool Draw(Drawable value) { Drawn.Add(value); return true; }
         public bool Polyline(Point3dCollection points, Vector3d normal, IntPtr subEntityMarker) => true;
+        public List<string> Texts { get; } = new List<string>();
+        public bool Text(Point3d position, Vector3d normal, Vector3d direction, string message, bool raw, TextStyle textStyle) { Texts.Add(message); return true; }
     }
 
     public abstract partial class Drawable { }
+}
+
+namespace Autodesk.AutoCAD.GraphicsInterface
+{
+    public partial struct FontDescriptor
+    {
+        public string TypeFace { get; }
+        public bool Bold { get; }
+        public bool Italic { get; }
+        public FontDescriptor(string typeface, bool bold, bool italic, int characterSet, int pitchAndFamily) { TypeFace = typeface; Bold = bold; Italic = italic; }
+    }
+
+    /// <summary>The text style transient text is drawn with.</summary>
+    public partial class TextStyle
+    {
+        public FontDescriptor Font { get; set; }
+        public double TextSize { get; set; } = 1;
+    }
 }

@@ -163,6 +163,8 @@ namespace Autodesk.AutoCAD.Geometry
     {
         public double Length => Math.Sqrt(X * X + Y * Y);
         public Vector2d GetNormal() => Length == 0 ? this : new Vector2d(X / Length, Y / Length);
+        /// <summary>The angle from the X axis, 0 to 2 pi.</summary>
+        public double Angle { get { double a = Math.Atan2(Y, X); return a < 0 ? a + 2 * Math.PI : a; } }
     }
 
     public partial struct Point2d
@@ -215,5 +217,6 @@ namespace Autodesk.AutoCAD.Geometry
     public partial struct Point2d
     {
         public double GetDistanceTo(Point2d p) => Math.Sqrt((p.X - X) * (p.X - X) + (p.Y - Y) * (p.Y - Y));
+        public Vector2d GetVectorTo(Point2d p) => new Vector2d(p.X - X, p.Y - Y);
     }
 }

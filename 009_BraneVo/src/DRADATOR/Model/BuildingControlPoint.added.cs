@@ -9,3 +9,12 @@ namespace DRADATOR.Model
 		public string Level = "";
 	}
 }
+
+namespace DRADATOR.Model
+{
+	public partial class BuildingControlPoint
+	{
+		/// <summary>A site distance in drawing units (site and drawing share their unit).</summary>
+		public double getDist(double distance) => Hangers.BlockInserter.ScaleValue(distance);
+	}
+}

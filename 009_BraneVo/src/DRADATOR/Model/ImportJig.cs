@@ -62,7 +62,7 @@ namespace DRADATOR.Model
             BasePtColor = Color.FromRgb(255, 255, 0);
             myTextStyle = new TextStyle();
             myTextStyle.Font = new FontDescriptor("Calibri", false, true, 0, 0);
-            myTextStyle.TextSize = BlockInserter.ScaleDistance(8d);
+            myTextStyle.TextSize = BlockInserter.ScaleValue(8d);
         }
         public Point3dCollection Pts
         {
@@ -410,11 +410,11 @@ namespace DRADATOR.Model
             {
                 // Marker positions are easting and northing relative to CtrlPts[0]. A point at
                 // 1005 E and 2003 N, with CtrlPts[0] at 1000 E and 2000 N, lands at (5, 3).
-                Circle Loc = new Circle(new Point3d(BCP.getDist(BCP.B_e) - CtrlPts[0].getDist(CtrlPts[0].B_e), BCP.getDist(BCP.B_n) - CtrlPts[0].getDist(CtrlPts[0].B_n), 0), normal, BlockInserter.ScaleDistance(4d));
+                Circle Loc = new Circle(new Point3d(BCP.getDist(BCP.Easting) - CtrlPts[0].getDist(CtrlPts[0].Easting), BCP.getDist(BCP.Northing) - CtrlPts[0].getDist(CtrlPts[0].Northing), 0), normal, BlockInserter.ScaleValue(4d));
                 Loc.SetDatabaseDefaults();
                 Loc.Color = LocPtColor;
                 myCircles.Add(Loc);
-                myDescs.Add(BCP.Desc);
+                myDescs.Add(BCP.PointDesc);
                 // Labels sit below and to the left of the circle's extents, offset twice by (-4,
                 // -4).
                 myDescsLoc.Add(Loc.GeometricExtents.MinPoint.Add(SW).Add(SW));
@@ -422,7 +422,7 @@ namespace DRADATOR.Model
             _Pts = new Point3dCollection();
             for (int i=0; i < CtrlPts.Count; i++)
             {
-                Point3d Loc = new Point3d(CtrlPts[i].getDist(CtrlPts[i].B_e) - CtrlPts[0].getDist(CtrlPts[0].B_e), CtrlPts[i].getDist(CtrlPts[i].B_n) - CtrlPts[0].getDist(CtrlPts[0].B_n), 0);
+                Point3d Loc = new Point3d(CtrlPts[i].getDist(CtrlPts[i].Easting) - CtrlPts[0].getDist(CtrlPts[0].Easting), CtrlPts[i].getDist(CtrlPts[i].Northing) - CtrlPts[0].getDist(CtrlPts[0].Northing), 0);
                 var test = _Pts.Add(Loc);
             }
             foreach (Point3d Loc in _Pts)
