@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Stubs.AutoCAD
 {
-    public static class HostScript
+    public static partial class HostScript
     {
         /// <summary>The script lines still to be read; prompts take their answers from the front.</summary>
         public static Queue<string> Lines { get; set; } = new Queue<string>();

@@ -40,8 +40,9 @@ namespace Program.Tests.Acad
                 {
                     "> comboBox1=PIPE", "> textBox1=5", "> comboBox2=P-PIPE", "> textBox2=1", "> checkBox1=true", "> click button1",
                     "> listBox1=Level 2", "> click buttonOK",
-                    "10,20,0", "30,40,0", ""
+                    "10,20,0", "U", "30,40,0", ""
                 });
+                acad::Stubs.AutoCAD.HostScript.Pending.Clear();
                 global::Stubs.Hosts.DialogDriver.Attach(acad::Stubs.AutoCAD.HostScript.Lines, s => { });
                 new acad::BraneVo.GTPSCommands().AddManualPts(false);
                 global::Stubs.Hosts.DialogDriver.Detach();
@@ -49,6 +50,8 @@ namespace Program.Tests.Acad
                 acad::Stubs.Hosts.AcadHost.ListEntities(doc, output);
                 rows = output.ToString().Split('\n').Where(l => l.Contains("INSERT")).ToList();
                 pipeCount = new BlockDataReader(doc).ReadIntValues()[BlockDataReader.PipeCountKey];
+                // A typed reply in the pick loop queues an undo of the last marker group.
+                Assert.Equal(new[] { "_Undo 1" }, acad::Stubs.AutoCAD.HostScript.Pending.ToArray());
             });
             Assert.Equal(4, rows.Count);
             Assert.Contains(rows, r => r.Contains("at (10,20,0)") && r.Contains("POINTNUMBER=5 ") && r.Contains("layer=LocationPoint"));
@@ -57,6 +60,25 @@ namespace Program.Tests.Acad
             Assert.Contains(rows, r => r.Contains("at (30,40,3000)") && r.Contains("POINTNUMBER=5.1.0 "));
             // The stored counter is kept one whole number above the last running number.
             Assert.Equal(6, pipeCount);
+        }
+
+        [Fact]
+        public void CancelledPlacementDialogPlacesNothingAndRestoresTheUcs()
+        {
+            AcadRun.OnUiThread(() =>
+            {
+                Document doc = AcadRun.NewDocument();
+                var ucs = acad::Autodesk.AutoCAD.Geometry.Matrix3d.Displacement(new acad::Autodesk.AutoCAD.Geometry.Vector3d(5, 5, 0));
+                doc.Editor.CurrentUserCoordinateSystem = ucs;
+                acad::Stubs.AutoCAD.HostScript.Lines = new Queue<string>(new[] { "> click button2", "10,20,0" });
+                global::Stubs.Hosts.DialogDriver.Attach(acad::Stubs.AutoCAD.HostScript.Lines, s => { });
+                new acad::BraneVo.GTPSCommands().AddManualPts(false);
+                global::Stubs.Hosts.DialogDriver.Detach();
+                Assert.Equal(ucs, doc.Editor.CurrentUserCoordinateSystem);
+                // Nothing was placed: selecting everything finds nothing.
+                Assert.Equal(acad::Autodesk.AutoCAD.EditorInput.PromptStatus.Error, doc.Editor.SelectAll().Status);
+                Assert.Single(acad::Stubs.AutoCAD.HostScript.Lines);
+            });
         }
     }
 }
