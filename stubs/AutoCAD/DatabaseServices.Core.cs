@@ -284,7 +284,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         private static DBObject Clone(DBObject o)
         {
-            var c = (DBObject)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
+            DBObject c = o.Copy(false);
             c.CloneContents();
             return c;
         }
@@ -300,5 +300,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         /// <summary>Gives a snapshot its own copies of the lists it holds.</summary>
         internal virtual void CloneContents() { if (xdata != null) xdata = new ResultBuffer(xdata.AsArray()); }
+
+        /// <summary>A field-by-field copy; with unowned set, it belongs to no database yet.</summary>
+        internal DBObject Copy(bool unowned)
+        {
+            var c = (DBObject)MemberwiseClone();
+            if (unowned) { c.db = null; c.handle = 0; }
+            return c;
+        }
     }
 }

@@ -230,8 +230,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             {
                 var e = Database.Lookup(id.Handle.Value) as Entity;
                 if (e == null || e is AttributeDefinition) continue;
-                var copy = (Entity)typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(e, null);
-                copy.db = null; copy.handle = 0;
+                var copy = (Entity)e.Copy(true);
                 copy.TransformBy(BlockTransform);
                 entitySet.Add(copy);
             }

@@ -49,9 +49,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (ObjectId id in srcMs)
             {
                 var e = (Entity)source.Lookup(id.Handle.Value);
-                var copy = (Entity)typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(e, null);
-                copy.db = null; copy.handle = 0;
-                def.AppendEntity(copy);
+                def.AppendEntity((Entity)e.Copy(true));
             }
             return def.ObjectId;
         }

@@ -73,12 +73,16 @@ namespace Hangers
 
 		/// <summary>Inserts the named block (imported when missing) at the point on the layer, with
 		/// its attributes filled from the tag/value pairs.</summary>
-		public static ErrorStatus InsertWithAttributes(Document doc, string blockName, Point3d position, Scale3d scale, double rotation, string layer, params string[] tagValues)
+		public static ErrorStatus InsertWithAttributes(Document doc, string blockName, Point3d position, Scale3d scale, double rotation, string layer, params string[] tagValues) =>
+			Insert(doc, blockName, position, scale, rotation, layer, tagValues).IsNull ? ErrorStatus.FileNotFound : ErrorStatus.OK;
+
+		/// <summary>The inserted reference's id; null when the block can't be had.</summary>
+		private static ObjectId Insert(Document doc, string blockName, Point3d position, Scale3d scale, double rotation, string layer, string[] tagValues)
 		{
 			ObjectId btrId = ImportBlock(doc, blockName, doc.Database.CurrentSpaceId);
 			if (btrId.IsNull)
 			{
-				return ErrorStatus.FileNotFound;
+				return ObjectId.Null;
 			}
 			if (!string.IsNullOrEmpty(layer))
 			{
@@ -114,8 +118,8 @@ namespace Hangers
 					}
 				}
 				t.Commit();
+				return br.ObjectId;
 			}
-			return ErrorStatus.OK;
 		}
 
 		/// <summary>Zooms the view onto the box from min to max, widened by the factor around its centre.</summary>
@@ -146,20 +150,16 @@ namespace Hangers
 		/// <summary>A point object on the custom layer at the marker's position.</summary>
 		public static BlockReference InsertBlockReference(Document doc, Point3d position, string layer)
 		{
-			return InsertWithAttributes(doc, "LocationPoint", position, new Scale3d(1), 0, layer) == ErrorStatus.OK ? LastReference(doc) : null;
-		}
-
-		private static BlockReference LastReference(Document doc)
-		{
+			ObjectId id = Insert(doc, "LocationPoint", position, new Scale3d(1), 0, layer, new string[0]);
+			if (id.IsNull)
+			{
+				return null;
+			}
 			using (Transaction t = doc.TransactionManager.StartTransaction())
 			{
-				BlockReference last = null;
-				foreach (ObjectId id in (BlockTableRecord)t.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForRead))
-				{
-					last = t.GetObject(id, OpenMode.ForRead) as BlockReference ?? last;
-				}
+				var br = (BlockReference)t.GetObject(id, OpenMode.ForRead);
 				t.Commit();
-				return last;
+				return br;
 			}
 		}
 	}

@@ -110,7 +110,7 @@ namespace Hangers
 		public static void Prepare(Document doc) => BlockInserter.EnsureLayer(doc, "APL Block Inserts");
 	}
 
-	/// <summary>The layers of the drawing whose names tell the system (e.g. "M-DUCT"): the default names offered per system.</summary>
+	/// <summary>The layers of the drawing whose names contain the word (e.g. "DUCT" in "M-DUCT"; "" gives every layer).</summary>
 	internal static class LayerNameLists
 	{
 		public static List<string> Read(Document doc, string word)

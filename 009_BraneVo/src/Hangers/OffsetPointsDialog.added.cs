@@ -69,12 +69,7 @@ namespace Hangers
 		{
 			if (Mode != 2 && Items.Count == 0)
 			{
-				using (Transaction t = document.TransactionManager.StartTransaction())
-				{
-					var lt = (LayerTable)t.GetObject(document.Database.LayerTableId, OpenMode.ForRead);
-					Items.AddRange(lt.Cast<ObjectId>().Select(id => ((LayerTableRecord)t.GetObject(id, OpenMode.ForRead)).Name));
-					t.Commit();
-				}
+				Items.AddRange(LayerNameLists.Read(document, ""));
 			}
 			listBox1.Items.AddRange(Items.Cast<object>().ToArray());
 		}
