@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using System.ComponentModel;
-using DRADATOR.ViewModel;
 using Autodesk.AutoCAD.Windows;
 using Exception = System.Exception;
 
