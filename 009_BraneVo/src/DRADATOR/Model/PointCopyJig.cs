@@ -10,7 +10,6 @@ using VALRELIO = Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.Windows;
-using Autodesk.AutoCAD.Windows.Data;
 using static DRADATOR.Model.DRADATOR_InteropUtility;
 
 namespace DRADATOR.Model
