@@ -100,19 +100,19 @@ namespace BraneVo
          // the document. Orientations gets only stored values and is not sorted below.
          form.Services.AddRange(reader.SleeveValues);
          if (DocumentAttributeReader.Read(AcApp.DocumentManager.MdiActiveDocument) != null)
-            form.Services.AddRange(ValueConverter.ToList(DocumentAttributeReader.Read(AcApp.DocumentManager.MdiActiveDocument)));
+            form.Services.AddRange(ValueConverter.ToStringList(DocumentAttributeReader.Read(AcApp.DocumentManager.MdiActiveDocument)));
          form.Finishes.AddRange(reader.WallValues);
          if (SharedInstance135.Read(AcApp.DocumentManager.MdiActiveDocument) != null)
-            form.Finishes.AddRange(ValueConverter.ToList(SharedInstance135.Read(AcApp.DocumentManager.MdiActiveDocument)));
+            form.Finishes.AddRange(ValueConverter.ToStringList(SharedInstance135.Read(AcApp.DocumentManager.MdiActiveDocument)));
          form.Sizes.AddRange(reader.PipeValues);
          if (AlternateResolver.Resolve(AcApp.DocumentManager.MdiActiveDocument) != null)
-            form.Sizes.AddRange(ValueConverter.ToList(AlternateResolver.Resolve(AcApp.DocumentManager.MdiActiveDocument)));
+            form.Sizes.AddRange(ValueConverter.ToStringList(AlternateResolver.Resolve(AcApp.DocumentManager.MdiActiveDocument)));
          form.Materials.AddRange(reader.DuctValues);
          if (QuaternaryFieldFinder.Find(AcApp.DocumentManager.MdiActiveDocument) != null)
-            form.Materials.AddRange(ValueConverter.ToList(QuaternaryFieldFinder.Find(AcApp.DocumentManager.MdiActiveDocument)));
+            form.Materials.AddRange(ValueConverter.ToStringList(QuaternaryFieldFinder.Find(AcApp.DocumentManager.MdiActiveDocument)));
          form.Coatings.AddRange(reader.ElecValues);
          if (SharedInstance015.Read(AcApp.DocumentManager.MdiActiveDocument) != null)
-            form.Coatings.AddRange(ValueConverter.ToList(SharedInstance015.Read(AcApp.DocumentManager.MdiActiveDocument)));
+            form.Coatings.AddRange(ValueConverter.ToStringList(SharedInstance015.Read(AcApp.DocumentManager.MdiActiveDocument)));
          form.Orientations.AddRange(reader.HangerValues);
 
          SharedInstance055.Sort(form.Materials);
@@ -163,7 +163,7 @@ namespace BraneVo
          // A start number of zero is taken as 1.
          if (startNumber == 0d) startNumber = 1d;
 
-         switch (form.MepSystem)
+         switch (form.SystemType)
          {
             case DRADATOR.MEPsystem.DUCT:
                if (!string.IsNullOrEmpty(form.Supplier))
@@ -270,7 +270,7 @@ namespace BraneVo
                // items.
                List<string> lookup = new List<string>(offsetNames);
                for (int i = 0; i < lookup.Count; i++)
-                  lookup[i] = ExtensionXmlChecker.Convert(lookup[i]);
+                  lookup[i] = ExtensionXmlChecker.Apply(lookup[i]);
                SharedInstance055.Sort(offsetNames);
 
                OffsetPointsDialog offsetDialog = new OffsetPointsDialog(curDoc_);
@@ -323,7 +323,7 @@ namespace BraneVo
          }
 
          DRADATOR.Model.LocationPoint anchor = form.Anchor;
-         BlockInserter.Insert(curDoc_, LocationPointNameReader.Read(anchor), ActiveSpaceReader.Read(AcApp.DocumentManager.MdiActiveDocument));
+         BlockInserter.ImportBlock(curDoc_, LocationPointNameReader.Read(anchor), ActiveSpaceReader.Read(AcApp.DocumentManager.MdiActiveDocument));
          double scale = 0d;
          // A value that does not parse leaves the scale or elevation at 0. That 0 is applied to
          // the anchor and saved as the stored default.
@@ -349,7 +349,7 @@ namespace BraneVo
          }
          Point3d basePoint = pointResult.Value;
 
-         switch (form.MepSystem)
+         switch (form.SystemType)
          {
             case DRADATOR.MEPsystem.DUCT:
                // The stored counter for the chosen system is raised to the start number, never
@@ -437,7 +437,7 @@ namespace BraneVo
                   acadDoc.GetType().InvokeMember("StartUndoMark", BindingFlags.InvokeMethod, null, acadDoc, null);
                   using (tr)
                   {
-                     if (SharedInstance278.InsertBlock(blockPath, "LocationPoint", ref newPoint, ref blockScale, LocationPointNameReader.Read(anchor), DescriptionReader.Read(anchor), SharedInstance394.Read(anchor), Marker416.Read(anchor), BlockLayerNameReader.Read(anchor), "", BlockLinetypeReader.Read(anchor), "") != ErrorStatus.OK)
+                     if (SharedInstance278.InsertLocationPoint(blockPath, "LocationPoint", ref newPoint, ref blockScale, LocationPointNameReader.Read(anchor), DescriptionReader.Read(anchor), SharedInstance394.Read(anchor), Marker416.Read(anchor), BlockLayerNameReader.Read(anchor), "", BlockLinetypeReader.Read(anchor), "") != ErrorStatus.OK)
                      {
                         editor.WriteMessage("\nError placing LocationPoint block !!!");
                         docLock.Dispose();
@@ -456,7 +456,7 @@ namespace BraneVo
                         // The description gets the row index as a suffix, so "D12" with row 2
                         // becomes "D12.2". The offset name from column 0 takes the place of the
                         // main point's Marker416 value.
-                        SharedInstance278.InsertBlock(blockPath, "LocationPoint", ref offsetPoint, ref blockScale, LocationPointNameReader.Read(anchor), DescriptionReader.Read(anchor) + "." + row.ToString(), SharedInstance394.Read(anchor), offsetName, BlockLayerNameReader.Read(anchor), "", BlockLinetypeReader.Read(anchor), "");
+                        SharedInstance278.InsertLocationPoint(blockPath, "LocationPoint", ref offsetPoint, ref blockScale, LocationPointNameReader.Read(anchor), DescriptionReader.Read(anchor) + "." + row.ToString(), SharedInstance394.Read(anchor), offsetName, BlockLayerNameReader.Read(anchor), "", BlockLinetypeReader.Read(anchor), "");
                         placedPoints.Add(offsetPoint);
                      }
                      // The location number goes up only after the main and offset blocks are in,
@@ -469,7 +469,7 @@ namespace BraneVo
                   // read when the command started. The old key is removed first, then written
                   // again.
                   int lastNumber = (int)LocationCountReader.Read(anchor);
-                  switch (form.MepSystem)
+                  switch (form.SystemType)
                   {
                      case DRADATOR.MEPsystem.DUCT:
                         if (ductNumber < lastNumber)

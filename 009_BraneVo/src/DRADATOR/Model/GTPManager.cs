@@ -269,8 +269,8 @@ namespace DRADATOR.Model
                 Point3d minPoint = blockRef.GeometricExtents.MinPoint;
 
 
-                // Zooms to the reference's extents. The 5.0 value is passed to ZoomView unchanged.
-                UtilityServices.ZoomView(acadDocument, minPoint, blockRef.GeometricExtents.MaxPoint, new Point3d(), 5.0);
+                // Zooms to the reference's extents. The 5.0 value is passed to Zoom unchanged.
+                Hangers.BlockInserter.Zoom(acadDocument, minPoint, blockRef.GeometricExtents.MaxPoint, new Point3d(), 5.0);
 
                 transaction.Commit();
             }
