@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using System.ComponentModel;
-using DRADATOR.ViewModel;
 using Autodesk.AutoCAD.Windows;
 using Exception = System.Exception;
 
@@ -270,8 +269,8 @@ namespace DRADATOR.Model
                 Point3d minPoint = blockRef.GeometricExtents.MinPoint;
 
 
-                // Zooms to the reference's extents. The 5.0 value is passed to ZoomView unchanged.
-                UtilityServices.ZoomView(acadDocument, minPoint, blockRef.GeometricExtents.MaxPoint, new Point3d(), 5.0);
+                // Zooms to the reference's extents. The 5.0 value is passed to Zoom unchanged.
+                Hangers.BlockInserter.Zoom(acadDocument, minPoint, blockRef.GeometricExtents.MaxPoint, new Point3d(), 5.0);
 
                 transaction.Commit();
             }
