@@ -108,27 +108,27 @@ namespace BraneVo
             _prjData.SpacingNames.AddRange(dataFlds.SleeveSystems);
             // Names saved in the settings are listed first, followed by any found in the drawing.
             // The lists are sorted afterwards, and duplicates are not removed.
-            if (DocumentAttributeReader.GetSleeveSystems(HostApplicationServices.WorkingDatabase) != null)
+            if (DocumentAttributeReader.Read(currentDoc) != null)
             {
-                _prjData.SpacingNames.AddRange(ValueConverter.ToStringList(DocumentAttributeReader.GetSleeveSystems(HostApplicationServices.WorkingDatabase)));
+                _prjData.SpacingNames.AddRange(ValueConverter.ToStringList(DocumentAttributeReader.Read(currentDoc)));
             }
 
             _prjData.InsulationNames.AddRange(dataFlds.PipeSystems);
-            if (AlternateResolver.GetPipeSystems(HostApplicationServices.WorkingDatabase) != null)
+            if (AlternateResolver.Resolve(currentDoc) != null)
             {
-                _prjData.InsulationNames.AddRange(ValueConverter.ToStringList(AlternateResolver.GetPipeSystems(HostApplicationServices.WorkingDatabase)));
+                _prjData.InsulationNames.AddRange(ValueConverter.ToStringList(AlternateResolver.Resolve(currentDoc)));
             }
 
             _prjData.MaterialNames.AddRange(dataFlds.DuctSystems);
-            if (QuaternaryFieldFinder.GetDuctSystems(HostApplicationServices.WorkingDatabase) != null)
+            if (QuaternaryFieldFinder.Find(currentDoc) != null)
             {
-                _prjData.MaterialNames.AddRange(ValueConverter.ToStringList(QuaternaryFieldFinder.GetDuctSystems(HostApplicationServices.WorkingDatabase)));
+                _prjData.MaterialNames.AddRange(ValueConverter.ToStringList(QuaternaryFieldFinder.Find(currentDoc)));
             }
 
             _prjData.ClearanceNames.AddRange(dataFlds.ElecSystems);
-            if (SharedInstance015.GetElecSystems(HostApplicationServices.WorkingDatabase) != null)
+            if (SharedInstance015.Read(currentDoc) != null)
             {
-                _prjData.ClearanceNames.AddRange(ValueConverter.ToStringList(SharedInstance015.GetElecSystems(HostApplicationServices.WorkingDatabase)));
+                _prjData.ClearanceNames.AddRange(ValueConverter.ToStringList(SharedInstance015.Read(currentDoc)));
             }
 
             _prjData.MaterialNames.Sort();
@@ -310,12 +310,12 @@ namespace BraneVo
                     break;
             }
 
-            BlockInserter.GetBlockDefinition(currentDoc, locationPoint.Name, HostApplicationServices.WorkingDatabase.CurrentSpaceId);
+            BlockInserter.ImportBlock(currentDoc, locationPoint.LocationPointName, HostApplicationServices.WorkingDatabase.CurrentSpaceId);
             var scaleVal = 0.0;
             // If the saved text does not parse, the scale falls back to 0, and the rotation below
             // falls back to 0 in the same way.
             double.TryParse(_prjData.ServiceName, out scaleVal); //starting scaling value
-            locationPoint.ScaleValue = new Scale3d(scaleVal);
+            locationPoint.Scale = new Scale3d(scaleVal);
             var rotVal = 0.0;
             double.TryParse(_prjData.SystemName, out rotVal); //starting rotation value
             locationPoint.RotValue = rotVal;
@@ -469,7 +469,7 @@ namespace BraneVo
                 var viewDirections = new List<string> { "Insert", "Top Points", "Top Center", "Top Centers", "Bottom Center" };
                 // The index follows the order of this list: 0 Insert, 1 Top Points, 2 Top Center,
                 // 3 Top Centers, 4 Bottom Center. A result of -1 means the user cancelled.
-                var viewDir = BlockSelectionDialogRunner.ComboBoxTextInput(viewDirectionString, viewCaption, viewDirections);
+                var viewDir = BlockSelectionDialogRunner.getKeyWordUsingWindowsForms(viewDirectionString, viewCaption, viewDirections);
 
                 if (viewDir == -1)
                 {
@@ -547,20 +547,20 @@ namespace BraneVo
 
                             foreach (var pt in markPts)
                             {
-                                locationPoint.Position = pt;
+                                locationPoint.Location = pt;
 
                                 // A mark point already in the list is skipped, so points found on
                                 // existing markers and points placed earlier in this run are never
                                 // stamped twice. Point3d equality is exact, so a position that
                                 // differs in any digit still gets a new point.
-                                if (ptList.Contains(locationPoint.Position))
+                                if (ptList.Contains(locationPoint.Location))
                                 {
                                     continue;
                                 }
 
-                                var insPoint = locationPoint.Position;
+                                var insPoint = locationPoint.Location;
                                 locationPoint.PointNumber = currBlockIndex;
-                                var size = locationPoint.ScaleValue;
+                                var size = locationPoint.Scale;
                                 Autodesk.AutoCAD.Runtime.ErrorStatus status;
 
                                 // Description options are checked in order: handle, then block
@@ -568,31 +568,31 @@ namespace BraneVo
                                 // the form stays as it is.
                                 if (useHandle)
                                 {
-                                    locationPoint.Description = _prjData.SizeName + br.Handle.ToString();
+                                    locationPoint.PointDesc = _prjData.SizeName + br.Handle.ToString();
                                 }
                                 else if (useBlockName)
                                 {
                                     if (br.Name.StartsWith("*"))
                                     {
                                         var btr = t2.GetObject(br.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
-                                        locationPoint.Description = _prjData.SizeName + btr.Name +
+                                        locationPoint.PointDesc = _prjData.SizeName + btr.Name +
                                                                     (appendHandle ? " ; " + br.Handle.ToString() : "");
                                     }
                                     else
                                     {
-                                        locationPoint.Description = _prjData.SizeName + br.Name +
+                                        locationPoint.PointDesc = _prjData.SizeName + br.Name +
                                                                     (appendHandle ? " ; " + br.Handle.ToString() : "");
                                     }
                                 }
                                 else if (useAttribute)
                                 {
-                                    locationPoint.Description = _prjData.SizeName;
+                                    locationPoint.PointDesc = _prjData.SizeName;
                                     // The pseudo-tag Rotation writes the block's rotation in
                                     // degrees with two decimals and does not look for an
                                     // attribute.
                                     if (attributeTag == "Rotation")
                                     {
-                                        locationPoint.Description = locationPoint.Description + " ; " +
+                                        locationPoint.PointDesc = locationPoint.PointDesc + " ; " +
                                                                     Autodesk.AutoCAD.Runtime.Converter.AngleToString(br.Rotation,
                                                                         Autodesk.AutoCAD.Runtime.AngularUnitFormat.Degrees, 2) +
                                                                     (appendHandle ? " ; " + br.Handle.ToString() : "");
@@ -607,11 +607,11 @@ namespace BraneVo
                                             // a separator.
                                             if (att != null && att.Tag.ToUpper() == attributeTag.ToUpper())
                                             {
-                                                locationPoint.Description = locationPoint.Description + att.TextString;
+                                                locationPoint.PointDesc = locationPoint.PointDesc + att.TextString;
                                             }
                                         }
 
-                                        locationPoint.Description = locationPoint.Description +
+                                        locationPoint.PointDesc = locationPoint.PointDesc +
                                                                     (appendHandle ? " ; " + br.Handle.ToString() : "");
                                     }
                                 }
@@ -619,12 +619,12 @@ namespace BraneVo
                                 // The NONE system inserts a building control point with northing,
                                 // easting and elevation. All other systems insert a location
                                 // point.
-                                if (locationPoint.MEP == MEPsystem.NONE)
+                                if (locationPoint.MepSys == MEPsystem.NONE)
                                 {
                                     status = BlockCreator.InsertControlPoint(path, "BuildingControlPoint", ref insPoint, ref size,
-                                        locationPoint.Name, locationPoint.Code, locationPoint.Northing.ToString(),
+                                        locationPoint.LocationPointName, locationPoint.PointString, locationPoint.Northing.ToString(),
                                         locationPoint.Easting.ToString(), locationPoint.Elevation.ToString(),
-                                        locationPoint.Description.ToString(), locationPoint.Layer, locationPoint.Linetype);
+                                        locationPoint.PointDesc.ToString(), locationPoint.Layer, locationPoint.Linetype);
                                 }
                                 else
                                 {
@@ -632,8 +632,8 @@ namespace BraneVo
                                     // handle, which ties each location point back to the block it
                                     // was placed on.
                                     status = SharedInstance278.InsertLocationPoint(path, "LocationPoint", ref insPoint, ref size,
-                                        locationPoint.Name, locationPoint.Code, locationPoint.ElevationText,
-                                        locationPoint.Description, locationPoint.Layer, "", locationPoint.Linetype,
+                                        locationPoint.LocationPointName, locationPoint.PointString, locationPoint.ElevationText,
+                                        locationPoint.PointDesc, locationPoint.Layer, "", locationPoint.Linetype,
                                         objectId.Handle.ToString());
                                 }
 
@@ -651,9 +651,9 @@ namespace BraneVo
                                 // took, plus one. If the insert call moves the number past a taken
                                 // one, the next block follows on from there and not from the old
                                 // counter.
-                                currBlockIndex = (int)locationPoint.Number;
+                                currBlockIndex = (int)locationPoint.PointNumber;
                                 currBlockIndex++;
-                                ptList.Add(locationPoint.Position);
+                                ptList.Add(locationPoint.Location);
                             }
                         }
                     }
@@ -676,7 +676,7 @@ namespace BraneVo
                 currentDoc.Editor.WriteMessage("\nCould not find any matching objects in ModelSpace.");
             }
 
-            switch (_prjData.MEP)
+            switch (_prjData.MepSystem)
             {
                 case MEPsystem.DUCT:
                     // The next unused number is saved for the system that was active, so the

@@ -179,7 +179,7 @@ namespace Hangers
 	}
 
 	/// <summary>Inserts building-control-point marker blocks.</summary>
-	public static class BlockCreator
+	public static partial class BlockCreator
 	{
 		/// <summary>Inserts block "blockName" at the point, turned by the angle (degrees), on the placement
 		/// key's layer, with POINTNUMBER, NORTHING, EASTING, ELEVATION, DESCRIPTION and LEVEL filled.</summary>

@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+
+namespace Hangers
+{
+	public static partial class BlockInserter
+	{
+		private static readonly UnitsValue[] unitChoices = { UnitsValue.Inches, UnitsValue.Feet, UnitsValue.Millimeters, UnitsValue.Centimeters, UnitsValue.Meters };
+
+		/// <summary>Asks for the drawing units; Undefined when the dialog is cancelled.</summary>
+		public static UnitsValue ShowUnitsDialog()
+		{
+			int chosen = BlockSelectionDialogRunner.getKeyWordUsingWindowsForms("The drawing has no units. Which units does it use?", "Drawing units",
+				unitChoices.Select(u => u.ToString()).ToList());
+			return chosen < 0 ? UnitsValue.Undefined : unitChoices[chosen];
+		}
+
+		/// <summary>Narrows a block filter to references that carry attributes (whose values the marks read).
+		/// The delimiters that split those values default to none; anonymous-block filters are narrowed the same way.</summary>
+		public static TypedValue[] SelectionFilterDictionary(TypedValue[] filter, ref string[] delimiters, bool anonymous)
+		{
+			delimiters = delimiters ?? new string[0];
+			return filter.Concat(new[] { new TypedValue((int)DxfCode.HasSubentities, 1) }).ToArray();
+		}
+
+		/// <summary>Adds the block's top points: the end points of its parts (placed by the reference)
+		/// that lie at the highest elevation, each once.</summary>
+		public static void CalcMarkPts(BlockReference br, Document doc, ref List<Point3d> points)
+		{
+			var parts = new DBObjectCollection();
+			br.Explode(parts);
+			var all = new List<Point3d>();
+			foreach (DBObject o in parts)
+			{
+				if (o is Curve c)
+				{
+					all.Add(c.StartPoint);
+					all.Add(c.EndPoint);
+				}
+				else if (o is DBPoint p)
+				{
+					all.Add(p.Position);
+				}
+				else if (o is Entity e)
+				{
+					all.Add(e.GeometricExtents.MinPoint);
+					all.Add(e.GeometricExtents.MaxPoint);
+				}
+			}
+			if (all.Count == 0)
+			{
+				return;
+			}
+			double top = all.Max(p => p.Z);
+			foreach (Point3d p in all.Where(p => p.Z > top - Tolerance.Global.EqualPoint))
+			{
+				if (!points.Any(q => q.IsEqualTo(p)))
+				{
+					points.Add(p);
+				}
+			}
+		}
+	}
+}
