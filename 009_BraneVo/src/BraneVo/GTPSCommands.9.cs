@@ -43,11 +43,11 @@ namespace BraneVo
 
 
             ProgressLogger logger = new ProgressLogger(_tempID);
-            logger.Stamp("Getting Current UCS settings");
+            logger.Log("Getting Current UCS settings");
             // The user's UCS is saved here and restored on every exit after the dialog is
             // accepted, including the early return when a block fails to place.
             Matrix3d userUCS = curDoc_.Editor.CurrentUserCoordinateSystem;
-            logger.Stamp("Setting UCS to world");
+            logger.Log("Setting UCS to world");
             Matrix3d wUCS = Matrix3d.Identity;
             // Switching to world makes the DBPoint positions and the marker insertion points share
             // one coordinate system.
@@ -151,33 +151,33 @@ namespace BraneVo
             // Each list merges the blocks stored in the drawing with the block paths from the
             // document. Duplicates are not removed here.
             form.Services.AddRange(_gpSelections.SleevingBlocks);
-            if (acApp.DocumentManager.MdiActiveDocument.SleevingBlockPaths() != null)
+            if (DocumentAttributeReader.Read(acApp.DocumentManager.MdiActiveDocument) != null)
             {
-                form.Services.AddRange(ValueConverter.ListItems(acApp.DocumentManager.MdiActiveDocument.SleevingBlockPaths()));
+                form.Services.AddRange(ValueConverter.ToStringList(DocumentAttributeReader.Read(acApp.DocumentManager.MdiActiveDocument)));
             }
 
             form.Finishes.AddRange(_gpSelections.WallBlocks);
-            if (acApp.DocumentManager.MdiActiveDocument.WallBlockPaths() != null)
+            if (SharedInstance135.Read(acApp.DocumentManager.MdiActiveDocument) != null)
             {
-                form.Finishes.AddRange(ValueConverter.ListItems(acApp.DocumentManager.MdiActiveDocument.WallBlockPaths()));
+                form.Finishes.AddRange(ValueConverter.ToStringList(SharedInstance135.Read(acApp.DocumentManager.MdiActiveDocument)));
             }
 
             form.Sizes.AddRange(_gpSelections.PlumbingBlocks);
-            if (acApp.DocumentManager.MdiActiveDocument.PlumbingBlockPaths() != null)
+            if (AlternateResolver.Resolve(acApp.DocumentManager.MdiActiveDocument) != null)
             {
-                form.Sizes.AddRange(ValueConverter.ListItems(acApp.DocumentManager.MdiActiveDocument.PlumbingBlockPaths()));
+                form.Sizes.AddRange(ValueConverter.ToStringList(AlternateResolver.Resolve(acApp.DocumentManager.MdiActiveDocument)));
             }
 
             form.Materials.AddRange(_gpSelections.DuctworkBlocks);
-            if (acApp.DocumentManager.MdiActiveDocument.DuctworkBlockPaths() != null)
+            if (QuaternaryFieldFinder.Find(acApp.DocumentManager.MdiActiveDocument) != null)
             {
-                form.Materials.AddRange(ValueConverter.ListItems(acApp.DocumentManager.MdiActiveDocument.DuctworkBlockPaths()));
+                form.Materials.AddRange(ValueConverter.ToStringList(QuaternaryFieldFinder.Find(acApp.DocumentManager.MdiActiveDocument)));
             }
 
             form.Coatings.AddRange(_gpSelections.ElecBlocks);
-            if (acApp.DocumentManager.MdiActiveDocument.ElecBlockPaths() != null)
+            if (SharedInstance015.Read(acApp.DocumentManager.MdiActiveDocument) != null)
             {
-                form.Coatings.AddRange(ValueConverter.ListItems(acApp.DocumentManager.MdiActiveDocument.ElecBlockPaths()));
+                form.Coatings.AddRange(ValueConverter.ToStringList(SharedInstance015.Read(acApp.DocumentManager.MdiActiveDocument)));
             }
 
             // Hanger blocks have no document path source and are not sorted below, so they keep
@@ -192,17 +192,17 @@ namespace BraneVo
 
             // Each trade's point-layer setting comes from xdata. The value is read as a string and
             // passed straight to the form.
-            TypedValue ptLayerValue = _gpSelections.GetXdata(BlockDataReader.DuctworkPtLayerKey, TypeCode.String);
+            TypedValue ptLayerValue = _gpSelections.ReadValue(BlockDataReader.DuctworkPtLayerKey, TypeCode.String);
             form.AnchorType = ptLayerValue.Value.ToString();
-            ptLayerValue = _gpSelections.GetXdata(BlockDataReader.PlumbingPtLayerKey, TypeCode.String);
+            ptLayerValue = _gpSelections.ReadValue(BlockDataReader.PlumbingPtLayerKey, TypeCode.String);
             form.Zone = ptLayerValue.Value.ToString();
-            ptLayerValue = _gpSelections.GetXdata(BlockDataReader.SleevingPtLayerKey, TypeCode.String);
+            ptLayerValue = _gpSelections.ReadValue(BlockDataReader.SleevingPtLayerKey, TypeCode.String);
             form.Level = ptLayerValue.Value.ToString();
-            ptLayerValue = _gpSelections.GetXdata(BlockDataReader.WallPtLayerKey, TypeCode.String);
+            ptLayerValue = _gpSelections.ReadValue(BlockDataReader.WallPtLayerKey, TypeCode.String);
             form.Room = ptLayerValue.Value.ToString();
-            ptLayerValue = _gpSelections.GetXdata(BlockDataReader.HangerPtLayerKey, TypeCode.String);
+            ptLayerValue = _gpSelections.ReadValue(BlockDataReader.HangerPtLayerKey, TypeCode.String);
             form.Comment = ptLayerValue.Value.ToString();
-            ptLayerValue = _gpSelections.GetXdata(BlockDataReader.ElecPtLayerKey, TypeCode.String);
+            ptLayerValue = _gpSelections.ReadValue(BlockDataReader.ElecPtLayerKey, TypeCode.String);
             form.Reference = ptLayerValue.Value.ToString();
 
             Dictionary<string, double> listValues = _gpSelections.GetListValues();
@@ -244,7 +244,7 @@ namespace BraneVo
             double ptScale = form.Size;
             if (ptScale == 0) { ptScale = 1; }
 
-            MEPsystem _system = form.MEPsystem;
+            MEPsystem _system = form.SystemType;
             switch (_system)
             {
                 case MEPsystem.DUCT:
@@ -348,7 +348,7 @@ namespace BraneVo
 
             if (defaultLP == true)
             {
-                dtable = AppDbData.AppCPTLayers(acApp.DocumentManager.MdiActiveDocument);
+                dtable = ActiveDataTableReader.Read(acApp.DocumentManager.MdiActiveDocument);
                 if (dtable != null)
                 {
                     if (dtable.Rows.Count > 0)
@@ -378,12 +378,12 @@ namespace BraneVo
 
                         OffsetPointsDialog form2 = new OffsetPointsDialog(curDoc_);
                         form2.Text = "Included Offset Pts";
-                        form2._multipleSelect = 2;
-                        form2.ListItems.AddRange(_checkBoxListItems);
+                        form2.Mode = 2;
+                        form2.Items.AddRange(_checkBoxListItems);
 
                         var batchOffsets = acApp.ShowModalDialog(form2);
 
-                        List<string>.Enumerator batchSelected = form2.LSelectedItems.GetEnumerator();
+                        List<string>.Enumerator batchSelected = form2.SelectedItems.GetEnumerator();
                         try
                         {
                             while (batchSelected.MoveNext())
@@ -407,7 +407,7 @@ namespace BraneVo
             // Positions of existing markers that carry a POINTNUMBER attribute are collected. A
             // DBPoint at an equal position is skipped later, so running the command twice does not
             // stack markers.
-            SelectionSet locationPts = curDoc_.GetLocationPointSelection();
+            SelectionSet locationPts = SelectionProvider.SelectLocationPoints(curDoc_);
             List<Point3d> _gePts = new List<Point3d>();
             Transaction lTr = curDoc_.Database.TransactionManager.StartTransaction();
             try
@@ -445,7 +445,7 @@ namespace BraneVo
             }
 
             LocationPoint locPt = form.Anchor;
-            BlockInserter.EnsureLayer(curDoc_, locPt.Layer, acApp.DocumentManager.MdiActiveDocument.ActiveSpace());
+            BlockInserter.EnsureLayer(curDoc_, locPt.Layer, ActiveSpaceReader.Read(acApp.DocumentManager.MdiActiveDocument));
             double locPtScale = 0;
             // A value that fails to parse leaves 0, and that 0 is used as the scale and stored
             // back as the saved setting.
@@ -473,8 +473,8 @@ namespace BraneVo
                     regApps.Sort();
                     OffsetPointsDialog appForm = new OffsetPointsDialog(curDoc_);
                     appForm.Text = "Registered Applications";
-                    appForm._multipleSelect = 2;
-                    appForm.ListItems.AddRange(regApps);
+                    appForm.Mode = 2;
+                    appForm.Items.AddRange(regApps);
 
                     var appResult = acApp.ShowModalDialog(appForm);
 
@@ -486,7 +486,7 @@ namespace BraneVo
                         appItems[i] = appItems[i].Trim();
                     }
 
-                    List<string>.Enumerator appSelected = appForm.LSelectedItems.GetEnumerator();
+                    List<string>.Enumerator appSelected = appForm.SelectedItems.GetEnumerator();
                     try
                     {
                         while (appSelected.MoveNext())
@@ -571,7 +571,7 @@ namespace BraneVo
             Scale3d bScale = locPt.Scale;
             // LocationNumber begins at the starting number and rises by one for each base marker
             // placed.
-            locPt.LocationNumber = ptScale;
+            locPt.PointNumber = ptScale;
             // A Cancel at the prompt does not end the command. After a batch has been placed, it
             // queues "_Undo 1" to roll back that batch, then prompts again. A Cancel before any
             // batch is ignored.
@@ -630,9 +630,9 @@ namespace BraneVo
                                     // offset copies, to tie the marker to its source point.
                                     if (Constants.PlaceBlock(tempHdrVarFolder, "LocationPoint", ref ptMin,
                                                             ref bScale, locPt.Layer,
-                                                            locPt.Label, locPt.TextHeight,
-                                                            locPt.Description, locPt.BlockLayerName,
-                                                            "", locPt.BlockLinetype,
+                                                            locPt.PointString, locPt.TextHeight,
+                                                            locPt.PointDesc, locPt.Layer,
+                                                            "", locPt.Linetype,
                                                          pID.Handle.ToString()) != ErrorStatus.OK)
                                     {
                                         // A failed placement ends the whole command at once. The
@@ -668,8 +668,8 @@ namespace BraneVo
                                                 // the loop.
                                                 ErrorStatus es = Constants.PlaceBlock(tempHdrVarFolder, "LocationPoint", ref _offsetPt,
                                                                                     ref bScale, locPt.Layer,
-                                                                                    locPt.Label + "." + idx.ToString(), locPt.TextHeight, _desc,
-                                                                                    locPt.BlockLayerName, "", locPt.BlockLinetype,
+                                                                                    locPt.PointString + "." + idx.ToString(), locPt.TextHeight, _desc,
+                                                                                    locPt.Layer, "", locPt.Linetype,
                                                                                  pID.Handle.ToString());
                                                 _gePts.Add(_offsetPt);
                                             }
@@ -681,7 +681,7 @@ namespace BraneVo
                                     }
                                     // Only base markers advance the number. Offset copies share
                                     // their parent's number.
-                                    locPt.LocationNumber = locPt.LocationNumber + 1;
+                                    locPt.PointNumber = locPt.PointNumber + 1;
                                 }
                             }
                             catch (System.Exception)
@@ -699,7 +699,7 @@ namespace BraneVo
                     // After each committed batch, the next free number is stored. This happens
                     // only when it is higher than the value read at the start, so a drawing's
                     // counter never goes down.
-                    int locPtHandleNum = (int)locPt.LocationNumber;
+                    int locPtHandleNum = (int)locPt.PointNumber;
                     switch (_system)
                     {
                         case MEPsystem.DUCT:
@@ -774,7 +774,7 @@ namespace BraneVo
             dLock.Dispose();
             curDoc_.Editor.CurrentUserCoordinateSystem = userUCS;
 
-            logger.Stamp("Return UCs to users settings");
+            logger.Log("Return UCs to users settings");
         }
 
     }

@@ -5,3 +5,9 @@ public sealed partial class AppHost
 	/// <summary>The licence level of the block-marking command (GTPS_FindBlock).</summary>
 	public bool IsLicensed() => Licensed("FindBlock");
 }
+
+public sealed partial class AppHost
+{
+	/// <summary>The licence level of the command placing markers on drawing points (GTPS_PointPts).</summary>
+	public bool dbe() => Licensed("PointPts");
+}

@@ -64,5 +64,25 @@ namespace Hangers
 				}
 			}
 		}
+
+		/// <summary>Makes the layer ready; layers belong to the drawing, whichever space is current.</summary>
+		public static ObjectId EnsureLayer(Document doc, string name, ObjectId spaceId) => EnsureLayer(doc, name);
+
+		/// <summary>The application names registered in the active drawing; without AutoCAD's own (ACAD*) when asked.</summary>
+		public static List<string> GetRegisteredApps(bool withoutBuiltIn)
+		{
+			Document doc = ActiveDocumentProvider.Get();
+			using (Transaction t = doc.TransactionManager.StartTransaction())
+			{
+				var rat = (RegAppTable)t.GetObject(doc.Database.RegAppTableId, OpenMode.ForRead);
+				List<string> names = rat.Cast<ObjectId>().Select(id => ((RegAppTableRecord)t.GetObject(id, OpenMode.ForRead)).Name)
+					.Where(n => !withoutBuiltIn || !n.StartsWith("ACAD", System.StringComparison.OrdinalIgnoreCase)).ToList();
+				t.Commit();
+				return names;
+			}
+		}
+
+		/// <summary>The index of the first of the applications whose xdata the entity carries; -1 when it carries none of them.</summary>
+		public static int FindRegisteredApp(Entity entity, List<string> apps) => apps.FindIndex(a => entity.GetXDataForApplication(a) != null);
 	}
 }
