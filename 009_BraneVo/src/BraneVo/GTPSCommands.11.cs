@@ -12,10 +12,8 @@ using JalreTec;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Xml.Linq;
-using DRADATOR.Authentication;
 using DRADATOR.ExcelFile;
 using DRADATOR.Model;
-using WindowsApp1;
 using Hangers;
 using SharedUtils;
 
@@ -72,7 +70,7 @@ namespace BraneVo
                             if (string.Compare(((AttributeReference)trans.GetObject(atRefId, OpenMode.ForRead)).Tag, "POINTNUMBER") == 0)
                             {
                                 var locationPoint = Builder.BuildLocationPoint();
-                                if (!locationPoint.FromBlockReference(objId, doc, true))
+                                if (!locationPoint.CreateLocationPointFromBlk(objId, doc, true))
                                 {
                                     break;
                                 }
@@ -111,9 +109,9 @@ namespace BraneVo
 
             for (int i = 0; i < locationPoints.Count; i++)
             {
-                XSum += locationPoints[i].PointXY.X;
-                YSum += locationPoints[i].PointXY.Y;
-                ZSum += locationPoints[i].PointXY.Z;
+                XSum += locationPoints[i].Location.X;
+                YSum += locationPoints[i].Location.Y;
+                ZSum += locationPoints[i].Location.Z;
             }
 
             XSum = XSum / locationPoints.Count;
@@ -275,11 +273,11 @@ namespace BraneVo
             {
                 foreach (BuildingControlPoint rp in getPointData.LocPts)
                 {
-                    rp.NewPoint(new Point3d(rp.eastWest * scaleToInFeet, rp.northSouth * scaleToInFeet, rp.elevation * scaleToInFeet));
+                    rp.Location = new Point3d(rp.Easting * scaleToInFeet, rp.Northing * scaleToInFeet, rp.Elevation * scaleToInFeet);
                 }
                 foreach (BuildingControlPoint cp in getPointData.CtrlPts)
                 {
-                    cp.NewPoint(new Point3d(cp.eastWest * scaleToInFeet, cp.northSouth * scaleToInFeet, cp.elevation * scaleToInFeet));
+                    cp.Location = new Point3d(cp.Easting * scaleToInFeet, cp.Northing * scaleToInFeet, cp.Elevation * scaleToInFeet);
                 }
             }
             
@@ -337,7 +335,7 @@ namespace BraneVo
 
             // This query runs before any new blocks are written, so it reflects the control points
             // already in the drawing.
-            var spcIds = Acad.QuerySS(doc);
+            var spcIds = BuildingControlPoint.GetBlocks(doc);
 
             if (spcIds != null)
             {
@@ -347,7 +345,7 @@ namespace BraneVo
                 {
                     BuildingControlPoint controlPt = Builder.BuildBuildingControlPointEmpty();
 
-                    if (controlPt.FromBlockReference(spcss[el], doc, true))
+                    if (controlPt.CreateBuildingControlPointFromBlk(spcss[el], doc, true))
                     {
                         foundCtrlPts.Add(controlPt);
                     }
@@ -397,12 +395,12 @@ namespace BraneVo
                     String path_ = path;
                     String blkrecordName = "BuildingControlPoint";
                     String levelName = xStrIn;
-                    String buildingPOINTNumber = blkPt.Number;
+                    String buildingPOINTNumber = blkPt.PointString;
 
-                    String strY = blkPt.northSouth.ToString();
-                    String strX = blkPt.eastWest.ToString();
-                    String strZ = blkPt.elevation.ToString();
-                    String strRotation = Util.RemoveParens(blkPt.Station());
+                    String strY = blkPt.Northing.ToString();
+                    String strX = blkPt.Easting.ToString();
+                    String strZ = blkPt.Elevation.ToString();
+                    String strRotation = Util.RemoveParens(blkPt.PointDesc);
                     String strTechnician = blkPt.LocateMethod;
                     String strDate = blkPt.LegendDescr;
 
@@ -461,7 +459,7 @@ namespace BraneVo
                     var originalCtrlPts = new List<BuildingControlPoint>();
                     //get control points
 
-                    var ssIds = Acad.QuerySS(doc);
+                    var ssIds = BuildingControlPoint.GetBlocks(doc);
 
                     if (ssIds != null)
                     {
@@ -486,7 +484,7 @@ namespace BraneVo
 
                             BuildingControlPoint controlPt = Builder.BuildBuildingControlPointEmpty();
 
-                            if (controlPt.FromBlockReference(element, doc, true))
+                            if (controlPt.CreateBuildingControlPointFromBlk(element, doc, true))
                             {
                                 originalCtrlPts.Add(controlPt);
                             }
@@ -527,9 +525,9 @@ namespace BraneVo
                 foreach (BuildingControlPoint origPt in origCPts)
                 {
 
-                    double xVal = newPt.inftX.X - origPt.inftX.X;
+                    double xVal = newPt.Location.X - origPt.Location.X;
 
-                    double yVal = newPt.inftX.Y - origPt.inftX.Y;
+                    double yVal = newPt.Location.Y - origPt.Location.Y;
 
                     // The window is one foot on each axis, checked separately, so a diagonal
                     // offset of up to about 1.41 feet still matches. In an inch drawing the limit
@@ -538,8 +536,8 @@ namespace BraneVo
                     {
                         List<string> myString = new List<string>();
 
-                        myString.Add(origPt.Number);
-                        myString.Add(newPt.Number);
+                        myString.Add(origPt.PointString);
+                        myString.Add(newPt.PointString);
                         myString.Add(xVal.ToString());
                         myString.Add(yVal.ToString());
 

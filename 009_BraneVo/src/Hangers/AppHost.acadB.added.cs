@@ -11,3 +11,9 @@ public sealed partial class AppHost
 	/// <summary>The licence level of the command placing markers on drawing points (GTPS_PointPts).</summary>
 	public bool dbe() => Licensed("PointPts");
 }
+
+public sealed partial class AppHost
+{
+	/// <summary>The licence level of the control-point commands (GTPS_CenterOfPts, GTPS_ImportCtrlPts).</summary>
+	public bool IsAuthorized() => Licensed("ControlPoints");
+}

@@ -84,5 +84,8 @@ namespace Hangers
 
 		/// <summary>The index of the first of the applications whose xdata the entity carries; -1 when it carries none of them.</summary>
 		public static int FindRegisteredApp(Entity entity, List<string> apps) => apps.FindIndex(a => entity.GetXDataForApplication(a) != null);
+
+		/// <summary>The building level's layer, made ready; the space does not matter for layers.</summary>
+		public static ObjectId InsertLevel(Document doc, string level, ObjectId spaceId) => EnsureLayer(doc, level);
 	}
 }

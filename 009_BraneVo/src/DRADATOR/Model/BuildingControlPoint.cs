@@ -81,11 +81,10 @@ namespace DRADATOR.Model
         {
             get
             {
-                // Path.Combine joins with the platform directory separator. On Windows, prefix "A"
-                // and number 12 give "A\12". G15 with the invariant culture keeps a dot as the
+                // Prefix "A" and number 12 give "A12". G15 with the invariant culture keeps a dot as the
                 // decimal mark and avoids scientific notation for typical point numbers.
                 if (!string.IsNullOrEmpty(pointPrefix_))
-                    return Path.Combine(pointPrefix_, pointNumber_.ToString("G15", System.Globalization.CultureInfo.InvariantCulture));
+                    return pointPrefix_ + pointNumber_.ToString("G15", System.Globalization.CultureInfo.InvariantCulture);
                 else
                     return pointNumber_.ToString("G15", System.Globalization.CultureInfo.InvariantCulture);
             }

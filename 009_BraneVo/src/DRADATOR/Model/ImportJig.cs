@@ -16,7 +16,7 @@ namespace DRADATOR.Model
     /// drag or rotate the marker set as a unit, and on Save reports the first vertex of each glyph
     /// in CtrlPtsLoc.
     /// </summary>
-    public class ImportJig : DrawJig
+    public partial class ImportJig : DrawJig
     {
         public Document CurDoc;
         public string BlockPath;

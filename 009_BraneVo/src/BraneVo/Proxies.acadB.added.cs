@@ -1,0 +1,20 @@
+using Autodesk.AutoCAD.DatabaseServices;
+using DRADATOR.Model;
+using Hangers;
+
+namespace BraneVo
+{
+	internal static class Builder
+	{
+		public static LocationPoint BuildLocationPoint() => new LocationPoint();
+		public static BuildingControlPoint BuildBuildingControlPointEmpty() => new BuildingControlPoint();
+	}
+
+	/// <summary>The add-in's own state: the active space and the folder last used.</summary>
+	internal sealed class This
+	{
+		public static readonly This Obj = new This();
+		public ObjectId ActiveSpace => ActiveSpaceReader.Read(ActiveDocumentProvider.Get());
+		public string GetLastFolderPath() => WELCOME.WELCOME.Settings.TryGetValue("LastFolder", out string folder) ? folder : "";
+	}
+}

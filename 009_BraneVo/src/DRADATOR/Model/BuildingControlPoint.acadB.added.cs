@@ -1,0 +1,13 @@
+namespace DRADATOR.Model
+{
+	public partial class BuildingControlPoint
+	{
+		/// <summary>How the point was located in the field, and its legend text.</summary>
+		public string LocateMethod = "", LegendDescr = "";
+
+		/// <summary>The radius of the point's marker.</summary>
+		public double radius;
+
+		public void setRadius(double value) => radius = value;
+	}
+}
