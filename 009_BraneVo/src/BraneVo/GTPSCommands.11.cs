@@ -237,7 +237,7 @@ namespace BraneVo
                 LabelTolerance = 10;
             String xStrIn = form.XStrIn;
             String yStrIn = form.YStrIn;
-            Int32 units = form.Units;
+            Int32 units = form.selectedUnit;
 
 
             ImportJig getPointData = new ImportJig();

@@ -13,10 +13,8 @@ using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.ApplicationServices;
-using Autodesk.AutoCAD.Publishing;
 using Autodesk.AutoCAD.DatabaseServices.Filters;
 using Autodesk.AutoCAD.ApplicationServices.Core;
-using Autodesk.AutoCAD.BoundaryRepresentation;
 
 using acApp = Autodesk.AutoCAD.ApplicationServices.Application;
 using DialogResult = System.Windows.Forms.DialogResult;
@@ -56,12 +54,12 @@ namespace BraneVo
 
             ImportDialogModel fImportPoints = new ImportDialogModel(m_browser, JalreTec.ProgressBarForm.Run);
 
-            fImportPoints.SecurityModule = ModuleSecurity;
+            fImportPoints.Security = ModuleSecurity;
 
-            fImportPoints.mdiActiveDocument = acDoc;
+            fImportPoints.Doc = acDoc;
 
-            fImportPoints.UnitValue = (int)acApp.DocumentManager.MdiActiveDocument.Database.Insunits;
-            fImportPoints.project = 0;
+            fImportPoints.DrawingUnits = (int)acApp.DocumentManager.MdiActiveDocument.Database.Insunits;
+            fImportPoints.CmdType = 0;
 
             BlockDataReader h = new BlockDataReader(acDoc);
             Dictionary<string, double> reader = h.Get3DInfo();
@@ -88,27 +86,27 @@ namespace BraneVo
             fImportPoints.FolderList.Add(h.ProjectFolder);
             if (AppUtils.ProjectLastUsedFolder(acApp.DocumentManager.MdiActiveDocument) != null)
             {
-                fImportPoints.FolderList.Add(ValueConverter.ToDisplayText(AppUtils.ProjectLastUsedFolder(acApp.DocumentManager.MdiActiveDocument)));
+                fImportPoints.FolderList.Add(TextNormalizer.Normalize(AppUtils.ProjectLastUsedFolder(acApp.DocumentManager.MdiActiveDocument)));
             }
             fImportPoints.FolderList.Add(h.LastUsedFolder);
             if (AppUtils.LastUsedFolder(acApp.DocumentManager.MdiActiveDocument) != null)
             {
-                fImportPoints.FolderList.Add(ValueConverter.ToDisplayText(AppUtils.LastUsedFolder(acApp.DocumentManager.MdiActiveDocument)));
+                fImportPoints.FolderList.Add(TextNormalizer.Normalize(AppUtils.LastUsedFolder(acApp.DocumentManager.MdiActiveDocument)));
             }
             fImportPoints.FolderList.Add(h.ManualFolder);
             if (AppUtils.ManualFolder(acApp.DocumentManager.MdiActiveDocument) != null)
             {
-                fImportPoints.FolderList.Add(ValueConverter.ToDisplayText(AppUtils.ManualFolder(acApp.DocumentManager.MdiActiveDocument)));
+                fImportPoints.FolderList.Add(TextNormalizer.Normalize(AppUtils.ManualFolder(acApp.DocumentManager.MdiActiveDocument)));
             }
             fImportPoints.FolderList.Add(h.Bim360Folder);
             if (AppUtils.Bim360Folder(acApp.DocumentManager.MdiActiveDocument) != null)
             {
-                fImportPoints.FolderList.Add(ValueConverter.ToDisplayText(AppUtils.Bim360Folder(acApp.DocumentManager.MdiActiveDocument)));
+                fImportPoints.FolderList.Add(TextNormalizer.Normalize(AppUtils.Bim360Folder(acApp.DocumentManager.MdiActiveDocument)));
             }
             fImportPoints.FolderList.Add(h.FieldManagerFolder);
             if (AppUtils.FieldManagerFolder(acApp.DocumentManager.MdiActiveDocument) != null)
             {
-                fImportPoints.FolderList.Add(ValueConverter.ToDisplayText(AppUtils.FieldManagerFolder(acApp.DocumentManager.MdiActiveDocument)));
+                fImportPoints.FolderList.Add(TextNormalizer.Normalize(AppUtils.FieldManagerFolder(acApp.DocumentManager.MdiActiveDocument)));
             }
             fImportPoints.FolderList.Add(h.DefaultFolder);
 
@@ -150,7 +148,7 @@ namespace BraneVo
                     var conversionFactor = 1.0d;
 
                     Autodesk.AutoCAD.DatabaseServices.UnitsValue DWGUnit = acApp.DocumentManager.MdiActiveDocument.Database.Insunits;
-                    if (DWGUnit == Autodesk.AutoCAD.DatabaseServices.UnitsValue.Undefined) { DWGUnit = BlockInserter.DefaultUnitValue(); }
+                    if (DWGUnit == Autodesk.AutoCAD.DatabaseServices.UnitsValue.Undefined) { DWGUnit = BlockInserter.ShowUnitsDialog(); }
                     if (DWGUnit == Autodesk.AutoCAD.DatabaseServices.UnitsValue.Undefined) { AcTrans.Abort(); docLock.Dispose(); return; }
                     // Any unitChoice other than 1 to 4 leaves conversionFactor at 1.0, so the
                     // coordinates are taken as already being in drawing units.
@@ -181,8 +179,8 @@ namespace BraneVo
                         // compare locations with ==. Example: 12.5 ft into a drawing in inches
                         // gives exactly 150. The cast to decimal throws OverflowException for NaN,
                         // infinity, or magnitudes above roughly 7.9e28.
-                        Point2d reference = new Point2d((double)((decimal)ObjPt.X * (decimal)conversionFactor), (double)((decimal)ObjPt.Y * (decimal)conversionFactor));
-                        ObjPt.Point = new Point3d(reference.X, reference.Y, (double)((decimal)ObjPt.Z * (decimal)conversionFactor));
+                        Point2d reference = new Point2d((double)((decimal)ObjPt.Easting * (decimal)conversionFactor), (double)((decimal)ObjPt.Northing * (decimal)conversionFactor));
+                        ObjPt.Location = new Point3d(reference.X, reference.Y, (double)((decimal)ObjPt.Elevation * (decimal)conversionFactor));
                     }
 
                     if (fImportPoints.UCS != null)
@@ -196,13 +194,13 @@ namespace BraneVo
                             MatInput = MatInput.Inverse();
                             foreach (BuildingControlPoint ObjPt in FieldShots)
                             {
-                                Point3d pt = ObjPt.Point;
-                                ObjPt.Point = pt.TransformBy(MatInput);
+                                Point3d pt = ObjPt.Location;
+                                ObjPt.Location = pt.TransformBy(MatInput);
                             }
                         }
                     }
 
-                    set = SSF.Selections.SelectLocationPointsNoFilters(acApp.DocumentManager.MdiActiveDocument);
+                    set = SelectionProvider.SelectLocationPoints(acApp.DocumentManager.MdiActiveDocument);
 
 
                     if (set != null)
@@ -226,7 +224,7 @@ namespace BraneVo
                                         //read as existing point
                                         LocationPoint ExistPoint = new LocationPoint();
 
-                                        error = ExistPoint.GetPoint(Point, acDoc, true);
+                                        error = ExistPoint.CreateLocationPointFromBlk(Point, acDoc, true);
 
                                         // FieldShots is modified while this loop runs. Every
                                         // branch that calls RemoveAt(n) then breaks, so the index
@@ -235,17 +233,17 @@ namespace BraneVo
                                         // that matches.
                                         for (int n = 0; n < FieldShots.Count; n++)
                                         {
-                                            if (ExistPoint.NumberValue == FieldShots[n].NumberValue)
+                                            if (ExistPoint.PointNumber == FieldShots[n].PointNumber)
                                             {
                                                 // An import point with an empty description matches
                                                 // any existing description. It is treated as the
                                                 // same description, never as a rename case.
-                                                if (ExistPoint.PointDescription.ToUpper() == FieldShots[n].PointDescription.ToUpper() || string.IsNullOrEmpty(FieldShots[n].PointDescription))
+                                                if (ExistPoint.PointDesc.ToUpper() == FieldShots[n].PointDesc.ToUpper() || string.IsNullOrEmpty(FieldShots[n].PointDesc))
                                                 {
                                                     // This is an exact Point3d equality test, with no
                                                     // tolerance. Points that differ only by rounding
                                                     // fall into the different-location branch.
-                                                    if (ExistPoint.Location == FieldShots[n].Point)
+                                                    if (ExistPoint.Location == FieldShots[n].Location)
                                                     {
                                                         //items have the same number, description and location, so the import point is not needed
                                                         FieldShots.RemoveAt(n);
@@ -291,8 +289,8 @@ namespace BraneVo
                                                         AttRef.UpgradeOpen();
                                                         // When includeScaleFactor is set, the existing block
                                                         // is moved only in plan and keeps its elevation.
-                                                        double dz = !NewCoordSystem ? (FieldShots[n].Point.Z - ExistPoint.Location.Z) : 0d;
-                                                        Vector3d v = new Vector3d((FieldShots[n].Point.X - ExistPoint.Location.X), (FieldShots[n].Point.Y - ExistPoint.Location.Y), dz);
+                                                        double dz = !NewCoordSystem ? (FieldShots[n].Location.Z - ExistPoint.Location.Z) : 0d;
+                                                        Vector3d v = new Vector3d((FieldShots[n].Location.X - ExistPoint.Location.X), (FieldShots[n].Location.Y - ExistPoint.Location.Y), dz);
                                                         AttRef.TransformBy(Matrix3d.Displacement(v));
                                                         AttRef.DowngradeOpen();
 
@@ -302,7 +300,7 @@ namespace BraneVo
                                                     break;
                                                 }
 
-                                                if (ExistPoint.Location == FieldShots[n].Point)
+                                                if (ExistPoint.Location == FieldShots[n].Location)
                                                 {
                                                     //items have the same number and location, but a different description
                                                     if (difloc_ == 0)
@@ -348,7 +346,7 @@ namespace BraneVo
                                                                 if (AttInfo2.Tag.ToUpper() == "DESC")
                                                                 {
                                                                     AttInfo2.UpgradeOpen();
-                                                                    AttInfo2.TextString = FieldShots[n].PointDescription;
+                                                                    AttInfo2.TextString = FieldShots[n].PointDesc;
                                                                     AttInfo2.DowngradeOpen();
 
                                                                     // The import point is removed only once a DESC
@@ -364,7 +362,7 @@ namespace BraneVo
                                                     break;
                                                 }
                                             }
-                                            else if (ExistPoint.Location == FieldShots[n].Point)
+                                            else if (ExistPoint.Location == FieldShots[n].Location)
                                             {
                                                 //items have the same location, but a different number
                                                 if (skip2_ == 0)
@@ -406,7 +404,7 @@ namespace BraneVo
                                                     // AttInfo is the POINTNUMBER attribute found by the
                                                     // outer loop. This line changes the existing block's
                                                     // number before the description is changed.
-                                                    AttInfo.TextString = FieldShots[n].Number;
+                                                    AttInfo.TextString = FieldShots[n].PointString;
                                                     AttInfo.DowngradeOpen();
 
                                                     foreach (ObjectId Att2 in AttRef.AttributeCollection)
@@ -417,7 +415,7 @@ namespace BraneVo
                                                             if (AttInfo2.Tag.ToUpper() == "DESC")
                                                             {
                                                                 AttInfo2.UpgradeOpen();
-                                                                AttInfo2.TextString = FieldShots[n].PointDescription;
+                                                                AttInfo2.TextString = FieldShots[n].PointDesc;
                                                                 AttInfo2.DowngradeOpen();
                                                                 break;
                                                             }
@@ -476,8 +474,8 @@ namespace BraneVo
                             {
                                 // Every inserted point gets a fixed height of 2, whatever value
                                 // came in from the dialog.
-                                Pt.Height = 2d;
-                                Point3d pt = Pt.Point;
+                                Pt.TextHeight = 2d;
+                                Point3d pt = Pt.Location;
                                 // Points with no utility code, or the code "0", use the prefix
                                 // chosen in the dialog as their block type. Otherwise the utility
                                 // code itself names the block type.
@@ -504,18 +502,18 @@ namespace BraneVo
                                     // northing-then-easting order. The raw, unconverted numbers
                                     // are passed as text, while pt carries the converted and
                                     // transformed location.
-                                    importerr = PointImporter.ImportBuildingCPViaLDDecoratorAndOldStyleLocationPoints(txtFileName, "BuildingControlPoint", ref pt, ref scale_, PType_, Pt.Number, Pt.Y.ToString(), Pt.X.ToString(), Pt.Z.ToString(), Pt.PointDescription.ToUpper(), Translate_Coord_East_, Pt.Angle);
+                                    importerr = PointImporter.ImportBuildingCPViaLDDecoratorAndOldStyleLocationPoints(txtFileName, "BuildingControlPoint", ref pt, ref scale_, PType_, Pt.PointString, Pt.Northing.ToString(), Pt.Easting.ToString(), Pt.Elevation.ToString(), Pt.PointDesc.ToUpper(), Translate_Coord_East_, Pt.Angle);
                                 }
                                 else
                                 {
-                                    importerr = PointImportExport.ImportAcadBlockViaPointRecord(txtFileName, "LocationPoint", ref pt, ref scale_, PType_, Pt.Number, General, Pt.PointDescription, Translate_Coord_East_, "", Pt.Angle, "");
+                                    importerr = PointImportExport.ImportAcadBlockViaPointRecord(txtFileName, "LocationPoint", ref pt, ref scale_, PType_, Pt.PointString, General, Pt.PointDesc, Translate_Coord_East_, "", Pt.Angle, "");
                                 }
 
                                 // A failed insert is reported with a message box, and the loop
                                 // goes on with the remaining points.
                                 if (importerr != ErrorStatus.OK)
                                 {
-                                    MessageBox.Show("Error importing point " + Pt.Number + " !!!");
+                                    MessageBox.Show("Error importing point " + Pt.PointString + " !!!");
                                 }
                             }
 
@@ -564,7 +562,7 @@ namespace BraneVo
             fCompare.SecurityModule = ModuleSecurity;
 
             Autodesk.AutoCAD.DatabaseServices.UnitsValue DWGUnit = acApp.DocumentManager.MdiActiveDocument.Database.Insunits;
-            if (DWGUnit == Autodesk.AutoCAD.DatabaseServices.UnitsValue.Undefined) { DWGUnit = BlockInserter.DefaultUnitValue(); }
+            if (DWGUnit == Autodesk.AutoCAD.DatabaseServices.UnitsValue.Undefined) { DWGUnit = BlockInserter.ShowUnitsDialog(); }
             if (DWGUnit == Autodesk.AutoCAD.DatabaseServices.UnitsValue.Undefined) { return; }
             fCompare.UnitValue = (int)DWGUnit;
 
@@ -575,7 +573,7 @@ namespace BraneVo
 
 
             SelectionSet set = null;
-            set = SSF.Selections.SelectLocationPointsNoFilters(acDoc);
+            set = SelectionProvider.SelectLocationPoints(acDoc);
 
             // If the selection is null or empty, no transaction is started and the code goes
             // straight to the "no existing points" message.
@@ -593,7 +591,7 @@ namespace BraneVo
 
                             // Only blocks that GetPoint reads successfully are compared. The
                             // others are dropped without any message.
-                            if (ExistPoint.GetPoint(Point, acDoc, false))
+                            if (ExistPoint.CreateBuildingControlPointFromBlk(Point, acDoc, false))
                             {
                                 ExistingPoints.Add(ExistPoint);
                             }

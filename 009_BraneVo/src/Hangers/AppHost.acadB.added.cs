@@ -17,3 +17,9 @@ public sealed partial class AppHost
 	/// <summary>The licence level of the control-point commands (GTPS_CenterOfPts, GTPS_ImportCtrlPts).</summary>
 	public bool IsAuthorized() => Licensed("ControlPoints");
 }
+
+public sealed partial class AppHost
+{
+	/// <summary>The licence level of the point import and comparison commands (GTPS_ImportPts, GTPS_ComparePts).</summary>
+	public bool DBEnterprise() => Licensed("Enterprise");
+}

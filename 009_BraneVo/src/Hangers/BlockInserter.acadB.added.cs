@@ -87,5 +87,45 @@ namespace Hangers
 
 		/// <summary>The building level's layer, made ready; the space does not matter for layers.</summary>
 		public static ObjectId InsertLevel(Document doc, string level, ObjectId spaceId) => EnsureLayer(doc, level);
+
+		/// <summary>The layer the imported points of a prefix (or utility code) are sketched on, in the colour given.</summary>
+		public static ObjectId CreateSketchBlock(Document doc, string name, Autodesk.AutoCAD.Colors.Color color)
+		{
+			ObjectId id = EnsureLayer(doc, string.IsNullOrEmpty(name) ? "0" : name);
+			using (Transaction t = doc.TransactionManager.StartTransaction())
+			{
+				((LayerTableRecord)t.GetObject(id, OpenMode.ForWrite)).Color = color;
+				t.Commit();
+			}
+			return id;
+		}
+
+		/// <summary>Gives the attributes of the marker just placed (the current space's last entity) the text height and,
+		/// when one is given, their own layer.</summary>
+		internal static void StyleLastMarker(Document doc, double textHeight, string attributeLayer)
+		{
+			if (!string.IsNullOrEmpty(attributeLayer))
+			{
+				EnsureLayer(doc, attributeLayer);
+			}
+			using (Transaction t = doc.TransactionManager.StartTransaction())
+			{
+				var space = (BlockTableRecord)t.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForRead);
+				ObjectId last = space.Cast<ObjectId>().Last();
+				foreach (ObjectId attId in ((BlockReference)t.GetObject(last, OpenMode.ForRead)).AttributeCollection)
+				{
+					var att = (AttributeReference)t.GetObject(attId, OpenMode.ForWrite);
+					if (textHeight > 0)
+					{
+						att.Height = textHeight;
+					}
+					if (!string.IsNullOrEmpty(attributeLayer))
+					{
+						att.Layer = attributeLayer;
+					}
+				}
+				t.Commit();
+			}
+		}
 	}
 }

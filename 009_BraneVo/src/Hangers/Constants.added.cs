@@ -1,5 +1,4 @@
 using Autodesk.AutoCAD.ApplicationServices;
-using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 
@@ -18,36 +17,9 @@ namespace Hangers
 			BlockInserter.InsertColumnBlk(doc, layer, linetype);
 			ErrorStatus status = BlockInserter.InsertWithAttributes(doc, blockName, position, scale, 0, layer,
 				"POINTNUMBER", label, "DESCRIPTION", description, "POINTROLE", role, "NOTE", note);
-			if (status != ErrorStatus.OK)
+			if (status == ErrorStatus.OK)
 			{
-				return status;
-			}
-			if (!string.IsNullOrEmpty(attributeLayer))
-			{
-				BlockInserter.EnsureLayer(doc, attributeLayer);
-			}
-			using (Transaction t = doc.TransactionManager.StartTransaction())
-			{
-				// The marker just placed is the last entity of the current space.
-				var space = (BlockTableRecord)t.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForRead);
-				ObjectId last = ObjectId.Null;
-				foreach (ObjectId id in space)
-				{
-					last = id;
-				}
-				foreach (ObjectId attId in ((BlockReference)t.GetObject(last, OpenMode.ForRead)).AttributeCollection)
-				{
-					var att = (AttributeReference)t.GetObject(attId, OpenMode.ForWrite);
-					if (textHeight > 0)
-					{
-						att.Height = textHeight;
-					}
-					if (!string.IsNullOrEmpty(attributeLayer))
-					{
-						att.Layer = attributeLayer;
-					}
-				}
-				t.Commit();
+				BlockInserter.StyleLastMarker(doc, textHeight, attributeLayer);
 			}
 			return status;
 		}

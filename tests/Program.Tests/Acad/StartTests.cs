@@ -18,7 +18,7 @@ namespace Program.Tests.Acad
 
             Assert.Contains("Initialize BraneVo.GTPSCommands: done", output);
             string registered = output.Split('\n').Single(l => l.StartsWith("Registered "));
-            foreach (string name in new[] { "GTPS_AltSettingsFrm", "GTPS_SetValrelioHangerBlockHeights", "GTPS_AlignAnnotations", "GTPS_GetPts", "GTPS_AddPt", "GTPS_AddBlkInsert", "GTPS_PointPts", "GTPS_CenterOfPts", "GTPS_ImportCtrlPts", "GTPS_FindBlock" })
+            foreach (string name in new[] { "GTPS_AltSettingsFrm", "GTPS_SetValrelioHangerBlockHeights", "GTPS_AlignAnnotations", "GTPS_GetPts", "GTPS_AddPt", "GTPS_AddBlkInsert", "GTPS_PointPts", "GTPS_CenterOfPts", "GTPS_ImportCtrlPts", "GTPS_ImportPts", "GTPS_ComparePts", "GTPS_FindBlock" })
                 Assert.Contains(" " + name + ",", registered + ",");
             // The first system-variable change runs the licence branch (refused), then WSCURRENT reaches scalechange.
             Assert.Contains("licence (PreLicensed): License could not be found.", output);
@@ -29,6 +29,7 @@ namespace Program.Tests.Acad
             Assert.Contains("licence (PointPts): License could not be found.", output);
             Assert.Contains("licence (FindBlock): License could not be found.", output);
             Assert.Equal(2, output.Split(new[] { "licence (ControlPoints): License could not be found." }, System.StringSplitOptions.None).Length - 1);
+            Assert.Equal(2, output.Split(new[] { "licence (Enterprise): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Contains("Terminate BraneVo.GTPSCommands: done", output);
             Assert.Contains("Workspace=3D Modeling", File.ReadAllText(Welcome.SettingsFile));
             // The PPP file shipped beside the add-in was read at start-up and set the flat-file mode.

@@ -22,8 +22,8 @@ namespace Program.Tests.AcadB
         [Fact]
         public void ImportDialogSplitsTheFilesPointsIntoControlAndLocationPoints()
         {
-            string file = Path.Combine(Path.GetTempPath(), "ctrlpts-" + Guid.NewGuid().ToString("N") + ".csv");
-            File.WriteAllLines(file, new[] { "Number,Northing,Easting,Elevation,Description", "CP1,2000,1000,10,\"Gridline A, 1\"", "CP2,2000,1100,10,B1", "7,2050,1050,12,Slab" });
+            string folder = Path.GetTempPath(), name = "ctrlpts-" + Guid.NewGuid().ToString("N") + ".csv";
+            File.WriteAllLines(Path.Combine(folder, name), new[] { "Number,Northing,Easting,Elevation,Description", "CP1,2000,1000,10,\"Gridline A, 1\"", "CP2,2000,1100,10,B1", "7,2050,1050,12,Slab,STORM" });
             var form = (ImportDialogModel)null;
             AcadRun.OnUiThread(() =>
             {
@@ -33,9 +33,10 @@ namespace Program.Tests.AcadB
                     while (step(false).Match(e => true, s => s.Item1 >= s.Item2) == false) { }
                     return Task.FromResult(false);
                 });
+                form.FolderList.AddRange(new[] { "", folder });
                 acad::Stubs.AutoCAD.HostScript.Lines = new Queue<string>(new[]
                 {
-                    "> textBoxFile=" + file, "> click buttonLoad", "> dataGridView1[0,0]=true", "> dataGridView1[1,0]=true",
+                    "> comboBoxFolder=" + folder, "> textBoxFile=" + name, "> click buttonLoad", "> dataGridView1[0,0]=true", "> dataGridView1[1,0]=true",
                     "> textBoxLevel=Level 2", "> comboBoxUnits=Feet", "> click buttonOK"
                 });
                 global::Stubs.Hosts.DialogDriver.Attach(acad::Stubs.AutoCAD.HostScript.Lines, s => { });
@@ -46,8 +47,10 @@ namespace Program.Tests.AcadB
             Assert.Equal(new Point3d(1000, 2000, 10), form.CtrlPts[0].Location);
             Assert.Equal("Gridline A, 1", form.CtrlPts[0].PointDesc);
             Assert.Equal(7, form.LocPts.Single().PointNumber);
+            Assert.Equal("STORM", form.LocPts.Single().UtilityCode);
+            Assert.Equal(3, form.importPoints.Count);
             Assert.Equal("Level 2", form.XStrIn);
-            Assert.Equal(1, form.Units);
+            Assert.Equal(1, form.selectedUnit);
         }
 
         [Fact]

@@ -11,3 +11,15 @@ namespace DRADATOR.Model
 		public void setRadius(double value) => radius = value;
 	}
 }
+
+namespace DRADATOR.Model
+{
+	public partial class BuildingControlPoint
+	{
+		/// <summary>The utility code the point was shot with (its layer when imported); empty for none.</summary>
+		public string UtilityCode = "";
+
+		/// <summary>The marker's rotation in degrees.</summary>
+		public double Angle;
+	}
+}
