@@ -44,7 +44,7 @@ namespace Hangers
 	internal static class LocationCountReader { public static double Read(LocationPoint lp) => lp.PointNumber; }
 
 	/// <summary>The block references of the drawing (null when there are none).</summary>
-	public static class SelectionProvider
+	public static partial class SelectionProvider
 	{
 		public static SelectionSet Select(Document doc)
 		{

@@ -1,0 +1,25 @@
+namespace Hangers;
+
+public sealed partial class AppHost
+{
+	/// <summary>The licence level of the block-marking command (GTPS_FindBlock).</summary>
+	public bool IsLicensed() => Licensed("FindBlock");
+}
+
+public sealed partial class AppHost
+{
+	/// <summary>The licence level of the command placing markers on drawing points (GTPS_PointPts).</summary>
+	public bool dbe() => Licensed("PointPts");
+}
+
+public sealed partial class AppHost
+{
+	/// <summary>The licence level of the control-point commands (GTPS_CenterOfPts, GTPS_ImportCtrlPts) and the offset-point command.</summary>
+	public bool IsAuthorized() => Licensed("Authorized");
+}
+
+public sealed partial class AppHost
+{
+	/// <summary>The licence level of the point import and comparison commands (GTPS_ImportPts, GTPS_ComparePts).</summary>
+	public bool DBEnterprise() => Licensed("Enterprise");
+}

@@ -1,8 +1,0 @@
-namespace Hangers
-{
-	public sealed partial class AppHost
-	{
-		/// <summary>The licence level of the offset-point command.</summary>
-		public bool IsAuthorized() => Licensed("Authorized");
-	}
-}
