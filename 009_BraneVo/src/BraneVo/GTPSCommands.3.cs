@@ -29,7 +29,7 @@ namespace BraneVo
             // Stops before any drawing data is read or written when the module is not authorized.
             if (!ModuleSecurity.IsAuthorized()) return;
 
-            string regroot = DocumentHelper.GetRootKey(curDoc_);
+            string regroot = DocumentHelper.GetName(curDoc_);
             // The path is cut down to six parts, normalized, and given a trailing backslash,
             // because it is later passed as the folder that InsertBlock loads the "LocationPoint"
             // block from.
@@ -47,104 +47,104 @@ namespace BraneVo
             BlockDataReader ao = new BlockDataReader(curDoc_);
             // The saved per-trade counters are shown as strings in the form fields. A trade with
             // no saved counter keeps the form's default value.
-            Dictionary<string, int> oDtimerVars = ao.GetCounters();
+            Dictionary<string, int> oDtimerVars = ao.ReadIntValues();
 
             if (oDtimerVars.Count > 0)
             {
-                if (oDtimerVars.ContainsKey(BlockDataReader.DuctCount))
+                if (oDtimerVars.ContainsKey(BlockDataReader.DuctCountKey))
                 {
-                    s.Spacing = oDtimerVars[BlockDataReader.DuctCount].ToString();
+                    s.Spacing = oDtimerVars[BlockDataReader.DuctCountKey].ToString();
                 }
-                if (oDtimerVars.ContainsKey(BlockDataReader.PipeCount))
+                if (oDtimerVars.ContainsKey(BlockDataReader.PipeCountKey))
                 {
-                    s.Elevation = oDtimerVars[BlockDataReader.PipeCount].ToString();
+                    s.Elevation = oDtimerVars[BlockDataReader.PipeCountKey].ToString();
                 }
-                if (oDtimerVars.ContainsKey(BlockDataReader.SleeveCount))
+                if (oDtimerVars.ContainsKey(BlockDataReader.SleeveCountKey))
                 {
-                    s.RodLength = oDtimerVars[BlockDataReader.SleeveCount].ToString();
+                    s.RodLength = oDtimerVars[BlockDataReader.SleeveCountKey].ToString();
                 }
-                if (oDtimerVars.ContainsKey(BlockDataReader.WallCount))
+                if (oDtimerVars.ContainsKey(BlockDataReader.WallCountKey))
                 {
-                    s.ClampType = oDtimerVars[BlockDataReader.WallCount].ToString();
+                    s.ClampType = oDtimerVars[BlockDataReader.WallCountKey].ToString();
                 }
-                if (oDtimerVars.ContainsKey(BlockDataReader.ElecCount))
+                if (oDtimerVars.ContainsKey(BlockDataReader.ElecCountKey))
                 {
-                    s.LoadRating = oDtimerVars[BlockDataReader.ElecCount].ToString();
+                    s.LoadRating = oDtimerVars[BlockDataReader.ElecCountKey].ToString();
                 }
-                if (oDtimerVars.ContainsKey(BlockDataReader.HangerCount))
+                if (oDtimerVars.ContainsKey(BlockDataReader.HangerCountKey))
                 {
-                    s.Notes = oDtimerVars[BlockDataReader.HangerCount].ToString();
+                    s.Notes = oDtimerVars[BlockDataReader.HangerCountKey].ToString();
                 }
             }
 
             // These reset and set calls run before the system variables are read on the next line,
             // so the form shows values as they stand after the reset.
-            ao.ResetTimerVar();
-            ao.SetBaseVariables();
-            ao.SetWorkingVariables();
-            ao.SetTimerVariables();
-            ao.ResetWorkingVar();
-            ao.ResetSystemVariables();
-            Dictionary<string, string> oSvars = ao.GetSystemVariable();
+            ao.LoadDuctLayers();
+            ao.LoadPipeLayers();
+            ao.LoadSleeveLayers();
+            ao.LoadWallLayers();
+            ao.LoadElecLayers();
+            ao.LoadHangerSizes();
+            Dictionary<string, string> oSvars = ao.ReadStringValues();
 
             if (oSvars.Count > 0)
             {
-                if (oSvars.ContainsKey(BlockDataReader.DuctStatus))
+                if (oSvars.ContainsKey(BlockDataReader.DuctLayerKey))
                 {
-                    s.Supplier = Convert.ToString(oSvars[BlockDataReader.DuctStatus]);
+                    s.Supplier = Convert.ToString(oSvars[BlockDataReader.DuctLayerKey]);
                 }
-                if (oSvars.ContainsKey(BlockDataReader.PipeStatus))
+                if (oSvars.ContainsKey(BlockDataReader.PipeLayerKey))
                 {
-                    s.Model = Convert.ToString(oSvars[BlockDataReader.PipeStatus]);
+                    s.Model = Convert.ToString(oSvars[BlockDataReader.PipeLayerKey]);
                 }
-                if (oSvars.ContainsKey(BlockDataReader.SleeveStatus))
+                if (oSvars.ContainsKey(BlockDataReader.SleeveLayerKey))
                 {
-                    s.Finish = Convert.ToString(oSvars[BlockDataReader.SleeveStatus]);
+                    s.Finish = Convert.ToString(oSvars[BlockDataReader.SleeveLayerKey]);
                 }
-                if (oSvars.ContainsKey(BlockDataReader.WallStatus))
+                if (oSvars.ContainsKey(BlockDataReader.WallLayerKey))
                 {
-                    s.Coating = Convert.ToString(oSvars[BlockDataReader.WallStatus]);
+                    s.Coating = Convert.ToString(oSvars[BlockDataReader.WallLayerKey]);
                 }
-                if (oSvars.ContainsKey(BlockDataReader.ElecStatus))
+                if (oSvars.ContainsKey(BlockDataReader.ElecLayerKey))
                 {
-                    s.Orientation = Convert.ToString(oSvars[BlockDataReader.ElecStatus]);
+                    s.Orientation = Convert.ToString(oSvars[BlockDataReader.ElecLayerKey]);
                 }
-                if (oSvars.ContainsKey(BlockDataReader.HangerLayer))
+                if (oSvars.ContainsKey(BlockDataReader.HangerLayerKey))
                 {
-                    s.Mount = Convert.ToString(oSvars[BlockDataReader.HangerLayer]);
+                    s.Mount = Convert.ToString(oSvars[BlockDataReader.HangerLayerKey]);
                 }
             }
 
             // Each list combines the values saved in the drawing with any extra values read from
             // the active document. Duplicates between the two sources are not removed here.
-            s.Services.AddRange(ao.SleeveStatusList);
+            s.Services.AddRange(ao.SleeveLayers);
             if (DocumentAttributeReader.Read(Application.DocumentManager.MdiActiveDocument) != null)
             {
                 s.Services.AddRange(ValueConverter.ToStringList(DocumentAttributeReader.Read(Application.DocumentManager.MdiActiveDocument)));
             }
-            s.Finishes.AddRange(ao.WallStatusList);
+            s.Finishes.AddRange(ao.WallLayers);
             if (SharedInstance135.Read(Application.DocumentManager.MdiActiveDocument) != null)
             {
                 s.Finishes.AddRange(ValueConverter.ToStringList(SharedInstance135.Read(Application.DocumentManager.MdiActiveDocument)));
             }
-            s.Sizes.AddRange(ao.PipeStatusList);
+            s.Sizes.AddRange(ao.PipeLayers);
             if (AlternateResolver.Resolve(Application.DocumentManager.MdiActiveDocument) != null)
             {
                 s.Sizes.AddRange(ValueConverter.ToStringList(AlternateResolver.Resolve(Application.DocumentManager.MdiActiveDocument)));
             }
-            s.Materials.AddRange(ao.DuctStatusList);
+            s.Materials.AddRange(ao.DuctLayers);
             if (QuaternaryFieldFinder.Find(Application.DocumentManager.MdiActiveDocument) != null)
             {
                 s.Materials.AddRange(ValueConverter.ToStringList(QuaternaryFieldFinder.Find(Application.DocumentManager.MdiActiveDocument)));
             }
-            s.Coatings.AddRange(ao.ElecStatusList);
+            s.Coatings.AddRange(ao.ElecLayers);
             if (SharedInstance015.Read(Application.DocumentManager.MdiActiveDocument) != null)
             {
                 s.Coatings.AddRange(ValueConverter.ToStringList(SharedInstance015.Read(Application.DocumentManager.MdiActiveDocument)));
             }
             // The hanger rod list is not sorted, unlike the other lists, so it keeps the order it
             // was saved in.
-            s.Orientations.AddRange(ao.HangerRodList);
+            s.Orientations.AddRange(ao.HangerSizes);
             s.Materials.Sort();
             s.Sizes.Sort();
             s.Services.Sort();
@@ -153,32 +153,32 @@ namespace BraneVo
 
             // A structure entry is read back as a string TypedValue. A missing entry ends up as
             // whatever Convert.ToString makes of its Value.
-            TypedValue tt = ao.GetValue(BlockDataReader.DuctStructure, TypeCode.String);
+            TypedValue tt = ao.ReadValue(BlockDataReader.DuctLocationKey, TypeCode.String);
             s.AnchorType = Convert.ToString(tt.Value);
-            tt = ao.GetValue(BlockDataReader.PipeStructure, TypeCode.String);
+            tt = ao.ReadValue(BlockDataReader.PipeLocationKey, TypeCode.String);
             s.Zone = Convert.ToString(tt.Value);
-            tt = ao.GetValue(BlockDataReader.SleeveStructure, TypeCode.String);
+            tt = ao.ReadValue(BlockDataReader.SleeveLocationKey, TypeCode.String);
             s.Level = Convert.ToString(tt.Value);
-            tt = ao.GetValue(BlockDataReader.WallStructure, TypeCode.String);
+            tt = ao.ReadValue(BlockDataReader.WallLocationKey, TypeCode.String);
             s.Room = Convert.ToString(tt.Value);
-            tt = ao.GetValue(BlockDataReader.HangerStructure, TypeCode.String);
+            tt = ao.ReadValue(BlockDataReader.HangerLocationKey, TypeCode.String);
             s.Comment = Convert.ToString(tt.Value);
-            tt = ao.GetValue(BlockDataReader.ElecStructure, TypeCode.String);
+            tt = ao.ReadValue(BlockDataReader.ElecLocationKey, TypeCode.String);
             s.Reference = Convert.ToString(tt.Value);
 
             // The point scale and elevation are saved as doubles and shown as text. They are
             // parsed back from that text after the dialog closes.
-            Dictionary<string, double> attrData = ao.GetAttributeData();
+            Dictionary<string, double> attrData = ao.ReadDoubleValues();
 
             if (attrData.Count > 0)
             {
-                if (attrData.ContainsKey(BlockDataReader.PointScale))
+                if (attrData.ContainsKey(BlockDataReader.SizeKey))
                 {
-                    s.Material = attrData[BlockDataReader.PointScale].ToString();
+                    s.Material = attrData[BlockDataReader.SizeKey].ToString();
                 }
-                if (attrData.ContainsKey(BlockDataReader.PointElevation))
+                if (attrData.ContainsKey(BlockDataReader.LengthKey))
                 {
-                    s.HangerType = attrData[BlockDataReader.PointElevation].ToString();
+                    s.HangerType = attrData[BlockDataReader.LengthKey].ToString();
                 }
             }
 
@@ -214,120 +214,121 @@ namespace BraneVo
                 case MEPsystem.DUCT:
                     if (!string.IsNullOrEmpty(s.Supplier))
                     {
-                        ao.StatusValues[BlockDataReader.DuctStatus] = s.Supplier;
-                        if (!ao.DuctStatusList.Contains(s.Supplier))
+                        ao.StringValues[BlockDataReader.DuctLayerKey] = s.Supplier;
+                        if (!ao.DuctLayers.Contains(s.Supplier))
                         {
-                            ao.DuctStatusList.Add(s.Supplier);
-                            ao.TypeLists[BlockDataReader.DuctTypes] = ao.DuctStatusList;
+                            ao.DuctLayers.Add(s.Supplier);
+                            ao.LayerLists[BlockDataReader.DuctLayersKey] = ao.DuctLayers;
                         }
                     }
                     if (!string.IsNullOrEmpty(s.Location))
                     {
-                        ao.SetValue(BlockDataReader.DuctStructure, new TypedValue(18, Convert.ToString(s.Location)));
+                        ao.WriteValue(BlockDataReader.DuctLocationKey, new TypedValue(18, Convert.ToString(s.Location)));
                         // The duplicate check and the Add use the structure field the form showed,
                         // not s.Location, which is the value just saved.
-                        if (!ao.DuctStructureList.Contains(s.AnchorType))
+                        if (!ao.DuctFloors.Contains(s.AnchorType))
                         {
-                            ao.DuctStructureList.Add(s.AnchorType);
-                            ao.StructureLists[BlockDataReader.DuctStructures] = ao.DuctStructureList;
+                            ao.DuctFloors.Add(s.AnchorType);
+                            ao.FloorLists[BlockDataReader.DuctFloorsKey] = ao.DuctFloors;
                         }
                     }
                     break;
                 case MEPsystem.PIPE:
                     if (!string.IsNullOrEmpty(s.Model))
                     {
-                        ao.StatusValues[BlockDataReader.PipeStatus] = s.Model;
-                        if (!ao.PipeStatusList.Contains(s.Model))
+                        ao.StringValues[BlockDataReader.PipeLayerKey] = s.Model;
+                        if (!ao.PipeLayers.Contains(s.Model))
                         {
-                            ao.PipeStatusList.Add(s.Model);
-                            ao.TypeLists[BlockDataReader.PipeTypes] = ao.PipeStatusList;
+                            ao.PipeLayers.Add(s.Model);
+                            ao.LayerLists[BlockDataReader.PipeLayersKey] = ao.PipeLayers;
                         }
                     }
                     if (!string.IsNullOrEmpty(s.Location))
                     {
-                        ao.SetValue(BlockDataReader.PipeStructure, new TypedValue(18, Convert.ToString(s.Location)));
-                        if (!ao.PipeStructureList.Contains(s.Zone))
+                        ao.WriteValue(BlockDataReader.PipeLocationKey, new TypedValue(18, Convert.ToString(s.Location)));
+                        if (!ao.PipeFloors.Contains(s.Zone))
                         {
-                            ao.PipeStructureList.Add(s.Zone);
-                            ao.StructureLists[BlockDataReader.PipeStructures] = ao.PipeStructureList;
+                            ao.PipeFloors.Add(s.Zone);
+                            ao.FloorLists[BlockDataReader.PipeFloorsKey] = ao.PipeFloors;
                         }
                     }
                     break;
                 case MEPsystem.SLEEVE:
                     if (!string.IsNullOrEmpty(s.Finish))
                     {
-                        ao.StatusValues[BlockDataReader.SleeveStatus] = s.Finish;
-                        if (!ao.SleeveStatusList.Contains(s.Finish))
+                        ao.StringValues[BlockDataReader.SleeveLayerKey] = s.Finish;
+                        if (!ao.SleeveLayers.Contains(s.Finish))
                         {
-                            ao.SleeveStatusList.Add(s.Finish);
-                            ao.TypeLists[BlockDataReader.SleeveTypes] = ao.SleeveStatusList;
+                            ao.SleeveLayers.Add(s.Finish);
+                            ao.LayerLists[BlockDataReader.SleeveLayersKey] = ao.SleeveLayers;
                         }
                     }
                     if (!string.IsNullOrEmpty(s.Location))
                     {
-                        ao.SetValue(BlockDataReader.SleeveStructure, new TypedValue(18, Convert.ToString(s.Location)));
-                        if (!ao.SleeveStructureList.Contains(s.Level))
+                        ao.WriteValue(BlockDataReader.SleeveLocationKey, new TypedValue(18, Convert.ToString(s.Location)));
+                        if (!ao.SleeveFloors.Contains(s.Level))
                         {
-                            ao.SleeveStructureList.Add(s.Level);
-                            ao.StructureLists[BlockDataReader.SleeveStructures] = ao.SleeveStructureList;
+                            ao.SleeveFloors.Add(s.Level);
+                            ao.FloorLists[BlockDataReader.SleeveFloorsKey] = ao.SleeveFloors;
                         }
                     }
                     break;
                 case MEPsystem.WALL:
                     if (!string.IsNullOrEmpty(s.Coating))
                     {
-                        ao.StatusValues[BlockDataReader.WallStatus] = s.Coating;
-                        if (!ao.WallStatusList.Contains(s.Coating))
+                        ao.StringValues[BlockDataReader.WallLayerKey] = s.Coating;
+                        if (!ao.WallLayers.Contains(s.Coating))
                         {
-                            ao.WallStatusList.Add(s.Coating);
-                            ao.TypeLists[BlockDataReader.WallTypes] = ao.WallStatusList;
+                            ao.WallLayers.Add(s.Coating);
+                            ao.LayerLists[BlockDataReader.WallLayersKey] = ao.WallLayers;
                         }
                     }
                     if (!string.IsNullOrEmpty(s.Location))
                     {
-                        ao.SetValue(BlockDataReader.WallStructure, new TypedValue(18, Convert.ToString(s.Location)));
-                        if (!ao.WallStructureList.Contains(s.Room))
+                        ao.WriteValue(BlockDataReader.WallLocationKey, new TypedValue(18, Convert.ToString(s.Location)));
+                        if (!ao.WallFloors.Contains(s.Room))
                         {
-                            ao.WallStructureList.Add(s.Room);
-                            ao.StructureLists[BlockDataReader.WallStructures] = ao.WallStructureList;
+                            ao.WallFloors.Add(s.Room);
+                            ao.FloorLists[BlockDataReader.WallFloorsKey] = ao.WallFloors;
                         }
                     }
                     break;
                 case MEPsystem.ELEC:
                     if (!string.IsNullOrEmpty(s.Orientation))
                     {
-                        ao.StatusValues[BlockDataReader.ElecStatus] = s.Orientation;
-                        if (!ao.ElecStatusList.Contains(s.Orientation))
+                        ao.StringValues[BlockDataReader.ElecLayerKey] = s.Orientation;
+                        if (!ao.ElecLayers.Contains(s.Orientation))
                         {
-                            ao.ElecStatusList.Add(s.Orientation);
-                            ao.TypeLists[BlockDataReader.ElecTypes] = ao.ElecStatusList;
+                            ao.ElecLayers.Add(s.Orientation);
+                            ao.LayerLists[BlockDataReader.ElecLayersKey] = ao.ElecLayers;
                         }
                     }
                     if (!string.IsNullOrEmpty(s.Location))
                     {
-                        ao.SetValue(BlockDataReader.ElecStructure, new TypedValue(18, Convert.ToString(s.Location)));
-                        if (!ao.ElecStructureList.Contains(s.Reference))
+                        ao.WriteValue(BlockDataReader.ElecLocationKey, new TypedValue(18, Convert.ToString(s.Location)));
+                        if (!ao.ElecFloors.Contains(s.Reference))
                         {
-                            ao.ElecStructureList.Add(s.Reference);
-                            ao.StructureLists[BlockDataReader.ElecStructures] = ao.ElecStructureList;
+                            ao.ElecFloors.Add(s.Reference);
+                            ao.FloorLists[BlockDataReader.ElecFloorsKey] = ao.ElecFloors;
                         }
                     }
                     break;
                 case MEPsystem.HANGER:
                     // Hanger overwrites its rod list and layer outright, with no duplicate check,
                     // and saves a location only when one is given.
-                    ao.TypeLists[BlockDataReader.HangerRods] = s.Orientations;
-                    ao.StatusValues[BlockDataReader.HangerLayer] = s.Mount;
-                    if (!string.IsNullOrEmpty(s.Location)) ao.SetValue(BlockDataReader.HangerStructure, new TypedValue(18, Convert.ToString(s.Location)));
+                    ao.LayerLists[BlockDataReader.HangerSizesKey] = s.Orientations;
+                    ao.StringValues[BlockDataReader.HangerLayerKey] = s.Mount;
+                    if (!string.IsNullOrEmpty(s.Location)) ao.WriteValue(BlockDataReader.HangerLocationKey, new TypedValue(18, Convert.ToString(s.Location)));
                     break;
             }
-            // The saved data is deleted and then rewritten from the edited lists and values in ao.
-            ao.DeleteDatas();
-            ao.SetInitData();
+            // The edited values and lists in ao are saved back to the drawing.
+            ao.SaveStringValues();
+            ao.SaveLayerLists();
+            ao.SaveFloorLists();
 
             // Makes sure the marker block's record is present in the current space before any
             // insert.
-            BlockInserter.GetBlockRecord(curDoc_, p0.Name, Application.DocumentManager.MdiActiveDocument.Database.CurrentSpaceId);
+            BlockInserter.ImportBlock(curDoc_, p0.LocationPointName, Application.DocumentManager.MdiActiveDocument.Database.CurrentSpaceId);
 
             int ScaleCounter = (int)_mScaleNum;
 
@@ -339,9 +340,9 @@ namespace BraneVo
             double elevationValue = 0;
             DoubleParser.TryParse(s.HangerType, ref elevationValue);
             p0.Elevation = elevationValue;
-            ao.AttributeValues[BlockDataReader.PointScale] = scaleValue;
-            ao.AttributeValues[BlockDataReader.PointElevation] = elevationValue;
-            ao.SetAttributeData();
+            ao.DoubleValues[BlockDataReader.SizeKey] = scaleValue;
+            ao.DoubleValues[BlockDataReader.LengthKey] = elevationValue;
+            ao.SaveDoubleValues();
 
             // IsCancelled is used here as the "include offset points" choice from the form.
             bool includeOffsets = s.IsCancelled;
@@ -371,7 +372,7 @@ namespace BraneVo
                         List<string> offsetKeys = new List<string>(offsetNames);
                         for (int i = 0; i < offsetKeys.Count; i++)
                         {
-                            offsetKeys[i] = ExtensionXmlChecker.Format(offsetKeys[i]);
+                            offsetKeys[i] = ExtensionXmlChecker.Apply(offsetKeys[i]);
                         }
                         offsetNames.Sort();
                         OffsetPointsDialog offsetDialog = new OffsetPointsDialog(curDoc_);
@@ -426,7 +427,7 @@ namespace BraneVo
 
             // Choice indices are tied to the typeChoice order: 0 is bottom center and 1 is top
             // center, and these skip the elevation filter below. -1 means the user cancelled.
-            int getType = BlockSelectionDialogRunner.ShowChoice("What would you like to mark on the selected objects?", "Mark selection", typeChoice);
+            int getType = BlockSelectionDialogRunner.ChooseOption("What would you like to mark on the selected objects?", "Mark selection", typeChoice);
             if (getType == -1)
             {
                 initLockDoc.Dispose();
@@ -441,7 +442,7 @@ namespace BraneVo
             // only applies to the other modes. Cancelling the filter counts as "All".
             if (getType != 0 && getType != 1)
             {
-                getElevation = BlockSelectionDialogRunner.ShowChoice("Would you like to mark only top or bottom points on the selected objects?", "Elevation filter", elevationChoice);
+                getElevation = BlockSelectionDialogRunner.ChooseOption("Would you like to mark only top or bottom points on the selected objects?", "Elevation filter", elevationChoice);
                 if (getElevation == -1) getElevation = 0;
             }
 
@@ -631,7 +632,7 @@ namespace BraneVo
                             }
                         }
 
-                        string sRCSName = p0.Label;
+                        string sRCSName = p0.SystemDesc;
 
                         string MatchHatch = string.Empty;
                         double MatchAngle = 0;
@@ -671,11 +672,11 @@ namespace BraneVo
                         }
                         foreach (Point3d item in pts)
                         {
-                            p0.Position = item;
+                            p0.Location = item;
                             // The comparison is exact Point3d equality, with no tolerance. Every
                             // point placed is added, so the same spot is not marked twice in this
                             // run.
-                            if (!markedPoints.Contains(p0.Position))
+                            if (!markedPoints.Contains(p0.Location))
                             {
                                 if (string.Equals(MatchHatch.ToUpper(), "MAPS_SOLID") && FeatureContextChecker.IsEnabled(Application.DocumentManager.MdiActiveDocument) && MatchAngle != 0)
                                 {
@@ -686,24 +687,24 @@ namespace BraneVo
                                     int countCheckID = scalesCheck.IndexOf(MatchAngle);
                                     if (countCheckID != -1)
                                     {
-                                        p0.Number = MatchAngle + (countCheck[countCheckID] / 10.0);
+                                        p0.PointNumber = MatchAngle + (countCheck[countCheckID] / 10.0);
                                         countCheck[countCheckID] = countCheck[countCheckID] + 1;
                                     }
                                     else
                                     {
-                                        p0.Number = MatchAngle;
+                                        p0.PointNumber = MatchAngle;
                                         scalesCheck.Add(MatchAngle);
                                         countCheck.Add(1);
                                     }
                                 }
-                                else p0.Number = ScaleCounter;
+                                else p0.PointNumber = ScaleCounter;
 
-                                Point3d insertPoint = p0.Position;
+                                Point3d insertPoint = p0.Location;
                                 Scale3d insertScale = p0.Scale;
                                 // A failed insert ends the command right away. The open
                                 // transaction is disposed by the finally block, and counters and
                                 // logs are not saved.
-                                if (SharedInstance278.InsertBlock(path, "LocationPoint", ref insertPoint, ref insertScale, p0.Name, p0.Description, p0.Code, sRCSName, p0.Layer, "", p0.Linetype, id.Handle.ToString()) != ErrorStatus.OK)
+                                if (SharedInstance278.InsertLocationPoint(path, "LocationPoint", ref insertPoint, ref insertScale, p0.LocationPointName, p0.PointString, p0.PointDesc, sRCSName, p0.Layer, "", p0.Role, id.Handle.ToString()) != ErrorStatus.OK)
                                 {
                                     curDoc_.Editor.WriteMessage("\nError inserting LocationPoint block !!!");
                                     initLockDoc.Dispose();
@@ -727,7 +728,7 @@ namespace BraneVo
                                         // Its description gets "." and the offset index, and it
                                         // carries no source handle.
                                         Point3d m1 = insertPoint + new Vector3d(0.0, 0.0, 1.0) * dataScale;
-                                        SharedInstance278.InsertBlock(path, "LocationPoint", ref m1, ref insertScale, p0.Name, p0.Description + "." + currrentiD.ToString(), p0.Code, dataAngle, p0.Layer, "", p0.Linetype, "");
+                                        SharedInstance278.InsertLocationPoint(path, "LocationPoint", ref m1, ref insertScale, p0.LocationPointName, p0.PointString + "." + currrentiD.ToString(), p0.PointDesc, dataAngle, p0.Layer, "", p0.Role, "");
                                     }
                                 }
                                 // The counter moves forward only for markers numbered by the
@@ -735,11 +736,11 @@ namespace BraneVo
                                 // as it was.
                                 if (!string.Equals(MatchHatch.ToUpper(), "MAPS_SOLID") || !FeatureContextChecker.IsEnabled(Application.DocumentManager.MdiActiveDocument) || MatchAngle == 0)
                                 {
-                                    ScaleCounter = (int)p0.Number;
+                                    ScaleCounter = (int)p0.PointNumber;
                                     ScaleCounter++;
                                 }
 
-                                markedPoints.Add(p0.Position);
+                                markedPoints.Add(p0.Location);
                             }
                         }
                     }
@@ -759,26 +760,26 @@ namespace BraneVo
             switch (s.SystemType)
             {
                 case MEPsystem.DUCT:
-                    ao.CounterValues[BlockDataReader.DuctCount] = ScaleCounter;
+                    ao.IntValues[BlockDataReader.DuctCountKey] = ScaleCounter;
                     break;
                 case MEPsystem.PIPE:
-                    ao.CounterValues[BlockDataReader.PipeCount] = ScaleCounter;
+                    ao.IntValues[BlockDataReader.PipeCountKey] = ScaleCounter;
                     break;
                 case MEPsystem.SLEEVE:
-                    ao.CounterValues[BlockDataReader.SleeveCount] = ScaleCounter;
+                    ao.IntValues[BlockDataReader.SleeveCountKey] = ScaleCounter;
                     break;
                 case MEPsystem.NONE:
-                    ao.CounterValues[BlockDataReader.PointCount] = ScaleCounter;
+                    ao.IntValues[BlockDataReader.PointCountKey] = ScaleCounter;
                     break;
                 case MEPsystem.WALL:
-                    ao.CounterValues[BlockDataReader.WallCount] = ScaleCounter;
+                    ao.IntValues[BlockDataReader.WallCountKey] = ScaleCounter;
                     break;
                 case MEPsystem.ELEC:
-                    ao.CounterValues[BlockDataReader.ElecCount] = ScaleCounter;
+                    ao.IntValues[BlockDataReader.ElecCountKey] = ScaleCounter;
                     break;
             }
 
-            ao.AddSystemLog();
+            ao.SaveIntValues();
             initLockDoc.Dispose();
             return;
         }

@@ -1,0 +1,17 @@
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+
+namespace Hangers
+{
+	/// <summary>Selections of the drawing's block references.</summary>
+	public static partial class SelectionProvider
+	{
+		/// <summary>Every block reference of the drawing; null when there is none.</summary>
+		public static SelectionSet GetSelectionSet(Document doc)
+		{
+			PromptSelectionResult r = doc.Editor.SelectAll(new SelectionFilter(new[] { new TypedValue((int)DxfCode.Start, "INSERT") }));
+			return r.Status == PromptStatus.OK ? r.Value : null;
+		}
+	}
+}
