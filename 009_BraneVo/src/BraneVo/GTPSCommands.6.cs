@@ -66,60 +66,60 @@ namespace BraneVo
             int hangMax = 0;
 
             BlockDataReader dataset = new BlockDataReader(curDoc_);
-            Dictionary<string, int> systemLineWeights = dataset.GetPointCounts();
+            Dictionary<string, int> systemLineWeights = dataset.ReadIntValues();
 
             // Each stored counter is loaded into its own form field. The form's field names do not
             // follow the system names; the duct counter goes into Spacing, the pipe counter into
             // Elevation, and so on.
             if (systemLineWeights.Count > 0)
             {
-                if (systemLineWeights.ContainsKey(BlockDataReader.DuctKey))
+                if (systemLineWeights.ContainsKey(BlockDataReader.DuctCountKey))
                 {
-                    pubSettings.Spacing = systemLineWeights[BlockDataReader.DuctKey].ToString();
-                    ductMax = systemLineWeights[BlockDataReader.DuctKey];
+                    pubSettings.Spacing = systemLineWeights[BlockDataReader.DuctCountKey].ToString();
+                    ductMax = systemLineWeights[BlockDataReader.DuctCountKey];
                 }
 
-                if (systemLineWeights.ContainsKey(BlockDataReader.PipeKey))
+                if (systemLineWeights.ContainsKey(BlockDataReader.PipeCountKey))
                 {
-                    pubSettings.Elevation = systemLineWeights[BlockDataReader.PipeKey].ToString();
-                    pipeMax = systemLineWeights[BlockDataReader.PipeKey];
+                    pubSettings.Elevation = systemLineWeights[BlockDataReader.PipeCountKey].ToString();
+                    pipeMax = systemLineWeights[BlockDataReader.PipeCountKey];
                 }
 
-                if (systemLineWeights.ContainsKey(BlockDataReader.SleeveKey))
+                if (systemLineWeights.ContainsKey(BlockDataReader.SleeveCountKey))
                 {
-                    pubSettings.RodLength = systemLineWeights[BlockDataReader.SleeveKey].ToString();
-                    slvMax = systemLineWeights[BlockDataReader.SleeveKey];
+                    pubSettings.RodLength = systemLineWeights[BlockDataReader.SleeveCountKey].ToString();
+                    slvMax = systemLineWeights[BlockDataReader.SleeveCountKey];
                 }
 
-                if (systemLineWeights.ContainsKey(BlockDataReader.WallKey))
+                if (systemLineWeights.ContainsKey(BlockDataReader.WallCountKey))
                 {
-                    pubSettings.ClampType = systemLineWeights[BlockDataReader.WallKey].ToString();
-                    wallMax = systemLineWeights[BlockDataReader.WallKey];
+                    pubSettings.ClampType = systemLineWeights[BlockDataReader.WallCountKey].ToString();
+                    wallMax = systemLineWeights[BlockDataReader.WallCountKey];
                 }
 
-                if (systemLineWeights.ContainsKey(BlockDataReader.ElecKey))
+                if (systemLineWeights.ContainsKey(BlockDataReader.ElecCountKey))
                 {
-                    pubSettings.LoadRating = systemLineWeights[BlockDataReader.ElecKey].ToString();
-                    elecMax = systemLineWeights[BlockDataReader.ElecKey];
+                    pubSettings.LoadRating = systemLineWeights[BlockDataReader.ElecCountKey].ToString();
+                    elecMax = systemLineWeights[BlockDataReader.ElecCountKey];
                 }
 
-                if (systemLineWeights.ContainsKey(BlockDataReader.HangerKey))
+                if (systemLineWeights.ContainsKey(BlockDataReader.HangerCountKey))
                 {
-                    pubSettings.Notes = systemLineWeights[BlockDataReader.HangerKey].ToString();
-                    hangMax = systemLineWeights[BlockDataReader.HangerKey];
+                    pubSettings.Notes = systemLineWeights[BlockDataReader.HangerCountKey].ToString();
+                    hangMax = systemLineWeights[BlockDataReader.HangerCountKey];
                 }
             }
 
             // The per-system layer lists have to be loaded before they are added to the form lists
             // below.
-            dataset.LoadDuctData();
-            dataset.LoadPipeData();
-            dataset.LoadSleeveData();
-            dataset.LoadWallData();
-            dataset.LoadElecData();
-            dataset.LoadHangerData();
+            dataset.LoadDuctLayers();
+            dataset.LoadPipeLayers();
+            dataset.LoadSleeveLayers();
+            dataset.LoadWallLayers();
+            dataset.LoadElecLayers();
+            dataset.LoadHangerSizes();
 
-            Dictionary<string, string> layerMappings = dataset.GetLayerSettings();
+            Dictionary<string, string> layerMappings = dataset.ReadStringValues();
 
             if (layerMappings.Count > 0)
             {
@@ -157,34 +157,34 @@ namespace BraneVo
             // Each form list is made up of the stored layer list plus any values read from the
             // drawing. Each reader is called twice, once as a null check and once to read the
             // values.
-            pubSettings.Services.AddRange(dataset.SleeveLayerList);
+            pubSettings.Services.AddRange(dataset.SleeveLayers);
             if (DocumentAttributeReader.Read(Application.DocumentManager.MdiActiveDocument) != null)
             {
                 pubSettings.Services.AddRange(ValueConverter.ToStringList(DocumentAttributeReader.Read(Application.DocumentManager.MdiActiveDocument)));
             }
-            pubSettings.Finishes.AddRange(dataset.WallLayerList);
+            pubSettings.Finishes.AddRange(dataset.WallLayers);
             if (SharedInstance135.Read(Application.DocumentManager.MdiActiveDocument) != null)
             {
                 pubSettings.Finishes.AddRange(ValueConverter.ToStringList(SharedInstance135.Read(Application.DocumentManager.MdiActiveDocument)));
             }
-            pubSettings.Sizes.AddRange(dataset.PipeLayerList);
+            pubSettings.Sizes.AddRange(dataset.PipeLayers);
             if (AlternateResolver.Resolve(Application.DocumentManager.MdiActiveDocument) != null)
             {
                 pubSettings.Sizes.AddRange(ValueConverter.ToStringList(AlternateResolver.Resolve(Application.DocumentManager.MdiActiveDocument)));
             }
-            pubSettings.Materials.AddRange(dataset.DuctLayerList);
+            pubSettings.Materials.AddRange(dataset.DuctLayers);
             if (QuaternaryFieldFinder.Find(Application.DocumentManager.MdiActiveDocument) != null)
             {
                 pubSettings.Materials.AddRange(ValueConverter.ToStringList(QuaternaryFieldFinder.Find(Application.DocumentManager.MdiActiveDocument)));
             }
-            pubSettings.Coatings.AddRange(dataset.ElecLayerList);
+            pubSettings.Coatings.AddRange(dataset.ElecLayers);
             if (SharedInstance015.Read(Application.DocumentManager.MdiActiveDocument) != null)
             {
                 pubSettings.Coatings.AddRange(ValueConverter.ToStringList(SharedInstance015.Read(Application.DocumentManager.MdiActiveDocument)));
             }
             // The hanger list is not sorted, and it has no drawing values added to it. In the
             // HANGER case this list is saved back exactly as the form leaves it.
-            pubSettings.Orientations.AddRange(dataset.HangerLayerList);
+            pubSettings.Orientations.AddRange(dataset.HangerSizes);
 
             pubSettings.Materials.Sort();
             pubSettings.Sizes.Sort();
@@ -194,30 +194,30 @@ namespace BraneVo
 
             // GetSetting is assumed to return a TypedValue whose Value is not null. If a key has
             // never been saved, this ToString call throws.
-            TypedValue colorSetting = dataset.GetSetting(BlockDataReader.DuctColorKey, System.TypeCode.String);
+            TypedValue colorSetting = dataset.ReadValue(BlockDataReader.DuctLocationKey, System.TypeCode.String);
             pubSettings.AnchorType = colorSetting.Value.ToString();
-            colorSetting = dataset.GetSetting(BlockDataReader.PipeColorKey, System.TypeCode.String);
+            colorSetting = dataset.ReadValue(BlockDataReader.PipeLocationKey, System.TypeCode.String);
             pubSettings.Zone = colorSetting.Value.ToString();
-            colorSetting = dataset.GetSetting(BlockDataReader.SleeveColorKey, System.TypeCode.String);
+            colorSetting = dataset.ReadValue(BlockDataReader.SleeveLocationKey, System.TypeCode.String);
             pubSettings.Level = colorSetting.Value.ToString();
-            colorSetting = dataset.GetSetting(BlockDataReader.WallColorKey, System.TypeCode.String);
+            colorSetting = dataset.ReadValue(BlockDataReader.WallLocationKey, System.TypeCode.String);
             pubSettings.Room = colorSetting.Value.ToString();
-            colorSetting = dataset.GetSetting(BlockDataReader.HangerColorKey, System.TypeCode.String);
+            colorSetting = dataset.ReadValue(BlockDataReader.HangerLocationKey, System.TypeCode.String);
             pubSettings.Comment = colorSetting.Value.ToString();
-            colorSetting = dataset.GetSetting(BlockDataReader.ElecColorKey, System.TypeCode.String);
+            colorSetting = dataset.ReadValue(BlockDataReader.ElecLocationKey, System.TypeCode.String);
             pubSettings.Reference = colorSetting.Value.ToString();
 
-            Dictionary<string, double> annoScaleDefaults = dataset.GetScaleSettings();
+            Dictionary<string, double> annoScaleDefaults = dataset.ReadDoubleValues();
 
             if (annoScaleDefaults.Count > 0)
             {
-                if (annoScaleDefaults.ContainsKey(BlockDataReader.AnnoScaleKey))
+                if (annoScaleDefaults.ContainsKey(BlockDataReader.SizeKey))
                 {
-                    pubSettings.Material = annoScaleDefaults[BlockDataReader.AnnoScaleKey].ToString();
+                    pubSettings.Material = annoScaleDefaults[BlockDataReader.SizeKey].ToString();
                 }
-                if (annoScaleDefaults.ContainsKey(BlockDataReader.ElevationOffsetKey))
+                if (annoScaleDefaults.ContainsKey(BlockDataReader.LengthKey))
                 {
-                    pubSettings.HangerType = annoScaleDefaults[BlockDataReader.ElevationOffsetKey].ToString();
+                    pubSettings.HangerType = annoScaleDefaults[BlockDataReader.LengthKey].ToString();
                 }
             }
 
@@ -247,101 +247,101 @@ namespace BraneVo
                 markerDia = 1.0;
             }
 
-            MEPsystem systemType = pubSettings.SelectedSystem;
+            MEPsystem systemType = pubSettings.SystemType;
             // Write default for entire system
             switch (systemType)
             {
                 case MEPsystem.DUCT:
                     if (!string.IsNullOrEmpty(pubSettings.Supplier))
                     {
-                        dataset.LayerSettings[BlockDataReader.DuctLayerKey] = pubSettings.Supplier;
-                        if (!dataset.DuctLayerList.Contains(pubSettings.Supplier))
+                        dataset.StringValues[BlockDataReader.DuctLayerKey] = pubSettings.Supplier;
+                        if (!dataset.DuctLayers.Contains(pubSettings.Supplier))
                         {
-                            dataset.DuctLayerList.Add(pubSettings.Supplier);
-                            dataset.LayerLists[BlockDataReader.DuctLayerListKey] = dataset.DuctLayerList;
+                            dataset.DuctLayers.Add(pubSettings.Supplier);
+                            dataset.LayerLists[BlockDataReader.DuctLayersKey] = dataset.DuctLayers;
                         }
                     }
                     if (!string.IsNullOrEmpty(pubSettings.Location))
                     {
                         // Group code 18 is passed as the TypedValue type for a string setting.
-                        dataset.SetSetting(BlockDataReader.DuctColorKey, new TypedValue(18, pubSettings.Location.ToString()));
+                        dataset.WriteValue(BlockDataReader.DuctLocationKey, new TypedValue(18, pubSettings.Location.ToString()));
                     }
                     break;
                 case MEPsystem.PIPE:
                     if (!string.IsNullOrEmpty(pubSettings.Model))
                     {
-                        dataset.LayerSettings[BlockDataReader.PipeLayerKey] = pubSettings.Model;
-                        if (!dataset.PipeLayerList.Contains(pubSettings.Model))
+                        dataset.StringValues[BlockDataReader.PipeLayerKey] = pubSettings.Model;
+                        if (!dataset.PipeLayers.Contains(pubSettings.Model))
                         {
-                            dataset.PipeLayerList.Add(pubSettings.Model);
-                            dataset.LayerLists[BlockDataReader.PipeLayerListKey] = dataset.PipeLayerList;
+                            dataset.PipeLayers.Add(pubSettings.Model);
+                            dataset.LayerLists[BlockDataReader.PipeLayersKey] = dataset.PipeLayers;
                         }
                     }
                     if (!string.IsNullOrEmpty(pubSettings.Location))
                     {
-                        dataset.SetSetting(BlockDataReader.PipeColorKey, new TypedValue(18, pubSettings.Location.ToString()));
+                        dataset.WriteValue(BlockDataReader.PipeLocationKey, new TypedValue(18, pubSettings.Location.ToString()));
                     }
                     break;
                 case MEPsystem.SLEEVE:
                     if (!string.IsNullOrEmpty(pubSettings.Finish))
                     {
-                        dataset.LayerSettings[BlockDataReader.SleeveLayerKey] = pubSettings.Finish;
-                        if (!dataset.SleeveLayerList.Contains(pubSettings.Finish))
+                        dataset.StringValues[BlockDataReader.SleeveLayerKey] = pubSettings.Finish;
+                        if (!dataset.SleeveLayers.Contains(pubSettings.Finish))
                         {
-                            dataset.SleeveLayerList.Add(pubSettings.Finish);
-                            dataset.LayerLists[BlockDataReader.SleeveLayerListKey] = dataset.SleeveLayerList;
+                            dataset.SleeveLayers.Add(pubSettings.Finish);
+                            dataset.LayerLists[BlockDataReader.SleeveLayersKey] = dataset.SleeveLayers;
                         }
                     }
                     if (!string.IsNullOrEmpty(pubSettings.Location))
                     {
-                        dataset.SetSetting(BlockDataReader.SleeveColorKey, new TypedValue(18, pubSettings.Location.ToString()));
+                        dataset.WriteValue(BlockDataReader.SleeveLocationKey, new TypedValue(18, pubSettings.Location.ToString()));
                     }
                     break;
                 case MEPsystem.WALL:
                     if (!string.IsNullOrEmpty(pubSettings.Coating))
                     {
-                        dataset.LayerSettings[BlockDataReader.WallLayerKey] = pubSettings.Coating;
-                        if (!dataset.WallLayerList.Contains(pubSettings.Coating))
+                        dataset.StringValues[BlockDataReader.WallLayerKey] = pubSettings.Coating;
+                        if (!dataset.WallLayers.Contains(pubSettings.Coating))
                         {
-                            dataset.WallLayerList.Add(pubSettings.Coating);
-                            dataset.LayerLists[BlockDataReader.WallLayerListKey] = dataset.WallLayerList;
+                            dataset.WallLayers.Add(pubSettings.Coating);
+                            dataset.LayerLists[BlockDataReader.WallLayersKey] = dataset.WallLayers;
                         }
                     }
                     if (!string.IsNullOrEmpty(pubSettings.Location))
                     {
-                        dataset.SetSetting(BlockDataReader.WallColorKey, new TypedValue(18, pubSettings.Location.ToString()));
+                        dataset.WriteValue(BlockDataReader.WallLocationKey, new TypedValue(18, pubSettings.Location.ToString()));
                     }
                     break;
                 case MEPsystem.ELEC:
                     if (!string.IsNullOrEmpty(pubSettings.Orientation))
                     {
-                        dataset.LayerSettings[BlockDataReader.ElecLayerKey] = pubSettings.Orientation;
-                        if (!dataset.ElecLayerList.Contains(pubSettings.Orientation))
+                        dataset.StringValues[BlockDataReader.ElecLayerKey] = pubSettings.Orientation;
+                        if (!dataset.ElecLayers.Contains(pubSettings.Orientation))
                         {
-                            dataset.ElecLayerList.Add(pubSettings.Orientation);
-                            dataset.LayerLists[BlockDataReader.ElecLayerListKey] = dataset.ElecLayerList;
+                            dataset.ElecLayers.Add(pubSettings.Orientation);
+                            dataset.LayerLists[BlockDataReader.ElecLayersKey] = dataset.ElecLayers;
                         }
                     }
                     if (!string.IsNullOrEmpty(pubSettings.Location))
                     {
-                        dataset.SetSetting(BlockDataReader.ElecColorKey, new TypedValue(18, pubSettings.Location.ToString()));
+                        dataset.WriteValue(BlockDataReader.ElecLocationKey, new TypedValue(18, pubSettings.Location.ToString()));
                     }
                     break;
                 // HANGER replaces both its list and its default without checking for an empty
                 // value. Unlike the other systems, it can save an empty default.
                 case MEPsystem.HANGER:
-                    dataset.LayerLists[BlockDataReader.HangerLayerListKey] = pubSettings.Orientations;
-                    dataset.LayerSettings[BlockDataReader.HangerLayerKey] = pubSettings.Mount;
+                    dataset.LayerLists[BlockDataReader.HangerSizesKey] = pubSettings.Orientations;
+                    dataset.StringValues[BlockDataReader.HangerLayerKey] = pubSettings.Mount;
                     if (!string.IsNullOrEmpty(pubSettings.Location))
                     {
-                        dataset.SetSetting(BlockDataReader.HangerColorKey, new TypedValue(18, pubSettings.Location.ToString()));
+                        dataset.WriteValue(BlockDataReader.HangerLocationKey, new TypedValue(18, pubSettings.Location.ToString()));
                     }
                     break;
             }
 
             // Set Defaults to Database.
-            dataset.SaveSettings();
-            dataset.CloseConnection();
+            dataset.SaveStringValues();
+            dataset.SaveLayerLists();
 
             // The form's IsCancelled flag is used here to turn on vertical offset copies. It is
             // not a cancel check.
@@ -355,7 +355,7 @@ namespace BraneVo
             // These are assumed to be a string and a double; the casts throw otherwise.
             if (excVertOffsets)
             {
-                vertTable = ActiveDataTableReader.ReadTable(Application.DocumentManager.MdiActiveDocument);
+                vertTable = ActiveDataTableReader.Read(Application.DocumentManager.MdiActiveDocument);
                 if (vertTable != null)
                 {
                     if (vertTable.Rows.Count > 0)
@@ -386,7 +386,7 @@ namespace BraneVo
                         OffsetPointsDialog vertOffsOpts = new OffsetPointsDialog(curDoc_);
                         vertOffsOpts.Text = "Included Vertical Offset Pts";
                         vertOffsOpts.SelectionMode = System.Windows.Forms.SelectionMode.MultiSimple;
-                        vertOffsOpts.Choices.AddRange(colors);
+                        vertOffsOpts.Items.AddRange(colors);
                         Application.ShowModalDialog(vertOffsOpts);
                         foreach (string val in vertOffsOpts.SelectedItems)
                         {
@@ -458,7 +458,7 @@ namespace BraneVo
 
             LocationPoint theLocationPtSetts = pubSettings.Anchor;
             // The block definition is loaded into the current space before any insertion.
-            BlockInserter.LoadBlockDefinition(curDoc_, theLocationPtSetts.Name, ActiveSpaceReader.GetCurrentSpace(Application.DocumentManager.MdiActiveDocument));
+            BlockInserter.ImportBlock(curDoc_, theLocationPtSetts.LocationPointName, ActiveSpaceReader.Read(Application.DocumentManager.MdiActiveDocument));
             double annoScaleVal = 0.0d;
             // If parsing fails, the value stays at 0. A scale of 0 is then saved and used for
             // every block.
@@ -469,10 +469,10 @@ namespace BraneVo
             double.TryParse(pubSettings.HangerType, out elevScaleVal);
             theLocationPtSetts.Elevation = elevScaleVal;
 
-            dataset.ScaleSettings[BlockDataReader.AnnoScaleKey] = annoScaleVal;
-            dataset.ScaleSettings[BlockDataReader.ElevationOffsetKey] = elevScaleVal;
+            dataset.DoubleValues[BlockDataReader.SizeKey] = annoScaleVal;
+            dataset.DoubleValues[BlockDataReader.LengthKey] = elevScaleVal;
 
-            dataset.SaveScaleSettings();
+            dataset.SaveDoubleValues();
 
             // 36 drawing units is the default spacing and offset. In spacing mode, each accepted
             // answer becomes the next default.
@@ -509,37 +509,37 @@ namespace BraneVo
                 case MEPsystem.DUCT:
                     if (ductMax < markerDia)
                     {
-                        dataset.PointCounts[BlockDataReader.DuctKey] = (int)markerDia;
+                        dataset.IntValues[BlockDataReader.DuctCountKey] = (int)markerDia;
                     }
                     break;
                 case MEPsystem.PIPE:
                     if (pipeMax < markerDia)
                     {
-                        dataset.PointCounts[BlockDataReader.PipeKey] = (int)markerDia;
+                        dataset.IntValues[BlockDataReader.PipeCountKey] = (int)markerDia;
                     }
                     break;
                 case MEPsystem.SLEEVE:
                     if (slvMax < markerDia)
                     {
-                        dataset.PointCounts[BlockDataReader.SleeveKey] = (int)markerDia;
+                        dataset.IntValues[BlockDataReader.SleeveCountKey] = (int)markerDia;
                     }
                     break;
                 case MEPsystem.WALL:
                     if (wallMax < markerDia)
                     {
-                        dataset.PointCounts[BlockDataReader.WallKey] = (int)markerDia;
+                        dataset.IntValues[BlockDataReader.WallCountKey] = (int)markerDia;
                     }
                     break;
                 case MEPsystem.ELEC:
                     if (elecMax < markerDia)
                     {
-                        dataset.PointCounts[BlockDataReader.ElecKey] = (int)markerDia;
+                        dataset.IntValues[BlockDataReader.ElecCountKey] = (int)markerDia;
                     }
                     break;
                 case MEPsystem.HANGER:
                     if (hangMax < markerDia)
                     {
-                        dataset.PointCounts[BlockDataReader.HangerKey] = (int)markerDia;
+                        dataset.IntValues[BlockDataReader.HangerCountKey] = (int)markerDia;
                     }
                     break;
             }
@@ -549,7 +549,7 @@ namespace BraneVo
             Scale3d curDynBlockScale = theLocationPtSetts.Scale;
             // Number holds the running point number. Fractional steps are added to it in center
             // and spacing modes, and it is cut back to an integer after each group.
-            theLocationPtSetts.Number = markerDia;
+            theLocationPtSetts.PointNumber = markerDia;
 
             double offset = 0;
             int endMarks = 0;
@@ -562,7 +562,7 @@ namespace BraneVo
             typeIndexButts.Add("No");
             // Index 0 means vertices, 1 means curve centers and 2 ("No") means even spacing. Only
             // spacing mode asks about end marks.
-            int typeIndex = BlockSelectionDialogRunner.Show(typeIndexProonompt, typeIndexTitle, typeIndexButts);
+            int typeIndex = BlockSelectionDialogRunner.ChooseOption(typeIndexProonompt, typeIndexTitle, typeIndexButts);
 
             if (typeIndex == 2)
             {
@@ -572,7 +572,7 @@ namespace BraneVo
                 endMarksButts.Add("Yes");
                 endMarksButts.Add("No");
                 // endMarks 0 ("Yes") turns on end-point marks and 1 ("No") turns them off.
-                endMarks = BlockSelectionDialogRunner.Show(endMarksProonompt, endMarksTitle, endMarksButts);
+                endMarks = BlockSelectionDialogRunner.ChooseOption(endMarksProonompt, endMarksTitle, endMarksButts);
             }
             string offsIndexProonompt = "Offset points from Lines/Curves?";
             string offsIndexTitle = "Offset";
@@ -581,7 +581,7 @@ namespace BraneVo
             offsIndexButts.Add("Right of Start");
             offsIndexButts.Add("Left of Start");
             offsIndexButts.Add("Both sides");
-            int offsIndex = BlockSelectionDialogRunner.Show(offsIndexProonompt, offsIndexTitle, offsIndexButts);
+            int offsIndex = BlockSelectionDialogRunner.ChooseOption(offsIndexProonompt, offsIndexTitle, offsIndexButts);
             // Offset index 1 offsets by a positive distance and 2 by a negative one. Which side
             // counts as right depends on the curve's direction. Index 3 does both.
             if (offsIndex != 0)
@@ -703,7 +703,7 @@ namespace BraneVo
                                 OffsetPointsDialog layfilterOpts = new OffsetPointsDialog(curDoc_);
                                 layfilterOpts.Text = "Filter by layers";
                                 layfilterOpts.SelectionMode = System.Windows.Forms.SelectionMode.MultiSimple;
-                                layfilterOpts.Choices.AddRange(layers);
+                                layfilterOpts.Items.AddRange(layers);
                                 Application.ShowModalDialog(layfilterOpts);
                                 if (layfilterOpts.SelectedItems.Count > 0)
                                 {
@@ -923,7 +923,7 @@ namespace BraneVo
                                         // goes up even when a point is skipped.
                                         if (!testList.Contains(lastPt))
                                         {
-                                            ErrorStatus es = SharedInstance278.InsertBlock(mepents, "LocationPoint", ref lastPt, ref curDynBlockScale, theLocationPtSetts.Name, theLocationPtSetts.Description, theLocationPtSetts.Building, theLocationPtSetts.Abbreviation, theLocationPtSetts.RoomNumber, string.Empty, theLocationPtSetts.Level, string.Empty);
+                                            ErrorStatus es = SharedInstance278.InsertLocationPoint(mepents, "LocationPoint", ref lastPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
                                             if (es != ErrorStatus.OK)
                                             {
                                                 ed.WriteMessage("\nError placing LocationPoint block !!!");
@@ -945,18 +945,18 @@ namespace BraneVo
                                                     string abbv = (string)vertTable.Rows[index].ItemArray[0];
                                                     double zElev = (double)vertTable.Rows[index].ItemArray[1];
                                                     Point3d offsetpt = lastPt + new Vector3d(0, 0, 1) * zElev;
-                                                    SharedInstance278.InsertBlock(mepents, "LocationPoint",
-                                                        ref offsetpt, ref curDynBlockScale, theLocationPtSetts.Name,
-                                                        index.ToString() + "-" + theLocationPtSetts.Description,
-                                                        theLocationPtSetts.Building,
-                                                        abbv, theLocationPtSetts.RoomNumber, string.Empty,
-                                                        theLocationPtSetts.Level, string.Empty);
+                                                    SharedInstance278.InsertLocationPoint(mepents, "LocationPoint",
+                                                        ref offsetpt, ref curDynBlockScale, theLocationPtSetts.LocationPointName,
+                                                        index.ToString() + "-" + theLocationPtSetts.PointString,
+                                                        theLocationPtSetts.PointDesc,
+                                                        abbv, theLocationPtSetts.Layer, string.Empty,
+                                                        theLocationPtSetts.Role, string.Empty);
 
                                                     testList.Add(offsetpt);
                                                 }
                                             }
                                         }
-                                        theLocationPtSetts.Number = theLocationPtSetts.Number + 1;
+                                        theLocationPtSetts.PointNumber = theLocationPtSetts.PointNumber + 1;
                                     }
                                 }
                                 else if (typeIndex == 1)
@@ -978,7 +978,7 @@ namespace BraneVo
 
                                         if (!testList.Contains(tst))
                                         {
-                                            ErrorStatus es = SharedInstance278.InsertBlock(mepents, "LocationPoint", ref tst, ref curDynBlockScale, theLocationPtSetts.Name, theLocationPtSetts.Description, theLocationPtSetts.Building, theLocationPtSetts.Abbreviation, theLocationPtSetts.RoomNumber, string.Empty, theLocationPtSetts.Level, string.Empty);
+                                            ErrorStatus es = SharedInstance278.InsertLocationPoint(mepents, "LocationPoint", ref tst, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
                                             if (es != ErrorStatus.OK)
                                             {
                                                 ed.WriteMessage("\nError placing LocationPoint block !!!");
@@ -995,17 +995,17 @@ namespace BraneVo
                                                     string abbv = (string)vertTable.Rows[index].ItemArray[0];
                                                     double zElev = (double)vertTable.Rows[index].ItemArray[1];
                                                     Point3d offsetpt = tst + new Vector3d(0, 0, 1) * zElev;
-                                                    SharedInstance278.InsertBlock(mepents, "LocationPoint",
-                                                        ref offsetpt, ref curDynBlockScale, theLocationPtSetts.Name,
-                                                        index.ToString() + "-" + theLocationPtSetts.Description,
-                                                        theLocationPtSetts.Building,
-                                                        abbv, theLocationPtSetts.RoomNumber, string.Empty,
-                                                        theLocationPtSetts.Level, string.Empty);
+                                                    SharedInstance278.InsertLocationPoint(mepents, "LocationPoint",
+                                                        ref offsetpt, ref curDynBlockScale, theLocationPtSetts.LocationPointName,
+                                                        index.ToString() + "-" + theLocationPtSetts.PointString,
+                                                        theLocationPtSetts.PointDesc,
+                                                        abbv, theLocationPtSetts.Layer, string.Empty,
+                                                        theLocationPtSetts.Role, string.Empty);
 
                                                     testList.Add(offsetpt);
                                                 }
                                             }
-                                            theLocationPtSetts.Number = Math.Round(theLocationPtSetts.Number + locStep, 6);
+                                            theLocationPtSetts.PointNumber = Math.Round(theLocationPtSetts.PointNumber + locStep, 6);
                                         }
                                     }
                                     foreach (var crv in curveList)
@@ -1020,11 +1020,11 @@ namespace BraneVo
                                     // also count toward this check.
                                     if (testList.Count > initialListCount)
                                     {
-                                        theLocationPtSetts.Number = (int)theLocationPtSetts.Number + 1;
+                                        theLocationPtSetts.PointNumber = (int)theLocationPtSetts.PointNumber + 1;
                                     }
                                     else
                                     {
-                                        theLocationPtSetts.Number = (int)theLocationPtSetts.Number;
+                                        theLocationPtSetts.PointNumber = (int)theLocationPtSetts.PointNumber;
                                     }
                                 }
                                 else
@@ -1086,7 +1086,7 @@ namespace BraneVo
                                                 markedEndPts.Add(lastPt);
                                                 if (!testList.Contains(lastPt))
                                                 {
-                                                    ErrorStatus es = SharedInstance278.InsertBlock(mepents, "LocationPoint", ref lastPt, ref curDynBlockScale, theLocationPtSetts.Name, theLocationPtSetts.Description, theLocationPtSetts.Building, theLocationPtSetts.Abbreviation, theLocationPtSetts.RoomNumber, string.Empty, theLocationPtSetts.Level, string.Empty);
+                                                    ErrorStatus es = SharedInstance278.InsertLocationPoint(mepents, "LocationPoint", ref lastPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
                                                     if (es != ErrorStatus.OK)
                                                     {
                                                         ed.WriteMessage("\nError placing LocationPoint block !!!");
@@ -1103,18 +1103,18 @@ namespace BraneVo
                                                             string abbv = (string)vertTable.Rows[index].ItemArray[0];
                                                             double zElev = (double)vertTable.Rows[index].ItemArray[1];
                                                             Point3d offsetpt = lastPt + new Vector3d(0, 0, 1) * zElev;
-                                                            SharedInstance278.InsertBlock(mepents, "LocationPoint",
-                                                                ref offsetpt, ref curDynBlockScale, theLocationPtSetts.Name,
-                                                                index.ToString() + "-" + theLocationPtSetts.Description,
-                                                                theLocationPtSetts.Building,
-                                                                abbv, theLocationPtSetts.RoomNumber, string.Empty,
-                                                                theLocationPtSetts.Level, string.Empty);
+                                                            SharedInstance278.InsertLocationPoint(mepents, "LocationPoint",
+                                                                ref offsetpt, ref curDynBlockScale, theLocationPtSetts.LocationPointName,
+                                                                index.ToString() + "-" + theLocationPtSetts.PointString,
+                                                                theLocationPtSetts.PointDesc,
+                                                                abbv, theLocationPtSetts.Layer, string.Empty,
+                                                                theLocationPtSetts.Role, string.Empty);
 
                                                             testList.Add(offsetpt);
                                                         }
                                                     }
                                                 }
-                                                theLocationPtSetts.Number = Math.Round(theLocationPtSetts.Number + locStep, 6);
+                                                theLocationPtSetts.PointNumber = Math.Round(theLocationPtSetts.PointNumber + locStep, 6);
                                             }
                                             isFirst = false;
                                         }
@@ -1141,7 +1141,7 @@ namespace BraneVo
                                             testPt = new Point3d(Math.Round(testPt.X, 5), Math.Round(testPt.Y, 5), Math.Round(testPt.Z, 5));
                                             if (!testList.Contains(testPt))
                                             {
-                                                ErrorStatus es = SharedInstance278.InsertBlock(mepents, "LocationPoint", ref testPt, ref curDynBlockScale, theLocationPtSetts.Name, theLocationPtSetts.Description, theLocationPtSetts.Building, theLocationPtSetts.Abbreviation, theLocationPtSetts.RoomNumber, string.Empty, theLocationPtSetts.Level, string.Empty);
+                                                ErrorStatus es = SharedInstance278.InsertLocationPoint(mepents, "LocationPoint", ref testPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
                                                 if (es != ErrorStatus.OK)
                                                 {
                                                     ed.WriteMessage("\nError placing LocationPoint block !!!");
@@ -1157,18 +1157,18 @@ namespace BraneVo
                                                         string abbv = (string)vertTable.Rows[index].ItemArray[0];
                                                         double zElev = (double)vertTable.Rows[index].ItemArray[1];
                                                         Point3d offsetpt = testPt + new Vector3d(0, 0, 1) * zElev;
-                                                        SharedInstance278.InsertBlock(mepents, "LocationPoint",
-                                                            ref offsetpt, ref curDynBlockScale, theLocationPtSetts.Name,
-                                                            index.ToString() + "-" + theLocationPtSetts.Description,
-                                                            theLocationPtSetts.Building,
-                                                            abbv, theLocationPtSetts.RoomNumber, string.Empty,
-                                                            theLocationPtSetts.Level, string.Empty);
+                                                        SharedInstance278.InsertLocationPoint(mepents, "LocationPoint",
+                                                            ref offsetpt, ref curDynBlockScale, theLocationPtSetts.LocationPointName,
+                                                            index.ToString() + "-" + theLocationPtSetts.PointString,
+                                                            theLocationPtSetts.PointDesc,
+                                                            abbv, theLocationPtSetts.Layer, string.Empty,
+                                                            theLocationPtSetts.Role, string.Empty);
 
                                                         testList.Add(offsetpt);
                                                     }
                                                 }
                                             }
-                                            theLocationPtSetts.Number = Math.Round(theLocationPtSetts.Number + locStep, 6);
+                                            theLocationPtSetts.PointNumber = Math.Round(theLocationPtSetts.PointNumber + locStep, 6);
 
                                             placingDist = firtstPointPlace == 0 ? placingDist + defaultPtGap : placingDist - defaultPtGap;
                                             numPt++;
@@ -1197,7 +1197,7 @@ namespace BraneVo
                                                 // A tiny bump before Ceiling moves an end mark to
                                                 // the next whole number once spaced points have
                                                 // already used fractions. Example: 7.03 becomes 8.
-                                                theLocationPtSetts.Number = Math.Round(theLocationPtSetts.Number + 0.000001, 6);
+                                                theLocationPtSetts.PointNumber = Math.Round(theLocationPtSetts.PointNumber + 0.000001, 6);
                                             }
                                             prevBoxOffset = 0;
                                             Point3d testPt = firtstPointPlace == 1 ? curCurve.StartPoint : curCurve.EndPoint;
@@ -1207,8 +1207,8 @@ namespace BraneVo
                                                 markedEndPts.Add(testPt);
                                                 if (!testList.Contains(testPt))
                                                 {
-                                                    theLocationPtSetts.Number = Math.Ceiling(theLocationPtSetts.Number);
-                                                    ErrorStatus es = SharedInstance278.InsertBlock(mepents, "LocationPoint", ref testPt, ref curDynBlockScale, theLocationPtSetts.Name, theLocationPtSetts.Description, theLocationPtSetts.Building, theLocationPtSetts.Abbreviation, theLocationPtSetts.RoomNumber, string.Empty, theLocationPtSetts.Level, string.Empty);
+                                                    theLocationPtSetts.PointNumber = Math.Ceiling(theLocationPtSetts.PointNumber);
+                                                    ErrorStatus es = SharedInstance278.InsertLocationPoint(mepents, "LocationPoint", ref testPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
                                                     if (es != ErrorStatus.OK)
                                                     {
                                                         ed.WriteMessage("\nError placing LocationPoint block !!!");
@@ -1225,12 +1225,12 @@ namespace BraneVo
                                                             string abbv = (string)vertTable.Rows[index].ItemArray[0];
                                                             double zElev = (double)vertTable.Rows[index].ItemArray[1];
                                                             Point3d offsetpt = testPt + new Vector3d(0, 0, 1) * zElev;
-                                                            SharedInstance278.InsertBlock(mepents, "LocationPoint",
-                                                                ref offsetpt, ref curDynBlockScale, theLocationPtSetts.Name,
-                                                                index.ToString() + "-" + theLocationPtSetts.Description,
-                                                                theLocationPtSetts.Building,
-                                                                abbv, theLocationPtSetts.RoomNumber, string.Empty,
-                                                                theLocationPtSetts.Level, string.Empty);
+                                                            SharedInstance278.InsertLocationPoint(mepents, "LocationPoint",
+                                                                ref offsetpt, ref curDynBlockScale, theLocationPtSetts.LocationPointName,
+                                                                index.ToString() + "-" + theLocationPtSetts.PointString,
+                                                                theLocationPtSetts.PointDesc,
+                                                                abbv, theLocationPtSetts.Layer, string.Empty,
+                                                                theLocationPtSetts.Role, string.Empty);
 
                                                             testList.Add(offsetpt);
                                                         }
@@ -1247,11 +1247,11 @@ namespace BraneVo
 
                                     if (testList.Count > initialListCount)
                                     {
-                                        theLocationPtSetts.Number = (int)theLocationPtSetts.Number + 1;
+                                        theLocationPtSetts.PointNumber = (int)theLocationPtSetts.PointNumber + 1;
                                     }
                                     else
                                     {
-                                        theLocationPtSetts.Number = (int)theLocationPtSetts.Number;
+                                        theLocationPtSetts.PointNumber = (int)theLocationPtSetts.PointNumber;
                                     }
                                 }
                             }
@@ -1264,49 +1264,49 @@ namespace BraneVo
                     // The integer part of the next number is treated as the count to save. It is
                     // saved only when it beats the value read at start-up, so a counter lowered by
                     // undo is never saved.
-                    int numBlocksPlaced = (int)theLocationPtSetts.Number;
+                    int numBlocksPlaced = (int)theLocationPtSetts.PointNumber;
 
                     switch (systemType)
                     {
                         case MEPsystem.DUCT:
                             if (ductMax < numBlocksPlaced)
                             {
-                                dataset.PointCounts[BlockDataReader.DuctKey] = numBlocksPlaced;
+                                dataset.IntValues[BlockDataReader.DuctCountKey] = numBlocksPlaced;
                             }
                             break;
                         case MEPsystem.PIPE:
                             if (pipeMax < numBlocksPlaced)
                             {
-                                dataset.PointCounts[BlockDataReader.PipeKey] = numBlocksPlaced;
+                                dataset.IntValues[BlockDataReader.PipeCountKey] = numBlocksPlaced;
                             }
                             break;
                         case MEPsystem.SLEEVE:
                             if (slvMax < numBlocksPlaced)
                             {
-                                dataset.PointCounts[BlockDataReader.SleeveKey] = numBlocksPlaced;
+                                dataset.IntValues[BlockDataReader.SleeveCountKey] = numBlocksPlaced;
                             }
                             break;
                         case MEPsystem.WALL:
                             if (wallMax < numBlocksPlaced)
                             {
-                                dataset.PointCounts[BlockDataReader.WallKey] = numBlocksPlaced;
+                                dataset.IntValues[BlockDataReader.WallCountKey] = numBlocksPlaced;
                             }
                             break;
                         case MEPsystem.ELEC:
                             if (elecMax < numBlocksPlaced)
                             {
-                                dataset.PointCounts[BlockDataReader.ElecKey] = numBlocksPlaced;
+                                dataset.IntValues[BlockDataReader.ElecCountKey] = numBlocksPlaced;
                             }
                             break;
                         case MEPsystem.HANGER:
                             if (hangMax < numBlocksPlaced)
                             {
-                                dataset.PointCounts[BlockDataReader.HangerKey] = numBlocksPlaced;
+                                dataset.IntValues[BlockDataReader.HangerCountKey] = numBlocksPlaced;
                             }
                             break;
                     }
 
-                    dataset.SavePointCounts();
+                    dataset.SaveIntValues();
 
                     dlg.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, dlg, null);
 

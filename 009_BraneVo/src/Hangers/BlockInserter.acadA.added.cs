@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 
 namespace Hangers
@@ -49,6 +50,15 @@ namespace Hangers
 		/// <summary>A size text in drawing units shown at the drawing's scale (a number times the scale); other text as it is.</summary>
 		public static string UpdateScaleText(string text, double scale) =>
 			double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? (v * scale).ToString(CultureInfo.InvariantCulture) : text;
+
+		/// <summary>Asks for the drawing's units when it has none set: Inches, Feet, Millimeters or Meters; Undefined when cancelled.</summary>
+		public static UnitsValue GetDefaultUnits()
+		{
+			var opts = new PromptKeywordOptions("\nDrawing units [Inches/Feet/Millimeters/Meters]");
+			foreach (string k in new[] { "Inches", "Feet", "Millimeters", "Meters" }) opts.Keywords.Add(k);
+			PromptResult r = Application.DocumentManager.MdiActiveDocument.Editor.GetKeywords(opts);
+			return r.Status == PromptStatus.OK && Enum.TryParse(r.StringResult, out UnitsValue u) ? u : UnitsValue.Undefined;
+		}
 
 		/// <summary>Puts the markers at the point (in the current space) on the layer, created when missing.</summary>
 		public static void ApplyLayer(Document doc, Point3d position, string layer)

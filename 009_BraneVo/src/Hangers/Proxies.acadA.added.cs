@@ -7,4 +7,10 @@ namespace Hangers
 	{
 		public static bool UsingMetric(Document doc) => System.Convert.ToInt32(Application.GetSystemVariable("MEASUREMENT")) == 1;
 	}
+
+	/// <summary>Imperial drawing: MEASUREMENT is 0.</summary>
+	public static partial class SharedInstance232
+	{
+		public static bool IsImperial(Document doc) => System.Convert.ToInt32(Application.GetSystemVariable("MEASUREMENT")) == 0;
+	}
 }

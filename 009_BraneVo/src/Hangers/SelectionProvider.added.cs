@@ -13,5 +13,12 @@ namespace Hangers
 			PromptSelectionResult r = doc.Editor.SelectAll(new SelectionFilter(new[] { new TypedValue((int)DxfCode.Start, "INSERT") }));
 			return r.Status == PromptStatus.OK ? r.Value : null;
 		}
+
+		/// <summary>The objects selected before the command started (the pick-first set); null when none.</summary>
+		public static SelectionSet GetPickFirstSet(Document doc)
+		{
+			PromptSelectionResult r = doc.Editor.SelectImplied();
+			return r.Status == PromptStatus.OK ? r.Value : null;
+		}
 	}
 }

@@ -51,5 +51,18 @@ namespace Program.Tests.AcadA
                 Assert.Equal(new[] { at + ":MY-MARKS", other + ":LocationPoint" }, layers);
             }
         }
+
+        /// <summary>GTPS_NestedCurvePts behind its check: a drawing without units asks for them; a cancel leaves them undefined (the command stops).</summary>
+        [Fact]
+        public void UnitsAreAskedForWhenTheDrawingHasNone()
+        {
+            AcadRun.OnUiThread(() =>
+            {
+                AcadRun.NewDocument();
+                acad::Stubs.AutoCAD.HostScript.Lines = new Queue<string>(new[] { "Meters", "*Cancel*" });
+                Assert.Equal(UnitsValue.Meters, BlockInserter.GetDefaultUnits());
+                Assert.Equal(UnitsValue.Undefined, BlockInserter.GetDefaultUnits());
+            });
+        }
     }
 }
