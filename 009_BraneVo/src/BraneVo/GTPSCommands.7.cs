@@ -52,107 +52,107 @@ namespace BraneVo
             BlockDataReader gd = new BlockDataReader(curDoc_);
             // The int settings hold the highest point number used so far for each trade. They
             // pre-fill the dialog and are kept as the baseline that later writes must exceed.
-            Dictionary<string, int> intSettingsDict = gd.getIntValueDict();
+            Dictionary<string, int> intSettingsDict = gd.ReadIntValues();
             if (intSettingsDict.Count > 0)
             {
-                if (intSettingsDict.ContainsKey(BlockDataReader.keyForLPCDuctMaxLen))
+                if (intSettingsDict.ContainsKey(BlockDataReader.DuctCountKey))
                 {
-                    form.Spacing = intSettingsDict[BlockDataReader.keyForLPCDuctMaxLen].ToString();
-                    ductMaxLength = intSettingsDict[BlockDataReader.keyForLPCDuctMaxLen];
+                    form.Spacing = intSettingsDict[BlockDataReader.DuctCountKey].ToString();
+                    ductMaxLength = intSettingsDict[BlockDataReader.DuctCountKey];
                 }
-                if (intSettingsDict.ContainsKey(BlockDataReader.keyForLPCPipeMaxLen))
+                if (intSettingsDict.ContainsKey(BlockDataReader.PipeCountKey))
                 {
-                    form.Elevation = intSettingsDict[BlockDataReader.keyForLPCPipeMaxLen].ToString();
-                    pipeMaxLength = intSettingsDict[BlockDataReader.keyForLPCPipeMaxLen];
+                    form.Elevation = intSettingsDict[BlockDataReader.PipeCountKey].ToString();
+                    pipeMaxLength = intSettingsDict[BlockDataReader.PipeCountKey];
                 }
-                if (intSettingsDict.ContainsKey(BlockDataReader.keyForLPCSleeveMaxLen))
+                if (intSettingsDict.ContainsKey(BlockDataReader.SleeveCountKey))
                 {
-                    form.RodLength = intSettingsDict[BlockDataReader.keyForLPCSleeveMaxLen].ToString();
-                    sleeveMaxLength = intSettingsDict[BlockDataReader.keyForLPCSleeveMaxLen];
+                    form.RodLength = intSettingsDict[BlockDataReader.SleeveCountKey].ToString();
+                    sleeveMaxLength = intSettingsDict[BlockDataReader.SleeveCountKey];
                 }
-                if (intSettingsDict.ContainsKey(BlockDataReader.keyForLPCWallMaxLen))
+                if (intSettingsDict.ContainsKey(BlockDataReader.WallCountKey))
                 {
-                    form.ClampType = intSettingsDict[BlockDataReader.keyForLPCWallMaxLen].ToString();
-                    wallMaxLength = intSettingsDict[BlockDataReader.keyForLPCWallMaxLen];
+                    form.ClampType = intSettingsDict[BlockDataReader.WallCountKey].ToString();
+                    wallMaxLength = intSettingsDict[BlockDataReader.WallCountKey];
                 }
-                if (intSettingsDict.ContainsKey(BlockDataReader.keyForLPCElecMaxLen))
+                if (intSettingsDict.ContainsKey(BlockDataReader.ElecCountKey))
                 {
-                    form.LoadRating = intSettingsDict[BlockDataReader.keyForLPCElecMaxLen].ToString();
-                    elecMaxLength = intSettingsDict[BlockDataReader.keyForLPCElecMaxLen];
+                    form.LoadRating = intSettingsDict[BlockDataReader.ElecCountKey].ToString();
+                    elecMaxLength = intSettingsDict[BlockDataReader.ElecCountKey];
                 }
-                if (intSettingsDict.ContainsKey(BlockDataReader.keyForLPCHangerMaxLen))
+                if (intSettingsDict.ContainsKey(BlockDataReader.HangerCountKey))
                 {
-                    form.Notes = intSettingsDict[BlockDataReader.keyForLPCHangerMaxLen].ToString();
-                    hangerMaxLength = intSettingsDict[BlockDataReader.keyForLPCHangerMaxLen];
+                    form.Notes = intSettingsDict[BlockDataReader.HangerCountKey].ToString();
+                    hangerMaxLength = intSettingsDict[BlockDataReader.HangerCountKey];
                 }
             }
-            // The trade lists must be loaded before gd.sleeveList, gd.wallList and the others are
+            // The trade lists must be loaded before gd.SleeveLayers, gd.WallLayers and the others are
             // copied into the form below.
-            gd.loadDuctList();
-            gd.loadPipeList();
-            gd.loadSleeveList();
-            gd.loadWallList();
-            gd.loadElecList();
-            gd.loadHangerList();
-            Dictionary<string, string> stringSettingsDict = gd.getStringValueDict();
+            gd.LoadDuctLayers();
+            gd.LoadPipeLayers();
+            gd.LoadSleeveLayers();
+            gd.LoadWallLayers();
+            gd.LoadElecLayers();
+            gd.LoadHangerSizes();
+            Dictionary<string, string> stringSettingsDict = gd.ReadStringValues();
             if (stringSettingsDict.Count > 0)
             {
-                if (stringSettingsDict.ContainsKey(BlockDataReader.keyForLPCDuctDef))
+                if (stringSettingsDict.ContainsKey(BlockDataReader.DuctLayerKey))
                 {
-                    form.Supplier = stringSettingsDict[BlockDataReader.keyForLPCDuctDef].ToString();
+                    form.Supplier = stringSettingsDict[BlockDataReader.DuctLayerKey].ToString();
                 }
-                if (stringSettingsDict.ContainsKey(BlockDataReader.keyForLPCPipeDef))
+                if (stringSettingsDict.ContainsKey(BlockDataReader.PipeLayerKey))
                 {
-                    form.Model = stringSettingsDict[BlockDataReader.keyForLPCPipeDef].ToString();
+                    form.Model = stringSettingsDict[BlockDataReader.PipeLayerKey].ToString();
                 }
-                if (stringSettingsDict.ContainsKey(BlockDataReader.keyForLPCSleeveDef))
+                if (stringSettingsDict.ContainsKey(BlockDataReader.SleeveLayerKey))
                 {
-                    form.Finish = stringSettingsDict[BlockDataReader.keyForLPCSleeveDef].ToString();
+                    form.Finish = stringSettingsDict[BlockDataReader.SleeveLayerKey].ToString();
                 }
-                if (stringSettingsDict.ContainsKey(BlockDataReader.keyForLPCWallDef))
+                if (stringSettingsDict.ContainsKey(BlockDataReader.WallLayerKey))
                 {
-                    form.Coating = stringSettingsDict[BlockDataReader.keyForLPCWallDef].ToString();
+                    form.Coating = stringSettingsDict[BlockDataReader.WallLayerKey].ToString();
                 }
-                if (stringSettingsDict.ContainsKey(BlockDataReader.keyForLPCElecDef))
+                if (stringSettingsDict.ContainsKey(BlockDataReader.ElecLayerKey))
                 {
-                    form.Orientation = stringSettingsDict[BlockDataReader.keyForLPCElecDef].ToString();
+                    form.Orientation = stringSettingsDict[BlockDataReader.ElecLayerKey].ToString();
                 }
-                if (stringSettingsDict.ContainsKey(BlockDataReader.keyForLPCHangerDef))
+                if (stringSettingsDict.ContainsKey(BlockDataReader.HangerLayerKey))
                 {
-                    form.Mount = stringSettingsDict[BlockDataReader.keyForLPCHangerDef].ToString();
+                    form.Mount = stringSettingsDict[BlockDataReader.HangerLayerKey].ToString();
                 }
             }
             // Each combo list is the list saved in the drawing plus any values found in the
             // current document. Duplicates across the two sources are not removed, only sorted
             // together.
-            form.Services.AddRange(gd.sleeveList);
-            if (FSCommand_Utils_Extensions.getSleeveValues(Application.DocumentManager.MdiActiveDocument) != null)
+            form.Services.AddRange(gd.SleeveLayers);
+            if (DocumentAttributeReader.Read(Application.DocumentManager.MdiActiveDocument) != null)
             {
-                form.Services.AddRange(ValueConverter.ToStringList(FSCommand_Utils_Extensions.getSleeveValues(Application.DocumentManager.MdiActiveDocument)));
+                form.Services.AddRange(ValueConverter.ToStringList(DocumentAttributeReader.Read(Application.DocumentManager.MdiActiveDocument)));
             }
-            form.Finishes.AddRange(gd.wallList);
-            if (FSCommand_Utils_Extensions.getWallValues(Application.DocumentManager.MdiActiveDocument) != null)
+            form.Finishes.AddRange(gd.WallLayers);
+            if (SharedInstance135.Read(Application.DocumentManager.MdiActiveDocument) != null)
             {
-                form.Finishes.AddRange(ValueConverter.ToStringList(FSCommand_Utils_Extensions.getWallValues(Application.DocumentManager.MdiActiveDocument)));
+                form.Finishes.AddRange(ValueConverter.ToStringList(SharedInstance135.Read(Application.DocumentManager.MdiActiveDocument)));
             }
-            form.Sizes.AddRange(gd.pipeList);
-            if (FSCommand_Utils_Extensions.getPipeValues(Application.DocumentManager.MdiActiveDocument) != null)
+            form.Sizes.AddRange(gd.PipeLayers);
+            if (AlternateResolver.Resolve(Application.DocumentManager.MdiActiveDocument) != null)
             {
-                form.Sizes.AddRange(ValueConverter.ToStringList(FSCommand_Utils_Extensions.getPipeValues(Application.DocumentManager.MdiActiveDocument)));
+                form.Sizes.AddRange(ValueConverter.ToStringList(AlternateResolver.Resolve(Application.DocumentManager.MdiActiveDocument)));
             }
-            form.Materials.AddRange(gd.ductList);
-            if (FSCommand_Utils_Extensions.getDuctValues(Application.DocumentManager.MdiActiveDocument) != null)
+            form.Materials.AddRange(gd.DuctLayers);
+            if (QuaternaryFieldFinder.Find(Application.DocumentManager.MdiActiveDocument) != null)
             {
-                form.Materials.AddRange(ValueConverter.ToStringList(FSCommand_Utils_Extensions.getDuctValues(Application.DocumentManager.MdiActiveDocument)));
+                form.Materials.AddRange(ValueConverter.ToStringList(QuaternaryFieldFinder.Find(Application.DocumentManager.MdiActiveDocument)));
             }
-            form.Coatings.AddRange(gd.elecList);
-            if (FSCommand_Utils_Extensions.getElecValues(Application.DocumentManager.MdiActiveDocument) != null)
+            form.Coatings.AddRange(gd.ElecLayers);
+            if (SharedInstance015.Read(Application.DocumentManager.MdiActiveDocument) != null)
             {
-                form.Coatings.AddRange(ValueConverter.ToStringList(FSCommand_Utils_Extensions.getElecValues(Application.DocumentManager.MdiActiveDocument)));
+                form.Coatings.AddRange(ValueConverter.ToStringList(SharedInstance015.Read(Application.DocumentManager.MdiActiveDocument)));
             }
             // The hanger list takes no document values and is not sorted, unlike the other five
             // lists.
-            form.Orientations.AddRange(gd.hangerList);
+            form.Orientations.AddRange(gd.HangerSizes);
             form.Materials.Sort();
             form.Sizes.Sort();
             form.Services.Sort();
@@ -160,28 +160,28 @@ namespace BraneVo
             form.Coatings.Sort();
             // The location string for each trade comes back as a TypedValue. key.Value must be
             // non-null, or ToString throws before the dialog opens.
-            TypedValue key = gd.getTypedValue(BlockDataReader.keyForLPCDuctLoc, TypeCode.String);
+            TypedValue key = gd.ReadValue(BlockDataReader.DuctLocationKey, TypeCode.String);
             form.AnchorType = key.Value.ToString();
-            key = gd.getTypedValue(BlockDataReader.keyForLPCPipeLoc, TypeCode.String);
+            key = gd.ReadValue(BlockDataReader.PipeLocationKey, TypeCode.String);
             form.Zone = key.Value.ToString();
-            key = gd.getTypedValue(BlockDataReader.keyForLPCSleeveLoc, TypeCode.String);
+            key = gd.ReadValue(BlockDataReader.SleeveLocationKey, TypeCode.String);
             form.Level = key.Value.ToString();
-            key = gd.getTypedValue(BlockDataReader.keyForLPCWallLoc, TypeCode.String);
+            key = gd.ReadValue(BlockDataReader.WallLocationKey, TypeCode.String);
             form.Room = key.Value.ToString();
-            key = gd.getTypedValue(BlockDataReader.keyForLPCHangerLoc, TypeCode.String);
+            key = gd.ReadValue(BlockDataReader.HangerLocationKey, TypeCode.String);
             form.Comment = key.Value.ToString();
-            key = gd.getTypedValue(BlockDataReader.keyForLPCElecLoc, TypeCode.String);
+            key = gd.ReadValue(BlockDataReader.ElecLocationKey, TypeCode.String);
             form.Reference = key.Value.ToString();
-            Dictionary<string, double> doubleSettingsDict = gd.getDoubleValueDict();
+            Dictionary<string, double> doubleSettingsDict = gd.ReadDoubleValues();
             if (doubleSettingsDict.Count > 0)
             {
-                if (doubleSettingsDict.ContainsKey(BlockDataReader.keyForTxtScl))
+                if (doubleSettingsDict.ContainsKey(BlockDataReader.SizeKey))
                 {
-                    form.Material = doubleSettingsDict[BlockDataReader.keyForTxtScl].ToString();
+                    form.Material = doubleSettingsDict[BlockDataReader.SizeKey].ToString();
                 }
-                if (doubleSettingsDict.ContainsKey(BlockDataReader.keyForXscl))
+                if (doubleSettingsDict.ContainsKey(BlockDataReader.LengthKey))
                 {
-                    form.HangerType = doubleSettingsDict[BlockDataReader.keyForXscl].ToString();
+                    form.HangerType = doubleSettingsDict[BlockDataReader.LengthKey].ToString();
                 }
             }
             // Passes the drawing's INSUNITS enum value as an int row index for the dialog.
@@ -205,97 +205,97 @@ namespace BraneVo
             // Only the trade chosen in the dialog has its default value and location saved. A new
             // default is appended to that trade's list and the list is rewritten, so it appears
             // next time.
-            switch (form.SelectedSystem)
+            switch (form.SystemType)
             {
                 case MEPsystem.DUCT:
                     if (!string.IsNullOrEmpty(form.Supplier))
                     {
-                        VALRELIO_Settings_Utils.writeKeyValueString(gd.context_path_, BlockDataReader.keyForLPCDuctDef, form.Supplier);
-                        if (!gd.ductList.Contains(form.Supplier))
+                        VALRELIO_Settings_Utils.writeKeyValueString(gd.StringValues, BlockDataReader.DuctLayerKey, form.Supplier);
+                        if (!gd.DuctLayers.Contains(form.Supplier))
                         {
-                            gd.ductList.Add(form.Supplier);
-                            VALRELIO_Settings_Utils.writeKeyValueList(gd.list_path, BlockDataReader.keyForLPCDuctList, gd.ductList);
+                            gd.DuctLayers.Add(form.Supplier);
+                            VALRELIO_Settings_Utils.writeKeyValueList(gd.LayerLists, BlockDataReader.DuctLayersKey, gd.DuctLayers);
                         }
                     }
                     if (!string.IsNullOrEmpty(form.Location))
                     {
-                        gd.setTypedValue(BlockDataReader.keyForLPCDuctLoc, new TypedValue((int)TypeCode.String, form.Location.ToString()));
+                        gd.WriteValue(BlockDataReader.DuctLocationKey, new TypedValue((int)TypeCode.String, form.Location.ToString()));
                     }
                     break;
                 case MEPsystem.PIPE:
                     if (!string.IsNullOrEmpty(form.Model))
                     {
-                        VALRELIO_Settings_Utils.writeKeyValueString(gd.context_path_, BlockDataReader.keyForLPCPipeDef, form.Model);
-                        if (!gd.pipeList.Contains(form.Model))
+                        VALRELIO_Settings_Utils.writeKeyValueString(gd.StringValues, BlockDataReader.PipeLayerKey, form.Model);
+                        if (!gd.PipeLayers.Contains(form.Model))
                         {
-                            gd.pipeList.Add(form.Model);
-                            VALRELIO_Settings_Utils.writeKeyValueList(gd.list_path, BlockDataReader.keyForLPCPipeList, gd.pipeList);
+                            gd.PipeLayers.Add(form.Model);
+                            VALRELIO_Settings_Utils.writeKeyValueList(gd.LayerLists, BlockDataReader.PipeLayersKey, gd.PipeLayers);
                         }
                     }
                     if (!string.IsNullOrEmpty(form.Location))
                     {
-                        gd.setTypedValue(BlockDataReader.keyForLPCPipeLoc, new TypedValue((int)TypeCode.String, form.Location.ToString()));
+                        gd.WriteValue(BlockDataReader.PipeLocationKey, new TypedValue((int)TypeCode.String, form.Location.ToString()));
                     }
                     break;
                 case MEPsystem.SLEEVE:
                     if (!string.IsNullOrEmpty(form.Finish))
                     {
-                        VALRELIO_Settings_Utils.writeKeyValueString(gd.context_path_, BlockDataReader.keyForLPCSleeveDef, form.Finish);
-                        if (!gd.sleeveList.Contains(form.Finish))
+                        VALRELIO_Settings_Utils.writeKeyValueString(gd.StringValues, BlockDataReader.SleeveLayerKey, form.Finish);
+                        if (!gd.SleeveLayers.Contains(form.Finish))
                         {
-                            gd.sleeveList.Add(form.Finish);
-                            VALRELIO_Settings_Utils.writeKeyValueList(gd.list_path, BlockDataReader.keyForLPCSleeveList, gd.sleeveList);
+                            gd.SleeveLayers.Add(form.Finish);
+                            VALRELIO_Settings_Utils.writeKeyValueList(gd.LayerLists, BlockDataReader.SleeveLayersKey, gd.SleeveLayers);
                         }
                     }
                     if (!string.IsNullOrEmpty(form.Location))
                     {
-                        gd.setTypedValue(BlockDataReader.keyForLPCSleeveLoc, new TypedValue((int)TypeCode.String, form.Location.ToString()));
+                        gd.WriteValue(BlockDataReader.SleeveLocationKey, new TypedValue((int)TypeCode.String, form.Location.ToString()));
                     }
                     break;
                 case MEPsystem.WALL:
                     if (!string.IsNullOrEmpty(form.Coating))
                     {
-                        VALRELIO_Settings_Utils.writeKeyValueString(gd.context_path_, BlockDataReader.keyForLPCWallDef, form.Coating);
-                        if (!gd.wallList.Contains(form.Coating))
+                        VALRELIO_Settings_Utils.writeKeyValueString(gd.StringValues, BlockDataReader.WallLayerKey, form.Coating);
+                        if (!gd.WallLayers.Contains(form.Coating))
                         {
-                            gd.wallList.Add(form.Coating);
-                            VALRELIO_Settings_Utils.writeKeyValueList(gd.list_path, BlockDataReader.keyForLPCWallList, gd.wallList);
+                            gd.WallLayers.Add(form.Coating);
+                            VALRELIO_Settings_Utils.writeKeyValueList(gd.LayerLists, BlockDataReader.WallLayersKey, gd.WallLayers);
                         }
                     }
                     if (!string.IsNullOrEmpty(form.Location))
                     {
-                        gd.setTypedValue(BlockDataReader.keyForLPCWallLoc, new TypedValue((int)TypeCode.String, form.Location.ToString()));
+                        gd.WriteValue(BlockDataReader.WallLocationKey, new TypedValue((int)TypeCode.String, form.Location.ToString()));
                     }
                     break;
                 case MEPsystem.ELEC:
                     if (!string.IsNullOrEmpty(form.Orientation))
                     {
-                        VALRELIO_Settings_Utils.writeKeyValueString(gd.context_path_, BlockDataReader.keyForLPCElecDef, form.Orientation);
-                        if (!gd.elecList.Contains(form.Orientation))
+                        VALRELIO_Settings_Utils.writeKeyValueString(gd.StringValues, BlockDataReader.ElecLayerKey, form.Orientation);
+                        if (!gd.ElecLayers.Contains(form.Orientation))
                         {
-                            gd.elecList.Add(form.Orientation);
-                            VALRELIO_Settings_Utils.writeKeyValueList(gd.list_path, BlockDataReader.keyForLPCElecList, gd.elecList);
+                            gd.ElecLayers.Add(form.Orientation);
+                            VALRELIO_Settings_Utils.writeKeyValueList(gd.LayerLists, BlockDataReader.ElecLayersKey, gd.ElecLayers);
                         }
                     }
                     if (!string.IsNullOrEmpty(form.Location))
                     {
-                        gd.setTypedValue(BlockDataReader.keyForLPCElecLoc, new TypedValue((int)TypeCode.String, form.Location.ToString()));
+                        gd.WriteValue(BlockDataReader.ElecLocationKey, new TypedValue((int)TypeCode.String, form.Location.ToString()));
                     }
                     break;
                 case MEPsystem.HANGER:
                     // For hangers the whole form list and the default are written as they stand.
                     // An empty Mount is written too, unlike the other trades, which skip empty
                     // values.
-                    VALRELIO_Settings_Utils.writeKeyValueList(gd.list_path, BlockDataReader.keyForLPCHangerList, form.Orientations);
-                    VALRELIO_Settings_Utils.writeKeyValueString(gd.context_path_, BlockDataReader.keyForLPCHangerDef, form.Mount);
+                    VALRELIO_Settings_Utils.writeKeyValueList(gd.LayerLists, BlockDataReader.HangerSizesKey, form.Orientations);
+                    VALRELIO_Settings_Utils.writeKeyValueString(gd.StringValues, BlockDataReader.HangerLayerKey, form.Mount);
                     if (!string.IsNullOrEmpty(form.Location))
                     {
-                        gd.setTypedValue(BlockDataReader.keyForLPCHangerLoc, new TypedValue((int)TypeCode.String, form.Location.ToString()));
+                        gd.WriteValue(BlockDataReader.HangerLocationKey, new TypedValue((int)TypeCode.String, form.Location.ToString()));
                     }
                     break;
             }
-            gd.saveStringValues();
-            gd.saveTypedValues();
+            gd.SaveStringValues();
+            gd.SaveLayerLists();
             // The form's IsCancelled flag is read here as the switch for stacked vertical offset
             // points.
             bool includeOffsets = form.IsCancelled;
@@ -305,7 +305,7 @@ namespace BraneVo
             {
                 // Column 0 of MEPS_ holds the system name and column 1 holds the vertical offset
                 // as a double; the insert loops below cast column 1 to double.
-                MEPS_ = FSCommand_Utils_Extensions.getAutoCADME_Systems(Application.DocumentManager.MdiActiveDocument);
+                MEPS_ = ActiveDataTableReader.Read(Application.DocumentManager.MdiActiveDocument);
                 if (MEPS_ != null)
                 {
                     if (MEPS_.Rows.Count > 0)
@@ -326,18 +326,18 @@ namespace BraneVo
                         List<string> tableNames = peripheralTables.ToList();
                         for (int i = 0; i < tableNames.Count; i++)
                         {
-                            tableNames[i] = ExtensionXmlChecker.Normalize(tableNames[i]);
+                            tableNames[i] = ExtensionXmlChecker.Apply(tableNames[i]);
                         }
                         peripheralTables.Sort();
                         OffsetPointsDialog OFS = new OffsetPointsDialog(curDoc_);
                         OFS.Text = "Included Vertical Offset Pts";
-                        OFS.totalRows = 2;
-                        OFS.whatOffset.AddRange(peripheralTables);
+                        OFS.Mode = 2;
+                        OFS.Items.AddRange(peripheralTables);
                         OFS.ShowDialog();
                         // Each name picked in the dialog is looked up in the normalized tableNames
                         // list. Names that do not match after normalization are silently dropped
                         // from declined.
-                        foreach (string item in OFS.selectedItem)
+                        foreach (string item in OFS.SelectedItems)
                         {
                             var index = tableNames.IndexOf(item);
                             if (index > -1)
@@ -350,7 +350,7 @@ namespace BraneVo
             }
             // Collects the positions of existing blocks that carry a POINTNUMBER attribute. New
             // points never land on a spot already marked, even from an earlier run.
-            SelectionSet locationPoints = getLocationPoints(curDoc_);
+            SelectionSet locationPoints = SelectionProvider.GetSelectionSet(curDoc_);
             List<Point3d> doneSpots = new List<Point3d>();
             using (Transaction trans = curDoc_.Database.TransactionManager.StartTransaction())
             {
@@ -397,18 +397,18 @@ namespace BraneVo
                 return;
             }
             LocationPoint lp = form.Anchor;
-            BlockInserter.getCurLTIdbyName(curDoc_, lp.ColorName, Application.DocumentManager.MdiActiveDocument.Database);
+            BlockInserter.getCurLTIdbyName(curDoc_, lp.LocationPointName, Application.DocumentManager.MdiActiveDocument.Database);
             double textScale = 0;
-            // Text scale and rotation that fail to parse become 0. That 0 is then applied and
+            // Text scale and elevation that fail to parse become 0. That 0 is then applied and
             // saved to the drawing as the new last-used value.
             Double.TryParse(form.Material, out textScale);
-            lp.setScale(new Scale3d(textScale));
+            lp.Scale = new Scale3d(textScale);
             double Xscl = 0;
             Double.TryParse(form.HangerType, out Xscl);
-            lp.setRotation(Xscl);
-            UpdateDataXrecord.UpdateXrecordData(gd.double_path, BlockDataReader.keyForTxtScl, textScale);
-            UpdateDataXrecord.UpdateXrecordData(gd.double_path, BlockDataReader.keyForXscl, Xscl);
-            gd.saveDoubleValues();
+            lp.Elevation = Xscl;
+            UpdateDataXrecord.UpdateXrecordData(gd.DoubleValues, BlockDataReader.SizeKey, textScale);
+            UpdateDataXrecord.UpdateXrecordData(gd.DoubleValues, BlockDataReader.LengthKey, Xscl);
+            gd.SaveDoubleValues();
             // Default of 36 drawing units for both the offset and spacing prompts. It is replaced
             // by whatever spacing the user enters.
             double pointSpacing = 36;
@@ -434,7 +434,7 @@ namespace BraneVo
             SelectionSet SS = PSR.Value;
             bool undoFirst = true;
             object acadDoc = Application.DocumentManager.MdiActiveDocument.GetAcadDocument();
-            switch (form.SelectedSystem)
+            switch (form.SystemType)
             {
                 case MEPsystem.DUCT:
                     // Before any point is placed, the start number is saved as the trade maximum
@@ -442,45 +442,45 @@ namespace BraneVo
                     // nothing.
                     if (ductMaxLength < startNumber)
                     {
-                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCDuctMaxLen, (int)startNumber);
+                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.DuctCountKey, (int)startNumber);
                     }
                     break;
                 case MEPsystem.PIPE:
                     if (pipeMaxLength < startNumber)
                     {
-                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCPipeMaxLen, (int)startNumber);
+                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.PipeCountKey, (int)startNumber);
                     }
                     break;
                 case MEPsystem.SLEEVE:
                     if (sleeveMaxLength < startNumber)
                     {
-                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCSleeveMaxLen, (int)startNumber);
+                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.SleeveCountKey, (int)startNumber);
                     }
                     break;
                 case MEPsystem.WALL:
                     if (wallMaxLength < startNumber)
                     {
-                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCWallMaxLen, (int)startNumber);
+                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.WallCountKey, (int)startNumber);
                     }
                     break;
                 case MEPsystem.ELEC:
                     if (elecMaxLength < startNumber)
                     {
-                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCElecMaxLen, (int)startNumber);
+                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.ElecCountKey, (int)startNumber);
                     }
                     break;
                 case MEPsystem.HANGER:
                     if (hangerMaxLength < startNumber)
                     {
-                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCHangerMaxLen, (int)startNumber);
+                        IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.HangerCountKey, (int)startNumber);
                     }
                     break;
             }
             Point3d point = new Point3d();
-            Scale3d lp_scale = lp.scaleFactor;
+            Scale3d lp_scale = lp.Scale;
             // The point number is kept in the block's text spacing value. The fraction part counts
             // sub-points between whole stations, and the whole part is the station number.
-            lp.setTextSpacing(startNumber);
+            lp.PointNumber = startNumber;
             double offset = 0;
             int forceEndMarks = 0;
             string usrQ_promptDist = "Mark only vertices or midpoints?";
@@ -491,7 +491,7 @@ namespace BraneVo
             usrQ_promptDist_options.Add("No");
             // The answer is a zero-based option index: 0 vertices, 1 midpoints, 2 "No", which
             // means use spacing. Only spacing mode asks about end marks.
-            int usrQ_promptDist_result = BlockSelectionDialogRunner.AskUser(usrQ_promptDist, usrQ_promptDist_title, usrQ_promptDist_options);
+            int usrQ_promptDist_result = BlockSelectionDialogRunner.ChooseOption(usrQ_promptDist, usrQ_promptDist_title, usrQ_promptDist_options);
             if (usrQ_promptDist_result == 2)
             {
                 string usrQ_promptEnd = "Always mark end points regardless of spacing style?";
@@ -501,7 +501,7 @@ namespace BraneVo
                 usrQ_promptEnd_options.Add("No");
                 // forceEndMarks is the index of the answer: 0 means Yes (mark ends), 1 means No.
                 // The end-mark block below runs for every value except 1.
-                forceEndMarks = BlockSelectionDialogRunner.AskUser(usrQ_promptEnd, usrQ_promptEnd_title, usrQ_promptEnd_options);
+                forceEndMarks = BlockSelectionDialogRunner.ChooseOption(usrQ_promptEnd, usrQ_promptEnd_title, usrQ_promptEnd_options);
             }
             string usrQ_promptSpot = "Offset points from Lines/Curves?";
             string usrQ_promptSpot_title = "Offset";
@@ -510,7 +510,7 @@ namespace BraneVo
             usrQ_promptSpot_options.Add("Right of Start");
             usrQ_promptSpot_options.Add("Left of Start");
             usrQ_promptSpot_options.Add("Both sides");
-            int usrQ_promptSpot_result = BlockSelectionDialogRunner.AskUser(usrQ_promptSpot, usrQ_promptSpot_title, usrQ_promptSpot_options);
+            int usrQ_promptSpot_result = BlockSelectionDialogRunner.ChooseOption(usrQ_promptSpot, usrQ_promptSpot_title, usrQ_promptSpot_options);
             // The offset index picks the side later: 1 uses +offset, 2 uses -offset, 3 uses both.
             // The value is rounded to a whole unit before use.
             if (usrQ_promptSpot_result != 0)
@@ -799,7 +799,7 @@ namespace BraneVo
                                     point = endPoints[i3];
                                     if (!doneSpots.Contains(point))
                                     {
-                                        if (Tools.BlockTools.InsertBlockReference(filePath, "LocationPoint", ref point, ref lp_scale, lp.ColorName, lp.Name, lp.LayerName, lp.Outer_Size, lp.Inner_Size, "", lp.Rotation, "") != ErrorStatus.OK)
+                                        if (SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
                                         {
                                             curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                             db.Dispose();
@@ -818,12 +818,12 @@ namespace BraneVo
                                                 string offsetVal = (string)MEPS_.Rows[valIndex].ItemArray.GetValue(0);
                                                 double offsetVal2 = (double)MEPS_.Rows[valIndex].ItemArray.GetValue(1);
                                                 Point3d endPoint3 = point + new Vector3d(0, 0, 1) * offsetVal2;
-                                                Tools.BlockTools.InsertBlockReference(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.ColorName, valIndex.ToString() + "-" + lp.Name, lp.LayerName, offsetVal, lp.Inner_Size, "", lp.Rotation, "");
+                                                SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
                                                 doneSpots.Add(endPoint3);
                                             }
                                         }
                                     }
-                                    lp.setTextSpacing(lp.getTextSpacing() + 1);
+                                    lp.PointNumber = lp.PointNumber + 1;
                                 }
                             }
                             else if (usrQ_promptDist_result == 1)
@@ -841,7 +841,7 @@ namespace BraneVo
                                     point = new Point3d(Math.Round(point.X, 5), Math.Round(point.Y, 5), Math.Round(point.Z, 5));
                                     if (!doneSpots.Contains(point))
                                     {
-                                        if (Tools.BlockTools.InsertBlockReference(filePath, "LocationPoint", ref point, ref lp_scale, lp.ColorName, lp.Name, lp.LayerName, lp.Outer_Size, lp.Inner_Size, "", lp.Rotation, "") != ErrorStatus.OK)
+                                        if (SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
                                         {
                                             curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                             db.Dispose();
@@ -856,11 +856,11 @@ namespace BraneVo
                                                 string offsetVal = (string)MEPS_.Rows[valIndex].ItemArray.GetValue(0);
                                                 double offsetVal2 = (double)MEPS_.Rows[valIndex].ItemArray.GetValue(1);
                                                 Point3d endPoint3 = point + new Vector3d(0, 0, 1) * offsetVal2;
-                                                Tools.BlockTools.InsertBlockReference(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.ColorName, valIndex.ToString() + "-" + lp.Name, lp.LayerName, offsetVal, lp.Inner_Size, "", lp.Rotation, "");
+                                                SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
                                                 doneSpots.Add(endPoint3);
                                             }
                                         }
-                                        lp.setTextSpacing(Math.Round(lp.getTextSpacing() + perc, 6));
+                                        lp.PointNumber = Math.Round(lp.PointNumber + perc, 6);
                                     }
                                 }
                                 // Drawing the group's curves shows the temporary offset or copied
@@ -872,11 +872,11 @@ namespace BraneVo
                                 //reset the number so that is doesnt keep incrimenting
                                 if (doneSpots.Count > beforeCount)
                                 {
-                                    lp.setTextSpacing((int)lp.getTextSpacing() + 1);
+                                    lp.PointNumber = (int)lp.PointNumber + 1;
                                 }
                                 else
                                 {
-                                    lp.setTextSpacing((int)lp.getTextSpacing());
+                                    lp.PointNumber = (int)lp.PointNumber;
                                 }
                             }
                             else
@@ -896,7 +896,7 @@ namespace BraneVo
                                     // number of spacings on the curve, so the fractions stay below
                                     // 1. For example length 500 at spacing 36 gives 13 spacings
                                     // and a step of 0.01.
-                                    if (NumberToWordUtility.isMetric(Application.DocumentManager.MdiActiveDocument))
+                                    if (SharedInstance053.UsingMetric(Application.DocumentManager.MdiActiveDocument))
                                     {
                                         perc = 1;
                                     }
@@ -985,7 +985,7 @@ namespace BraneVo
                                             pt3ds.Add(point);
                                             if (!doneSpots.Contains(point))
                                             {
-                                                if (Tools.BlockTools.InsertBlockReference(filePath, "LocationPoint", ref point, ref lp_scale, lp.ColorName, lp.Name, lp.LayerName, lp.Outer_Size, lp.Inner_Size, "", lp.Rotation, "") != ErrorStatus.OK)
+                                                if (SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
                                                 {
                                                     curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                                     db.Dispose();
@@ -1000,12 +1000,12 @@ namespace BraneVo
                                                         string offsetVal = (string)MEPS_.Rows[valIndex].ItemArray.GetValue(0);
                                                         double offsetVal2 = (double)MEPS_.Rows[valIndex].ItemArray.GetValue(1);
                                                         Point3d endPoint3 = point + new Vector3d(0, 0, 1) * offsetVal2;
-                                                        Tools.BlockTools.InsertBlockReference(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.ColorName, valIndex.ToString() + "-" + lp.Name, lp.LayerName, offsetVal, lp.Inner_Size, "", lp.Rotation, "");
+                                                        SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
                                                         doneSpots.Add(endPoint3);
                                                     }
                                                 }
                                             }
-                                            lp.setTextSpacing(Math.Round(lp.getTextSpacing() + perc, 6));
+                                            lp.PointNumber = Math.Round(lp.PointNumber + perc, 6);
                                         }
                                         startOfAlign = false;
                                     }
@@ -1031,7 +1031,7 @@ namespace BraneVo
                                         point = new Point3d(Math.Round(point.X, 5), Math.Round(point.Y, 5), Math.Round(point.Z, 5));
                                         if (!doneSpots.Contains(point))
                                         {
-                                            if (Tools.BlockTools.InsertBlockReference(filePath, "LocationPoint", ref point, ref lp_scale, lp.ColorName, lp.Name, lp.LayerName, lp.Outer_Size, lp.Inner_Size, "", lp.Rotation, "") != ErrorStatus.OK)
+                                            if (SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
                                             {
                                                 curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                                 db.Dispose();
@@ -1046,12 +1046,12 @@ namespace BraneVo
                                                     string offsetVal = (string)MEPS_.Rows[valIndex].ItemArray.GetValue(0);
                                                     double offsetVal2 = (double)MEPS_.Rows[valIndex].ItemArray.GetValue(1);
                                                     Point3d endPoint3 = point + new Vector3d(0, 0, 1) * offsetVal2;
-                                                    Tools.BlockTools.InsertBlockReference(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.ColorName, valIndex.ToString() + "-" + lp.Name, lp.LayerName, offsetVal, lp.Inner_Size, "", lp.Rotation, "");
+                                                    SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
                                                     doneSpots.Add(endPoint3);
                                                 }
                                             }
                                         }
-                                        lp.setTextSpacing(Math.Round(lp.getTextSpacing() + perc, 6));
+                                        lp.PointNumber = Math.Round(lp.PointNumber + perc, 6);
                                         start = isStart == 0 ? start + pointSpacing : start - pointSpacing;
                                         count3++;
                                     }
@@ -1074,7 +1074,7 @@ namespace BraneVo
                                             // The tiny bump makes Math.Ceiling below move to the
                                             // next whole number even when the fractions summed
                                             // exactly to an integer.
-                                            lp.setTextSpacing(Math.Round(lp.getTextSpacing() + 0.000001, 6));
+                                            lp.PointNumber = Math.Round(lp.PointNumber + 0.000001, 6);
                                         }
                                         currentRemainder = 0;
                                         point = isStart == 1 ? c.StartPoint : c.EndPoint;
@@ -1084,8 +1084,8 @@ namespace BraneVo
                                             pt3ds.Add(point);
                                             if (!doneSpots.Contains(point))
                                             {
-                                                lp.setTextSpacing(Math.Ceiling(lp.getTextSpacing()));
-                                                if (Tools.BlockTools.InsertBlockReference(filePath, "LocationPoint", ref point, ref lp_scale, lp.ColorName, lp.Name, lp.LayerName, lp.Outer_Size, lp.Inner_Size, "", lp.Rotation, "") != ErrorStatus.OK)
+                                                lp.PointNumber = Math.Ceiling(lp.PointNumber);
+                                                if (SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
                                                 {
                                                     curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                                     db.Dispose();
@@ -1100,7 +1100,7 @@ namespace BraneVo
                                                         string offsetVal = (string)MEPS_.Rows[valIndex].ItemArray.GetValue(0);
                                                         double offsetVal2 = (double)MEPS_.Rows[valIndex].ItemArray.GetValue(1);
                                                         Point3d endPoint3 = point + new Vector3d(0, 0, 1) * offsetVal2;
-                                                        Tools.BlockTools.InsertBlockReference(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.ColorName, valIndex.ToString() + "-" + lp.Name, lp.LayerName, offsetVal, lp.Inner_Size, "", lp.Rotation, "");
+                                                        SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
                                                         doneSpots.Add(endPoint3);
                                                     }
                                                 }
@@ -1115,11 +1115,11 @@ namespace BraneVo
                                 //reset the number so that is doesnt keep incrimenting
                                 if (doneSpots.Count > beforeCount)
                                 {
-                                    lp.setTextSpacing((int)lp.getTextSpacing() + 1);
+                                    lp.PointNumber = (int)lp.PointNumber + 1;
                                 }
                                 else
                                 {
-                                    lp.setTextSpacing((int)lp.getTextSpacing());
+                                    lp.PointNumber = (int)lp.PointNumber;
                                 }
                             }
                         }
@@ -1129,53 +1129,53 @@ namespace BraneVo
                     // The whole part of the final number is saved as the trade maximum only if it
                     // beats the value read at the start. The earlier write from startNumber is not
                     // compared against.
-                    int finPointID = (int)lp.getTextSpacing();
-                    switch (form.SelectedSystem)
+                    int finPointID = (int)lp.PointNumber;
+                    switch (form.SystemType)
                     {
                         case MEPsystem.DUCT:
                             if (ductMaxLength < finPointID)
                             {
-                                IntVALRELIO_Settings_Utils.checkSetting(gd.midtext_path, BlockDataReader.keyForLPCDuctMaxLen);
-                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCDuctMaxLen, finPointID);
+                                IntVALRELIO_Settings_Utils.checkSetting(gd.IntValues, BlockDataReader.DuctCountKey);
+                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.DuctCountKey, finPointID);
                             }
                             break;
                         case MEPsystem.PIPE:
                             if (pipeMaxLength < finPointID)
                             {
-                                IntVALRELIO_Settings_Utils.checkSetting(gd.midtext_path, BlockDataReader.keyForLPCPipeMaxLen);
-                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCPipeMaxLen, finPointID);
+                                IntVALRELIO_Settings_Utils.checkSetting(gd.IntValues, BlockDataReader.PipeCountKey);
+                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.PipeCountKey, finPointID);
                             }
                             break;
                         case MEPsystem.SLEEVE:
                             if (sleeveMaxLength < finPointID)
                             {
-                                IntVALRELIO_Settings_Utils.checkSetting(gd.midtext_path, BlockDataReader.keyForLPCSleeveMaxLen);
-                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCSleeveMaxLen, finPointID);
+                                IntVALRELIO_Settings_Utils.checkSetting(gd.IntValues, BlockDataReader.SleeveCountKey);
+                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.SleeveCountKey, finPointID);
                             }
                             break;
                         case MEPsystem.WALL:
                             if (wallMaxLength < finPointID)
                             {
-                                IntVALRELIO_Settings_Utils.checkSetting(gd.midtext_path, BlockDataReader.keyForLPCWallMaxLen);
-                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCWallMaxLen, finPointID);
+                                IntVALRELIO_Settings_Utils.checkSetting(gd.IntValues, BlockDataReader.WallCountKey);
+                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.WallCountKey, finPointID);
                             }
                             break;
                         case MEPsystem.ELEC:
                             if (elecMaxLength < finPointID)
                             {
-                                IntVALRELIO_Settings_Utils.checkSetting(gd.midtext_path, BlockDataReader.keyForLPCElecMaxLen);
-                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCElecMaxLen, finPointID);
+                                IntVALRELIO_Settings_Utils.checkSetting(gd.IntValues, BlockDataReader.ElecCountKey);
+                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.ElecCountKey, finPointID);
                             }
                             break;
                         case MEPsystem.HANGER:
                             if (hangerMaxLength < finPointID)
                             {
-                                IntVALRELIO_Settings_Utils.checkSetting(gd.midtext_path, BlockDataReader.keyForLPCHangerMaxLen);
-                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.midtext_path, BlockDataReader.keyForLPCHangerMaxLen, finPointID);
+                                IntVALRELIO_Settings_Utils.checkSetting(gd.IntValues, BlockDataReader.HangerCountKey);
+                                IntVALRELIO_Settings_Utils.writeKeyValueInt(gd.IntValues, BlockDataReader.HangerCountKey, finPointID);
                             }
                             break;
                     }
-                    gd.saveIntValues();
+                    gd.SaveIntValues();
                     // The undo mark closes only after the settings are saved, so the number update
                     // falls inside the same undo group.
                     acadDoc.GetType().InvokeMember("EndUndoMark", System.Reflection.BindingFlags.InvokeMethod, null, acadDoc, null);

@@ -51,6 +51,9 @@ namespace Hangers
 		public static string UpdateScaleText(string text, double scale) =>
 			double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? (v * scale).ToString(CultureInfo.InvariantCulture) : text;
 
+		/// <summary>The named block's definition in the drawing's current space, imported when missing.</summary>
+		public static ObjectId getCurLTIdbyName(Document doc, string blockName, Database db) => ImportBlock(doc, blockName, db.CurrentSpaceId);
+
 		/// <summary>Asks for the drawing's units when it has none set: Inches, Feet, Millimeters or Meters; Undefined when cancelled.</summary>
 		public static UnitsValue GetDefaultUnits()
 		{
