@@ -104,19 +104,19 @@ namespace BraneVo
 
             string curDocName = curDoc_.Name;
             ProgressLogger RegenDrawing = new ProgressLogger(curDocName);
-            RegenDrawing.ActionMessage("Getting Current UCS settings");
+            RegenDrawing.Log("Getting Current UCS settings");
             // The user's UCS is captured before switching to world so every exit path can put it
             // back; the OK path restores it before the DXF, point and image dialogs open, the
             // cancel path in the else branch, and the duplicate-point refusal before returning.
             Matrix3d MyCoord = curDoc_.Editor.CurrentUserCoordinateSystem;
-            RegenDrawing.ActionMessage("Setting UCS to world");
+            RegenDrawing.Log("Setting UCS to world");
             Matrix3d matWCS = Matrix3d.Identity;
             // Selections and point coordinates below are read with the identity matrix as the
             // current UCS, so they come out in world coordinates.
             curDoc_.Editor.CurrentUserCoordinateSystem = matWCS;
 
             context.dlg = new ExportDialog(curDoc_);
-            RegenDrawing.ActionMessage("Searching for last point numbers");
+            RegenDrawing.Log("Searching for last point numbers");
             BlockDataReader _cnxTool = new BlockDataReader(curDoc_);
             var _getLastItems = _cnxTool.GetExportItems();
             // Each stored range key from the previous export preselects the matching filter option
@@ -181,7 +181,7 @@ namespace BraneVo
             // ensure a default path is available for the export file(s)
             if (sDefDocPath == "")
             {
-                sDefDocPath = SharedInstance119.GetDefaultPath(ActiveDocumentProvider.GetCurrent());
+                sDefDocPath = SharedInstance119.GetDefaultPath(ActiveDocumentProvider.Get());
             }
 
             // set export location
@@ -215,7 +215,7 @@ namespace BraneVo
                             "Continue Export?", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.No)
                         {
                             curDoc_.Editor.CurrentUserCoordinateSystem = MyCoord;
-                            RegenDrawing.ActionMessage("Return UCs to users settings");
+                            RegenDrawing.Log("Return UCs to users settings");
                             return;
                         }
                     }
@@ -290,14 +290,14 @@ namespace BraneVo
                     _cnxTool.WriteValue(BlockDataReader.LastUcsKey, new TypedValue(18, context.dlg.UCS2Export));
                     DocLock.Dispose();
                 }
-                RegenDrawing.ActionMessage("Writing points out to file");
+                RegenDrawing.Log("Writing points out to file");
                 if (ui_parameters.IsReady == true)
                 {
                     SelectionSet ss_export;
                     // An unmodified set reuses the last export selection; a modified one uses the
                     // fresh selection taken above.
                     if (!ui_parameters.IsModified)
-                        ss_export = SharedInstance390.GetLastExportSelection(curDoc_);
+                        ss_export = SelectionProvider.GetSelectionSet(curDoc_);
                     else
                         ss_export = ObjIds;
                     if (ss_export != null)
@@ -308,7 +308,7 @@ namespace BraneVo
                             ObjectId cpd = cpIds[cp];
                             BuildingControlPoint hdCP = new BuildingControlPoint();
                             // Only objects that CommonId accepts become control points.
-                            if (hdCP.CommonId(cpd,curDoc_,true))
+                            if (hdCP.CreateBuildingControlPointFromBlk(cpd,curDoc_,true))
                                 ui_parameters.ControlPoints.Add(hdCP);
                         }
                     }
@@ -323,14 +323,14 @@ namespace BraneVo
 
                         foreach (LocationPoint pt in ui_parameters.LocationPoints)
                         {
-                            Point3d ptP = pt.LocationPoint3d;
-                            pt.LocationPoint3d = ptP.TransformBy(scaleback);
+                            Point3d ptP = pt.Location;
+                            pt.Location = ptP.TransformBy(scaleback);
 
                         }
                         foreach (BuildingControlPoint cp in ui_parameters.ControlPoints)
                         {
-                            Point3d ptP = cp.MyPoint;
-                            cp.SetCoordinate(ptP.TransformBy(scaleback));
+                            Point3d ptP = cp.Location;
+                            cp.Location = ptP.TransformBy(scaleback);
                         }
                     }
                 }
@@ -362,13 +362,13 @@ namespace BraneVo
                 }
 
                 curDoc_.Editor.CurrentUserCoordinateSystem = MyCoord; //restore the users UCS settings
-                RegenDrawing.ActionMessage("Return UCs to users settings");
+                RegenDrawing.Log("Return UCs to users settings");
                 if (crossRead)
                 {
-                    RegenDrawing.ActionMessage("Creating DXF file");
+                    RegenDrawing.Log("Creating DXF file");
                     // Format 2 also needs an .lmp file naming the .cnx project and the .dxf; any
                     // failure writing it is ignored so the DXF dialog still opens.
-                    if (RegistryReader.GetExportFormat(ActiveDocumentProvider.GetCurrent()) == 2)
+                    if (RegistryReader.GetExportFormat(ActiveDocumentProvider.Get()) == 2)
                     {
                         try
                         {
@@ -395,8 +395,8 @@ namespace BraneVo
                     // format 3 always uses the pnt extension.
                     string outputFile = ui_parameters.SystemCode
                         + (ui_parameters.SystemCode.EndsWith(@"\") ? "" : @"\") + ui_parameters.NoteText + "."
-                        + (RegistryReader.GetExportFormat(ActiveDocumentProvider.GetCurrent()) != 3 ?
-                            ExtensionProvider.GetExtension(ActiveDocumentProvider.GetCurrent()) : "pnt");
+                        + (RegistryReader.GetExportFormat(ActiveDocumentProvider.Get()) != 3 ?
+                            ExtensionProvider.GetExtension(ActiveDocumentProvider.Get()) : "pnt");
                     // An existing output file is loaded into the writer first so its contents
                     // appear in the dialog.
                     if (File.Exists(outputFile))
@@ -411,9 +411,9 @@ namespace BraneVo
                     dxfWriter.SetProjectName(ui_parameters.NoteText);
                     string dxfFile = ui_parameters.SystemCode
                         + (ui_parameters.SystemCode.EndsWith(@"\") ? "" : @"\") + ui_parameters.NoteText + "."
-                        + (RegistryReader.GetExportFormat(ActiveDocumentProvider.GetCurrent()) != 3 ?
-                            (ExtensionProvider.GetExtension(ActiveDocumentProvider.GetCurrent()).ToLower() == "hexml" ?
-                                "xml" : ExtensionProvider.GetExtension(ActiveDocumentProvider.GetCurrent())) : "pnt");
+                        + (RegistryReader.GetExportFormat(ActiveDocumentProvider.Get()) != 3 ?
+                            (ExtensionProvider.GetExtension(ActiveDocumentProvider.Get()).ToLower() == "hexml" ?
+                                "xml" : ExtensionProvider.GetExtension(ActiveDocumentProvider.Get())) : "pnt");
                     if (File.Exists(dxfFile))
                     {
                         dxfWriter.LoadFile(dxfFile);

@@ -54,6 +54,36 @@ namespace Hangers
 		/// <summary>The named block's definition in the drawing's current space, imported when missing.</summary>
 		public static ObjectId getCurLTIdbyName(Document doc, string blockName, Database db) => ImportBlock(doc, blockName, db.CurrentSpaceId);
 
+		/// <summary>The transform from the named UCS to world ("World" is the identity); found tells whether the drawing has it.</summary>
+		public static object GetUcsMatrix(Document doc, string name, ref bool found)
+		{
+			found = string.Equals(name, "World", StringComparison.OrdinalIgnoreCase);
+			if (found) return Matrix3d.Identity;
+			using (Transaction t = doc.TransactionManager.StartTransaction())
+			{
+				var table = (UcsTable)t.GetObject(doc.Database.UcsTableId, OpenMode.ForRead);
+				object m = null;
+				if (table.Has(name))
+				{
+					var u = (UcsTableRecord)t.GetObject(table[name], OpenMode.ForRead);
+					m = Matrix3d.AlignCoordinateSystem(Point3d.Origin, Vector3d.XAxis, Vector3d.YAxis, Vector3d.ZAxis,
+						u.Origin, u.XAxis, u.YAxis, u.XAxis.CrossProduct(u.YAxis));
+					found = true;
+				}
+				t.Commit();
+				return m;
+			}
+		}
+
+		/// <summary>The filter narrowed to the named blocks (the add-in's point blocks when none are named).</summary>
+		public static TypedValue[] GetRegExSelectionSetCriteria(TypedValue[] filter, ref string[] blockNames, bool exclude)
+		{
+			if (blockNames.Length == 0) blockNames = new[] { "LocationPoint", "BuildingControlPoint" };
+			string names = string.Join(",", blockNames);
+			var list = new List<TypedValue>(filter) { new TypedValue((int)DxfCode.BlockName, exclude ? "~" + names : names) };
+			return list.ToArray();
+		}
+
 		/// <summary>Asks for the drawing's units when it has none set: Inches, Feet, Millimeters or Meters; Undefined when cancelled.</summary>
 		public static UnitsValue GetDefaultUnits()
 		{

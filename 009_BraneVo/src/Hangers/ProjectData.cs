@@ -12,7 +12,7 @@ namespace Hangers;
 /// Per-drawing project state. The lists and every text setting start empty, never null, so callers
 /// can enumerate and concatenate without null checks.
 /// </summary>
-public sealed class ProjectData
+public sealed partial class ProjectData
 {
 	public List<LocationPoint> LocationPoints;
 

@@ -26,9 +26,10 @@ namespace Program.Tests.Acad
             Assert.Contains("dialog 'Alternate Settings': close", output);
             // GTPS_GetPts and GTPS_AddPt both stop at their licence check.
             Assert.Equal(2, output.Split(new[] { "licence (Full): License could not be found." }, System.StringSplitOptions.None).Length - 1);
-            // acadA: GTPS_AddSelectionPts, GTPS_NestedCurvePts and GTPS_CurvePts stop at their checks.
+            // acadA: GTPS_AddSelectionPts, GTPS_NestedCurvePts, GTPS_CurvePts, GTPS_NumberPts(2) and GTPS_Export stop at their checks.
             Assert.Equal(2, output.Split(new[] { "licence (Authorized): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Contains("licence (Curves): License could not be found.", output);
+            Assert.Equal(3, output.Split(new[] { "licence (Verify): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Contains("Terminate BraneVo.GTPSCommands: done", output);
             Assert.Contains("Workspace=3D Modeling", File.ReadAllText(Welcome.SettingsFile));
             // The PPP file shipped beside the add-in was read at start-up and set the flat-file mode.

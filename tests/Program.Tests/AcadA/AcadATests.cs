@@ -64,5 +64,61 @@ namespace Program.Tests.AcadA
                 Assert.Equal(UnitsValue.Undefined, BlockInserter.GetDefaultUnits());
             });
         }
+
+        private static void PlacePoints(Document doc, params Point3d[] at)
+        {
+            var s = new Scale3d(1);
+            for (int i = 0; i < at.Length; i++)
+            {
+                Point3d p = at[i];
+                SharedInstance278.InsertLocationPoint("", "LocationPoint", ref p, ref s, "LocationPoint", (i + 1).ToString(), "d" + i, "PIPE", "", "", "", "");
+            }
+        }
+
+        private static List<string> Numbers(Document doc)
+        {
+            var pd = new ProjectData(doc);
+            pd.SetEntPoints(pd.GetEntPoints());
+            return pd.LocationPoints.OrderBy(p => p.Easting).Select(p => p.PointString).ToList();
+        }
+
+        /// <summary>GTPS_NumberPts2 behind its check: the preset string and the dialog's choices renumber the points from the corner.</summary>
+        [Fact]
+        public void NumberingRenumbersFromTheChosenCorner()
+        {
+            AcadRun.OnUiThread(() =>
+            {
+                Document doc = AcadRun.NewDocument();
+                PlacePoints(doc, new Point3d(0, 0, 0), new Point3d(10, 10, 0), new Point3d(5, 5, 0));
+                var store = new BlockDataReader(doc);
+                store.IntValues[BlockDataReader.NumberStartKey] = 20;
+                store.SaveIntValues();
+                var dlg = new NumberingDialog(doc);
+                Assert.False(dlg.SetPresetOptions(new[] { "2", "010000", "4", "2" }));
+                Assert.True(dlg.SetPresetOptions(new[] { "2", "010000", "4", "1" }));
+                acad::Stubs.AutoCAD.HostScript.Lines = new Queue<string>(new[] { "> click buttonOK" });
+                global::Stubs.Hosts.DialogDriver.Attach(acad::Stubs.AutoCAD.HostScript.Lines, x => { });
+                Assert.Equal(System.Windows.Forms.DialogResult.OK, dlg.ShowDialog());
+                global::Stubs.Hosts.DialogDriver.Detach();
+                new PointEntry(dlg.mWorkingVariables, dlg._dInfo_) { isSelected = dlg.IsSelected }.NumbPointsHDandEP();
+                Assert.Equal(new[] { "22", "21", "20" }, Numbers(doc));
+            });
+        }
+
+        /// <summary>GTPS_Export behind its check: the drawing's points go to &lt;folder&gt;/&lt;job&gt;.csv; an unwritable folder is refused.</summary>
+        [Fact]
+        public void ExportWritesThePointFile()
+        {
+            Document doc = AcadRun.NewDocument();
+            PlacePoints(doc, new Point3d(1.5, 2, 3));
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "acadA-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            var pd = new ProjectData(doc) { SystemCode = dir, NoteText = "Job" };
+            pd.SetEntPoints(pd.GetEntPoints());
+            Assert.True(pd.RunExportProcess());
+            Assert.Equal(new[] { "1,1.5,2,3,d0" }, System.IO.File.ReadAllLines(System.IO.Path.Combine(dir, "Job.csv")));
+            pd.SystemCode = System.IO.Path.Combine(dir, "missing");
+            Assert.False(pd.RunExportProcess());
+        }
     }
 }
