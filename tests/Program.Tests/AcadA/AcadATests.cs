@@ -119,6 +119,19 @@ namespace Program.Tests.AcadA
             Assert.Equal(new[] { "1,1.5,2,3,d0" }, System.IO.File.ReadAllLines(System.IO.Path.Combine(dir, "Job.csv")));
             pd.SystemCode = System.IO.Path.Combine(dir, "missing");
             Assert.False(pd.RunExportProcess());
+
+            // The job image: drawn from the exported points; an unwritable place gives the error.
+            AcadRun.OnUiThread(() =>
+            {
+                var ctx = new ExportContext { dlg = new ExportDialog(doc) { pVariables = pd } };
+                ctx.createJobThumbnailImageFn = ctx.CreateJobThumbnailImage;
+                var png = new System.IO.FileInfo(System.IO.Path.Combine(dir, "Job.png"));
+                Assert.Equal(png.FullName, ctx.ResolveImageFile("Job", new global::SharedUtils.Maybe<System.IO.FileInfo>(), png)
+                    .Match(m => m.Match(f => f.FullName, () => ""), e => e.Message));
+                Assert.True(png.Exists && png.Length > 0);
+                Assert.True(ctx.ResolveThumbnailFile("Job", global::SharedUtils.Maybe<System.IO.FileInfo>.From(new System.IO.FileInfo(pd.SystemCode + "/t.png")), png)
+                    .Match(m => false, e => true));
+            });
         }
     }
 }
