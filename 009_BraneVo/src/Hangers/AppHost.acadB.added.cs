@@ -8,13 +8,13 @@ public sealed partial class AppHost
 
 public sealed partial class AppHost
 {
-	/// <summary>The licence level of the command placing markers on drawing points (GTPS_PointPts).</summary>
+	/// <summary>The licence level of the commands placing markers on drawing points and curves (GTPS_PointPts, GTPS_CurvePts).</summary>
 	public bool dbe() => Licensed("PointPts");
 }
 
 public sealed partial class AppHost
 {
-	/// <summary>The licence level of the control-point commands (GTPS_CenterOfPts, GTPS_ImportCtrlPts) and the offset-point command.</summary>
+	/// <summary>The licence level of the control-point commands (GTPS_CenterOfPts, GTPS_ImportCtrlPts), the selection-point commands and the offset-point command.</summary>
 	public bool IsAuthorized() => Licensed("Authorized");
 }
 

@@ -26,10 +26,14 @@ namespace Program.Tests.Acad
             Assert.Contains("dialog 'Alternate Settings': close", output);
             // GTPS_GetPts and GTPS_AddPt both stop at their licence check.
             Assert.Equal(2, output.Split(new[] { "licence (Full): License could not be found." }, System.StringSplitOptions.None).Length - 1);
-            Assert.Contains("licence (PointPts): License could not be found.", output);
+            // GTPS_PointPts and GTPS_CurvePts.
+            Assert.Equal(2, output.Split(new[] { "licence (PointPts): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Contains("licence (FindBlock): License could not be found.", output);
-            Assert.Equal(2, output.Split(new[] { "licence (Authorized): License could not be found." }, System.StringSplitOptions.None).Length - 1);
+            // GTPS_CenterOfPts, GTPS_ImportCtrlPts, GTPS_AddSelectionPts and GTPS_NestedCurvePts.
+            Assert.Equal(4, output.Split(new[] { "licence (Authorized): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Equal(2, output.Split(new[] { "licence (Enterprise): License could not be found." }, System.StringSplitOptions.None).Length - 1);
+            // GTPS_NumberPts, GTPS_NumberPts2 and GTPS_Export.
+            Assert.Equal(3, output.Split(new[] { "licence (Verify): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Contains("Terminate BraneVo.GTPSCommands: done", output);
             Assert.Contains("Workspace=3D Modeling", File.ReadAllText(Welcome.SettingsFile));
             // The PPP file shipped beside the add-in was read at start-up and set the flat-file mode.
