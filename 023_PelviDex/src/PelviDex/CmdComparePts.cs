@@ -83,16 +83,15 @@ namespace PelviDex
 
 				Bim360Browser connector = new Bim360Browser();
 
-				// The token getter is passed as a delegate and read when called, but the nickname
-				// is read once here.
-				connector.SetForge(myBase.GetOAuth2AccessToken,
-					() => myBase.GetLoginUserName(), myBase.GetSuggestedNickname());
+				// The token and user getters are passed as delegates and read when called.
+				connector.Setup(myBase.GetOAuth2AccessToken,
+					() => myBase.GetLoginUserName());
 
 				PointComparisonSettings ptComparer = new PointComparisonSettings(connector);
 
 				// Uses the family type named "Generic" as the sample type for points the comparer
 				// places.
-				FamilySymbol famSymb = RevitConstants.GetFamilySymbolByName(RevitConstants.GetFamilySymbols(m_revit.Application.ActiveUIDocument.Document), "Generic");
+				FamilySymbol famSymb = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilySymbols(m_revit.Application.ActiveUIDocument.Document), "Generic");
 				ptComparer.sampleFamilyType = famSymb;
 				ptComparer.ModuleSecurity = RevitMainApp.ModuleSecurity;
 				// Comparison mode 1; its meaning is set by PointComparisonSettings.

@@ -13,7 +13,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Media.Media3D;
-using static DRADATOR.ModelRev;
+using DRADATOR.ModelRev;
 
 namespace PelviDex
 {

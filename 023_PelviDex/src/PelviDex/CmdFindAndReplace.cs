@@ -99,7 +99,7 @@ namespace PelviDex
             List<string> pTypes = new List<string>();
             foreach (Element e in pList)
             {
-                string dText = UtilityFunctions.GetParameterValue(RevitConstants.FindParameterFromName("PointDescription", e));
+                string dText = UtilityFunctions.GetParameterValue(RevitConstants.GetParameter("PointDescription", e));
                 if (!String.IsNullOrEmpty(dText))
                 {
                     // Distinct descriptions only, so the form lists each type once.
@@ -140,7 +140,7 @@ namespace PelviDex
                         // matches.
                         if (((Parameter)eParams.Current).Definition.Name.ToLower() == "pointdescription")
                         {
-                            Parameter pd = RevitConstants.FindParameterFromName("PointDescription", e);
+                            Parameter pd = RevitConstants.GetParameter("PointDescription", e);
                             string origText = UtilityFunctions.GetParameterValue(pd);
 
                             IEnumerator eList = fr.typeDict.Keys.GetEnumerator();

@@ -152,14 +152,14 @@ namespace PelviDex
             }
             else if (choice == 1) //otherwise, just filter
             {
-                System.Collections.Generic.List<object> tags = RevitConstants.LPSelectheFilter(Doc, null);
+                System.Collections.Generic.List<object> tags = DRADATOR.ModelServices.PointManager.SelectPoints(Doc, null);
                 if (tags == null)
                 {
                     return true;
                 }
                 foreach (DRADATOR.ModelRev.LocationPointRev lp in tags)
                 {
-                    filPoints.Add(RevitConstants.FindElementById(lp.BlockId_, Doc));
+                    filPoints.Add(RevitConstants.GetElement(lp.BlockId_, Doc));
                 }
             }
             else if (choice == 0) // selected
@@ -167,7 +167,7 @@ namespace PelviDex
                 SelectionFilter sf = new SelectionFilter(Doc, true, null);
                 // If the user presses ESC, PickObjects throws. The exception is caught in Execute
                 // and reported as Failed.
-                RevitConstants.UiDocPickListOfElements(uiApp.Selection.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, sf, "Please pick some points to report on. ESC for Cancel."), Doc, ref filPoints);
+                RevitConstants.AddElementsFromReferences(uiApp.Selection.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, sf, "Please pick some points to report on. ESC for Cancel."), Doc, ref filPoints);
             }
             else if (choice == 3)
             {
@@ -221,10 +221,10 @@ namespace PelviDex
             foreach (Element e in eList)
             {
                 LocationPointRev lp = new LocationPointRev();
-                lp.ToLocationPointRev(e, Doc, false);
+                lp.CreateLocationPointFromBlk(e, Doc, false);
                 // The point is flattened to Z=0 before projection, so elevation does not affect
                 // the grid distance.
-                XYZ oPoint = UtilityFunctions.XYZ2D(lp.CenN_, lp.Cent_, 0.0);
+                XYZ oPoint = UtilityFunctions.XYZ2D(lp.Easting, lp.Northing, 0.0);
 
                 Grid g1 = null; Grid g2 = null;
                 IntersectionResult ir1 = null; IntersectionResult ir2 = null;
@@ -306,8 +306,8 @@ namespace PelviDex
                 for (int i = 0; i < myRes.Count(); i++)
                 {
                     List<string> glueLP = new List<string>();
-                    ListUtils.AddToGenericStringList(glueLP, myRes.ElementAt(i).LP.Number_);
-                    ListUtils.AddToGenericStringList(glueLP, myRes.ElementAt(i).LP.Description_);
+                    ListUtils.AddToGenericStringList(glueLP, myRes.ElementAt(i).LP.PointString);
+                    ListUtils.AddToGenericStringList(glueLP, myRes.ElementAt(i).LP.PointDesc);
                     if (myRes.ElementAt(i).G1 != null)
                     {
                         ListUtils.AddToGenericStringList(glueLP, myRes.ElementAt(i).G1.Name.ToString());
@@ -316,7 +316,7 @@ namespace PelviDex
                         // The angle is taken along the vector from the point to its projection on
                         // the grid. It is converted from radians, rounded to 2 decimals and given
                         // a degree sign. For example, 0.7854 rad becomes 45° ("45°").
-                        ListUtils.AddToGenericStringList(glueLP, UtilityFunctions.Round(UtilityFunctions.InternalAngle2ReportingSystem(doc, UtilityFunctions.XYZ2D(UtilityFunctions.XYZ2D(myRes.ElementAt(i).LP.CenN_, myRes.ElementAt(i).LP.Cent_, 0.0), myRes.ElementAt(i).IR1.XYZPoint), iter) * 180 / Math.PI, 2).ToString() + "°");
+                        ListUtils.AddToGenericStringList(glueLP, UtilityFunctions.Round(UtilityFunctions.InternalAngle2ReportingSystem(doc, UtilityFunctions.XYZ2D(UtilityFunctions.XYZ2D(myRes.ElementAt(i).LP.Easting, myRes.ElementAt(i).LP.Northing, 0.0), myRes.ElementAt(i).IR1.XYZPoint), iter) * 180 / Math.PI, 2).ToString() + "°");
                     }
                     else
                     {
@@ -332,7 +332,7 @@ namespace PelviDex
                         ListUtils.AddToGenericStringList(glueLP, myRes.ElementAt(i).G2.Name.ToString());
                         ListUtils.AddToGenericStringList(glueLP, UnitConversion.FormatLength(Doc, myRes.ElementAt(i).IR2.Distance));
 
-                        ListUtils.AddToGenericStringList(glueLP, UtilityFunctions.Round(UtilityFunctions.InternalAngle2ReportingSystem(doc, UtilityFunctions.XYZ2D(UtilityFunctions.XYZ2D(myRes.ElementAt(i).LP.CenN_, myRes.ElementAt(i).LP.Cent_, 0.0), myRes.ElementAt(i).IR2.XYZPoint), iter) * 180 / Math.PI, 2).ToString() + "°");
+                        ListUtils.AddToGenericStringList(glueLP, UtilityFunctions.Round(UtilityFunctions.InternalAngle2ReportingSystem(doc, UtilityFunctions.XYZ2D(UtilityFunctions.XYZ2D(myRes.ElementAt(i).LP.Easting, myRes.ElementAt(i).LP.Northing, 0.0), myRes.ElementAt(i).IR2.XYZPoint), iter) * 180 / Math.PI, 2).ToString() + "°");
                     }
                     ListUtils.AddToListOfListString(cleanup, glueLP);
                 }

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Revit.DB.Architecture;
 using System.Linq;
-using Autodesk.Revit.DB.Visual;
 
 using RevitGeometryHelpers;
 using DRADATOR;
@@ -342,7 +341,7 @@ namespace PelviDex
 			
 		}
 
-		void CreateTag(FamilySymbol TagType, Autodesk.Revit.UI.UIDocument doc, View v, Element e, int TagStyle, bool AddLeader)
+		void CreateTag(FamilySymbol TagType, Autodesk.Revit.UI.UIDocument doc, Autodesk.Revit.DB.View v, Element e, int TagStyle, bool AddLeader)
 		{
 			try
 			{

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using SharedUtilsCore;
 using Support;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;

@@ -1,0 +1,56 @@
+using Autodesk.Revit.DB;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+
+namespace PelviDex
+{
+    // One-line call helpers of the point report, comparison and find/replace commands.
+
+    public static class ProjectUnitsFactory
+    {
+        public static Units Create(Document doc) => doc.GetUnits();
+    }
+
+    public static class GeneralFunctions
+    {
+        /// <summary>Keeps the dialog above the host window.</summary>
+        public static void ImmortalityActivate(Form form) => form.TopMost = true;
+        public static void Filter(FileDialog dialog, string filter) => dialog.Filter = filter;
+    }
+
+    public static class ListUtils
+    {
+        public static List<Element> CopyList(List<Element> list) => new List<Element>(list);
+        public static List<Grid> NewGridList() => new List<Grid>();
+        public static void AddToGenericGridList(List<Grid> list, Grid g) => list.Add(g);
+        public static List<List<string>> NewListOfListsOfStringss() => new List<List<string>>();
+        public static void AddToListOfListString(List<List<string>> rows, List<string> row) => rows.Add(row);
+        public static void AddToGenericStringList(List<string> list, string s) => list.Add(s);
+    }
+
+    public static class PointTagParser
+    {
+        /// <summary>A point's type label from its type name: "Duct Pt" gives "DUCT PT".</summary>
+        public static string Parse(string name) => (name ?? "").Trim().ToUpperInvariant();
+    }
+
+    public static class MainModel
+    {
+        public static IWin32Window MainWindow() => DRADATOR.ModelRev.WinUtils.IWin32Window(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
+    }
+
+    public static class ProjectDataUtils
+    {
+        /// <summary>Writes the rows as a tab-separated sheet that Excel opens.</summary>
+        public static void BiffCrossReferenceCodeStreamWriter(IWin32Window owner, string path, List<List<string>> rows) =>
+            File.WriteAllLines(path, rows.Select(r => string.Join("\t", r)));
+    }
+
+    /// <summary>Built but holds nothing the report reads.</summary>
+    public class GlueObjectsModifier
+    {
+    }
+}

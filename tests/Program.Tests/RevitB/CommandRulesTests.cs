@@ -1,0 +1,60 @@
+extern alias revit;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using revit::Autodesk.Revit.DB;
+using revit::PelviDex;
+using Xunit;
+
+namespace Program.Tests.RevitB
+{
+    /// <summary>The rules behind the licence checks of the report, find/replace, monitor and import commands.</summary>
+    public class CommandRulesTests
+    {
+        // CmdFindAndReplace: a find text is literal except '*', the replacement is literal text
+        [Theory]
+        [InlineData("Pipe 1/2\" (A)", "pipe 1/2\" (a) hanger", "Sleeve $1", "Sleeve $1 hanger")]
+        [InlineData("DUCT*", "Duct 12x8 main", "Duct Pt", "Duct Pt")]
+        [InlineData("Wall.Pt", "WallXPt", "x", "WallXPt")]
+        public void FindAndReplace_PatternAndReplacement(string find, string text, string replace, string expected)
+        {
+            string pattern = PointDescriptionForm.splitField(find);
+            string result = Regex.IsMatch(text, pattern, RegexOptions.IgnoreCase)
+                ? Regex.Replace(text, pattern, UtilityFunctions.GetDescriptionWithDirectPropUnit(replace), RegexOptions.IgnoreCase)
+                : text;
+            Assert.Equal(expected, result);
+        }
+
+        // CmdGridOffsetReport: angles counter-clockwise from east in plan, 0..360
+        [Fact]
+        public void GridOffsetReport_AngleFromEastCounterClockwise()
+        {
+            Func<double, double, double> deg = (x, y) => UtilityFunctions.Round(UtilityFunctions.InternalAngle2ReportingSystem(
+                UtilityFunctions.gluePoint(), UtilityFunctions.XYZ2D(new XYZ(5, 5, 9), new XYZ(5 + x, 5 + y, 0)), UtilityFunctions.XYZ2DSecond()) * 180 / Math.PI, 2);
+            Assert.Equal(new[] { 0.0, 90.0, 225.0, 270.0 }, new[] { deg(3, 0), deg(0, 2), deg(-1, -1), deg(0, -4) });
+        }
+
+        // CmdRawFileMonitor: each new line of the watched file becomes one pending point, once
+        [Fact]
+        public void RawFileMonitor_QueuesNewLinesOnce()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { "101,1,2,3,Pipe Pt", "bad line", "102,4.5,5,6" });
+            RevitMainApp.TSPoints = new List<revit::DRADATOR.ModelRev.LocationPointRev>();
+            Ui.Run(() =>
+            {
+                using (var monitor = new MonitorSettings())
+                {
+                    monitor.ReadNewLines(file);
+                    File.AppendAllLines(file, new[] { "103,7,8,9,Wall Pt" });
+                    monitor.ReadNewLines(file);
+                }
+            });
+            Assert.Equal(new[] { "101 (1, 2, 3) Pipe Pt", "102 (4.5, 5, 6) ", "103 (7, 8, 9) Wall Pt" },
+                RevitMainApp.TSPoints.Select(p => $"{p.PointNumber} {p.Location} {p.PointDesc}"));
+        }
+    }
+}
