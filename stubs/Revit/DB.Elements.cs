@@ -50,6 +50,10 @@ namespace Autodesk.Revit.DB
         DPART_ORIGINAL_TYPE = -1152385,
         DPART_MATERIAL_ID_PARAM = -1152370,
         FABRICATION_CONTENTDEFINITION_NAME = -1140917,
+        VIEWER_BOUND_ACTIVE = -1006966,
+        SPOT_COORDINATE_ELEVATION = -1006204,
+        SPOT_COORDINATE_NORTHING = -1006203,
+        SPOT_ELEV_DIMENSION_TEXT = -1006190,
     }
 
     public partial class ElementId : IEquatable<ElementId>, IComparable<ElementId>

@@ -81,7 +81,7 @@ public class CmdImportAutomatePts : IExternalCommand {
                     while (enumerator14.MoveNext()) {
                         Element current = enumerator14.Current;
                         BuildingControlPoint buildingControlPoint = new BuildingControlPoint();
-                        if (RevitEleUtils.LoadControlPoint(buildingControlPoint, current, document, true)) {
+                        if (BuildingControlPointUtils.GetBuildingControlPt(buildingControlPoint, current, document, true)) {
                             // Hashtable.Add throws on a duplicate key, so two stored control
                             // points with the same elevation raise an exception here. Execute
                             // catches it and reports a failure.
@@ -116,7 +116,7 @@ public class CmdImportAutomatePts : IExternalCommand {
                                 list3.Add(new Point3D(ControlPointLocationReader.GetLocation(cp_Blues_Cent_Backups[1]).X, ControlPointLocationReader.GetLocation(cp_Blues_Cent_Backups[1]).Y, ControlPointLocationReader.GetLocation(cp_Blues_Cent_Backups[1]).Z));
                                 list3.Add(new Point3D(ControlPointLocationReader.GetLocation(blueTSBackups[0]).X, ControlPointLocationReader.GetLocation(blueTSBackups[0]).Y, ControlPointLocationReader.GetLocation(blueTSBackups[0]).Z));
                                 list3.Add(new Point3D(ControlPointLocationReader.GetLocation(blueTSBackups[1]).X, ControlPointLocationReader.GetLocation(blueTSBackups[1]).Y, ControlPointLocationReader.GetLocation(blueTSBackups[1]).Z));
-                                matched = PointMatcher.TryMatch(list3, ref m3dProjectToReality);
+                                matched = PointMatcher.MatchUpTwoPoints(list3, ref m3dProjectToReality);
                                 if (matched) {
                                     break;
                                 }
@@ -145,7 +145,7 @@ public class CmdImportAutomatePts : IExternalCommand {
                             while (enumerator16.MoveNext()) {
                                 Element current3 = enumerator16.Current;
                                 BuildingControlPoint buildingControlPoint2 = new BuildingControlPoint();
-                                bool loaded = RevitEleUtils.LoadControlPoint(buildingControlPoint2, current3, document, true);
+                                bool loaded = BuildingControlPointUtils.GetBuildingControlPt(buildingControlPoint2, current3, document, true);
                                 if (loaded) {
                                     revitPts.Add(buildingControlPoint2);
                                     int idx = 0;

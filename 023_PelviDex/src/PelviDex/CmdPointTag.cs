@@ -93,7 +93,7 @@ namespace PelviDex
 			// This command requires a View with Levels showing,
 			// as well as a Point-Based Family.
 			Autodesk.Revit.UI.UIDocument document = m_revit.Application.ActiveUIDocument;
-			View view = document.Document.ActiveView;
+			Autodesk.Revit.DB.View view = document.Document.ActiveView;
 
 			string fr = "Use regular Tag, Spot Coordinate, or Spot Elevation?";
 			string key = "Tag Style";
@@ -115,9 +115,9 @@ namespace PelviDex
 					Parameter p = document.Document.ActiveView.get_Parameter(BuiltInParameter.VIEWER_BOUND_ACTIVE);
 					if(p != null)
 					{
-						if (!RevitConstants.ParamValue(p).Equals("1"))
+						if (!RevitConstants.GetParameterString(p).Equals("1"))
 						{
-							DialogResult dr = FlexForm.AlertMessage("Tagging is not allowed in 3D views unless they have been Locked.");
+							DialogResult dr = MessageDisplay.InformationBox("Tagging is not allowed in 3D views unless they have been Locked.");
 							return;
 						}
 					}
@@ -150,15 +150,15 @@ namespace PelviDex
 			}
 			else if (SubTagStyle == 0)
 			{
-				ISelectionFilter pointfilter = new APointsSelectionFilter(document.Document, true);
+				ISelectionFilter pointfilter = new VALRELIOSelFilter(document.Document, true);
 				RevitConstants.AddElementsFromReferences(document.Selection.PickObjects(ObjectType.Element, pointfilter, "Please pick some points to tag. ESC for Cancel."), document.Document, ref points);
 			}
 			else if (SubTagStyle == 2)
 			{
 				// Only the All choice fills spotcoordelevs, so for Fence or Filter the emptiness
 				// check below depends on points alone.
-				points = RevitGeometryHelpers.GetElementsInView(document.Document, true, true);
-				spotcoordelevs = RevitGeometryHelpers.GetElementsInView(document.Document, true);
+				points = DRADATOR.ModelRev.ElementUtils.GetElements(document.Document, true, true);
+				spotcoordelevs = RevitConstants.GetElementsInView(document.Document, true);
 			}
 			else if (SubTagStyle == -1)
 				return;
@@ -167,7 +167,7 @@ namespace PelviDex
 			{
 				if(spotcoordelevs.Count == 0)
 				{
-					DialogResult dr = FlexForm.AlertMessage("No Point locations found, thus no tags could be created.");
+					DialogResult dr = MessageDisplay.InformationBox("No Point locations found, thus no tags could be created.");
 					return;
 				}
 			}
@@ -286,10 +286,10 @@ namespace PelviDex
 
 								if (r != null) //create tag
 								{
-									XYZ XYZ1 = RevitConstants.PointFromLoc(e.Location);
+									XYZ XYZ1 = RevitConstants.GetRevitElementLocation(e.Location);
 									// A point whose location lies near an existing spot dimension
 									// origin of the chosen kind is not marked again.
-									if (RevitConstants.FindIndexNear(XYZ1, SpotCoordElevTags) == -1)
+									if (RevitConstants.Find(XYZ1, SpotCoordElevTags) == -1)
 									{
 										// Bend and end points sit 4 units along X and 1 and 2
 										// units along Y from the point, e.g. (10,5,0) gives
@@ -305,20 +305,20 @@ namespace PelviDex
 											sd = document.Document.Create.NewSpotElevation(document.Document.ActiveView, r, XYZ1, XYZ2, XYZ3, XYZ1, AddLeader); //new tag POINT
 
 										LocationPointRev lp = new LocationPointRev();
-										lp.InitializeRev(e, document.Document, false);
+										lp.CreateLocationPointFromBlk(e, document.Document, false);
 										//add the params and values we're going to put in
 										if (TagStyle == 1) //spot coords
 										{
 											// The elevation slot gets the NS value and the
 											// northing slot gets the EW value, each prefixed with
 											// " : ".
-											HackExcelStupidity.Add(new ParamStringPair(sd.get_Parameter(BuiltInParameter.SPOT_COORDINATE_ELEVATION), string.Concat(" : ", lp.NsValue_)));
-											HackExcelStupidity.Add(new ParamStringPair(sd.get_Parameter(BuiltInParameter.SPOT_COORDINATE_NORTHING), string.Concat(" : ", lp.EwValue_)));
+											HackExcelStupidity.Add(new ParamStringPair(sd.get_Parameter(BuiltInParameter.SPOT_COORDINATE_ELEVATION), string.Concat(" : ", lp.Northing)));
+											HackExcelStupidity.Add(new ParamStringPair(sd.get_Parameter(BuiltInParameter.SPOT_COORDINATE_NORTHING), string.Concat(" : ", lp.Easting)));
 										}
 										else if (TagStyle == 2)
 										{
 											p = sd.get_Parameter(BuiltInParameter.SPOT_ELEV_DIMENSION_TEXT);
-											HackExcelStupidity.Add(new ParamStringPair(sd.get_Parameter(BuiltInParameter.SPOT_ELEV_DIMENSION_TEXT), string.Concat("\n : ", lp.NsValue_, " : ", lp.EwValue_)));
+											HackExcelStupidity.Add(new ParamStringPair(sd.get_Parameter(BuiltInParameter.SPOT_ELEV_DIMENSION_TEXT), string.Concat("\n : ", lp.Northing, " : ", lp.Easting)));
 										}
 									}
 								}
@@ -345,7 +345,7 @@ namespace PelviDex
 		{
 			try
 			{
-				XYZ point = RevitConstants.PointFromLoc(e.Location);
+				XYZ point = RevitConstants.GetRevitElementLocation(e.Location);
 
 				// The tag is created by category and then switched to TagType; any failure is
 				// swallowed so one bad point does not stop the rest.

@@ -7,7 +7,7 @@ namespace Support
     /// <summary>
     /// Solves the plan transform that takes two model points onto two surveyed points.
     /// </summary>
-    public static class PointMatcher
+    public static partial class PointMatcher
     {
         /// <summary>
         /// points: first surveyed, second surveyed, first model, second model. The transform turns about Z

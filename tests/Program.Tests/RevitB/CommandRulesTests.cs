@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using revit::Autodesk.Revit.DB;
 using revit::PelviDex;
+using revit::Stubs.Revit;
 using Xunit;
 
 namespace Program.Tests.RevitB
@@ -55,6 +56,29 @@ namespace Program.Tests.RevitB
             });
             Assert.Equal(new[] { "101 (1, 2, 3) Pipe Pt", "102 (4.5, 5, 6) ", "103 (7, 8, 9) Wall Pt" },
                 RevitMainApp.TSPoints.Select(p => $"{p.PointNumber} {p.Location} {p.PointDesc}"));
+        }
+    
+        // CmdImportAutomatePts/CmdImportPts: the point file's checked points in the chosen units,
+        // converted to feet (unit option 1) by the import
+        [Fact]
+        public void ImportOptions_ReadsCheckedPointsAndUnits()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { "A12,1,2,3,Pipe Pt", "9,a,2,3", "7,10,0,-1", "8,1,1" });
+            Document doc = ModelFile.Load(Program.Tests.Revit.RevitStartTests.Data("tower.json"));
+            var options = Ui.Run(() =>
+            {
+                var form = new ImportOptions(doc, null, null);
+                form.ReadFile(file);
+                form.lstPoints.SetItemChecked(1, false);
+                form.cbUnits.SelectedIndex = 2;
+                form.TakeOptions();
+                return form;
+            });
+            var p = options.UsedList.Single();
+            Assert.Equal(("A12", "Pipe Pt", 3), (p.PointString, p.PointDesc, options.existingOption));
+            XYZ feet = Holder181.ConvertUnits(p.Location, options.existingOption, 1);
+            Assert.Equal(new XYZ(1 / 0.3048, 2 / 0.3048, 3 / 0.3048).ToString(), feet.ToString());
         }
     }
 }
