@@ -172,7 +172,7 @@ namespace PelviDex
                 {
                     BuildingControlPoint cpPt = new BuildingControlPoint();
 
-                    if (cpPt.InitFromElement(spline, newDoc, true))
+                    if (cpPt.CreateBuildingControlPointFromBlk(spline, newDoc, true))
                     {
                         // Hashtable.Add keys on Elevation, so each model point needs a distinct
                         // elevation key.
@@ -200,11 +200,11 @@ namespace PelviDex
                         if (sLines.Count > 1)
                         {
                             List<Point3D> sMatchPts = new List<Point3D>();
-                            sMatchPts.Add(new Point3D(sPts[0].xyz.X, sPts[0].xyz.Y, sPts[0].xyz.Z));
-                            sMatchPts.Add(new Point3D(sPts[1].xyz.X, sPts[1].xyz.Y, sPts[1].xyz.Z));
-                            sMatchPts.Add(new Point3D(sLines[0].xyz.X, sLines[0].xyz.Y, sLines[0].xyz.Z));
-                            sMatchPts.Add(new Point3D(sLines[1].xyz.X, sLines[1].xyz.Y, sLines[1].xyz.Z));
-                            matched = PointMatcher.MatchPoints(sMatchPts, ref transform);
+                            sMatchPts.Add(new Point3D(sPts[0].Location.X, sPts[0].Location.Y, sPts[0].Location.Z));
+                            sMatchPts.Add(new Point3D(sPts[1].Location.X, sPts[1].Location.Y, sPts[1].Location.Z));
+                            sMatchPts.Add(new Point3D(sLines[0].Location.X, sLines[0].Location.Y, sLines[0].Location.Z));
+                            sMatchPts.Add(new Point3D(sLines[1].Location.X, sLines[1].Location.Y, sLines[1].Location.Z));
+                            matched = PointMatcher.MatchUpTwoPoints(sMatchPts, ref transform);
                             if (matched)
                                 break;
 
@@ -234,14 +234,14 @@ namespace PelviDex
                     {
                         BuildingControlPoint cpPoint = new BuildingControlPoint();
 
-                        if (cpPoint.InitFromElement(cpElem, newDoc, true))
+                        if (cpPoint.CreateBuildingControlPointFromBlk(cpElem, newDoc, true))
                         {
                             existingCps.Add(cpPoint);
                             int i = 0;
 
                             while ((i < list.Count))
                             {
-                                if (cpPoint.Number == list[i].Number)
+                                if (cpPoint.PointString == list[i].PointString)
                                 {
                                     if (!integerList.Contains(i))
                                     {
@@ -277,7 +277,7 @@ namespace PelviDex
             {
                 foreach (BuildingControlPoint tmpPt in list)
                 {
-                    tmpPt.SetPoint(MathXMethods.RotatePoint(tmpPt.xyz, iRotation, 1));
+                    tmpPt.Location = MathXMethods.RotatePoint(tmpPt.Location, iRotation, 1);
                 }
             }
 
@@ -287,18 +287,18 @@ namespace PelviDex
             {
                 foreach (BuildingControlPoint tmpCPpt in list)
                 {
-                    XYZ tp = tmpCPpt.xyz;
+                    XYZ tp = tmpCPpt.Location;
 
                     if (bPairs)
                     {
                         Point3D p3 = new Point3D(tp.X, tp.Y, tp.Z) * transform;
-                        tmpCPpt.SetPoint(new XYZ(p3.X, p3.Y, p3.Z));
+                        tmpCPpt.Location = new XYZ(p3.X, p3.Y, p3.Z);
                     }
                     else if (pb.customPoint != null)
                     {
                         // The custom point is added as a translation. For example, a point at
                         // (10,0,0) with an offset of (100,50,0) becomes (110,50,0).
-                        tmpCPpt.SetPoint(pb.customPoint.Point.Add(tp));
+                        tmpCPpt.Location = pb.customPoint.Point.Add(tp);
                     }
                     else if (pb.matrix3d != null)
                     {
@@ -307,7 +307,7 @@ namespace PelviDex
                         Matrix3D a = pb.matrix3d.Matrix;
                         a.Invert();
                         Point3D p3 = new Point3D(tp.X, tp.Y, tp.Z) * a;
-                        tmpCPpt.SetPoint(new XYZ(p3.X, p3.Y, p3.Z));
+                        tmpCPpt.Location = new XYZ(p3.X, p3.Y, p3.Z);
                     }
                 }
             }
@@ -323,7 +323,7 @@ namespace PelviDex
                     // example, "A - 3" gives "A" and "3". Without a hyphen, Substring(0, -1)
                     // throws, so the first name stays empty, while the second name takes the whole
                     // description.
-                    sDSgrid = sDS2Pt.Desc().Substring(0, sDS2Pt.Desc().IndexOf("-")).Trim();
+                    sDSgrid = sDS2Pt.PointDesc.Substring(0, sDS2Pt.PointDesc.IndexOf("-")).Trim();
                 }
                 catch
                 {
@@ -331,7 +331,7 @@ namespace PelviDex
 
                 try
                 {
-                    sDSpt = sDS2Pt.Desc().Substring(sDS2Pt.Desc().IndexOf("-") + 1).Trim();
+                    sDSpt = sDS2Pt.PointDesc.Substring(sDS2Pt.PointDesc.IndexOf("-") + 1).Trim();
                 }
                 catch
                 {
@@ -339,7 +339,7 @@ namespace PelviDex
 
                 try
                 {
-                    sDS3Dgrid = sDS3DPt.Desc().Substring(0, sDS3DPt.Desc().IndexOf("-")).Trim();
+                    sDS3Dgrid = sDS3DPt.PointDesc.Substring(0, sDS3DPt.PointDesc.IndexOf("-")).Trim();
                 }
                 catch
                 {
@@ -347,7 +347,7 @@ namespace PelviDex
 
                 try
                 {
-                    sDS3Dpt = sDS3DPt.Desc().Substring(sDS3DPt.Desc().IndexOf("-") + 1).Trim();
+                    sDS3Dpt = sDS3DPt.PointDesc.Substring(sDS3DPt.PointDesc.IndexOf("-") + 1).Trim();
                 }
                 catch
                 {
@@ -397,7 +397,7 @@ namespace PelviDex
                 // without importing.
                 if (sdsX == null || sdsY == null || _3dX == null || _3dY == null)
                 {
-                    MessageBox.Show("Could not find matching GridLines for one of the following Coordinate Control Points: \n" + sDS2Pt.Desc() + "\n" + sDS3DPt.Desc());
+                    MessageBox.Show("Could not find matching GridLines for one of the following Coordinate Control Points: \n" + sDS2Pt.PointDesc + "\n" + sDS3DPt.PointDesc);
                     return true;
                 }
 
@@ -480,7 +480,7 @@ namespace PelviDex
                 glopts.Add("Choose Level");
                 // The choice index follows the order of glopts: 0 is Grid, 1 is Custom, 2 is
                 // Choose Level. Any other answer also keeps the grid elevation.
-                int grLev = UserPrompt.GetUserIntegerChoiceWindow(uselevel, duh, glopts);
+                int grLev = UserPrompt.CommandButtons(uselevel, duh, glopts);
                 // The value -999999.0 marks "keep the grid intersection Z". Any real choice
                 // replaces it.
                 double elevation = -999999.0;
@@ -492,7 +492,7 @@ namespace PelviDex
                     // it without a number.
                     while (!goodvalue)
                     {
-                        string customel = UserPrompt.GetUserStringValueWindow("Enter elevation value for grid points (Relative Coordinates).", "Custom Elevation", "");
+                        string customel = UserPrompt.CustomInput("Enter elevation value for grid points (Relative Coordinates).", "Custom Elevation", "");
                         goodvalue = double.TryParse(customel, out customElevation);
                     }
 
@@ -515,7 +515,7 @@ namespace PelviDex
                     dlg.Text = "Select Level:";
                     dlg.lbWidth = 20;
                     dlg.cbItems.DataSource = levstrs;
-                    IWin32Window revitwin = (JalreTec.RichTextBoxMethods.GetIWin32Window(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle));
+                    IWin32Window revitwin = (DRADATOR.ModelRev.WinUtils.IWin32Window(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle));
                     DialogResult popupResult = dlg.ShowDialog(revitwin);
                     // Closing the level list without picking an item ends the command without
                     // importing.
@@ -540,15 +540,15 @@ namespace PelviDex
                 // The order matters to the matcher: the two marker points first, then their grid
                 // intersections in the same order.
                 List<Point3D> matchPts = new List<Point3D>();
-                matchPts.Add(new Point3D(sDS2Pt.xyz.X, sDS2Pt.xyz.Y, sDS2Pt.xyz.Z));
-                matchPts.Add(new Point3D(sDS3DPt.xyz.X, sDS3DPt.xyz.Y, sDS3DPt.xyz.Z));
+                matchPts.Add(new Point3D(sDS2Pt.Location.X, sDS2Pt.Location.Y, sDS2Pt.Location.Z));
+                matchPts.Add(new Point3D(sDS3DPt.Location.X, sDS3DPt.Location.Y, sDS3DPt.Location.Z));
                 matchPts.Add(new Point3D(dsint1.X, dsint1.Y, dsint1.Z));
                 matchPts.Add(new Point3D(dsint2.X, dsint2.Y, dsint2.Z));
 
                 transform = Matrix3D.Identity;
                 double rotation = 0.0;
                 // The rotation comes back in degrees and is converted to radians further down.
-                if (!PointMatcher.MatchPoints(matchPts, ref transform, ref rotation))
+                if (!PointMatcher.MatchUpTwoPoints(matchPts, ref transform, ref rotation))
                 {
                     MessageBox.Show("Those points could not be properly matched!");
                     return true;
@@ -561,7 +561,7 @@ namespace PelviDex
                     string name = "";
                     while (!gSave)
                     {
-                        name = UserPrompt.GetUserStringValueWindow(query, "Name", name);
+                        name = UserPrompt.CustomInput(query, "Name", name);
                         // An empty or cancelled name ends the command before any location is
                         // created.
                         if (string.IsNullOrEmpty(name))
@@ -602,9 +602,9 @@ namespace PelviDex
                 // shared location was saved.
                 foreach (BuildingControlPoint cPt in list)
                 {
-                    XYZ cPoint = cPt.xyz;
+                    XYZ cPoint = cPt.Location;
                     Point3D p = new Point3D(cPoint.X, cPoint.Y, cPoint.Z) * transform;
-                    cPt.SetPoint(new XYZ(p.X, p.Y, p.Z));
+                    cPt.Location = new XYZ(p.X, p.Y, p.Z);
                 }
             }
 
@@ -629,24 +629,24 @@ namespace PelviDex
                             if (para.Definition.Name.ToLower() == "pointnumber")
                             {
                                 LocationPointRev cpPoint = new LocationPointRev();
-                                cpPoint.InitFromElementParameters(elem, newDoc, true);
+                                cpPoint.CreateLocationPointFromBlk(elem, newDoc, true);
 
                                 int j = 0;
                                 while (j < list.Count)
                                 {
                                     // The XY comparison uses the tolerance for the current point
                                     // units. Z is not part of this check.
-                                    bool equalXY = RevitConstants.IsEqualXY(cpPoint.pt, list[j].xyz, LocationPointMethods.GetTolerance(LocationPointMethods.GetPointUnits()));
-                                    if (cpPoint.number == list[j].Number)
+                                    bool equalXY = RevitConstants.IsEqualXY(cpPoint.Location, list[j].Location, LocationPointMethods.GetTolerance(LocationPointMethods.GetPointUnits()));
+                                    if (cpPoint.PointString == list[j].PointString)
                                     {
-                                        if (cpPoint.Desc().Trim() == list[j].Desc().Trim() || string.IsNullOrEmpty(list[j].Desc()))
+                                        if (cpPoint.PointDesc.Trim() == list[j].PointDesc.Trim() || string.IsNullOrEmpty(list[j].PointDesc))
                                         {
                                             if (equalXY)
                                             {
                                                 // A number, description and XY match means the point
                                                 // is already present. The existing element only gets
                                                 // its role updated, and the point is not imported.
-                                                FamilyInstanceMethods.SetVALRELIOParams(elem, list[j].Role());
+                                                BuildingControlPoint.UpdatePointRole(elem, list[j].Role);
 
                                                 // Leave the inner loop straight after RemoveAt,
                                                 // because index j now refers to a different point.
@@ -663,12 +663,12 @@ namespace PelviDex
                                                     options.Add("Skip");
                                                     options.Add("Move");
                                                     options.Add("Import");
-                                                    choice1 = UserPrompt.GetUserIntegerChoiceWindow(message, title, options);
+                                                    choice1 = UserPrompt.CommandButtons(message, title, options);
                                                 }
 
                                                 if (choice1 == 0)
                                                 {
-                                                    FamilyInstanceMethods.SetVALRELIOParams(elem, list[j].Role());
+                                                    BuildingControlPoint.UpdatePointRole(elem, list[j].Role);
 
                                                     list.RemoveAt(j);
                                                     break;
@@ -677,9 +677,9 @@ namespace PelviDex
                                                 {
                                                     // When bMatch is set, the Z difference is zero, so
                                                     // only the plan position moves.
-                                                    XYZ difxyz = new XYZ(list[j].xyz.X - cpPoint.pt.X, list[j].xyz.Y - cpPoint.pt.Y, (bMatch == false) ? (list[j].xyz.Z - cpPoint.pt.Z) : 0);
+                                                    XYZ difxyz = new XYZ(list[j].Location.X - cpPoint.Location.X, list[j].Location.Y - cpPoint.Location.Y, (bMatch == false) ? (list[j].Location.Z - cpPoint.Location.Z) : 0);
                                                     bool tmpResult = elem.Location.Move(difxyz);
-                                                    FamilyInstanceMethods.SetVALRELIOParams(elem, list[j].Role());
+                                                    BuildingControlPoint.UpdatePointRole(elem, list[j].Role);
 
                                                     list.RemoveAt(j);
                                                     break;
@@ -698,12 +698,12 @@ namespace PelviDex
                                                     options.Add("Skip");
                                                     options.Add("Rename");
                                                     options.Add("Import");
-                                                    choice2 = UserPrompt.GetUserIntegerChoiceWindow(message, title, options);
+                                                    choice2 = UserPrompt.CommandButtons(message, title, options);
                                                 }
 
                                                 if (choice2 == 0)
                                                 {
-                                                    FamilyInstanceMethods.SetVALRELIOParams(elem, list[j].Role());
+                                                    BuildingControlPoint.UpdatePointRole(elem, list[j].Role);
 
                                                     list.RemoveAt(j);
                                                     break;
@@ -717,11 +717,11 @@ namespace PelviDex
                                                         // components keep their description.
                                                         if (fi.SuperComponent == null)
                                                         {
-                                                            bool tmpResult = RevitConstants.GetParameterFromName("PointDescription", elem).Set(list[j].Desc());
+                                                            bool tmpResult = RevitConstants.GetParameter("PointDescription", elem).Set(list[j].PointDesc);
                                                         }
                                                     }
 
-                                                    FamilyInstanceMethods.SetVALRELIOParams(elem, list[j].Role());
+                                                    BuildingControlPoint.UpdatePointRole(elem, list[j].Role);
 
                                                     list.RemoveAt(j);
                                                     break;
@@ -738,19 +738,19 @@ namespace PelviDex
                                                     options.Add("Move");
                                                     options.Add("Move and Rename");
                                                     options.Add("Import Duplicate");
-                                                    choice3 = UserPrompt.GetUserIntegerChoiceWindow(message, title, options);
+                                                    choice3 = UserPrompt.CommandButtons(message, title, options);
                                                 }
 
                                                 if (choice3 == 0)
                                                 {
-                                                    FamilyInstanceMethods.SetVALRELIOParams(elem, list[j].Role());
+                                                    BuildingControlPoint.UpdatePointRole(elem, list[j].Role);
 
                                                     list.RemoveAt(j);
                                                     break;
                                                 }
                                                 else if (choice3 == 1 || choice3 == 2)
                                                 {
-                                                    XYZ diffxyz = new XYZ(list[j].xyz.X - cpPoint.pt.X, list[j].xyz.Y - cpPoint.pt.Y, (bMatch == false) ? (list[j].xyz.Z - cpPoint.pt.Z) : 0);
+                                                    XYZ diffxyz = new XYZ(list[j].Location.X - cpPoint.Location.X, list[j].Location.Y - cpPoint.Location.Y, (bMatch == false) ? (list[j].Location.Z - cpPoint.Location.Z) : 0);
                                                     bool tmpResult = elem.Location.Move(diffxyz);
                                                     FamilyInstance fi = elem as FamilyInstance;
                                                     if (fi != null)
@@ -761,12 +761,12 @@ namespace PelviDex
                                                             // the element.
                                                             if (choice3 == 2)
                                                             {
-                                                                tmpResult = RevitConstants.GetParameterFromName("PointDescription", elem).Set(list[j].Desc());
+                                                                tmpResult = RevitConstants.GetParameter("PointDescription", elem).Set(list[j].PointDesc);
                                                             }
                                                         }
                                                     }
 
-                                                    FamilyInstanceMethods.SetVALRELIOParams(elem, list[j].Role());
+                                                    BuildingControlPoint.UpdatePointRole(elem, list[j].Role);
 
                                                     list.RemoveAt(j);
                                                     break;
@@ -812,7 +812,7 @@ namespace PelviDex
                 options.Add("Nested Family");
                 // The answer indexes line up with structLst for 0 to 5. Index 6 is "Nested
                 // Family", and -1 means cancelled.
-                int address = UserPrompt.GetUserIntegerChoiceWindow(query, title, options);
+                int address = UserPrompt.CommandButtons(query, title, options);
                 List<PenetrationKind> structLst = new List<PenetrationKind>();
                 structLst.Add(PenetrationKind.DUCT);
                 structLst.Add(PenetrationKind.PIPE);
@@ -832,7 +832,7 @@ namespace PelviDex
 
                     if (isNested)
                     {
-                        IWin32Window revitwin = (JalreTec.RichTextBoxMethods.GetIWin32Window(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle));
+                        IWin32Window revitwin = (DRADATOR.ModelRev.WinUtils.IWin32Window(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle));
                         List<string> catnames = RevitConstants.GetNestableFamilyCategoryNames(newDoc);
                         ListSelectionOptions dlg = new ListSelectionOptions();
                         dlg.Text = "Select Category that Family is in:";
@@ -896,10 +896,10 @@ namespace PelviDex
 
                     foreach (BuildingControlPoint cps in list)
                     {
-                        XYZ importPoint = cps.xyz;
+                        XYZ importPoint = cps.Location;
                         if (isNested)
                         {
-                            FamilyInstance tmp = RevitConstants.PlaceInstance(importPoint, fam, StructuralType.NonStructural);
+                            FamilyInstance tmp = RevitConstants.FamilyInstance(importPoint, fam, StructuralType.NonStructural);
                             importCount++;
 
                             // Only the first VALRELIO subcomponent is handled. Its point is moved
@@ -911,13 +911,13 @@ namespace PelviDex
                                 if ((RevitConstants.GetElement(ele.GetTypeId(), newDoc) as FamilySymbol).Family.Name == "VALRELIO")
                                 {
                                     // We need to take the offset between the named point and the point on the element
-                                    XYZ ptOffset = RevitConstants.GetLocationPoint(ele.Location);
+                                    XYZ ptOffset = RevitConstants.GetRevitElementLocation(ele.Location);
                                     XYZ diffxyz = new XYZ(importPoint.X - ptOffset.X, importPoint.Y - ptOffset.Y, (bMatch == false) ? (importPoint.Z - ptOffset.Z) : 0);
                                     bool tmpResult = ele.Location.Move(diffxyz);
                                     try
                                     {
-                                        Parameter p = RevitConstants.GetParameterFromName("PointNumber", ele);
-                                        Parameter pr = RevitConstants.GetParameterFromName("PointRole", ele);
+                                        Parameter p = RevitConstants.GetParameter("PointNumber", ele);
+                                        Parameter pr = RevitConstants.GetParameter("PointRole", ele);
                                         if (p != null)
                                         {
                                             // The number is written only when the nested point has
@@ -926,28 +926,28 @@ namespace PelviDex
                                             // instead.
                                             if (string.IsNullOrEmpty(RevitConstants.GetParameterString(p)))
                                             {
-                                                string lp = RevitConstants.GetParameterString(RevitConstants.GetParameterFromName("LinkedParam", ele));
+                                                string lp = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", ele));
                                                 if (!string.IsNullOrEmpty(lp))
                                                 {
-                                                    Parameter np = RevitConstants.GetParameterFromName(lp, tmp);
+                                                    Parameter np = RevitConstants.GetParameter(lp, tmp);
                                                     if (np != null)
                                                     {
                                                         p = np;
                                                     }
 
-                                                    Parameter npr = RevitConstants.GetParameterFromName(lp.Replace("PointNumber", "PointRole"), tmp);
+                                                    Parameter npr = RevitConstants.GetParameter(lp.Replace("PointNumber", "PointRole"), tmp);
                                                     if (npr != null)
                                                     {
                                                         pr = npr;
                                                     }
                                                 }
 
-                                                bool bResult = p.Set(cps.Number);
+                                                bool bResult = p.Set(cps.PointString);
                                                 try
                                                 {
                                                     // A missing or read-only role parameter is ignored,
                                                     // so the number is still kept.
-                                                    bool bRole = pr.Set(cps.Role());
+                                                    bool bRole = pr.Set(cps.Role);
                                                 }
                                                 catch
                                                 {
@@ -968,8 +968,8 @@ namespace PelviDex
                         {
                             if (symbol != null)
                             {
-                                FamilyInstance tmp = RevitConstants.PlaceInstance(importPoint, symbol, StructuralType.NonStructural);
-                                bool tmpValue = RevitConstants.SetClicNamedPointInfo(newDoc, tmp, cps.Desc(), cps.Route());
+                                FamilyInstance tmp = RevitConstants.FamilyInstance(importPoint, symbol, StructuralType.NonStructural);
+                                bool tmpValue = RevitConstants.SetClicNamedPointInfo(newDoc, tmp, cps.PointDesc, cps.SystemDesc);
                                 importCount++;
                             }
                         }
@@ -977,7 +977,7 @@ namespace PelviDex
                         {
                             if (symbol != null)
                             {
-                                FamilyInstance tmp = RevitConstants.CreateAdaptiveInstance(importPoint, symbol, newDoc, cps.Number, cps.Desc(), cps.Role(), "", cps.Route());
+                                FamilyInstance tmp = RevitConstants.CreateAdaptiveInstance(importPoint, symbol, newDoc, cps.PointString, cps.PointDesc, cps.Role, "", cps.SystemDesc);
                                 importCount++;
                             }
                         }

@@ -51,7 +51,7 @@ namespace PelviDex
 				{
 					// Regenerating after NewStuff lets the tagging below see whatever that call
 					// changed in the model.
-					if (RevitConstants.NewStuff(doc))
+					if (RevitConstants.NeedsRegeneration(doc))
 					{
 						doc.Regenerate();
 					}

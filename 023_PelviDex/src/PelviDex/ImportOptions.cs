@@ -62,7 +62,7 @@ namespace PelviDex
         public double searchRadius;
         /// <summary>Optional alignments: an offset point, a coordinate system, a project-to-site transform.</summary>
         public LocationPoint customPoint;
-        public SiteTransform matrix3d;
+        public ImportMeterFile matrix3d;
         public Transform projectReality;
         public ImportMeterFile importMeterFile;
 
@@ -85,9 +85,8 @@ namespace PelviDex
             Load += (s, e) =>
             {
                 lblSystem.Text = sSelect ?? "";
-                matrix3d = fsDoc as SiteTransform;
-                if (matrix3d != null)
-                    TakeSystem(matrix3d);
+                if (fsDoc is SiteTransform system)
+                    TakeSystem(system);
             };
             FormClosing += (s, e) => { if (DialogResult == DialogResult.OK) TakeOptions(); };
         }
@@ -115,7 +114,7 @@ namespace PelviDex
         }
 
         /// <summary>The chosen coordinate system's placement, which the automated import undoes.</summary>
-        private void TakeSystem(SiteTransform system) => importMeterFile = new ImportMeterFile { render = system.Matrix };
+        private void TakeSystem(SiteTransform system) => matrix3d = importMeterFile = new ImportMeterFile { render = system.Matrix };
 
         /// <summary>The checked points and the options chosen.</summary>
         public void TakeOptions()
@@ -137,9 +136,14 @@ namespace PelviDex
         }
     }
 
-    /// <summary>The placement (render matrix) of the coordinate system the points were surveyed in.</summary>
+    /// <summary>
+    /// The placement (matrix) of the coordinate system the points were surveyed in. The matrix is kept
+    /// boxed, so the dialog's fields load where the WPF matrix type does not (Mono).
+    /// </summary>
     public class ImportMeterFile
     {
-        public Matrix3D render;
+        private object matrix;
+        public Matrix3D render { get => (Matrix3D)matrix; set => matrix = value; }
+        public Matrix3D Matrix => render;
     }
 }

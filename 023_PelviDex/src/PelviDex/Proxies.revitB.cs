@@ -120,3 +120,48 @@ namespace PelviDex
         public static double GetElevation(BuildingControlPoint p) => p.Elevation;
     }
 }
+
+namespace PelviDex
+{
+    using System;
+    using System.Collections.Generic;
+    using Autodesk.Revit.DB;
+    using DRADATOR.ModelRev;
+    using Support;
+
+    // Call helpers of the point import.
+
+    public static class ModelCurveByObjectType
+    {
+        /// <summary>The control points of the model; with withLayoutPoints the layout points too.</summary>
+        public static List<Element> GetCurveElements(Document doc, bool curViewOnly, bool withLayoutPoints = false) =>
+            withLayoutPoints ? ElementUtils.GetElements(doc, curViewOnly, true) : BuildingControlPoint.GetBlocks(doc, curViewOnly);
+    }
+
+    public static class MathXMethods
+    {
+        /// <summary>Turns the point about Z by a quarter turn for each step of option past none (1 → 0°, 2 → 90°, ...).</summary>
+        public static XYZ RotatePoint(XYZ p, int option, int none)
+        {
+            double a = (option - none) * Math.PI / 2;
+            double c = Math.Round(Math.Cos(a)), s = Math.Round(Math.Sin(a));
+            return new XYZ(p.X * c - p.Y * s, p.X * s + p.Y * c, p.Z);
+        }
+    }
+
+    public static class LocationPointMethods
+    {
+        /// <summary>The point unit of the add-in's settings (LengthUnit, a UnitsOfMeasurement name; feet when unset).</summary>
+        public static int GetPointUnits() =>
+            (int)(Enum.TryParse(Properties.Settings.Default.LengthUnit, out UnitsOfMeasurement u) ? u : UnitsOfMeasurement.Feet);
+
+        /// <summary>A thousandth of the unit, in feet.</summary>
+        public static double GetTolerance(int unit) => LocationPointRev.ConvertPointUOM(new XYZ(0.001, 0, 0), unit, (int)UnitsOfMeasurement.Feet).X;
+    }
+
+    public static class rvtVersionInfo
+    {
+        /// <summary>Whether the layout points are plain (one-click) instances rather than adaptive components.</summary>
+        public static bool IsClicEngineer(Document doc) => RevitConstants.GetRevitFamily(doc)?.IsAdaptive == false;
+    }
+}

@@ -15,3 +15,17 @@ namespace Support
         public List<string> return_List => WizardParmResults;
     }
 }
+
+namespace Support
+{
+    using System.Collections.Generic;
+    using System.Windows.Forms;
+
+    public partial class ListSelectionOptions
+    {
+        // The same list, width and choice under the names the import uses.
+        public ListBox cbItems => lstItems;
+        public int lbWidth { get => lstWidth; set => lstWidth = value; }
+        public List<string> tbReturn => WizardParmResults;
+    }
+}

@@ -7,7 +7,7 @@ namespace Support
     internal sealed partial class RevitConstants
     {
         /// <summary>Whether the document holds changes (new elements or values) since it was opened or saved.</summary>
-        public static bool NewStuff(Document doc) => doc.IsModified;
+        public static bool NeedsRegeneration(Document doc) => doc.IsModified;
 
         /// <summary>The spot coordinates and spot elevations of the active view (or of the whole model).</summary>
         public static List<Element> GetElementsInView(Document doc, bool curViewOnly)
