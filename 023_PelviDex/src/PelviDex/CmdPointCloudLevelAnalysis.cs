@@ -105,7 +105,7 @@ namespace PelviDex
             // This is the "Create New Style" placeholder from the list, so the user is asked for
             // the real name.
             if( opts.AnalysisStyleName == "Create New Style")
-                opts.AnalysisStyleName = UserPrompt.InputBox("Enter name of new Analysis Style you would like to have created", "Analysis Style Name", "CALVETO Face Deviation Style");
+                opts.AnalysisStyleName = UserPrompt.CustomInput("Enter name of new Analysis Style you would like to have created", "Analysis Style Name", "CALVETO Face Deviation Style");
 
             var analysisStyles = allStyles.Where(opts.MatchesStyleName);
             var maxDistance = dialogAll.maxDeviation;
