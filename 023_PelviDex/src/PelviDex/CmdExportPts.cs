@@ -274,7 +274,7 @@ namespace PelviDex
                 IList<Reference> refPoints = m_revit.Application.ActiveUIDocument.Selection
                     .PickObjects(ObjectType.Element, selFilter2025, 
                     "Select Points to be included in export (Note that fencing will select the parent family of nested points, if you want individual points in a family they must be clicked on):");
-                RevitConstants.GetElementListFromRefList(refPoints, doc, ref elemToExportList);
+                RevitConstants.AddElementsFromReferences(refPoints, doc, ref elemToExportList);
                 
                 exportPts.UpdateForselectedAndCheckAllFilters(elemToExportList, exportPts.CPList.GetVisibilityFilters());
             }
@@ -297,7 +297,7 @@ namespace PelviDex
                     foreach (Element elemController in listControlPoints)
                     {
                         BuildingControlPoint ctrlPoint = new();
-                        bool exists = ctrlPoint.PopulateBldgControlPointDataNoCA1508(elemController, doc, true);
+                        bool exists = ctrlPoint.CreateBuildingControlPointFromBlk(elemController, doc, true);
 
                         if (exists)
                         {
@@ -508,7 +508,7 @@ namespace PelviDex
                         // the one the prompt set.
                         IAsyncResult promptResult = jobForm.BeginInvoke(new Action(() =>
                         {
-                            string enteredName = UserPrompt.InputBox("Enter Job Name.", "Job Name", defaultValue ?? "");
+                            string enteredName = UserPrompt.CustomInput("Enter Job Name.", "Job Name", defaultValue ?? "");
 
                             // A blank or whitespace-only name counts as cancelling and yields an
                             // empty Maybe.
@@ -530,7 +530,7 @@ namespace PelviDex
                     // directory.
                     string optionsXmlFile = Path.Combine(Path.GetDirectoryName(new FileInfo(Path.GetFullPath(Assembly.GetExecutingAssembly().Location)).FullName), "HiltiOptions.xml");
 
-                    return HiltiExport.CreateHiltiFile(outputFile.FullName, pointRecs, drawingFile, promptJobName, optionsXmlFile, createJobThumbnailImageFn);
+                    return HiltiUtils.WriteHpl30(outputFile.FullName, pointRecs, drawingFile, promptJobName, optionsXmlFile, createJobThumbnailImageFn);
                 };
 
                 // Revit's main window is the owner, so the job form and its selector stay in front
@@ -570,7 +570,7 @@ namespace PelviDex
 
                                 if (selectedJob == "Create new job")
                                 {
-                                    selectedJob = UserPrompt.InputBox("Enter Job Name.", "Job Name", "");
+                                    selectedJob = UserPrompt.CustomInput("Enter Job Name.", "Job Name", "");
                                 }
 
                                 if (!string.IsNullOrWhiteSpace(selectedJob))
@@ -590,7 +590,7 @@ namespace PelviDex
 
                     string optionsXmlFile = Path.Combine(Path.GetDirectoryName(new FileInfo(Path.GetFullPath(Assembly.GetExecutingAssembly().Location)).FullName), "HiltiOptions.xml");
 
-                    return HiltiExport.CreatePointFile(outputFile.FullName, pointRecs, drawingFile, selectJob, optionsXmlFile, createJobThumbnailImageFn);
+                    return HiltiUtils.UpdateHpl30(outputFile.FullName, pointRecs, drawingFile, selectJob, optionsXmlFile, createJobThumbnailImageFn);
                 };
 
                 jobForm.SetJobName(exportPts.fileName);

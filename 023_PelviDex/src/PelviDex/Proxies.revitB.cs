@@ -165,3 +165,42 @@ namespace PelviDex
         public static bool IsClicEngineer(Document doc) => RevitConstants.GetRevitFamily(doc)?.IsAdaptive == false;
     }
 }
+
+namespace PelviDex
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using Autodesk.Revit.DB;
+    using Autodesk.Revit.UI;
+    using DRADATOR.ModelRev;
+
+    // Call helpers of the point export.
+
+    public static class ModelUtils
+    {
+        public static void SaveCloudModel(Document doc) => doc.Save();
+        public static List<Element> GetControlPointElements(Document doc, bool curViewOnly) => BuildingControlPoint.GetBlocks(doc, curViewOnly);
+    }
+
+    public static class Globals
+    {
+        /// <summary>Whether the last duplicate check left no point number used twice.</summary>
+        public static bool DupPntIDsChecked;
+    }
+
+    public static class PointConversion
+    {
+        /// <summary>How many point numbers are used by more than one layout point (0 when none); records whether none are.</summary>
+        public static int GetCountPointsFromListOfCentroids(UIDocument uidoc)
+        {
+            int duplicated = LocationPointRev.GetBlocks(uidoc.Document, true, false)
+                .Select(e => Support.RevitConstants.GetParameterString(Support.RevitConstants.GetParameter("PointNumber", e)))
+                .Where(n => n != "").GroupBy(n => n).Count(g => g.Count() > 1);
+            Globals.DupPntIDsChecked = duplicated == 0;
+            return duplicated;
+        }
+
+        /// <summary>Takes the point's number again from its element (after duplicates were renumbered).</summary>
+        public static void ConvertPoint(LocationPointRev lp, Document doc) => lp.UpdatePointStringFromElement(doc);
+    }
+}

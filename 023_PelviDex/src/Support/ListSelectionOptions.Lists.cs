@@ -29,3 +29,16 @@ namespace Support
         public List<string> tbReturn => WizardParmResults;
     }
 }
+
+namespace Support
+{
+    using System.Collections.Generic;
+
+    public partial class ListSelectionOptions
+    {
+        // The offered names, choice and list height under the names the Hilti job selector uses.
+        public List<string> items => UpdateControlsWithCallBackNameArray;
+        public List<string> selectedItems => WizardParmResults;
+        public int visibleItemCount { get => m_listHeight; set => m_listHeight = value; }
+    }
+}

@@ -16,6 +16,29 @@ namespace Support
     {
         private const string SettingsSchemaName = "APL_ProjectSettings";
         public const string PointFamilyName = "PointFamilyName";
+        public const string ExportLocationKey = "ExportLocation";
+        // Export options stored as present/absent counters.
+        public const string chkSurvPtKey = "chkSurvPt";
+        public const string chkProjPtKey = "chkProjPt";
+        public const string chkProjNorthKey = "chkProjNorth";
+        public const string swSurvPtKey = "swSurvPt";
+        public const string rdSharedKey = "rdShared";
+        public const string rdInternalKey = "rdInternal";
+        public const string rdGridKey = "rdGrid";
+
+        /// <summary>The stored counters and options.</summary>
+        public Dictionary<string, int> GetSettings() => m_values;
+
+        public void Set(string key, TypeCode type, object value) => Settings[key] = Convert.ToString(Convert.ChangeType(value, type, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
+
+        /// <summary>Writes the counters and the settings to the document (inside the caller's transaction).</summary>
+        public void Save(Document doc)
+        {
+            SaveFile();
+            var entity = new Entity(SettingsSchemaName);
+            entity.Set("JSON", JsonConvert.SerializeObject(Settings));
+            EntityStorageHelpers.GetDataStorage(doc).SetEntity(entity);
+        }
 
         private Dictionary<string, string> m_settings;
 

@@ -5,7 +5,7 @@ namespace Support
     /// <summary>
     /// Text helpers of the point classes.
     /// </summary>
-    public static class StringExtensions
+    public static partial class StringExtensions
     {
         /// <summary>With truncate, the text before the first separator ("ABC_1" gives "ABC").</summary>
         internal static string StringTrimmerExt(this string text, string separator, RevitConstants.SuffixOption option)

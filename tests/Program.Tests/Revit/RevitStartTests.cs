@@ -43,7 +43,7 @@ namespace Program.Tests.Revit
         {
             string[] gated = { "CmdCreateDXF", "CmdCreateSharedCoord", "CmdExportParams", "CmdImportParams", "CmdManagePoints",
                                "CmdModifyPoints", "CmdReNumPts", "CmdTransformObject", "CmdReturnLicense",
-                               "CmdComparePts", "CmdFindAndReplace", "CmdGridOffsetReport", "CmdRawFileMonitor", "CmdPointTag", "CmdImportAutomatePts", "CmdImportPts", "CmdPointCloudLevelAnalysis" };
+                               "CmdComparePts", "CmdFindAndReplace", "CmdGridOffsetReport", "CmdRawFileMonitor", "CmdPointTag", "CmdImportAutomatePts", "CmdImportPts", "CmdPointCloudLevelAnalysis", "CmdExportPts" };
             string output = Run("tower.json", gated.Select(c => "command PelviDex." + c).ToArray());
             Assert.Equal(gated.Length, output.Split('\n').Count(l => l == "Message: License could not be found."));
             Assert.DoesNotContain("changed:", output);

@@ -80,5 +80,30 @@ namespace Program.Tests.RevitB
             XYZ feet = Holder181.ConvertUnits(p.Location, options.existingOption, 1);
             Assert.Equal(new XYZ(1 / 0.3048, 2 / 0.3048, 3 / 0.3048).ToString(), feet.ToString());
         }
+    
+        // CmdExportPts: the picked points of the chosen types, in the chosen unit; its settings kept in the document
+        [Fact]
+        public void ExportPts_WritesChosenPointsAndKeepsSettings()
+        {
+            Document doc = ModelFile.Load(Program.Tests.Revit.RevitStartTests.Data("tower.json"));
+            string dir = Path.Combine(Path.GetTempPath(), "revitB-export");
+            var export = new PointExporter(doc) { fileName = "tower", fileLocation = dir, pntType = 3, exportExtension = "csv" };
+            export.UpdateForselectedAndCheckAllFilters(new List<Element> { doc.GetElement(new ElementId(1002)), doc.GetElement(new ElementId(1003)) },
+                new List<string> { "Duct Pt" });
+            Assert.True(export.SettingsSuccess());
+            Assert.Equal(new[] { "2001,1.524,2.4384,0.9144,duct riser" }, File.ReadAllLines(Path.Combine(dir, "tower.csv")));
+
+            using (var t = new Transaction(doc, "settings"))
+            {
+                t.Start();
+                var writer = new revit::Support.ProjectParameterWriter(doc);
+                writer.Set(revit::Support.ProjectParameterWriter.ExportLocationKey, TypeCode.String, "Site");
+                writer.Save(doc);
+                t.Commit();
+            }
+            var stored = new revit::Support.ProjectParameterWriter(doc);
+            Assert.Equal("Site", stored.GetValue(revit::Support.ProjectParameterWriter.ExportLocationKey, TypeCode.String));
+            Assert.Null(stored.GetValue(revit::Support.ProjectParameterWriter.PointFamilyName, TypeCode.String));
+        }
     }
 }
