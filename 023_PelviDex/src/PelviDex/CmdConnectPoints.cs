@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Linq;
-using SharedUtilsCore;
 using Support;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -80,7 +79,7 @@ namespace PelviDex
 
       // The returned index follows the order of items: 0 Fence, 1 Filter, 2 All; -1 means the
       // prompt was dismissed.
-      int ret = UserPrompt.fmx(dlgText, dlgTitle, items);
+      int ret = UserPrompt.CommandButtons(dlgText, dlgTitle, items);
       if (ret == -1)
         return true;
 
@@ -88,7 +87,7 @@ namespace PelviDex
       List<Element> lstPipesConduit = new List<Element>();
       if (ret == 1)        //user selected filter wizard
       {
-        List<object> tmp = RevitConstants.duo(IF.getDoc(curUIDoc));
+        List<object> tmp = RevitConstants.GetPointsFromFilter(IF.getDoc(curUIDoc));
         if (tmp == null)
           return true;
 
@@ -96,7 +95,7 @@ namespace PelviDex
         {
           // Filter results hold only block ids, so each one is resolved back to its element before
           // use.
-          IF.addElementToList(lstLocPts, RevitConstants.dst(locpt.BlockId_, IF.getDoc(curUIDoc)));
+          IF.addElementToList(lstLocPts, RevitConstants.GetElement(locpt.BlockId_, IF.getDoc(curUIDoc)));
         }
       }
       else if (ret == 0)           //user selected elements
@@ -112,8 +111,8 @@ namespace PelviDex
             {
               // References that resolve to no element are skipped, so picking a non-point leaves
               // the list unchanged.
-              if (RevitConstants.dss(iter1, IF.getDoc(curUIDoc)) != null)
-                IF.addElementToList(lstLocPts, RevitConstants.dss(iter1, IF.getDoc(curUIDoc)));
+              if (RevitConstants.GetElement(iter1, IF.getDoc(curUIDoc)) != null)
+                IF.addElementToList(lstLocPts, RevitConstants.GetElement(iter1, IF.getDoc(curUIDoc)));
             }
           }
         }
@@ -154,7 +153,7 @@ namespace PelviDex
 
       // Indices match items1: 0 lines, 1 pipe, 2 conduit, 3 walls, 4 cable tray, 5 flex pipe, 6
       // flex duct; ProcessConnectPoints switches on the same numbers.
-      int TagType = UserPrompt.fmx(dlgText1, dlgTitle1, items1);
+      int TagType = UserPrompt.CommandButtons(dlgText1, dlgTitle1, items1);
       if (TagType < 0)
         return true;
 
@@ -165,7 +164,7 @@ namespace PelviDex
       items2.Add("All");
 
       // 0 is Numerical and 1 is All; ProcessConnectPoints treats 1 as the all-to-all join.
-      int JoinStyle = UserPrompt.fmx(dlgText2, dlgTitle2, items2);
+      int JoinStyle = UserPrompt.CommandButtons(dlgText2, dlgTitle2, items2);
       if (JoinStyle < 0)
         return true;
 
@@ -181,7 +180,7 @@ namespace PelviDex
         items3.Add("Top");
         items3.Add("Bottom");
 
-        toptobottype = UserPrompt.fmx(dlgText3, dlgTitle3, items3);
+        toptobottype = UserPrompt.CommandButtons(dlgText3, dlgTitle3, items3);
         if (toptobottype < 0)
           return true;
       }
@@ -228,17 +227,17 @@ namespace PelviDex
         List<string> items4 = new List<string>();
         items4.Add("Custom");
         items4.Add("Level Elevation");
-        int upordown = UserPrompt.fmx(dlgText4, dlgTitle4, items4);
+        int upordown = UserPrompt.CommandButtons(dlgText4, dlgTitle4, items4);
         // Choosing "Level Elevation" or dismissing the prompt leaves ho2 at 0, so walls start at
         // the level itself.
         if (upordown == 0)
         {
           Autodesk.Revit.DB.Transform convert = null;
           SiteTransform bc = null;
-          LevelTreeForm te = new LevelTreeForm(IF.getDoc(curUIDoc), false);
+          LevelTreeForm te = new LevelTreeForm(IF.getDoc(curUIDoc));
           if (DialogResult.OK == te.ShowDialog())
           {
-            System.Windows.Forms.TreeView tree = te.efc;
+            System.Windows.Forms.TreeView tree = te.treeView1;
             if (tree.SelectedNode != null)
             {
               convert = tree.SelectedNode.Tag as Autodesk.Revit.DB.Transform;
@@ -250,7 +249,7 @@ namespace PelviDex
           double newelev;
           do
           {
-            defstring = UserPrompt.fmy("Enter elevation value for walls (Relative Coordinates).", "Custom Elevation", defstring);
+            defstring = UserPrompt.CustomInput("Enter elevation value for walls (Relative Coordinates).", "Custom Elevation", defstring);
             newelev = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring);
           } while (newelev == 0.0);
 
@@ -276,7 +275,7 @@ namespace PelviDex
         double temp;
         do
         {
-          defstring2 = UserPrompt.fmy("Enter height of walls.", "Wall Height", defstring2);
+          defstring2 = UserPrompt.CustomInput("Enter height of walls.", "Wall Height", defstring2);
           temp = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring2);
         } while (temp == 0.0);
         h = temp;
@@ -292,7 +291,7 @@ namespace PelviDex
         double temp;
         do
         {
-          defstring = UserPrompt.fmy("Enter diameter of FlexPipe to use.", "Size", defstring);
+          defstring = UserPrompt.CustomInput("Enter diameter of FlexPipe to use.", "Size", defstring);
           temp = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring);
         } while (temp <= 0.0);
         pSize = temp;
@@ -307,7 +306,7 @@ namespace PelviDex
           double temp;
           do
           {
-            defstring = UserPrompt.fmy("Enter diameter of FlexPipe to use.", "Size", defstring);
+            defstring = UserPrompt.CustomInput("Enter diameter of FlexPipe to use.", "Size", defstring);
             temp = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring);
           } while (temp <= 0.0);
           pSize = temp;
@@ -321,13 +320,13 @@ namespace PelviDex
           double temp;
           do
           {
-            defstring = UserPrompt.fmy("Enter width of FlexDuct to use.", "Width", defstring);
+            defstring = UserPrompt.CustomInput("Enter width of FlexDuct to use.", "Width", defstring);
             temp = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring);
           } while (temp <= 0.0);
           pSize = temp;
           do
           {
-            defstring = UserPrompt.fmy("Enter height of FlexDuct to use.", "Height", defstring);
+            defstring = UserPrompt.CustomInput("Enter height of FlexDuct to use.", "Height", defstring);
             temp = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring);
           } while (temp <= 0.0);
           h = temp;
@@ -437,14 +436,14 @@ namespace PelviDex
           {
             // A point joins the current run only when its id is one more than the previous id; the
             // first point always starts a run.
-            if (i == 0 || Convert.ToDouble(LocPts[i].BlockId_) == Convert.ToDouble(LocPts[i - 1].BlockId_) + 1)
+            if (i == 0 || IF.getIntegerElementId(LocPts[i].BlockId_) == IF.getIntegerElementId(LocPts[i - 1].BlockId_) + 1)
             {
               Pts.Add(IF.convertPoint(LocPts[i]));
             }
 
             // A run ends at the last point or before an id gap, for example 3,4,5,8 ends after 5;
             // runs of one point are dropped.
-            if (i == LocPts.Count - 1 || Convert.ToDouble(LocPts[i].BlockId_) != Convert.ToDouble(LocPts[i + 1].BlockId_) - 1)
+            if (i == LocPts.Count - 1 || IF.getIntegerElementId(LocPts[i].BlockId_) != IF.getIntegerElementId(LocPts[i + 1].BlockId_) - 1)
             {
               if (Pts.Count > 1)
               {
@@ -469,7 +468,7 @@ namespace PelviDex
           for (int i = 0; i < LocPts.Count - 1; i++)
           {
             // Each segment is drawn only between consecutive ids, so 3,4,6 draws only 3-4.
-            if (Convert.ToDouble(LocPts[i].BlockId_) == Convert.ToDouble(LocPts[i + 1].BlockId_) - 1)
+            if (IF.getIntegerElementId(LocPts[i].BlockId_) == IF.getIntegerElementId(LocPts[i + 1].BlockId_) - 1)
             {
               XYZ pt1 = IF.convertPoint(LocPts[i]);
               XYZ pt2 = IF.convertPoint(LocPts[i + 1]);

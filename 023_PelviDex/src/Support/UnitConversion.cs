@@ -1,6 +1,6 @@
 namespace Support
 {
-    public static class UnitConversion
+    public static partial class UnitConversion
     {
         /// <summary>
         /// One foot is exactly 0.3048 metres.
