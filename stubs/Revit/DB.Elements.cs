@@ -94,7 +94,7 @@ namespace Autodesk.Revit.DB
         public ParameterSet Parameters => new ParameterSet(parameters);
         public ParameterMap ParametersMap => new ParameterMap(parameters);
         public Parameter LookupParameter(string name) => parameters.FirstOrDefault(p => p.Definition.Name == name);
-        public Parameter get_Parameter(BuiltInParameter bip) => parameters.FirstOrDefault(p => p.BuiltIn == bip);
+        public Parameter get_Parameter(BuiltInParameter bip) => parameters.FirstOrDefault(p => p.BuiltIn == bip) ?? BuiltInValue(bip);
         /// <summary>Adds a parameter to the element, in place of one of that name (model building).</summary>
         public Parameter AddParameter(string name, StorageType st, object value, bool shared = false, bool readOnly = false)
         {

@@ -77,7 +77,7 @@ namespace PelviDex
 
             // Only family instances from the current selection are kept. Other selected elements
             // are dropped silently.
-            foreach (Element el in RevitConstants.GetElements(uidoc.Selection.GetElementIds(), doc))
+            foreach (Element el in RevitConstants.Get_Elements(uidoc.Selection.GetElementIds(), doc))
             {
                 FamilyInstance fi = el as FamilyInstance;
                 if (fi != null)
@@ -121,7 +121,7 @@ namespace PelviDex
             runDialog.m_pstrListPrompt = "Marking Style:";
             runDialog.ListBox1 = new List<string> {"Insertion Point", "Top Center", "Bottom Center", "Center", "Pick Point"};
 
-            IWin32Window revit_window = new JtWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
+            IWin32Window revit_window = new Utils.RevWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
             DialogResult res = runDialog.ShowDialog(revit_window);
             // Cancel or Abort also counts as success, so the document is left untouched without an
             // error.
@@ -207,9 +207,9 @@ namespace PelviDex
                 SelElements.Clear();
                 // The pick filter limits interactive selection to instances of the seed families.
                 // Passing null means any type within those families.
-                ISelectionFilter ElementFilt = SelectionFilterFactory3.Create(lElem, null);
+                ISelectionFilter ElementFilt = new Utils.GenericFamilyFilter(lElem, null);
                 foreach (Reference r in uidoc.Selection.PickObjects(ObjectType.Element, ElementFilt, "Please select Instances you want marked. ESC for Cancel."))
-                    SelElements.Add(RevitConstants.GetReferencedElement(r, doc));
+                    SelElements.Add(RevitConstants.LoadElementFromRef(r, doc));
             }
             else if (runDialog.m_intHow == 2)
             {
@@ -247,9 +247,9 @@ namespace PelviDex
                             ElemIds.Add(elementSummary.Symbol.Id);
                     }
                     // Mode 2 also limits picking to the symbols of the ticked types.
-                    ISelectionFilter ElementFilt = SelectionFilterFactory3.Create(lElem, ElemIds);
+                    ISelectionFilter ElementFilt = new Utils.GenericFamilyFilter(lElem, ElemIds);
                     foreach (Reference r in uidoc.Selection.PickObjects(ObjectType.Element, ElementFilt, "Please select Instances. ESC for Cancel."))
-                        SelElements.Add(RevitConstants.GetReferencedElement(r, doc));
+                        SelElements.Add(RevitConstants.LoadElementFromRef(r, doc));
                 }
             }
             else if (runDialog.m_intHow == 3)
@@ -277,7 +277,7 @@ namespace PelviDex
             // Existing point elements supply positions and names to avoid. listXYZIgnore stops a
             // point being placed twice at one location. SetLoggedIgnored holds names already used,
             // so numbers are not repeated.
-            List<Element> list = ElementCollector2.GetPointElements(doc, false, false);
+            List<Element> list = LocationPointRev.GetBlocks(doc, false, false);
             List<XYZ> listXYZIgnore = new List<XYZ>();
             HashSet<string> SetLoggedIgnored = new HashSet<string>();
             RevitConstants.CollectPointData(list, ref listXYZIgnore, ref SetLoggedIgnored);
@@ -299,7 +299,7 @@ namespace PelviDex
                 using (Transaction transaction8 = new Transaction(uidoc.Document, "Temporary view Isolate"))
                 {
                     TransactionStatus status = transaction8.Start();
-                    uidoc.ActiveView.IsolateElementsTemporary(RevitConstants.GetIds(SelElements));
+                    uidoc.ActiveView.IsolateElementsTemporary(RevitConstants.ids(SelElements));
                     TransactionStatus transactionStatus = transaction8.Commit();
                 }
 
@@ -313,7 +313,7 @@ namespace PelviDex
                         Reference rfGetThis = app.ActiveUIDocument.Selection.PickObject(ObjectType.PointOnElement, new Utils.SelectionSetFilter(SelElements), "Select one or more points to mark on the intances, Press Esc when done.  Points picked: " + localPtFilter.Count);
                         if (rfGetThis != null)
                         {
-                            FamilyInstance fi = RevitConstants.GetElementById(rfGetThis.ElementId, doc) as FamilyInstance;
+                            FamilyInstance fi = RevitConstants.GetElement(rfGetThis.ElementId, doc) as FamilyInstance;
                             if (fi != null)
                                 localPtFilter.Add(fi.GetTransform().Inverse.OfPoint(rfGetThis.GlobalPoint));
                         }
@@ -381,17 +381,17 @@ namespace PelviDex
                             switch (wallPlaceType)
                             {
                                 case 0:
-                                    newPoint = RevitConstants.GetPoint(instance.Location);
+                                    newPoint = RevitConstants.GetRevitElementLocation(instance.Location);
                                     break;
                                 case 1:
-                                    newPoint = RevitConstants.GetPoint(instance.Location);
+                                    newPoint = RevitConstants.GetRevitElementLocation(instance.Location);
                                     // Top keeps the location's X and Y and takes Z from the
                                     // bounding box maximum in the active view. Bottom does the
                                     // same with the minimum.
                                     newPoint = new XYZ(newPoint.X, newPoint.Y, instance.get_BoundingBox(uidoc.ActiveView).Max.Z);
                                     break;
                                 case 2:
-                                    newPoint = RevitConstants.GetPoint(instance.Location);
+                                    newPoint = RevitConstants.GetRevitElementLocation(instance.Location);
                                     newPoint = new XYZ(newPoint.X, newPoint.Y, instance.get_BoundingBox(uidoc.ActiveView).Min.Z);
                                     break;
                                 case 3:
@@ -411,7 +411,7 @@ namespace PelviDex
                                 // A point matching one already collected is skipped. This keeps
                                 // CadPoints, listXYZ, corrId and corrString the same length and
                                 // aligned by index, which the insert loop relies on.
-                                if (RevitConstants.IndexOfPoint(newPoint, listXYZ) == -1)
+                                if (RevitConstants.Find(newPoint, listXYZ) == -1)
                                 {
                                     CadPoints.Add(new LocationPointRev(newPoint, PenetrationKind.DUCT.ToString(), 1.0, strLabel));
                                     listXYZ.Add(newPoint);
@@ -498,10 +498,10 @@ namespace PelviDex
                         {
                             // Points that coincide with an existing point element, or with one
                             // placed earlier in this loop, are skipped without using a number.
-                            if (RevitConstants.IndexOfPoint(listXYZ[i], listXYZIgnore) == -1)
+                            if (RevitConstants.Find(listXYZ[i], listXYZIgnore) == -1)
                             {
                                 if (labelMode == 0 || labelMode == 1)
-                                    pointLabel = RevitConstants.ToPointName(CadPoints[i].Label);
+                                    pointLabel = RevitConstants.ToPointName(CadPoints[i].PointDesc);
                                 // HashSet.Add returns false for a name already taken, so numbering
                                 // moves past used names. For example, with prefix "P", start 5,
                                 // and P5 and P6 existing, the next point becomes P7. The name is
@@ -518,14 +518,14 @@ namespace PelviDex
                                 }
                                 else
                                 {
-                                    newPoint = RevitConstants.PlaceFamilyInstance(listXYZ[i], familySymbol, StructuralType.NonStructural);
+                                    newPoint = RevitConstants.FamilyInstance(listXYZ[i], familySymbol, StructuralType.NonStructural);
                                     foreach (ElementId nestedElement in newPoint.GetSubComponentIds())
                                     {
                                         Element element = doc.GetElement(nestedElement);
-                                        FamilySymbol symbol = RevitConstants.GetElementById(element.GetTypeId(), doc) as FamilySymbol;
+                                        FamilySymbol symbol = RevitConstants.GetElement(element.GetTypeId(), doc) as FamilySymbol;
                                         if (symbol.Family.Name.Contains("VALRELIO"))
                                         {
-                                            XYZ localPoint = RevitConstants.GetPoint(element.Location);
+                                            XYZ localPoint = RevitConstants.GetRevitElementLocation(element.Location);
                                             // The offset moves the nested component's location
                                             // onto the target point. For example, target (10,0,0)
                                             // and nested location (9,0,0) give a move of (1,0,0).
@@ -624,9 +624,9 @@ namespace PelviDex
                         if (startNumber < patternNumber)
                         {
                             ProjectParameterWriter writer = new ProjectParameterWriter(doc);
-                            bool sll = writer.Counters.ContainsKey(ProjectParameterWriter.GetName(familyName));
-                            writer.Counters[ProjectParameterWriter.GetName(familyName)] = patternNumber;
-                            writer.Save();
+                            bool sll = writer.TagStartNumbers.ContainsKey(ProjectParameterWriter.GetName(familyName));
+                            writer.TagStartNumbers[ProjectParameterWriter.GetName(familyName)] = patternNumber;
+                            writer.SaveFile();
                         }
                         TransactionStatus transactionStatus2 = transaction12.Commit();
                     }

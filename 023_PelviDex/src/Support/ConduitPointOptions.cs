@@ -1,0 +1,44 @@
+using Autodesk.Revit.DB;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Support
+{
+    /// <summary>
+    /// The "add points" options form: a marking style list, which elements to mark, the point
+    /// description, point type, number prefix and start number. Each command's members (partial files
+    /// by caller) are these controls or values the form keeps for the command.
+    /// </summary>
+    public partial class ConduitPointOptions : Form
+    {
+        public ConduitPointOptions()
+        {
+            InitializeComponent();
+            Load += (s, e) => FillPointTypes();
+        }
+
+        public Document m_doc;
+
+        private Document DocumentForTypes => m_doc;
+
+        /// <summary>The document's point types (layout and control point families), then "Nested Family".</summary>
+        private void FillPointTypes()
+        {
+            string chosen = cbFamily.Text;
+            cbFamily.Items.Clear();
+            if (DocumentForTypes != null)
+                cbFamily.Items.AddRange(new FilteredElementCollector(DocumentForTypes).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                    .Where(t => t.Family.Name == "GTP" || t.Family.Name == "VALRELIO").Select(t => (object)t.Name).ToArray());
+            cbFamily.Items.Add("Nested Family");
+            cbFamily.Text = chosen;
+        }
+
+        /// <summary>The number in the start-number box; 1 when it holds none.</summary>
+        private double StartNumberValue
+        {
+            get => double.TryParse(txtStartNumber.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out double d) ? d : 1.0;
+            set => txtStartNumber.Text = value.ToString(CultureInfo.CurrentCulture);
+        }
+    }
+}
