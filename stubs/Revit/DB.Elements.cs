@@ -50,6 +50,8 @@ namespace Autodesk.Revit.DB
         DPART_ORIGINAL_TYPE = -1152385,
         DPART_MATERIAL_ID_PARAM = -1152370,
         FABRICATION_CONTENTDEFINITION_NAME = -1140917,
+        RBS_OFFSET_PARAM = -1114001,
+        RBS_START_LEVEL_PARAM = -1114000,
     }
 
     public partial class ElementId : IEquatable<ElementId>, IComparable<ElementId>

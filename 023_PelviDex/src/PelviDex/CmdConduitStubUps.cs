@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GTPSharedUtils;
 using Support;
 
 using View = Autodesk.Revit.DB.View;
@@ -80,7 +79,7 @@ namespace PelviDex
             UIDocument UIdoc = m_revit.Application.ActiveUIDocument;
             Document Doc = m_revit.Application.ActiveUIDocument.Document;
 
-            foreach (Object Obj in RevitConstants.GetElementsFromIds(UIdoc.Selection.GetElementIds(), Doc))
+            foreach (Object Obj in RevitConstants.Get_Elements(UIdoc.Selection.GetElementIds(), Doc))
             {
                 if (Obj is Conduit)
                 {
@@ -134,7 +133,7 @@ namespace PelviDex
             userInput.ShowCheckBoxBegin = true;
             userInput.ShowCheckBoxEnd = true;
 
-            IWin32Window revit_window = new JtWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
+            IWin32Window revit_window = new Utils.RevWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
             DialogResult dialogResult = userInput.ShowDialog(revit_window);
 
             // Cancelling the dialog counts as success with no changes made, so an empty
@@ -231,15 +230,15 @@ namespace PelviDex
                     // Direction index 2 is Vertical: it keeps runs steeper than 85 degrees. Index
                     // 1 is Horizontal: it keeps runs flatter than 15 degrees. The same limits are
                     // used in runSelection 3 below.
-                    RunFilter = new NoHandRail_Selection(-1, 85);
+                    RunFilter = new Utils.ConduitFilter(-1, 85);
                 }
                 else if (directionFilter == 1)
                 {
-                    RunFilter = new NoHandRail_Selection(15, -1);
+                    RunFilter = new Utils.ConduitFilter(15, -1);
                 }
                 else
                 {
-                    RunFilter = new NoHandRail_Selection();
+                    RunFilter = new Utils.ConduitFilter();
                 }
                 IList<Reference> RefList = new List<Reference>();
                 // PickObjects throws when the user presses ESC. Execute catches this and rolls
@@ -285,15 +284,15 @@ namespace PelviDex
                     ISelectionFilter RunFilter;
                     if (directionFilter == 2)
                     {
-                        RunFilter = new Conduit_Selection(sRunFilter, -1, 85);
+                        RunFilter = new Utils.ConduitFilter(sRunFilter, -1, 85);
                     }
                     else if (directionFilter == 1)
                     {
-                        RunFilter = new Conduit_Selection(sRunFilter, 15, -1);
+                        RunFilter = new Utils.ConduitFilter(sRunFilter, 15, -1);
                     }
                     else
                     {
-                        RunFilter = new Conduit_Selection(sRunFilter, -1, -1);
+                        RunFilter = new Utils.ConduitFilter(sRunFilter, -1, -1);
                     }
                     IList<Reference> RefList = new List<Reference>();
                     RefList = UIdoc.Selection.PickObjects(ObjectType.Element, RunFilter, "Please select Conduit Runs. ESC for Cancel.");
@@ -355,10 +354,10 @@ namespace PelviDex
                 return false;
             }
 
-            List<Element> collectiveElecs = ElementCollector2.CollectMarkElements(Doc, false, false);
+            List<Element> collectiveElecs = DRADATOR.ModelRev.LocationPointRev.GetBlocks(Doc, false, false);
             List<XYZ> @checkedAlready = new List<XYZ>();
             HashSet<string> sExistingMarks = new HashSet<string>();
-            RevitConstants.ElecTagExistingLocationsORValues(collectiveElecs, ref @checkedAlready, ref sExistingMarks);
+            RevitConstants.CollectPointData(collectiveElecs, ref @checkedAlready, ref sExistingMarks);
 
             Options optionsSetting = new Options();
             ProjectParameterWriter bw = new ProjectParameterWriter(Doc);
@@ -429,7 +428,7 @@ namespace PelviDex
                     sBaseSysName = textName;
                     if (sBaseSysName.IndexOf("@") > -1)
                     {
-                        RevitConstants.PropertyReplaceWithAt(ductElem, ref sBaseSysName);
+                        RevitConstants.ResolveLabel(ductElem, ref sBaseSysName);
                     }
                 }
                 else if (namingOpt == 0)
@@ -496,7 +495,7 @@ namespace PelviDex
                 {
                     // PointInList returning -1 means the point is not yet listed. This stops
                     // conduits that meet at a shared end from getting two markers.
-                    if (RevitConstants.PointInList(startPt, Location) == -1)
+                    if (RevitConstants.Find(startPt, Location) == -1)
                     {
                         Location.Add(startPt);
                         // Location, Prefix and Suffix are parallel lists and must always get one
@@ -507,7 +506,7 @@ namespace PelviDex
                 }
                 if (tagLocation == 1 || tagLocation == 3)
                 {
-                    if (RevitConstants.PointInList(endPt, Location) == -1)
+                    if (RevitConstants.Find(endPt, Location) == -1)
                     {
                         Location.Add(endPt);
                         Prefix.Add(RevitConstants.ElementIdToString(ductElem.get_Parameter(BuiltInParameter.RBS_START_LEVEL_PARAM).AsElementId()));
@@ -568,13 +567,13 @@ namespace PelviDex
                                     // coordinates.
                                     XYZ clashStart = lPipeCurve.Curve.Evaluate(results.StartParameter, false);
                                     XYZ clashEnd = lPipeCurve.Curve.Evaluate(results.EndParameter, false);
-                                    if (RevitConstants.PointInList(clashStart, Location) == -1)
+                                    if (RevitConstants.Find(clashStart, Location) == -1)
                                     {
                                         Location.Add(clashStart);
                                         Prefix.Add(RevitConstants.ElementIdToString(ductElem.get_Parameter(BuiltInParameter.RBS_START_LEVEL_PARAM).AsElementId()));
                                         Suffix.Add(sBaseSysName);
                                     }
-                                    if (RevitConstants.PointInList(clashEnd, Location) == -1)
+                                    if (RevitConstants.Find(clashEnd, Location) == -1)
                                     {
                                         Location.Add(clashEnd);
                                         Prefix.Add(RevitConstants.ElementIdToString(ductElem.get_Parameter(BuiltInParameter.RBS_START_LEVEL_PARAM).AsElementId()));
@@ -593,7 +592,7 @@ namespace PelviDex
 
             // If no mark family type is found, the command returns false and all changes made so
             // far in this run are rolled back.
-            FamilySymbol TextLocSC = RevitConstants.MarkElementTypeToUse(RevitConstants.MarkFamilySymbols(Doc), textMult);
+            FamilySymbol TextLocSC = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilies(Doc), textMult);
             if (TextLocSC is null)
             {
                 return false;
@@ -605,7 +604,7 @@ namespace PelviDex
                     // Points already holding a mark, from the model or from earlier in this loop,
                     // are skipped. Adding each point after it is placed keeps duplicates within
                     // this run from being marked twice.
-                    if (RevitConstants.PointInList(Location[i], @checkedAlready) == -1)
+                    if (RevitConstants.Find(Location[i], @checkedAlready) == -1)
                     {
                         string sConnectDia = Suffix[i];
                         // HashSet.Add returns false when the value is already there, so this loop
@@ -632,9 +631,9 @@ namespace PelviDex
                 // marker was placed. An empty run leaves the stored counter unchanged.
                 if (promptIncStart < promptInc)
                 {
-                    bool bMarkSetExists = bw.LB_Config_ActiveDocSettings.ContainsKey(ProjectParameterWriter.GetName(textMult));
-                    bw.LB_Config_ActiveDocSettings[ProjectParameterWriter.GetName(textMult)] = promptInc;
-                    bw.CommitConfigurations();
+                    bool bMarkSetExists = bw.TagStartNumbers.ContainsKey(ProjectParameterWriter.GetName(textMult));
+                    bw.TagStartNumbers[ProjectParameterWriter.GetName(textMult)] = promptInc;
+                    bw.SaveFile();
                 }
 
                 return true;

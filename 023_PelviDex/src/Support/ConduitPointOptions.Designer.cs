@@ -26,6 +26,17 @@ namespace Support
             this.txtPrefix = new System.Windows.Forms.TextBox();
             this.lblStartNumber = new System.Windows.Forms.Label();
             this.txtStartNumber = new System.Windows.Forms.TextBox();
+            this.lblDirection = new System.Windows.Forms.Label();
+            this.cbDirection = new System.Windows.Forms.ComboBox();
+            this.lblFootage = new System.Windows.Forms.Label();
+            this.txtFootage = new System.Windows.Forms.TextBox();
+            this.lblOffsetTop = new System.Windows.Forms.Label();
+            this.txtOffsetTop = new System.Windows.Forms.TextBox();
+            this.lblOffsetBottom = new System.Windows.Forms.Label();
+            this.txtOffsetBottom = new System.Windows.Forms.TextBox();
+            this.chkAppend = new System.Windows.Forms.CheckBox();
+            this.chkTop = new System.Windows.Forms.CheckBox();
+            this.chkBottom = new System.Windows.Forms.CheckBox();
             this.OK = new System.Windows.Forms.Button();
             this.Cancel = new System.Windows.Forms.Button();
             this.SuspendLayout();
@@ -93,24 +104,77 @@ namespace Support
             this.txtStartNumber.Name = "txtStartNumber";
             this.txtStartNumber.Size = new System.Drawing.Size(145, 20);
             this.txtStartNumber.Text = "1";
+            // lblDirection
+            this.lblDirection.Location = new System.Drawing.Point(330, 9);
+            this.lblDirection.Name = "lblDirection";
+            this.lblDirection.Size = new System.Drawing.Size(200, 16);
+            // cbDirection
+            this.cbDirection.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbDirection.Location = new System.Drawing.Point(330, 28);
+            this.cbDirection.Name = "cbDirection";
+            this.cbDirection.Size = new System.Drawing.Size(200, 21);
+            // lblFootage
+            this.lblFootage.Location = new System.Drawing.Point(330, 56);
+            this.lblFootage.Name = "lblFootage";
+            this.lblFootage.Size = new System.Drawing.Size(200, 16);
+            this.lblFootage.Text = "Spacing (ft):";
+            // txtFootage
+            this.txtFootage.Location = new System.Drawing.Point(330, 74);
+            this.txtFootage.Name = "txtFootage";
+            this.txtFootage.Size = new System.Drawing.Size(200, 20);
+            this.txtFootage.Text = "10";
+            // lblOffsetTop
+            this.lblOffsetTop.Location = new System.Drawing.Point(330, 102);
+            this.lblOffsetTop.Name = "lblOffsetTop";
+            this.lblOffsetTop.Size = new System.Drawing.Size(95, 16);
+            // txtOffsetTop
+            this.txtOffsetTop.Location = new System.Drawing.Point(330, 120);
+            this.txtOffsetTop.Name = "txtOffsetTop";
+            this.txtOffsetTop.Size = new System.Drawing.Size(95, 20);
+            this.txtOffsetTop.Text = "0";
+            // lblOffsetBottom
+            this.lblOffsetBottom.Location = new System.Drawing.Point(435, 102);
+            this.lblOffsetBottom.Name = "lblOffsetBottom";
+            this.lblOffsetBottom.Size = new System.Drawing.Size(95, 16);
+            // txtOffsetBottom
+            this.txtOffsetBottom.Location = new System.Drawing.Point(435, 120);
+            this.txtOffsetBottom.Name = "txtOffsetBottom";
+            this.txtOffsetBottom.Size = new System.Drawing.Size(95, 20);
+            this.txtOffsetBottom.Text = "0";
+            // chkAppend
+            this.chkAppend.Location = new System.Drawing.Point(330, 148);
+            this.chkAppend.Name = "chkAppend";
+            this.chkAppend.Size = new System.Drawing.Size(200, 20);
+            // chkTop
+            this.chkTop.Location = new System.Drawing.Point(330, 172);
+            this.chkTop.Name = "chkTop";
+            this.chkTop.Size = new System.Drawing.Size(200, 20);
+            this.chkTop.Text = "Top: half the offset up";
+            // chkBottom
+            this.chkBottom.Location = new System.Drawing.Point(330, 196);
+            this.chkBottom.Name = "chkBottom";
+            this.chkBottom.Size = new System.Drawing.Size(200, 20);
+            this.chkBottom.Text = "Bottom: half the offset down";
             // OK
             this.OK.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.OK.Location = new System.Drawing.Point(156, 306);
+            this.OK.Location = new System.Drawing.Point(374, 306);
             this.OK.Name = "OK";
             this.OK.Size = new System.Drawing.Size(75, 23);
             this.OK.Text = "OK";
             // Cancel
             this.Cancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.Cancel.Location = new System.Drawing.Point(237, 306);
+            this.Cancel.Location = new System.Drawing.Point(455, 306);
             this.Cancel.Name = "Cancel";
             this.Cancel.Size = new System.Drawing.Size(75, 23);
             this.Cancel.Text = "Cancel";
             // ConduitPointOptions
             this.AcceptButton = this.OK;
             this.CancelButton = this.Cancel;
-            this.ClientSize = new System.Drawing.Size(324, 341);
+            this.ClientSize = new System.Drawing.Size(542, 341);
             this.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblPrompt, this.lstStyle, this.lblHow, this.cbHow, this.lblLabelMode,
-                this.cbLabelMode, this.txtLabel, this.lblFamily, this.cbFamily, this.lblPrefix, this.txtPrefix, this.lblStartNumber, this.txtStartNumber, this.OK, this.Cancel });
+                this.cbLabelMode, this.txtLabel, this.lblFamily, this.cbFamily, this.lblPrefix, this.txtPrefix, this.lblStartNumber, this.txtStartNumber,
+                this.lblDirection, this.cbDirection, this.lblFootage, this.txtFootage, this.lblOffsetTop, this.txtOffsetTop, this.lblOffsetBottom, this.txtOffsetBottom,
+                this.chkAppend, this.chkTop, this.chkBottom, this.OK, this.Cancel });
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.Name = "ConduitPointOptions";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
@@ -131,6 +195,17 @@ namespace Support
         private System.Windows.Forms.TextBox txtPrefix;
         private System.Windows.Forms.Label lblStartNumber;
         private System.Windows.Forms.TextBox txtStartNumber;
+        private System.Windows.Forms.Label lblDirection;
+        private System.Windows.Forms.ComboBox cbDirection;
+        private System.Windows.Forms.Label lblFootage;
+        private System.Windows.Forms.TextBox txtFootage;
+        private System.Windows.Forms.Label lblOffsetTop;
+        private System.Windows.Forms.TextBox txtOffsetTop;
+        private System.Windows.Forms.Label lblOffsetBottom;
+        private System.Windows.Forms.TextBox txtOffsetBottom;
+        private System.Windows.Forms.CheckBox chkAppend;
+        private System.Windows.Forms.CheckBox chkTop;
+        private System.Windows.Forms.CheckBox chkBottom;
         private System.Windows.Forms.Button OK;
         private System.Windows.Forms.Button Cancel;
     }

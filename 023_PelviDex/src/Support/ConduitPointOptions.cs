@@ -1,4 +1,6 @@
 using Autodesk.Revit.DB;
+using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
@@ -15,8 +17,31 @@ namespace Support
         public ConduitPointOptions()
         {
             InitializeComponent();
-            Load += (s, e) => FillPointTypes();
+            Load += (s, e) =>
+            {
+                FillPointTypes();
+                foreach (var step in onLoad)
+                    step();
+            };
         }
+
+        /// <summary>What the callers' values put into the controls once the form is loaded (lists first, then choices).</summary>
+        private readonly List<Action> onLoad = new List<Action>();
+
+        private static void Fill(ListControl box, List<string> items)
+        {
+            var list = box as ListBox;
+            var combo = box as ComboBox;
+            list?.Items.Clear();
+            combo?.Items.Clear();
+            list?.Items.AddRange(items.Cast<object>().ToArray());
+            combo?.Items.AddRange(items.Cast<object>().ToArray());
+            if (items.Count > 0)
+                box.SelectedIndex = 0;
+        }
+
+        private static double Number(TextBox box, double otherwise) =>
+            double.TryParse(box.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out double d) ? d : otherwise;
 
         public Document m_doc;
 
@@ -37,7 +62,7 @@ namespace Support
         /// <summary>The number in the start-number box; 1 when it holds none.</summary>
         private double StartNumberValue
         {
-            get => double.TryParse(txtStartNumber.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out double d) ? d : 1.0;
+            get => Number(txtStartNumber, 1.0);
             set => txtStartNumber.Text = value.ToString(CultureInfo.CurrentCulture);
         }
     }

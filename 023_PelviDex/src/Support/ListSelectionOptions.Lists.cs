@@ -1,18 +1,28 @@
 using System.Collections.Generic;
+using System.Windows.Forms;
 
 namespace Support
 {
-    /// <summary>The list and the choice under the names CmdAddInstancePts uses.</summary>
+    /// <summary>The list and the choice under the names CmdAddInstancePts and CmdConduitStubUps use.</summary>
     public partial class ListSelectionOptions
     {
         public List<string> ListItems => UpdateControlsWithCallBackNameArray;
         public List<string> Selected => WizardParmResults;
+        public ListBox lstPickListVals => list;
+        public List<string> lSelectVals => WizardParmResults;
 
         /// <summary>2 picks several items, any other value one.</summary>
         public int multi
         {
             get => selFlag;
             set => selFlag = value == 2 ? 2 : 1;
+        }
+
+        /// <summary>2 picks several items, any other value one.</summary>
+        public int iSizeOpt
+        {
+            get => multi;
+            set => multi = value;
         }
     }
 }
