@@ -14,6 +14,11 @@ namespace Autodesk.Revit.DB
         {
             if (bip == BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM && this is FamilyInstance fi)
                 return new Parameter(this, "Family and Type", StorageType.String, fi.Symbol.Family.Name + ": " + fi.Symbol.Name) { BuiltIn = bip, IsReadOnly = true };
+            if (bip == BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM && this is FabricationPart)
+                return new Parameter(this, "Family and Type", StorageType.String, Name) { BuiltIn = bip, IsReadOnly = true };
+            // the content definition, which the hanger commands also read by number as the hanger type
+            if ((bip == BuiltInParameter.FABRICATION_CONTENTDEFINITION_NAME || (long)bip == -1140339) && this is FabricationPart fp)
+                return new Parameter(this, "Content", StorageType.String, fp.Content) { BuiltIn = bip, IsReadOnly = true };
             if (bip == BuiltInParameter.RBS_START_LEVEL_PARAM && this is MEPCurve)
                 return new Parameter(this, "Reference Level", StorageType.ElementId, LevelId) { BuiltIn = bip, IsReadOnly = true };
             // a curve's offset: the height of its start above its level

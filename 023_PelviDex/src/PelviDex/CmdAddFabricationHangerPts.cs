@@ -54,7 +54,7 @@ namespace PelviDex
         {
             UIDocument doc = m_revit.Application.ActiveUIDocument;
             Document revDocument = m_revit.Application.ActiveUIDocument.Document;
-            foreach (Element selectedElement in RevitConstants.GetAllElements(doc.Selection.GetElementIds(), revDocument))
+            foreach (Element selectedElement in RevitConstants.Get_Elements(doc.Selection.GetElementIds(), revDocument))
             {
                 FabricationPart addingElement = selectedElement as FabricationPart;
                 if (addingElement != null && addingElement.IsAHanger())
@@ -99,7 +99,7 @@ namespace PelviDex
             frmFromModel.sUpdateOptions = sTempUpdate;
             frmFromModel.sStartNumberParam = "ItemNumber as Point #";
 
-            System.Windows.Forms.IWin32Window iwin32Window = new WindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
+            System.Windows.Forms.IWin32Window iwin32Window = new Utils.RevWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
             System.Windows.Forms.DialogResult dr = frmFromModel.ShowDialog(iwin32Window);
             // Cancel or Abort ends the command as a success, with no change made and no settings
             // saved.
@@ -158,7 +158,7 @@ namespace PelviDex
                     ListSelectionOptions fToSelectFromList = new ListSelectionOptions();
                     fToSelectFromList.Text = "Select Hanger Types:";
                     fToSelectFromList.iSelectionType = 2;
-                    fToSelectFromList.lstItems.DataSource = sTypeNamesTemp;
+                    fToSelectFromList.list.DataSource = sTypeNamesTemp;
                     System.Windows.Forms.DialogResult dr444 = fToSelectFromList.ShowDialog(iwin32Window);
                     // An empty choice ends the command as a failure with no message added.
                     if (fToSelectFromList.orderedListOfSelected.Count() == 0)
@@ -185,7 +185,7 @@ namespace PelviDex
             {
                 SelElements.Clear();
                 Selection choices = doc.Selection;                
-                ISelectionFilter hangerSelectionFilter = new HangerSelectionFilter();
+                ISelectionFilter hangerSelectionFilter = new Utils.HangerFilter();
                 // PickObjects raises an exception when the user presses Esc. Execute catches it
                 // and reports the message as a failure.
                 IList<Reference> choiceElements = choices.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, hangerSelectionFilter, "Please select Hangers. ESC for Cancel.");
@@ -218,14 +218,14 @@ namespace PelviDex
                     ListSelectionOptions fToSelectFromList = new ListSelectionOptions();
                     fToSelectFromList.Text = "Select Hangers:";
                     fToSelectFromList.iSelectionType = 2;
-                    fToSelectFromList.lstItems.DataSource = sTypeNames;
+                    fToSelectFromList.list.DataSource = sTypeNames;
                     System.Windows.Forms.DialogResult dr444 = fToSelectFromList.ShowDialog(iwin32Window);
                     if (fToSelectFromList.orderedListOfSelected.Count() == 0)
                     {
                         return false;
                     }
 
-                    ISelectionFilter hangerSelectionFilter = new HangarSelectionFilterByName(fToSelectFromList.orderedListOfSelected.ToList());                    
+                    ISelectionFilter hangerSelectionFilter = new Utils.HangerFilter(fToSelectFromList.orderedListOfSelected.ToList());                    
                     IList<Reference> choiceElements = doc.Selection.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, hangerSelectionFilter, "Please select Hangers. ESC for Cancel.");
                     foreach (Reference selRef in choiceElements)
                     {
@@ -262,11 +262,11 @@ namespace PelviDex
 
             // Existing points provide both the locations to avoid and the set of numbers already
             // used. Both sets are filled before any new point is numbered.
-            List<Element> existingPts = FabricationHelpers.GetExistingPts(revDocument, false, false);            
+            List<Element> existingPts = LocationPointRev.GetBlocks(revDocument, false, false);            
             List<XYZ> ptsToAvoid = new List<XYZ>();
             HashSet<string> sAllParamValues = new HashSet<string>();
 
-            RevitConstants.FillAvoidPts(existingPts, ref ptsToAvoid, ref sAllParamValues);
+            RevitConstants.CollectPointData(existingPts, ref ptsToAvoid, ref sAllParamValues);
 
             DocumentHelper.UpdateViews(DocumentHelper.getSelectedView(), true);
             List<XYZ> ptsToAdd = new List<XYZ>();
@@ -295,7 +295,7 @@ namespace PelviDex
                             sAppType = sLinkedParm;
                             if (sAppType.IndexOf("@") > -1)
                             {
-                                RevitConstants.SetParameterValueFromDuct(element, ref sAppType);
+                                RevitConstants.ResolveLabel(element, ref sAppType);
                             }
                         }
                         else if (iIDParam == 0)
@@ -313,7 +313,7 @@ namespace PelviDex
                         while (EXenum.MoveNext())
                         {
                             Element exPt = EXenum.Current;
-                            Parameter ParamOnExPt = RevitConstants.getSharedParameter("PointElement", exPt);
+                            Parameter ParamOnExPt = RevitConstants.GetParameter("PointElement", exPt);
                             string sEXValue = ParamOnExPt.AsValueString();
                             if (String.IsNullOrEmpty(sEXValue))
                             {
@@ -323,8 +323,8 @@ namespace PelviDex
                             // the hanger id inside their PointElement value.
                             if (sEXValue.Contains(element.Id.ToString()))
                             {
-                                XYZ locationEX = RevitConstants.GetRealPositionFromLocationPoint(exPt.Location);
-                                int iAlreadyThere = RevitConstants.XYZalreadyInList(locationEX, sparePlaces);
+                                XYZ locationEX = RevitConstants.GetRevitElementLocation(exPt.Location);
+                                int iAlreadyThere = RevitConstants.Find(locationEX, sparePlaces);
                                 if (iAlreadyThere == -1)
                                 {
                                     if (iUpdateOption == 0)
@@ -365,7 +365,7 @@ namespace PelviDex
                                 // The same coordinate is queued only once across all hangers, so a
                                 // rod end shared by two hangers gets a single point, credited to
                                 // the first hanger that reaches it.
-                                if (RevitConstants.XYZalreadyInList(aSp, ptsToAdd) == -1)
+                                if (RevitConstants.Find(aSp, ptsToAdd) == -1)
                                 {
                                     // The four parallel lists LocationsOfAdds, ptsToAdd,
                                     // levelsAssigned and sourceElementIds must stay index-aligned.
@@ -419,17 +419,17 @@ namespace PelviDex
                     using (Autodesk.Revit.DB.Transaction trans = new Autodesk.Revit.DB.Transaction(doc.Document))
                     {
                         TransactionStatus tranStat1 = trans.Start("Load");
-                        origFamilySymbol = RevitConstants.GetFamilySymbol(RevitConstants.GetFamilies(revDocument), sFamilySelected);
+                        origFamilySymbol = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilies(revDocument), sFamilySelected);
                         TransactionStatus tranStat7 = trans.Commit();
                     }
                 }
                 else
                 {
-                    List<string> sFamilyTypeOptionCombo = RevitConstants.GetCategoryNames(revDocument);
+                    List<string> sFamilyTypeOptionCombo = RevitConstants.GetFamilyCategoryNames(revDocument);
                     ListSelectionOptions fToSelectFromList = new ListSelectionOptions();
                     fToSelectFromList.Text = "Select Category that Family is in:";
                     fToSelectFromList.iSelectionType = 20;
-                    fToSelectFromList.lstItems.DataSource = sFamilyTypeOptionCombo;
+                    fToSelectFromList.list.DataSource = sFamilyTypeOptionCombo;
                     System.Windows.Forms.DialogResult dr444 = fToSelectFromList.ShowDialog(iwin32Window);
                     if (fToSelectFromList.orderedListOfSelected.Count() == 0)
                     {
@@ -447,7 +447,7 @@ namespace PelviDex
                         return false;
                     }
 
-                    List<FamilySymbol> fsymInTax = RevitConstants.GetFamilyHangerFamilySymbols(revDocument, familiInTaxon);
+                    List<FamilySymbol> fsymInTax = RevitConstants.GetLoadedFamilySymbols(revDocument, familiInTaxon);
                     if (fsymInTax.Count() == 0)
                     {
                         m_errorMessage = "No currently loaded families in Category " + sFamilyTypeOptionCombo.ElementAt(iTemp) + " have nested points.";
@@ -462,7 +462,7 @@ namespace PelviDex
                     fToSelectFromList = new ListSelectionOptions();
                     fToSelectFromList.Text = "Select Family:";
                     fToSelectFromList.iSelectionType = 20;
-                    fToSelectFromList.lstItems.DataSource = sDropListChoicesTEMP;
+                    fToSelectFromList.list.DataSource = sDropListChoicesTEMP;
                     System.Windows.Forms.DialogResult dr4444 = fToSelectFromList.ShowDialog(iwin32Window);
                     if (fToSelectFromList.orderedListOfSelected.Count() == 0)
                     {
@@ -492,11 +492,11 @@ namespace PelviDex
                             // also skipped when an earlier point in this run was placed there,
                             // because each placed point is added to ptsToAvoid at the end of the
                             // iteration.
-                            if (RevitConstants.XYZalreadyInList(ptsToAdd.ElementAt(i), ptsToAvoid) == -1)
+                            if (RevitConstants.Find(ptsToAdd.ElementAt(i), ptsToAvoid) == -1)
                             {
                                 if (iIDParam == 0 || iIDParam == 1)
                                 {
-                                    sPtType = RevitConstants.GetPointTypeFromSystemName(LocationsOfAdds.ElementAt(i).CATEGORY_SYSTEM_ASSIGNED);
+                                    sPtType = RevitConstants.ToPointName(LocationsOfAdds.ElementAt(i).CATEGORY_SYSTEM_ASSIGNED);
                                 }
                                 // A point takes its number from the hanger's ItemNumber offset
                                 // only when missing points are being inserted and its offset value
@@ -541,7 +541,7 @@ namespace PelviDex
                                 }
                                 else
                                 {
-                                    famIns = RevitConstants.Insert(ptsToAdd.ElementAt(i), origFamilySymbol, StructuralType.NonStructural);
+                                    famIns = RevitConstants.FamilyInstance(ptsToAdd.ElementAt(i), origFamilySymbol, StructuralType.NonStructural);
                                     IEnumerator<ElementId> anEIDenum = famIns.GetSubComponentIds().GetEnumerator();
                                     while (anEIDenum.MoveNext())
                                     {
@@ -553,7 +553,7 @@ namespace PelviDex
                                         // failed to set.
                                         if ((RevitConstants.GetElement(elemmm.GetTypeId(), revDocument) as FamilySymbol).Family.Name.Contains("VALRELIO"))
                                         {
-                                            XYZ myPtLocation = RevitConstants.GetRealPositionFromLocationPoint(elemmm.Location);
+                                            XYZ myPtLocation = RevitConstants.GetRevitElementLocation(elemmm.Location);
                                             // The nested subcomponent is moved by the difference
                                             // between its own location and the target, so its
                                             // location, rather than the host family's origin,
@@ -562,9 +562,9 @@ namespace PelviDex
                                             bool t = elemmm.Location.Move(realThereChange);
                                             try
                                             {
-                                                Parameter par1 = RevitConstants.getSharedParameter("PointNumber", elemmm);
-                                                Parameter par2 = RevitConstants.getSharedParameter("PointRole", elemmm);
-                                                Parameter par3 = RevitConstants.getSharedParameter("PointElement", elemmm);
+                                                Parameter par1 = RevitConstants.GetParameter("PointNumber", elemmm);
+                                                Parameter par2 = RevitConstants.GetParameter("PointRole", elemmm);
+                                                Parameter par3 = RevitConstants.GetParameter("PointElement", elemmm);
                                                 if (par1 != null)
                                                 {
                                                     // Numbering is written only when the nested
@@ -572,22 +572,22 @@ namespace PelviDex
                                                     // LinkedParam value may name a parameter on the host
                                                     // instance, which then replaces PointNumber,
                                                     // PointRole and PointElement by name substitution.
-                                                    if (String.IsNullOrEmpty(RevitConstants.GetParamStringDefaultName(par1)))
+                                                    if (String.IsNullOrEmpty(RevitConstants.GetParameterString(par1)))
                                                     {
-                                                        string insideParamName = RevitConstants.GetParamStringDefaultName(RevitConstants.getSharedParameter("LinkedParam", elemmm));
+                                                        string insideParamName = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", elemmm));
                                                         if (!String.IsNullOrEmpty(insideParamName))
                                                         {
-                                                            Parameter insideParam = RevitConstants.getSharedParameter(insideParamName, (Element)famIns);
+                                                            Parameter insideParam = RevitConstants.GetParameter(insideParamName, (Element)famIns);
                                                             if (insideParam != null)
                                                             {
                                                                 par1 = insideParam;
                                                             }
-                                                            Parameter insideParam2 = RevitConstants.getSharedParameter(insideParamName.Replace("PointNumber", "PointRole"), (Element)famIns);
+                                                            Parameter insideParam2 = RevitConstants.GetParameter(insideParamName.Replace("PointNumber", "PointRole"), (Element)famIns);
                                                             if (insideParam2 != null)
                                                             {
                                                                 par2 = insideParam2;
                                                             }
-                                                            Parameter insideParam3 = RevitConstants.getSharedParameter(insideParamName.Replace("PointNumber", "PointElement"), (Element)famIns);
+                                                            Parameter insideParam3 = RevitConstants.GetParameter(insideParamName.Replace("PointNumber", "PointElement"), (Element)famIns);
                                                             if (insideParam3 != null)
                                                             {
                                                                 par3 = insideParam3;
@@ -660,9 +660,9 @@ namespace PelviDex
                         if (iStartNumberParam < oNumber)
                         {
                             ProjectParameterWriter tempFamNum = new ProjectParameterWriter(revDocument);
-                            bool tempFirst = tempFamNum.countsHas.Remove(ProjectParameterWriter.GetName(sFamilySelected));
-                            tempFamNum.countsHas.Add(ProjectParameterWriter.GetName(sFamilySelected), oNumber);
-                            tempFamNum.Save();
+                            bool tempFirst = tempFamNum.TagStartNumbers.Remove(ProjectParameterWriter.GetName(sFamilySelected));
+                            tempFamNum.TagStartNumbers.Add(ProjectParameterWriter.GetName(sFamilySelected), oNumber);
+                            tempFamNum.SaveFile();
                         }
 
                         TransactionStatus tranStat777777 = trans.Commit();

@@ -25,13 +25,13 @@ namespace Support
             get => actionOpts;
             set { actionOpts = value; onLoad.Insert(0, () => Fill(lstStyle, actionOpts)); }
         }
-        public string DirectionTitle { get => lblDirection.Text; set => lblDirection.Text = value; }
+        public string DirectionTitle { get => lblChoice.Text; set => lblChoice.Text = value; }
         public List<string> DirectionOpts
         {
             get => directionOpts;
-            set { directionOpts = value; onLoad.Insert(0, () => Fill(cbDirection, directionOpts)); }
+            set { directionOpts = value; onLoad.Insert(0, () => Fill(cbChoice, directionOpts)); }
         }
-        public string TextDescription { get => chkAppend.Text; set => chkAppend.Text = value; }
+        public string TextDescription { get => chkOption.Text; set => chkOption.Text = value; }
         public string TextFootageTitle { get => lblOffsetTop.Text; set => lblOffsetTop.Text = value; }
         public string TextFootageQty { get => lblOffsetBottom.Text; set => lblOffsetBottom.Text = value; }
         public bool ShowCheckBoxBegin { get => chkTop.Visible; set => chkTop.Visible = value; }
@@ -40,20 +40,20 @@ namespace Support
         // The last choices: naming, where to mark, direction, whole model or picked (1/2) and by type, spacing, append diameter.
         public int UserPrefsProject { set => onLoad.Add(() => cbLabelMode.SelectedIndex = value); }
         public int LevelPrefsUser { set => onLoad.Add(() => lstStyle.SelectedIndex = value < lstStyle.Items.Count ? value : 0); }
-        public int LevelPrefsRevit { set => onLoad.Add(() => cbDirection.SelectedIndex = value < cbDirection.Items.Count ? value : 0); }
+        public int LevelPrefsRevit { set => onLoad.Add(() => cbChoice.SelectedIndex = value < cbChoice.Items.Count ? value : 0); }
         public int ActiveDocPrefs { get; set; } = 2;
         public bool ActiveViewPrefs
         {
             set => onLoad.Add(() => cbHow.SelectedIndex = ActiveDocPrefs == 1 ? (value ? 0 : 3) : (value ? 2 : 1));
         }
         public int TextFootagePrefs { set => txtFootage.Text = value.ToString(); }
-        public bool TextTitle { get => chkAppend.Checked; set => chkAppend.Checked = value; }
+        public bool TextTitle { get => chkOption.Checked; set => chkOption.Checked = value; }
 
         /// <summary>0 the type name, 1 the text (with @parameter names), 2 fixed.</summary>
         public int intListSource => cbLabelMode.SelectedIndex;
         /// <summary>Where on the run: the index in ActionOpts.</summary>
         public int intLocation => lstStyle.SelectedIndex;
-        public int intDirectionOpt1 => cbDirection.SelectedIndex;
+        public int intDirectionOpt1 => cbChoice.SelectedIndex;
         /// <summary>0 all of chosen types, 1 pick, 2 pick of chosen types, 3 all, 4 the selected conduit.</summary>
         public int intOption1 => cbHow.SelectedIndex;
         public int intPromptStart => (int)StartNumberValue;
@@ -62,7 +62,7 @@ namespace Support
         public double dblOffsetBottom => Number(txtOffsetBottom, 0);
         public string sTextName => txtLabel.Text;
         public string sTextSuffix => txtPrefix.Text;
-        public bool bAppendDia => chkAppend.Checked;
+        public bool bAppendDia => chkOption.Checked;
         public bool bcheckBoxTop => chkTop.Checked;
         public bool bcheckBoxBot => chkBottom.Checked;
     }

@@ -26,17 +26,19 @@ namespace Support
             this.txtPrefix = new System.Windows.Forms.TextBox();
             this.lblStartNumber = new System.Windows.Forms.Label();
             this.txtStartNumber = new System.Windows.Forms.TextBox();
-            this.lblDirection = new System.Windows.Forms.Label();
-            this.cbDirection = new System.Windows.Forms.ComboBox();
+            this.lblChoice = new System.Windows.Forms.Label();
+            this.cbChoice = new System.Windows.Forms.ComboBox();
             this.lblFootage = new System.Windows.Forms.Label();
             this.txtFootage = new System.Windows.Forms.TextBox();
             this.lblOffsetTop = new System.Windows.Forms.Label();
             this.txtOffsetTop = new System.Windows.Forms.TextBox();
             this.lblOffsetBottom = new System.Windows.Forms.Label();
             this.txtOffsetBottom = new System.Windows.Forms.TextBox();
-            this.chkAppend = new System.Windows.Forms.CheckBox();
+            this.chkOption = new System.Windows.Forms.CheckBox();
             this.chkTop = new System.Windows.Forms.CheckBox();
             this.chkBottom = new System.Windows.Forms.CheckBox();
+            this.lblLevel = new System.Windows.Forms.Label();
+            this.cbLevel = new System.Windows.Forms.ComboBox();
             this.OK = new System.Windows.Forms.Button();
             this.Cancel = new System.Windows.Forms.Button();
             this.SuspendLayout();
@@ -104,15 +106,15 @@ namespace Support
             this.txtStartNumber.Name = "txtStartNumber";
             this.txtStartNumber.Size = new System.Drawing.Size(145, 20);
             this.txtStartNumber.Text = "1";
-            // lblDirection
-            this.lblDirection.Location = new System.Drawing.Point(330, 9);
-            this.lblDirection.Name = "lblDirection";
-            this.lblDirection.Size = new System.Drawing.Size(200, 16);
-            // cbDirection
-            this.cbDirection.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cbDirection.Location = new System.Drawing.Point(330, 28);
-            this.cbDirection.Name = "cbDirection";
-            this.cbDirection.Size = new System.Drawing.Size(200, 21);
+            // lblChoice
+            this.lblChoice.Location = new System.Drawing.Point(330, 9);
+            this.lblChoice.Name = "lblChoice";
+            this.lblChoice.Size = new System.Drawing.Size(200, 16);
+            // cbChoice
+            this.cbChoice.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbChoice.Location = new System.Drawing.Point(330, 28);
+            this.cbChoice.Name = "cbChoice";
+            this.cbChoice.Size = new System.Drawing.Size(200, 21);
             // lblFootage
             this.lblFootage.Location = new System.Drawing.Point(330, 56);
             this.lblFootage.Name = "lblFootage";
@@ -141,10 +143,10 @@ namespace Support
             this.txtOffsetBottom.Name = "txtOffsetBottom";
             this.txtOffsetBottom.Size = new System.Drawing.Size(95, 20);
             this.txtOffsetBottom.Text = "0";
-            // chkAppend
-            this.chkAppend.Location = new System.Drawing.Point(330, 148);
-            this.chkAppend.Name = "chkAppend";
-            this.chkAppend.Size = new System.Drawing.Size(200, 20);
+            // chkOption
+            this.chkOption.Location = new System.Drawing.Point(330, 148);
+            this.chkOption.Name = "chkOption";
+            this.chkOption.Size = new System.Drawing.Size(200, 20);
             // chkTop
             this.chkTop.Location = new System.Drawing.Point(330, 172);
             this.chkTop.Name = "chkTop";
@@ -155,6 +157,16 @@ namespace Support
             this.chkBottom.Name = "chkBottom";
             this.chkBottom.Size = new System.Drawing.Size(200, 20);
             this.chkBottom.Text = "Bottom: half the offset down";
+            // lblLevel
+            this.lblLevel.Location = new System.Drawing.Point(330, 222);
+            this.lblLevel.Name = "lblLevel";
+            this.lblLevel.Size = new System.Drawing.Size(200, 16);
+            this.lblLevel.Text = "Point level:";
+            // cbLevel
+            this.cbLevel.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbLevel.Location = new System.Drawing.Point(330, 240);
+            this.cbLevel.Name = "cbLevel";
+            this.cbLevel.Size = new System.Drawing.Size(200, 21);
             // OK
             this.OK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.OK.Location = new System.Drawing.Point(374, 306);
@@ -173,8 +185,8 @@ namespace Support
             this.ClientSize = new System.Drawing.Size(542, 341);
             this.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblPrompt, this.lstStyle, this.lblHow, this.cbHow, this.lblLabelMode,
                 this.cbLabelMode, this.txtLabel, this.lblFamily, this.cbFamily, this.lblPrefix, this.txtPrefix, this.lblStartNumber, this.txtStartNumber,
-                this.lblDirection, this.cbDirection, this.lblFootage, this.txtFootage, this.lblOffsetTop, this.txtOffsetTop, this.lblOffsetBottom, this.txtOffsetBottom,
-                this.chkAppend, this.chkTop, this.chkBottom, this.OK, this.Cancel });
+                this.lblChoice, this.cbChoice, this.lblFootage, this.txtFootage, this.lblOffsetTop, this.txtOffsetTop, this.lblOffsetBottom, this.txtOffsetBottom,
+                this.chkOption, this.chkTop, this.chkBottom, this.lblLevel, this.cbLevel, this.OK, this.Cancel });
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.Name = "ConduitPointOptions";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
@@ -195,17 +207,19 @@ namespace Support
         private System.Windows.Forms.TextBox txtPrefix;
         private System.Windows.Forms.Label lblStartNumber;
         private System.Windows.Forms.TextBox txtStartNumber;
-        private System.Windows.Forms.Label lblDirection;
-        private System.Windows.Forms.ComboBox cbDirection;
+        private System.Windows.Forms.Label lblChoice;
+        private System.Windows.Forms.ComboBox cbChoice;
         private System.Windows.Forms.Label lblFootage;
         private System.Windows.Forms.TextBox txtFootage;
         private System.Windows.Forms.Label lblOffsetTop;
         private System.Windows.Forms.TextBox txtOffsetTop;
         private System.Windows.Forms.Label lblOffsetBottom;
         private System.Windows.Forms.TextBox txtOffsetBottom;
-        private System.Windows.Forms.CheckBox chkAppend;
+        private System.Windows.Forms.CheckBox chkOption;
         private System.Windows.Forms.CheckBox chkTop;
         private System.Windows.Forms.CheckBox chkBottom;
+        private System.Windows.Forms.Label lblLevel;
+        private System.Windows.Forms.ComboBox cbLevel;
         private System.Windows.Forms.Button OK;
         private System.Windows.Forms.Button Cancel;
     }

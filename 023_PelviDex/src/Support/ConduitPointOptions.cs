@@ -20,6 +20,7 @@ namespace Support
             Load += (s, e) =>
             {
                 FillPointTypes();
+                FillLevels();
                 foreach (var step in onLoad)
                     step();
             };
@@ -58,6 +59,22 @@ namespace Support
             cbFamily.Items.Add("Nested Family");
             cbFamily.Text = chosen;
         }
+
+        /// <summary>Where a point's level comes from: its location (0), the element it marks (1), or one of the document's levels.</summary>
+        private void FillLevels()
+        {
+            cbLevel.Items.Clear();
+            cbLevel.Items.AddRange(new object[] { "From the location", "From the element" });
+            levels = DocumentForTypes == null ? new List<Level>()
+                : new FilteredElementCollector(DocumentForTypes).OfClass(typeof(Level)).Cast<Level>().OrderBy(l => l.Elevation).ToList();
+            cbLevel.Items.AddRange(levels.Select(l => (object)l.Name).ToArray());
+            cbLevel.SelectedIndex = 0;
+        }
+
+        private List<Level> levels = new List<Level>();
+
+        /// <summary>The level chosen in the level list; null for the first two choices.</summary>
+        private ElementId ChosenLevelId => cbLevel.SelectedIndex > 1 ? levels[cbLevel.SelectedIndex - 2].Id : null;
 
         /// <summary>The number in the start-number box; 1 when it holds none.</summary>
         private double StartNumberValue

@@ -3,19 +3,27 @@ using System.Windows.Forms;
 
 namespace Support
 {
-    /// <summary>The list and the choice under the names CmdAddInstancePts and CmdConduitStubUps use.</summary>
+    /// <summary>The list and the choice under the names the add-points commands use.</summary>
     public partial class ListSelectionOptions
     {
         public List<string> ListItems => UpdateControlsWithCallBackNameArray;
         public List<string> Selected => WizardParmResults;
         public ListBox lstPickListVals => list;
         public List<string> lSelectVals => WizardParmResults;
+        public List<string> orderedListOfSelected => WizardParmResults;
 
         /// <summary>2 picks several items, any other value one.</summary>
         public int multi
         {
             get => selFlag;
             set => selFlag = value == 2 ? 2 : 1;
+        }
+
+        /// <summary>2 picks several items, any other value one.</summary>
+        public int iSelectionType
+        {
+            get => multi;
+            set => multi = value;
         }
 
         /// <summary>2 picks several items, any other value one.</summary>

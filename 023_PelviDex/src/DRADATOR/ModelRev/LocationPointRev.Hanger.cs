@@ -1,0 +1,12 @@
+namespace DRADATOR.ModelRev
+{
+    public partial class LocationPointRev
+    {
+        /// <summary>The number taken from a fabrication part's item number (its text before the trailing digits).</summary>
+        public string LOC_OFFSET_LOCATION_STRING { get; set; } = "";
+        /// <summary>The item number's trailing number (plus 0.1 per further point of the part); 1 when not numbered from it.</summary>
+        public double LOC_OFFSET_LOCATION_VALUE { get; set; } = 1;
+        /// <summary>The label the point was made with (its description).</summary>
+        public string CATEGORY_SYSTEM_ASSIGNED => PointDesc;
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for the Revit API fabrication parts the point commands read: a part's item number, its
+// content (the fabrication content definition, also read as the hanger type) and a hanger's rod ends.
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public partial class FabricationPart
+    {
+        public string ItemNumber { get; set; } = "";
+        /// <summary>The fabrication content definition (model building).</summary>
+        public string Content { get; set; } = "";
+        /// <summary>Where the hanger's rods end (model building).</summary>
+        public List<XYZ> RodEnds { get; } = new List<XYZ>();
+        public FabricationRodInfo GetRodInfo() => new FabricationRodInfo(RodEnds);
+    }
+
+    public partial class FabricationRodInfo
+    {
+        private readonly List<XYZ> ends;
+        internal FabricationRodInfo(List<XYZ> ends) { this.ends = ends; }
+        public int RodCount => ends.Count;
+        public XYZ GetRodEndPosition(int rodIndex) => ends[rodIndex];
+    }
+}
