@@ -1,5 +1,6 @@
 // Stand-in for the Revit API fabrication parts the point commands read: a part's item number, its
-// content (the fabrication content definition, also read as the hanger type) and a hanger's rod ends.
+// content (the fabrication content definition, also read as the hanger type), service and a hanger's
+// rod ends.
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
@@ -9,6 +10,8 @@ namespace Autodesk.Revit.DB
         public string ItemNumber { get; set; } = "";
         /// <summary>The fabrication content definition (model building).</summary>
         public string Content { get; set; } = "";
+        /// <summary>The fabrication service the part belongs to (model building).</summary>
+        public string Service { get; set; } = "";
         /// <summary>Where the hanger's rods end (model building).</summary>
         public List<XYZ> RodEnds { get; } = new List<XYZ>();
         public FabricationRodInfo GetRodInfo() => new FabricationRodInfo(RodEnds);

@@ -19,6 +19,8 @@ namespace Autodesk.Revit.DB
             // the content definition, which the hanger commands also read by number as the hanger type
             if ((bip == BuiltInParameter.FABRICATION_CONTENTDEFINITION_NAME || (long)bip == -1140339) && this is FabricationPart fp)
                 return new Parameter(this, "Content", StorageType.String, fp.Content) { BuiltIn = bip, IsReadOnly = true };
+            if (bip == BuiltInParameter.FABRICATION_SERVICE_NAME && this is FabricationPart sp)
+                return new Parameter(this, "Service", StorageType.String, sp.Service) { BuiltIn = bip, IsReadOnly = true };
             if (bip == BuiltInParameter.RBS_START_LEVEL_PARAM && this is MEPCurve)
                 return new Parameter(this, "Reference Level", StorageType.ElementId, LevelId) { BuiltIn = bip, IsReadOnly = true };
             // a curve's offset: the height of its start above its level

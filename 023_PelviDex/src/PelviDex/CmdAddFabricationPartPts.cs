@@ -56,7 +56,7 @@ namespace PelviDex
             Document rvtDoc = revitApp.ActiveUIDocument.Document;
 
             //*** SELECT FITTINGS *** 
-            foreach (Element revitElem in RevitConstants.GetAllElements(activeUIDoc.Selection.GetElementIds(), rvtDoc))
+            foreach (Element revitElem in RevitConstants.Get_Elements(activeUIDoc.Selection.GetElementIds(), rvtDoc))
             {
                 FabricationPart fpart = revitElem as FabricationPart;
                 if (fpart != null)
@@ -82,7 +82,7 @@ namespace PelviDex
             }
             else
             {
-                List<Element> allFabParts = RevitConstants.GetAllElementsFromDoc(rvtDoc, false, false);
+                List<Element> allFabParts = RevitConstants.GetFabricationElements(rvtDoc, false, false);
                 if (allFabParts.Count > 0)
                 {
                     inputInfo.SelElementType = allFabParts[0];
@@ -105,7 +105,7 @@ namespace PelviDex
             inputInfo.MarkingTypes = new List<string> { "Insertion Point", "Top Center", "Bottom Center", "Center", "Pick Point" };
             inputInfo.TempRefPointType = "ItemNumber as Point #";
 
-            IWin32Window activerevitWindow = new WrappedWindow(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
+            IWin32Window activerevitWindow = new Utils.RevWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
             DialogResult dialogUse = inputInfo.ShowDialog(activerevitWindow);
 
             // Cancelling the options dialog ends the command as succeeded with nothing changed.
@@ -144,7 +144,7 @@ namespace PelviDex
             {
                 SelElements.Clear();
                 List<string> fabTypes = new List<string>();
-                List<Element> fabparts = RevitConstants.GetAllFabricationParts(rvtDoc, false);
+                List<Element> fabparts = RevitConstants.GetFabricationElements(rvtDoc, false, false);
                 foreach (Element fabelem in fabparts)
                 {
                     FabricationPart fabpart = fabelem as FabricationPart;
@@ -189,11 +189,11 @@ namespace PelviDex
                 SelElements.Clear(); //start a new list
                 // Null type list and negative limits are passed for picking by any fabrication
                 // part; method 2 passes the chosen type names instead.
-                ISelectionFilter FabricationPartsFilter = new FabricationPartSelectionFilter(null, -1.0, -1.0, false);
+                ISelectionFilter FabricationPartsFilter = new Utils.FabRunFilter(null, -1.0, -1.0, false);
                 IList<Reference> pickedRef = activeUIDoc.Selection.PickObjects(ObjectType.Element, FabricationPartsFilter, "Please select Fabrication Parts. ESC for Cancel.");
                 foreach (Reference r in pickedRef)
                 {
-                    SelElements.Add(RevitConstants.GetElementByRef(r, rvtDoc));
+                    SelElements.Add(RevitConstants.LoadElementFromRef(r, rvtDoc));
                 }
             }
             else if (useTemporarySelMethod == 2) // Pick Items Filtered By Part Type
@@ -201,7 +201,7 @@ namespace PelviDex
                 SelElements.Clear();
 
                 List<string> prefMarkerFamilies = new List<string>();
-                List<Element> allNestedFam = RevitConstants.GetAllFabricationParts(rvtDoc, false);
+                List<Element> allNestedFam = RevitConstants.GetFabricationElements(rvtDoc, false, false);
                 foreach (Element elem in allNestedFam)
                 {
                     FabricationPart fabpart = elem as FabricationPart;
@@ -223,18 +223,18 @@ namespace PelviDex
                     strwin.ItemList.AddRange(prefMarkerFamilies);
                     DialogResult useanswer = strwin.ShowDialog(activerevitWindow);
                     if (strwin.SelectedItems.Count == 0) { return false; }
-                    ISelectionFilter FabricationPartstypeFilter = new FabricationPartSelectionFilter(new List<string>(strwin.SelectedItems), -1.0, -1.0, false);
+                    ISelectionFilter FabricationPartstypeFilter = new Utils.FabRunFilter(new List<string>(strwin.SelectedItems), -1.0, -1.0, false);
                     IList<Reference> pickedfabType = activeUIDoc.Selection.PickObjects(ObjectType.Element, FabricationPartstypeFilter, "Please select Fabrication Parts. ESC for Cancel.");
                     foreach (Reference pt in pickedfabType)
                     {
-                        SelElements.Add(RevitConstants.GetElementByRef(pt, rvtDoc));
+                        SelElements.Add(RevitConstants.LoadElementFromRef(pt, rvtDoc));
                     }
                 }
             }
             else if (useTemporarySelMethod == 3) // Select All
             {
                 SelElements.Clear();
-                foreach (Element fabParts in RevitConstants.GetAllFabricationParts(rvtDoc, false))
+                foreach (Element fabParts in RevitConstants.GetFabricationElements(rvtDoc, false, false))
                 {
                     FabricationPart fabricationPart = fabParts as FabricationPart;
                     if (fabricationPart != null)
@@ -255,10 +255,10 @@ namespace PelviDex
             }
 
             //****** GET TYPE *****
-            List<Element> allFabParts2 = RevitConstants.GetExistingPointElements(rvtDoc, false, false);
+            List<Element> allFabParts2 = LocationPointRev.GetBlocks(rvtDoc, false, false);
             List<XYZ> usedelementXYZrvtlist = new List<XYZ>();
             HashSet<string> usednumbers = new HashSet<string>();
-            RevitConstants.GetElementsXYZandNumber(allFabParts2, ref usedelementXYZrvtlist, ref usednumbers);
+            RevitConstants.CollectPointData(allFabParts2, ref usedelementXYZrvtlist, ref usednumbers);
 
             Options geomOptions = new Options();
             geomOptions.ComputeReferences = true;
@@ -274,7 +274,7 @@ namespace PelviDex
                 using (Transaction t = new Transaction(m_revit.Application.ActiveUIDocument.Document))
                 {
                     TransactionStatus ts1 = t.Start("Temporary view Isolate");
-                    activeUIDoc.ActiveView.IsolateElementsTemporary(RevitConstants.GetAllElementIds(SelElements));
+                    activeUIDoc.ActiveView.IsolateElementsTemporary(RevitConstants.ids(SelElements));
                     t.Commit();
                 }
                 bool verifyquit = false;
@@ -284,10 +284,10 @@ namespace PelviDex
                 {
                     try
                     {
-                        Reference nextFabLocationPoint = revitApp.ActiveUIDocument.Selection.PickObject(ObjectType.PointOnElement, RevitConstants.CreateSelObjListFilter(SelElements), "Select one or more points to mark on the intances, Press Esc when done:");
+                        Reference nextFabLocationPoint = revitApp.ActiveUIDocument.Selection.PickObject(ObjectType.PointOnElement, new Utils.SelectionSetFilter(SelElements), "Select one or more points to mark on the intances, Press Esc when done:");
                         if (nextFabLocationPoint != null)
                         {
-                            FabricationPart fabpart = RevitConstants.GetElementById(nextFabLocationPoint.ElementId, rvtDoc) as FabricationPart;
+                            FabricationPart fabpart = RevitConstants.GetElement(nextFabLocationPoint.ElementId, rvtDoc) as FabricationPart;
                             if (fabpart != null)
                             {
                                 // Picked points are stored in the part's local coordinates so the
@@ -344,7 +344,7 @@ namespace PelviDex
                         if (useModelNumForDesc1ModelDesc0 == 1)
                         {
                             itemNumber = fixedDesc;
-                            if ((fixedDesc.IndexOf('@') > -1)) { RevitConstants.GetInputForUseDescription(sel, ref itemNumber); }
+                            if ((fixedDesc.IndexOf('@') > -1)) { RevitConstants.ResolveLabel(sel, ref itemNumber); }
                         }
                         else if (useModelNumForDesc1ModelDesc0 == 0)
                         {
@@ -390,7 +390,7 @@ namespace PelviDex
                                 // A location already collected from another part or pick is
                                 // skipped, so coincident points produce one marker, not
                                 // duplicates.
-                                if ((RevitConstants.GetElementIndex(pointBasisReference, elementXYZrvtlist) == -1))
+                                if ((RevitConstants.Find(pointBasisReference, elementXYZrvtlist) == -1))
                                 {
                                     //*** Number and location Checks
                                     elementXYZdesclist.Add(new LocationPointRev(pointBasisReference, PenetrationKind.DUCT.ToString(), 1.0, itemNumber));
@@ -403,7 +403,7 @@ namespace PelviDex
                                         // default number of 1.0.
                                         if (int.TryParse(fabricationPart.ItemNumber.Substring(fabricationPart.ItemNumber.Length - 1, 1), out lastDigit))
                                         {
-                                            List<string> descriptionVertices = RevitConstants.SplitItemNumber(fabricationPart.ItemNumber);
+                                            List<string> descriptionVertices = ElementFilters.SplitItemNumber(fabricationPart.ItemNumber);
                                             elementXYZdesclist[elementXYZdesclist.Count - 1].Name = descriptionVertices[0];
                                             double start = 0;
                                             if (double.TryParse(descriptionVertices[1], out start))
@@ -441,13 +441,13 @@ namespace PelviDex
                     using (Transaction t = new Transaction(m_revit.Application.ActiveUIDocument.Document))
                     {
                         t.Start("Load");
-                        preferredSymbol = RevitConstants.LoadFamily(RevitConstants.GetActiveDocument(rvtDoc), prefOrNestedFamilyName);
+                        preferredSymbol = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilies(rvtDoc), prefOrNestedFamilyName);
                         t.Commit();
                     }
                 }
                 else
                 {
-                    List<string> catItemList = RevitConstants.GetNamesOfDefaultCategoryFamilies(rvtDoc);
+                    List<string> catItemList = RevitConstants.GetFamilyCategoryNames(rvtDoc);
                     ListSelectionOptions strwin = new ListSelectionOptions();
                     strwin.Text = "Select Category that Family is in:";
                     strwin.DisplayRows = 20;
@@ -458,14 +458,14 @@ namespace PelviDex
                     if (strwin.SelectedItems.Count == 0) { return true; }
                     int categoryset = catItemList.IndexOf(strwin.SelectedItems[0]);
                     strwin.Dispose();
-                    List<Family> fams = RevitConstants.GetAllFamiliesInDocCategory(rvtDoc, catItemList[categoryset]);
+                    List<Family> fams = RevitConstants.GetFamiliesInCategory(rvtDoc, catItemList[categoryset]);
                     if (fams.Count == 0)
                     {
                         m_errorMessage = String.Concat("No families were in Category : ", catItemList[categoryset]);
                         return false;
                     }
 
-                    List<FamilySymbol> fsyms = RevitConstants.GetFamilySymbolsAndListNamesProp(rvtDoc, fams);
+                    List<FamilySymbol> fsyms = RevitConstants.GetLoadedFamilySymbols(rvtDoc, fams);
                     if (fsyms.Count == 0)
                     {
                         m_errorMessage = String.Concat("No currently loaded families in Category ", catItemList[categoryset], " have nested points.");
@@ -501,11 +501,11 @@ namespace PelviDex
                             // Points that land on an existing marker location are not placed
                             // again; each placed point is added to the used list at the end of the
                             // loop, so later duplicates in this batch are skipped too.
-                            if (RevitConstants.GetElementIndex(elementXYZrvtlist[baseRefPointNo], usedelementXYZrvtlist) == -1)
+                            if (RevitConstants.Find(elementXYZrvtlist[baseRefPointNo], usedelementXYZrvtlist) == -1)
                             {
                                 if (useModelNumForDesc1ModelDesc0 == 0 || useModelNumForDesc1ModelDesc0 == 1)
                                 {
-                                    refPointDescription2 = RevitConstants.ToStringValue(elementXYZdesclist[baseRefPointNo].description);
+                                    refPointDescription2 = RevitConstants.ToPointName(elementXYZdesclist[baseRefPointNo].description);
                                 }
 
                                 bool numberFromItem = sharedPointNumbering && elementXYZdesclist[baseRefPointNo].Number != 1.0;
@@ -536,17 +536,17 @@ namespace PelviDex
                                 }
                                 else
                                 {
-                                    element = RevitConstants.PlaceNestedFamily(elementXYZrvtlist[baseRefPointNo], preferredSymbol, StructuralType.NonStructural);
+                                    element = RevitConstants.FamilyInstance(elementXYZrvtlist[baseRefPointNo], preferredSymbol, StructuralType.NonStructural);
                                     foreach (ElementId nest in element.GetSubComponentIds())
                                     {
                                         Element subnest = rvtDoc.GetElement(nest);
-                                        FamilySymbol subSymbol = RevitConstants.GetElementById(subnest.GetTypeId(), rvtDoc) as FamilySymbol;
+                                        FamilySymbol subSymbol = RevitConstants.GetElement(subnest.GetTypeId(), rvtDoc) as FamilySymbol;
                                         // Only the first nested component whose family name
                                         // contains this text is moved onto the point and numbered;
                                         // the loop breaks after it.
                                         if (subSymbol.Family.Name.Contains("VALRELIO"))
                                         {
-                                            XYZ elementl = RevitConstants.GetLocationPoint(subnest.Location);
+                                            XYZ elementl = RevitConstants.GetRevitElementLocation(subnest.Location);
                                             // The move vector is the target minus the
                                             // sub-component's current location, so after the move
                                             // it sits exactly on the marker point.
@@ -554,9 +554,9 @@ namespace PelviDex
                                             bool rtnB = subnest.Location.Move(elocation);
                                             try
                                             {
-                                                Parameter pointnumber = RevitConstants.GetParameterByName("PointNumber", subnest);
-                                                Parameter pointrole = RevitConstants.GetParameterByName("PointRole", subnest);
-                                                Parameter pointelement = RevitConstants.GetParameterByName("PointElement", subnest);
+                                                Parameter pointnumber = RevitConstants.GetParameter("PointNumber", subnest);
+                                                Parameter pointrole = RevitConstants.GetParameter("PointRole", subnest);
+                                                Parameter pointelement = RevitConstants.GetParameter("PointElement", subnest);
                                                 if (pointnumber != null)
                                                 {
                                                     // A number is written only when the nested point has
@@ -565,14 +565,14 @@ namespace PelviDex
                                                     // names.
                                                     if (string.IsNullOrEmpty(RevitConstants.GetParameterString(pointnumber)))
                                                     {
-                                                        string subfam = RevitConstants.GetParameterString(RevitConstants.GetParameterByName("LinkedParam", subnest));
+                                                        string subfam = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", subnest));
                                                         if (!string.IsNullOrEmpty(subfam))
                                                         {
-                                                            Parameter nm1 = RevitConstants.GetParameterByName(subfam, element);
+                                                            Parameter nm1 = RevitConstants.GetParameter(subfam, element);
                                                             if (nm1 != null) { pointnumber = nm1; }
-                                                            Parameter nm2 = RevitConstants.GetParameterByName(subfam.Replace("PointNumber", "PointRole"), element);
+                                                            Parameter nm2 = RevitConstants.GetParameter(subfam.Replace("PointNumber", "PointRole"), element);
                                                             if (nm2 != null) { pointrole = nm2; }
-                                                            Parameter nm3 = RevitConstants.GetParameterByName(subfam.Replace("PointNumber", "PointElement"), element);
+                                                            Parameter nm3 = RevitConstants.GetParameter(subfam.Replace("PointNumber", "PointElement"), element);
                                                             if (nm3 != null) { pointelement = nm3; }
                                                         }
                                                         pointnumber.Set(prefOrNestedFamilyWord + (startNumber++).ToString());
@@ -600,13 +600,13 @@ namespace PelviDex
                                 // placement.
                                 if (locateRadioButton == 1)
                                 {
-                                    if (element.LevelId != elementXYZrvtIDlist[baseRefPointNo]) { RevitConstants.SetElementLevel(element, elementXYZrvtIDlist[baseRefPointNo]); }
+                                    if (element.LevelId != elementXYZrvtIDlist[baseRefPointNo]) { FabricationHelpers.SetLevel(element, elementXYZrvtIDlist[baseRefPointNo]); }
                                 }
                                 else if (locateRadioButton > 1)
                                 {
                                     if (selectedFamily != null)
                                     {
-                                        if (element.LevelId != selectedFamily) { RevitConstants.SetElementLevel(element, selectedFamily); }
+                                        if (element.LevelId != selectedFamily) { FabricationHelpers.SetLevel(element, selectedFamily); }
                                     }
                                 }
 
@@ -628,8 +628,8 @@ namespace PelviDex
                             ProjectParameterWriter counterWriter = new ProjectParameterWriter(rvtDoc);
                             // The counter is keyed by the marker family name, so each family keeps
                             // its own running number for the next run.
-                            counterWriter.Counters[ProjectParameterWriter.GetName(prefOrNestedFamilyName)] = startNumber;
-                            counterWriter.Save();
+                            counterWriter.TagStartNumbers[ProjectParameterWriter.GetName(prefOrNestedFamilyName)] = startNumber;
+                            counterWriter.SaveFile();
                         }
                         TransactionStatus ts3 = t.Commit();
                     }

@@ -11,6 +11,8 @@ namespace Support
         public ListBox lstPickListVals => list;
         public List<string> lSelectVals => WizardParmResults;
         public List<string> orderedListOfSelected => WizardParmResults;
+        public List<string> ItemList => UpdateControlsWithCallBackNameArray;
+        public List<string> SelectedItems => WizardParmResults;
 
         /// <summary>2 picks several items, any other value one.</summary>
         public int multi
@@ -21,6 +23,13 @@ namespace Support
 
         /// <summary>2 picks several items, any other value one.</summary>
         public int iSelectionType
+        {
+            get => multi;
+            set => multi = value;
+        }
+
+        /// <summary>2 picks several items, any other value one.</summary>
+        public int DisplayRows
         {
             get => multi;
             set => multi = value;

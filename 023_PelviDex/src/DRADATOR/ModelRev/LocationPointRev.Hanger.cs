@@ -1,5 +1,6 @@
 namespace DRADATOR.ModelRev
 {
+    /// <summary>What the fabrication point commands keep with a point: the part's item number split into text and number.</summary>
     public partial class LocationPointRev
     {
         /// <summary>The number taken from a fabrication part's item number (its text before the trailing digits).</summary>
@@ -8,5 +9,11 @@ namespace DRADATOR.ModelRev
         public double LOC_OFFSET_LOCATION_VALUE { get; set; } = 1;
         /// <summary>The label the point was made with (its description).</summary>
         public string CATEGORY_SYSTEM_ASSIGNED => PointDesc;
+        public string description => PointDesc;
+
+        // The same item-number split under the names CmdAddFabricationPartPts uses: the text and the number (1 when none).
+        public string Name { get; set; } = "";
+        public double Number { get; set; } = 1.0;
+        public string NumberString => Number.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 }
