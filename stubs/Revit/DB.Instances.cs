@@ -12,6 +12,8 @@ namespace Autodesk.Revit.DB
         /// <summary>A built-in parameter worked out from the element (read-only), or null.</summary>
         internal Parameter BuiltInValue(BuiltInParameter bip)
         {
+            if (TypeValue(bip) is Parameter typeValue)
+                return typeValue;
             if (bip == BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM && this is FamilyInstance fi)
                 return new Parameter(this, "Family and Type", StorageType.String, fi.Symbol.Family.Name + ": " + fi.Symbol.Name) { BuiltIn = bip, IsReadOnly = true };
             if (bip == BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM && this is FabricationPart)

@@ -12,7 +12,6 @@ using DRADATOR;
 using JalreTec;
 using System.Collections;
 using DRADATOR.ModelRev;
-using DRADATOR.GTPTSCoordination;
 using Support;
 #endregion // Namespaces
 
@@ -85,7 +84,7 @@ namespace PelviDex
             Document doc = uidoc.Document;
 
             //walls already selected in the model
-            foreach (Element eI in RevitConstants.GetElements(uidoc.Selection.GetElementIds(), doc))
+            foreach (Element eI in RevitConstants.Get_Elements(uidoc.Selection.GetElementIds(), doc))
             {
                 Wall wall = eI as Wall;
                 if (wall != null)
@@ -129,7 +128,7 @@ namespace PelviDex
             gVALRELIODialog.DistanceFromCenter = Properties.Settings.Default.addWallPointDistanceFromCenter;
             gVALRELIODialog.MinimalPointsText = "Minimal points";
 
-            System.Windows.Forms.IWin32Window revitWindow = new JtWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
+            System.Windows.Forms.IWin32Window revitWindow = new Utils.RevWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
             DialogResult gVALRELIODialogRes = MethodUtils.VALRELIOShowDialog(gVALRELIODialog, revitWindow);
             if (gVALRELIODialogRes == System.Windows.Forms.DialogResult.Cancel || gVALRELIODialogRes == System.Windows.Forms.DialogResult.Abort)
             {
@@ -190,7 +189,7 @@ namespace PelviDex
                 {
                     ListSelectionOptions selForm = new ListSelectionOptions();
                     selForm.Text = "Select Wall Types:";
-                    selForm.SelectionMode = 2;
+                    selForm.selFlag = 2;
                     selForm.Items.AddRange(wallTypes);
                     MethodUtils.VALRELIOShowDialog(selForm, revitWindow);
                     // An empty choice counts as a cancel and ends the command as failed.
@@ -220,12 +219,12 @@ namespace PelviDex
             else if (rbPos == 1)//select walls
             {
                 walls.Clear();
-                ISelectionFilter projSelFilter = new ProjectSelectionFilter(new List<string>());
+                ISelectionFilter projSelFilter = new Utils.BasicWallFilter(new List<string>());
                 IList<Reference> picked = uidoc.Selection.PickObjects(ObjectType.Element,
                     projSelFilter, "Please select Walls. ESC for Cancel.");
                 foreach (Reference r in picked)
                 {
-                    walls.Add(RevitConstants.GetElementFromRef(r, doc));
+                    walls.Add(RevitConstants.LoadElementFromRef(r, doc));
                 }
             }
             else if (rbPos == 2)//select walls with selected types
@@ -250,19 +249,19 @@ namespace PelviDex
                 {
                     ListSelectionOptions selForm = new ListSelectionOptions();
                     selForm.Text = "Select Wall Types:";
-                    selForm.SelectionMode = 2;
+                    selForm.selFlag = 2;
                     selForm.Items.AddRange(wallTypes);
                     MethodUtils.VALRELIOShowDialog(selForm, revitWindow);
                     if (selForm.SelectedItems.Count == 0)//cancel
                     {
                         return false;
                     }
-                    ISelectionFilter projSelFilter = new ProjectSelectionFilter(selForm.SelectedItems.ToList());
+                    ISelectionFilter projSelFilter = new Utils.BasicWallFilter(selForm.SelectedItems.ToList());
                     IList<Reference> picked = uidoc.Selection.PickObjects(ObjectType.Element,
                         projSelFilter, "Please select Walls. ESC for Cancel.");
                     foreach (Reference r in picked)
                     {
-                        walls.Add(RevitConstants.GetElementFromRef(r, doc));
+                        walls.Add(RevitConstants.LoadElementFromRef(r, doc));
                     }
                 }
             }
@@ -295,11 +294,11 @@ namespace PelviDex
 
             // Points and marks of walls already in the model, so new markers neither land on an
             // existing point nor reuse a taken mark.
-            List<Element> wallsEx = UIUtils.GetAllWalls(doc, false, false);
+            List<Element> wallsEx = LocationPointRev.GetBlocks(doc, false, false);
             List<XYZ> wallExPoints = new List<XYZ>();
             HashSet<String> wallExMarks = new HashSet<String>();
 
-            RevitConstants.GetWallXYZ(wallsEx, ref wallExPoints, ref wallExMarks);
+            RevitConstants.CollectPointData(wallsEx, ref wallExPoints, ref wallExMarks);
 
             Options optionGE = new Options();
             optionGE.ComputeReferences = true;
@@ -325,7 +324,7 @@ namespace PelviDex
                     // A mark containing "@" is replaced per wall from the wall's own values.
                     if (currMark.IndexOf("@") > -1)
                     {
-                        RevitConstants.GetUserDefinedAlias(resultWall, ref currMark);
+                        RevitConstants.ResolveLabel(resultWall, ref currMark);
                     }
                 }
                 else
@@ -389,7 +388,7 @@ namespace PelviDex
                                     XYZ end = ee.Evaluate(1);
                                     double length = RevitConstants.Distance(start, end);
                                     //add ends
-                                    if (RevitConstants.IndexOf(start, partsPos) == -1)
+                                    if (RevitConstants.Find(start, partsPos) == -1)
                                     {
                                         lPoints.Add(new LocationPointRev(start, PenetrationKind.WALL.ToString(), 1d, currMark));
                                         partsPos.Add(start);
@@ -397,15 +396,15 @@ namespace PelviDex
                                         wallIndex.Add(resultElemId);
                                         pDirection.Add(length);
                                     }
-                                    else if (RevitConstants.IndexOf(start, localPoints) == -1)
+                                    else if (RevitConstants.Find(start, localPoints) == -1)
                                     {
-                                        if (RevitConstants.IndexOf(start, pExBoundaryPos) == -1)
+                                        if (RevitConstants.Find(start, pExBoundaryPos) == -1)
                                         {
                                             pExBoundaryPos.Add(start);
                                         }
                                     }
 
-                                    if (RevitConstants.IndexOf(end, partsPos) == -1)
+                                    if (RevitConstants.Find(end, partsPos) == -1)
                                     {
                                         lPoints.Add(new LocationPointRev(end, PenetrationKind.WALL.ToString(), 1d, currMark));
                                         partsPos.Add(end);
@@ -413,7 +412,7 @@ namespace PelviDex
                                         wallIndex.Add(resultElemId);
                                         pDirection.Add(length);
                                     }
-                                    else if (RevitConstants.IndexOf(end, localPoints) == -1 && RevitConstants.IndexOf(end, pExBoundaryPos) == -1)
+                                    else if (RevitConstants.Find(end, localPoints) == -1 && RevitConstants.Find(end, pExBoundaryPos) == -1)
                                     {
                                         pExBoundaryPos.Add(end);
                                     }
@@ -576,7 +575,7 @@ namespace PelviDex
                                             if (ee.ApproximateLength <= resultWall.WallType.Width)
                                             {
                                                 XYZ center = new XYZ((start.X + end.X) / 2, (start.Y + end.Y) / 2, (start.Z + end.Z) / 2);
-                                                if (RevitConstants.IndexOf(center, partsPos) == -1)
+                                                if (RevitConstants.Find(center, partsPos) == -1)
                                                 {
                                                     lPoints.Add(new LocationPointRev(center, PenetrationKind.WALL.ToString(), 1d, currMark));
                                                     partsPos.Add(center);
@@ -587,7 +586,7 @@ namespace PelviDex
                                         }
                                         else
                                         {
-                                            if (RevitConstants.IndexOf(start, partsPos) == -1)
+                                            if (RevitConstants.Find(start, partsPos) == -1)
                                             {
                                                 lPoints.Add(new LocationPointRev(start, PenetrationKind.WALL.ToString(), 1d, currMark));
                                                 partsPos.Add(start);
@@ -595,15 +594,15 @@ namespace PelviDex
                                                 wallIndex.Add(resultElemId);
                                                 pDirection.Add(length);
                                             }
-                                            else if (RevitConstants.IndexOf(start, localPoints) == -1)
+                                            else if (RevitConstants.Find(start, localPoints) == -1)
                                             {
-                                                if (RevitConstants.IndexOf(start, pExBoundaryPos) == -1)
+                                                if (RevitConstants.Find(start, pExBoundaryPos) == -1)
                                                 {
                                                     pExBoundaryPos.Add(start);
                                                 }
                                             }
 
-                                            if (RevitConstants.IndexOf(end, partsPos) == -1)
+                                            if (RevitConstants.Find(end, partsPos) == -1)
                                             {
                                                 lPoints.Add(new LocationPointRev(end, PenetrationKind.WALL.ToString(), 1d, currMark));
                                                 partsPos.Add(end);
@@ -611,9 +610,9 @@ namespace PelviDex
                                                 wallIndex.Add(resultElemId);
                                                 pDirection.Add(length);
                                             }
-                                            else if (RevitConstants.IndexOf(end, localPoints) == -1)
+                                            else if (RevitConstants.Find(end, localPoints) == -1)
                                             {
-                                                if (RevitConstants.IndexOf(end, pExBoundaryPos) == -1)
+                                                if (RevitConstants.Find(end, pExBoundaryPos) == -1)
                                                 {
                                                     pExBoundaryPos.Add(end);
                                                 }
@@ -685,7 +684,7 @@ namespace PelviDex
                                         {
                                             double length = RevitConstants.Distance(start, end);
                                             XYZ center = new XYZ((start.X + end.X) / 2, (start.Y + end.Y) / 2, (start.Z + end.Z) / 2);
-                                            if (RevitConstants.IndexOf(center, endCenters) == -1)
+                                            if (RevitConstants.Find(center, endCenters) == -1)
                                             {
                                                 endCenters.Add(center);
                                                 endLengths.Add(length);
@@ -701,7 +700,7 @@ namespace PelviDex
                     for (int i = 0; i < endCenters.Count; i++)
                     {
                         XYZ center = endCenters[i];
-                        if (RevitConstants.IndexOf(center, partsPos) == -1)
+                        if (RevitConstants.Find(center, partsPos) == -1)
                         {
                             partsPos.Add(center);
                             wallIndex.Add(resultElemId);
@@ -718,7 +717,7 @@ namespace PelviDex
                 trans.Start("Load");
                 // The family symbol is looked up inside its own transaction because it may have to
                 // be loaded into the project.
-                ty = RevitConstants.GetFamilySymbol(RevitConstants.GetProjectDocument(doc), typeName);
+                ty = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilies(doc), typeName);
                 trans.Commit();
             }
 
@@ -740,11 +739,11 @@ namespace PelviDex
                     {
                         // Points that match an existing marker location are skipped; each placed
                         // point is added to wallExPoints so later duplicates are skipped too.
-                        if (RevitConstants.IndexOf(partsPos[i], wallExPoints) == -1)//only check for locations match
+                        if (RevitConstants.Find(partsPos[i], wallExPoints) == -1)//only check for locations match
                         {
                             // With minimal points on, points on shared boundaries between faces
                             // are left out.
-                            if (!minimalPoints || RevitConstants.IndexOf(partsPos[i], pExBoundaryPos) == -1)
+                            if (!minimalPoints || RevitConstants.Find(partsPos[i], pExBoundaryPos) == -1)
                             {
                                 if (rbWallType == 0 || rbWallType == 1)
                                 {
@@ -815,7 +814,7 @@ namespace PelviDex
                         {
                             FamilyInstance e = rotatedElements[counter];
 
-                            XYZ origin = RevitConstants.GetLocationXYZ(e.Location);
+                            XYZ origin = RevitConstants.GetRevitElementLocation(e.Location);
                             // A vertical axis 20 long through the marker, so the rotation is in
                             // plan.
                             XYZ start = new XYZ(origin.X, origin.Y, origin.Z - 10);
@@ -834,8 +833,8 @@ namespace PelviDex
                     if (tempStartMark < startMark)
                     {
                         ProjectParameterWriter writer = new ProjectParameterWriter(doc);
-                        writer.Counters[ProjectParameterWriter.GetName(typeName)] = startMark;
-                        writer.Save();
+                        writer.TagStartNumbers[ProjectParameterWriter.GetName(typeName)] = startMark;
+                        writer.SaveFile();
                     }
 
                     TransactionStatus tss2f = trans.Commit();

@@ -12,6 +12,7 @@ namespace Support
         public List<string> lSelectVals => WizardParmResults;
         public List<string> orderedListOfSelected => WizardParmResults;
         public List<string> ItemList => UpdateControlsWithCallBackNameArray;
+        public List<string> Items => UpdateControlsWithCallBackNameArray;
         public List<string> SelectedItems => WizardParmResults;
 
         /// <summary>2 picks several items, any other value one.</summary>
