@@ -6,19 +6,11 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 
-using GPIfc2018.Algos;
-using GPIfc2018.Families;
-using GPIfc2018.Params;
-using GPIfc2018.UI;
-using GPIfc2018.Support;
-using GPIfc2018.XYZGeom;
 
 using System.Diagnostics;
 using System.IO.Pipes;
 using System.Windows.Forms;
 using Autodesk.Revit.UI.Selection;
-using WindowsMediaOps;
-using API_GTP;
 using DRADATOR.ModelRev;
 using Support;
 
@@ -66,7 +58,7 @@ namespace PelviDex
             catch (Exception ex)
             {
                 // Any exception becomes the message Revit shows and the command returns Failed.
-                msg = ControlsDisplay.GetErrorResults(ex);
+                msg = ErrorHandler.GetResultErrorMessage(ex);
 
                 return Result.Failed;
             }
@@ -84,7 +76,7 @@ namespace PelviDex
 
             //------------------------------------
 
-            foreach (Element elem in RevitConstants.ElementsFromIds(UIdoc.Selection.GetElementIds(), GTPdoc))
+            foreach (Element elem in RevitConstants.Get_Elements(UIdoc.Selection.GetElementIds(), GTPdoc))
             {
                 FabricationPart fabElem = elem as FabricationPart;
 
@@ -109,7 +101,7 @@ namespace PelviDex
             }
             else
             {
-                List<Element> modelFabElements = RevitConstants.GetModelElements(GTPdoc, true, false);
+                List<Element> modelFabElements = RevitConstants.GetFabricationElements(GTPdoc, true, false);
 
                 if (modelFabElements.Count > 0)
                 {
@@ -162,9 +154,9 @@ namespace PelviDex
 
             ParamsForm.showRoundOptions = true;
 
-            System.Windows.Forms.IWin32Window revitWindow = new SimpleWindowHandle(Process.GetCurrentProcess().MainWindowHandle);
+            System.Windows.Forms.IWin32Window revitWindow = new Utils.RevWindowHandle(Process.GetCurrentProcess().MainWindowHandle);
 
-            DialogResult dlgResult = ControlsDisplay.DisplayForm(ParamsForm, revitWindow);
+            DialogResult dlgResult = MethodUtils.VALRELIOShowDialog(ParamsForm, revitWindow);
 
             // On Cancel
             if (dlgResult == DialogResult.Cancel || dlgResult == DialogResult.Abort)
@@ -217,7 +209,7 @@ namespace PelviDex
 
                 List<string> listTypes = new List<string>(); // List of all types in Model
 
-                List<Element> allFabParts = RevitConstants.IDsOrAllVisible(GTPdoc, true);
+                List<Element> allFabParts = RevitConstants.GetFabricationElements(GTPdoc, true, false);
 
                 foreach (Element elem in allFabParts)
                 {
@@ -245,7 +237,7 @@ namespace PelviDex
                     selector.SelectionStyle = 2;
                     selector.listBoxItems.DataSource = listTypes;
 
-                    ControlsDisplay.DisplayForm(selector, revitWindow);
+                    MethodUtils.VALRELIOShowDialog(selector, revitWindow);
 
                     // An empty type selection returns failure. m_errorMessage is still its initial
                     // single space then.
@@ -283,15 +275,15 @@ namespace PelviDex
                 // choice below checks directly.
                 if (setDirection == 2)
                 {
-                    selFab = new FabricationPartSelectionFilter(null, -1.0, 85.0, true);
+                    selFab = new Utils.FabRunFilter(null, -1.0, 85.0, true);
                 }
                 else if (setDirection == 1)
                 {
-                    selFab = new FabricationPartSelectionFilter(null, 15.0, -1.0, true);
+                    selFab = new Utils.FabRunFilter(null, 15.0, -1.0, true);
                 }
                 else
                 {
-                    selFab = new FabricationPartSelectionFilter(null, -1.0, -1.0, true);
+                    selFab = new Utils.FabRunFilter(null, -1.0, -1.0, true);
                 }
 
                 IList<Reference> refElems;
@@ -310,7 +302,7 @@ namespace PelviDex
 
                 List<string> listTypes = new List<string>();
 
-                List<Element> allFabParts = RevitConstants.IDsOrAllVisible(GTPdoc, true);
+                List<Element> allFabParts = RevitConstants.GetFabricationElements(GTPdoc, true, false);
 
                 foreach (Element elem in allFabParts)
                 {
@@ -337,7 +329,7 @@ namespace PelviDex
                     selector.Text = "Select Fabrication Run Types:";
                     selector.SelectionStyle = 2;
                     selector.listBoxItems.DataSource = listTypes;
-                    ControlsDisplay.DisplayForm(selector, revitWindow);
+                    MethodUtils.VALRELIOShowDialog(selector, revitWindow);
 
                     if (selector.SelectedItems.Count == 0)
                     {
@@ -350,15 +342,15 @@ namespace PelviDex
 
                     if (setDirection == 2)
                     {
-                        selFab = new FabricationPartSelectionFilter(selectedTypes, -1.0, 85.0, true);
+                        selFab = new Utils.FabRunFilter(selectedTypes, -1.0, 85.0, true);
                     }
                     else if (setDirection == 1)
                     {
-                        selFab = new FabricationPartSelectionFilter(selectedTypes, 15.0, -1.0, true);
+                        selFab = new Utils.FabRunFilter(selectedTypes, 15.0, -1.0, true);
                     }
                     else
                     {
-                        selFab = new FabricationPartSelectionFilter(selectedTypes, -1.0, -1.0, true);
+                        selFab = new Utils.FabRunFilter(selectedTypes, -1.0, -1.0, true);
                     }
 
 
@@ -376,7 +368,7 @@ namespace PelviDex
             {
                 SelElements.Clear();
 
-                List<Element> allFabParts = RevitConstants.IDsOrAllVisible(GTPdoc, true);
+                List<Element> allFabParts = RevitConstants.GetFabricationElements(GTPdoc, true, false);
 
                 foreach (Element elem in allFabParts)
                 {
@@ -391,7 +383,7 @@ namespace PelviDex
 
                             // Horizontal means an end-to-end angle below 15 degrees, vertical
                             // above 85. Parts between the two are left out of either filter.
-                            if (RevitConstants.GetDirectionAngle(fabCurve.Curve.GetEndPoint(0), fabCurve.Curve.GetEndPoint(1)) < 15.0)
+                            if (RevitConstants.AngleBetween2Line(fabCurve.Curve.GetEndPoint(0), fabCurve.Curve.GetEndPoint(1)) < 15.0)
                             {
                                 SelElements.Add(fabElem);
                             }
@@ -401,7 +393,7 @@ namespace PelviDex
                         {
                             LocationCurve fabCurve = fabElem.Location as LocationCurve;
 
-                            if (RevitConstants.GetDirectionAngle(fabCurve.Curve.GetEndPoint(0), fabCurve.Curve.GetEndPoint(1)) > 85.0)
+                            if (RevitConstants.AngleBetween2Line(fabCurve.Curve.GetEndPoint(0), fabCurve.Curve.GetEndPoint(1)) > 85.0)
                             {
                                 SelElements.Add(fabElem);
                             }
@@ -435,13 +427,13 @@ namespace PelviDex
                 return false;
             }
 
-            List<Element> allModelElements = GTPElemUtils.GetModelElements(GTPdoc, false, false);
+            List<Element> allModelElements = LocationPointRev.GetBlocks(GTPdoc, false, false);
 
             List<XYZ> existingPoints = new List<XYZ>();
 
             HashSet<string> hashMarkValues = new HashSet<string>();
 
-            RevitConstants.GetPointsMarkHash(allModelElements, ref existingPoints, ref hashMarkValues);
+            RevitConstants.CollectPointData(allModelElements, ref existingPoints, ref hashMarkValues);
 
             List<XYZ> newPoints = new List<XYZ>();
 
@@ -457,7 +449,7 @@ namespace PelviDex
 
             if (setMarkingStyle == 4)
             {
-                foreach (Element elem in RevitConstants.GetWallFoundations(GTPdoc))
+                foreach (Element elem in RevitConstants.WallFoundations_Values(GTPdoc))
                 {
                     WallFoundation wallF = elem as WallFoundation;
 
@@ -467,7 +459,7 @@ namespace PelviDex
                     }
                 }
 
-                List<Element> floors = RevitConstants.GetFloors(GTPdoc);
+                List<Element> floors = RevitConstants.Floors_Values(GTPdoc);
 
                 foreach (Element elem in floors)
                 {
@@ -479,7 +471,7 @@ namespace PelviDex
                     }
                 }
 
-                foreach (Element elem in RevitConstants.GetParts(GTPdoc))
+                foreach (Element elem in RevitConstants.Parts_Values(GTPdoc))
                 {
                     Part part = elem as Part;
 
@@ -501,7 +493,7 @@ namespace PelviDex
                     }
                 }
 
-                foreach (Element elem in RevitConstants.GetCategoryElements(GTPdoc, BuiltInCategory.OST_Walls))
+                foreach (Element elem in RevitConstants.GetElementsOfCategory(GTPdoc, BuiltInCategory.OST_Walls))
                 {
                     Wall wall = elem as Wall;
 
@@ -534,7 +526,7 @@ namespace PelviDex
                             // values, so each part can get different text.
                             if (GTPitemNumber.IndexOf("@") > -1)
                             {
-                                RevitConstants.ReplacePoundWithValue(elem, ref GTPitemNumber);
+                                RevitConstants.ResolveLabel(elem, ref GTPitemNumber);
                             }
                         }
                         else if (countChoice == 0)
@@ -611,7 +603,7 @@ namespace PelviDex
                         {
                             // Duplicates are checked against points from all runs so far. Two
                             // connected parts sharing an end get only one point there.
-                            if (RevitConstants.GetIndexOfPt(pt1, newPoints) == -1)
+                            if (RevitConstants.Find(pt1, newPoints) == -1)
                             {
                                 GTPLocationPts.Add(new LocationPointRev(pt1, PenetrationKind.DUCT.ToString(), 1.0, GTPitemNumber));
 
@@ -626,9 +618,9 @@ namespace PelviDex
                                         // only when its last character is a digit.
                                         if (int.TryParse(fabInst.ItemNumber.Substring(fabInst.ItemNumber.Length - 1, 1), out lastDigit))
                                         {
-                                            List<string> itemParts = GTP_StolprVal.SplitItemNumber(fabInst.ItemNumber);
+                                            List<string> itemParts = ElementFilters.SplitItemNumber(fabInst.ItemNumber);
 
-                                            GTPLocationPts[GTPLocationPts.Count - 1].Number = itemParts[0];
+                                            GTPLocationPts[GTPLocationPts.Count - 1].Name = itemParts[0];
 
                                             double stolpr = 0.0;
 
@@ -639,7 +631,7 @@ namespace PelviDex
                                                 // the first point gets 12.0, the next 12.1, then
                                                 // 12.2. The running total restarts at 0.0 for every
                                                 // part.
-                                                GTPLocationPts[GTPLocationPts.Count - 1].Value = stolpr + totalMarkingLength;
+                                                GTPLocationPts[GTPLocationPts.Count - 1].Number = stolpr + totalMarkingLength;
 
                                                 totalMarkingLength += 0.1;
                                             }
@@ -660,7 +652,7 @@ namespace PelviDex
                         }
                         if (setMarkingStyle == 1 || setMarkingStyle == 3) // Top/Start or both
                         {
-                            if (RevitConstants.GetIndexOfPt(pt2, newPoints) == -1)
+                            if (RevitConstants.Find(pt2, newPoints) == -1)
                             {
                                 GTPLocationPts.Add(new LocationPointRev(pt2, PenetrationKind.DUCT.ToString(), 1.0, GTPitemNumber));
 
@@ -672,15 +664,15 @@ namespace PelviDex
 
                                         if (int.TryParse(fabInst.ItemNumber.Substring(fabInst.ItemNumber.Length - 1, 1), out lastDigit))
                                         {
-                                            List<string> itemParts = GTP_StolprVal.SplitItemNumber(fabInst.ItemNumber);
+                                            List<string> itemParts = ElementFilters.SplitItemNumber(fabInst.ItemNumber);
 
-                                            GTPLocationPts[GTPLocationPts.Count - 1].Number = itemParts[0];
+                                            GTPLocationPts[GTPLocationPts.Count - 1].Name = itemParts[0];
 
                                             double stolpr = 0.0;
 
                                             if (double.TryParse(itemParts[1], out stolpr))
                                             {
-                                                GTPLocationPts[GTPLocationPts.Count - 1].Value = stolpr + totalMarkingLength;
+                                                GTPLocationPts[GTPLocationPts.Count - 1].Number = stolpr + totalMarkingLength;
                                                 totalMarkingLength += 0.1;
                                             }
                                         }
@@ -700,7 +692,7 @@ namespace PelviDex
 
                             // Along-run points come from the original curve, so the centreline
                             // offset is added to each point here.
-                            RevitConstants.SwatchTheCurveAbeacon(fabCurve, setMarkLength, ref swatch, markingLength, startOffset);
+                            RevitConstants.PointsAlongLine(fabCurve, setMarkLength, ref swatch, markingLength, startOffset);
 
                             if (swatch.Count > 0)
                             {
@@ -712,7 +704,7 @@ namespace PelviDex
                                     {
                                         newPt = new XYZ(newPt.X, newPt.Y, newPt.Z + startCenlinePt);
                                     }
-                                    if (RevitConstants.GetIndexOfPt(newPt, newPoints) == -1)
+                                    if (RevitConstants.Find(newPt, newPoints) == -1)
                                     {
                                         GTPLocationPts.Add(new LocationPointRev(newPt, PenetrationKind.DUCT.ToString(), 1.0, GTPitemNumber));
 
@@ -724,15 +716,15 @@ namespace PelviDex
 
                                                 if (int.TryParse(fabInst.ItemNumber.Substring(fabInst.ItemNumber.Length - 1, 1), out lastDigit))
                                                 {
-                                                    List<string> itemParts = GTP_StolprVal.SplitItemNumber(fabInst.ItemNumber);
+                                                    List<string> itemParts = ElementFilters.SplitItemNumber(fabInst.ItemNumber);
 
-                                                    GTPLocationPts[GTPLocationPts.Count - 1].Number = itemParts[0];
+                                                    GTPLocationPts[GTPLocationPts.Count - 1].Name = itemParts[0];
 
                                                     double stolpr = 0.0;
 
                                                     if (double.TryParse(itemParts[1], out stolpr))
                                                     {
-                                                        GTPLocationPts[GTPLocationPts.Count - 1].Value = stolpr + totalMarkingLength;
+                                                        GTPLocationPts[GTPLocationPts.Count - 1].Number = stolpr + totalMarkingLength;
                                                         totalMarkingLength += 0.1;
                                                     }
                                                 }
@@ -780,7 +772,7 @@ namespace PelviDex
                                             XYZ fromPoint_1 = fabCurve.Curve.Evaluate(curverange_1.StartParameter, false);
                                             XYZ toPoint_1 = fabCurve.Curve.Evaluate(curverange_1.EndParameter, false);
 
-                                            if (RevitConstants.GetIndexOfPt(fromPoint_1, newPoints) == -1)
+                                            if (RevitConstants.Find(fromPoint_1, newPoints) == -1)
                                             {
                                                 GTPLocationPts.Add(new LocationPointRev(fromPoint_1, PenetrationKind.DUCT.ToString(), 1.0, GTPitemNumber));
 
@@ -792,15 +784,15 @@ namespace PelviDex
 
                                                         if (int.TryParse(fabInst.ItemNumber.Substring(fabInst.ItemNumber.Length - 1, 1), out lastDigit))
                                                         {
-                                                            List<string> itemParts = GTP_StolprVal.SplitItemNumber(fabInst.ItemNumber);
+                                                            List<string> itemParts = ElementFilters.SplitItemNumber(fabInst.ItemNumber);
 
-                                                            GTPLocationPts[GTPLocationPts.Count - 1].Number = itemParts[0];
+                                                            GTPLocationPts[GTPLocationPts.Count - 1].Name = itemParts[0];
 
                                                             double stolpr = 0.0;
 
                                                             if (double.TryParse(itemParts[1], out stolpr))
                                                             {
-                                                                GTPLocationPts[GTPLocationPts.Count - 1].Value = stolpr + totalMarkingLength;
+                                                                GTPLocationPts[GTPLocationPts.Count - 1].Number = stolpr + totalMarkingLength;
 
                                                                 totalMarkingLength += 0.1;
                                                             }
@@ -811,7 +803,7 @@ namespace PelviDex
                                                 GTPhostIdList.Add(hostId);
                                                 GTPFabricationIdList.Add(fabInst.Id);
                                             }
-                                            if (RevitConstants.GetIndexOfPt(toPoint_1, newPoints) == -1)
+                                            if (RevitConstants.Find(toPoint_1, newPoints) == -1)
                                             {
                                                 GTPLocationPts.Add(new LocationPointRev(toPoint_1, PenetrationKind.DUCT.ToString(), 1.0, GTPitemNumber));
 
@@ -823,15 +815,15 @@ namespace PelviDex
 
                                                         if (int.TryParse(fabInst.ItemNumber.Substring(fabInst.ItemNumber.Length - 1, 1), out lastDigit))
                                                         {
-                                                            List<string> itemParts = GTP_StolprVal.SplitItemNumber(fabInst.ItemNumber);
+                                                            List<string> itemParts = ElementFilters.SplitItemNumber(fabInst.ItemNumber);
 
-                                                            GTPLocationPts[GTPLocationPts.Count - 1].Number = itemParts[0];
+                                                            GTPLocationPts[GTPLocationPts.Count - 1].Name = itemParts[0];
 
                                                             double stolpr = 0.0;
 
                                                             if (double.TryParse(itemParts[1], out stolpr))
                                                             {
-                                                                GTPLocationPts[GTPLocationPts.Count - 1].Value = stolpr + totalMarkingLength;
+                                                                GTPLocationPts[GTPLocationPts.Count - 1].Number = stolpr + totalMarkingLength;
 
                                                                 totalMarkingLength += 0.1;
                                                             }
@@ -875,7 +867,7 @@ namespace PelviDex
                     {
                         ST3.Start("Load");
 
-                        newFamily = RevitConstants.GetFamilyNamed(RevitConstants.GetPointSymbols(GTPdoc), ParamsForm.filterName);
+                        newFamily = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilies(GTPdoc), ParamsForm.filterName);
 
                         ST3.Commit();
                     }
@@ -886,7 +878,7 @@ namespace PelviDex
                 }
                 else
                 {
-                    List<string> categoryNames = RevitConstants.GetFabricationCategoryNames(GTPdoc);
+                    List<string> categoryNames = RevitConstants.GetFamilyCategoryNames(GTPdoc);
 
                     ListSelectionOptions selector = new ListSelectionOptions();
 
@@ -895,7 +887,7 @@ namespace PelviDex
 
                     selector.listBoxItems.DataSource = categoryNames;
 
-                    DialogResult dlgRes1 = ControlsDisplay.DisplayForm(selector, revitWindow);
+                    DialogResult dlgRes1 = MethodUtils.VALRELIOShowDialog(selector, revitWindow);
 
                     // Closing the category list without a choice is treated as a cancel and
                     // returns success.
@@ -908,7 +900,7 @@ namespace PelviDex
 
                     selector.Close();
 
-                    List<Family> familyList = RevitConstants.GetCategoryFamilies(GTPdoc, categoryNames[catIndex]);
+                    List<Family> familyList = RevitConstants.GetFamiliesInCategory(GTPdoc, categoryNames[catIndex]);
 
                     if (familyList.Count == 0)
                     {
@@ -916,7 +908,7 @@ namespace PelviDex
                         return false;
                     }
 
-                    List<FamilySymbol> symbols = RevitConstants.GetFamilySymbols(GTPdoc, familyList);
+                    List<FamilySymbol> symbols = RevitConstants.GetLoadedFamilySymbols(GTPdoc, familyList);
 
                     if (symbols.Count == 0)
                     {
@@ -938,7 +930,7 @@ namespace PelviDex
 
                     selector.listBoxItems.DataSource = symbolNames;
 
-                    DialogResult dlgRes = ControlsDisplay.DisplayForm(selector, revitWindow);
+                    DialogResult dlgRes = MethodUtils.VALRELIOShowDialog(selector, revitWindow);
 
                     // Closing the family list without a choice is treated as a cancel and returns
                     // success.
@@ -976,17 +968,17 @@ namespace PelviDex
                             // Points already in the model are skipped. Each placed point is added
                             // to existingPoints, so the model check also covers points placed
                             // earlier in this loop.
-                            if (RevitConstants.GetIndexOfPt(newPoints[ii], existingPoints) == -1)
+                            if (RevitConstants.Find(newPoints[ii], existingPoints) == -1)
                             {
                                 if (countChoice == 0 || countChoice == 1)
                                 {
-                                    GTPitemNumber = RevitConstants.GetStringCountFromPt(GTPLocationPts[ii].ItemNumber);
+                                    GTPitemNumber = RevitConstants.ToPointName(GTPLocationPts[ii].ItemNumber);
                                 }
 
                                 // Value stays 1.0 unless an item-number suffix was parsed for this
                                 // point. Only those points take a sequential number; points
                                 // numbered from the item number keep their own Number.
-                                if (!setOrderParam || GTPLocationPts[ii].Value == 1.0)
+                                if (!setOrderParam || GTPLocationPts[ii].Number == 1.0)
                                 {
                                     // Add returns false when the mark text already exists, so this
                                     // loop skips past every number already used in the model or
@@ -1007,9 +999,9 @@ namespace PelviDex
                                     // Points with a parsed item number are named prefix plus
                                     // Number. All others take the next free sequential number, and
                                     // the post-increment moves past it.
-                                    if (setOrderParam && GTPLocationPts[ii].Value != 1.0)
+                                    if (setOrderParam && GTPLocationPts[ii].Number != 1.0)
                                     {
-                                        pointName = GTPitemText3 + GTPLocationPts[ii].Number;
+                                        pointName = GTPitemText3 + GTPLocationPts[ii].Name;
                                     }
                                     else
                                     {
@@ -1021,7 +1013,7 @@ namespace PelviDex
                                 }
                                 else
                                 {
-                                    ptInst = RevitConstants.PlaceFamilyInstance(newPoints[ii], newFamily, StructuralType.NonStructural);
+                                    ptInst = RevitConstants.FamilyInstance(newPoints[ii], newFamily, StructuralType.NonStructural);
 
                                     ICollection<ElementId> dependentIds = ptInst.GetSubComponentIds();
 
@@ -1033,7 +1025,7 @@ namespace PelviDex
 
                                         if (dependentSymbol.Family.Name.Contains("GTP"))
                                         {
-                                            XYZ GTPlocation1 = RevitConstants.GetLocationPoint(dependentElement.Location);
+                                            XYZ GTPlocation1 = RevitConstants.GetRevitElementLocation(dependentElement.Location);
 
                                             // The vector runs from the nested point's current
                                             // location to the run point. Moving by it puts the
@@ -1048,34 +1040,34 @@ namespace PelviDex
                                             try
                                             {
                                                 // This Instance Parameters
-                                                Parameter param1 = RevitConstants.GetParameterNamed("PointNumber", dependentElement);
-                                                Parameter param2 = RevitConstants.GetParameterNamed("PointRole", dependentElement);
-                                                Parameter param3 = RevitConstants.GetParameterNamed("PointElement", dependentElement);
+                                                Parameter param1 = RevitConstants.GetParameter("PointNumber", dependentElement);
+                                                Parameter param2 = RevitConstants.GetParameter("PointRole", dependentElement);
+                                                Parameter param3 = RevitConstants.GetParameter("PointElement", dependentElement);
 
                                                 // Values are written only when PointNumber is empty.
                                                 // A value the family already holds is left alone.
-                                                if (param1 != null && string.IsNullOrEmpty(RevitConstants.GetParameterValueAsString(param1)))
+                                                if (param1 != null && string.IsNullOrEmpty(RevitConstants.GetParameterString(param1)))
                                                 {
                                                     // Inherited definition from the placed instance
-                                                    string linkParamName = RevitConstants.GetParameterValueAsString(RevitConstants.GetParameterNamed("LinkedParam", dependentElement));
+                                                    string linkParamName = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", dependentElement));
 
                                                     if (!string.IsNullOrEmpty(linkParamName))
                                                     {
-                                                        Parameter hostInherited = RevitConstants.GetParameterNamed(linkParamName, ptInst);
+                                                        Parameter hostInherited = RevitConstants.GetParameter(linkParamName, ptInst);
 
                                                         if (hostInherited != null)
                                                         {
                                                             param1 = hostInherited;
                                                         }
 
-                                                        hostInherited = RevitConstants.GetParameterNamed(linkParamName.Replace("PointNumber", "PointRole"), ptInst);
+                                                        hostInherited = RevitConstants.GetParameter(linkParamName.Replace("PointNumber", "PointRole"), ptInst);
 
                                                         if (hostInherited != null)
                                                         {
                                                             param2 = hostInherited;
                                                         }
 
-                                                        hostInherited = RevitConstants.GetParameterNamed(linkParamName.Replace("PointNumber", "PointElement"), ptInst);
+                                                        hostInherited = RevitConstants.GetParameter(linkParamName.Replace("PointNumber", "PointElement"), ptInst);
 
                                                         if (hostInherited != null)
                                                         {
@@ -1156,9 +1148,9 @@ namespace PelviDex
                         {
                             ProjectParameterWriter moduleParams = new ProjectParameterWriter(GTPdoc);
 
-                            moduleParams.DocModProperties[ProjectParameterWriter.GetName(ParamsForm.filterName)] = itemNumber;
+                            moduleParams.TagStartNumbers[ProjectParameterWriter.GetName(ParamsForm.filterName)] = itemNumber;
 
-                            moduleParams.SaveDoc();
+                            moduleParams.SaveFile();
                         }
 
                         ST4.Commit();

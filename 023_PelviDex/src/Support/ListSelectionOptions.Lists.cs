@@ -9,6 +9,7 @@ namespace Support
         public List<string> ListItems => UpdateControlsWithCallBackNameArray;
         public List<string> Selected => WizardParmResults;
         public ListBox lstPickListVals => list;
+        public ListBox listBoxItems => list;
         public List<string> lSelectVals => WizardParmResults;
         public List<string> orderedListOfSelected => WizardParmResults;
         public List<string> ItemList => UpdateControlsWithCallBackNameArray;
@@ -31,6 +32,13 @@ namespace Support
 
         /// <summary>2 picks several items, any other value one.</summary>
         public int DisplayRows
+        {
+            get => multi;
+            set => multi = value;
+        }
+
+        /// <summary>2 picks several items, any other value one.</summary>
+        public int SelectionStyle
         {
             get => multi;
             set => multi = value;

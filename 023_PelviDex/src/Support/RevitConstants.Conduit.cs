@@ -42,6 +42,9 @@ namespace Support
         public static List<Element> WallFoundations_Values(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(WallFoundation)).ToList();
         public static List<Element> Floors_Values(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(Floor)).ToList();
         public static List<Element> Parts_Values(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(Part)).ToList();
+        /// <summary>The parts made from filled regions.</summary>
+        public static List<Element> GetPartOfFilledRegion(Document doc) =>
+            Parts_Values(doc).Where(p => p.get_Parameter(BuiltInParameter.DPART_ORIGINAL_CATEGORY)?.AsValueString() == "Filled region").ToList();
         /// <summary>The parts made from structural foundations.</summary>
         public static List<Element> Parts_Structural(Document doc) =>
             Parts_Values(doc).Where(p => p.get_Parameter(BuiltInParameter.DPART_ORIGINAL_CATEGORY)?.AsValueString() == "Structural Foundations").ToList();

@@ -10,6 +10,7 @@ namespace DRADATOR.ModelRev
         /// <summary>The label the point was made with (its description).</summary>
         public string CATEGORY_SYSTEM_ASSIGNED => PointDesc;
         public string description => PointDesc;
+        public string ItemNumber => PointDesc;
 
         // The same item-number split under the names CmdAddFabricationPartPts uses: the text and the number (1 when none).
         public string Name { get; set; } = "";
