@@ -54,6 +54,11 @@ namespace Autodesk.Revit.DB
         SPOT_COORDINATE_ELEVATION = -1006204,
         SPOT_COORDINATE_NORTHING = -1006203,
         SPOT_ELEV_DIMENSION_TEXT = -1006190,
+        FABRICATION_SERVICE_NAME = -1140101,
+        RBS_OFFSET_PARAM = -1114001,
+        FUNCTION_PARAM = -1001330,
+        WALL_ATTR_WIDTH_PARAM = -1001000,
+        RBS_START_LEVEL_PARAM = -1114000,
     }
 
     public partial class ElementId : IEquatable<ElementId>, IComparable<ElementId>
@@ -98,7 +103,7 @@ namespace Autodesk.Revit.DB
         public ParameterSet Parameters => new ParameterSet(parameters);
         public ParameterMap ParametersMap => new ParameterMap(parameters);
         public Parameter LookupParameter(string name) => parameters.FirstOrDefault(p => p.Definition.Name == name);
-        public Parameter get_Parameter(BuiltInParameter bip) => parameters.FirstOrDefault(p => p.BuiltIn == bip);
+        public Parameter get_Parameter(BuiltInParameter bip) => parameters.FirstOrDefault(p => p.BuiltIn == bip) ?? BuiltInValue(bip);
         /// <summary>Adds a parameter to the element, in place of one of that name (model building).</summary>
         public Parameter AddParameter(string name, StorageType st, object value, bool shared = false, bool readOnly = false)
         {

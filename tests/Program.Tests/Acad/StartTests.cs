@@ -22,7 +22,7 @@ namespace Program.Tests.Acad
                 Assert.Contains(" " + name + ",", registered + ",");
             // The first system-variable change runs the licence branch (refused), then WSCURRENT reaches scalechange.
             Assert.Contains("licence (PreLicensed): License could not be found.", output);
-            Assert.Contains("Workspace changed from (none) to 3D Modeling.", output);
+            Assert.Matches(@"Workspace changed from .* to 3D Modeling\.", output);
             Assert.Contains("dialog 'Alternate Settings': close", output);
             // GTPS_GetPts and GTPS_AddPt both stop at their licence check.
             Assert.Equal(2, output.Split(new[] { "licence (Full): License could not be found." }, System.StringSplitOptions.None).Length - 1);

@@ -43,7 +43,9 @@ namespace Program.Tests.Revit
         {
             string[] gated = { "CmdCreateDXF", "CmdCreateSharedCoord", "CmdExportParams", "CmdImportParams", "CmdManagePoints",
                                "CmdModifyPoints", "CmdReNumPts", "CmdTransformObject", "CmdReturnLicense",
-                               "CmdComparePts", "CmdFindAndReplace", "CmdGridOffsetReport", "CmdRawFileMonitor", "CmdPointTag", "CmdImportAutomatePts", "CmdImportPts", "CmdPointCloudLevelAnalysis", "CmdExportPts" };
+                               "CmdComparePts", "CmdFindAndReplace", "CmdGridOffsetReport", "CmdRawFileMonitor", "CmdPointTag", "CmdImportAutomatePts", "CmdImportPts", "CmdPointCloudLevelAnalysis", "CmdExportPts",
+                               "CmdConnectPoints", "CmdAddInstancePts", "CmdConduitStubUps", "CmdAddFabricationHangerPts",
+                               "CmdAddFabricationPartPts", "CmdAddWallPts", "CmdAddFabricationRunPts" };
             string output = Run("tower.json", gated.Select(c => "command PelviDex." + c).ToArray());
             Assert.Equal(gated.Length, output.Split('\n').Count(l => l == "Message: License could not be found."));
             Assert.DoesNotContain("changed:", output);
