@@ -37,7 +37,7 @@ namespace Autodesk.Windows
     {
         /// <summary>The application's ribbon; the host creates it when the application starts.</summary>
         public static RibbonControl Ribbon { get; } = new RibbonControl();
-        public static event EventHandler ItemInitialized;
-        internal static void RaiseItemInitialized() => ItemInitialized?.Invoke(null, EventArgs.Empty);
+        public static event EventHandler<RibbonItemEventArgs> ItemInitialized;
+        internal static void RaiseItemInitialized() => ItemInitialized?.Invoke(null, new RibbonItemEventArgs());
     }
 }

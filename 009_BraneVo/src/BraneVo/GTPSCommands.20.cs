@@ -12,10 +12,7 @@ using Autodesk.AutoCAD.Windows;
 
 using ADS = Autodesk.AutoCAD.ApplicationServices;
 using ACW = Autodesk.AutoCAD.Windows;
-using ACWM = Autodesk.AutoCAD.Windows.Menu;
 using ACWMI = Autodesk.AutoCAD.Windows.MenuItem;
-using ACAD = DRADATOR.CADcommon.ACAD;
-using ACADERR = DRADATOR.CADcommon.ACADERR;
 
 namespace BraneVo
 {
@@ -261,14 +258,14 @@ namespace BraneVo
                 bsc.Source = bsce;
                 ribbon.Panels.Add(bsc);
 
-                Autodesk.Windows.RibbonButton raboutbutton = Refactoring.CommandLineMacros.createRibbonButton("OnActivate");
+                Autodesk.Windows.RibbonButton raboutbutton = CreateRibbonBtnFromCommandItem("OnActivate");
                 bsce.Items.Add(raboutbutton);
 
                 Autodesk.Windows.RibbonPanelSource basic = new Autodesk.Windows.RibbonPanelSource();
                 basic.Title = Properties.Resources.about;
 
-                Autodesk.Windows.RibbonButton raboutforumbutton = Refactoring.CommandLineMacros.createRibbonButton("OnFORUM");
-                Autodesk.Windows.RibbonButton raboutSupportbutton = Refactoring.CommandLineMacros.createRibbonButton("OnHELP");
+                Autodesk.Windows.RibbonButton raboutforumbutton = CreateRibbonBtnFromCommandItem("OnFORUM");
+                Autodesk.Windows.RibbonButton raboutSupportbutton = CreateRibbonBtnFromCommandItem("OnHELP");
 
                 AddButtonsToRibbonRowPanel(null, raboutSupportbutton, raboutforumbutton, basic);
 
@@ -287,61 +284,61 @@ namespace BraneVo
 
                 try
                 {
-                    Autodesk.Windows.RibbonButton bgtp = Refactoring.CommandLineMacros.createRibbonButton("OnVALRELIO");
-                    Autodesk.Windows.RibbonButton badd = Refactoring.CommandLineMacros.createRibbonButton("OnADD");
-                    Autodesk.Windows.RibbonButton bcurvept = Refactoring.CommandLineMacros.createRibbonButton("OnADDCURVEPTS");
-                    Autodesk.Windows.RibbonButton bnumb = Refactoring.CommandLineMacros.createRibbonButton("OnNUMB");
-                    Autodesk.Windows.RibbonButton bbldg = Refactoring.CommandLineMacros.createRibbonButton("OnBLDG");
-                    Autodesk.Windows.RibbonButton bexp = Refactoring.CommandLineMacros.createRibbonButton("OnEXP");
-                    Autodesk.Windows.RibbonButton bimp = Refactoring.CommandLineMacros.createRibbonButton("OnIMP");
-                    Autodesk.Windows.RibbonButton bfind = Refactoring.CommandLineMacros.createRibbonButton("OnFIND");
-                    Autodesk.Windows.RibbonButton bbom = Refactoring.CommandLineMacros.createRibbonButton("OnBom");
-                    Autodesk.Windows.RibbonButton bbombkl = Refactoring.CommandLineMacros.createRibbonButton("OnBomBlk");
-                    Autodesk.Windows.RibbonButton bgridoff = Refactoring.CommandLineMacros.createRibbonButton("OnGridOffRep");
-                    Autodesk.Windows.RibbonButton bzoom_obj = Refactoring.CommandLineMacros.createRibbonButton("OnZoomObj");
-                    Autodesk.Windows.RibbonButton brem_dup_pts = Refactoring.CommandLineMacros.createRibbonButton("OnLocDupes");
-                    Autodesk.Windows.RibbonButton bselpts = Refactoring.CommandLineMacros.createRibbonButton("OnSelPts");
-                    Autodesk.Windows.RibbonButton bnumcustpt = Refactoring.CommandLineMacros.createRibbonButton("OnNumCustPts");
-                    Autodesk.Windows.RibbonButton bimportbcpt = Refactoring.CommandLineMacros.createRibbonButton("OnImportBCPT");
-                    Autodesk.Windows.RibbonButton bcopypts = Refactoring.CommandLineMacros.createRibbonButton("OnCopyPts");
-                    Autodesk.Windows.RibbonButton babout = Refactoring.CommandLineMacros.createRibbonButton("OnABOUT");
-                    Autodesk.Windows.RibbonButton bshdesc = Refactoring.CommandLineMacros.createRibbonButton("OnSHDesc");
-                    Autodesk.Windows.RibbonButton bexeclist = Refactoring.CommandLineMacros.createRibbonButton("OnExcelList");
-                    Autodesk.Windows.RibbonButton bsettings = Refactoring.CommandLineMacros.createRibbonButton("OnSettings");
-                    Autodesk.Windows.RibbonButton bedmap = Refactoring.CommandLineMacros.createRibbonButton("OnEditAutoMap");
-                    Autodesk.Windows.RibbonButton bedmapcode = Refactoring.CommandLineMacros.createRibbonButton("OnEditCodeMap");
-                    Autodesk.Windows.RibbonButton bconnectpts = Refactoring.CommandLineMacros.createRibbonButton("OnConnectPts");
-                    Autodesk.Windows.RibbonButton bcenterofpts = Refactoring.CommandLineMacros.createRibbonButton("OnCenterOfPts");
-                    Autodesk.Windows.RibbonButton baligndesc = Refactoring.CommandLineMacros.createRibbonButton("OnAlignAnno");
-                    Autodesk.Windows.RibbonButton blank1 = Refactoring.CommandLineMacros.createRibbonButton("");
-                    Autodesk.Windows.RibbonButton bconvface2poly = Refactoring.CommandLineMacros.createRibbonButton("OnConvFace2Poly");
-                    Autodesk.Windows.RibbonButton badd2 = Refactoring.CommandLineMacros.createRibbonButton("OnAddBlkInsert");
-                    Autodesk.Windows.RibbonButton baddpoint = Refactoring.CommandLineMacros.createRibbonButton("OnAddPointPts");
-                    Autodesk.Windows.RibbonButton bcompare = Refactoring.CommandLineMacros.createRibbonButton("OnComparePts");
-                    Autodesk.Windows.RibbonButton bsel = Refactoring.CommandLineMacros.createRibbonButton("OnSelectionPts");
-                    Autodesk.Windows.RibbonButton baltsettings = Refactoring.CommandLineMacros.createRibbonButton("OnAltSettings");
+                    Autodesk.Windows.RibbonButton bgtp = CreateRibbonBtnFromCommandItem("OnVALRELIO");
+                    Autodesk.Windows.RibbonButton badd = CreateRibbonBtnFromCommandItem("OnADD");
+                    Autodesk.Windows.RibbonButton bcurvept = CreateRibbonBtnFromCommandItem("OnADDCURVEPTS");
+                    Autodesk.Windows.RibbonButton bnumb = CreateRibbonBtnFromCommandItem("OnNUMB");
+                    Autodesk.Windows.RibbonButton bbldg = CreateRibbonBtnFromCommandItem("OnBLDG");
+                    Autodesk.Windows.RibbonButton bexp = CreateRibbonBtnFromCommandItem("OnEXP");
+                    Autodesk.Windows.RibbonButton bimp = CreateRibbonBtnFromCommandItem("OnIMP");
+                    Autodesk.Windows.RibbonButton bfind = CreateRibbonBtnFromCommandItem("OnFIND");
+                    Autodesk.Windows.RibbonButton bbom = CreateRibbonBtnFromCommandItem("OnBom");
+                    Autodesk.Windows.RibbonButton bbombkl = CreateRibbonBtnFromCommandItem("OnBomBlk");
+                    Autodesk.Windows.RibbonButton bgridoff = CreateRibbonBtnFromCommandItem("OnGridOffRep");
+                    Autodesk.Windows.RibbonButton bzoom_obj = CreateRibbonBtnFromCommandItem("OnZoomObj");
+                    Autodesk.Windows.RibbonButton brem_dup_pts = CreateRibbonBtnFromCommandItem("OnLocDupes");
+                    Autodesk.Windows.RibbonButton bselpts = CreateRibbonBtnFromCommandItem("OnSelPts");
+                    Autodesk.Windows.RibbonButton bnumcustpt = CreateRibbonBtnFromCommandItem("OnNumCustPts");
+                    Autodesk.Windows.RibbonButton bimportbcpt = CreateRibbonBtnFromCommandItem("OnImportBCPT");
+                    Autodesk.Windows.RibbonButton bcopypts = CreateRibbonBtnFromCommandItem("OnCopyPts");
+                    Autodesk.Windows.RibbonButton babout = CreateRibbonBtnFromCommandItem("OnABOUT");
+                    Autodesk.Windows.RibbonButton bshdesc = CreateRibbonBtnFromCommandItem("OnSHDesc");
+                    Autodesk.Windows.RibbonButton bexeclist = CreateRibbonBtnFromCommandItem("OnExcelList");
+                    Autodesk.Windows.RibbonButton bsettings = CreateRibbonBtnFromCommandItem("OnSettings");
+                    Autodesk.Windows.RibbonButton bedmap = CreateRibbonBtnFromCommandItem("OnEditAutoMap");
+                    Autodesk.Windows.RibbonButton bedmapcode = CreateRibbonBtnFromCommandItem("OnEditCodeMap");
+                    Autodesk.Windows.RibbonButton bconnectpts = CreateRibbonBtnFromCommandItem("OnConnectPts");
+                    Autodesk.Windows.RibbonButton bcenterofpts = CreateRibbonBtnFromCommandItem("OnCenterOfPts");
+                    Autodesk.Windows.RibbonButton baligndesc = CreateRibbonBtnFromCommandItem("OnAlignAnno");
+                    Autodesk.Windows.RibbonButton blank1 = CreateRibbonBtnFromCommandItem("");
+                    Autodesk.Windows.RibbonButton bconvface2poly = CreateRibbonBtnFromCommandItem("OnConvFace2Poly");
+                    Autodesk.Windows.RibbonButton badd2 = CreateRibbonBtnFromCommandItem("OnAddBlkInsert");
+                    Autodesk.Windows.RibbonButton baddpoint = CreateRibbonBtnFromCommandItem("OnAddPointPts");
+                    Autodesk.Windows.RibbonButton bcompare = CreateRibbonBtnFromCommandItem("OnComparePts");
+                    Autodesk.Windows.RibbonButton bsel = CreateRibbonBtnFromCommandItem("OnSelectionPts");
+                    Autodesk.Windows.RibbonButton baltsettings = CreateRibbonBtnFromCommandItem("OnAltSettings");
                     //custom ribbon
-                    Autodesk.Windows.RibbonButton b_manage_pts = Refactoring.CommandLineMacros.createRibbonButton("OnManagePts");
-                    Autodesk.Windows.RibbonButton b_desc_find_and_replace = Refactoring.CommandLineMacros.createRibbonButton("OnDescFindReplace");
-                    Autodesk.Windows.RibbonButton b_create_dxf = Refactoring.CommandLineMacros.createRibbonButton("OnCreateDXF");
+                    Autodesk.Windows.RibbonButton b_manage_pts = CreateRibbonBtnFromCommandItem("OnManagePts");
+                    Autodesk.Windows.RibbonButton b_desc_find_and_replace = CreateRibbonBtnFromCommandItem("OnDescFindReplace");
+                    Autodesk.Windows.RibbonButton b_create_dxf = CreateRibbonBtnFromCommandItem("OnCreateDXF");
 
-                    Autodesk.Windows.RibbonButton BtnRemoveDimOverRides = Refactoring.CommandLineMacros.createRibbonButton("OnRemoveDimOverRides");
-                    Autodesk.Windows.RibbonButton BtnSetDimMethod = Refactoring.CommandLineMacros.createRibbonButton("OnLayerDimOverRides");
-                    Autodesk.Windows.RibbonButton BtnListDimSettings = Refactoring.CommandLineMacros.createRibbonButton("OnListDimOverRides");
+                    Autodesk.Windows.RibbonButton BtnRemoveDimOverRides = CreateRibbonBtnFromCommandItem("OnRemoveDimOverRides");
+                    Autodesk.Windows.RibbonButton BtnSetDimMethod = CreateRibbonBtnFromCommandItem("OnLayerDimOverRides");
+                    Autodesk.Windows.RibbonButton BtnListDimSettings = CreateRibbonBtnFromCommandItem("OnListDimOverRides");
 
-                    Autodesk.Windows.RibbonButton BtnConvertToCIVIL = Refactoring.CommandLineMacros.createRibbonButton("OnCivilPts");
-                    Autodesk.Windows.RibbonButton BtnConvertToCADmep = Refactoring.CommandLineMacros.createRibbonButton("OnCADmepPts");
+                    Autodesk.Windows.RibbonButton BtnConvertToCIVIL = CreateRibbonBtnFromCommandItem("OnCivilPts");
+                    Autodesk.Windows.RibbonButton BtnConvertToCADmep = CreateRibbonBtnFromCommandItem("OnCADmepPts");
 
-                    Autodesk.Windows.RibbonButton bTAGELEVATIONS = Refactoring.CommandLineMacros.createRibbonButton("OnTagElevs");
+                    Autodesk.Windows.RibbonButton bTAGELEVATIONS = CreateRibbonBtnFromCommandItem("OnTagElevs");
 
-                    Autodesk.Windows.RibbonButton BtnPointOffset = Refactoring.CommandLineMacros.createRibbonButton("OnPointOffsetPts");
+                    Autodesk.Windows.RibbonButton BtnPointOffset = CreateRibbonBtnFromCommandItem("OnPointOffsetPts");
 
-                    Autodesk.Windows.RibbonButton BtnNewUCS = Refactoring.CommandLineMacros.createRibbonButton("OnCreateNewUCS");
+                    Autodesk.Windows.RibbonButton BtnNewUCS = CreateRibbonBtnFromCommandItem("OnCreateNewUCS");
 
-                    Autodesk.Windows.RibbonButton BtnDeactivate = Refactoring.CommandLineMacros.createRibbonButton("OnDeactivate");
+                    Autodesk.Windows.RibbonButton BtnDeactivate = CreateRibbonBtnFromCommandItem("OnDeactivate");
 
-                    Autodesk.Windows.RibbonButton raboutforumbutton = Refactoring.CommandLineMacros.createRibbonButton("OnFORUM");
-                    Autodesk.Windows.RibbonButton raboutSupportbutton = Refactoring.CommandLineMacros.createRibbonButton("OnHELP");
+                    Autodesk.Windows.RibbonButton raboutforumbutton = CreateRibbonBtnFromCommandItem("OnFORUM");
+                    Autodesk.Windows.RibbonButton raboutSupportbutton = CreateRibbonBtnFromCommandItem("OnHELP");
 
                     List<Autodesk.Windows.RibbonPanel> Panels = new List<Autodesk.Windows.RibbonPanel>();
 

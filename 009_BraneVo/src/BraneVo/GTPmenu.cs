@@ -13,16 +13,11 @@ using System.Windows.Media;
 using System.Windows.Forms;
 using BraneVo;
 using System.Threading.Tasks;
-using FabricationDownloader;
 using System.Collections.Generic;
-using FabricationAPI;
 using Autodesk.AutoCAD.Internal;
-using Autodesk.Aec.Arch.Element;
-using Autodesk.Aec.Arch.DatabaseServices;
-using AecDb = Autodesk.Aec.DatabaseServices;
-using Autodesk.Aec.PropertyData;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.Colors;
+using MenuItem = Autodesk.AutoCAD.Windows.MenuItem;
 
 namespace BraneVo
 {
@@ -222,7 +217,7 @@ namespace BraneVo
                     catlock.Unlock();
                     Detach();
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     DialogResult result = MessageBox.Show(ex.Message);
                 }

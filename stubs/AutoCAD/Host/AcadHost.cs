@@ -29,6 +29,13 @@ namespace Stubs.Hosts
             return Run(args[0], File.ReadAllLines(args[1]), Console.Out);
         }
 
+        /// <summary>The method's [CommandMethod]s; Mono lacks WPF (PresentationCore), so a method whose signature names a WPF type has none here.</summary>
+        private static object[] CommandAttributes(MethodInfo m)
+        {
+            try { return m.GetCustomAttributes(typeof(CommandMethodAttribute), false); }
+            catch (FileNotFoundException) { return new object[0]; }
+        }
+
         /// <summary>Runs the add-in on a new drawing with the script; returns 0, or 1 when the add-in failed to load.</summary>
         public static int Run(string addinPath, IEnumerable<string> script, TextWriter output)
         {
@@ -65,7 +72,7 @@ namespace Stubs.Hosts
             var commands = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
             foreach (Type t in addin.GetTypes())
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
-                    foreach (CommandMethodAttribute a in m.GetCustomAttributes(typeof(CommandMethodAttribute), false))
+                    foreach (CommandMethodAttribute a in CommandAttributes(m))
                         if (!commands.ContainsKey(a.GlobalName)) commands[a.GlobalName] = m;
             output.WriteLine("Registered " + commands.Count + " commands: " + string.Join(", ", commands.Keys.OrderBy(k => k)));
 
