@@ -41,37 +41,37 @@ namespace BraneVo
 
             // Each optional source is skipped when its reader returns null. When it is not null,
             // Read is called a second time to get the value that is converted.
-            if (DocumentAttributeReader.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (DocumentAttributeReader.Read(ActiveDocumentProvider.Get()) != null)
             {
-                OtherNames.AddRange(ValueConverter.ToNameList(DocumentAttributeReader.Read(ActiveDocumentProvider.GetActive())));
+                OtherNames.AddRange(ValueConverter.ToNames(DocumentAttributeReader.Read(ActiveDocumentProvider.Get())));
             }
 
             OtherNames.AddRange(VALRELIODesignInfo.Section2Names);
 
-            if (SharedInstance135.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (SharedInstance135.Read(ActiveDocumentProvider.Get()) != null)
             {
-                OtherNames.AddRange(ValueConverter.ToNameList(SharedInstance135.Read(ActiveDocumentProvider.GetActive())));
+                OtherNames.AddRange(ValueConverter.ToNames(SharedInstance135.Read(ActiveDocumentProvider.Get())));
             }
 
             OtherNames.AddRange(VALRELIODesignInfo.Section3Names);
 
-            if (AlternateResolver.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (AlternateResolver.Resolve(ActiveDocumentProvider.Get()) != null)
             {
-                OtherNames.AddRange(ValueConverter.ToNameList(AlternateResolver.Read(ActiveDocumentProvider.GetActive())));
+                OtherNames.AddRange(ValueConverter.ToNames(AlternateResolver.Resolve(ActiveDocumentProvider.Get())));
             }
 
             OtherNames.AddRange(VALRELIODesignInfo.Section4Names);
 
-            if (QuaternaryFieldFinder.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (QuaternaryFieldFinder.Find(ActiveDocumentProvider.Get()) != null)
             {
-                OtherNames.AddRange(ValueConverter.ToNameList(QuaternaryFieldFinder.Read(ActiveDocumentProvider.GetActive())));
+                OtherNames.AddRange(ValueConverter.ToNames(QuaternaryFieldFinder.Find(ActiveDocumentProvider.Get())));
             }
 
             OtherNames.AddRange(VALRELIODesignInfo.Section5Names);
 
-            if (SharedInstance015.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (SharedInstance015.Read(ActiveDocumentProvider.Get()) != null)
             {
-                OtherNames.AddRange(ValueConverter.ToNameList(SharedInstance015.Read(ActiveDocumentProvider.GetActive())));
+                OtherNames.AddRange(ValueConverter.ToNames(SharedInstance015.Read(ActiveDocumentProvider.Get())));
             }
 
             OtherNames.AddRange(VALRELIODesignInfo.Section6Names);
@@ -140,29 +140,29 @@ namespace BraneVo
                 }
             }
 
-            if (DescriptionTextReader.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (DescriptionTextReader.Read(ActiveDocumentProvider.Get()) != null)
             {
-                MapXNames.AddRange(ValueConverter.ToNameList(DescriptionTextReader.Read(ActiveDocumentProvider.GetActive())));
+                MapXNames.AddRange(ValueConverter.ToNames(DescriptionTextReader.Read(ActiveDocumentProvider.Get())));
             }
 
-            if (Marker398.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (Marker398.Read(ActiveDocumentProvider.Get()) != null)
             {
-                MapXNames.AddRange(ValueConverter.ToNameList(Marker398.Read(ActiveDocumentProvider.GetActive())));
+                MapXNames.AddRange(ValueConverter.ToNames(Marker398.Read(ActiveDocumentProvider.Get())));
             }
 
-            if (SheetTextReader.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (SheetTextReader.Read(ActiveDocumentProvider.Get()) != null)
             {
-                MapXNames.AddRange(ValueConverter.ToNameList(SheetTextReader.Read(ActiveDocumentProvider.GetActive())));
+                MapXNames.AddRange(ValueConverter.ToNames(SheetTextReader.Read(ActiveDocumentProvider.Get())));
             }
 
-            if (ClientTextReader.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (ClientTextReader.Read(ActiveDocumentProvider.Get()) != null)
             {
-                MapXNames.AddRange(ValueConverter.ToNameList(ClientTextReader.Read(ActiveDocumentProvider.GetActive())));
+                MapXNames.AddRange(ValueConverter.ToNames(ClientTextReader.Read(ActiveDocumentProvider.Get())));
             }
 
-            if (ContractTextReader.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (ContractTextReader.Read(ActiveDocumentProvider.Get()) != null)
             {
-                MapXNames.AddRange(ValueConverter.ToNameList(ContractTextReader.Read(ActiveDocumentProvider.GetActive())));
+                MapXNames.AddRange(ValueConverter.ToNames(ContractTextReader.Read(ActiveDocumentProvider.Get())));
             }
 
             // DrawingNames ends up sorted and free of exact duplicates, just as DesignNames does
@@ -209,37 +209,37 @@ namespace BraneVo
 
             OtherNames.AddRange(VALRELIODesignInfo.Section1Names);
 
-            if (DocumentAttributeReader.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (DocumentAttributeReader.Read(ActiveDocumentProvider.Get()) != null)
             {
-                OtherNames.AddRange(ValueConverter.ToNameList(DocumentAttributeReader.Read(ActiveDocumentProvider.GetActive())));
+                OtherNames.AddRange(ValueConverter.ToNames(DocumentAttributeReader.Read(ActiveDocumentProvider.Get())));
             }
 
             OtherNames.AddRange(VALRELIODesignInfo.Section2Names);
 
-            if (SharedInstance135.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (SharedInstance135.Read(ActiveDocumentProvider.Get()) != null)
             {
-                OtherNames.AddRange(ValueConverter.ToNameList(SharedInstance135.Read(ActiveDocumentProvider.GetActive())));
+                OtherNames.AddRange(ValueConverter.ToNames(SharedInstance135.Read(ActiveDocumentProvider.Get())));
             }
 
             OtherNames.AddRange(VALRELIODesignInfo.Section3Names);
 
-            if (AlternateResolver.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (AlternateResolver.Resolve(ActiveDocumentProvider.Get()) != null)
             {
-                OtherNames.AddRange(ValueConverter.ToNameList(AlternateResolver.Read(ActiveDocumentProvider.GetActive())));
+                OtherNames.AddRange(ValueConverter.ToNames(AlternateResolver.Resolve(ActiveDocumentProvider.Get())));
             }
 
             OtherNames.AddRange(VALRELIODesignInfo.Section4Names);
 
-            if (QuaternaryFieldFinder.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (QuaternaryFieldFinder.Find(ActiveDocumentProvider.Get()) != null)
             {
-                OtherNames.AddRange(ValueConverter.ToNameList(QuaternaryFieldFinder.Read(ActiveDocumentProvider.GetActive())));
+                OtherNames.AddRange(ValueConverter.ToNames(QuaternaryFieldFinder.Find(ActiveDocumentProvider.Get())));
             }
 
             OtherNames.AddRange(VALRELIODesignInfo.Section5Names);
 
-            if (SharedInstance015.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (SharedInstance015.Read(ActiveDocumentProvider.Get()) != null)
             {
-                OtherNames.AddRange(ValueConverter.ToNameList(SharedInstance015.Read(ActiveDocumentProvider.GetActive())));
+                OtherNames.AddRange(ValueConverter.ToNames(SharedInstance015.Read(ActiveDocumentProvider.Get())));
             }
 
             OtherNames.AddRange(VALRELIODesignInfo.Section6Names);
@@ -288,29 +288,29 @@ namespace BraneVo
                 }
             }
 
-            if (DescriptionTextReader.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (DescriptionTextReader.Read(ActiveDocumentProvider.Get()) != null)
             {
-                MapXNames.AddRange(ValueConverter.ToNameList(DescriptionTextReader.Read(ActiveDocumentProvider.GetActive())));
+                MapXNames.AddRange(ValueConverter.ToNames(DescriptionTextReader.Read(ActiveDocumentProvider.Get())));
             }
 
-            if (Marker398.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (Marker398.Read(ActiveDocumentProvider.Get()) != null)
             {
-                MapXNames.AddRange(ValueConverter.ToNameList(Marker398.Read(ActiveDocumentProvider.GetActive())));
+                MapXNames.AddRange(ValueConverter.ToNames(Marker398.Read(ActiveDocumentProvider.Get())));
             }
 
-            if (SheetTextReader.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (SheetTextReader.Read(ActiveDocumentProvider.Get()) != null)
             {
-                MapXNames.AddRange(ValueConverter.ToNameList(SheetTextReader.Read(ActiveDocumentProvider.GetActive())));
+                MapXNames.AddRange(ValueConverter.ToNames(SheetTextReader.Read(ActiveDocumentProvider.Get())));
             }
 
-            if (ClientTextReader.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (ClientTextReader.Read(ActiveDocumentProvider.Get()) != null)
             {
-                MapXNames.AddRange(ValueConverter.ToNameList(ClientTextReader.Read(ActiveDocumentProvider.GetActive())));
+                MapXNames.AddRange(ValueConverter.ToNames(ClientTextReader.Read(ActiveDocumentProvider.Get())));
             }
 
-            if (ContractTextReader.Read(ActiveDocumentProvider.GetActive()) != null)
+            if (ContractTextReader.Read(ActiveDocumentProvider.Get()) != null)
             {
-                MapXNames.AddRange(ValueConverter.ToNameList(ContractTextReader.Read(ActiveDocumentProvider.GetActive())));
+                MapXNames.AddRange(ValueConverter.ToNames(ContractTextReader.Read(ActiveDocumentProvider.Get())));
             }
 
             MapXNames.Sort();
@@ -450,7 +450,7 @@ namespace BraneVo
 
             // An empty or cancelled answer ends the command before any layer is created or the
             // document is locked. "Dimmension_OverRides" is only the default shown in the prompt.
-            string TargetLayerName = BlockSelectionDialogRunner.Prompt("Enter LayerName to move Dimensions with overridden text onto.", "Layer Name", "Dimmension_OverRides");
+            string TargetLayerName = BlockSelectionDialogRunner.InputBox("Enter LayerName to move Dimensions with overridden text onto.", "Layer Name", "Dimmension_OverRides");
 
             if (string.IsNullOrEmpty(TargetLayerName))
             {
@@ -464,7 +464,7 @@ namespace BraneVo
             // The layer is created or fetched before the transaction opens and outside it. This
             // happens even when no dimension qualifies, so a run that finds no overrides can still
             // leave the layer in the drawing.
-            Autodesk.AutoCAD.DatabaseServices.ObjectId createdLayerObjectId = BlockInserter.CreateLayer(curDoc_, TargetLayerName, ActiveSpaceReader.Read(ActiveDocumentProvider.GetActive()));
+            Autodesk.AutoCAD.DatabaseServices.ObjectId createdLayerObjectId = BlockInserter.CreateLayer(curDoc_, TargetLayerName, ActiveSpaceReader.Read(ActiveDocumentProvider.Get()));
 
             using (Autodesk.AutoCAD.DatabaseServices.Transaction tx = curDoc_.Database.TransactionManager.StartTransaction())
             {
