@@ -33,7 +33,7 @@ public class ExcelApp:IDisposable
             ExcelApp_.Visible = true;
             WorkBook_ = ExcelApp_.Workbooks.Open(fileName, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                 Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
-                Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                Type.Missing, Type.Missing, Type.Missing);
 
             Sheets sheets = WorkBook_.Worksheets;
             int iSheet = 0;
