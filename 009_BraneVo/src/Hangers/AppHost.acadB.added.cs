@@ -2,12 +2,6 @@ namespace Hangers;
 
 public sealed partial class AppHost
 {
-	/// <summary>The licence level of the block-marking command (GTPS_FindBlock).</summary>
-	public bool IsLicensed() => Licensed("FindBlock");
-}
-
-public sealed partial class AppHost
-{
 	/// <summary>The licence level of the commands placing markers on drawing points and curves (GTPS_PointPts, GTPS_CurvePts).</summary>
 	public bool dbe() => Licensed("PointPts");
 }

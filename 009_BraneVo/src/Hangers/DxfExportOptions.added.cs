@@ -8,12 +8,14 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace Hangers
 {
-	/// <summary>Asks for a DXF file and writes the drawing's block references into it as points, in the coordinates of the
-	/// UCS dxfUcsName (world when it is "World" or unknown), each on its block's layer.</summary>
+	/// <summary>Asks for a DXF file and writes the drawing's block references and point objects into it as points, in the
+	/// coordinates of the UCS dxfUcsName (world when it is "World" or unknown), each on its layer.</summary>
 	public sealed partial class DxfExportOptions : Form
 	{
 		public Document dxfwrkng;
 		public string dxfUcsName = "World";
+		/// <summary>The drawing, as GTPS_CreateDXF names it.</summary>
+		public Document Document { get => dxfwrkng; set => dxfwrkng = value; }
 		private TextBox textFile;
 		private Button buttonOK, buttonCancel;
 
@@ -33,20 +35,30 @@ namespace Hangers
 
 		private void buttonOK_Click(object sender, EventArgs e)
 		{
+			int count = Write(dxfwrkng, textFile.Text, dxfUcsName);
+			dxfwrkng.Editor.WriteMessage("\n" + count + " points written to " + textFile.Text + "\n");
+			DialogResult = DialogResult.OK;
+		}
+
+		/// <summary>Writes the points of the current space as a DXF file; returns how many were written.</summary>
+		public static int Write(Document doc, string file, string ucsName = "World")
+		{
 			bool found = false;
-			object ucs = BlockInserter.GetUcsMatrix(dxfwrkng, dxfUcsName, ref found);
+			object ucs = BlockInserter.GetUcsMatrix(doc, ucsName, ref found);
 			Matrix3d toUcs = found ? ((Matrix3d)ucs).Inverse() : Matrix3d.Identity;
 			var points = new List<(string, Point3d)>();
-			using (Transaction t = dxfwrkng.TransactionManager.StartTransaction())
+			using (Transaction t = doc.TransactionManager.StartTransaction())
 			{
-				foreach (ObjectId id in (BlockTableRecord)t.GetObject(dxfwrkng.Database.CurrentSpaceId, OpenMode.ForRead))
+				foreach (ObjectId id in (BlockTableRecord)t.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForRead))
 				{
-					if (t.GetObject(id, OpenMode.ForRead) is BlockReference br) points.Add((br.Layer, br.Position.TransformBy(toUcs)));
+					Entity ent = (Entity)t.GetObject(id, OpenMode.ForRead);
+					if (ent is BlockReference br) points.Add((br.Layer, br.Position.TransformBy(toUcs)));
+					else if (ent is DBPoint p) points.Add((p.Layer, p.Position.TransformBy(toUcs)));
 				}
 				t.Commit();
 			}
-			DxfPointWriter.WriteDxf(textFile.Text, points);
-			DialogResult = DialogResult.OK;
+			DxfPointWriter.WriteDxf(file, points);
+			return points.Count;
 		}
 	}
 }

@@ -43,13 +43,4 @@ namespace Hangers
 	internal static class LocationNumberSetter { public static void Set(LocationPoint lp, double number) => lp.PointNumber = number; }
 	internal static class LocationCountReader { public static double Read(LocationPoint lp) => lp.PointNumber; }
 
-	/// <summary>The block references of the drawing (null when there are none).</summary>
-	public static partial class SelectionProvider
-	{
-		public static SelectionSet Select(Document doc)
-		{
-			PromptSelectionResult res = doc.Editor.SelectAll(new SelectionFilter(new[] { new TypedValue((int)DxfCode.Start, "INSERT") }));
-			return res.Status == PromptStatus.OK ? res.Value : null;
-		}
-	}
 }

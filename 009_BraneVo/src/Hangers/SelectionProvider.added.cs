@@ -27,5 +27,12 @@ namespace Hangers
 			PromptSelectionResult r = doc.Editor.SelectImplied();
 			return r.Status == PromptStatus.OK ? r.Value : null;
 		}
+
+		/// <summary>The objects the user selects; null when the prompt is cancelled.</summary>
+		public static SelectionSet Select(Document doc)
+		{
+			PromptSelectionResult r = doc.Editor.GetSelection();
+			return r.Status == PromptStatus.OK ? r.Value : null;
+		}
 	}
 }

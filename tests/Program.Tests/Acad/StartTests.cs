@@ -28,7 +28,8 @@ namespace Program.Tests.Acad
             Assert.Equal(2, output.Split(new[] { "licence (Full): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             // GTPS_PointPts and GTPS_CurvePts.
             Assert.Equal(2, output.Split(new[] { "licence (PointPts): License could not be found." }, System.StringSplitOptions.None).Length - 1);
-            Assert.Contains("licence (FindBlock): License could not be found.", output);
+            // GTPS_FindBlock.
+            Assert.Contains("licence (Licensed): License could not be found.", output);
             // GTPS_CenterOfPts, GTPS_ImportCtrlPts, GTPS_AddSelectionPts and GTPS_NestedCurvePts.
             Assert.Equal(4, output.Split(new[] { "licence (Authorized): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Equal(2, output.Split(new[] { "licence (Enterprise): License could not be found." }, System.StringSplitOptions.None).Length - 1);
