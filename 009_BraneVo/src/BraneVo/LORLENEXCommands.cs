@@ -15,10 +15,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.LayerManager;
-using Autodesk.AutoCAD.MacroRecorder;
 using Autodesk.AutoCAD.Runtime;
-using VALRELIO_Entity;
-using DRADATOR.Database;
 using System.Linq.Expressions;
 using DRADATOR.Model;
 using DRADATOR.Presenter;
@@ -27,7 +24,7 @@ using CpApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace BraneVo
 {
-    public partial class LORLENEXCommands : IExtensionApplication
+    public partial class GTPSCommands : IExtensionApplication
     {
         [CommandMethod("LORLENEX_ExcelList", CommandFlags.Session | CommandFlags.NoBlockEditor)]
         public void ExcelList()
@@ -58,7 +55,7 @@ namespace BraneVo
             }
             else
             {
-                exMsgs.ExportMessage("User canceled command");
+                exMsgs.Log("User canceled command");
                 return;
             }
 
@@ -68,7 +65,7 @@ namespace BraneVo
 
             if (ppr1.Status != PromptStatus.OK)
             {
-                exMsgs.ExportMessage("User canceled command");
+                exMsgs.Log("User canceled command");
                 return;
             }
 
@@ -76,15 +73,15 @@ namespace BraneVo
             // exit must dispose it as well.
             DocumentLock docLock = curDoc_.LockDocument();
 
-            exMsgs.ExportMessage("Collecting points for Hanger BOM Tables");
+            exMsgs.Log("Collecting points for Hanger BOM Tables");
 
-            SelectionSet ss = SelectionProvider.GetSelection(curDoc_);
+            SelectionSet ss = SelectionProvider.SelectLocationPoints(curDoc_);
 
             if (ss == null)
             {
                 //Error Occurred
 
-                exMsgs.ExportMessage("Error collecting LocationPoint blocks");
+                exMsgs.Log("Error collecting LocationPoint blocks");
 
                 ed.WriteMessage("\nError selecting LocationPoint blocks !!!\nError Excel List 212");
 
@@ -97,7 +94,7 @@ namespace BraneVo
             foreach (ObjectId id in ss.GetObjectIds())
             {
                 LocationPoint lp = new LocationPoint();
-                if (lp.Load(id, curDoc_, true))
+                if (lp.CreateLocationPointFromBlk(id, curDoc_, true))
                 {
                     lps.Add(lp);
                 }
@@ -124,7 +121,7 @@ namespace BraneVo
 
                 while (curInsUnits == UnitsValue.Undefined)
                 {
-                    curInsUnits = BlockInserter.PromptForUnits();
+                    curInsUnits = BlockInserter.ShowUnitsDialog();
                 }
 
                 if (curInsUnits == UnitsValue.Inches)
@@ -139,7 +136,7 @@ namespace BraneVo
                     btns.Add("Inches");
                     btns.Add("Meters");
 
-                    uomSel = BlockSelectionDialogRunner.Show(msg, capt, btns);
+                    uomSel = BlockSelectionDialogRunner.getKeyWordUsingWindowsForms(msg, capt, btns);
                 }
 
                 // Only the choices that need numeric scaling (1 Decimal Feet, 3 Meters) get a
@@ -175,8 +172,8 @@ namespace BraneVo
 
                 List<string> sl = new List<string>();
 
-                sl.Add(lp.PointNumber);
-                sl.Add(lp.Description);
+                sl.Add(lp.PointString);
+                sl.Add(lp.PointDesc);
 
                 if (doGetCordinates)
                 {
@@ -188,21 +185,21 @@ namespace BraneVo
                     // already the drawing unit.
                     if (uomSel == -1 || uomSel == 2)
                     {
-                        X = Math.Round(lp.X, 3).ToString();
-                        Y = Math.Round(lp.Y, 3).ToString();
-                        Z = Math.Round(lp.Zi, 3).ToString();
+                        X = Math.Round(lp.Easting, 3).ToString();
+                        Y = Math.Round(lp.Northing, 3).ToString();
+                        Z = Math.Round(lp.Elevation, 3).ToString();
                     }
                     else if (uomSel == 1 || uomSel == 3)
                     {
-                        X = Math.Round(lp.X * convFctr, 3).ToString();
-                        Y = Math.Round(lp.Y * convFctr, 3).ToString();
-                        Z = Math.Round(lp.Zi * convFctr, 3).ToString();
+                        X = Math.Round(lp.Easting * convFctr, 3).ToString();
+                        Y = Math.Round(lp.Northing * convFctr, 3).ToString();
+                        Z = Math.Round(lp.Elevation * convFctr, 3).ToString();
                     }
                     else
                     {
-                        X = Converter.DistanceToString(lp.X, DistanceUnitFormat.Architectural, 5).ToString();
-                        Y = Converter.DistanceToString(lp.Y, DistanceUnitFormat.Architectural, 5).ToString();
-                        Z = Converter.DistanceToString(lp.Zi, DistanceUnitFormat.Architectural, 5).ToString();
+                        X = Converter.DistanceToString(lp.Easting, DistanceUnitFormat.Architectural, 5).ToString();
+                        Y = Converter.DistanceToString(lp.Northing, DistanceUnitFormat.Architectural, 5).ToString();
+                        Z = Converter.DistanceToString(lp.Elevation, DistanceUnitFormat.Architectural, 5).ToString();
                     }
 
                     sl.Add(X);
@@ -218,7 +215,7 @@ namespace BraneVo
             string xlPath = curDoc_.Name;
             // The spreadsheet is written beside the drawing as "<drawing name>.xls"; the check
             // below looks for that path rather than using the returned path.
-            string nPath = ea.CreateExcelFile(xlPath + ".xls", stable_);
+            string nPath = ea.CreateWorkbook(xlPath + ".xls", stable_);
 
             if (!File.Exists(xlPath + ".xls"))
             {
@@ -326,7 +323,7 @@ namespace BraneVo
 
             if (entRes.Status == PromptStatus.OK)
             {
-                var fil_ = new VALRELIO_Entity.EntFiler();
+                var fil_ = new GTP_Entity.EntFiler();
 
                 string oType = "";
 
@@ -475,7 +472,7 @@ namespace BraneVo
 
         private void PerformFindAndReplace(Hashtable FindReplaceMap)
         {
-            SelectionSet ss = SelectionProvider.GetSelection(curDoc_);
+            SelectionSet ss = SelectionProvider.SelectLocationPoints(curDoc_);
 
             if (ss == null)
             {

@@ -161,7 +161,8 @@ namespace Hangers
         elev = 4,
         layer = 5,
         NAME = 6,
-        ELEVATION = 7
+        ELEVATION = 7,
+        Standard = 8
     }
 
 }
