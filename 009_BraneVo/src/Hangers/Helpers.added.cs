@@ -27,7 +27,7 @@ namespace Hangers
 			File.AppendAllText(LogFile, DateTime.Now.ToString("s", CultureInfo.InvariantCulture) + " " + message + Environment.NewLine);
 	}
 
-	public static class ActiveDocumentProvider
+	public static partial class ActiveDocumentProvider
 	{
 		public static Document Get() => Application.DocumentManager.MdiActiveDocument;
 	}

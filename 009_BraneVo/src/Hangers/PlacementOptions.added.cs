@@ -8,7 +8,7 @@ namespace Hangers
 	/// Per-run placement settings, with the members the built commands and forms use
 	/// (ObjectData.cs, which holds the full class, needs hidden values and is not built).
 	/// </summary>
-	public sealed class PlacementOptions
+	public sealed partial class PlacementOptions
 	{
 		public bool IsReady = true;
 		public bool IsBusy;

@@ -21,7 +21,7 @@ namespace DRADATOR.Model
     /// shape and a description. Instances start empty and are filled by GetDuctPartFromEnt or
     /// GetHangerPartFromEnt on the same object.
     /// </summary>
-    public class DuctPart : DrawingEntity, System.IComparable<DuctPart>
+    public partial class DuctPart : DrawingEntity, System.IComparable<DuctPart>
     {
         public string ItmNum_;
         public string PipePts_;
@@ -260,7 +260,7 @@ namespace DRADATOR.Model
                                     // If the query throws, the one-slot empty array stays in
                                     // place, the indexed reads below throw, and the outer catch
                                     // rejects the object.
-                                    acRbFromEnt = ObjectInfoQuery.SendCommand(new object[2] { "GTPS_GetObjInfo", idObj });
+                                    acRbFromEnt = ObjectInfoQuery.Invoke(new object[2] { "GTPS_GetObjInfo", idObj });
                                     acTypValAr = acRbFromEnt.AsArray();
                                 }
                                 catch (System.Exception)
@@ -715,7 +715,7 @@ namespace DRADATOR.Model
                                 BlockReference br = ent as BlockReference;
                                 if (!br.IsNull())
                                 {
-                                    AttributeCollection attRefsColl = br.AttributeCollection;
+                                    Autodesk.AutoCAD.DatabaseServices.AttributeCollection attRefsColl = br.AttributeCollection;
                                     foreach (ObjectId attRefId in attRefsColl)
                                     {
                                         BlockATTProp attRef = (BlockATTProp)acTrans.GetObject(attRefId, OpenMode.ForRead);
@@ -826,7 +826,7 @@ namespace DRADATOR.Model
                                     // If the query fails, Desc_ keeps whatever value it had, which
                                     // is empty for a new instance, and the object is then
                                     // rejected.
-                                    ResultBuffer rbMySession = ObjectInfoQuery.SendCommand(new object[2]
+                                    ResultBuffer rbMySession = ObjectInfoQuery.Invoke(new object[2]
                                     {"GTPS_GetObjInfo", idObj});
 
                                     TypedValue[] tVal = rbMySession.AsArray();

@@ -5,7 +5,7 @@ using Autodesk.AutoCAD.Geometry;
 using DRADATOR.Controller;
 namespace DRADATOR.Model
 {
-    public class DuctRun : IComparable<DuctRun>
+    public partial class DuctRun : IComparable<DuctRun>
     {
         double cElev_;
         bool rodRequired_;

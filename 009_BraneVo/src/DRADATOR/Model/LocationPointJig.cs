@@ -56,7 +56,7 @@ namespace DRADATOR.Model
             // Default gap between the run start and the first auto-placed point; WorldDraw uses
             // JointOffsetOverride instead whenever the two differ, so an override of 0 places the
             // first point on the start.
-            _jointOffset = BlockInserter.ConvertToDrawingUnits(2d);
+            _jointOffset = BlockInserter.ScaleValue(2d);
             _ductHeight = 0;
             _ductRun = new DuctRun();
             _jointOffsetOverride = 0.0;
@@ -65,7 +65,7 @@ namespace DRADATOR.Model
             _cElev = 0.0;
             myTextStyle = new TextStyle();
             myTextStyle.Font = new Autodesk.AutoCAD.GraphicsInterface.FontDescriptor("Calibri", false, true, 0, 0);
-            myTextStyle.TextSize = BlockInserter.ConvertToDrawingUnits(8d);
+            myTextStyle.TextSize = BlockInserter.ScaleValue(8d);
             widthOR = false;
         }
 
@@ -156,7 +156,7 @@ namespace DRADATOR.Model
                 {
                     return SamplerStatus.NoChange;
                 }
-                _ductRun.StartPoint = _startPt;
+                _ductRun.StartPt = _startPt;
                 if (res.Status == PromptStatus.Cancel)
                 {
                     return SamplerStatus.Cancel;
@@ -187,7 +187,7 @@ namespace DRADATOR.Model
                 // Width is the A to B distance and the run centreline starts at their midpoint,
                 // e.g. A (0,0) and B (0,20) give width 20 and start (0,10).
                 _ductRun.Width = new LineSegment3d(_startPt, _startWidthPt).Length;
-                _ductRun.StartPoint = new LineSegment3d(_startPt, _startWidthPt).MidPoint;
+                _ductRun.StartPt = new LineSegment3d(_startPt, _startWidthPt).MidPoint;
 
                 if (res2.Status == PromptStatus.Cancel)
                 {
@@ -200,7 +200,7 @@ namespace DRADATOR.Model
             }
             else if (_promptCounter == 2)
             {
-                opts.BasePoint = _ductRun.StartPoint;
+                opts.BasePoint = _ductRun.StartPt;
                 opts.UseBasePoint = true;
                 opts.Message = "\nSelect END point of Run OR hold Ctrl and select End Hanger Location:";
                 PromptPointResult res2 = prompts.AcquirePoint(opts);
@@ -210,7 +210,7 @@ namespace DRADATOR.Model
                 _ductRun.CtrlPoint = _acquiredPoint;
 
                 //  Check if the new acquiredPoint differs from the last
-                if (_acquiredPoint == _ductRun.EndPoint)
+                if (_acquiredPoint == _ductRun.EndPt)
                 {
                     return SamplerStatus.NoChange;
                 }
@@ -225,7 +225,7 @@ namespace DRADATOR.Model
             }
             else if (_promptCounter == 3)
             {
-                opts.BasePoint = _ductRun.StartPoint;
+                opts.BasePoint = _ductRun.StartPt;
                 opts.UseBasePoint = true;
                 opts.Keywords.Add("Undo");
                 opts.Keywords.Add("Done");
@@ -261,7 +261,7 @@ namespace DRADATOR.Model
                 _ductRun.CtrlPoint = _acquiredPoint;
 
                 //  Check if the new acquiredPoint differs from the last
-                if (_acquiredPoint == _ductRun.EndPoint)
+                if (_acquiredPoint == _ductRun.EndPt)
                 {
                     return SamplerStatus.NoChange;
                 }
@@ -296,7 +296,7 @@ namespace DRADATOR.Model
                 // cursor position only.
                 _hangerPts.Clear();
 
-                double dist = (_ductRun.StartPoint - _ductRun.EndPoint).Length;
+                double dist = (_ductRun.StartPt - _ductRun.EndPt).Length;
                 double hSpacing = 0.0;
                 if (PointSystem == MepSystemType.DUCT.ToString())
                 {
@@ -325,7 +325,7 @@ namespace DRADATOR.Model
                     DuctHanger.Elevation = cElev;
                 }
 
-                Vector3d v = (_ductRun.EndPoint - _ductRun.StartPoint).GetNormal();
+                Vector3d v = (_ductRun.EndPt - _ductRun.StartPt).GetNormal();
                 // Holding Ctrl forces a point at the run end even when the run is shorter than one
                 // spacing.
                 if (dist > hSpacing || System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Control)
@@ -341,7 +341,7 @@ namespace DRADATOR.Model
                         // first, at offset, offset+30, +60, +90; with a nonzero offset the last
                         // can pass the run end.
                         int hCount = (int)(dist / hSpacing);
-                        Point3d startPt = _ductRun.StartPoint + v * (offset);
+                        Point3d startPt = _ductRun.StartPt + v * (offset);
                         int r = _hangerPts.Add(startPt);
 
                         for (int x = 0; x < hCount; x++)
@@ -353,7 +353,7 @@ namespace DRADATOR.Model
                     }
                     if (System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Control)
                     {
-                        int s = _hangerPts.Add(_ductRun.EndPoint);
+                        int s = _hangerPts.Add(_ductRun.EndPt);
                     }
                     if (PointSystem == MepSystemType.ELEC.ToString())
                     {
@@ -364,7 +364,7 @@ namespace DRADATOR.Model
                         updateHangerPoints(draw);
                     }
                 }
-                bool k = draw.Geometry.Line(_ductRun.StartPoint, _ductRun.EndPoint);
+                bool k = draw.Geometry.Line(_ductRun.StartPt, _ductRun.EndPt);
                 return true;
             }
             else if (_promptCounter == 3)
@@ -395,7 +395,7 @@ namespace DRADATOR.Model
                 {
                     int f = _hangerPts.Add(Point3d.Origin);
                 }
-                _hangerPts[_hangerPts.Count - 1] = _ductRun.EndPoint;
+                _hangerPts[_hangerPts.Count - 1] = _ductRun.EndPt;
                 if (PointSystem == MepSystemType.ELEC.ToString())
                 {
                     updateHangerPoints(draw, PointSystem);
@@ -415,16 +415,16 @@ namespace DRADATOR.Model
                 {
                     // With only the live point, the measured segment runs from the run start to
                     // the cursor.
-                    curSeg = new LineSegment3d(_ductRun.StartPoint, _hangerPts[0]);
+                    curSeg = new LineSegment3d(_ductRun.StartPt, _hangerPts[0]);
                 }
                 Point3d acquiredPoint = curSeg.EndPoint;
                 // Label is lifted 36 units in Z above the segment end so it sits clear of the
                 // point markers.
-                Point3d myTextPos = new Point3d(acquiredPoint.X, acquiredPoint.Y, acquiredPoint.Z + BlockInserter.ConvertToDrawingUnits(36d));
+                Point3d myTextPos = new Point3d(acquiredPoint.X, acquiredPoint.Y, acquiredPoint.Z + BlockInserter.ScaleValue(36d));
 
                 bool m_TextIsVisible = draw.Geometry.Text(myTextPos, new Vector3d(0, 0, 1), curSeg.Direction,
                     Converter.DistanceToString(curSeg.Length, measurement == 4 ? DistanceUnitFormat.Decimal : DistanceUnitFormat.Architectural, measurement == 4 ? 0 : 3), true, myTextStyle);
-                bool k = draw.Geometry.Line(_ductRun.StartPoint, _ductRun.EndPoint);
+                bool k = draw.Geometry.Line(_ductRun.StartPt, _ductRun.EndPt);
                 return true;
             }
             return true;
@@ -435,14 +435,14 @@ namespace DRADATOR.Model
             // pStrWidNorm points from the centreline start toward B and pStrtNorm toward A, so
             // each hanger gets one mark on each side at half width plus offsets.
             double startWidthDist = (_startWidthPt.X);
-            Vector3d pStrWidNorm = new Vector3d((startWidthDist - _ductRun.StartPoint.X), (_startWidthPt.Y - _ductRun.StartPoint.Y), (_startWidthPt.Z - _ductRun.StartPoint.Z)).GetNormal();
+            Vector3d pStrWidNorm = new Vector3d((startWidthDist - _ductRun.StartPt.X), (_startWidthPt.Y - _ductRun.StartPt.Y), (_startWidthPt.Z - _ductRun.StartPt.Z)).GetNormal();
 
-            Vector3d pStrtNorm = new Vector3d((_startPt.X - _ductRun.StartPoint.X), (_startPt.Y - _ductRun.StartPoint.Y), (_startPt.Z - _ductRun.StartPoint.Z)).GetNormal();
+            Vector3d pStrtNorm = new Vector3d((_startPt.X - _ductRun.StartPt.X), (_startPt.Y - _ductRun.StartPt.Y), (_startPt.Z - _ductRun.StartPt.Z)).GetNormal();
 
             Point3dCollection _hangerZAxisPts = new Point3dCollection();
             // Half width plus insulation and trapeze offsets; e.g. width 20, insulation 1, trapeze
             // 2 puts each side mark 13 from the centre point.
-            double hWidth = new LineSegment3d(_ductRun.StartPoint, _startPt).Length + _insulOffset + _trapezeOffset;
+            double hWidth = new LineSegment3d(_ductRun.StartPt, _startPt).Length + _insulOffset + _trapezeOffset;
 
             foreach (Point3d p in _hangerPts)
             {
@@ -469,7 +469,7 @@ namespace DRADATOR.Model
 
             foreach (Point3d l in _hangerZAxisPts)
             {
-                bool j = draw.Geometry.Circle(l, BlockInserter.ConvertToDrawingUnits(2d), v);
+                bool j = draw.Geometry.Circle(l, BlockInserter.ScaleValue(2d), v);
             }
         }
 
@@ -480,13 +480,13 @@ namespace DRADATOR.Model
         private void updateHangerPoints(WorldDraw draw, string pType)
         {
             double startWidthDist = (_startWidthPt.X);
-            Vector3d pStrWidNorm = new Vector3d((startWidthDist - _ductRun.StartPoint.X), (_startWidthPt.Y - _ductRun.StartPoint.Y), (_startWidthPt.Z - _ductRun.StartPoint.Z)).GetNormal();
+            Vector3d pStrWidNorm = new Vector3d((startWidthDist - _ductRun.StartPt.X), (_startWidthPt.Y - _ductRun.StartPt.Y), (_startWidthPt.Z - _ductRun.StartPt.Z)).GetNormal();
 
-            Vector3d pStrtNorm = new Vector3d((_startPt.X - _ductRun.StartPoint.X), (_startPt.Y - _ductRun.StartPoint.Y), (_startPt.Z - _ductRun.StartPoint.Z)).GetNormal();
+            Vector3d pStrtNorm = new Vector3d((_startPt.X - _ductRun.StartPt.X), (_startPt.Y - _ductRun.StartPt.Y), (_startPt.Z - _ductRun.StartPt.Z)).GetNormal();
 
             Point3dCollection _hangerZAxisPts = new Point3dCollection();
             Point3dCollection _hangerStrutPts = new Point3dCollection();
-            double hWidth = new LineSegment3d(_ductRun.StartPoint, _startPt).Length + _trapezeOffset;
+            double hWidth = new LineSegment3d(_ductRun.StartPt, _startPt).Length + _trapezeOffset;
 
             foreach (Point3d p in _hangerPts)
             {
@@ -506,7 +506,7 @@ namespace DRADATOR.Model
                     {
                         Point3d offsetAdd;
 
-                        Vector3d offsetVect = _ductRun.Direction.GetPerpendicularVector();
+                        Vector3d offsetVect = _ductRun.StartDir.GetPerpendicularVector();
                         // Mark sits half the run height plus the insulation magnitude from the
                         // centreline, e.g. height 10, insulation 2 gives 7.
                         double off = _ductRun.Height / 2 + Math.Abs(_insulOffset);
@@ -540,7 +540,7 @@ namespace DRADATOR.Model
 
             foreach (Point3d l in _hangerZAxisPts)
             {
-                draw.Geometry.Circle(l, BlockInserter.ConvertToDrawingUnits(2d), v);
+                draw.Geometry.Circle(l, BlockInserter.ScaleValue(2d), v);
             }
             // Strut points are added in pairs, so stepping by two always reads a matched pair for
             // one bar.

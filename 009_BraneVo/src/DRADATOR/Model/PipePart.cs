@@ -13,7 +13,7 @@ namespace DRADATOR.Model
     /// A pipe or duct read from one drawing entity; GetSize fills its diameter, size text and end
     /// points according to which add-on made the entity.
     /// </summary>
-    public class PipePart : DrawingEntity
+    public partial class PipePart : DrawingEntity
     {
         public string EndSize_;
 
@@ -112,7 +112,7 @@ namespace DRADATOR.Model
                         string partName = "";
                         try
                         {
-                            acetMethods.Utils_acetUtilsPrint();
+                            DialogResetter.Reset();
                             // The object info is read by position: index 2 is the part name and
                             // index 3 the end-size text. A failing query is swallowed and the code
                             // falls through with an empty part name.

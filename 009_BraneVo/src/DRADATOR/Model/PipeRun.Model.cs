@@ -136,9 +136,9 @@ namespace DRADATOR.Model
 
             // A unit code of 1 keeps the gap as stored. Any other code treats PartGap as inches
             // and rescales it. For example, a gap of 2 with a millimetre drawing becomes 50.8.
-            if (Program.GetUnits(this) != 1) 
+            if (Controller.ModDim.GetUnits(this) != 1) 
             {
-                partGap *= UnitsConverter.GetConversionFactor(UnitsValue.Inches, (UnitsValue)Program.GetUnits(this));
+                partGap *= UnitsConverter.GetConversionFactor(UnitsValue.Inches, (UnitsValue)Controller.ModDim.GetUnits(this));
             }
             
             foreach (PipePart pipe in PipeSections_)
@@ -190,10 +190,10 @@ namespace DRADATOR.Model
         {
             double partGap = partGap_;
 
-            if (Program.GetUnits(this) != 1)
+            if (Controller.ModDim.GetUnits(this) != 1)
             {
                 partGap *= UnitsConverter.GetConversionFactor(
-                    UnitsValue.Inches, (UnitsValue)Program.GetUnits(this));
+                    UnitsValue.Inches, (UnitsValue)Controller.ModDim.GetUnits(this));
             }
 
             if (PipeSections_.Count == 0)
@@ -418,9 +418,9 @@ namespace DRADATOR.Model
 
                 double partGap = partGap_;
 
-                if (Program.GetUnits(this) != 1)
+                if (Controller.ModDim.GetUnits(this) != 1)
                 {
-                    partGap *= UnitsConverter.GetConversionFactor(UnitsValue.Inches, (UnitsValue)Program.GetUnits(this));
+                    partGap *= UnitsConverter.GetConversionFactor(UnitsValue.Inches, (UnitsValue)Controller.ModDim.GetUnits(this));
                 }
 
                 int num;
