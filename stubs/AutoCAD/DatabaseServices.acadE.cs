@@ -34,3 +34,30 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 }
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    /// <summary>Stand-in for DwgFiler: receives the values an object writes when it is filed out.</summary>
+    public abstract partial class DwgFiler
+    {
+        public abstract void WriteString(string value);
+        public abstract void WriteDouble(double value);
+        public abstract void WriteInt32(int value);
+        public abstract void WritePoint3d(Point3d value);
+    }
+
+    public partial class DBObject
+    {
+        /// <summary>Files the object's fields out to the filer.</summary>
+        public void DwgOut(DwgFiler filer) => DwgOutFields(filer);
+        public virtual void DwgOutFields(DwgFiler filer) { }
+    }
+}
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    public partial class LayerTableRecord
+    {
+        public string Description { get; set; } = "";
+    }
+}

@@ -36,6 +36,12 @@ namespace MepObjects
         /// <summary>The text and real values the object writes when it is filed out, in filing order.</summary>
         public List<string> FiledStrings { get; } = new List<string>();
         public List<double> FiledDoubles { get; } = new List<double>();
+
+        public override void DwgOutFields(DwgFiler filer)
+        {
+            foreach (string s in FiledStrings) filer.WriteString(s);
+            foreach (double d in FiledDoubles) filer.WriteDouble(d);
+        }
     }
 
     public class QPenDDEntityRectDuct : MepPart { }

@@ -17,12 +17,9 @@ using Autodesk.Aec.DatabaseServices;
 using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 using Exception = System.Exception;
 using Autodesk.AutoCAD.Colors;
-using Autodesk.Windows.ToolBars;
-using Autodesk.Aec.Settings;
 using System.Reflection;
-using Holders;
+
 using Utils = JalreTec.Utils;
-using Module1 = HangerTablesLib.Module1;
 
 
 namespace BraneVo
@@ -57,10 +54,10 @@ namespace BraneVo
             
             Scale3d scale = new Scale3d(1);
             
-            lPt.pt_Scale = scale;
+            lPt.Scale = scale;
             lPt.pt_scaleFactor = 3;
     
-            lPt.pt_Layer = Utils.path_getLastFolder(Utils.curDocName());
+            lPt.Layer = Utils.path_getLastFolder(Utils.curDocName());
     
             DocumentLock docLock = Utils.lockDoc(curDoc_);
             SelectionSet ss = Utils.SelectAllBlockRefs(curDoc_);
@@ -148,7 +145,7 @@ namespace BraneVo
             // every marker placed below.
             ObjectId geoId = InsertHelper.createRefGeoLayer_AndLockIfNone(curDoc_, "APL_Civil", Utils.GetCurPtRL(Utils.curDocName()));
 
-            lPt.pt_Layer = "APL_Civil";
+            lPt.Layer = "APL_Civil";
 
             Editor editor = curDoc_.Editor;
 
@@ -171,7 +168,7 @@ namespace BraneVo
             bool selectAgain = true;
             dynamic adoc = Utils.GetAcadDoc();
             Point3d addPt = new Point3d();
-            Scale3d prevScale = lPt.pt_Scale;
+            Scale3d prevScale = lPt.Scale;
             ErrorStatus es = ErrorStatus.OK;
 
             // The loop keeps prompting so the user can convert several batches in one run. It ends
@@ -223,22 +220,22 @@ namespace BraneVo
                                     }
                                     // The label is the integer at index 9 and the extracted
                                     // description is the string at index 4 of the filed data.
-                                    lPt.pt_Label = Utils.getIntAtPosition(ent.entIntegers, 9);
+                                    lPt.PointNumber = Utils.getIntAtPosition(ent.entIntegers, 9);
                                     if (iResult == 2)
-                                        lPt.pt_Label2 = Utils.List_getItem_str(ent.entStrings, 4);
+                                        lPt.PointDesc = Utils.List_getItem_str(ent.entStrings, 4);
                                     else
-                                        lPt.pt_Label2 = PointDesc;
+                                        lPt.PointDesc = PointDesc;
                                     // X is read from the first point's 'y' component and Y from
                                     // its 'x' component, so the filed values are swapped into
                                     // easting and northing order.
-                                    lPt.pt_Point = new Point3d(Utils.getPntValueAtPosition(ent.entPoints, 1, 'y'),
+                                    lPt.Location = new Point3d(Utils.getPntValueAtPosition(ent.entPoints, 1, 'y'),
                                                                         Utils.getPntValueAtPosition(ent.entPoints, 1, 'x'),
                                                                         Utils.getPntValueAtPosition(ent.entPoints, 2, 'z'));
-                                    addPt = lPt.pt_Point;
+                                    addPt = lPt.Location;
 
                                     // Every point in this branch shows its coordinates in a dialog
                                     // that has to be acknowledged before placement.
-                                    Utils.promptforChoice(lPt.pt_Point.ToString(), "", new List<string> { "Ok" });
+                                    Utils.promptforChoice(lPt.Location.ToString(), "", new List<string> { "Ok" });
 
                                     // A point is skipped when its position matches an existing
                                     // marker, or one placed earlier in this run, so running the
@@ -253,14 +250,14 @@ namespace BraneVo
                                         {
                                             es = LocationPointJigger.CreateBuildingControlPoint(blockPath,
                                         "BuildingControlPoint", ref addPt, ref prevScale,
-                                        lPt.pt_Label2, lPt.pt_Layer, lPt.pt_Point.X.ToString(), lPt.pt_Point.Y.ToString(),
-                                        lPt.pt_Point.Z.ToString(), Convert.ToString(lPt.pt_scaleFactor), angle, lPt.pt_Label);
+                                        lPt.PointDesc, lPt.Layer, lPt.Location.X.ToString(), lPt.Location.Y.ToString(),
+                                        lPt.Location.Z.ToString(), Convert.ToString(lPt.pt_scaleFactor), angle, lPt.PointNumber);
                                         }
                                         else
                                         {
                                             es = LocationPointJigger.CreateLoacationPoit(blockPath,
                                        "LocationPoint", ref addPt, ref prevScale,
-                                       lPt.pt_Label2, lPt.pt_Layer, PointType, lPt.pt_scaleFactor, angle, "", lPt.pt_Label, ptId.OldIdPtr.ToString());
+                                       lPt.PointDesc, lPt.Layer, PointType, lPt.pt_scaleFactor, angle, "", lPt.PointNumber, ptId.OldIdPtr.ToString());
                                         }
                                         // The first failed placement ends the whole command. The
                                         // lock is released and the UCS restored, but the current
@@ -327,7 +324,7 @@ namespace BraneVo
                                         // The boxed value is unboxed directly to UInt32, so a
                                         // PointNumber of any other runtime type throws and the
                                         // point is skipped by the empty catch below.
-                                        lPt.pt_Label = (UInt32) objPointNumber_PropertyValue;
+                                        lPt.PointNumber = (UInt32) objPointNumber_PropertyValue;
 
                                         if (iResult == 2)
                                         {
@@ -340,17 +337,17 @@ namespace BraneVo
                                             var objRawDescription_PropertyValue = objRawDescription.GetValue(dbOb);
                                             if (objRawDescription_PropertyValue == null)
                                                 continue;
-                                            lPt.pt_Label2 = (string)objRawDescription_PropertyValue;
+                                            lPt.PointDesc = (string)objRawDescription_PropertyValue;
                                         }
                                         else
-                                            lPt.pt_Label2 = PointDesc;
+                                            lPt.PointDesc = PointDesc;
 
                                         // Easting becomes X and northing becomes Y, so a point at
                                         // N 5000, E 2000, elevation 10 is placed at (2000, 5000,
                                         // 10).
-                                        lPt.pt_Point = new Point3d(pointEaseting, pointNorthing, pointEleveation);
+                                        lPt.Location = new Point3d(pointEaseting, pointNorthing, pointEleveation);
 
-                                        addPt = lPt.pt_Point;
+                                        addPt = lPt.Location;
 
                                         if (!Utils.list_contains(excludePts, addPt))
                                         {
@@ -358,14 +355,14 @@ namespace BraneVo
                                             {
                                                 es = LocationPointJigger.CreateBuildingControlPoint(blockPath,
                                             "BuildingControlPoint", ref addPt, ref prevScale,
-                                            lPt.pt_Label2, lPt.pt_Layer, lPt.pt_Point.X.ToString(), lPt.pt_Point.Y.ToString(),
-                                            lPt.pt_Point.Z.ToString(), Convert.ToString(lPt.pt_scaleFactor), angle, lPt.pt_Label);
+                                            lPt.PointDesc, lPt.Layer, lPt.Location.X.ToString(), lPt.Location.Y.ToString(),
+                                            lPt.Location.Z.ToString(), Convert.ToString(lPt.pt_scaleFactor), angle, lPt.PointNumber);
                                             }
                                             else
                                             {
                                                 es = LocationPointJigger.CreateLoacationPoit(blockPath,
                                            "LocationPoint", ref addPt, ref prevScale,
-                                           lPt.pt_Label2, lPt.pt_Layer, PointType, lPt.pt_scaleFactor, angle, "", lPt.pt_Label, ptId.OldIdPtr.ToString());
+                                           lPt.PointDesc, lPt.Layer, PointType, lPt.pt_scaleFactor, angle, "", lPt.PointNumber, ptId.OldIdPtr.ToString());
                                             }
                                             
                                             

@@ -18,7 +18,7 @@ namespace Program.Tests.Acad
 
             Assert.Contains("Initialize BraneVo.GTPSCommands: done", output);
             string registered = output.Split('\n').Single(l => l.StartsWith("Registered "));
-            foreach (string name in new[] { "GTPS_AltSettingsFrm", "GTPS_SetValrelioHangerBlockHeights", "GTPS_AlignAnnotations", "GTPS_GetPts", "GTPS_AddPt", "GTPS_AddBlkInsert", "GTPS_PointPts", "GTPS_CenterOfPts", "GTPS_ImportCtrlPts", "GTPS_ImportPts", "GTPS_ComparePts", "GTPS_FindBlock" })
+            foreach (string name in new[] { "GTPS_AltSettingsFrm", "GTPS_SetValrelioHangerBlockHeights", "GTPS_AlignAnnotations", "GTPS_GetPts", "GTPS_AddPt", "GTPS_AddBlkInsert", "GTPS_PointPts", "GTPS_CenterOfPts", "GTPS_ImportCtrlPts", "GTPS_ImportPts", "GTPS_ComparePts", "GTPS_FindBlock", "GTPS_AddCivilPts" })
                 Assert.Contains(" " + name + ",", registered + ",");
             // The first system-variable change runs the licence branch (refused), then WSCURRENT reaches scalechange.
             Assert.Contains("licence (PreLicensed): License could not be found.", output);
@@ -29,6 +29,7 @@ namespace Program.Tests.Acad
             // GTPS_PointPts and GTPS_CurvePts.
             Assert.Equal(2, output.Split(new[] { "licence (PointPts): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Contains("licence (FindBlock): License could not be found.", output);
+            Assert.Contains("licence (CivilPts): License could not be found.", output);
             // GTPS_CenterOfPts, GTPS_ImportCtrlPts, GTPS_AddSelectionPts and GTPS_NestedCurvePts.
             Assert.Equal(4, output.Split(new[] { "licence (Authorized): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Equal(2, output.Split(new[] { "licence (Enterprise): License could not be found." }, System.StringSplitOptions.None).Length - 1);
