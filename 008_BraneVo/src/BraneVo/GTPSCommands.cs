@@ -18,7 +18,6 @@ using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 using Exception = System.Exception;
 using Autodesk.AutoCAD.Colors;
 using System.Reflection;
-
 using Utils = JalreTec.Utils;
 
 
