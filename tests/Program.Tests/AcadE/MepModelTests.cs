@@ -180,7 +180,7 @@ namespace Program.Tests.AcadE
             });
         }
 
-        /// <summary>A run of an L of two ducts starts and ends at its free ends and is stacked in chain order; a
+        /// <summary>A run of an L of two ducts (or of two in line) starts and ends at its free ends and is stacked in chain order; a
         /// part meeting its end on the run's line connects (a liner marks the run lined), one across it does not.</summary>
         [Fact]
         public void DuctRunsChainTheirParts()
@@ -199,6 +199,12 @@ namespace Program.Tests.AcadE
                 Assert.False(run.IsConnected(Duct(doc, 10, 10, 20, 10)));
                 Assert.True(run.IsConnected(Duct(doc, 10, 10, 10, 20, "Duct Liner")));
                 Assert.True(run.LinerPresent);
+
+                // Two parts in line: their shared joint cancels out.
+                var straight = new DuctRun();
+                straight.DuctSections_.AddRange(new[] { Duct(doc, 10, 0, 20, 0), Duct(doc, 0, 0, 10, 0) });
+                straight.SetStartEndPts();
+                Assert.Equal((new Point3d(0, 0, 0), new Point3d(20, 0, 0)), (straight.StartPt, straight.EndPt));
             });
         }
 

@@ -2,7 +2,12 @@ namespace DRADATOR.Model
 {
 	public partial class DuctPart
 	{
-		/// <summary>Turns the part round: its start and end swap.</summary>
-		public static void SwitchThetaAndRho(DuctPart part) => part.ReverseEndPoints();
+		/// <summary>Swaps the part's angle (theta) and radius (rho) values; its ends stay.</summary>
+		public static void SwitchThetaAndRho(DuctPart part)
+		{
+			double theta = part.Angle;
+			part.Angle = part.Radius;
+			part.Radius = theta;
+		}
 	}
 }
