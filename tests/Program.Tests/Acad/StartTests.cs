@@ -14,6 +14,8 @@ namespace Program.Tests.Acad
         public void HostLoadsRunsScriptAndTerminates()
         {
             Welcome.SettingsFile = Path.Combine(Path.GetTempPath(), "acad-start-" + System.Guid.NewGuid().ToString("N"), "settings.ini");
+            // A new session: other host runs in this test process may have had the session's first system-variable change.
+            typeof(acad::BraneVo.GTPSCommands).GetField("firstrun", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
             string output = AcadRun.Host(File.ReadAllLines(Path.Combine(RepoRoot(), "examples", "acad", "start.scr")));
 
             Assert.Contains("Initialize BraneVo.GTPSCommands: done", output);
