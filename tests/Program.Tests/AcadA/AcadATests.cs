@@ -12,23 +12,13 @@ namespace Program.Tests.AcadA
 {
     public class AcadATests
     {
-        private static ObjectId Add(Document doc, Entity e)
-        {
-            using (Transaction t = doc.TransactionManager.StartTransaction())
-            {
-                ((BlockTableRecord)t.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(e);
-                t.Commit();
-                return e.ObjectId;
-            }
-        }
-
         /// <summary>GTPS_AddSelectionPts behind its check: the snap points it marks on the selected objects.</summary>
         [Fact]
         public void SelectionPointsAreTheChosenSnapPoints()
         {
             Document doc = AcadRun.NewDocument();
-            ObjectId line = Add(doc, new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 4)));
-            ObjectId circle = Add(doc, new Circle(new Point3d(5, 5, 1), Vector3d.ZAxis, 2));
+            ObjectId line = AcadRun.Add(doc, new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 4)));
+            ObjectId circle = AcadRun.Add(doc, new Circle(new Point3d(5, 5, 1), Vector3d.ZAxis, 2));
             Assert.Equal(new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 4) }, BlockInserter.GrabPoints(doc, "End", line));
             Assert.Equal(new[] { new Point3d(5, 0, 2) }, BlockInserter.GrabPoints(doc, "Mid", line));
             Assert.Equal(3, BlockInserter.GrabPoints(doc, "Grips", line).Count);

@@ -16,16 +16,6 @@ namespace Program.Tests.AcadC
 {
     public class MappingDimensionTests
     {
-        private static ObjectId Add(Document doc, Entity e)
-        {
-            using (Transaction t = doc.TransactionManager.StartTransaction())
-            {
-                ((BlockTableRecord)t.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(e);
-                t.Commit();
-                return e.ObjectId;
-            }
-        }
-
         /// <summary>GTPSCommands.16's licensed commands stop at their check; GTPS_About has none and opens its dialog.</summary>
         [Fact]
         public void LicensedCommandsStopAtTheirCheck()
@@ -43,9 +33,9 @@ namespace Program.Tests.AcadC
         {
             Document doc = AcadRun.NewDocument();
             BlockInserter.EnsureLayer(doc, "LP");
-            Add(doc, new BlockReference(new Point3d(10, 20, 3), doc.Database.CurrentSpaceId) { Layer = "LP" });
-            Add(doc, new DBPoint(new Point3d(1.5, 2, 0)));
-            Add(doc, new Line(Point3d.Origin, new Point3d(5, 5, 0)));
+            AcadRun.Add(doc, new BlockReference(new Point3d(10, 20, 3), doc.Database.CurrentSpaceId) { Layer = "LP" });
+            AcadRun.Add(doc, new DBPoint(new Point3d(1.5, 2, 0)));
+            AcadRun.Add(doc, new Line(Point3d.Origin, new Point3d(5, 5, 0)));
             string file = Path.Combine(Path.GetTempPath(), "acadC-" + System.Guid.NewGuid().ToString("N") + ".dxf");
             Assert.Equal(2, DxfExportOptions.Write(doc, file));
             string dxf = File.ReadAllText(file);
@@ -97,7 +87,7 @@ namespace Program.Tests.AcadC
                 var b = new RotatedDimension(0, Point3d.Origin, new Point3d(3, 4, 0), new Point3d(0, 1, 0), "EQ", ObjectId.Null);
                 Assert.Equal(5, a.Measurement, 9);
                 Assert.Equal(3, b.Measurement, 9);
-                var ids = new ObjectIdCollection(new[] { Add(doc, a), Add(doc, b) });
+                var ids = new ObjectIdCollection(new[] { AcadRun.Add(doc, a), AcadRun.Add(doc, b) });
                 var table = new DataTable("DimsList");
                 table.Columns.Add("Value", typeof(string));
                 table.Columns.Add("OverRide", typeof(string));

@@ -24,16 +24,6 @@ namespace Program.Tests.AcadE
             public void Draw() => WorldDraw(new acad::Autodesk.AutoCAD.GraphicsInterface.WorldDraw());
         }
 
-        private static ObjectId Add(Document doc, Entity e)
-        {
-            using (Transaction t = doc.TransactionManager.StartTransaction())
-            {
-                ((BlockTableRecord)t.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(e);
-                t.Commit();
-                return e.ObjectId;
-            }
-        }
-
         private static T Part<T>(double x1, double y1, double x2, double y2) where T : MepPart, new() =>
             new T { StartPoint = new Point3d(x1, y1, 0), EndPoint = new Point3d(x2, y2, 0) };
 
@@ -57,17 +47,17 @@ namespace Program.Tests.AcadE
                 fitting.Straight = false;
 
                 var d = new DuctPart(doc);
-                Assert.True(d.GetDuctPartFromEnt(Add(doc, rect), 6, 10));
+                Assert.True(d.GetDuctPartFromEnt(AcadRun.Add(doc, rect), 6, 10));
                 Assert.Equal((new Point3d(120, 0, 0), 12.0, 8.0, false), (d.EndPoint, d.StartWidth, d.EndHeight, d.RoundDuct));
                 d = new DuctPart(doc);
-                Assert.True(d.GetDuctPartFromEnt(Add(doc, round), 6, 10));
+                Assert.True(d.GetDuctPartFromEnt(AcadRun.Add(doc, round), 6, 10));
                 Assert.Equal((10.0, 10.0, true), (d.StartWidth, d.StartHeight, d.RoundDuct));
                 d = new DuctPart(doc);
-                Assert.True(d.GetDuctPartFromEnt(Add(doc, unsized), 6, 10));
+                Assert.True(d.GetDuctPartFromEnt(AcadRun.Add(doc, unsized), 6, 10));
                 Assert.Equal(6.0, d.StartWidth);
-                Assert.False(new DuctPart(doc).GetDuctPartFromEnt(Add(doc, fitting), 6, 10));
-                Assert.False(new DuctPart(doc).GetDuctPartFromEnt(Add(doc, unsized), 6, 40));
-                Assert.False(new DuctPart(doc).GetDuctPartFromEnt(Add(doc, new Line(Point3d.Origin, new Point3d(50, 0, 0))), 6, 10));
+                Assert.False(new DuctPart(doc).GetDuctPartFromEnt(AcadRun.Add(doc, fitting), 6, 10));
+                Assert.False(new DuctPart(doc).GetDuctPartFromEnt(AcadRun.Add(doc, unsized), 6, 40));
+                Assert.False(new DuctPart(doc).GetDuctPartFromEnt(AcadRun.Add(doc, new Line(Point3d.Origin, new Point3d(50, 0, 0))), 6, 10));
             });
         }
 
@@ -82,7 +72,7 @@ namespace Program.Tests.AcadE
                 var infos = new Dictionary<long, string[]>();
                 ObjectId Item(string desc, string size)
                 {
-                    ObjectId id = Add(doc, Part<Maps_Solid>(0, 0, 0, 100));
+                    ObjectId id = AcadRun.Add(doc, Part<Maps_Solid>(0, 0, 0, 100));
                     infos[id.Handle.Value] = new[] { "7", "2", desc, size, "", "SA", "", "120" };
                     return id;
                 }
@@ -144,16 +134,16 @@ namespace Program.Tests.AcadE
                 Assert.False(new DuctPart(doc).GetHangerPartFromEnt(other));
 
                 d = new DuctPart(doc);
-                Assert.True(d.GetHangerPartFromEnt(Add(doc, new DBPoint(new Point3d(4, 5, 6)))));
+                Assert.True(d.GetHangerPartFromEnt(AcadRun.Add(doc, new DBPoint(new Point3d(4, 5, 6)))));
                 Assert.Equal(("Location Point", new Point3d(4, 5, 6), new Point3d(4, 5, 6)), (d.Desc_, d.StartPoint, d.EndPoint));
                 var child = new DBPoint(Point3d.Origin) { XData = new ResultBuffer(new TypedValue(1001, "CADPIPE_PIPE_FIT_CHILD"), new TypedValue(1000, "x")) };
-                Assert.False(new DuctPart(doc).GetHangerPartFromEnt(Add(doc, child)));
+                Assert.False(new DuctPart(doc).GetHangerPartFromEnt(AcadRun.Add(doc, child)));
 
                 var rod = new QPen_PD_Entity();
                 rod.FiledStrings.AddRange(new[] { "Pipe", "", "", "", "ROD_HANGER", "" });
                 rod.FiledDoubles.AddRange(new[] { 0, 0.375 });
                 d = new DuctPart(doc);
-                Assert.True(d.GetHangerPartFromEnt(Add(doc, rod)));
+                Assert.True(d.GetHangerPartFromEnt(AcadRun.Add(doc, rod)));
                 Assert.Equal("ROD_HANGER 0.375in", d.Desc_);
             });
         }
@@ -168,12 +158,12 @@ namespace Program.Tests.AcadE
                 Document doc = AcadRun.NewDocument();
                 var p = new PipePart(doc);
                 var pipe = new Aecb_Pipe { StartPoint = Point3d.Origin, EndPoint = new Point3d(50, 0, 0), OutsideDiameter = 4.5 };
-                Add(doc, pipe);
+                AcadRun.Add(doc, pipe);
                 Assert.True(p.GetSize(pipe, doc));
                 Assert.Equal((4.5, "4.5", new Point3d(50, 0, 0)), (p.OuterDiameter, p.Description, p.EndPoint));
 
                 var qp = new QPen_PD_Entity { SizeText = "4\"", SystemCode = "HW" };
-                ObjectId id = Add(doc, qp);
+                ObjectId id = AcadRun.Add(doc, qp);
                 p = new PipePart(doc);
                 Assert.True(p.GetSize(qp, doc));
                 Assert.Equal((0.0, "4\"", "HW", "0"), (p.OuterDiameter, p.Description, p.Tooltip, p.Layer));
