@@ -50,8 +50,7 @@ namespace Stubs.Hosts
             echo(string.Format("model {0}: {1} models, {2} items, units {3}", Path.GetFileName(args[1]), doc.Models.Count, doc.Models.RootItemDescendants.Count(), doc.Units));
 
             Queue<string> script = new Queue<string>(args.Length > 2 ? File.ReadAllLines(args[2]).Where(l => l.Trim().Length > 0) : new string[0]);
-            System.Windows.Forms.Timer printer = PrintEachNewDialog(script, echo);
-            DialogDriver.Attach(script, echo);
+            DialogDriver.Attach(script, PrintEachNewDialog(echo));
             try
             {
                 Assembly addIn = Assembly.LoadFrom(args[0]);
@@ -79,7 +78,6 @@ namespace Stubs.Hosts
             }
             finally
             {
-                printer.Dispose();
                 DialogDriver.Detach();
             }
             foreach (string line in script) echo("unused script line: " + line);
@@ -87,21 +85,16 @@ namespace Stubs.Hosts
             return 0;
         }
 
-        /// <summary>Prints each new modal form as it comes on top.</summary>
-        private static System.Windows.Forms.Timer PrintEachNewDialog(Queue<string> script, Action<string> echo)
+        /// <summary>The driver's log: a modal form it is about to touch is printed first, the first time it comes on top.</summary>
+        private static Action<string> PrintEachNewDialog(Action<string> echo)
         {
-            System.Windows.Forms.Form top = null;
             HashSet<System.Windows.Forms.Form> seen = new HashSet<System.Windows.Forms.Form>();
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 20 };
-            timer.Tick += (s, e) =>
+            return line =>
             {
                 System.Windows.Forms.Form now = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().LastOrDefault(f => f.Visible && f.Modal);
-                if (now == top) return;
-                top = now;
                 if (now != null && seen.Add(now)) PrintDialog(now, echo);
+                echo(line);
             };
-            timer.Start();
-            return timer;
         }
 
         /// <summary>Prints a dialog as it opens: the items of its lists and the text of its filled text boxes.</summary>
