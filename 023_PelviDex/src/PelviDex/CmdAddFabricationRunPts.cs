@@ -1023,7 +1023,7 @@ namespace PelviDex
 
                                         FamilySymbol dependentSymbol = RevitConstants.GetElement(dependentElement.GetTypeId(), GTPdoc) as FamilySymbol;
 
-                                        if (dependentSymbol.Family.Name.Contains("GTP"))
+                                        if (dependentSymbol.Family.Name.Contains("VALRELIO"))
                                         {
                                             XYZ GTPlocation1 = RevitConstants.GetRevitElementLocation(dependentElement.Location);
 
@@ -1097,7 +1097,7 @@ namespace PelviDex
                                             }
 
                                             // Only the first subcomponent whose family name
-                                            // contains "GTP" is moved and numbered. Any others
+                                            // contains "VALRELIO" is moved and numbered. Any others
                                             // stay where the family put them.
                                             break;
                                         }

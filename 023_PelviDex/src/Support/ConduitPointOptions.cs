@@ -48,14 +48,14 @@ namespace Support
 
         private Document DocumentForTypes => m_doc;
 
-        /// <summary>The document's point types (layout and control point families), then "Nested Family".</summary>
+        /// <summary>The point family's types (layout and control points), then "Nested Family".</summary>
         private void FillPointTypes()
         {
             string chosen = cbFamily.Text;
             cbFamily.Items.Clear();
             if (DocumentForTypes != null)
                 cbFamily.Items.AddRange(new FilteredElementCollector(DocumentForTypes).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-                    .Where(t => t.Family.Name == "GTP" || t.Family.Name == "VALRELIO").Select(t => (object)t.Name).ToArray());
+                    .Where(t => t.Family.Name == "VALRELIO").Select(t => (object)t.Name).ToArray());
             cbFamily.Items.Add("Nested Family");
             cbFamily.Text = chosen;
         }

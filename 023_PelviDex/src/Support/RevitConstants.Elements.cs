@@ -115,11 +115,8 @@ namespace Support
         private static Family FamilyNamed(Document doc, string name) =>
             new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>().FirstOrDefault(f => f.Name == name);
 
-        /// <summary>The layout points' family.</summary>
-        public static Family GetRevitFamily(Document doc) => FamilyNamed(doc, "GTP");
-
-        /// <summary>The control points' family.</summary>
-        public static Family GetFamilyByName(Document doc) => FamilyNamed(doc, "VALRELIO");
+        /// <summary>The point family (its types are the layout and control points).</summary>
+        public static Family GetRevitFamily(Document doc) => FamilyNamed(doc, "VALRELIO");
 
         /// <summary>The instances of the family in that category, in the active view or the whole document.</summary>
         public static List<Element> GetElementsByFamily(Document doc, BuiltInCategory category, ElementId familyId, bool curViewOnly)
@@ -194,10 +191,10 @@ namespace Support
             return set;
         }
 
-        /// <summary>The point family type of that name (layout or control point family); null when not loaded.</summary>
+        /// <summary>The point family's type of that name (layout or control point); null when not loaded.</summary>
         public static FamilySymbol FamilySymbol(Document doc, string name) =>
             new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-                .FirstOrDefault(s => s.Name == name && (s.Family.Name == "GTP" || s.Family.Name == "VALRELIO"));
+                .FirstOrDefault(s => s.Name == name && s.Family.Name == "VALRELIO");
 
         /// <summary>Places an instance of the type at the point (inside the caller's transaction).</summary>
         public static FamilyInstance FamilyInstance(XYZ point, FamilySymbol symbol, Autodesk.Revit.DB.Structure.StructuralType structuralType) =>

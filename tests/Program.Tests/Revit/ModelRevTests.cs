@@ -30,6 +30,7 @@ namespace Program.Tests.Revit
 
             var cp = new LocationPointRev();
             Assert.False(cp.CreateLocationPointFromBlk(El(doc, 1101), doc, true));
+            Assert.Equal(new[] { 1001L, 1002, 1003 }, LocationPointRev.GetBlocks(doc, true, false).Select(e => e.Id.Value));   // the one point family, less its control point
             Assert.Equal(new List<string> { "A", "12", "", "" }, LocationPointRev.ParsePointString("A12"));
             Assert.Equal(new List<string> { "", "12", "" }, LocationPointRev.ParsePointString("12"));
         }

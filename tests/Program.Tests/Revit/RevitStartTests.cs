@@ -81,7 +81,7 @@ namespace Program.Tests.Revit
         public void PointTools_SelectPickedPointsAndZoomToNumber()
         {
             string output = Run("tower.json", File.ReadAllLines(Data("points.txt")));
-            Assert.Contains("pick: Select points: ESC for Cancel. > 1001 1003 1101\nResult: Succeeded\n  changed: selection: 1101\n", output);
+            Assert.Contains("pick: Select points: ESC for Cancel. > 1001 1003 1101\nResult: Succeeded\n  changed: selection: 1001 1003 1101\n", output);
             Assert.Contains("changed: view shows 1002\n  changed: selection: 1002\n", output);
             string none = Run("tower.json", "command PelviDex.CmdZoomPts", "> txtInput=X9", "> click OK", "> click OK");
             Assert.Contains("dialog '': click OK\nResult: Succeeded", none);

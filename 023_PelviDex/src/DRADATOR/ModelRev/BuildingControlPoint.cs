@@ -520,7 +520,7 @@ namespace DRADATOR.ModelRev
         public static List<Element> GetBlocks(Document doc, bool CurViewOnly = true)
         {
             List<Element> list = new List<Element>();
-            Family family = RevitConstants.GetFamilyByName(doc);
+            Family family = RevitConstants.GetRevitFamily(doc);
             if (family != null)
             {
                 List<Element> list2 = RevitConstants.GetElementsByFamily(doc, BuiltInCategory.OST_GenericModel, family.Id, CurViewOnly);

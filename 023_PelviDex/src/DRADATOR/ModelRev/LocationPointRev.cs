@@ -15,7 +15,7 @@ namespace DRADATOR.ModelRev
 {
     public partial class LocationPointRev : IHangerPoint, System.IComparable<LocationPointRev>
     {
-        const string kBlockName_ = "GTP";
+        const string kBlockName_ = "VALRELIO";
 
         internal double pointNumber_;
         internal Autodesk.Revit.DB.XYZ location_;
@@ -595,12 +595,12 @@ namespace DRADATOR.ModelRev
         }
 
         /// <summary>
-        /// Collects generic-model instances of the GTP family. When NoCP is set, instances named
+        /// Collects generic-model instances of the VALRELIO family. When NoCP is set, instances named
         /// "control pt" (any case) are left out. By default only the current view is searched.
         /// </summary>
         public static List<Element> GetBlocks(Document doc, bool NoCP, bool CurViewOnly = true)
         {
-            // Return a list of all block instances that have a family name of "GTP"
+            // Return a list of all block instances that have a family name of "VALRELIO"
             List<Element> elements = new List<Element>();
             Family f = GetRevitFamily(doc);
             if (f is not null)
@@ -916,7 +916,7 @@ namespace DRADATOR.ModelRev
     }
 
     /// <summary>
-    /// Selection accepts only GTP generic-model instances not named "control pt". References are
+    /// Selection accepts only VALRELIO generic-model instances not named "control pt". References are
     /// not restricted.
     /// </summary>
     internal sealed class LocPtFilter : ISelectionFilter
@@ -933,7 +933,7 @@ namespace DRADATOR.ModelRev
             {
                 if (e.Category.Id.Value == (long)BuiltInCategory.OST_GenericModel)
                 {
-                    if (feSymbol != null && feSymbol.Family.Name == "GTP")
+                    if (feSymbol != null && feSymbol.Family.Name == "VALRELIO")
                     {
                         return e.Name.ToLower() != "control pt";
                     }
