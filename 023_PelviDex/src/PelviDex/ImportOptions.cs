@@ -17,8 +17,8 @@ namespace PelviDex
     /// <summary>
     /// The point import dialog: reads a point file (one point a line: "number,x,y,z[,description]"),
     /// lists its points to check, and keeps the options the import commands read. OK puts the checked
-    /// points into UsedList, in the file's units (existingOption: 1 feet, 2 inches, 3 metres, 4 US survey
-    /// feet).
+    /// points into UsedList in feet, converted from the unit shown (existingOption: 1 feet, 2 inches,
+    /// 3 metres, 4 US survey feet); selected4Pts keeps them in that unit, which CmdImportAutomatePts converts.
     /// </summary>
     public class ImportOptions : Form
     {
@@ -49,7 +49,7 @@ namespace PelviDex
         public string sSelect;
         public object fsDoc;
         public List<BuildingControlPoint> UsedList = new List<BuildingControlPoint>();
-        public List<BuildingControlPoint> selected4Pts { get => UsedList; set => UsedList = value; }
+        public List<BuildingControlPoint> selected4Pts = new List<BuildingControlPoint>();
         public List<LocationPointRev> existingClPtsRev = new List<LocationPointRev>();
         public bool bMatch;
         public bool bPairs;
@@ -119,8 +119,10 @@ namespace PelviDex
         /// <summary>The checked points and the options chosen.</summary>
         public void TakeOptions()
         {
-            UsedList = lstPoints.CheckedIndices.Cast<int>().Select(i => filePoints[i]).ToList();
+            selected4Pts = lstPoints.CheckedIndices.Cast<int>().Select(i => filePoints[i]).ToList();
             existingOption = cbUnits.SelectedIndex + 1;
+            UsedList = selected4Pts.Select(p => new BuildingControlPoint { PointPrefix = p.PointPrefix, PointNumber = p.PointNumber, PointDesc = p.PointDesc,
+                Location = Holder181.ConvertUnits(p.Location, existingOption, 1) }).ToList();
             align = (string)cbAlign.SelectedItem;
             rotation = (int)nudRotation.Value;
             double.TryParse(txtRadius.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out searchRadius);

@@ -58,8 +58,8 @@ namespace Program.Tests.RevitB
                 RevitMainApp.TSPoints.Select(p => $"{p.PointNumber} {p.Location} {p.PointDesc}"));
         }
     
-        // CmdImportAutomatePts/CmdImportPts: the point file's checked points in the chosen units,
-        // converted to feet (unit option 1) by the import
+        // CmdImportPts gets the point file's checked points in feet, converted from the unit shown;
+        // CmdImportAutomatePts gets them in that unit (option 3, metres) and converts them itself
         [Fact]
         public void ImportOptions_ReadsCheckedPointsAndUnits()
         {
@@ -77,8 +77,8 @@ namespace Program.Tests.RevitB
             });
             var p = options.UsedList.Single();
             Assert.Equal(("A12", "Pipe Pt", 3), (p.PointString, p.PointDesc, options.existingOption));
-            XYZ feet = Holder181.ConvertUnits(p.Location, options.existingOption, 1);
-            Assert.Equal(new XYZ(1 / 0.3048, 2 / 0.3048, 3 / 0.3048).ToString(), feet.ToString());
+            Assert.Equal(new XYZ(1 / 0.3048, 2 / 0.3048, 3 / 0.3048).ToString(), p.Location.ToString());
+            Assert.Equal("(1, 2, 3)", options.selected4Pts.Single().Location.ToString());
         }
     
         // CmdExportPts: the picked points of the chosen types, in the chosen unit; its settings kept in the document
