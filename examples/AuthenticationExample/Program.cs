@@ -12,8 +12,9 @@ using SharedUtils;
 using Stubs.Web;
 
 // Usage (from the repository root): mono AuthenticationExample.exe
-// 1. Opens Bim360TreeForm on a Bim360Browser pointed at the cloud base URL (a local stand-in) and
-//    lists the accounts it gets; the form closes itself after two seconds.
+// 1. Opens Bim360TreeForm on a Bim360Browser pointed at the cloud base URL (a local stand-in),
+//    expands an account, a project and its first folder, chooses an item, clicks Open and prints
+//    the form's selectedItem.
 // 2. Runs the MAGNET client against the local MAGNET stand-in: create a job, upload a file, read
 //    its status, download it, delete it, read the status again.
 static class Program
@@ -27,32 +28,39 @@ static class Program
         return browser;
     }
 
+    static string Names(TreeNodeCollection nodes) => string.Join(", ", nodes.Cast<TreeNode>().Select(n => n.Text));
+
     [STAThread]
     static int Main(string[] args)
     {
         using (var cloud = new CloudServer("examples/cloud.json", "example-token"))
         using (var form = new Bim360TreeForm(NewBrowser(cloud)))
         {
-            var timer = new Timer { Interval = 2000 };
-            timer.Tick += (s, e) => { timer.Stop(); form.Close(); };
-            form.Shown += (s, e) =>
+            // Runs after the form's own Shown handler has filled the accounts.
+            form.Shown += (s, e) => form.BeginInvoke((Action)(() =>
             {
-                Console.WriteLine($"tree browser open: {form.accountTree.Nodes[0].Text}");
-                Console.WriteLine($"accounts from {cloud.BaseUrl}");
-                form.browser.GetAccounts().Match<object>(
-                    nodes =>
-                    {
-                        form.accountTree.Nodes.Clear();
-                        foreach (var node in nodes)
-                            node.Match<object>(a => { form.accountTree.Nodes.Add(a.Name); Console.WriteLine($"account: {a.Name} ({a.Id})"); return null; }, p => null, i => null);
-                        return null;
-                    },
-                    ex => { Console.WriteLine($"accounts: {ex.Message}"); return null; });
-                timer.Start();
-            };
-            Application.Run(form);
+                Console.WriteLine($"accounts from {cloud.BaseUrl}: {Names(form.accountTree.Nodes)}");
+                TreeNode account = form.accountTree.Nodes[0];
+                account.Expand();
+                Console.WriteLine($"expand {account.Text}: {Names(account.Nodes)}");
+                TreeNode project = account.Nodes[0];
+                project.Expand();
+                Console.WriteLine($"expand {project.Text}: {Names(project.Nodes)}");
+                TreeNode folder = project.Nodes[0];
+                folder.Expand();
+                Console.WriteLine($"expand {folder.Text}: {Names(folder.Nodes)}");
+                form.accountTree.SelectedNode = folder.Nodes.Cast<TreeNode>().Last();
+                Console.WriteLine($"choose {form.accountTree.SelectedNode.Text}, click Open");
+                ((Button)form.Controls["viewContentsBtn"]).PerformClick();
+            }));
+            Console.WriteLine($"tree browser: {form.ShowDialog()}");
+            var chosen = form.selectedItem;
+            Console.WriteLine($"selectedItem: {chosen.Item1.Name} ({chosen.Item1.Id}) / {chosen.Item2.Name} ({chosen.Item2.Id}) / {chosen.Item3.DisplayName} ({chosen.Item3.Urn}, {chosen.Item3.Type})");
         }
 
+        // ShowDialog leaves WinForms' synchronization context on this thread, where the client's
+        // awaits (waited on with .Result) would wait for a message loop that no longer runs.
+        System.Threading.SynchronizationContext.SetSynchronizationContext(null);
         using (var server = new MagnetServer())
         using (var http = new HttpClient())
         {

@@ -102,8 +102,7 @@ namespace Authentication
             this.label2.Location = new System.Drawing.Point(10, 12);
             this.label2.Size = new System.Drawing.Size(200, 20);
             this.button1.Name = "button1";
-            this.button1.Text = "OK";
-            this.button1.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.button1.Text = "Create";
             this.button1.Location = new System.Drawing.Point(224, 8);
             this.button2.Name = "button2";
             this.button2.Text = "Cancel";

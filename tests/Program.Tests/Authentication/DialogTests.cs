@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Windows.Forms;
 using Authentication;
 using DRADATOR.Magnet;
 using JalreTec;
 using Newtonsoft.Json;
 using SharedUtils;
+using Stubs.Web;
 using Xunit;
 using Node = SharedUtils.Union3<JalreTec.Account, System.Tuple<JalreTec.Account, JalreTec.Project>, System.Tuple<JalreTec.Account, JalreTec.Project, JalreTec.Item>>;
 
@@ -36,17 +39,107 @@ namespace Program.Tests.Authentication
             Assert.Equal(new[] { "C project", "M account", "Z folder", "A plan.dwg", "B notes.txt" }, entries.Select(e => e.Key.Text));
         }
 
-        [Fact]
-        public void TreeFormStartsWithLoadingNodeAndDisabledOpenButton()
+        static Bim360Browser Browser(CloudServer cloud, string token)
         {
-            Ui.Run(() =>
+            var browser = new Bim360Browser();
+            browser.Setup(() => token, () => "user");
+            browser.m_host = cloud.BaseUrl.TrimEnd('/'); // set here, not through the process-wide JALRETEC_CLOUD_HOST other tests set
+            return browser;
+        }
+
+        static CloudServer Cloud() => new CloudServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "JalreTecCloud", "cloud.json"), "secret");
+
+        // Shows the form as a dialog on the lasting UI thread; drive runs once it is shown. Message
+        // boxes are closed as they appear and their texts kept in messages.
+        static DialogResult Show(Form form, List<string> messages, Action drive) => Ui.Run(() =>
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
             {
-                using (var form = new Bim360TreeForm(new Bim360Browser()))
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (box == null) return;
+                messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                box.Close();
+            };
+            Exception error = null;
+            form.Shown += (s, e) => form.BeginInvoke((Action)(() => { try { drive(); } catch (Exception ex) { error = ex; form.Close(); } }));
+            timer.Start();
+            var result = form.ShowDialog();
+            timer.Dispose();
+            return error == null ? result : throw error;
+        });
+
+        static string Names(TreeNodeCollection nodes) => string.Join(", ", nodes.Cast<TreeNode>().Select(n => n.Text));
+
+        [Fact]
+        public void TreeFillsFromTheCloudAndOpenReturnsTheChosenItem()
+        {
+            using (var cloud = Cloud())
+            using (var form = new Bim360TreeForm(Browser(cloud, "secret")))
+            {
+                var seen = new List<string>();
+                var open = form.Controls["viewContentsBtn"];
+                var result = Show(form, seen, () =>
                 {
-                    Assert.Equal("Loading...", form.accountTree.Nodes.Cast<TreeNode>().Single().Text);
-                    Assert.False(form.Controls.Find("viewContentsBtn", true).Single().Enabled);
-                }
-            });
+                    TreeNode account = form.accountTree.Nodes[0], project, folder;
+                    seen.Add(Names(form.accountTree.Nodes));
+                    account.Expand();
+                    account.Nodes[0].Expand(); // Depot: its folders are unavailable, the error is shown
+                    seen.Add(Names(account.Nodes[0].Nodes));
+                    (project = account.Nodes[1]).Expand();
+                    (folder = project.Nodes[1]).Expand();
+                    seen.Add(Names(account.Nodes) + " | " + Names(project.Nodes) + " | " + Names(folder.Nodes));
+                    form.accountTree.SelectedNode = project;
+                    seen.Add(open.Enabled + " " + (form.selectedItem == null));
+                    form.accountTree.SelectedNode = folder.Nodes[2];
+                    ((Button)open).PerformClick();
+                });
+                Assert.Equal(5, seen.Count);
+                Assert.Equal(new[] { "North Office, South Office", "Loading...", "Depot, Hospital, School | Plans, Project Files | Hangers, Survey, model.rvt, points.csv", "False True" }, seen.Where((x, i) => i != 1));
+                Assert.Contains("500", seen[1]);
+                Assert.Equal(DialogResult.OK, result);
+                Assert.Equal("North Office/Hospital/model.rvt/urn:dm.lineage:model", $"{form.selectedItem.Item1.Name}/{form.selectedItem.Item2.Name}/{form.selectedItem.Item3.DisplayName}/{form.selectedItem.Item3.Urn}");
+                // Every node but the placeholders is in nodeMap with its level.
+                Assert.Equal(new[] { "North Office 0", "South Office 0", "Depot 1", "Hospital 1", "School 1", "Plans 2", "Project Files 2", "Hangers 2", "Survey 2", "model.rvt 2", "points.csv 2" },
+                    form.nodeMap.Select(e => e.Key.Text + " " + e.Value.Match(a => 0, p => 1, i => 2)));
+            }
+        }
+
+        [Fact]
+        public void TreeShowsARefusedTokenAsAnErrorAndKeepsItsPlaceholder()
+        {
+            using (var cloud = Cloud())
+            using (var form = new Bim360TreeForm(Browser(cloud, "wrong")))
+            {
+                var messages = new List<string>();
+                Show(form, messages, form.Close);
+                Assert.Contains("401", Assert.Single(messages));
+                Assert.Equal("Loading...", Names(form.accountTree.Nodes));
+                Assert.Empty(form.nodeMap);
+            }
+        }
+
+        [Fact]
+        public void ProjectCreateShowsTheDelegatesErrorAndClosesWithOkOnItsFile()
+        {
+            using (var form = new ProjectCreateForm())
+            {
+                var calls = new List<string>();
+                var messages = new List<string>();
+                form.createProjectAsync = (name, listed, file) =>
+                {
+                    calls.Add($"{name} {listed.Match(f => f.Name, () => "-")} {file.Name}");
+                    return calls.Count == 1 ? new Union2<Maybe<FileInfo>, Exception>(new Exception("disk full")) : new Maybe<FileInfo>(file);
+                };
+                var result = Show(form, messages, () =>
+                {
+                    foreach (var line in new[] { "textBox1=Job 1", "textBox2=job1.hpl", "click Create", "dataGridView1[0,0]=plan.dwg", "click Create" })
+                        Stubs.Hosts.DialogDriver.Apply(form, line);
+                });
+                Assert.Equal(new[] { "Job 1 - job1.hpl", "Job 1 plan.dwg job1.hpl" }, calls);
+                Assert.Equal(new[] { "disk full" }, messages);
+                Assert.Equal(DialogResult.OK, result);
+            }
         }
 
         [Fact]
