@@ -7,15 +7,17 @@ namespace Hangers
 	/// <summary>
 	/// The mapping dialog: page 1 maps drawing names (block descriptions) to design names for the
 	/// automatic mapping, page 2 to point codes. Each page pairs the selected drawing name with the
-	/// selected design name ("Map"); StartPage is the page it opens on (1 or 2).
+	/// selected design name ("Map"); StartPage is the page it opens on (1 or 2). The pairs are the active
+	/// drawing's (ProjectData): each page shows them, and OK keeps them in the drawing.
 	/// </summary>
 	public sealed partial class MappingOptions : Form
 	{
 		public List<string> DesignNames = new List<string>();
 		public List<string> DrawingNames = new List<string>();
 		public int StartPage = 1;
-		public AutoMapItemCollection AutoMapItems = new AutoMapItemCollection();
-		public AutoMapItemCollection CodeMapItems = new AutoMapItemCollection();
+		private readonly ProjectData project = new ProjectData(ActiveDocumentProvider.Get());
+		public AutoMapItemCollection AutoMapItems => project.AutoMapItems;
+		public AutoMapItemCollection CodeMapItems => project.CodeMapItems;
 
 		private TabControl tabControl1;
 		private Button buttonOK;
@@ -23,6 +25,7 @@ namespace Hangers
 
 		public MappingOptions()
 		{
+			project.ReadMaps();
 			InitializeComponent();
 		}
 
@@ -34,6 +37,7 @@ namespace Hangers
 			this.tabControl1.TabPages.Add(CreatePage(2, "Code Map", CodeMapItems));
 			this.buttonOK = new Button { Name = "buttonOK", Text = "OK", DialogResult = DialogResult.OK };
 			this.buttonOK.SetBounds(376, 350, 75, 23);
+			this.buttonOK.Click += (s, e) => project.SaveMaps();
 			this.buttonCancel = new Button { Name = "buttonCancel", Text = "Cancel", DialogResult = DialogResult.Cancel };
 			this.buttonCancel.SetBounds(457, 350, 75, 23);
 			this.ClientSize = new System.Drawing.Size(544, 385);
@@ -70,6 +74,7 @@ namespace Hangers
 			{
 				drawing.Items.AddRange(DrawingNames.ToArray());
 				design.Items.AddRange(DesignNames.ToArray());
+				items.ForEach(p => grid.Rows.Add(p.Key, p.Value));
 			};
 			return page;
 		}

@@ -44,7 +44,8 @@ namespace Program.Tests.AcadC
             Assert.EndsWith("0\nENDSEC\n0\nEOF\n", dxf);
         }
 
-        /// <summary>The mapping commands' name sources: the store's sections and texts (null when not stored), and the dialog's pairs.</summary>
+        /// <summary>The mapping commands' name sources: the store's sections and texts (null when not stored), and the dialog's pairs,
+        /// kept in the drawing on OK: the next run of the dialog shows them, another drawing has its own.</summary>
         [Fact]
         public void MappingNamesComeFromTheStoreAndPairInTheDialog()
         {
@@ -73,6 +74,13 @@ namespace Program.Tests.AcadC
                 global::Stubs.Hosts.DialogDriver.Detach();
                 Assert.Equal(new[] { new KeyValuePair<string, string>("Hanger A", "S-SLEEVE") }, form.CodeMapItems);
                 Assert.Empty(form.AutoMapItems);
+                using (var again = new MappingOptions())
+                {
+                    again.Show();
+                    Assert.Equal("S-SLEEVE", ((DataGridView)again.Controls.Find("grid2", true)[0]).Rows[0].Cells[1].Value);
+                }
+                AcadRun.NewDocument();
+                Assert.Empty(new MappingOptions().CodeMapItems);
             });
         }
 
