@@ -35,9 +35,14 @@ namespace Autodesk.Windows
 
     public static partial class ComponentManager
     {
-        /// <summary>The application's ribbon; the host creates it when the application starts.</summary>
-        public static RibbonControl Ribbon { get; } = new RibbonControl();
+        /// <summary>The application's ribbon: none yet while the add-ins loaded at the start start, as in AutoCAD.</summary>
+        public static RibbonControl Ribbon { get; private set; }
         public static event EventHandler<RibbonItemEventArgs> ItemInitialized;
-        internal static void RaiseItemInitialized() => ItemInitialized?.Invoke(null, new RibbonItemEventArgs());
+        /// <summary>Host plumbing: the host creates the ribbon after the add-ins' Initialize and raises ItemInitialized.</summary>
+        public static void CreateRibbon()
+        {
+            Ribbon = Ribbon ?? new RibbonControl();
+            ItemInitialized?.Invoke(null, new RibbonItemEventArgs());
+        }
     }
 }

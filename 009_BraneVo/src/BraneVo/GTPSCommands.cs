@@ -121,6 +121,7 @@ namespace BraneVo
 				{
 					System.Windows.Forms.DialogResult retry = MessageBox.Show(Ex.ToString());
 				}
+				GTPmenu.AttachAtStart();
 			}
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for the AutoCAD program itself (acad.exe): opens one in-memory drawing, loads the add-in,
-// calls Initialize of each IExtensionApplication, registers every [CommandMethod], runs a .scr-style
-// script (command names; prompt answers; '>' lines drive the open dialog), calls Terminate and lists
-// the drawing's entities.
+// calls Initialize of each IExtensionApplication, lists the context menus the add-ins attached, registers
+// every [CommandMethod], runs a .scr-style script (command names; prompt answers; '>' lines drive the open
+// dialog; CONTEXTMENU <title>/<item> chooses a menu item), calls Terminate and lists the drawing's entities.
 //   mono acad.exe <add-in.dll> <script.scr>
 using System;
 using System.Collections.Generic;
@@ -12,6 +12,7 @@ using System.Reflection;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.Windows;
 using Stubs.AutoCAD;
 
 namespace Stubs.Hosts
@@ -69,6 +70,12 @@ namespace Stubs.Hosts
                 }
             }
 
+            Autodesk.Windows.ComponentManager.CreateRibbon();
+            foreach (ContextMenuExtension menu in Application.DefaultContextMenus)
+                output.WriteLine("Context menu: " + menu.Title + ": " + Items(menu.MenuItems));
+            foreach (KeyValuePair<RXClass, ContextMenuExtension> menu in Application.ObjectContextMenus)
+                output.WriteLine("Context menu of " + menu.Key.Name + ": " + menu.Value.Title + ": " + Items(menu.Value.MenuItems));
+
             var commands = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
             foreach (Type t in addin.GetTypes())
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
@@ -107,9 +114,15 @@ namespace Stubs.Hosts
                 catch (System.Exception e) { output.WriteLine("Terminate " + app.GetType().FullName + ": exception " + e.Message); }
             }
             DialogDriver.Detach();
+            // The session ends: its context menus go with it.
+            Application.DefaultContextMenus.Clear();
+            Application.ObjectContextMenus.Clear();
             ListEntities(doc, output);
             return 0;
         }
+
+        private static string Items(MenuItemCollection items) =>
+            string.Join(", ", items.Select(i => i == null ? "-" : i.MenuItems.Count == 0 ? i.Text : i.Text + " [" + Items(i.MenuItems) + "]"));
 
         /// <summary>The next command line: text queued by SendStringToExecute first, split into the command and its answers.</summary>
         private static string NextCommand()
@@ -133,6 +146,20 @@ namespace Stubs.Hosts
             {
                 int count = int.TryParse(HostScript.Next(), out int c) ? c : 1;
                 output.WriteLine("Undo " + doc.Undo(count) + " group(s)");
+                return true;
+            }
+            if (n.StartsWith("CONTEXTMENU "))
+            {
+                // CONTEXTMENU <title>/<item>/...: chooses an item of the drawing window's context menu, as a right click does.
+                string[] path = name.Substring(name.IndexOf(' ') + 1).Split('/');
+                MenuItemCollection items = Application.DefaultContextMenus.FirstOrDefault(m => m.Title == path[0])?.MenuItems;
+                MenuItem item = null;
+                foreach (string text in path.Skip(1)) items = (item = items?.FirstOrDefault(i => i?.Text == text))?.MenuItems;
+                if (item == null) { output.WriteLine("No context menu item " + string.Join("/", path)); return true; }
+                item.PerformClick();
+                // AutoCAD's message loop goes on: what the item's background work posts back to this thread runs now.
+                for (var wait = System.Diagnostics.Stopwatch.StartNew(); wait.ElapsedMilliseconds < 2000; System.Threading.Thread.Sleep(20))
+                    System.Windows.Forms.Application.DoEvents();
                 return true;
             }
             if (n == "SETVAR") n = (HostScript.Next() ?? "").Trim().ToUpperInvariant();

@@ -14,11 +14,21 @@ namespace Program.Tests.Acad
         public void HostLoadsRunsScriptAndTerminates()
         {
             Welcome.SettingsFile = Path.Combine(Path.GetTempPath(), "acad-start-" + System.Guid.NewGuid().ToString("N"), "settings.ini");
-            // A new session: other host runs in this test process may have had the session's first system-variable change.
-            typeof(acad::BraneVo.GTPSCommands).GetField("firstrun", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
+            // A new session: other host runs in this test process may have had the session's first system-variable change
+            // and the add-in's start (Initialize's setup runs once per process).
+            AcadRun.OnUiThread(() =>
+            {
+                typeof(acad::BraneVo.GTPSCommands).GetField("firstrun", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
+                typeof(acad::BraneVo.GTPSCommands).GetField("ValrelioInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+            });
             string output = AcadRun.Host(File.ReadAllLines(Path.Combine(RepoRoot(), "examples", "acad", "start.scr")));
 
-            Assert.Contains("Initialize BraneVo.GTPSCommands: done", output);
+            // The start attaches the registration menus, then builds the activation tab, whose WPF images Mono cannot load.
+            Assert.Contains("Initialize BraneVo.GTPSCommands: exception TypeLoadException", output);
+            Assert.Contains("Context menu: Point Layout: ACTIVATE, HELP, FORUM\n", output);
+            Assert.Contains("Context menu of AcDbEntity: Point Layout: Point Layout [ACTIVATE, HELP, FORUM]\n", output);
+            // Choosing Activate asks the licence server, which refuses.
+            Assert.Contains("Command: CONTEXTMENU Point Layout/ACTIVATE\n\nAPL activation: License could not be found.", output);
             string registered = output.Split('\n').Single(l => l.StartsWith("Registered "));
             foreach (string name in new[] { "GTPS_AltSettingsFrm", "GTPS_SetValrelioHangerBlockHeights", "GTPS_AlignAnnotations", "GTPS_GetPts", "GTPS_AddPt", "GTPS_AddBlkInsert", "GTPS_PointPts", "GTPS_CenterOfPts", "GTPS_ImportCtrlPts", "GTPS_ImportPts", "GTPS_ComparePts", "GTPS_FindBlock", "GTPS_AddCivilPts" })
                 Assert.Contains(" " + name + ",", registered + ",");

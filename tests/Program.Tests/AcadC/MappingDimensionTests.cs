@@ -23,7 +23,8 @@ namespace Program.Tests.AcadC
             // The add-in loads its settings once per process: from a fresh file, as the start test expects.
             acad::WELCOME.WELCOME.SettingsFile = Path.Combine(Path.GetTempPath(), "acadC-" + System.Guid.NewGuid().ToString("N"), "settings.ini");
             string output = AcadRun.Host(File.ReadAllLines(Path.Combine(StartTests.RepoRoot(), "examples", "acad", "dims_about.scr")));
-            Assert.Equal(6, output.Split(new[] { "licence (Licensed): License could not be found." }, System.StringSplitOptions.None).Length - 1);
+            // Counted from the first command: the add-in's start (the first host run of the process) asks for the ribbon too.
+            Assert.Equal(6, output.Substring(output.IndexOf("Command: ")).Split(new[] { "licence (Licensed): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Contains("dialog 'About BraneVo': close", output);
         }
 

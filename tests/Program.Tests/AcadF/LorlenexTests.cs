@@ -26,7 +26,7 @@ namespace Program.Tests.AcadF
             string registered = output.Split('\n').Single(l => l.StartsWith("Registered "));
             foreach (string name in new[] { "LORLENEX_ExcelList", "LORLENEX_ItemInfo", "LORLENEX_FindAndReplace2", "LORLENEX_FindAndReplace" })
                 Assert.Contains(" " + name + ",", registered + ",");
-            Assert.Equal(4, output.Split(new[] { "licence (Licensed): License could not be found." }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(4, output.Substring(output.IndexOf("Command: ")).Split(new[] { "licence (Licensed): License could not be found." }, StringSplitOptions.None).Length - 1);
             Assert.EndsWith("Entities:", output.TrimEnd());
         }
 
