@@ -46,7 +46,7 @@ namespace Program.Tests.AcadC
         }
 
         /// <summary>The mapping commands' name sources: the store's sections and texts (null when not stored), and the dialog's pairs,
-        /// kept in the drawing on OK: the next run of the dialog shows them, another drawing has its own.</summary>
+        /// kept in the drawing on OK only: the next run of the dialog shows them, another drawing has its own.</summary>
         [Fact]
         public void MappingNamesComeFromTheStoreAndPairInTheDialog()
         {
@@ -79,7 +79,10 @@ namespace Program.Tests.AcadC
                 {
                     again.Show();
                     Assert.Equal("S-SLEEVE", ((DataGridView)again.Controls.Find("grid2", true)[0]).Rows[0].Cells[1].Value);
+                    again.CodeMapItems.Add(new KeyValuePair<string, string>("Hanger B", "S-SLEEVE"));
                 }
+                // Closed without OK: nothing more is kept.
+                Assert.Single(new MappingOptions().CodeMapItems);
                 AcadRun.NewDocument();
                 Assert.Empty(new MappingOptions().CodeMapItems);
             });
