@@ -23,7 +23,8 @@ namespace Program.Tests.AcadC
             // The add-in loads its settings once per process: from a fresh file, as the start test expects.
             acad::WELCOME.WELCOME.SettingsFile = Path.Combine(Path.GetTempPath(), "acadC-" + System.Guid.NewGuid().ToString("N"), "settings.ini");
             string output = AcadRun.Host(File.ReadAllLines(Path.Combine(StartTests.RepoRoot(), "examples", "acad", "dims_about.scr")));
-            Assert.Equal(6, output.Split(new[] { "licence (Licensed): License could not be found." }, System.StringSplitOptions.None).Length - 1);
+            // Counted from the first command: the add-in's start (the first host run of the process) asks for the ribbon too.
+            Assert.Equal(6, output.Substring(output.IndexOf("Command: ")).Split(new[] { "licence (Licensed): License could not be found." }, System.StringSplitOptions.None).Length - 1);
             Assert.Contains("dialog 'About BraneVo': close", output);
         }
 
@@ -44,7 +45,8 @@ namespace Program.Tests.AcadC
             Assert.EndsWith("0\nENDSEC\n0\nEOF\n", dxf);
         }
 
-        /// <summary>The mapping commands' name sources: the store's sections and texts (null when not stored), and the dialog's pairs.</summary>
+        /// <summary>The mapping commands' name sources: the store's sections and texts (null when not stored), and the dialog's pairs,
+        /// kept in the drawing on OK only: the next run of the dialog shows them, another drawing has its own.</summary>
         [Fact]
         public void MappingNamesComeFromTheStoreAndPairInTheDialog()
         {
@@ -73,6 +75,16 @@ namespace Program.Tests.AcadC
                 global::Stubs.Hosts.DialogDriver.Detach();
                 Assert.Equal(new[] { new KeyValuePair<string, string>("Hanger A", "S-SLEEVE") }, form.CodeMapItems);
                 Assert.Empty(form.AutoMapItems);
+                using (var again = new MappingOptions())
+                {
+                    again.Show();
+                    Assert.Equal("S-SLEEVE", ((DataGridView)again.Controls.Find("grid2", true)[0]).Rows[0].Cells[1].Value);
+                    again.CodeMapItems.Add(new KeyValuePair<string, string>("Hanger B", "S-SLEEVE"));
+                }
+                // Closed without OK: nothing more is kept.
+                Assert.Single(new MappingOptions().CodeMapItems);
+                AcadRun.NewDocument();
+                Assert.Empty(new MappingOptions().CodeMapItems);
             });
         }
 
