@@ -15,5 +15,8 @@ namespace JalreTec
         }
 
         public static void DisplayMessage(string message) => MessageBox.Show(message, PelviDex.LicMsg.App_Name);
+
+        /// <summary>The text with the line added on a new line.</summary>
+        public static string appendWithNewline(string text, string line) => text + System.Environment.NewLine + line;
     }
 }

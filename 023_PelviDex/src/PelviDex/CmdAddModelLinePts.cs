@@ -81,7 +81,7 @@ namespace PelviDex
             UIDocument uidoc = m_revit.Application.ActiveUIDocument;
             Document doc = uidoc.Document;
 
-            foreach (Element el in RevitConstants.getElementsByIds(uidoc.Selection.GetElementIds(), doc))
+            foreach (Element el in RevitConstants.Get_Elements(uidoc.Selection.GetElementIds(), doc))
             {
                 ModelCurve curve = el as ModelCurve;
                 if (curve != null)
@@ -93,12 +93,12 @@ namespace PelviDex
             int result;
             if (mLines.Count() == 0)
             {
-                result = UserPrompt.TaskDialogCommands("Select all ModelLines in view or Fence off a selection?",
+                result = UserPrompt.CommandButtons("Select all ModelLines in view or Fence off a selection?",
                     "Line Selection", new List<String> { "Fence", "All" });
             }
             else
             {
-                result = UserPrompt.TaskDialogCommands(
+                result = UserPrompt.CommandButtons(
                     "Use currently selected ModelLines, select all ModelLines in view, or Fence off a selection?", "Line Selection",
                     new List<String> { "Fence", "All", "Selected" });
             }
@@ -120,7 +120,7 @@ namespace PelviDex
                     "Ellipses",
                     "Splines"
                 };
-                int intBtn = UserPrompt.TaskDialogCommands(msgOption, sTitle, sTaskDialogButtons);
+                int intBtn = UserPrompt.CommandButtons(msgOption, sTitle, sTaskDialogButtons);
                 // Dismissing the curve-type dialog ends initialize with true and skips the
                 // empty-list check, even if nothing was preselected.
                 if(intBtn == -1)
@@ -130,16 +130,16 @@ namespace PelviDex
                 mLines.Clear();
                 // intBtn is passed through as the type filter: 0 = all, then lines, arcs/circles,
                 // ellipses and splines, in button order.
-                ISelectionFilter selFilter = new ModelLineSelectionFilter(intBtn);
+                ISelectionFilter selFilter = new Utils.BasicModelCurveFilter(intBtn);
                 foreach (Reference item in uidoc.Selection.PickObjects(ObjectType.Element, selFilter, "Please select ModelLines. ESC for Cancel."))
                 {
-                    mLines.Add(RevitConstants.getElementByReference(item, doc));
+                    mLines.Add(RevitConstants.LoadElementFromRef(item, doc));
                 }
             }
             else if (result == 1)
             {
                 mLines.Clear();
-                foreach (Element el in RevitConstants.getElementsOfCategory(doc, BuiltInCategory.OST_Lines))
+                foreach (Element el in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_Lines))
                 {
                     // Only these four curve kinds are kept, because AddModelLinePts later casts
                     // each element to ModelCurve.
@@ -172,21 +172,21 @@ namespace PelviDex
 
             Document doc = m_revit.Application.ActiveUIDocument.Document;
 
-            List<Element> chkLocs1 = ElementCollector2.GetElements(doc, false, false);
+            List<Element> chkLocs1 = DRADATOR.ModelRev.LocationPointRev.GetBlocks(doc, false, false);
             List<XYZ> chkLocs = new List<XYZ>();
             HashSet<string> wIds = new HashSet<string>();
-            RevitConstants.getTrueElementLocationsAndIDs(chkLocs1, ref chkLocs, ref wIds);
+            RevitConstants.CollectPointData(chkLocs1, ref chkLocs, ref wIds);
 
             Options opt = new Options();
 
             ProjectParameterWriter wInfo = new ProjectParameterWriter(doc);
             int wallCounter = 3000;
-            Dictionary<string, int> results = wInfo.ReadValues();
+            Dictionary<string, int> results = wInfo.TagStartNumbers;
             if (results.Count > 0)
             {
-                if (results.ContainsKey(ProjectParameterWriter.WallPtsParamCt))
+                if (results.ContainsKey(ProjectParameterWriter.WallStartKey))
                 {
-                    wallCounter = results[ProjectParameterWriter.WallPtsParamCt];
+                    wallCounter = results[ProjectParameterWriter.WallStartKey];
                 }
             }
             int origWallCounter = wallCounter;
@@ -204,7 +204,7 @@ namespace PelviDex
                     "Distance",
                     "Percentage"
                 };
-            int result = UserPrompt.TaskDialogCommands(msgPt, titlePt, sTaskDialogButtonsPt);
+            int result = UserPrompt.CommandButtons(msgPt, titlePt, sTaskDialogButtonsPt);
             // Dismissing the spacing dialog returns true before any marker is placed.
             if(result == -1)
             {
@@ -228,10 +228,10 @@ namespace PelviDex
                 double retDouble = 0;
                 do
                 {
-                    string strUserDistPerc = UserPrompt.UserPromptStr("Enter " + strDistPercPrompt + " value for interior points.", strDistPercPrompt, strDistPercDefault);
+                    string strUserDistPerc = UserPrompt.CustomInput("Enter " + strDistPercPrompt + " value for interior points.", strDistPercPrompt, strDistPercDefault);
                     if(!double.TryParse(strUserDistPerc, out retDouble))
                     {
-                        retDouble = UnitConversion.get_dimensionFootInches(doc, strUserDistPerc);
+                        retDouble = UnitConversion.dyq(doc, strUserDistPerc);
                     }
                 } while (retDouble == 0);
                 divLength = retDouble;
@@ -261,7 +261,7 @@ namespace PelviDex
                     {
                         foreach (XYZ xyz in lc.Curve.Tessellate())
                         {
-                            if (RevitConstants.getFoundIndex(xyz, wLocs) == -1)
+                            if (RevitConstants.Find(xyz, wLocs) == -1)
                             {
                                 wLocs.Add(xyz);
                             }
@@ -287,7 +287,7 @@ namespace PelviDex
                             if (t < pLength && t > param)
                             {
                                 nPt = lc.Curve.Evaluate(t, false);
-                                if (RevitConstants.getFoundIndex(nPt, wLocs) == -1)
+                                if (RevitConstants.Find(nPt, wLocs) == -1)
                                 {
                                     wLocs.Add(nPt);
                                 }
@@ -312,7 +312,7 @@ namespace PelviDex
                             if (t < pLength && t > param)
                             {
                                 nPt = lc.Curve.Evaluate(t, false);
-                                if (RevitConstants.getFoundIndex(nPt, wLocs) == -1)
+                                if (RevitConstants.Find(nPt, wLocs) == -1)
                                 {
                                     wLocs.Add(nPt);
                                 }
@@ -324,20 +324,20 @@ namespace PelviDex
             }
            
             FamilySymbol fSym = null;
-            fSym = RevitConstants.getFamilySymbol(RevitConstants.getFamilySymbols(doc), "Wall Pt");
+            fSym = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilySymbols(doc), "Wall Pt");
             string tagStr = "Model Line Point";
             if (fSym != null)
             {
                 for (int i = 0; i < wLocs.Count(); i++)
                 {
-                    if (RevitConstants.getFoundIndex(wLocs[i], chkLocs) == -1)
+                    if (RevitConstants.Find(wLocs[i], chkLocs) == -1)
                     {
                         // Family documents get plain unnumbered instances, so the counter is
                         // neither advanced nor stored for them.
                         if (doc.IsFamilyDocument)
                         {
-                            FamilyInstance instance = RevitConstants.NewFamilyInstance(wLocs[i], fSym, StructuralType.NonStructural);
-                            RevitConstants.ExecuteParameters(doc, instance, tagStr, "");
+                            FamilyInstance instance = RevitConstants.FamilyInstance(wLocs[i], fSym, StructuralType.NonStructural);
+                            RevitConstants.Set_Parameter(doc, instance, tagStr, "");
                         }
                         else
                         {
@@ -356,9 +356,9 @@ namespace PelviDex
                 // number.
                 if (wallCounter > origWallCounter && !doc.IsFamilyDocument)
                 {
-                    bool but = wInfo.Values.Remove(ProjectParameterWriter.WallPtsParamCt);
-                    wInfo.Values.Add(ProjectParameterWriter.WallPtsParamCt, wallCounter);
-                    wInfo.Write();
+                    bool but = wInfo.TagStartNumbers.Remove(ProjectParameterWriter.WallStartKey);
+                    wInfo.TagStartNumbers.Add(ProjectParameterWriter.WallStartKey, wallCounter);
+                    wInfo.SaveFile();
                 }
                 return true;
             }

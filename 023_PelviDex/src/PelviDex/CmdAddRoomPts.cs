@@ -84,7 +84,7 @@ namespace PelviDex
 
             // Selected rooms are gathered first, so that the "Selected" option (index 2) appears
             // only when at least one room is selected.
-            foreach (Element el in RevitConstants.getElementsByIds(uidoc.Selection.GetElementIds(), doc))
+            foreach (Element el in RevitConstants.Get_Elements(uidoc.Selection.GetElementIds(), doc))
             {
                 Room room = el as Room;
                 if (room != null)
@@ -96,12 +96,12 @@ namespace PelviDex
             int result;
             if (rooms.Count() == 0)
             {
-                result = UserPrompt.TaskDialogCommands("Select all rooms in view or Fence off a selection?",
+                result = UserPrompt.CommandButtons("Select all rooms in view or Fence off a selection?",
                     "Room Selection", new List<String> { "Fence", "All" });
             }
             else
             {
-                result = UserPrompt.TaskDialogCommands(
+                result = UserPrompt.CommandButtons(
                     "Use currently selected rooms, select all rooms in view, or Fence off a selection?", "Room Selection",
                     new List<String> { "Fence", "All", "Selected" });
             }
@@ -117,16 +117,16 @@ namespace PelviDex
             {
                 // Fence and All replace the preselection rather than adding to it.
                 rooms.Clear();
-                ISelectionFilter selFilter = new RoomSelectionFilter();
+                ISelectionFilter selFilter = new Utils.BasicRoomFilter();
                 foreach (Reference item in uidoc.Selection.PickObjects(ObjectType.Element, selFilter, "Please select Rooms. ESC for Cancel."))
                 {
-                    rooms.Add(RevitConstants.getElementByReference(item, doc));
+                    rooms.Add(RevitConstants.LoadElementFromRef(item, doc));
                 }
             }
             else if (result == 1)
             {
                 rooms.Clear();
-                foreach (Element el in RevitConstants.getElementsOfCategory(doc, BuiltInCategory.OST_Rooms))
+                foreach (Element el in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_Rooms))
                 {
                     if (el is Room)
                     {
@@ -162,10 +162,10 @@ namespace PelviDex
 
             // Existing element locations and IDs are loaded first, so that new markers skip
             // occupied positions and never reuse an existing number.
-            List<Element> ectmpDocEls = ElementCollector2.GetElements(doc, false, false);
+            List<Element> ectmpDocEls = DRADATOR.ModelRev.LocationPointRev.GetBlocks(doc, false, false);
             List<XYZ> chkLocs = new List<XYZ>();
             HashSet<string> wIds = new HashSet<string>();
-            RevitConstants.getTrueElementLocationsAndIDs(ectmpDocEls, ref chkLocs, ref wIds);
+            RevitConstants.CollectPointData(ectmpDocEls, ref chkLocs, ref wIds);
 
             Options opt = new Options();
 
@@ -173,12 +173,12 @@ namespace PelviDex
             // Numbering starts at 3000 unless the project already stores a counter under
             // WallPtsParamCt.
             int wallCounter = 3000;
-            Dictionary<string, int> results = wInfo.ReadValues();
+            Dictionary<string, int> results = wInfo.TagStartNumbers;
             if (results.Count > 0)
             {
-                if (results.ContainsKey(ProjectParameterWriter.WallPtsParamCt))
+                if (results.ContainsKey(ProjectParameterWriter.WallStartKey))
                 {
-                    wallCounter = results[ProjectParameterWriter.WallPtsParamCt];
+                    wallCounter = results[ProjectParameterWriter.WallStartKey];
                 }
             }
             int origWallCounter = wallCounter;
@@ -207,11 +207,11 @@ namespace PelviDex
                                     // once. Matching goes through getFoundIndex rather than
                                     // reference equality, because each segment returns new XYZ
                                     // objects.
-                                    if (RevitConstants.getFoundIndex(start, wLocs) == -1)
+                                    if (RevitConstants.Find(start, wLocs) == -1)
                                     {
                                         wLocs.Add(start);
                                     }
-                                    if (RevitConstants.getFoundIndex(end, wLocs) == -1)
+                                    if (RevitConstants.Find(end, wLocs) == -1)
                                     {
                                         wLocs.Add(end);
                                     }
@@ -223,7 +223,7 @@ namespace PelviDex
             }
 
             FamilySymbol fSym = null;
-            fSym = RevitConstants.getFamilySymbol(RevitConstants.getFamilySymbols(doc), "Wall Pt");
+            fSym = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilySymbols(doc), "Wall Pt");
 
             if (fSym != null)
             {
@@ -231,7 +231,7 @@ namespace PelviDex
                 {
                     // chkLocs grows as markers are placed, so a location is never marked twice
                     // within one run.
-                    if (RevitConstants.getFoundIndex(wLocs[i], chkLocs) == -1)
+                    if (RevitConstants.Find(wLocs[i], chkLocs) == -1)
                     {
                         // The counter skips any number already in wIds. For example, if 3000 and
                         // 3001 exist, the marker gets 3002 and the counter moves on to 3003.
@@ -251,9 +251,9 @@ namespace PelviDex
                 {
                     // The key is removed before Add because Dictionary.Add throws on a duplicate
                     // key.
-                    wInfo.Values.Remove(ProjectParameterWriter.WallPtsParamCt);
-                    wInfo.Values.Add(ProjectParameterWriter.WallPtsParamCt, wallCounter);
-                    wInfo.Write();
+                    wInfo.TagStartNumbers.Remove(ProjectParameterWriter.WallStartKey);
+                    wInfo.TagStartNumbers.Add(ProjectParameterWriter.WallStartKey, wallCounter);
+                    wInfo.SaveFile();
                 }
                 return true;
             }

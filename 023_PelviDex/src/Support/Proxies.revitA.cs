@@ -101,3 +101,18 @@ namespace Support
         }
     }
 }
+
+namespace Support
+{
+    // The user settings the point commands read (CmdAddFabricationHangerPts reads the same setting by name).
+
+    internal static class ActiveUserKeyProvider
+    {
+        public static PelviDex.Properties.Settings Get() => PelviDex.Properties.Settings.Default;
+    }
+
+    internal static class DocumentLevelGetter
+    {
+        public static string Get(PelviDex.Properties.Settings settings) => settings.PointLevelParam;
+    }
+}

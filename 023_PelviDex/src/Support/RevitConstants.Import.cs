@@ -39,7 +39,7 @@ namespace Support
             SetParameter(GetParameter("PointDescription", fi), description) | SetComment(fi, route);
 
         /// <summary>Places the point type at the point with its number, description, role, type and route.</summary>
-        public static FamilyInstance CreateAdaptiveInstance(XYZ point, FamilySymbol symbol, Document doc, string number, string description, string role, string type, string route)
+        public static FamilyInstance CreateAdaptiveInstance(XYZ point, FamilySymbol symbol, Document doc, string number, string description, string role, string type, string route = "")
         {
             FamilyInstance fi = doc.Create.NewFamilyInstance(point, symbol, StructuralType.NonStructural);
             SetParameter(GetParameter("PointNumber", fi), number);

@@ -1,0 +1,68 @@
+extern alias revit;
+
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using revit::Autodesk.Revit.DB;
+using revit::Autodesk.Revit.DB.Architecture;
+using revit::Autodesk.Revit.UI;
+using revit::PelviDex;
+using revit::Stubs.Revit;
+using Xunit;
+
+namespace Program.Tests.Revit
+{
+    /// <summary>The point commands' work behind their licence check: their own work method on a model, dialogs answered.</summary>
+    public class PointCommandsTests
+    {
+        /// <summary>Runs the command's work method (after its check) in a transaction on the document, with the elements selected.</summary>
+        internal static object Work(Document doc, object cmd, string method, IEnumerable<long> selected, params string[] dialog)
+        {
+            var uiapp = new UIApplication(new revit::Autodesk.Revit.ApplicationServices.Application());
+            uiapp.ActiveUIDocument = new UIDocument(doc);
+            uiapp.ActiveUIDocument.Selection.SetElementIds(selected.Select(i => new ElementId(i)).ToList());
+            const BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+            cmd.GetType().GetField("m_revit", own)?.SetValue(cmd, new ExternalCommandData(uiapp));
+            return Ui.Run(() =>
+            {
+                global::Stubs.Hosts.DialogDriver.Attach(new Queue<string>(dialog), s => { });
+                try
+                {
+                    using (var t = new Transaction(doc, "work"))
+                    {
+                        t.Start();
+                        object r = cmd.GetType().GetMethod(method, own).Invoke(cmd, null);
+                        t.Commit();
+                        return r;
+                    }
+                }
+                finally { global::Stubs.Hosts.DialogDriver.Detach(); }
+            });
+        }
+
+        internal static List<FamilyInstance> Placed(Document doc, string description) =>
+            new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(fi => fi.LookupParameter("PointDescription")?.AsString() == description).ToList();
+
+        [Fact]
+        public void AddRoomPts_MarksCornersWithoutAPoint()
+        {
+            Document doc = ModelFile.Load(RevitStartTests.Data("tower.json"));
+            var room = doc.Add(new Room(doc));
+            var c = new[] { new XYZ(0, 0, 0), new XYZ(10, 0, 0), new XYZ(10, 10, 0), new XYZ(0, 10, 0) };   // points stand at the first two
+            room.Boundary.Add(c.Select((p, i) => new BoundarySegment(Line.CreateBound(p, c[(i + 1) % 4]))).ToList());
+            Assert.True((bool)Work(doc, new CmdAddRoomPts(), "AddRoomPts", new[] { room.Id.Value }, "> click Selected"));
+            Assert.Equal(new[] { "(10, 10, 0)", "(0, 10, 0)" }, Placed(doc, "Room Pt").Select(p => ((LocationPoint)p.Location).Point.ToString()));
+        }
+
+        [Fact]
+        public void AddModelLinePts_MarksTheEndsAndEveryDistance()
+        {
+            Document doc = ModelFile.Load(RevitStartTests.Data("tower.json"));
+            var line = doc.Add(new ModelLine(doc) { Location = new LocationCurve(Line.CreateBound(new XYZ(20, 0, 0), new XYZ(32, 0, 0))) });
+            Assert.True((bool)Work(doc, new CmdAddModelLinePts(), "AddModelLinePts", new[] { line.Id.Value },
+                "> click Selected", "> click Distance", "> txtInput=3'", "> click OK"));
+            Assert.Equal(new[] { 20.0, 23, 26, 29, 32 }, Placed(doc, "Model Line Point").Select(p => ((LocationPoint)p.Location).Point.X));
+        }
+    }
+}
