@@ -34,7 +34,7 @@ namespace PelviDex
                 m_revit = cmdData;
                 if (!PipeSelector.Invoke(this)) { msg = m_errorMessage; rc = Result.Failed; }
             }
-            catch (Exception ex) { msg = Holder358.GetMessage(ex); rc = Result.Failed; }
+            catch (Exception ex) { msg = Holder358.ReportExceptionMessage(ex); rc = Result.Failed; }
             // All placement happens in one transaction; any failure or exception rolls back every
             // point created in this run.
             if (rc == Result.Failed) { TransactionStatus cy = Holder096.RollBack(oTx); } else { TransactionStatus by = Holder346.Commit(oTx); }
@@ -48,73 +48,73 @@ namespace PelviDex
         /// value. Returns false to fail the command, with the reason in m_errorMessage where one is
         /// set.
         /// </summary>
-        private bool AddPipePts()
+        internal bool AddPipePts()
         {
             UIDocument uidoc = UiDocumentProvider.Get(UiApplicationProvider.Get(m_revit));
             Autodesk.Revit.DB.Document doc = DocumentProvider.Get(UiDocumentProvider.Get(UiApplicationProvider.Get(m_revit)));
             // Pipes already selected before the command make the dialog start in from-selection
             // mode with the first one as its sample; otherwise the first existing reference point
             // is used, if there is one.
-            foreach (Element oElem in RevitConstants.GetElements(ElementCollector.GetElementIds(Holder071.GetSelection(uidoc)), doc))
+            foreach (Element oElem in RevitConstants.Get_Elements(ElementCollector.GetElementIds(Holder071.GetSelection(uidoc)), doc))
             {
                 if (oElem is Pipe) { ListAdder.Add(SelElements, oElem); }
             }
             var ofrm = new ConduitPointOptions();
             if (Holder101.Count(SelElements) > 0) {
-                ofrm.FromSelection = true;
-                ofrm.SampleElement = Holder280.Get(SelElements, 0);
+                ofrm.bLoadActiveViewElems = true;
+                ofrm.ActiveViewElem = Holder280.Get(SelElements, 0);
             }
-            else { List<Element> oRefPts = RevitConstants.GetReferencePoints(doc); if (Holder101.Count(oRefPts) > 0) ofrm.SampleElement = Holder280.Get(oRefPts, 0); }
-            ofrm.Document = doc;
-            ofrm.PointName = "Pipe Pt";
-            ofrm.IsConduit = false;
-            ofrm.Heading = "Add Pipe Run Points:";
-            ofrm.DefaultPrefix = SingletonHolder76.Get(ActiveUserKeyProvider.Get());
-            ofrm.DefaultSuffix = SingletonHolder81.Get(ActiveUserKeyProvider.Get());
-            ofrm.DefaultSeparator = SettingsReader.Get(ActiveUserKeyProvider.Get());
-            ofrm.DefaultStart = SingletonHolder93.Get(ActiveUserKeyProvider.Get());
-            ofrm.DefaultEnd = SingletonHolder96.Get(ActiveUserKeyProvider.Get());
-            ofrm.DefaultSpacing = SingletonHolder78.Get(ActiveUserKeyProvider.Get());
-            ofrm.StyleLabel = "Marking Style:";
-            ofrm.StyleOptions = new List<string>() { "Along Run", "Top/Start", "Bottom/End", "Both T/S B/E", "Clash/Intersections" };
-            ofrm.DirectionLabel = "Filter by direction:";
-            ofrm.DirectionOptions = new List<string>() { "All", "Horizontal", "Vertical" };
-            ofrm.NumberFormat = Holder420.Get(ActiveUserKeyProvider.Get());
-            ofrm.AppendDiameterText = "Append Diameter to description?"; ofrm.OffsetTopText = "Offset Top"; ofrm.OffsetBottomText = "Offset Bottom";
-            ofrm.ShowOffsetOptions = true;
-            ofrm.RemoveClashes = true;
+            else { List<Element> oRefPts = RevitConstants.colActiveViewRVTLinks(doc); if (Holder101.Count(oRefPts) > 0) ofrm.ActiveViewElem = Holder280.Get(oRefPts, 0); }
+            ofrm.ActiveDocument = doc;
+            ofrm.Title = "Pipe Pt";
+            ofrm.SchedFormat = false;
+            ofrm.Prompt = "Add Pipe Run Points:";
+            ofrm.UserPrefsProject = SingletonHolder76.Get(ActiveUserKeyProvider.Get());
+            ofrm.LevelPrefsUser = SingletonHolder81.Get(ActiveUserKeyProvider.Get());
+            ofrm.LevelPrefsRevit = SettingsReader.Get(ActiveUserKeyProvider.Get());
+            ofrm.ActiveDocPrefs = SingletonHolder93.Get(ActiveUserKeyProvider.Get());
+            ofrm.ActiveViewPrefs = SingletonHolder96.Get(ActiveUserKeyProvider.Get());
+            ofrm.TextFootagePrefs = SingletonHolder78.Get(ActiveUserKeyProvider.Get());
+            ofrm.ActionOptsTitle = "Marking Style:";
+            ofrm.ActionOpts = new List<string>() { "Along Run", "Top/Start", "Bottom/End", "Both T/S B/E", "Clash/Intersections" };
+            ofrm.DirectionTitle = "Filter by direction:";
+            ofrm.DirectionOpts = new List<string>() { "All", "Horizontal", "Vertical" };
+            ofrm.TextTitle = Holder420.Get(ActiveUserKeyProvider.Get());
+            ofrm.TextDescription = "Append Diameter to description?"; ofrm.TextFootageTitle = "Offset Top"; ofrm.TextFootageQty = "Offset Bottom";
+            ofrm.ShowCheckBoxBegin = true;
+            ofrm.ShowCheckBoxEnd = true;
             var gap = HandleProvider.GetMainWindowHandle(Holder378.GetCurrentProcess());
             DialogResult result = Holder158.ShowDialog(ofrm, Holder011.CreateOwner(gap));
             // Cancelling the options dialog returns true, so the transaction is committed with no
             // changes rather than reported as a failure.
             if (result == DialogResult.Cancel || result == DialogResult.Abort) { return true; }
-            int oMp = (int)ofrm.StartNumber;
+            int oMp = (int)ofrm.intPromptStart;
             int holdMp = oMp;
-            int selType = ofrm.SelectionType;
-            int selShape = ofrm.MarkingStyle;
-            int selOrient = ofrm.Orientation;
-            int selDir = ofrm.DescriptionSource;
-            int ptOffset = ofrm.PointOffset;
-            double dClash = ofrm.ClashDistance;
-            double dSlope = ofrm.SlopeTolerance;
-            string sDir = ofrm.DescriptionText;
-            string sTargetArea = ofrm.TargetArea;
-            string sFamType = ofrm.FamilyType;
-            bool bAppendDia = ofrm.AppendDiameter;
-            bool bClash1 = ofrm.OffsetTop;
-            bool bClash2 = ofrm.OffsetBottom; bool bClashRm = bClash1 | bClash2;
-            SingletonHolder84.Set(ActiveUserKeyProvider.Get(), ofrm.DescriptionSource);
-            SingletonHolder86.Set(ActiveUserKeyProvider.Get(), ofrm.MarkingStyle);
-            SingletonHolder82.Set(ActiveUserKeyProvider.Get(), ofrm.Orientation);
+            int selType = ofrm.intOption1;
+            int selShape = ofrm.intLocation;
+            int selOrient = ofrm.intDirectionOpt1;
+            int selDir = ofrm.intListSource;
+            int ptOffset = ofrm.intTextFootage;
+            double dClash = ofrm.dblOffsetTop;
+            double dSlope = ofrm.dblOffsetBottom;
+            string sDir = ofrm.sTextName;
+            string sTargetArea = ofrm.sTextMult;
+            string sFamType = ofrm.sTextSuffix;
+            bool bAppendDia = ofrm.bAppendDia;
+            bool bClash1 = ofrm.bcheckBoxTop;
+            bool bClash2 = ofrm.bcheckBoxBot; bool bClashRm = bClash1 | bClash2;
+            SingletonHolder84.Set(ActiveUserKeyProvider.Get(), ofrm.intListSource);
+            SingletonHolder86.Set(ActiveUserKeyProvider.Get(), ofrm.intLocation);
+            SingletonHolder82.Set(ActiveUserKeyProvider.Get(), ofrm.intDirectionOpt1);
             // The stored setting is 1 for whole-model selection types 0 and 3 and 2 for the
             // picking types 1 and 2.
-            MarkingStyleSetter.Set(ActiveUserKeyProvider.Get(), ofrm.SelectionType == 0 || ofrm.SelectionType == 3 ? 1 : 2);
-            SingletonHolder94.Set(ActiveUserKeyProvider.Get(), ofrm.SelectionType == 0 || ofrm.SelectionType == 2);
-            FilterSetter.Set(ActiveUserKeyProvider.Get(), ofrm.AppendDiameter);
-            Holder300.Set(ActiveUserKeyProvider.Get(), ofrm.PointOffset);
+            MarkingStyleSetter.Set(ActiveUserKeyProvider.Get(), ofrm.intOption1 == 0 || ofrm.intOption1 == 3 ? 1 : 2);
+            SingletonHolder94.Set(ActiveUserKeyProvider.Get(), ofrm.intOption1 == 0 || ofrm.intOption1 == 2);
+            FilterSetter.Set(ActiveUserKeyProvider.Get(), ofrm.bAppendDia);
+            Holder300.Set(ActiveUserKeyProvider.Get(), ofrm.intTextFootage);
             Holder155.Save(ActiveUserKeyProvider.Get());
-            bool bNoFloorST = ofrm.SkipFloors;
-            bool bKeepDir = ofrm.KeepLastDescription;
+            bool bNoFloorST = ofrm.bCheckClash;
+            bool bKeepDir = ofrm.bCheckHost;
 
 
             //All
@@ -134,7 +134,7 @@ namespace PelviDex
                 if (Holder207.Count(oSeTs) > 0)
                 {
                     ListSelectionOptions sForm = new ListSelectionOptions();
-                    DialogTitleSetter.SetTitle(sForm, "Select Types:"); sForm.SelectionStyle = 2;
+                    DialogTitleSetter.SetTitle(sForm, "Select Types:"); sForm.iSizeOpt = 2;
                     ListBoxItemsSetter.SetItems(sForm.ItemList, oSeTs);
                     // Closing the type list with nothing chosen ends the command as a failure
                     // before any points are made.
@@ -180,7 +180,7 @@ namespace PelviDex
                 if (Holder207.Count(oSeTs) > 0)
                 {
                     ListSelectionOptions sForm = new ListSelectionOptions();
-                    DialogTitleSetter.SetTitle(sForm, "Select Pipe Types:"); sForm.SelectionStyle = 2;
+                    DialogTitleSetter.SetTitle(sForm, "Select Pipe Types:"); sForm.iSizeOpt = 2;
                     ListBoxItemsSetter.SetItems(sForm.ItemList, oSeTs);
                     DialogResult sresult = Holder158.ShowDialog(sForm, Holder011.CreateOwner(gap)); if (Holder207.Count(sForm.SelectedItems) == 0) { return false; }
                     List<string> lSeTsIn = Holder215.ToList(sForm.SelectedItems);
@@ -205,12 +205,12 @@ namespace PelviDex
                         if (selOrient == 1)
                         {
                             LocationCurve locCrv = ElementLocationGetter.Get(oP) as LocationCurve;
-                            if (RevitConstants.GetSlopeAngle(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) < 15) { ListAdder.Add(SelElements, oP); }
+                            if (RevitConstants.AngleBetween2Line(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) < 15) { ListAdder.Add(SelElements, oP); }
                         }
                         else if (selOrient == 2)
                         {
                             LocationCurve locCrv = ElementLocationGetter.Get(oP) as LocationCurve;
-                            if (RevitConstants.GetSlopeAngle(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) > 85) { ListAdder.Add(SelElements, oP); }
+                            if (RevitConstants.AngleBetween2Line(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) > 85) { ListAdder.Add(SelElements, oP); }
                         }
                         else
                         {
@@ -228,10 +228,10 @@ namespace PelviDex
             if (Holder101.Count(SelElements) == 0) { m_errorMessage = Holder196.Concat(m_errorMessage, "Please select Pipe Runs"); return false; }
             // Existing point positions and their marks are collected first, so new points avoid
             // both occupied places and used numbers.
-            List<Element> moPs = ElementCollector2.Collect(doc, false, false);
+            List<Element> moPs = DRADATOR.ModelRev.LocationPointRev.GetBlocks(doc, false, false);
             List<XYZ> oPSet = XyzListFactory.Create();
             HashSet<string> sMs = HashSetFactory.Create();
-            RevitConstants.CollectExistingPoints(moPs, ref oPSet, ref sMs);
+            RevitConstants.CollectPointData(moPs, ref oPSet, ref sMs);
             Options oOptns = OptionsFactory.Create(); GeometryOptionsSetter.Set(oOptns, true);
             var ostr = new ProjectParameterWriter(doc);
 
@@ -243,18 +243,18 @@ namespace PelviDex
             // every pipe.
             if (selShape == 4) {
                 //add floors, walls clash walls
-                foreach (Element oFldrs in RevitConstants.GetWallFoundations(doc))
+                foreach (Element oFldrs in RevitConstants.WallFoundations_Values(doc))
                 {
                     WallFoundation oFF = oFldrs as WallFoundation;
                     if (oFF != null) { ListAdder.Add(oFloros, oFF); }
                 }
-                List<Element> oFlors = RevitConstants.GetFloors(doc);
+                List<Element> oFlors = RevitConstants.Floors_Values(doc);
                 foreach (Element oFldrs in oFlors)
                 {
                     Floor oF = oFldrs as Floor;
                     if (oF != null) { ListAdder.Add(oFloros, oF); }
                 }
-                foreach (Element oFldrs in RevitConstants.GetParts(doc))
+                foreach (Element oFldrs in RevitConstants.Parts_Values(doc))
                 {
                     Part oF = oFldrs as Part;
                     if (oF != null) { ListAdder.Add(oFloros, oF); }
@@ -280,7 +280,7 @@ namespace PelviDex
                 {
                     // A fixed description containing "@" has its tokens filled in per pipe, so
                     // each pipe can get its own text.
-                    sAut = sDir; if (Holder005.IndexOf(sAut, "@") > -1) { RevitConstants.ReplaceTokens(oPipe, ref sAut); }
+                    sAut = sDir; if (Holder005.IndexOf(sAut, "@") > -1) { RevitConstants.ResolveLabel(oPipe, ref sAut); }
                 }
                 else if (selDir == 0) { sAut = ElementNameReader.GetName(oPipe); }
                 LocationCurve oLnCrv = ElementLocationGetter.Get(oPipe) as LocationCurve;
@@ -316,16 +316,16 @@ namespace PelviDex
                     // at the same index; all three lists must grow together or the labels drift.
                     // Points already present are skipped, so connected pipes sharing an end give a
                     // single mark.
-                    if (RevitConstants.IndexOfPoint(oNXYZ, oTPs) == -1) { Holder082.Add(oTPs, oNXYZ); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                    if (RevitConstants.Find(oNXYZ, oTPs) == -1) { Holder082.Add(oTPs, oNXYZ); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
                 }
                 if (selShape == 1 || selShape == 3)
                 {
-                    if (RevitConstants.IndexOfPoint(oEXYZ, oTPs) == -1) { Holder082.Add(oTPs, oEXYZ); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                    if (RevitConstants.Find(oEXYZ, oTPs) == -1) { Holder082.Add(oTPs, oEXYZ); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
                 }
                 if (selShape == 0)
                 {
                     List<XYZ> oRTPs = XyzListFactory.Create();
-                    RevitConstants.GetRunPoints(oLnCrv, ptOffset, ref oRTPs, dClash, dSlope);
+                    RevitConstants.PointsAlongLine(oLnCrv, ptOffset, ref oRTPs, dClash, dSlope);
                     if (Holder376.Count(oRTPs) > 0)
                     {
                         foreach (XYZ oXYZ in oRTPs)
@@ -365,10 +365,10 @@ namespace PelviDex
                                     // Each intersection segment gives two marks, where the pipe
                                     // enters and where it leaves the solid, found by evaluating
                                     // the pipe curve at the segment's extents.
-                                    XYZ oNX = CurvePointFromExtentsProvider.Evaluate(CurveGetter.GetCurve(oLnCrv), ieieo.MinimumParameter, false);
-                                    XYZ oCX = CurvePointFromExtentsProvider.Evaluate(CurveGetter.GetCurve(oLnCrv), ieieo.MaximumParameter, false);
-                                    if (RevitConstants.IndexOfPoint(oNX, oTPs) == -1) { Holder082.Add(oTPs, oNX); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
-                                    if (RevitConstants.IndexOfPoint(oCX, oTPs) == -1) { Holder082.Add(oTPs, oCX); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                                    XYZ oNX = CurvePointFromExtentsProvider.Evaluate(CurveGetter.GetCurve(oLnCrv), ieieo.StartParameter, false);
+                                    XYZ oCX = CurvePointFromExtentsProvider.Evaluate(CurveGetter.GetCurve(oLnCrv), ieieo.EndParameter, false);
+                                    if (RevitConstants.Find(oNX, oTPs) == -1) { Holder082.Add(oTPs, oNX); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                                    if (RevitConstants.Find(oCX, oTPs) == -1) { Holder082.Add(oTPs, oCX); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
                                 }
                             }
                         }
@@ -386,7 +386,7 @@ namespace PelviDex
                     // A candidate that lands on an existing point gets no new instance and uses no
                     // number; the index i still advances so sAuts and sDias stay aligned with
                     // oTPs.
-                    if (RevitConstants.IndexOfPoint(ListItemGetter.Get(oTPs, i), oPSet) == -1)
+                    if (RevitConstants.Find(ListItemGetter.Get(oTPs, i), oPSet) == -1)
                     {
                         string sAut = Holder267.Get(sAuts, i);
                         // Marks already present on existing points are in sMs, so the counter
@@ -408,7 +408,7 @@ namespace PelviDex
                 // start.
                 if (holdMp < oMp)
                 {
-                    bool bOk1 = CounterContains.ContainsKey(ostr.Counters, ProjectParameterWriter.GetName(sTargetArea)); Holder274.SetValue(ostr.Counters, ProjectParameterWriter.GetName(sTargetArea), oMp); ostr.Save();
+                    bool bOk1 = CounterContains.ContainsKey(ostr.TagStartNumbers, ProjectParameterWriter.GetName(sTargetArea)); Holder274.SetValue(ostr.TagStartNumbers, ProjectParameterWriter.GetName(sTargetArea), oMp); ostr.SaveFile();
                 }
                 return true;
             }

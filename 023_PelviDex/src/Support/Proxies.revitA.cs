@@ -155,3 +155,106 @@ namespace Support
         public static string GetUserName(AdWebServicesBase service) => service.GetLoginUserName();
     }
 }
+
+namespace Support
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Diagnostics;
+    using System.Windows.Forms;
+    using Autodesk.Revit.DB;
+    using Autodesk.Revit.UI;
+    using Autodesk.Revit.UI.Selection;
+    using Settings = PelviDex.Properties.Settings;
+
+    // The pipe run points (CmdPipeStubUps): one-line steps whose job the code tells; its settings are those its twin
+    // CmdConduitStubUps reads and writes at the same places.
+
+    public static class Holder125 { public static Transaction Create(Document doc) => new Transaction(doc); }
+    public static class TransactionStarter { public static TransactionStatus Start(Transaction t, string name) => t.Start(name); }
+    public static class Holder096 { public static TransactionStatus RollBack(Transaction t) => t.RollBack(); }
+    public static class Holder346 { public static TransactionStatus Commit(Transaction t) => t.Commit(); }
+    public static class UiApplicationProvider { public static UIApplication Get(ExternalCommandData data) => data.Application; }
+    public static class UiDocumentProvider { public static UIDocument Get(UIApplication app) => app.ActiveUIDocument; }
+    public static class DocumentProvider { public static Document Get(UIDocument uidoc) => uidoc.Document; }
+    public static class PipeSelector { public static bool Invoke(PelviDex.CmdPipeStubUps cmd) => cmd.AddPipePts(); }
+    public static class ElementCollector { public static ICollection<ElementId> GetElementIds(Selection sel) => sel.GetElementIds(); }
+    public static class Holder071 { public static Selection GetSelection(UIDocument uidoc) => uidoc.Selection; }
+    public static class Holder243 { public static IList<Reference> PickObjects(Selection sel, ObjectType type, ISelectionFilter filter, string prompt) => sel.PickObjects(type, filter, prompt); }
+    public static class HandleProvider { public static IntPtr GetMainWindowHandle(Process p) => p.MainWindowHandle; }
+    public static class Holder378 { public static Process GetCurrentProcess() => Process.GetCurrentProcess(); }
+    public static class Holder011 { public static IWin32Window CreateOwner(IntPtr handle) => new PelviDex.Utils.RevWindowHandle(handle); }
+    public static class Holder158 { public static DialogResult ShowDialog(Form form, IWin32Window owner) => form.ShowDialog(owner); }
+    public static class DialogTitleSetter { public static void SetTitle(Form form, string title) => form.Text = title; }
+    public static class ListBoxItemsSetter { public static void SetItems(List<string> items, List<string> values) => items.AddRange(values); }
+
+    public static class ListAdder { public static void Add(List<Element> list, Element e) => list.Add(e); }
+    public static class ListClearer { public static void Clear(List<Element> list) => list.Clear(); }
+    public static class Holder101 { public static int Count(List<Element> list) => list.Count; }
+    public static class Holder280 { public static Element Get(List<Element> list, int i) => list[i]; }
+    public static class ElementListFactory { public static List<Element> Create() => new List<Element>(); }
+    public static class StringListFactory { public static List<string> Create() => new List<string>(); }
+    public static class ListAppender { public static void Add(List<string> list, string s) => list.Add(s); }
+    public static class Holder024 { public static bool Contains(List<string> list, string s) => list.Contains(s); }
+    public static class Holder322 { public static void Sort(List<string> list) => list.Sort(); }
+    public static class Holder207 { public static int Count(List<string> list) => list.Count; }
+    public static class Holder215 { public static List<string> ToList(List<string> list) => new List<string>(list); }
+    public static class Holder267 { public static string Get(List<string> list, int i) => list[i]; }
+    public static class HashSetFactory { public static HashSet<string> Create() => new HashSet<string>(); }
+    public static class Holder409 { public static bool Add(HashSet<string> set, string s) => set.Add(s); }
+    public static class XyzListFactory { public static List<XYZ> Create() => new List<XYZ>(); }
+    public static class Holder082 { public static void Add(List<XYZ> list, XYZ p) => list.Add(p); }
+    public static class Holder376 { public static int Count(List<XYZ> list) => list.Count; }
+    public static class ListItemGetter { public static XYZ Get(List<XYZ> list, int i) => list[i]; }
+    public static class CounterContains { public static bool ContainsKey(Dictionary<string, int> counters, string key) => counters.ContainsKey(key); }
+    public static class Holder274 { public static void SetValue(Dictionary<string, int> counters, string key, int value) => counters[key] = value; }
+
+    public static class Holder196 { public static string Concat(string a, string b) => a + b; }
+    public static class Holder284 { public static string Concat(string a, string b, string c) => a + b + c; }
+    public static class Holder005 { public static int IndexOf(string s, string value) => s.IndexOf(value); }
+    public static class FormatIndex { public static string ToText(ref int i) => i.ToString(); }
+
+    public static class ElementNameReader { public static string GetName(Element e) => e.Name; }
+    public static class ElementLocationGetter { public static Location Get(Element e) => e.Location; }
+    public static class CurveGetter { public static Curve GetCurve(LocationCurve lc) => lc.Curve; }
+    public static class Holder152 { public static XYZ GetEndPoint(Curve c, int i) => c.GetEndPoint(i); }
+    public static class ElevationReader { public static double GetZ(XYZ p) => p.Z; }
+    public static class XyzFactory { public static XYZ Create(double x, double y, double z) => new XYZ(x, y, z); }
+    public static class Holder068 { public static XYZ Add(XYZ a, XYZ b) => a + b; }
+    public static class ParameterGetter { public static Parameter Get(Element e, BuiltInParameter p) => e.get_Parameter(p); }
+    public static class ElementIdGetter2 { public static double Get(Parameter p) => p.AsDouble(); }
+    public static class Holder201 { public static bool HasValue(Parameter p) => p.HasValue; }
+    public static class Holder103 { public static double AsDouble(Parameter p) => p.AsDouble(); }
+    public static class OptionsFactory { public static Options Create() => new Options(); }
+    public static class GeometryOptionsSetter { public static void Set(Options o, bool computeReferences) => o.ComputeReferences = computeReferences; }
+    public static class DetailLevelSetter { public static void Set(Options o, ViewDetailLevel level) => o.DetailLevel = level; }
+    public static class GeometryElementGetter { public static GeometryElement Get(Element e, Options o) => e.get_Geometry(o); }
+    public static class CurveNullChecker { public static bool AreEqual(object a, object b) => a == b; }
+    public static class IntersectionOptionsFactory { public static SolidCurveIntersectionOptions Create() => new SolidCurveIntersectionOptions(); }
+    public static class SolidCurveIntersectionFactory { public static SolidCurveIntersection Intersect(Solid s, Curve c, SolidCurveIntersectionOptions o) => s.IntersectWithCurve(c, o); }
+    public static class IntersectionCountGetter { public static int Get(SolidCurveIntersection sci) => sci.SegmentCount; }
+    public static class CurveFromIntersectionReader { public static Curve GetCurve(SolidCurveIntersection sci, int i) => sci.GetCurveSegment(i); }
+    public static class CurveExtentsGetter { public static CurveExtents Get(SolidCurveIntersection sci, int i) => sci.GetCurveSegmentExtents(i); }
+    public static class CurvePointFromExtentsProvider { public static XYZ Evaluate(Curve c, double t, bool normalized) => c.Evaluate(t, normalized); }
+
+    public static class SelectionFilterFactory2 { public static ISelectionFilter Create(double maxAngle, double minAngle) => new PelviDex.Utils.PipeFilter(maxAngle, minAngle); }
+    public static class Holder251 { public static ISelectionFilter Create() => new PelviDex.Utils.PipeFilter(); }
+    public static class Holder030 { public static ISelectionFilter CreateFilter(List<string> types, double maxAngle, double minAngle) => new PelviDex.Utils.PipeFilter(types, maxAngle, minAngle); }
+
+    // The run settings, read into and written from the options form where CmdConduitStubUps reads and writes them.
+    internal static class SingletonHolder76 { public static int Get(Settings s) => s.TSConduitRunPts_NamingOpt; }
+    internal static class SingletonHolder81 { public static int Get(Settings s) => s.TSConduitRunPts_TagLocation; }
+    internal static class SettingsReader { public static int Get(Settings s) => s.TSConduitRunPts_Direction; }
+    internal static class SingletonHolder93 { public static int Get(Settings s) => s.TSConduitRunPts_SelectMode; }
+    internal static class SingletonHolder96 { public static bool Get(Settings s) => s.TSConduitRunPts_ByType; }
+    internal static class SingletonHolder78 { public static int Get(Settings s) => s.TSConduitRunPts_Footage; }
+    internal static class Holder420 { public static bool Get(Settings s) => s.MarkPropertiesPts_Append; }
+    internal static class SingletonHolder84 { public static void Set(Settings s, int v) => s.TSConduitRunPts_NamingOpt = v; }
+    internal static class SingletonHolder86 { public static void Set(Settings s, int v) => s.TSConduitRunPts_TagLocation = v; }
+    internal static class SingletonHolder82 { public static void Set(Settings s, int v) => s.TSConduitRunPts_Direction = v; }
+    internal static class MarkingStyleSetter { public static void Set(Settings s, int v) => s.TSConduitRunPts_SelectMode = v; }
+    internal static class SingletonHolder94 { public static void Set(Settings s, bool v) => s.TSConduitRunPts_ByType = v; }
+    internal static class FilterSetter { public static void Set(Settings s, bool v) => s.MarkPropertiesPts_Append = v; }
+    internal static class Holder300 { public static void Set(Settings s, int v) => s.TSConduitRunPts_Footage = v; }
+    internal static class Holder155 { public static void Save(Settings s) => s.Save(); }
+}

@@ -64,5 +64,16 @@ namespace Program.Tests.Revit
                 "> click Selected", "> click Distance", "> txtInput=3'", "> click OK"));
             Assert.Equal(new[] { 20.0, 23, 26, 29, 32 }, Placed(doc, "Model Line Point").Select(p => ((LocationPoint)p.Location).Point.X));
         }
+
+        [Fact]
+        public void PipeStubUps_MarksBothEndsWithTheDiameter()
+        {
+            Document doc = ModelFile.Load(RevitStartTests.Data("tower.json"));
+            var pipe = doc.Add(new revit::Autodesk.Revit.DB.Plumbing.Pipe(doc) { Name = "Pipe", Location = new LocationCurve(Line.CreateBound(new XYZ(40, 0, 10), new XYZ(40, 0, 0))) });
+            pipe.AddParameter("Diameter", StorageType.Double, 0.5);
+            Assert.True((bool)Work(doc, new CmdPipeStubUps(), "AddPipePts", new[] { pipe.Id.Value },
+                "> cbHow=Selected", "> lstStyle=Both T/S B/E", "> cbLabelMode=Family and type", "> chkOption=true", "> cbFamily=Wall Pt", "> click OK"));
+            Assert.Equal(new[] { "(40, 0, 0)", "(40, 0, 10)" }, Placed(doc, "6\" Pipe").Select(p => ((LocationPoint)p.Location).Point.ToString()));
+        }
     }
 }
