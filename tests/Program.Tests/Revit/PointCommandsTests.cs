@@ -21,8 +21,9 @@ namespace Program.Tests.Revit
             var uiapp = new UIApplication(new revit::Autodesk.Revit.ApplicationServices.Application());
             uiapp.ActiveUIDocument = new UIDocument(doc);
             uiapp.ActiveUIDocument.Selection.SetElementIds(selected.Select(i => new ElementId(i)).ToList());
-            const BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+            const BindingFlags own = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
             cmd.GetType().GetField("m_revit", own)?.SetValue(cmd, new ExternalCommandData(uiapp));
+            MethodInfo m = cmd.GetType().GetMethod(method, own);
             return Ui.Run(() =>
             {
                 global::Stubs.Hosts.DialogDriver.Attach(new Queue<string>(dialog), s => { });
@@ -31,7 +32,7 @@ namespace Program.Tests.Revit
                     using (var t = new Transaction(doc, "work"))
                     {
                         t.Start();
-                        object r = cmd.GetType().GetMethod(method, own).Invoke(cmd, null);
+                        object r = m.IsStatic ? m.Invoke(null, new object[] { uiapp.ActiveUIDocument }) : m.Invoke(cmd, null);
                         t.Commit();
                         return r;
                     }
@@ -74,6 +75,16 @@ namespace Program.Tests.Revit
             Assert.True((bool)Work(doc, new CmdPipeStubUps(), "AddPipePts", new[] { pipe.Id.Value },
                 "> cbHow=Selected", "> lstStyle=Both T/S B/E", "> cbLabelMode=Family and type", "> chkOption=true", "> cbFamily=Wall Pt", "> click OK"));
             Assert.Equal(new[] { "(40, 0, 0)", "(40, 0, 10)" }, Placed(doc, "6\" Pipe").Select(p => ((LocationPoint)p.Location).Point.ToString()));
+        }
+
+        [Fact]
+        public void LocateDuplicates_AutomaticGivesTheLaterPointTheNextFreeNumber()
+        {
+            Document doc = ModelFile.Load(RevitStartTests.Data("tower.json"));
+            Element second = doc.GetElement(new ElementId(1002));
+            second.AddParameter("PointNumber", StorageType.String, "W3001");          // as 1001
+            Assert.Equal(0, Work(doc, new CmdLocateDuplicates(), "LocateDupes", new long[0], "> click Automatic", "> click OK"));
+            Assert.Equal(("W3001", "W3002"), (doc.GetElement(new ElementId(1001)).LookupParameter("PointNumber").AsString(), second.LookupParameter("PointNumber").AsString()));
         }
     }
 }

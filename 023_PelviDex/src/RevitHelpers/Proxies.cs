@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using DRADATOR.ModelRev;
+
+namespace RevitHelpers
+{
+    // One-line steps of the duplicate check (CmdLocateDuplicates) whose job the code tells; where it
+    // compares or renumbers, as 009's twin (GTPSCommands.14, LocateDuplicates) does: point numbers are
+    // compared ignoring case and a typed number is rounded.
+
+    public static class Holder394 { public static UIApplication GetApplication(ExternalCommandData data) => data.Application; }
+    public static class UiDocumentProvider { public static UIDocument GetActiveUiDocument(UIApplication app) => app.ActiveUIDocument; }
+    public static class DocumentProvider { public static Document GetDocument(UIDocument uidoc) => uidoc.Document; }
+    public static class Holder125 { public static Transaction CreateTransaction(Document doc) => new Transaction(doc); }
+    public static class TransactionStarter { public static TransactionStatus Start(Transaction t, string name) => t.Start(name); }
+    public static class Holder346 { public static TransactionStatus Commit(Transaction t) => t.Commit(); }
+    public static class Holder096 { public static TransactionStatus RollBack(Transaction t) => t.RollBack(); }
+    public static class DisposeHelper { public static void Dispose(IDisposable d) => d.Dispose(); }
+    public static class Holder003 { public static void Regenerate(Document doc) => doc.Regenerate(); }
+    public static class Holder290 { public static int LocateDuplicates(UIDocument uidoc) => PelviDex.CmdLocateDuplicates.LocateDupes(uidoc); }
+    public static class Holder358 { public static string GetMessage(Exception ex) => ex.Message; }
+
+    internal static class RevitConstants
+    {
+        public static bool ShouldRegenerate(Document doc) => Support.RevitConstants.NeedsRegeneration(doc);
+        public static Parameter LookupParameter(string name, Element e) => Support.RevitConstants.GetParameter(name, e);
+        public static string GetText(Parameter p) => Support.RevitConstants.GetParameterString(p);
+    }
+
+    /// <summary>Whether the duplicate check has finished.</summary>
+    public static class CommandState { public static bool Done; }
+    public static class ElementCollector2 { public static List<Element> CollectPoints(Document doc, bool noControlPoints, bool curViewOnly) => LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly); }
+    public static class ParameterStringReader { public static string Read(Parameter p) => Support.RevitConstants.GetParameterString(p); }
+    public static class ParamStringSetter { public static bool Set(Parameter p, string value) => p.Set(value); }
+    /// <summary>A point number's prefix and number ("A12" gives "A", "12").</summary>
+    public static class Holder154 { public static List<string> Split(string pointNumber) => LocationPointRev.ParsePointString(pointNumber); }
+    public static class ComparerProvider { public static IEqualityComparer<string> Get() => StringComparer.OrdinalIgnoreCase; }
+    public static class ProjectLocationNameReader { public static string Read(string pointNumber) => pointNumber.ToLower(); }
+    public static class NumberNormalizer { public static double Normalize(double number) => Math.Round(number); }
+    public static class Holder058 { public static FamilyInstance GetSuperComponent(FamilyInstance fi) => fi?.SuperComponent; }
+    public static class ElementIdConverter { public static ElementId GetId(Element e) => e.Id; }
+    public static class ElementNameReader { public static string GetName(Element e) => e.Name; }
+    public static class Singleton042 { public static ICollection<ElementId> Delete(Document doc, ElementId id) => doc.Delete(id); }
+    public static class CollectionCounter { public static int Count(ICollection<ElementId> ids) => ids.Count; }
+    public static class SingletonHolder395 { public static void ShowElement(UIDocument uidoc, Element e) => uidoc.ShowElements(e); }
+
+    public static class MessageDisplay { public static DialogResult Show(string message) => MessageBox.Show(message, PelviDex.LicMsg.App_Name); }
+    public static class UserPrompt
+    {
+        public static int ShowButtons(string message, string title, List<string> buttons) => Support.UserPrompt.CommandButtons(message, title, buttons);
+        public static string AskInput(string prompt, string title, string defaultValue) => Support.UserPrompt.CustomInput(prompt, title, defaultValue);
+    }
+    /// <summary>The manual-renumbering button's caption: a hidden string, shown only; its table is not in the source, so it is empty.</summary>
+    public static class ManualStyleProvider { public static string GetText() => ""; }
+
+    public static class ElementListFactory { public static List<Element> Create() => new List<Element>(); }
+    public static class ListAdder { public static void Add(List<Element> list, Element e) => list.Add(e); }
+    public static class Holder101 { public static int Count(List<Element> list) => list.Count; }
+    public static class Holder280 { public static Element GetAt(List<Element> list, int i) => list[i]; }
+    public static class Singleton235 { public static int IndexOf(List<Element> list, Element e) => list.IndexOf(e); }
+    public static class SingletonHolder204 { public static void Sort(List<Element> list, Comparison<Element> comparison) => list.Sort(comparison); }
+    public static class StringListFactory { public static List<string> Create() => new List<string>(); }
+    public static class ListAppender { public static void Add(List<string> list, string s) => list.Add(s); }
+    public static class Holder207 { public static int Count(List<string> list) => list.Count; }
+    public static class Holder267 { public static string GetAt(List<string> list, int i) => list[i]; }
+    public static class Holder4112 { public static void SetItem(List<string> list, int i, string s) => list[i] = s; }
+    public static class Holder109 { public static int IndexOf(List<string> list, string s) => list.IndexOf(s); }
+    public static class StringListRemover { public static bool Remove(List<string> list, string s) => list.Remove(s); }
+    public static class Holder240 { public static List<int> Create() => new List<int>(); }
+    public static class IntListAdder { public static void Add(List<int> list, int i) => list.Add(i); }
+    public static class Holder314 { public static int Count(List<int> list) => list.Count; }
+    public static class SingletonHolder65 { public static int GetAt(List<int> list, int i) => list[i]; }
+    public static class SingletonHolder108 { public static void RemoveAt(List<int> list, int i) => list.RemoveAt(i); }
+    public static class Holder0762 { public static void Clear(List<int> list) => list.Clear(); }
+
+    public static class Holder414 { public static bool IsEmpty(string s) => string.IsNullOrEmpty(s); }
+    public static class Holder147 { public static bool AreEqual(string a, string b) => a == b; }
+    public static class Holder354 { public static bool AreDifferent(string a, string b) => a != b; }
+    public static class TextComparer { public static int Compare(string a, string b) => string.Compare(a, b); }
+    public static class Holder053 { public static string AsText(object o) => o.ToString(); }
+    public static class Holder196 { public static string Concat(string a, string b) => a + b; }
+    public static class Holder284 { public static string Concat(string a, string b, string c) => a + b + c; }
+    public static class MessageFormatter { public static string Concat(string a, string b, string c, string d) => a + b + c + d; }
+    public static class StringArrayJoiner { public static string Join(string[] parts) => string.Concat(parts); }
+    public static class FormatIndex { public static string Format(ref int i) => i.ToString(); }
+    public static class DoubleFormatter { public static string Format(ref double d) => d.ToString(); }
+    public static class DoubleParser { public static double Parse(string s) => double.Parse(s); }
+    public static class SingletonHolder43 { public static bool TryParse(string s, ref double d) => double.TryParse(s, out d); }
+}
