@@ -132,4 +132,8 @@ namespace Autodesk.Revit.Exceptions
     {
         public ModificationOutsideTransactionException(string message) : base(message) { }
     }
+    public class ArgumentsInconsistentException : ApplicationException
+    {
+        public ArgumentsInconsistentException(string message) : base(message) { }
+    }
 }

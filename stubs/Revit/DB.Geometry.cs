@@ -88,7 +88,9 @@ namespace Autodesk.Revit.DB
 
     public partial class Line : Curve
     {
-        public static Line CreateBound(XYZ a, XYZ b) => new Line { p0 = a, p1 = b };
+        /// <summary>A line between two points; as in Revit, points closer than its short-curve tolerance are refused.</summary>
+        public static Line CreateBound(XYZ a, XYZ b) =>
+            a.DistanceTo(b) < 1e-6 ? throw new Exceptions.ArgumentsInconsistentException("Curve length is too small for Revit's tolerance.") : new Line { p0 = a, p1 = b };
         public XYZ Direction => (p1 - p0).Normalize();
     }
 

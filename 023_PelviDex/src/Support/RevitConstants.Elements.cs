@@ -204,11 +204,12 @@ namespace Support
             symbol.Document.Create.NewFamilyInstance(point, symbol, structuralType);
 
         /// <summary>Writes the point's description, and its number when one is given.</summary>
-        public static void Set_Parameter(Document doc, Element e, string description, string number)
+        public static bool Set_Parameter(Document doc, Element e, string description, string number)
         {
-            SetParameter(GetParameter("PointDescription", e), description);
+            bool set = SetParameter(GetParameter("PointDescription", e), description);
             if (!string.IsNullOrEmpty(number))
-                SetParameter(GetParameter("PointNumber", e), number);
+                set &= SetParameter(GetParameter("PointNumber", e), number);
+            return set;
         }
 
         /// <summary>The index of the first point within misalignment tolerance of p; -1 when none is.</summary>

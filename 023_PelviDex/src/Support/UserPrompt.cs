@@ -7,7 +7,7 @@ namespace Support
     /// Asks the user: a line of text ("" when cancelled), or one of several buttons (its index, -1 when
     /// the box is closed).
     /// </summary>
-    public static partial class UserPrompt
+    public partial class UserPrompt
     {
         public static int CommandButtons(string message, string title, List<string> buttons) =>
             VALRELIO.Functions.MessageBox(message, title, buttons);

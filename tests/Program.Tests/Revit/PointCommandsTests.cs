@@ -86,5 +86,18 @@ namespace Program.Tests.Revit
             Assert.Equal(0, Work(doc, new CmdLocateDuplicates(), "LocateDupes", new long[0], "> click Automatic", "> click OK"));
             Assert.Equal(("W3001", "W3002"), (doc.GetElement(new ElementId(1001)).LookupParameter("PointNumber").AsString(), second.LookupParameter("PointNumber").AsString()));
         }
+
+        [Fact]
+        public void AddFacePts_MarksTheCornersOfAPickedElementsFaces()
+        {
+            Document doc = ModelFile.Load(RevitStartTests.Data("tower.json"));
+            var picks = new Queue<string>(new[] { "3001" });                    // the extrusion, then Esc
+            revit::Autodesk.Revit.UI.Selection.Selection.Answer = p => picks.Count > 0 ? picks.Dequeue() : null;
+            Assert.True((bool)Work(doc, new CmdAddFacePts(), "MarkFace", new long[0],
+                "> click Elements", "> click Faces", "> click Edges", "> click Automatic", "> click Don't ask again"));
+            var corners = Placed(doc, "Location Pt").Select(p => ((LocationPoint)p.Location).Point).ToList();
+            Assert.Equal(8, corners.Count);
+            Assert.All(corners, c => Assert.True((c.X == 20 || c.X == 24) && (c.Y == 20 || c.Y == 24) && (c.Z == 0 || c.Z == 10)));
+        }
     }
 }

@@ -45,7 +45,7 @@ namespace Program.Tests.Revit
                                "CmdModifyPoints", "CmdReNumPts", "CmdTransformObject", "CmdReturnLicense",
                                "CmdComparePts", "CmdFindAndReplace", "CmdGridOffsetReport", "CmdRawFileMonitor", "CmdPointTag", "CmdImportAutomatePts", "CmdImportPts", "CmdPointCloudLevelAnalysis", "CmdExportPts",
                                "CmdConnectPoints", "CmdAddInstancePts", "CmdConduitStubUps", "CmdAddFabricationHangerPts",
-                               "CmdAddFabricationPartPts", "CmdAddWallPts", "CmdAddFabricationRunPts", "CmdAddRoomPts", "CmdAddModelLinePts", "CmdPipeStubUps", "CmdLocateDuplicates" };
+                               "CmdAddFabricationPartPts", "CmdAddWallPts", "CmdAddFabricationRunPts", "CmdAddRoomPts", "CmdAddModelLinePts", "CmdPipeStubUps", "CmdLocateDuplicates", "CmdAddFacePts" };
             string output = Run("tower.json", gated.Select(c => "command PelviDex." + c).ToArray());
             Assert.Equal(gated.Length, output.Split('\n').Count(l => l == "Message: License could not be found."));
             Assert.DoesNotContain("changed:", output);
