@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -43,11 +42,7 @@ namespace JalreTec
 		public static void unlockDoc(DocumentLock docLock) => docLock.Dispose();
 
 		/// <summary>Every block reference of the drawing; null when there is none.</summary>
-		public static SelectionSet SelectAllBlockRefs(Document doc)
-		{
-			PromptSelectionResult r = doc.Editor.SelectAll(new SelectionFilter(new[] { new TypedValue(0, "INSERT") }));
-			return r.Status == PromptStatus.OK ? r.Value : null;
-		}
+		public static SelectionSet SelectAllBlockRefs(Document doc) => Hangers.SelectionProvider.GetSelectionSet(doc);
 
 		/// <summary>Equal ignoring letter case.</summary>
 		public static bool checkIfStringsEqual(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
@@ -85,46 +80,11 @@ namespace JalreTec
 
 		/// <summary>A dialog with the question and one button per choice: the index of the button clicked,
 		/// -1 when the dialog is closed.</summary>
-		public static int promptforChoice(string question, string caption, List<string> choices)
-		{
-			int chosen = -1;
-			using (Form form = PromptForm(question, caption))
-			{
-				int left = 10;
-				for (int i = 0; i < choices.Count; i++)
-				{
-					int index = i;
-					var button = new Button { Name = choices[i], Text = choices[i], Location = new Point(left, 50), Width = 90 };
-					button.Click += (s, e) => { chosen = index; form.DialogResult = DialogResult.OK; };
-					form.Controls.Add(button);
-					left += 100;
-				}
-				form.ClientSize = new Size(Math.Max(300, left), 90);
-				form.ShowDialog();
-			}
-			return chosen;
-		}
+		public static int promptforChoice(string question, string caption, List<string> choices) =>
+			Hangers.BlockSelectionDialogRunner.getKeyWordUsingWindowsForms(question, caption, choices);
 
 		/// <summary>A dialog with the question and a text box holding the default: its text on OK, else the default.</summary>
-		public static string promptForString(string question, string caption, string defaultValue)
-		{
-			using (Form form = PromptForm(question, caption))
-			{
-				var text = new TextBox { Name = "txtValue", Text = defaultValue, Location = new Point(10, 50), Width = 280 };
-				var ok = new Button { Name = "OK", Text = "OK", DialogResult = DialogResult.OK, Location = new Point(10, 80) };
-				form.Controls.Add(text);
-				form.Controls.Add(ok);
-				form.AcceptButton = ok;
-				form.ClientSize = new Size(300, 115);
-				return form.ShowDialog() == DialogResult.OK ? text.Text : defaultValue;
-			}
-		}
-
-		private static Form PromptForm(string question, string caption)
-		{
-			var form = new Form { Text = caption, FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterScreen, MaximizeBox = false, MinimizeBox = false };
-			form.Controls.Add(new Label { Text = question, Location = new Point(10, 10), Size = new Size(380, 36) });
-			return form;
-		}
+		public static string promptForString(string question, string caption, string defaultValue) =>
+			Hangers.BlockSelectionDialogRunner.InputBox(question, caption, defaultValue) ?? defaultValue;
 	}
 }

@@ -122,7 +122,7 @@ namespace Hangers
 			if (Selection)
 			{
 				var picked = new ProjectData(document);
-				picked.SetEntPoints(document.GetPickSet());
+				picked.SetEntPoints(SelectionProvider.GetPickFirstSet(document));
 				CrossFilter = new CrossPointSelection { pCrossListSelection = picked.LocationPoints };
 				pVariables.IsModified = true;
 			}

@@ -17,7 +17,7 @@ namespace Hangers
 		public void NumbPointsHDandEP()
 		{
 			Document doc = settings.ActiveDocument;
-			SelectionSet ss = isSelected ? doc.GetPickSet() : LocationPoint.GetBlocks(doc);
+			SelectionSet ss = isSelected ? SelectionProvider.GetPickFirstSet(doc) : LocationPoint.GetBlocks(doc);
 			if (ss == null) return;
 			ObjectId[] ids;
 			using (Transaction t = doc.TransactionManager.StartTransaction())

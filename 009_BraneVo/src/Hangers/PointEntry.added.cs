@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
@@ -43,16 +42,12 @@ namespace Hangers
 			blockData.SaveIntValues();
 		}
 
-		/// <summary>Writes the drawing's location points to "&lt;TemplateName&gt;&lt;drawing&gt;.csv": number, X, Y, Z, system, description.</summary>
+		/// <summary>Writes the drawing's location points to "&lt;TemplateName&gt;&lt;drawing&gt;.&lt;extension&gt;" (ProjectData's point file).</summary>
 		public void exportPt()
 		{
-			string file = settings.TemplateName + Path.GetFileNameWithoutExtension(settings.ActiveDocument.Name) + ".csv";
-			var lines = new List<string> { "Point,X,Y,Z,System,Description" };
-			lines.AddRange(ReadPoints().Select(p => string.Join(",", p.PointString,
-				p.Easting.ToString(CultureInfo.InvariantCulture), p.Northing.ToString(CultureInfo.InvariantCulture),
-				p.Elevation.ToString(CultureInfo.InvariantCulture), p.Type, p.PointDesc)));
-			File.WriteAllLines(file, lines);
-			settings.ActiveDocument.Editor.WriteMessage("\nPoints exported to " + file + "\n");
+			var project = new ProjectData(settings.ActiveDocument) { SystemCode = settings.TemplateName, NoteText = Path.GetFileNameWithoutExtension(settings.ActiveDocument.Name) };
+			project.SetEntPoints(project.GetEntPoints());
+			if (project.RunExportProcess()) settings.ActiveDocument.Editor.WriteMessage("\nPoints exported to " + settings.TemplateName + project.NoteText + "\n");
 		}
 	}
 

@@ -47,7 +47,7 @@ public sealed partial class ProjectData
 	}
 
 	/// <summary>The point file of the export: &lt;SystemCode&gt;/&lt;NoteText&gt;.&lt;extension&gt;, one line per control point then
-	/// per location point (number, easting, northing, elevation, description) joined by the separator; false when it can't be written.</summary>
+	/// per location point (number, northing, easting, elevation, description) joined by the separator; false when it can't be written.</summary>
 	public bool RunExportProcess()
 	{
 		string ext = RegistryReader.GetExportFormat(Document) == 3 ? "pnt" : ExtensionProvider.GetExtension(Document);
@@ -66,5 +66,5 @@ public sealed partial class ProjectData
 	}
 
 	private string Line(string number, double e, double n, double z, string desc) =>
-		string.Join(separator, number, e.ToString(CultureInfo.InvariantCulture), n.ToString(CultureInfo.InvariantCulture), z.ToString(CultureInfo.InvariantCulture), desc ?? "");
+		string.Join(separator, number, n.ToString(CultureInfo.InvariantCulture), e.ToString(CultureInfo.InvariantCulture), z.ToString(CultureInfo.InvariantCulture), desc ?? "");
 }

@@ -106,7 +106,7 @@ namespace Program.Tests.AcadA
             var pd = new ProjectData(doc) { SystemCode = dir, NoteText = "Job" };
             pd.SetEntPoints(pd.GetEntPoints());
             Assert.True(pd.RunExportProcess());
-            Assert.Equal(new[] { "1,1.5,2,3,d0" }, System.IO.File.ReadAllLines(System.IO.Path.Combine(dir, "Job.csv")));
+            Assert.Equal(new[] { "1,2,1.5,3,d0" }, System.IO.File.ReadAllLines(System.IO.Path.Combine(dir, "Job.csv")));
             pd.SystemCode = System.IO.Path.Combine(dir, "missing");
             Assert.False(pd.RunExportProcess());
 
