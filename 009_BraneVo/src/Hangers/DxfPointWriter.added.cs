@@ -8,7 +8,7 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace Hangers
 {
-	/// <summary>Shows an exported point file (number, easting, northing, elevation, description per line); OK writes its points
+	/// <summary>Shows an exported point file (number, northing, easting, elevation, description per line); OK writes its points
 	/// as a DXF file ("&lt;project&gt;.dxf" beside it): one POINT per line, on a layer named after the point number.</summary>
 	public sealed partial class DxfPointWriter : Form
 	{
@@ -46,8 +46,8 @@ namespace Hangers
 			foreach (string line in File.ReadAllLines(sourceFile))
 			{
 				string[] f = line.Split(',', '\t', ' ');
-				if (f.Length >= 4 && double.TryParse(f[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double x)
-					&& double.TryParse(f[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double y) && double.TryParse(f[3], NumberStyles.Float, CultureInfo.InvariantCulture, out double z))
+				if (f.Length >= 4 && double.TryParse(f[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double y)
+					&& double.TryParse(f[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double x) && double.TryParse(f[3], NumberStyles.Float, CultureInfo.InvariantCulture, out double z))
 				{
 					points.Add((f[0], new Point3d(x, y, z)));
 				}
