@@ -1,7 +1,9 @@
 using Autodesk.Navisworks.Api;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace App.Singletons
@@ -73,41 +75,143 @@ namespace App.Singletons
             txtSelectedPoints.Text = count.ToString();
             }
 
+        /// <summary>
+        /// The points chosen in lbPoints, which lists m_loadedPoints in order.
+        /// </summary>
+        private BindingList<object> ChosenPoints()
+            {
+            return new BindingList<object>(lbPoints.SelectedIndices.Cast<int>().Select(i => (object)m_loadedPoints[i]).ToList());
+            }
+
+        private void ShowLoadedPoints()
+            {
+            lbPoints.Items.Clear();
+            lbPoints.Items.AddRange(m_loadedPoints.Select(point => (object)point.Pid).ToArray());
+            }
+
+        private void btnShowPoints_Click(object sender, EventArgs e)
+            {
+            new PointOperations(m_loadedPoints).ShowPoints(ChosenPoints());
+            }
+
+        private void btnHidePoints_Click(object sender, EventArgs e)
+            {
+            new PointOperations(m_loadedPoints).HidePoints(ChosenPoints());
+            }
+
+        private void btnSetColor_Click(object sender, EventArgs e)
+            {
+            new PointOperations(m_loadedPoints).SetColor(ChosenPoints());
+            }
+
+        /// <summary>
+        /// The deleted points leave the list for m_deletedItems.
+        /// </summary>
+        private void btnDelete_Click(object sender, EventArgs e)
+            {
+            new PointOperations(m_loadedPoints).DeletePoints(ChosenPoints());
+            m_deletedItems.AddRange(m_loadedPoints.Where(point => point.Deleted).Select(point => new PointEntry { Point = point }));
+            m_loadedPoints.RemoveAll(point => point.Deleted);
+            ShowLoadedPoints();
+            }
+
+        /// <summary>
+        /// The points ticked in the list become the document's selection.
+        /// </summary>
         private void button1_Click(object sender, EventArgs e)
             {
-            OpenDialog(new PointListForm(m_loadedPoints));
+            PointListForm dialog = new PointListForm(m_loadedPoints);
+            if (OpenDialog(dialog) == DialogResult.OK)
+                {
+                new PointOperations(m_loadedPoints).SelectPoints(new BindingList<object>(dialog.FilteredPoints.Cast<object>().ToList()));
+                DocSelectedItem_Changed(sender, e);
+                }
             }
 
+        /// <summary>
+        /// Edited points take their new id and contractor and are kept in m_modifiedItems.
+        /// </summary>
         private void button2_Click(object sender, EventArgs e)
             {
-            OpenDialog(new PointEditorForm(m_loadedPoints));
+            PointEditorForm dialog = new PointEditorForm(m_loadedPoints);
+            if (OpenDialog(dialog) != DialogResult.OK)
+                {
+                return;
+                }
+            foreach (PointEntry entry in dialog.EditedItems)
+                {
+                entry.Point.Pid = entry.Pid;
+                entry.Point.Contractor = entry.Contractor;
+                entry.Point.IsModified = 1;
+                }
+            m_modifiedItems.AddRange(dialog.EditedItems);
+            ShowLoadedPoints();
             }
 
+        /// <summary>
+        /// Keeps the named points (Include) or the others (Exclude); those left out wait in m_pendingItems.
+        /// </summary>
         private void button3_Click(object sender, EventArgs e)
             {
-            OpenDialog(new PointFilterForm(m_loadedPoints));
+            PointFilterForm dialog = new PointFilterForm(m_loadedPoints);
+            if (OpenDialog(dialog) != DialogResult.OK)
+                {
+                return;
+                }
+            List<PointItem> named = dialog.FilteredItems.Select(entry => entry.Point).ToList();
+            m_pendingItems.AddRange(m_loadedPoints.Where(point => named.Contains(point) != dialog.IsIncluding).Select(point => new PointEntry { Point = point }));
+            m_loadedPoints.RemoveAll(point => named.Contains(point) != dialog.IsIncluding);
+            ShowLoadedPoints();
             }
 
+        /// <summary>
+        /// The document's models, item by item.
+        /// </summary>
         private void btnTreeSearch_Click(object sender, EventArgs e)
             {
-            OpenDialog(new TreeEditorForm());
+            TreeEditorForm dialog = new TreeEditorForm();
+            foreach (ModelItem root in Autodesk.Navisworks.Api.Application.ActiveDocument.Models.RootItems)
+                {
+                AddNodes(dialog.entryTree.Nodes, root);
+                }
+            OpenDialog(dialog);
             }
 
+        private static void AddNodes(TreeNodeCollection nodes, ModelItem item)
+            {
+            TreeNode node = nodes.Add(item.DisplayName);
+            foreach (ModelItem child in item.Children)
+                {
+                AddNodes(node.Nodes, child);
+                }
+            }
+
+        /// <summary>
+        /// The data of the points chosen in lbPoints.
+        /// </summary>
         private void btnCMIsearch_Click(object sender, EventArgs e)
             {
-            OpenDialog(new DataViewerForm());
+            DataViewerForm dialog = new DataViewerForm();
+            foreach (PointItem point in ChosenPoints())
+                {
+                dialog.Store.Add(new PointData { point_id = point.Pid });
+                }
+            OpenDialog(dialog);
             }
 
+        /// <summary>
+        /// Beside the points file: the properties of the document it names.
+        /// </summary>
         private void btnFileSearch_Click(object sender, EventArgs e)
             {
-            OpenDialog(new PropertiesForm());
+            OpenDialog(new PropertiesForm(Autodesk.Navisworks.Api.Application.ActiveDocument));
             }
 
-        private void OpenDialog(System.Windows.Forms.Form dialog)
+        private DialogResult OpenDialog(System.Windows.Forms.Form dialog)
             {
             using (dialog)
                 {
-                dialog.ShowDialog(this);
+                return dialog.ShowDialog(this);
                 }
             }
     }

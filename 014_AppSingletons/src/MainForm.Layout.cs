@@ -57,6 +57,10 @@ namespace App.Singletons
             this.btnClose = new Button { Name = "btnClose", Text = "Close", Location = new Point(750, 514), Size = new Size(100, 24), TabIndex = 22, DialogResult = DialogResult.Cancel };
             this.toolTip1.SetToolTip(this.pointFilter, "Point filter");
             this.toolTip1.SetToolTip(this.FilterBox, "Model filter");
+            this.btnShowPoints.Click += new System.EventHandler(this.btnShowPoints_Click);
+            this.btnHidePoints.Click += new System.EventHandler(this.btnHidePoints_Click);
+            this.btnSetColor.Click += new System.EventHandler(this.btnSetColor_Click);
+            this.btnDelete.Click += new System.EventHandler(this.btnDelete_Click);
             this.btnFileSearch.Click += new System.EventHandler(this.btnFileSearch_Click);
             this.button1.Click += new System.EventHandler(this.button1_Click);
             this.button2.Click += new System.EventHandler(this.button2_Click);

@@ -26,14 +26,11 @@ namespace App.Singletons
             }
 
         /// <summary>
-        /// One row per point: its id, its position and its contractor.
+        /// One row per point: its id and its contractor (its position is a WPF Point3D, not read here).
         /// </summary>
         private void InitializeGrid()
             {
             dataGridView1.Columns.Add("Pid", "Point");
-            dataGridView1.Columns.Add("X", "X");
-            dataGridView1.Columns.Add("Y", "Y");
-            dataGridView1.Columns.Add("Z", "Z");
             dataGridView1.Columns.Add("Contractor", "Contractor");
             }
     }

@@ -1,9 +1,12 @@
 namespace App.Singletons
 {
     /// <summary>
-    /// One pending, modified, deleted, edited or filtered point change; its callers only keep it in lists.
+    /// One point a dialog or an operation names: the point, and its id and contractor as edited.
     /// </summary>
     public sealed class PointEntry
     {
+        public PointItem Point;
+        public string Pid;
+        public string Contractor;
     }
 }

@@ -30,11 +30,12 @@ namespace App.Singletons
             }
 
         /// <summary>
-        /// One column: the ids of the points to include or exclude.
+        /// The ids of the points, each ticked where it is to be included or excluded.
         /// </summary>
         private void InitializeGrid()
             {
             dataGridView1.Columns.Add("Pid", "Point");
+            dataGridView1.Columns.Add(new DataGridViewCheckBoxColumn { Name = "Named", HeaderText = "Named" });
             }
     }
 }

@@ -10,6 +10,8 @@ namespace App.Singletons
             this.label1 = new Label { Name = "label1", Text = "List", Location = new Point(12, 15), AutoSize = true };
             this.comboBox1 = new ComboBox { Name = "comboBox1", Location = new Point(60, 12), Size = new Size(260, 21), DropDownStyle = ComboBoxStyle.DropDownList, TabIndex = 0 };
             this.dataGridView1 = new DataGridView { Name = "dataGridView1", Dock = DockStyle.Fill, AllowUserToAddRows = false, TabIndex = 1 };
+            this.dataGridView1.Columns.Add("Pid", "Point");
+            this.dataGridView1.Columns.Add(new DataGridViewCheckBoxColumn { Name = "Selected", HeaderText = "Selected" });
             this.panel1 = new Panel { Name = "panel1", Location = new Point(12, 42), Size = new Size(460, 300), TabIndex = 1 };
             this.panel1.Controls.Add(this.dataGridView1);
             this.button1 = new Button { Name = "button1", Text = "button1", Location = new Point(12, 352), Size = new Size(90, 24), TabIndex = 2 };

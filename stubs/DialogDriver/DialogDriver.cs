@@ -1,6 +1,7 @@
 // Stand-in helper shared by the stand-in hosts (acad.exe, revit.exe, the Navisworks host): it drives the
 // open modal form from script lines, as shared/DESIGN.md describes:
-//   > Name=value       sets a control (Text, Checked, SelectedItem/SelectedIndex, Value; a grid cell as Name[row,col]=value)
+//   > Name=value       sets a control (Text, Checked, SelectedItem/SelectedIndex as a list box's only selection, Value;
+//                      a grid cell as Name[row,col]=value, a check box cell from true/false)
 //   > click Name       clicks a button found by its Name or its Text
 //   > close            closes the form
 // A form left open when the next script line is not a '>' line is closed (Cancel), so a script never hangs.
@@ -18,6 +19,7 @@ namespace Stubs.Hosts
         private static Queue<string> script;
         private static Action<string> echo;
         private static Timer timer;
+        private static Form lastTop;
 
         /// <summary>Starts driving from the host's script queue; call on the thread that shows the dialogs.</summary>
         public static void Attach(Queue<string> lines, Action<string> log)
@@ -43,6 +45,8 @@ namespace Stubs.Hosts
         private static void Step()
         {
             Form form = TopForm();
+            // A form new on top waits a tick: the dialog that left may still be returning from ShowDialog.
+            if (form != lastTop) { lastTop = form; return; }
             if (form == null || script == null) return;
             if (script.Count > 0 && script.Peek().StartsWith(">"))
             {
@@ -85,7 +89,7 @@ namespace Stubs.Hosts
                 var grid = (DataGridView)Find(form, cell.Groups[1].Value);
                 int row = int.Parse(cell.Groups[2].Value), col = int.Parse(cell.Groups[3].Value);
                 while (grid.AllowUserToAddRows ? grid.Rows.Count - 1 <= row : grid.Rows.Count <= row) grid.Rows.Add();
-                grid.Rows[row].Cells[col].Value = value;
+                grid.Rows[row].Cells[col].Value = grid.Rows[row].Cells[col] is DataGridViewCheckBoxCell ? (object)Bool(value) : value;
                 return;
             }
             Control c = Find(form, target);
@@ -98,6 +102,7 @@ namespace Stubs.Hosts
                     IList<object> items = lc is ComboBox combo ? combo.Items.Cast<object>().ToList() : ((ListBox)lc).Items.Cast<object>().ToList();
                     int index = items.Select(i => lc.GetItemText(i)).ToList().IndexOf(value);
                     if (index < 0 && int.TryParse(value, out int n) && n < items.Count) index = n;
+                    if (index >= 0 && lc is ListBox box) box.ClearSelected();
                     if (index >= 0) lc.SelectedIndex = index;
                     else lc.Text = value;
                     break;

@@ -85,26 +85,28 @@ namespace Stubs.Hosts
             return 0;
         }
 
-        /// <summary>The driver's log: a modal form it is about to touch is printed first, the first time it comes on top.</summary>
+        /// <summary>The driver's log: a modal form it is about to touch is printed first, each time it comes (back) on top.</summary>
         private static Action<string> PrintEachNewDialog(Action<string> echo)
         {
-            HashSet<System.Windows.Forms.Form> seen = new HashSet<System.Windows.Forms.Form>();
+            System.Windows.Forms.Form last = null;
             return line =>
             {
                 System.Windows.Forms.Form now = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().LastOrDefault(f => f.Visible && f.Modal);
-                if (now != null && seen.Add(now)) PrintDialog(now, echo);
+                if (now != null && now != last) PrintDialog(last = now, echo);
                 echo(line);
             };
         }
 
-        /// <summary>Prints a dialog as it opens: the items of its lists and the text of its filled text boxes.</summary>
+        /// <summary>Prints a dialog as it opens: the items of its lists, its filled text boxes, grid rows and top tree nodes.</summary>
         private static void PrintDialog(System.Windows.Forms.Control parent, Action<string> echo)
         {
             if (parent is System.Windows.Forms.Form) echo("dialog '" + parent.Text + "' open");
             foreach (System.Windows.Forms.Control c in parent.Controls)
             {
                 if (c is System.Windows.Forms.ListBox list) echo("  " + c.Name + ": " + string.Join(" ", list.Items.Cast<object>()));
-                else if (c is System.Windows.Forms.TextBox && c.Text.Length > 0) echo("  " + c.Name + ": " + c.Text);
+                else if (c is System.Windows.Forms.TextBox && c.Name.Length > 0 && c.Text.Length > 0) echo("  " + c.Name + ": " + c.Text);
+                else if (c is System.Windows.Forms.DataGridView grid) echo("  " + c.Name + ": " + string.Join(" | ", grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => string.Join(" ", r.Cells.Cast<System.Windows.Forms.DataGridViewCell>().Select(v => v.Value)))));
+                else if (c is System.Windows.Forms.TreeView tree && tree.Nodes.Count > 0) echo("  " + c.Name + ": " + string.Join(" ", tree.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text + "(" + n.GetNodeCount(true) + ")")));
                 PrintDialog(c, echo);
             }
         }

@@ -28,7 +28,12 @@ namespace Program.Tests.Navis
         public void HostStartsPointManagerOnThePointsModelAndEachDialogOpensAndCloses()
         {
             string[] dialogs = { "Point lists...", "Edit points...", "Filter...", "Tree...", "Data...", "Properties..." };
-            string output = RunHost(Model, dialogs.SelectMany(d => new[] { "> click " + d, "> close" }).Concat(new[] { "> click Close" }).ToArray());
+            string output = RunHost(Model, new[] { "> lbPoints=P-002" }.Concat(dialogs.SelectMany(d => new[] { "> click " + d, "> close" })).Concat(new[] { "> click Close" }).ToArray());
+            // Each dialog is filled from what the manager hands it.
+            Assert.Contains("dataGridView1: P-001 False | P-002 True | P-003 False | CP-1 False\n", output);
+            Assert.Contains("entryTree: APL_XYZ.nwd(6) Tripod.nwd(1) Building.nwd(3)\n", output);
+            Assert.Contains("dataGridView1: point_id P-002 | description  |", output);
+            Assert.Contains("dataGridView1: File " + Model + " | Units Meters | Models 3\n", output);
             Assert.StartsWith("0\n", output);
             // Only the leaf items of APL_XYZ.nwd are points; the selected one is counted.
             Assert.Contains("lbPoints: P-001 P-002 P-003 CP-1\n", output);
@@ -37,6 +42,42 @@ namespace Program.Tests.Navis
                 Assert.Contains("dialog '" + title + "' open", output);
             Assert.Contains("Execute returned 0", output);
             Assert.DoesNotContain("error", output);
+        }
+
+        [Fact]
+        public void ShowHideColourAndDeleteActOnThePointsChosenInTheList()
+        {
+            string output = RunHost(Model, "> lbPoints=P-001", "> click Hide", "> lbPoints=P-002", "> click Hide", "> click Show",
+                "> click Colour...", "> click OK", "> lbPoints=P-003", "> click Delete", "> click OK", "> click Close");
+            Assert.Contains("hidden: P-001\ncolour: P-002 RGB(0,0,0)\nhidden: P-003\nselected: P-002\n", output);
+            Assert.Contains("lbPoints: P-001 P-002 CP-1\n", output);
+        }
+
+        [Fact]
+        public void PointListsTickedPointsBecomeTheSelection()
+        {
+            string output = RunHost(Model, "> click Point lists...", "> dataGridView1[0,1]=true", "> dataGridView1[1,1]=false", "> click OK", "> click Close");
+            Assert.Contains("txtSelectedPoints: 1\n", output);
+            Assert.EndsWith("selected: P-001\n", output);
+        }
+
+        [Fact]
+        public void FilterExcludesOrKeepsOnlyTheTickedPoints()
+        {
+            string output = RunHost(Model, "> click Filter...", "> rbtnExclude=true", "> dataGridView1[3,1]=true", "> click OK",
+                "> click Filter...", "> dataGridView1[1,1]=true", "> click OK", "> click Close");
+            Assert.Contains("lbPoints: P-001 P-002 P-003\n", output);
+            Assert.Contains("lbPoints: P-002\n", output);
+        }
+
+        [Fact]
+        public void EditedIdAndContractorReachTheListAndThePointsItem()
+        {
+            string output = RunHost(Model, "> click Edit points...", "> dataGridView1[0,0]=P-001A", "> dataGridView1[0,1]=Site crew", "> click OK",
+                "> lbPoints=P-001A", "> click Hide", "> click Edit points...", "> click Cancel", "> click Close");
+            Assert.Contains("lbPoints: P-001A P-002 P-003 CP-1\n", output);
+            Assert.Contains("dataGridView1: P-001A Site crew | P-002  |", output);
+            Assert.Contains("hidden: P-001\n", output);
         }
 
         [Fact]
