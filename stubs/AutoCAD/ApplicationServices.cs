@@ -126,20 +126,24 @@ namespace Autodesk.AutoCAD.ApplicationServices
         private static readonly Dictionary<string, object> sysvars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
         {
             { "BLOCKEDITOR", (short)0 }, { "WSCURRENT", "Drafting & Annotation" }, { "_PKSER", "" }, { "CMDECHO", (short)1 },
-            { "DWGPREFIX", "" }, { "DWGNAME", "Drawing1.dwg" }, { "MEASUREMENT", (short)0 }, { "CLAYER", "0" }, { "OSMODE", (short)0 }
+            { "DWGPREFIX", "" }, { "DWGNAME", "Drawing1.dwg" }, { "MEASUREMENT", (short)0 }, { "CLAYER", "0" }, { "OSMODE", (short)0 }, { "CTAB", "Model" }
         };
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
         public static Windows.Window MainWindow { get; } = new Windows.Window();
         public static event SystemVariableChangedEventHandler SystemVariableChanged;
 
         public static object GetSystemVariable(string name) =>
-            sysvars.TryGetValue(name, out object v) ? v : throw new ArgumentException("eInvalidInput: " + name);
+            IsCtab(name) ? DocumentManager.MdiActiveDocument.Database.CurrentLayout
+            : sysvars.TryGetValue(name, out object v) ? v : throw new ArgumentException("eInvalidInput: " + name);
         public static void SetSystemVariable(string name, object value)
         {
-            sysvars[name] = value;
+            if (IsCtab(name)) DocumentManager.MdiActiveDocument.Database.CurrentLayout = (string)value;
+            else sysvars[name] = value;
             SystemVariableChanged?.Invoke(null, new SystemVariableChangedEventArgs(name.ToUpperInvariant(), true));
         }
         public static bool IsSystemVariable(string name) => sysvars.ContainsKey(name);
+        /// <summary>CTAB is kept by the active drawing (its current layout).</summary>
+        private static bool IsCtab(string name) => string.Equals(name, "CTAB", StringComparison.OrdinalIgnoreCase) && DocumentManager.MdiActiveDocument != null;
 
         public static DialogResult ShowModalDialog(Form form) => form.ShowDialog();
         public static DialogResult ShowModalDialog(IWin32Window owner, Form form) => form.ShowDialog(owner);
@@ -181,6 +185,12 @@ namespace Autodesk.AutoCAD.Internal
     public static partial class Utils
     {
         public static void FlushGraphics() { }
+        /// <summary>Asks for one of the choices as a keyword; its index, or -1 when cancelled.</summary>
+        public static int PromptForChoice(string prompt, string title, System.Collections.Generic.List<string> choices)
+        {
+            var r = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.GetKeywords("\n" + prompt, choices.ToArray());
+            return r.Status == Autodesk.AutoCAD.EditorInput.PromptStatus.OK ? choices.IndexOf(r.StringResult) : -1;
+        }
     }
 }
 

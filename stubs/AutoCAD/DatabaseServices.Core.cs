@@ -116,6 +116,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             switch (t.Name)
             {
                 case "BlockReference": return "INSERT";
+                case "Face": return "3DFACE";
                 case "DBPoint": return "POINT";
                 case "DBText": return "TEXT";
                 case "Polyline": return "LWPOLYLINE";

@@ -1,5 +1,5 @@
 // Stand-in for Autodesk.AutoCAD.DatabaseServices tables, data links, layouts, deep-clone events and the
-// DWG filer: a Table keeps its cells; a data link names a spreadsheet file whose rows (tab-separated, as
+// DWG filer; a drawing's current layout (CTAB: "Model" makes model space the current space, another name paper space): a Table keeps its cells; a data link names a spreadsheet file whose rows (tab-separated, as
 // stubs/Office saves them) fill the linked table on GenerateLayout; DwgOut files an entity's own values.
 using System;
 using System.Collections.Generic;
@@ -21,6 +21,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId Tablestyle { get; set; }
         public event IdMappingEventHandler BeginDeepClone;
         public event IdMappingEventHandler BeginDeepCloneTranslation;
+
+        private string currentLayout = "Model";
+        internal string CurrentLayout
+        {
+            get => currentLayout;
+            set
+            {
+                currentLayout = value;
+                CurrentSpaceId = ((BlockTable)Lookup(BlockTableId.Handle.Value))[value == "Model" ? BlockTableRecord.ModelSpace : BlockTableRecord.PaperSpace];
+            }
+        }
     }
 
     /// <summary>The drawing's data links by name.</summary>
@@ -111,7 +122,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public partial class LayoutManager
     {
         public static LayoutManager Current { get; } = new LayoutManager();
-        public string CurrentLayout { get; set; } = "Model";
+        /// <summary>The current layout of the active drawing: the CTAB system variable.</summary>
+        public string CurrentLayout
+        {
+            get => (string)Autodesk.AutoCAD.ApplicationServices.Application.GetSystemVariable("CTAB");
+            set => Autodesk.AutoCAD.ApplicationServices.Application.SetSystemVariable("CTAB", value);
+        }
     }
 
     /// <summary>Receives the values an object files out.</summary>

@@ -19,6 +19,7 @@ namespace Autodesk.AutoCAD.Geometry
         public double Y { get; }
         public double Z { get; }
         public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
+        public void Set(double x, double y, double z) => this = new Point3d(x, y, z);
         public static Point3d Origin => new Point3d(0, 0, 0);
         public Vector3d GetVectorTo(Point3d p) => new Vector3d(p.X - X, p.Y - Y, p.Z - Z);
         public double DistanceTo(Point3d p) => GetVectorTo(p).Length;

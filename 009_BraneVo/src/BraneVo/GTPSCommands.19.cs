@@ -38,17 +38,17 @@ namespace BraneVo
             PromptPointOptions ppo = new PromptPointOptions("\nEnter insertion point for BOM Table");
             if (editor2.GetPoint(ppo) is not PromptPointResult ppr || ppr.Status != PromptStatus.OK)
             {
-                log.Write("User canceled command");
+                log.Log("User canceled command");
                 return;
             }
 
             Autodesk.AutoCAD.ApplicationServices.Document doc = curDoc_;
             DocumentLock docLock = doc.LockDocument();
 
-            log.Write("Collecting points for Hanger BOM Tables");
+            log.Log("Collecting points for Hanger BOM Tables");
             if (curDoc_.GetPartition() is not SelectionSet sampledSet)
             {
-                log.Write("Error collecting LocationPoint blocks");
+                log.Log("Error collecting LocationPoint blocks");
                 curDoc_.Editor.WriteMessage("\nError selecting LocationPoint blocks !!!\nError HangerBom212");
                 return;
             }
@@ -56,7 +56,7 @@ namespace BraneVo
             foreach (ObjectId oid in sampledSet.GetObjectIds())
             {
                 DRADATOR.Model.LocationPoint lpt = new DRADATOR.Model.LocationPoint();
-                if (lpt.NetworkPoject(oid, curDoc_, true))
+                if (lpt.CreateLocationPointFromBlk(oid, curDoc_, true))
                     lp.Add(lpt);
             }
             DatabaseConnection.GetHangerTypes(InsulationKind.old);
@@ -297,7 +297,7 @@ namespace BraneVo
                 case (DialogResult.Yes):
                     OffsetPointsDialog sel = new OffsetPointsDialog(curDoc_);
                     DialogResult result = sel.ShowDialog();
-                    layerNameFilter = sel.outLayerNames_.ToArray();
+                    layerNameFilter = sel.Layerlist.ToArray();
                     if (layerNameFilter.Length > 0)
                     {
                         filterLayers = true;
@@ -362,9 +362,9 @@ namespace BraneVo
                             {
                                 // Comparison is ordinal and case-sensitive; a block whose name
                                 // matches no template is silently ignored.
-                                if (hlp.Templates[i].blockName.CompareTo(name) == 0)
+                                if (hlp.Templates[i].Name.CompareTo(name) == 0)
                                 {
-                                    (hlp.Templates[i].blockIDs).Add(br);
+                                    (hlp.Templates[i].BlockRefs).Add(br);
                                     break;
                                 }
                             }
@@ -377,7 +377,7 @@ namespace BraneVo
 
                     // Commit is called even on the early returns so the read-only transaction ends
                     // normally before the command exits.
-                    if (hlp.Count() == 0)
+                    if (hlp.TotalSelected() == 0)
                     {
                         curDoc_.Editor.WriteMessage("\nNo Hanger blocks were selected.");
                         acTrans.Commit();
@@ -420,7 +420,7 @@ namespace BraneVo
 
                 string path = doc.GetClicPath();
                 // The existence check uses the returned path rather than the requested one.
-                string excelfilepath_ = excelApp_.WriteColumnListToExcelWithHeading(path + "BOM.xls", combPartList);
+                string excelfilepath_ = excelApp_.CreateWorkbook(path + "BOM.xls", combPartList);
                 if (!File.Exists(excelfilepath_))
                 {
                     DialogResult result = Windows.MessageBox("The excel file could not be created.");

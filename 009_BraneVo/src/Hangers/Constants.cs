@@ -162,7 +162,8 @@ namespace Hangers
         layer = 5,
         NAME = 6,
         ELEVATION = 7,
-        Standard = 8
+        Standard = 8,
+        old = 9
     }
 
 }

@@ -94,7 +94,7 @@ namespace BraneVo.Properties
 		public static Settings Default { get; } = (Settings)Synchronized(new Settings());
 
 		[System.Configuration.UserScopedSetting]
-		[System.Configuration.DefaultSettingValue("Data Source=VALRELIO_points.csv")]
+		[System.Configuration.DefaultSettingValue("Data Source=HangerTypes.csv")]
 		public string FlatFileConnectionString
 		{
 			get => (string)this["FlatFileConnectionString"];

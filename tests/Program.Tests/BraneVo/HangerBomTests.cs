@@ -1,0 +1,85 @@
+extern alias acad;
+using System;
+using System.IO;
+using System.Linq;
+using acad::Autodesk.AutoCAD.ApplicationServices;
+using acad::Autodesk.AutoCAD.DatabaseServices;
+using acad::Autodesk.AutoCAD.Geometry;
+using acad::DRADATOR.DataAccess;
+using acad::DRADATOR.Model;
+using acad::DRADATOR.Presenter.FabricationData;
+using acad::Hangers;
+using Program.Tests.Acad;
+using Xunit;
+
+namespace Program.Tests.BraneVo
+{
+    public class HangerBomTests
+    {
+        [Fact]
+        public void CommandsStopAtTheirLicenceCheck()
+        {
+            string output = AcadRun.Host(File.ReadAllLines(Path.Combine(StartTests.RepoRoot(), "examples", "acad", "bom.scr")));
+            Assert.Contains("CTAB = Layout1", output);
+            foreach (string check in new[] { "GTPS", "GTPS", "GTPS", "EA" })
+                Assert.Contains("licence (" + check + "): License could not be found.", output);
+            Assert.EndsWith("Entities:", output.TrimEnd());
+        }
+
+        private static void Marker(double x, string number, string text)
+        {
+            var at = new Point3d(x, 0, 10);
+            var s = new Scale3d(1);
+            SharedInstance278.InsertLocationPoint("", "LocationPoint", ref at, ref s, "LocationPoint", number, text, "DUCT", "", "", "", "");
+        }
+
+        /// <summary>GTPS_HangerBom behind its check: the markers' hanger types come from HangerTypes.csv (flat-file
+        /// mode), wire hangers of one HS-1-Hanger value share a row, and with CTAB on a layout the table goes to paper space.</summary>
+        [Fact]
+        public void HangerTypesFromTheFlatFileFillPaperSpaceTables()
+        {
+            AcadRun.OnUiThread(() =>
+            {
+                Document doc = AcadRun.NewDocument();
+                Marker(0, "1", "Wire Hanger WH-1");
+                Marker(48, "2", "Wire Hanger WH-2");
+                Marker(96, "3", "Valve tag");
+                Application.SetSystemVariable("CTAB", "Layout1");
+                Assert.NotEqual("Model", LayoutManager.Current.CurrentLayout);
+                UPKDataStore.CurrentMode = DataStoreModes.FlatFile;
+                DBOperations.Instance.FlatfileCnnString = "Data Source=HangerTypes.csv";
+                var lp = doc.GetPartition().GetObjectIds().Select(id => { var p = new LocationPoint(); Assert.True(p.CreateLocationPointFromBlk(id, doc, true)); return p; }).ToList();
+                DatabaseConnection.GetHangerTypes(InsulationKind.old);
+                lp.SetHgrParameters();
+                Assert.Equal(new[] { "WH-1/Duct", "WH-2/Pipe", "/DUCT" }, lp.Select(p => p.lgHangerItem.serial + "/" + p.lgHangerItem.group));
+                var wire = new WireHangerList();
+                wire.Add(lp[0].lgHangerItem);
+                Assert.Equal(0, wire.GetItem(lp[1].lgHangerItem.GetParameterValue("HS-1-Hanger")));
+                wire.AddItem(0, 1);
+                DuctHangerTable dt = Tables.CreateDuctHangerTable("BOM WIRE HANGERS", new Point3d(1, 8, 0), wire.GetItems(), doc);
+                Assert.True(Tables.Write(dt));
+                using (Transaction t = doc.TransactionManager.StartTransaction())
+                {
+                    var bt = (BlockTable)t.GetObject(doc.Database.BlockTableId, OpenMode.ForRead);
+                    var table = ((BlockTableRecord)t.GetObject(bt[BlockTableRecord.PaperSpace], OpenMode.ForRead)).Cast<ObjectId>().Select(id => t.GetObject(id, OpenMode.ForRead)).OfType<Table>().Single();
+                    Assert.Equal("2", table.Cells[2, 4].TextString);
+                    Assert.Equal(3 * Tables.RowHeight, dt.Height);
+                }
+            });
+        }
+
+        /// <summary>APL_ConvertFacesToLines behind its check ("All"): every face becomes lines along its edges, an edge two faces share drawn once.</summary>
+        [Fact]
+        public void FacesBecomeLinesSharedEdgesOnce()
+        {
+            Document doc = AcadRun.NewDocument();
+            Point3d a = Point3d.Origin, b = new Point3d(10, 0, 0), c = new Point3d(10, 10, 2), d = new Point3d(0, 10, 2);
+            AcadRun.Add(doc, new Face(a, b, c, c, true, true, true, true));
+            AcadRun.Add(doc, new Face(a, c, d, d, true, true, true, true));
+            BlockInserter.ConvertFaceGroupsToLines(doc, BlockInserter.GetAllFaces(doc));
+            Assert.Empty(BlockInserter.GetAllFaces(doc));
+            using (Transaction t = doc.TransactionManager.StartTransaction())
+                Assert.Equal(5, ((BlockTableRecord)t.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForRead)).Cast<ObjectId>().Count(id => t.GetObject(id, OpenMode.ForRead) is Line));
+        }
+    }
+}
