@@ -33,6 +33,8 @@ namespace MepObjects
         public bool Straight { get; set; } = true;
         public string SizeText { get; set; } = "";
         public string SystemCode { get; set; } = "";
+        /// <summary>The number the add-on gives the item.</summary>
+        public int ItemNumber { get; set; }
         /// <summary>The text and real values the object writes when it is filed out, in filing order.</summary>
         public List<string> FiledStrings { get; } = new List<string>();
         public List<double> FiledDoubles { get; } = new List<double>();

@@ -209,14 +209,14 @@ namespace BraneVo
                 frmDlg.Finishes.AddRange(ValueConverter.ToStringList(SharedInstance135.Read(ActiveDocumentProvider.Get())));
             }
             frmDlg.Sizes.AddRange(extData.SizeList);
-            if (AlternateResolver.Read(ActiveDocumentProvider.Get()) != null)
+            if (AlternateResolver.Resolve(ActiveDocumentProvider.Get()) != null)
             {
-                frmDlg.Sizes.AddRange(ValueConverter.ToStringList(AlternateResolver.Read(ActiveDocumentProvider.Get())));
+                frmDlg.Sizes.AddRange(ValueConverter.ToStringList(AlternateResolver.Resolve(ActiveDocumentProvider.Get())));
             }
             frmDlg.Materials.AddRange(extData.MaterialList);
-            if (QuaternaryFieldFinder.Read(ActiveDocumentProvider.Get()) != null)
+            if (QuaternaryFieldFinder.Find(ActiveDocumentProvider.Get()) != null)
             {
-                frmDlg.Materials.AddRange(ValueConverter.ToStringList(QuaternaryFieldFinder.Read(ActiveDocumentProvider.Get())));
+                frmDlg.Materials.AddRange(ValueConverter.ToStringList(QuaternaryFieldFinder.Find(ActiveDocumentProvider.Get())));
             }
             frmDlg.Coatings.AddRange(extData.CoatingList);
             if (SharedInstance015.Read(ActiveDocumentProvider.Get()) != null)
@@ -271,7 +271,7 @@ namespace BraneVo
                 {
                     dOffset = 1;
                 }
-                MEPsystem enSys = frmDlg.meps;
+                MEPsystem enSys = frmDlg.SystemType;
                 // For the chosen system only, the selected fabrication id is stored. The id is
                 // added to that system's list only if it is new, which keeps duplicates out. A
                 // non-empty layer name is written back to that system's record.
@@ -407,7 +407,7 @@ namespace BraneVo
                 // The start number is truncated to an int. For example 12.7 becomes 12.
                 int pointNum = (int)dOffset;
 
-                ObjectId blockId = BlockInserter.GetBlockId(curDoc_, InsPt.BlockName, ActiveSpaceReader.Read(ActiveDocumentProvider.Get()));
+                ObjectId blockId = BlockInserter.ImportBlock(curDoc_, InsPt.BlockName, ActiveSpaceReader.Read(ActiveDocumentProvider.Get()));
                 double dXValue = 0.0;
                 // If the text does not parse, the value is 0. That gives a zero scale, and a
                 // rotation of 0.
@@ -438,7 +438,7 @@ namespace BraneVo
                     selOptions.Add("Current Selection");
                 }
                 Document docRef = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-                int selType = BlockSelectionDialogRunner.ShowSubmitComboDialog("Would you like to select specific items or mark all?", "Mark selection", selOptions);
+                int selType = BlockSelectionDialogRunner.getKeyWordUsingWindowsForms("Would you like to select specific items or mark all?", "Mark selection", selOptions);
                 // Cancelling here ends the command, with the settings already saved.
                 if (selType == -1)
                 {
@@ -450,7 +450,7 @@ namespace BraneVo
                 markTypes.Add("Postion");
                 markTypes.Add("Hanger");
                 markTypes.Add("Both");
-                int markChosen = BlockSelectionDialogRunner.ShowSubmitComboDialog("Mark which type of points, positioning, hanger, or both?", "Marking type", markTypes);
+                int markChosen = BlockSelectionDialogRunner.getKeyWordUsingWindowsForms("Mark which type of points, positioning, hanger, or both?", "Marking type", markTypes);
                 if (markChosen == -1)
                 {
                     dLock.Dispose();
@@ -461,7 +461,7 @@ namespace BraneVo
                 elevTypes.Add("All");
                 elevTypes.Add("Top");
                 elevTypes.Add("Bottom");
-                int markElevation = BlockSelectionDialogRunner.ShowSubmitComboDialog("Would you like to mark only top or bottom points for each selected item?", "Elevation filter", elevTypes);
+                int markElevation = BlockSelectionDialogRunner.getKeyWordUsingWindowsForms("Would you like to mark only top or bottom points for each selected item?", "Elevation filter", elevTypes);
                 // Cancelling the elevation prompt does not end the command. It falls back to
                 // "All", which is index 0.
                 if (markElevation == -1)
@@ -524,7 +524,7 @@ namespace BraneVo
                                 // If the feature context is not active, numbers come from the
                                 // running counter. If it is active, each point keeps the number it
                                 // already has.
-                                if (!FeatureContextChecker.IsActive(ActiveDocumentProvider.Get()))
+                                if (!FeatureContextChecker.IsEnabled(ActiveDocumentProvider.Get()))
                                 {
                                     InsPt.setPointNumber(pointNum++);
                                 }

@@ -18,3 +18,10 @@ namespace BraneVo
 		public string GetLastFolderPath() => WELCOME.WELCOME.Settings.TryGetValue("LastFolder", out string folder) ? folder : "";
 	}
 }
+
+namespace BraneVo
+{
+	/// <summary>The selection options GTPS_AddCADmepPts sets (as APL_ConvertFacesToLines sets them by name).</summary>
+	internal static class AllowNoneSetter { public static void Set(Autodesk.AutoCAD.EditorInput.PromptSelectionOptions o, bool value) => o.AllowDuplicates = value; }
+	internal static class AllowSelectSetter { public static void Set(Autodesk.AutoCAD.EditorInput.PromptSelectionOptions o, bool value) => o.AllowSubSelections = value; }
+}

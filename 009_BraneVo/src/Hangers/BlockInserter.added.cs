@@ -176,6 +176,16 @@ namespace Hangers
 				"POINTNUMBER", pointNumber, "DESCRIPTION", description, "SYSTEM", system, "SIZE", size,
 				"POINTROLE", role, "SCHEME", scheme, "NOTE", note);
 		}
+
+		/// <summary>Inserts block "blockName" at the point turned by the rotation, on layer "layer" drawn with the
+		/// linetype (empty keeps the layer's own), with POINTNUMBER, DESCRIPTION, SYSTEM, POINTROLE and NOTE filled.</summary>
+		public static ErrorStatus InsertBlockReference(string folder, string blockName, ref Point3d position, ref Scale3d scale,
+			string layer, string pointNumber, string description, double rotation, string system, string role, string linetype, string note)
+		{
+			BlockInserter.InsertColumnBlk(ActiveDocumentProvider.Get(), layer, linetype);
+			return BlockInserter.InsertWithAttributes(ActiveDocumentProvider.Get(), blockName, position, scale, rotation, layer,
+				"POINTNUMBER", pointNumber, "DESCRIPTION", description, "SYSTEM", system, "POINTROLE", role, "NOTE", note);
+		}
 	}
 
 	/// <summary>Inserts building-control-point marker blocks.</summary>
