@@ -125,10 +125,18 @@ namespace Stubs.Hosts
             return HostScript.Next();
         }
 
-        /// <summary>The host's own commands: UNDO n, SETVAR name value, or a system variable's name followed by its new value.</summary>
+        /// <summary>The host's own commands: UNDO n, SETVAR name value, a system variable's name followed by its new value,
+        /// or NETLOAD path (loads an assembly, looked for beside acad.exe when not in the working folder; its commands are not registered).</summary>
         private static bool BuiltIn(Document doc, string name, TextWriter output)
         {
             string n = name.TrimStart('.', '_').ToUpperInvariant();
+            if (n == "NETLOAD")
+            {
+                string path = HostScript.Next() ?? "";
+                if (!File.Exists(path)) path = Path.Combine(Path.GetDirectoryName(typeof(AcadHost).Assembly.Location), path);
+                output.WriteLine("Loaded " + Assembly.LoadFrom(Path.GetFullPath(path)).GetName().Name);
+                return true;
+            }
             if (n == "UNDO")
             {
                 int count = int.TryParse(HostScript.Next(), out int c) ? c : 1;

@@ -22,7 +22,7 @@ namespace Program.Tests.BraneVo
             string output = AcadRun.Host(File.ReadAllLines(Path.Combine(StartTests.RepoRoot(), "examples", "acad", "bom.scr")));
             Assert.Contains("CTAB = Layout1", output);
             Assert.Contains(" GTPS_AddCADmepPts", output.Split('\n').Single(l => l.StartsWith("Registered ")));
-            foreach (string check in new[] { "GTPS", "GTPS", "GTPS", "EA" })
+            foreach (string check in new[] { "GTPS", "EA", "CADmepPts" })
                 Assert.Contains("licence (" + check + "): License could not be found.", output);
             Assert.EndsWith("Entities:", output.TrimEnd());
         }
