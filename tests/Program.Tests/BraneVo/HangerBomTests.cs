@@ -1,5 +1,6 @@
 extern alias acad;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using acad::Autodesk.AutoCAD.ApplicationServices;
@@ -67,6 +68,25 @@ namespace Program.Tests.BraneVo
                     Assert.Equal(3 * Tables.RowHeight, dt.Height);
                 }
             });
+        }
+
+        /// <summary>GTPS_HangerBlockBom behind its check: the catalogue counts each template's selected blocks by their style values.</summary>
+        [Fact]
+        public void HangerBlocksCountedByStyle()
+        {
+            Type catalogType = typeof(AppHost).Assembly.GetType("Hangers.BlockCatalog");
+            object catalog = Activator.CreateInstance(catalogType, true);
+            object strap = ((System.Collections.IList)catalogType.GetField("Templates").GetValue(catalog))[2];
+            var refs = (List<BlockReference>)strap.GetType().GetField("BlockRefs").GetValue(strap);
+            foreach (string gauge in new[] { "18", "22", "18" })
+            {
+                var br = new BlockReference(Point3d.Origin, ObjectId.Null);
+                br.DynamicBlockReferenceProperties.Add(new DynamicBlockReferenceProperty("StrapGauge", gauge, false));
+                refs.Add(br);
+            }
+            catalogType.GetMethod("CountQuantity").Invoke(catalog, new object[] { null });
+            var rows = (List<List<List<string>>>)catalogType.GetMethod("ReportOn").Invoke(catalog, null);
+            Assert.Equal(new[] { "GTP_STRAP 18 2", "GTP_STRAP 22 1" }, rows[2].Select(r => string.Join(" ", r)));
         }
 
         /// <summary>APL_ConvertFacesToLines behind its check ("All"): every face becomes lines along its edges, an edge two faces share drawn once.</summary>
