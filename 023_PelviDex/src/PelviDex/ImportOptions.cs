@@ -116,13 +116,20 @@ namespace PelviDex
         /// <summary>The chosen coordinate system's placement, which the automated import undoes.</summary>
         private void TakeSystem(SiteTransform system) => matrix3d = importMeterFile = new ImportMeterFile { render = system.Matrix };
 
+        /// <summary>A file point in feet; SDS2's alignment markers keep the elevation -1 or -2 CmdImportPts looks for.</summary>
+        private XYZ FeetOf(XYZ p)
+        {
+            XYZ feet = Holder181.ConvertUnits(p, existingOption, 1);
+            return p.Z == -1.0 || p.Z == -2.0 ? new XYZ(feet.X, feet.Y, p.Z) : feet;
+        }
+
         /// <summary>The checked points and the options chosen.</summary>
         public void TakeOptions()
         {
             selected4Pts = lstPoints.CheckedIndices.Cast<int>().Select(i => filePoints[i]).ToList();
             existingOption = cbUnits.SelectedIndex + 1;
             UsedList = selected4Pts.Select(p => new BuildingControlPoint { PointPrefix = p.PointPrefix, PointNumber = p.PointNumber, PointDesc = p.PointDesc,
-                Location = Holder181.ConvertUnits(p.Location, existingOption, 1) }).ToList();
+                Location = FeetOf(p.Location) }).ToList();
             align = (string)cbAlign.SelectedItem;
             rotation = (int)nudRotation.Value;
             double.TryParse(txtRadius.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out searchRadius);

@@ -70,15 +70,16 @@ namespace Program.Tests.Revit.CommandRules
             {
                 var form = new ImportOptions(doc, null, null);
                 form.ReadFile(file);
-                form.lstPoints.SetItemChecked(1, false);
                 form.cbUnits.SelectedIndex = 2;
                 form.TakeOptions();
                 return form;
             });
-            var p = options.UsedList.Single();
+            var p = options.UsedList[0];
             Assert.Equal(("A12", "Pipe Pt", 3), (p.PointString, p.PointDesc, options.existingOption));
             Assert.Equal(new XYZ(1 / 0.3048, 2 / 0.3048, 3 / 0.3048).ToString(), p.Location.ToString());
-            Assert.Equal("(1, 2, 3)", options.selected4Pts.Single().Location.ToString());
+            // an SDS2 alignment marker keeps its elevation -1
+            Assert.Equal(new XYZ(10 / 0.3048, 0, -1).ToString(), options.UsedList[1].Location.ToString());
+            Assert.Equal("(1, 2, 3)", options.selected4Pts[0].Location.ToString());
         }
     
         // CmdExportPts: the picked points of the chosen types, in the chosen unit; its settings kept in the document
