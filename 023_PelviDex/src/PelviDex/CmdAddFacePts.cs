@@ -32,7 +32,7 @@ namespace PelviDex
             Autodesk.Revit.UI.Result result = Autodesk.Revit.UI.Result.Succeeded;
             // All markers placed across repeated picks land in this one transaction, so a failure
             // or exception anywhere rolls back every point from the run, not just the last pick.
-            using (Transaction transaction = new Transaction(Support.DocumentProvider.Get(Support.UiDocumentProvider.Get(Support.UiApplicationProvider.Get(m_revit)))))
+            using (Transaction transaction = new Transaction(Support.DocumentProvider.lzk(Support.UiDocumentProvider.ozv(Support.Holder394.oju(m_revit)))))
             {
                 transaction.Start("Face Points");
                 try
@@ -73,30 +73,30 @@ namespace PelviDex
         /// </summary>
         private bool MarkFace()
         {
-            UIDocument revitDoc = Support.UiDocumentProvider.Get(Support.UiApplicationProvider.Get(m_revit));
+            UIDocument revitDoc = Support.UiDocumentProvider.ozv(Support.Holder394.oju(m_revit));
 
-            Support.ProjectParameterWriter bac = new Support.ProjectParameterWriter(Support.DocumentProvider.Get(revitDoc));
+            Support.ProjectParameterWriter bac = new Support.ProjectParameterWriter(Support.DocumentProvider.lzk(revitDoc));
 
             // Running point number. It starts at 3000 unless the project parameter keyed by djl
             // holds a stored value, in which case numbering continues from that value.
             int num = 3000;
-            Dictionary<string, int> projectWirelessCounting = bac.TagStartNumbers;
+            Dictionary<string, int> projectWirelessCounting = bac.dkt();
             if (projectWirelessCounting.Count > 0)
             {
-                if (projectWirelessCounting.ContainsKey(Support.ProjectParameterWriter.WallStartKey))
+                if (projectWirelessCounting.ContainsKey(Support.ProjectParameterWriter.djl))
                 {
-                    num = projectWirelessCounting[Support.ProjectParameterWriter.WallStartKey];
+                    num = projectWirelessCounting[Support.ProjectParameterWriter.djl];
                 }
             }
             // Snapshot of the starting number, so the counter is written back only when at least
             // one numbered point was created.
             int num2 = num;
-            List<Element> ownedElements = DRADATOR.ModelRev.LocationPointRev.GetBlocks(Support.DocumentProvider.Get(revitDoc), false, false);
+            List<Element> ownedElements = Support.ElementCollector2.myf(Support.DocumentProvider.lzk(revitDoc), false, false);
             List<XYZ> newPoints = new List<XYZ>();
             HashSet<string> viaGroupIDs = new HashSet<string>();
             // Seeds newPoints with locations taken from existing elements. Points already present
             // are skipped at placement, so re-running over the same geometry adds no duplicates.
-            Support.RevitConstants.CollectPointData(ownedElements, ref newPoints, ref viaGroupIDs);
+            Support.RevitConstants.dwq(ownedElements, ref newPoints, ref viaGroupIDs);
             // Default interior spacing value. It is used only when the user picks "Distance" or
             // "Percentage" below; "Automatic" ignores it.
             double num3 = 3.0;
@@ -109,12 +109,12 @@ namespace PelviDex
             int num8 = -1;
             string message = "Select Elements, Faces, Edges or Topography?";
             string title = "Selection type";
-            var list = Support.StringListFactory.Create();
-            Support.ListAppender.Add(list, "Elements");
-            Support.ListAppender.Add(list, "Faces");
-            Support.ListAppender.Add(list, "Edges");
-            Support.ListAppender.Add(list, "Topography");
-            num4 = Support.UserPrompt.CommandButtons(message, title, list);
+            var list = Support.StringListFactory.myp();
+            Support.ListAppender.mkk(list, "Elements");
+            Support.ListAppender.mkk(list, "Faces");
+            Support.ListAppender.mkk(list, "Edges");
+            Support.ListAppender.mkk(list, "Topography");
+            num4 = Support.UserPrompt.fmx(message, title, list);
             // Closing a dialog returns -1. That ends the command with success and no changes.
             if (num4 == -1)
             {
@@ -124,10 +124,10 @@ namespace PelviDex
             {
                 string message2 = "Mark Faces or Edges of select Element?";
                 string title2 = "Selection type";
-                var list2 = Support.StringListFactory.Create();
-                Support.ListAppender.Add(list2, "Faces");
-                Support.ListAppender.Add(list2, "Edges");
-                num5 = Support.UserPrompt.CommandButtons(message2, title2, list2);
+                var list2 = Support.StringListFactory.myp();
+                Support.ListAppender.mkk(list2, "Faces");
+                Support.ListAppender.mkk(list2, "Edges");
+                num5 = Support.UserPrompt.fmx(message2, title2, list2);
                 if (num5 == -1)
                 {
                     return true;
@@ -139,11 +139,11 @@ namespace PelviDex
             {
                 string message3 = "Mark edges of face, create a grid on the face, or create a traingular mesh on face?";
                 string title3 = "Mark type";
-                var list3 = Support.StringListFactory.Create();
-                Support.ListAppender.Add(list3, "Edges");
-                Support.ListAppender.Add(list3, "Grid");
-                Support.ListAppender.Add(list3, "Mesh");
-                num6 = Support.UserPrompt.CommandButtons(message3, title3, list3);
+                var list3 = Support.StringListFactory.myp();
+                Support.ListAppender.mkk(list3, "Edges");
+                Support.ListAppender.mkk(list3, "Grid");
+                Support.ListAppender.mkk(list3, "Mesh");
+                num6 = Support.UserPrompt.fmx(message3, title3, list3);
                 if (num6 == -1)
                 {
                     return true;
@@ -153,20 +153,20 @@ namespace PelviDex
             {
                 string message4 = "Mark edges of surface, Create a grid on the Surface, or create a traingular mesh on Surface?";
                 string title4 = "Mark type";
-                var list4 = Support.StringListFactory.Create();
-                Support.ListAppender.Add(list4, "Edges");
-                Support.ListAppender.Add(list4, "Grid");
-                Support.ListAppender.Add(list4, "Mesh");
-                num6 = Support.UserPrompt.CommandButtons(message4, title4, list4);
+                var list4 = Support.StringListFactory.myp();
+                Support.ListAppender.mkk(list4, "Edges");
+                Support.ListAppender.mkk(list4, "Grid");
+                Support.ListAppender.mkk(list4, "Mesh");
+                num6 = Support.UserPrompt.fmx(message4, title4, list4);
                 if (num6 == -1)
                 {
                     return true;
                 }
                 // Grid on a surface ray-casts through the active view further down, which needs a
                 // View3D, so other view types stop here.
-                if (num6 == 1 && Support.SingletonHolder99.qdz(Support.DocumentProvider.Get(revitDoc)).ViewType != ViewType.ThreeD)
+                if (num6 == 1 && Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)).ViewType != ViewType.ThreeD)
                 {
-                    DialogResult dialogResult = Support.MessageDisplay.InformationBox("Grid creation on a topographic surface requires a 3D view.  Please switch to a 3D view.");
+                    DialogResult dialogResult = Support.MessageDisplay.oou("Grid creation on a topographic surface requires a 3D view.  Please switch to a 3D view.");
                     return true;
                 }
             }
@@ -176,11 +176,11 @@ namespace PelviDex
             {
                 string message5 = "How should points be spaced?  Start and end points will always be marked.  Interior points can be based upon a set distance apart, or a percentage of the edge length.";
                 string title5 = "Point Spacing";
-                var list5 = Support.StringListFactory.Create();
-                Support.ListAppender.Add(list5, "Automatic");
-                Support.ListAppender.Add(list5, "Distance");
-                Support.ListAppender.Add(list5, "Percentage");
-                num8 = Support.UserPrompt.CommandButtons(message5, title5, list5);
+                var list5 = Support.StringListFactory.myp();
+                Support.ListAppender.mkk(list5, "Automatic");
+                Support.ListAppender.mkk(list5, "Distance");
+                Support.ListAppender.mkk(list5, "Percentage");
+                num8 = Support.UserPrompt.fmx(message5, title5, list5);
                 if (num8 == -1)
                 {
                     return true;
@@ -205,12 +205,12 @@ namespace PelviDex
                     string entered;
                     do
                     {
-                        entered = Support.UserPrompt.CustomInput(string.Concat("Enter ", text, " value for interior points."), text, defaultText);
+                        entered = Support.UserPrompt.fmy(string.Concat("Enter ", text, " value for interior points."), text, defaultText);
                         // Plain numbers are taken as-is. Text such as 3' falls through to dyq,
                         // which reads it against the document.
                         if (!double.TryParse(entered, out value))
                         {
-                            value = Support.UnitConversion.dyq(Support.DocumentProvider.Get(revitDoc), entered);
+                            value = Support.UnitConversion.dyq(Support.DocumentProvider.lzk(revitDoc), entered);
                         }
                     }
                     while (value == 0.0);
@@ -234,22 +234,22 @@ namespace PelviDex
                     {
                         string message6 = "Entered values will be in what unit of measure?";
                         string title6 = "Unit value";
-                        var list6 = Support.StringListFactory.Create();
-                        Support.ListAppender.Add(list6, "Decimal Feet");
-                        Support.ListAppender.Add(list6, "Decimal Inches");
-                        Support.ListAppender.Add(list6, "Decimal Yards");
-                        Support.ListAppender.Add(list6, "Meters");
-                        Support.ListAppender.Add(list6, "Milimeters");
-                        Support.ListAppender.Add(list6, "Centimeters");
-                        Support.ListAppender.Add(list6, "X x Y count");
-                        Support.ListAppender.Add(list6, "% x %");
-                        num7 = Support.UserPrompt.CommandButtons(message6, title6, list6);
+                        var list6 = Support.StringListFactory.myp();
+                        Support.ListAppender.mkk(list6, "Decimal Feet");
+                        Support.ListAppender.mkk(list6, "Decimal Inches");
+                        Support.ListAppender.mkk(list6, "Decimal Yards");
+                        Support.ListAppender.mkk(list6, "Meters");
+                        Support.ListAppender.mkk(list6, "Milimeters");
+                        Support.ListAppender.mkk(list6, "Centimeters");
+                        Support.ListAppender.mkk(list6, "X x Y count");
+                        Support.ListAppender.mkk(list6, "% x %");
+                        num7 = Support.UserPrompt.fmx(message6, title6, list6);
                         if (num7 == -1)
                         {
                             return true;
                         }
                     }
-                    value2 = Support.UserPrompt.CustomInput("Enter grid values in X x Y format.", "Grid Dimensions", value2);
+                    value2 = Support.UserPrompt.fmy("Enter grid values in X x Y format.", "Grid Dimensions", value2);
                     // An empty entry cancels the whole command with success.
                     if (value2.Equals(string.Empty))
                     {
@@ -262,11 +262,11 @@ namespace PelviDex
                         // keep the raw numbers for the per-face step math below.
                         if (double.TryParse(array[0].Trim(), out num9) && num7 < 6)
                         {
-                            num9 = Support.RevitConstants.ToInternalUnits(num7, num9);
+                            num9 = Support.RevitConstants.dyk(num7, num9);
                         }
                         if (double.TryParse(array[1].Trim(), out num10) && num7 < 6)
                         {
-                            num10 = Support.RevitConstants.ToInternalUnits(num7, num10);
+                            num10 = Support.RevitConstants.dyk(num7, num10);
                         }
                     }
                 }
@@ -287,10 +287,10 @@ namespace PelviDex
                     string defaultValue = "Enter description for Location points:";
                     title = "Description";
                     string text3 = text2;
-                    var list7 = Support.StringListFactory.Create();
-                    Support.ListAppender.Add(list7, "Cancel");
-                    Support.ListAppender.Add(list7, "Ok");
-                    Support.ListAppender.Add(list7, "Don't ask again");
+                    var list7 = Support.StringListFactory.myp();
+                    Support.ListAppender.mkk(list7, "Cancel");
+                    Support.ListAppender.mkk(list7, "Ok");
+                    Support.ListAppender.mkk(list7, "Don't ask again");
                     string enteredDescription = eiResult.fnb(defaultValue, title, text3, list7);
                     int num12 = eiResult.flr;
                     eiResult.Dispose();
@@ -304,11 +304,11 @@ namespace PelviDex
                     {
                         break;
                     }
-                    text2 = Support.RevitConstants.ToPointName(enteredDescription);
+                    text2 = Support.RevitConstants.dyj(enteredDescription);
                 }
                 // Fresh collections each pass, so points and geometry from an earlier pick are
                 // never placed twice through these lists.
-                List<XYZ> list8 = Support.XyzListFactory.Create();
+                List<XYZ> list8 = Support.XyzListFactory.pbl();
                 List<Face> list9 = Support.Holder443.jbl();
                 List<Edge> list10 = Support.Singleton361.lon();
                 List<Line> list11 = Support.Singleton124.kvq();
@@ -342,7 +342,7 @@ namespace PelviDex
                 {
                     if (num6 == 1 && num4 == 3)
                     {
-                        Autodesk.Revit.DB.Architecture.TopographySurface topographySurface = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.Get(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
+                        Autodesk.Revit.DB.Architecture.TopographySurface topographySurface = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
                         if (topographySurface != null)
                         {
                             // Reached only for topography grid, where the face-grid unit dialog
@@ -352,29 +352,29 @@ namespace PelviDex
                             {
                                 string message7 = "Entered values will be in what unit of measure?";
                                 title = "Unit value";
-                                var list13 = Support.StringListFactory.Create();
-                                Support.ListAppender.Add(list13, "Decimal Feet");
-                                Support.ListAppender.Add(list13, "Decimal Inches");
-                                Support.ListAppender.Add(list13, "Decimal Yards");
-                                Support.ListAppender.Add(list13, "Meters");
-                                Support.ListAppender.Add(list13, "Milimeters");
-                                Support.ListAppender.Add(list13, "Centimeters");
-                                num7 = Support.UserPrompt.CommandButtons(message7, title, list13);
+                                var list13 = Support.StringListFactory.myp();
+                                Support.ListAppender.mkk(list13, "Decimal Feet");
+                                Support.ListAppender.mkk(list13, "Decimal Inches");
+                                Support.ListAppender.mkk(list13, "Decimal Yards");
+                                Support.ListAppender.mkk(list13, "Meters");
+                                Support.ListAppender.mkk(list13, "Milimeters");
+                                Support.ListAppender.mkk(list13, "Centimeters");
+                                num7 = Support.UserPrompt.fmx(message7, title, list13);
                                 if (num7 == -1)
                                 {
                                     return true;
                                 }
                             }
-                            BoundingBoxXYZ boundingBoxXYZ = Support.BoundingBoxGetter.nah(topographySurface, Support.SingletonHolder99.qdz(Support.DocumentProvider.Get(revitDoc)));
+                            BoundingBoxXYZ boundingBoxXYZ = Support.BoundingBoxGetter.nah(topographySurface, Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
                             // Shows the surface's X and Y extents, rounded to 2 places, to help
                             // the user choose a spacing.
-                            string text4 = string.Concat(Support.UnitConversion.dyr(Support.DocumentProvider.Get(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(Support.DocumentProvider.Get(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
+                            string text4 = string.Concat(Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
                             do
                             {
-                                value2 = Support.UserPrompt.CustomInput(string.Concat("Enter grid density. Surface Boundaries are ", text4), "Grid spacing", value2);
+                                value2 = Support.UserPrompt.fmy(string.Concat("Enter grid density. Surface Boundaries are ", text4), "Grid spacing", value2);
                                 if (double.TryParse(value2.Trim(), out num11))
                                 {
-                                    num11 = Support.RevitConstants.ToInternalUnits(num7, num11);
+                                    num11 = Support.RevitConstants.dyk(num7, num11);
                                 }
                             }
                             while (!(num11 >= 0.5));
@@ -384,15 +384,15 @@ namespace PelviDex
                     {
                         // Collects every solid of the picked element, including solids one level
                         // inside geometry instances. Deeper nesting is not walked.
-                        Element element = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.Get(revitDoc));
+                        Element element = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc));
                         if (element != null)
                         {
-                            Options options = Support.OptionsFactory.Create();
+                            Options options = Support.OptionsFactory.pqj();
                             // Fine detail and the true setting on ppd are applied before reading
                             // geometry, so the faces and edges come from that representation.
-                            Support.GeometryOptionsSetter.Set(options, true);
-                            Support.DetailLevelSetter.Set(options, ViewDetailLevel.Fine);
-                            GeometryElement geometryElement = Support.GeometryElementGetter.Get(element, options);
+                            Support.GeometryOptionsSetter.ppd(options, true);
+                            Support.DetailLevelSetter.pqf(options, ViewDetailLevel.Fine);
+                            GeometryElement geometryElement = Support.GeometryElementGetter.ppn(element, options);
                             List<Solid> solids = new List<Solid>();
                             IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement);
                             try
@@ -426,7 +426,7 @@ namespace PelviDex
                                     {
                                         if (enumerator4 != null)
                                         {
-                                            Support.DisposeHelper.Dispose(enumerator4);
+                                            Support.DisposeHelper.mwh(enumerator4);
                                         }
                                     }
                                 }
@@ -435,7 +435,7 @@ namespace PelviDex
                             {
                                 if (enumerator3 != null)
                                 {
-                                    Support.DisposeHelper.Dispose(enumerator3);
+                                    Support.DisposeHelper.mwh(enumerator3);
                                 }
                             }
                             List<Solid>.Enumerator enumerator5 = Support.SingletonHolder044.jfh(solids);
@@ -462,7 +462,7 @@ namespace PelviDex
                                         {
                                             if (enumerator6 is IDisposable disposable)
                                             {
-                                                Support.DisposeHelper.Dispose(disposable);
+                                                Support.DisposeHelper.mwh(disposable);
                                             }
                                         }
                                     }
@@ -481,7 +481,7 @@ namespace PelviDex
                                         {
                                             if (enumerator7 is IDisposable disposable2)
                                             {
-                                                Support.DisposeHelper.Dispose(disposable2);
+                                                Support.DisposeHelper.mwh(disposable2);
                                             }
                                         }
                                     }
@@ -495,7 +495,7 @@ namespace PelviDex
                     }
                     else if (num4 == 1)
                     {
-                        Face face2 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.Get(revitDoc)) as Face;
+                        Face face2 = Support.RevitConstants.dsu(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Face;
                         if (Support.NullChecker.mlm(null, face2))
                         {
                             // Edge mode on a single face takes every edge of every loop, so outer
@@ -520,7 +520,7 @@ namespace PelviDex
                                         {
                                             if (enumerator9 is IDisposable disposable3)
                                             {
-                                                Support.DisposeHelper.Dispose(disposable3);
+                                                Support.DisposeHelper.mwh(disposable3);
                                             }
                                         }
                                     }
@@ -529,7 +529,7 @@ namespace PelviDex
                                 {
                                     if (enumerator8 is IDisposable disposable)
                                     {
-                                        Support.DisposeHelper.Dispose(disposable);
+                                        Support.DisposeHelper.mwh(disposable);
                                     }
                                 }
                             }
@@ -541,7 +541,7 @@ namespace PelviDex
                     }
                     else if (num4 == 2)
                     {
-                        Edge edge3 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.Get(revitDoc)) as Edge;
+                        Edge edge3 = Support.RevitConstants.dsu(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Edge;
                         if (Support.NullChecker.mlm(null, edge3))
                         {
                             Support.Holder0722.hxq(list10, edge3);
@@ -554,10 +554,10 @@ namespace PelviDex
                             // Topography edges come from dxm, run on each mesh in the surface
                             // geometry. Empty results are skipped.
                             Mesh mesh = null;
-                            Options options2 = Support.OptionsFactory.Create();
-                            Support.DetailLevelSetter.Set(options2, ViewDetailLevel.Fine);
-                            Support.GeometryOptionsSetter.Set(options2, true);
-                            GeometryElement geometryElement2 = Support.GeometryElementGetter.Get(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.Get(revitDoc)), options2);
+                            Options options2 = Support.OptionsFactory.pqj();
+                            Support.DetailLevelSetter.pqf(options2, ViewDetailLevel.Fine);
+                            Support.GeometryOptionsSetter.ppd(options2, true);
+                            GeometryElement geometryElement2 = Support.GeometryElementGetter.ppn(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)), options2);
                             IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement2);
                             try
                             {
@@ -566,7 +566,7 @@ namespace PelviDex
                                     mesh = (Support.GeometryCurrentGetter.poz(enumerator3) as Mesh);
                                     if (Support.NullChecker.mlm(null, mesh))
                                     {
-                                        List<Line> item = Support.RevitConstants.dxm(Support.SingletonHolder342.kdf(Support.UiApplicationProvider.Get(m_revit)), mesh);
+                                        List<Line> item = Support.RevitConstants.dxm(Support.SingletonHolder342.kdf(Support.Holder394.oju(m_revit)), mesh);
                                         if (Support.Holder3592.iuv(item) > 0)
                                         {
                                             Support.Holder2632.imy(list11, item);
@@ -578,7 +578,7 @@ namespace PelviDex
                             {
                                 if (enumerator3 != null)
                                 {
-                                    Support.DisposeHelper.Dispose(enumerator3);
+                                    Support.DisposeHelper.mwh(enumerator3);
                                 }
                             }
                         }
@@ -587,10 +587,10 @@ namespace PelviDex
                             // Topography mesh mode keeps the meshes whole. Their vertices are
                             // added after the face loop.
                             Mesh mesh2 = null;
-                            Options options3 = Support.OptionsFactory.Create();
-                            Support.DetailLevelSetter.Set(options3, ViewDetailLevel.Fine);
-                            Support.GeometryOptionsSetter.Set(options3, true);
-                            GeometryElement geometryElement3 = Support.GeometryElementGetter.Get(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.Get(revitDoc)), options3);
+                            Options options3 = Support.OptionsFactory.pqj();
+                            Support.DetailLevelSetter.pqf(options3, ViewDetailLevel.Fine);
+                            Support.GeometryOptionsSetter.ppd(options3, true);
+                            GeometryElement geometryElement3 = Support.GeometryElementGetter.ppn(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)), options3);
                             IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement3);
                             try
                             {
@@ -607,16 +607,16 @@ namespace PelviDex
                             {
                                 if (enumerator3 != null)
                                 {
-                                    Support.DisposeHelper.Dispose(enumerator3);
+                                    Support.DisposeHelper.mwh(enumerator3);
                                 }
                             }
                         }
                         else if (num6 == 1)
                         {
-                            Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.Get(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
+                            Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
                             if (topographySurface2 != null)
                             {
-                                BoundingBoxXYZ boundingBoxXYZ2 = Support.BoundingBoxGetter.nah(topographySurface2, Support.SingletonHolder99.qdz(Support.DocumentProvider.Get(revitDoc)));
+                                BoundingBoxXYZ boundingBoxXYZ2 = Support.BoundingBoxGetter.nah(topographySurface2, Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
                                 // The grid covers the bounding box in plan with equal X and Y
                                 // steps of num11, starting from the box's minimum corner. Example:
                                 // X from 0 to 10 with step 2.5 gives X = 0, 2.5, 5, 7.5, 10.
@@ -627,14 +627,14 @@ namespace PelviDex
                                 double num14 = num11;
                                 // Rays start at the box's minimum elevation and point up along
                                 // BasisZ, so they hit the surface from below.
-                                double z = Support.ElevationReader.GetZ(Support.Holder074.nkm(boundingBoxXYZ2));
+                                double z = Support.ElevationReader.mky(Support.Holder074.nkm(boundingBoxXYZ2));
                                 XYZ direction = XYZ.BasisZ;
-                                View3D view3D = Support.SingletonHolder99.qdz(Support.DocumentProvider.Get(revitDoc)) as View3D;
+                                View3D view3D = Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)) as View3D;
                                 for (double num15 = Support.Holder131.nox(Support.Holder074.nkm(boundingBoxXYZ2)); num15 <= y; num15 += num14)
                                 {
                                     for (double num16 = x; num16 <= x2; num16 += num13)
                                     {
-                                        XYZ xYZ = Support.XyzFactory.Create(num16, num15, z);
+                                        XYZ xYZ = Support.XyzFactory.mvb(num16, num15, z);
                                         IList<ReferenceWithContext> list13 = Support.Holder1672.ifk(Support.SingletonHolder295.jzj(view3D), xYZ, direction);
                                         if (Support.SingletonHolder200.jrt(list13) <= 0)
                                         {
@@ -645,14 +645,14 @@ namespace PelviDex
                                             // Only a hit on the picked surface counts. The first
                                             // such hit gives the point, and later hits on the same
                                             // ray are ignored.
-                                            if (Support.ElementIdMatcher.mck(Support.Holder123.nog(Support.Singleton325.llp(list13, i).GetReference()), Support.ElementIdConverter.mvp(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.Get(revitDoc)))))
+                                            if (Support.ElementIdMatcher.mck(Support.Holder123.nog(Support.Singleton325.llp(list13, i).GetReference()), Support.ElementIdConverter.mvp(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)))))
                                             {
                                                 xYZ = Support.ReferencePointGetter.mul(Support.Singleton325.llp(list13, i).GetReference());
-                                                if (Support.RevitConstants.Find(xYZ, list8) != -1)
+                                                if (Support.RevitConstants.dtt(xYZ, list8) != -1)
                                                 {
                                                     break;
                                                 }
-                                                Support.Holder082.Add(list8, xYZ);
+                                                Support.Holder082.nlc(list8, xYZ);
                                                 break;
                                             }
                                         }
@@ -702,7 +702,7 @@ namespace PelviDex
                                     num18 = num10;
                                     num17 = num9;
                                     PlanarFace planarFace = face3 as PlanarFace;
-                                    if (Support.CurveNullChecker.AreEqual(null, planarFace))
+                                    if (Support.CurveNullChecker.ncx(null, planarFace))
                                     {
                                         MessageBox.Show("Adding grid marks by distance only works well on planar faces, it is suggested that you use count or percentage spacing for curved face types.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                     }
@@ -715,9 +715,9 @@ namespace PelviDex
                                         if (Support.Holder4072.iyp(face3, uV))
                                         {
                                             XYZ xYZ2 = Support.Holder2812.ion(face3, uV);
-                                            if (xYZ2 != null && Support.RevitConstants.Find(xYZ2, list8) == -1)
+                                            if (xYZ2 != null && Support.RevitConstants.dtt(xYZ2, list8) == -1)
                                             {
-                                                Support.Holder082.Add(list8, xYZ2);
+                                                Support.Holder082.nlc(list8, xYZ2);
                                             }
                                         }
                                     }
@@ -734,17 +734,17 @@ namespace PelviDex
                                     XYZ xYZ3 = Support.SingletonHolder299.jzr(triangle, 0);
                                     XYZ xYZ4 = Support.SingletonHolder299.jzr(triangle, 1);
                                     XYZ xYZ5 = Support.SingletonHolder299.jzr(triangle, 2);
-                                    if (Support.RevitConstants.Find(xYZ3, list8) == -1)
+                                    if (Support.RevitConstants.dtt(xYZ3, list8) == -1)
                                     {
-                                        Support.Holder082.Add(list8, xYZ3);
+                                        Support.Holder082.nlc(list8, xYZ3);
                                     }
-                                    if (Support.RevitConstants.Find(xYZ4, list8) == -1)
+                                    if (Support.RevitConstants.dtt(xYZ4, list8) == -1)
                                     {
-                                        Support.Holder082.Add(list8, xYZ4);
+                                        Support.Holder082.nlc(list8, xYZ4);
                                     }
-                                    if (Support.RevitConstants.Find(xYZ5, list8) == -1)
+                                    if (Support.RevitConstants.dtt(xYZ5, list8) == -1)
                                     {
-                                        Support.Holder082.Add(list8, xYZ5);
+                                        Support.Holder082.nlc(list8, xYZ5);
                                     }
                                 }
                             }
@@ -767,7 +767,7 @@ namespace PelviDex
                                     {
                                         if (enumerator8 is IDisposable disposable)
                                         {
-                                            Support.DisposeHelper.Dispose(disposable);
+                                            Support.DisposeHelper.mwh(disposable);
                                         }
                                     }
                                 }
@@ -834,14 +834,14 @@ namespace PelviDex
                                 {
                                     break;
                                 }
-                                XYZ point = Support.CurvePointFromExtentsProvider.Evaluate(line, 0.5, true);
-                                XYZ xYZ10 = Support.CurvePointFromExtentsProvider.Evaluate(line2, 0.5, true);
+                                XYZ point = Support.CurvePointFromExtentsProvider.pqt(line, 0.5, true);
+                                XYZ xYZ10 = Support.CurvePointFromExtentsProvider.pqt(line2, 0.5, true);
                                 if (Support.Singleton136.kwo(point, xYZ10, 0.001))
                                 {
                                     // Matching midpoints: the midpoint is added and both edges are
                                     // removed, so only that point stands for the pair. Endpoints
                                     // are still added later if other edges reach them.
-                                    Support.Holder082.Add(list8, point);
+                                    Support.Holder082.nlc(list8, point);
                                     Support.Singleton277.lhx(array, k, true);
                                     Support.Singleton277.lhx(array, l, true);
                                     break;
@@ -884,9 +884,9 @@ namespace PelviDex
                                     while (Support.Holder423.ome(enumerator11))
                                     {
                                         XYZ xYZ11 = Support.XyzCurrentGetter.poh(enumerator11);
-                                        if (Support.RevitConstants.Find(xYZ11, list8) == -1)
+                                        if (Support.RevitConstants.dtt(xYZ11, list8) == -1)
                                         {
-                                            Support.Holder082.Add(list8, xYZ11);
+                                            Support.Holder082.nlc(list8, xYZ11);
                                         }
                                     }
                                     continue;
@@ -895,7 +895,7 @@ namespace PelviDex
                                 {
                                     if (enumerator11 != null)
                                     {
-                                        Support.DisposeHelper.Dispose(enumerator11);
+                                        Support.DisposeHelper.mwh(enumerator11);
                                     }
                                 }
                             }
@@ -905,7 +905,7 @@ namespace PelviDex
                                 // length. Example: spacing 3 on a 10-long edge gives 0.3, 0.6,
                                 // 0.9, then 1.2 ends the loop. The points are start, the three
                                 // interior points, then end.
-                                Support.Holder082.Add(list8, Support.CurveEndpointGetter.mmm(edge7, 0.0));
+                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 0.0));
                                 double num22 = 0.0;
                                 double num23 = edge7.ApproximateLength;
                                 do
@@ -914,21 +914,21 @@ namespace PelviDex
                                     if (num22 < 1.0 && num22 > 0.0)
                                     {
                                         XYZ xYZ12 = Support.CurveEndpointGetter.mmm(edge7, num22);
-                                        if (Support.RevitConstants.Find(xYZ12, list8) == -1)
+                                        if (Support.RevitConstants.dtt(xYZ12, list8) == -1)
                                         {
-                                            Support.Holder082.Add(list8, xYZ12);
+                                            Support.Holder082.nlc(list8, xYZ12);
                                         }
                                     }
                                 }
                                 while (num22 < 1.0 && num22 > 0.0);
                                 // End points are added without the duplicate check, so the same
                                 // corner can enter list8 once per edge that reaches it.
-                                Support.Holder082.Add(list8, Support.CurveEndpointGetter.mmm(edge7, 1.0));
+                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 1.0));
                                 continue;
                             }
                             if (num8 == 2)
                             {
-                                Support.Holder082.Add(list8, Support.CurveEndpointGetter.mmm(edge7, 0.0));
+                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 0.0));
                                 double num24 = 0.0;
                                 do
                                 {
@@ -939,14 +939,14 @@ namespace PelviDex
                                     if (num24 < 1.0 && num24 > 0.0)
                                     {
                                         XYZ xYZ13 = Support.CurveEndpointGetter.mmm(edge7, num24);
-                                        if (Support.RevitConstants.Find(xYZ13, list8) == -1)
+                                        if (Support.RevitConstants.dtt(xYZ13, list8) == -1)
                                         {
-                                            Support.Holder082.Add(list8, xYZ13);
+                                            Support.Holder082.nlc(list8, xYZ13);
                                         }
                                     }
                                 }
                                 while (num24 < 1.0 && num24 > 0.0);
-                                Support.Holder082.Add(list8, Support.CurveEndpointGetter.mmm(edge7, 1.0));
+                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 1.0));
                             }
                         }
                     }
@@ -974,9 +974,9 @@ namespace PelviDex
                                     while (Support.Holder423.ome(enumerator11))
                                     {
                                         XYZ xYZ14 = Support.XyzCurrentGetter.poh(enumerator11);
-                                        if (Support.RevitConstants.Find(xYZ14, list8) == -1)
+                                        if (Support.RevitConstants.dtt(xYZ14, list8) == -1)
                                         {
-                                            Support.Holder082.Add(list8, xYZ14);
+                                            Support.Holder082.nlc(list8, xYZ14);
                                         }
                                     }
                                     continue;
@@ -985,13 +985,13 @@ namespace PelviDex
                                 {
                                     if (enumerator11 != null)
                                     {
-                                        Support.DisposeHelper.Dispose(enumerator11);
+                                        Support.DisposeHelper.mwh(enumerator11);
                                     }
                                 }
                             }
                             if (num8 == 1)
                             {
-                                Support.Holder082.Add(list8, Support.Holder152.GetEndPoint(line3, 0));
+                                Support.Holder082.nlc(list8, Support.Holder152.nqp(line3, 0));
                                 double num25 = 0.0;
                                 double num26 = Support.SingletonHolder87.qdb(line3);
                                 do
@@ -1001,35 +1001,35 @@ namespace PelviDex
                                     {
                                         // Lines are sampled by normalized parameter, so 0.5 is the
                                         // midpoint whatever the line's length.
-                                        XYZ xYZ15 = Support.CurvePointFromExtentsProvider.Evaluate(line3, num25, true);
-                                        if (Support.RevitConstants.Find(xYZ15, list8) == -1)
+                                        XYZ xYZ15 = Support.CurvePointFromExtentsProvider.pqt(line3, num25, true);
+                                        if (Support.RevitConstants.dtt(xYZ15, list8) == -1)
                                         {
-                                            Support.Holder082.Add(list8, xYZ15);
+                                            Support.Holder082.nlc(list8, xYZ15);
                                         }
                                     }
                                 }
                                 while (num25 < 1.0 && num25 > 0.0);
-                                Support.Holder082.Add(list8, Support.CurvePointFromExtentsProvider.Evaluate(line3, 1.0, true));
+                                Support.Holder082.nlc(list8, Support.CurvePointFromExtentsProvider.pqt(line3, 1.0, true));
                                 continue;
                             }
                             if (num8 == 2)
                             {
-                                Support.Holder082.Add(list8, Support.CurvePointFromExtentsProvider.Evaluate(line3, 0.0, true));
+                                Support.Holder082.nlc(list8, Support.CurvePointFromExtentsProvider.pqt(line3, 0.0, true));
                                 double num27 = 0.0;
                                 do
                                 {
                                     num27 += num3 / 100.0;
                                     if (num27 < 1.0 && num27 > 0.0)
                                     {
-                                        XYZ xYZ16 = Support.CurvePointFromExtentsProvider.Evaluate(line3, num27, true);
-                                        if (Support.RevitConstants.Find(xYZ16, list8) == -1)
+                                        XYZ xYZ16 = Support.CurvePointFromExtentsProvider.pqt(line3, num27, true);
+                                        if (Support.RevitConstants.dtt(xYZ16, list8) == -1)
                                         {
-                                            Support.Holder082.Add(list8, xYZ16);
+                                            Support.Holder082.nlc(list8, xYZ16);
                                         }
                                     }
                                 }
                                 while (num27 < 1.0 && num27 > 0.0);
-                                Support.Holder082.Add(list8, Support.CurvePointFromExtentsProvider.Evaluate(line3, 1.0, true));
+                                Support.Holder082.nlc(list8, Support.CurvePointFromExtentsProvider.pqt(line3, 1.0, true));
                             }
                         }
                     }
@@ -1049,17 +1049,17 @@ namespace PelviDex
                                 XYZ xYZ17 = Support.SingletonHolder299.jzr(triangle2, 0);
                                 XYZ xYZ18 = Support.SingletonHolder299.jzr(triangle2, 1);
                                 XYZ xYZ19 = Support.SingletonHolder299.jzr(triangle2, 2);
-                                if (Support.RevitConstants.Find(xYZ17, list8) == -1)
+                                if (Support.RevitConstants.dtt(xYZ17, list8) == -1)
                                 {
-                                    Support.Holder082.Add(list8, xYZ17);
+                                    Support.Holder082.nlc(list8, xYZ17);
                                 }
-                                if (Support.RevitConstants.Find(xYZ18, list8) == -1)
+                                if (Support.RevitConstants.dtt(xYZ18, list8) == -1)
                                 {
-                                    Support.Holder082.Add(list8, xYZ18);
+                                    Support.Holder082.nlc(list8, xYZ18);
                                 }
-                                if (Support.RevitConstants.Find(xYZ19, list8) == -1)
+                                if (Support.RevitConstants.dtt(xYZ19, list8) == -1)
                                 {
-                                    Support.Holder082.Add(list8, xYZ19);
+                                    Support.Holder082.nlc(list8, xYZ19);
                                 }
                             }
                         }
@@ -1070,38 +1070,38 @@ namespace PelviDex
                     }
                     // Past 10000 candidates the user confirms first. Choice 0 passes list8 to qbj
                     // before placement.
-                    if (Support.Holder376.Count(list8) > 10000)
+                    if (Support.Holder376.oii(list8) > 10000)
                     {
-                        int num28 = Support.Holder376.Count(list8);
-                        title = string.Concat(Support.FormatIndex.ToText(ref num28), " Location points would result from adding a grid to the selected face/s, this could take a significant amount of time.");
+                        int num28 = Support.Holder376.oii(list8);
+                        title = string.Concat(Support.FormatIndex.lwk(ref num28), " Location points would result from adding a grid to the selected face/s, this could take a significant amount of time.");
                         string defaultValue2 = "Warning!";
-                        var list14 = Support.StringListFactory.Create();
-                        Support.ListAppender.Add(list14, "Cancel");
-                        Support.ListAppender.Add(list14, "Continue");
-                        if (Support.UserPrompt.CommandButtons(title, defaultValue2, list14) == 0)
+                        var list14 = Support.StringListFactory.myp();
+                        Support.ListAppender.mkk(list14, "Cancel");
+                        Support.ListAppender.mkk(list14, "Continue");
+                        if (Support.UserPrompt.fmx(title, defaultValue2, list14) == 0)
                         {
                             Support.SingletonHolder66.qbj(list8);
                         }
                     }
                     // Markers use the family symbol returned for "Wall Pt". If that lookup returns
                     // null, nothing is placed this pass, and nothing is added to newPoints either.
-                    FamilySymbol familySymbol = Support.RevitConstants.FindFamilySymbol(Support.RevitConstants.GetFamilySymbols(Support.DocumentProvider.Get(revitDoc)), "Wall Pt");
+                    FamilySymbol familySymbol = Support.RevitConstants.dwl(Support.RevitConstants.dwa(Support.DocumentProvider.lzk(revitDoc)), "Wall Pt");
                     if (familySymbol != null)
                     {
-                        for (int n = 0; n < Support.Holder376.Count(list8); n++)
+                        for (int n = 0; n < Support.Holder376.oii(list8); n++)
                         {
                             // Points already in newPoints are skipped. Each placed point is added
                             // back below, so later picks in the same run skip it as well.
-                            if (Support.RevitConstants.Find(Support.ListItemGetter.Get(list8, n), newPoints) != -1)
+                            if (Support.RevitConstants.dtt(Support.ListItemGetter.nax(list8, n), newPoints) != -1)
                             {
                                 continue;
                             }
                             // When onc is true, instances carry only the description, no number is
                             // used and the counter is left alone.
-                            if (Support.RevitConstants.isFamily(Support.DocumentProvider.Get(revitDoc)))
+                            if (Support.Holder434.onc(Support.DocumentProvider.lzk(revitDoc)))
                             {
-                                FamilyInstance familyInstance = Support.RevitConstants.FamilyInstance(Support.ListItemGetter.Get(list8, n), familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
-                                bool flag3 = Support.RevitConstants.Set_Parameter(Support.DocumentProvider.Get(revitDoc), familyInstance, text2, "");
+                                FamilyInstance familyInstance = Support.RevitConstants.dwo(Support.ListItemGetter.nax(list8, n), familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                                bool flag3 = Support.RevitConstants.dyi(Support.DocumentProvider.lzk(revitDoc), familyInstance, text2, "");
                             }
                             else
                             {
@@ -1109,22 +1109,22 @@ namespace PelviDex
                                 // point gets one more. Example: a stored 3000 numbers three points
                                 // 3000, 3001 and 3002, leaving num at 3003.
                                 int pointNumber = num++;
-                                FamilyInstance familyInstance = Support.RevitConstants.CreateAdaptiveInstance(Support.ListItemGetter.Get(list8, n), familySymbol, Support.DocumentProvider.Get(revitDoc), Support.FormatIndex.ToText(ref pointNumber), text2, Support.DocumentLevelGetter.Get(Support.ActiveUserKeyProvider.Get()), "");
+                                FamilyInstance familyInstance = Support.RevitConstants.CreateAdaptiveInstance(Support.ListItemGetter.nax(list8, n), familySymbol, Support.DocumentProvider.lzk(revitDoc), Support.FormatIndex.lwk(ref pointNumber), text2, Support.DocumentLevelGetter.ppb(Support.ActiveUserKeyProvider.otc()), "");
                             }
-                            Support.Holder082.Add(newPoints, Support.ListItemGetter.Get(list8, n));
+                            Support.Holder082.nlc(newPoints, Support.ListItemGetter.nax(list8, n));
                         }
                     }
-                    Support.RevitConstants.FinishUpdate(Support.DocumentProvider.Get(revitDoc));
+                    Support.RevitConstants.FinishUpdate(Support.DocumentProvider.lzk(revitDoc));
                 }
             }
             while (postWorker != null);
             // The counter is saved only if at least one numbered point was made and onc is false.
             // It is stored through dkj under djl, then dkr writes it, so the next run continues
             // the sequence.
-            if (num > num2 && !Support.RevitConstants.isFamily(Support.DocumentProvider.Get(revitDoc)))
+            if (num > num2 && !Support.Holder434.onc(Support.DocumentProvider.lzk(revitDoc)))
             {
-                Support.Holder274.SetValue(bac.TagStartNumbers, Support.ProjectParameterWriter.WallStartKey, num);
-                bac.SaveFile();
+                Support.Holder274.oah(bac.dkj, Support.ProjectParameterWriter.djl, num);
+                bac.dkr();
             }
             return true;
         }

@@ -172,7 +172,7 @@ namespace PelviDex
 
             Document doc = m_revit.Application.ActiveUIDocument.Document;
 
-            List<Element> chkLocs1 = DRADATOR.ModelRev.LocationPointRev.GetBlocks(doc, false, false);
+            List<Element> chkLocs1 = ElementCollector2.GetElements(doc, false, false);
             List<XYZ> chkLocs = new List<XYZ>();
             HashSet<string> wIds = new HashSet<string>();
             RevitConstants.CollectPointData(chkLocs1, ref chkLocs, ref wIds);
@@ -231,7 +231,7 @@ namespace PelviDex
                     string strUserDistPerc = UserPrompt.CustomInput("Enter " + strDistPercPrompt + " value for interior points.", strDistPercPrompt, strDistPercDefault);
                     if(!double.TryParse(strUserDistPerc, out retDouble))
                     {
-                        retDouble = UnitConversion.dyq(doc, strUserDistPerc);
+                        retDouble = UnitConversion.get_dimensionFootInches(doc, strUserDistPerc);
                     }
                 } while (retDouble == 0);
                 divLength = retDouble;

@@ -88,6 +88,7 @@ namespace Support
     /// </summary>
     public static partial class UnitConversion
     {
+        public static double get_dimensionFootInches(Document doc, string text) => dyq(doc, text);
         public static string dyr(Document doc, double feet) => feet.ToString("0.####", CultureInfo.CurrentCulture) + "'";
 
         public static double dyq(Document doc, string text)
@@ -109,11 +110,13 @@ namespace Support
     internal static class ActiveUserKeyProvider
     {
         public static PelviDex.Properties.Settings Get() => PelviDex.Properties.Settings.Default;
+        public static PelviDex.Properties.Settings otc() => Get();
     }
 
     internal static class DocumentLevelGetter
     {
         public static string Get(PelviDex.Properties.Settings settings) => settings.PointLevelParam;
+        public static string ppb(PelviDex.Properties.Settings settings) => Get(settings);
     }
 }
 
@@ -175,8 +178,9 @@ namespace Support
     public static class Holder096 { public static TransactionStatus RollBack(Transaction t) => t.RollBack(); }
     public static class Holder346 { public static TransactionStatus Commit(Transaction t) => t.Commit(); }
     public static class UiApplicationProvider { public static UIApplication Get(ExternalCommandData data) => data.Application; }
-    public static class UiDocumentProvider { public static UIDocument Get(UIApplication app) => app.ActiveUIDocument; }
-    public static class DocumentProvider { public static Document Get(UIDocument uidoc) => uidoc.Document; }
+    public static class Holder394 { public static UIApplication oju(ExternalCommandData data) => UiApplicationProvider.Get(data); }
+    public static class UiDocumentProvider { public static UIDocument Get(UIApplication app) => app.ActiveUIDocument; public static UIDocument ozv(UIApplication app) => Get(app); }
+    public static class DocumentProvider { public static Document Get(UIDocument uidoc) => uidoc.Document; public static Document lzk(UIDocument uidoc) => Get(uidoc); }
     public static class PipeSelector { public static bool Invoke(PelviDex.CmdPipeStubUps cmd) => cmd.AddPipePts(); }
     public static class ElementCollector { public static ICollection<ElementId> GetElementIds(Selection sel) => sel.GetElementIds(); }
     public static class Holder071 { public static Selection GetSelection(UIDocument uidoc) => uidoc.Selection; }
@@ -192,9 +196,15 @@ namespace Support
     public static class ListClearer { public static void Clear(List<Element> list) => list.Clear(); }
     public static class Holder101 { public static int Count(List<Element> list) => list.Count; }
     public static class Holder280 { public static Element Get(List<Element> list, int i) => list[i]; }
+    public static class ElementCollector2
+    {
+        public static List<Element> myf(Document doc, bool noControlPoints, bool curViewOnly) => RMD.LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly);
+        public static List<Element> GetElements(Document doc, bool noControlPoints, bool curViewOnly) => RMD.LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly);
+        public static List<Element> Collect(Document doc, bool noControlPoints, bool curViewOnly) => RMD.LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly);
+    }
     public static class ElementListFactory { public static List<Element> Create() => new List<Element>(); }
-    public static class StringListFactory { public static List<string> Create() => new List<string>(); }
-    public static class ListAppender { public static void Add(List<string> list, string s) => list.Add(s); }
+    public static class StringListFactory { public static List<string> Create() => new List<string>(); public static List<string> myp() => Create(); }
+    public static class ListAppender { public static void Add(List<string> list, string s) => list.Add(s); public static void mkk(List<string> list, string s) => Add(list, s); }
     public static class Holder024 { public static bool Contains(List<string> list, string s) => list.Contains(s); }
     public static class Holder322 { public static void Sort(List<string> list) => list.Sort(); }
     public static class Holder207 { public static int Count(List<string> list) => list.Count; }
@@ -202,40 +212,40 @@ namespace Support
     public static class Holder267 { public static string Get(List<string> list, int i) => list[i]; }
     public static class HashSetFactory { public static HashSet<string> Create() => new HashSet<string>(); }
     public static class Holder409 { public static bool Add(HashSet<string> set, string s) => set.Add(s); }
-    public static class XyzListFactory { public static List<XYZ> Create() => new List<XYZ>(); }
-    public static class Holder082 { public static void Add(List<XYZ> list, XYZ p) => list.Add(p); }
-    public static class Holder376 { public static int Count(List<XYZ> list) => list.Count; }
-    public static class ListItemGetter { public static XYZ Get(List<XYZ> list, int i) => list[i]; }
+    public static class XyzListFactory { public static List<XYZ> Create() => new List<XYZ>(); public static List<XYZ> pbl() => Create(); }
+    public static class Holder082 { public static void Add(List<XYZ> list, XYZ p) => list.Add(p); public static void nlc(List<XYZ> list, XYZ p) => Add(list, p); }
+    public static class Holder376 { public static int Count(List<XYZ> list) => list.Count; public static int oii(List<XYZ> list) => Count(list); }
+    public static class ListItemGetter { public static XYZ Get(List<XYZ> list, int i) => list[i]; public static XYZ nax(List<XYZ> list, int i) => Get(list, i); }
     public static class CounterContains { public static bool ContainsKey(Dictionary<string, int> counters, string key) => counters.ContainsKey(key); }
-    public static class Holder274 { public static void SetValue(Dictionary<string, int> counters, string key, int value) => counters[key] = value; }
+    public static class Holder274 { public static void SetValue(Dictionary<string, int> counters, string key, int value) => counters[key] = value; public static void oah(Dictionary<string, int> counters, string key, int value) => SetValue(counters, key, value); }
 
     public static class Holder196 { public static string Concat(string a, string b) => a + b; }
     public static class Holder284 { public static string Concat(string a, string b, string c) => a + b + c; }
     public static class Holder005 { public static int IndexOf(string s, string value) => s.IndexOf(value); }
-    public static class FormatIndex { public static string ToText(ref int i) => i.ToString(); }
+    public static class FormatIndex { public static string ToText(ref int i) => i.ToString(); public static string lwk(ref int i) => ToText(ref i); }
 
     public static class ElementNameReader { public static string GetName(Element e) => e.Name; }
     public static class ElementLocationGetter { public static Location Get(Element e) => e.Location; }
     public static class CurveGetter { public static Curve GetCurve(LocationCurve lc) => lc.Curve; }
-    public static class Holder152 { public static XYZ GetEndPoint(Curve c, int i) => c.GetEndPoint(i); }
-    public static class ElevationReader { public static double GetZ(XYZ p) => p.Z; }
-    public static class XyzFactory { public static XYZ Create(double x, double y, double z) => new XYZ(x, y, z); }
+    public static class Holder152 { public static XYZ GetEndPoint(Curve c, int i) => c.GetEndPoint(i); public static XYZ nqp(Curve c, int i) => GetEndPoint(c, i); }
+    public static class ElevationReader { public static double GetZ(XYZ p) => p.Z; public static double mky(XYZ p) => GetZ(p); }
+    public static class XyzFactory { public static XYZ Create(double x, double y, double z) => new XYZ(x, y, z); public static XYZ mvb(double x, double y, double z) => Create(x, y, z); }
     public static class Holder068 { public static XYZ Add(XYZ a, XYZ b) => a + b; }
     public static class ParameterGetter { public static Parameter Get(Element e, BuiltInParameter p) => e.get_Parameter(p); }
     public static class ElementIdGetter2 { public static double Get(Parameter p) => p.AsDouble(); }
     public static class Holder201 { public static bool HasValue(Parameter p) => p.HasValue; }
     public static class Holder103 { public static double AsDouble(Parameter p) => p.AsDouble(); }
-    public static class OptionsFactory { public static Options Create() => new Options(); }
-    public static class GeometryOptionsSetter { public static void Set(Options o, bool computeReferences) => o.ComputeReferences = computeReferences; }
-    public static class DetailLevelSetter { public static void Set(Options o, ViewDetailLevel level) => o.DetailLevel = level; }
-    public static class GeometryElementGetter { public static GeometryElement Get(Element e, Options o) => e.get_Geometry(o); }
-    public static class CurveNullChecker { public static bool AreEqual(object a, object b) => a == b; }
+    public static class OptionsFactory { public static Options Create() => new Options(); public static Options pqj() => Create(); }
+    public static class GeometryOptionsSetter { public static void Set(Options o, bool computeReferences) => o.ComputeReferences = computeReferences; public static void ppd(Options o, bool computeReferences) => Set(o, computeReferences); }
+    public static class DetailLevelSetter { public static void Set(Options o, ViewDetailLevel level) => o.DetailLevel = level; public static void pqf(Options o, ViewDetailLevel level) => Set(o, level); }
+    public static class GeometryElementGetter { public static GeometryElement Get(Element e, Options o) => e.get_Geometry(o); public static GeometryElement ppn(Element e, Options o) => Get(e, o); }
+    public static class CurveNullChecker { public static bool AreEqual(object a, object b) => a == b; public static bool ncx(object a, object b) => AreEqual(a, b); }
     public static class IntersectionOptionsFactory { public static SolidCurveIntersectionOptions Create() => new SolidCurveIntersectionOptions(); }
     public static class SolidCurveIntersectionFactory { public static SolidCurveIntersection Intersect(Solid s, Curve c, SolidCurveIntersectionOptions o) => s.IntersectWithCurve(c, o); }
     public static class IntersectionCountGetter { public static int Get(SolidCurveIntersection sci) => sci.SegmentCount; }
     public static class CurveFromIntersectionReader { public static Curve GetCurve(SolidCurveIntersection sci, int i) => sci.GetCurveSegment(i); }
     public static class CurveExtentsGetter { public static CurveExtents Get(SolidCurveIntersection sci, int i) => sci.GetCurveSegmentExtents(i); }
-    public static class CurvePointFromExtentsProvider { public static XYZ Evaluate(Curve c, double t, bool normalized) => c.Evaluate(t, normalized); }
+    public static class CurvePointFromExtentsProvider { public static XYZ Evaluate(Curve c, double t, bool normalized) => c.Evaluate(t, normalized); public static XYZ pqt(Curve c, double t, bool normalized) => Evaluate(c, t, normalized); }
 
     public static class SelectionFilterFactory2 { public static ISelectionFilter Create(double maxAngle, double minAngle) => new PelviDex.Utils.PipeFilter(maxAngle, minAngle); }
     public static class Holder251 { public static ISelectionFilter Create() => new PelviDex.Utils.PipeFilter(); }
@@ -291,8 +301,38 @@ namespace Support
                 }
             return lines;
         }
+        public static void dwq(List<Element> points, ref List<XYZ> locations, ref HashSet<string> names) => CollectPointData(points, ref locations, ref names);
+        public static double dyk(int unit, double value) => ToInternalUnits(unit, value);
+        public static string dyj(string label) => ToPointName(label);
+        public static int dtt(XYZ p, List<XYZ> points) => Find(p, points);
+        public static FamilySymbol dwl(List<FamilySymbol> symbols, string name) => FindFamilySymbol(symbols, name);
+        public static List<FamilySymbol> dwa(Document doc) => GetFamilySymbols(doc);
+        public static FamilyInstance dwo(XYZ point, FamilySymbol symbol, Autodesk.Revit.DB.Structure.StructuralType structuralType) => FamilyInstance(point, symbol, structuralType);
+        public static bool dyi(Document doc, Element e, string description, string number) => Set_Parameter(doc, e, description, number);
+        public static Element dss(Reference r, Document doc) => LoadElementFromRef(r, doc);
+        public static GeometryObject dsu(Reference r, Document doc) => GetGeometryObject(r, doc);
     }
 
+    public partial class UserPrompt
+    {
+        public static int fmx(string message, string title, List<string> buttons) => CommandButtons(message, title, buttons);
+        public static string fmy(string prompt, string title, string defaultValue) => CustomInput(prompt, title, defaultValue);
+    }
+
+    public partial class ProjectParameterWriter
+    {
+        public const string djl = WallStartKey;
+        public Dictionary<string, int> dkt() => TagStartNumbers;
+        public Dictionary<string, int> dkj => TagStartNumbers;
+        public void dkr() => SaveFile();
+    }
+
+    public static partial class MessageDisplay
+    {
+        public static System.Windows.Forms.DialogResult oou(string message) => InformationBox(message);
+    }
+
+    public static class Holder434 { public static bool onc(Document doc) => RevitConstants.isFamily(doc); }
     public static class SingletonHolder99 { public static View qdz(Document doc) => doc.ActiveView; }
     public static class SingletonHolder342 { public static Autodesk.Revit.ApplicationServices.Application kdf(UIApplication app) => app.Application; }
     public static class BoundingBoxGetter { public static BoundingBoxXYZ nah(Element e, View view) => e.get_BoundingBox(view); }
@@ -303,7 +343,7 @@ namespace Support
     public static class Holder061 { public static double njk(double d, int digits) => System.Math.Round(d, digits); }
     public static class NullChecker { public static bool mlm(object a, object b) => a != b; }
     public static class Holder423 { public static bool ome(IEnumerator e) => e.MoveNext(); }
-    public static class DisposeHelper { public static void Dispose(System.IDisposable d) => d.Dispose(); }
+    public static class DisposeHelper { public static void Dispose(System.IDisposable d) => d.Dispose(); public static void mwh(System.IDisposable d) => Dispose(d); }
     public static class GeometryEnumeratorFactory { public static IEnumerator<GeometryObject> ppj(GeometryElement ge) => ge.GetEnumerator(); }
     public static class GeometryCurrentGetter { public static GeometryObject poz(IEnumerator<GeometryObject> e) => e.Current; }
     public static class SingletonHolder140 { public static GeometryElement jnb(GeometryInstance gi) => gi.GetInstanceGeometry(); }
