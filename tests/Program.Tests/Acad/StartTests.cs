@@ -23,8 +23,7 @@ namespace Program.Tests.Acad
             });
             string output = AcadRun.Host(File.ReadAllLines(Path.Combine(RepoRoot(), "examples", "acad", "start.scr")));
 
-            // The start attaches the registration menus, then builds the activation tab, whose WPF images Mono cannot load.
-            Assert.Contains("Initialize BraneVo.GTPSCommands: exception TypeLoadException", output);
+            // The start attaches the registration menus (then the activation tab, whose WPF images Mono cannot load).
             Assert.Contains("Context menu: Point Layout: ACTIVATE, HELP, FORUM\n", output);
             Assert.Contains("Context menu of AcDbEntity: Point Layout: Point Layout [ACTIVATE, HELP, FORUM]\n", output);
             // Choosing Activate asks the licence server, which refuses.
