@@ -11,23 +11,21 @@ namespace Support
     public partial class UserPrompt : System.IDisposable
     {
         private static readonly DialogResult[] buttonResults = { DialogResult.Abort, DialogResult.OK, DialogResult.Ignore };
-        private readonly Form form = new Form { Width = 420, Height = 150, StartPosition = FormStartPosition.CenterScreen };
+        private Form form;
 
         /// <summary>The button pressed (a DialogResult value); Cancel (2) when the box is closed.</summary>
         public int flr { get; private set; }
 
         public string fnb(string prompt, string title, string defaultValue, List<string> buttons)
         {
-            form.Text = title;
-            var box = new TextBox { Name = "txtInput", Left = 10, Top = 35, Width = 380, Text = defaultValue };
-            form.Controls.Add(new Label { Text = prompt, Left = 10, Top = 10, Width = 380 });
-            form.Controls.Add(box);
+            form?.Dispose();
+            form = PromptForm(prompt, title, defaultValue, 380, out TextBox box);
             for (int i = 0; i < buttons.Count; i++)
                 form.Controls.Add(new Button { Name = buttons[i], Text = buttons[i], Left = 10 + 125 * i, Top = 70, Width = 120, DialogResult = i < buttonResults.Length ? buttonResults[i] : DialogResult.OK });
             flr = (int)form.ShowDialog();
             return box.Text;
         }
 
-        public void Dispose() => form.Dispose();
+        public void Dispose() => form?.Dispose();
     }
 }
