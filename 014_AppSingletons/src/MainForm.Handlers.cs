@@ -20,18 +20,14 @@ namespace App.Singletons
             }
 
         /// <summary>
-        /// Wired to Load: reads the active document's points into lbPoints and its models into treeView3,
-        /// then marks the selected ones.
+        /// Wired to Load: reads the active document's points into m_loadedPoints and shows them.
         /// </summary>
         private void Application_ActiveDocumentChanged(object sender, EventArgs e)
             {
             Document doc = Autodesk.Navisworks.Api.Application.ActiveDocument;
             m_loadedPoints = new List<PointItem>();
-            lbPoints.Items.Clear();
-            treeView3.Nodes.Clear();
             foreach (Model model in doc.Models)
                 {
-                TreeNode node = treeView3.Nodes.Add(Path.GetFileName(model.FileName));
                 foreach (ModelItem item in model.RootItem.Descendants)
                     {
                     PointItem point = new PointItem();
@@ -42,15 +38,12 @@ namespace App.Singletons
                     point.MItem = item;
                     point.Pid = item.DisplayName;
                     m_loadedPoints.Add(point);
-                    lbPoints.Items.Add(point.Pid);
-                    node.Nodes.Add(point.Pid);
                     }
                 }
             txtPointsPath.Text = doc.FileName;
-            OutputBox.Text = m_loadedPoints.Count + " points";
             m_isSecondaryLoaded = true;
             m_isFirstLoad = false;
-            DocSelectedItem_Changed(sender, e);
+            ShowLoadedPoints();
             }
 
         /// <summary>
@@ -83,10 +76,23 @@ namespace App.Singletons
             return new BindingList<object>(lbPoints.SelectedIndices.Cast<int>().Select(i => (object)m_loadedPoints[i]).ToList());
             }
 
+        /// <summary>
+        /// Shows m_loadedPoints: their ids in lbPoints and under their models in treeView3, their count
+        /// in OutputBox, and how many of them the document has selected.
+        /// </summary>
         private void ShowLoadedPoints()
             {
             lbPoints.Items.Clear();
             lbPoints.Items.AddRange(m_loadedPoints.Select(point => (object)point.Pid).ToArray());
+            treeView3.Nodes.Clear();
+            foreach (Model model in Autodesk.Navisworks.Api.Application.ActiveDocument.Models)
+                {
+                List<ModelItem> items = model.RootItem.Descendants.ToList();
+                treeView3.Nodes.Add(Path.GetFileName(model.FileName)).Nodes.AddRange(
+                    m_loadedPoints.Where(point => items.Contains(point.MItem)).Select(point => new TreeNode(point.Pid)).ToArray());
+                }
+            OutputBox.Text = m_loadedPoints.Count + " points";
+            DocSelectedItem_Changed(this, EventArgs.Empty);
             }
 
         private void btnShowPoints_Click(object sender, EventArgs e)

@@ -8,10 +8,7 @@ namespace App.Singletons
     {
         protected override void OnLoad(EventArgs e)
             {
-            foreach (PointItem point in m_points)
-                {
-                dataGridView1.Rows.Add(point.Pid, point.Contractor);
-                }
+            dataGridView1.AddPoints(m_points, point => new object[] { point.Pid, point.Contractor });
             base.OnLoad(e);
             }
 
@@ -20,7 +17,7 @@ namespace App.Singletons
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
             {
-            m_editedItems = m_points.Select((point, i) => new PointEntry { Point = point, Pid = Convert.ToString(dataGridView1[0, i].Value), Contractor = Convert.ToString(dataGridView1[1, i].Value) })
+            m_editedItems = dataGridView1.PointRows().Select(row => new PointEntry { Point = (PointItem)row.Tag, Pid = Convert.ToString(row.Cells[0].Value), Contractor = Convert.ToString(row.Cells[1].Value) })
                 .Where(entry => entry.Pid != entry.Point.Pid || entry.Contractor != entry.Point.Contractor).ToList();
             base.OnFormClosing(e);
             }

@@ -8,10 +8,7 @@ namespace App.Singletons
     {
         protected override void OnLoad(EventArgs e)
             {
-            foreach (PointItem point in m_sourcePoints)
-                {
-                dataGridView1.Rows.Add(point.Pid);
-                }
+            dataGridView1.AddPoints(m_sourcePoints, point => new object[] { point.Pid });
             base.OnLoad(e);
             }
 
@@ -20,7 +17,7 @@ namespace App.Singletons
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
             {
-            m_filteredItems = m_sourcePoints.Where((point, i) => Convert.ToBoolean(dataGridView1[1, i].Value)).Select(point => new PointEntry { Point = point }).ToList();
+            m_filteredItems = dataGridView1.PointRows().Where(row => Convert.ToBoolean(row.Cells[1].Value)).Select(row => new PointEntry { Point = (PointItem)row.Tag }).ToList();
             base.OnFormClosing(e);
             }
     }

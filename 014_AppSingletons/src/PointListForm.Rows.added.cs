@@ -11,10 +11,7 @@ namespace App.Singletons
         /// </summary>
         protected override void OnLoad(EventArgs e)
             {
-            foreach (PointItem point in m_allPoints)
-                {
-                dataGridView1.Rows.Add(point.Pid, point.Selected);
-                }
+            dataGridView1.AddPoints(m_allPoints, point => new object[] { point.Pid, point.Selected });
             base.OnLoad(e);
             }
 
@@ -23,7 +20,7 @@ namespace App.Singletons
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
             {
-            m_filteredPoints = m_allPoints.Where((point, i) => Convert.ToBoolean(dataGridView1[1, i].Value)).ToList();
+            m_filteredPoints = dataGridView1.PointRows().Where(row => Convert.ToBoolean(row.Cells[1].Value)).Select(row => (PointItem)row.Tag).ToList();
             base.OnFormClosing(e);
             }
     }

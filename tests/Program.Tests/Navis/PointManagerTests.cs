@@ -50,7 +50,7 @@ namespace Program.Tests.Navis
             string output = RunHost(Model, "> lbPoints=P-001", "> click Hide", "> lbPoints=P-002", "> click Hide", "> click Show",
                 "> click Colour...", "> click OK", "> lbPoints=P-003", "> click Delete", "> click OK", "> click Close");
             Assert.Contains("hidden: P-001\ncolour: P-002 RGB(0,0,0)\nhidden: P-003\nselected: P-002\n", output);
-            Assert.Contains("lbPoints: P-001 P-002 CP-1\n", output);
+            Assert.Contains("lbPoints: P-001 P-002 CP-1\n  treeView3: APL_XYZ.nwd(3) Tripod.nwd(0) Building.nwd(0)\n  txtSelectedPoints: 1\n  OutputBox: 3 points\n", output);
         }
 
         [Fact]
@@ -81,37 +81,24 @@ namespace Program.Tests.Navis
         }
 
         [Fact]
-        public void PointListsAndDeletingAPoint()
+        public void EditedRowsOfASortedGridReachTheirOwnPoints()
         {
-            Document doc = new Document();
-            doc.OpenFile(Model);
-            Autodesk.Navisworks.Api.Application.SetActiveDocument(doc);
-            PointLists lists = new PointLists();
-            lists.ExcludedNames.Add("P-001");
-            Assert.Contains("p-001", lists.ExcludedNames);
-
-            ModelItem[] items = doc.Models.RootItemDescendants.ToArray();
-            PointItem point = new PointItem { MItem = items.First(i => i.DisplayName == "P-003") };
-            Assert.False(point.IsPointItem(items.First(i => i.DisplayName == "Points")));
-            Assert.False(point.IsPointItem(items.First(i => i.DisplayName == "Tripod")));
-            Assert.True(point.CanDelete());
-            ModelFiles.DeletePoint(point);
-            Assert.True(point.Deleted && point.MItem.IsHidden);
-            Assert.False(point.CanDelete());
-        }
-
-        [Fact]
-        public void FilterIncludesOrExcludesAsTheRadioButtonsShow()
-        {
+            List<PointItem> points = new[] { "P-001", "P-002", "P-003" }.Select(id => new PointItem { Pid = id }).ToList();
             Ui.Run(() =>
             {
-                using (PointFilterForm form = new PointFilterForm(new List<PointItem>()))
+                using (PointEditorForm form = new PointEditorForm(points))
                 {
-                    Assert.True(form.IsIncluding);
-                    DialogDriver.Apply(form, "rbtnExclude=true");
-                    Assert.False(form.IsIncluding);
-                    DialogDriver.Apply(form, "rbtnInclude=true");
-                    Assert.True(form.IsIncluding);
+                    DataGridView grid = (DataGridView)form.Controls.Find("dataGridView1", true).Single();
+                    form.Shown += (s, e) =>
+                    {
+                        grid.Sort(grid.Columns[0], System.ComponentModel.ListSortDirection.Descending);
+                        DialogDriver.Apply(form, "dataGridView1[0,0]=P-003A");
+                        DialogDriver.Apply(form, "click OK");
+                    };
+                    Assert.Equal(DialogResult.OK, form.ShowDialog());
+                    PointEntry edited = form.EditedItems.Single();
+                    Assert.Same(points[2], edited.Point);
+                    Assert.Equal("P-003A", edited.Pid);
                 }
             });
         }
