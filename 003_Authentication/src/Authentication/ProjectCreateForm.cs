@@ -50,12 +50,21 @@ namespace Authentication
 
         /// <summary>
         /// Calls createProjectAsync with the name, the first listed file (if any) and the chosen
-        /// file. An Exception is shown; a file closes the dialog with OK.
+        /// file. An Exception, or a File box that names no file, is shown; a file closes the dialog with OK.
         /// </summary>
         private void Create()
         {
             var listed = this.dataGridView1.Rows.Count > 0 ? Maybe<string>.From(this.dataGridView1.Rows[0].Cells[0].Value as string).Map(f => new System.IO.FileInfo(f)) : new Maybe<System.IO.FileInfo>();
-            this.createProjectAsync(this.textBox1.Text, listed, new System.IO.FileInfo(this.textBox2.Text)).Match<object>(
+            Union2<Maybe<System.IO.FileInfo>, Exception> result;
+            try
+            {
+                result = this.createProjectAsync(this.textBox1.Text, listed, new System.IO.FileInfo(this.textBox2.Text));
+            }
+            catch (ArgumentException ex)
+            {
+                result = ex;
+            }
+            result.Match<object>(
                 file => file.Match<object>(f => this.DialogResult = DialogResult.OK, () => null),
                 ex => MessageBox.Show(ex.Message, this.Text));
         }

@@ -257,7 +257,7 @@ namespace BraneVo
             }
             static void OnDescFindReplace(object o, EventArgs e)
             {
-                Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute(".GTPS_FindAndReplace ", true, false, false);
+                Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute(".LORLENEX_FindAndReplace ", true, false, false);
             }
             static void OnCreateDXF(object o, EventArgs e)
             {

@@ -116,11 +116,11 @@ namespace PelviDex
         /// <summary>The chosen coordinate system's placement, which the automated import undoes.</summary>
         private void TakeSystem(SiteTransform system) => matrix3d = importMeterFile = new ImportMeterFile { render = system.Matrix };
 
-        /// <summary>A file point in feet; SDS2's alignment markers keep the elevation -1 or -2 CmdImportPts looks for.</summary>
+        /// <summary>A file point in feet; under SDS2 alignment its markers keep the elevation -1 or -2 CmdImportPts looks for.</summary>
         private XYZ FeetOf(XYZ p)
         {
             XYZ feet = Holder181.ConvertUnits(p, existingOption, 1);
-            return p.Z == -1.0 || p.Z == -2.0 ? new XYZ(feet.X, feet.Y, p.Z) : feet;
+            return align == "SDS2" && (p.Z == -1.0 || p.Z == -2.0) ? new XYZ(feet.X, feet.Y, p.Z) : feet;
         }
 
         /// <summary>The checked points and the options chosen.</summary>
@@ -128,9 +128,9 @@ namespace PelviDex
         {
             selected4Pts = lstPoints.CheckedIndices.Cast<int>().Select(i => filePoints[i]).ToList();
             existingOption = cbUnits.SelectedIndex + 1;
+            align = (string)cbAlign.SelectedItem;
             UsedList = selected4Pts.Select(p => new BuildingControlPoint { PointPrefix = p.PointPrefix, PointNumber = p.PointNumber, PointDesc = p.PointDesc,
                 Location = FeetOf(p.Location) }).ToList();
-            align = (string)cbAlign.SelectedItem;
             rotation = (int)nudRotation.Value;
             double.TryParse(txtRadius.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out searchRadius);
             bPairs = chkPairs.Checked;

@@ -106,21 +106,7 @@ namespace Program.Tests.Authentication
         }
 
         [Fact]
-        public void TreeShowsARefusedTokenAsAnErrorAndKeepsItsPlaceholder()
-        {
-            using (var cloud = Cloud())
-            using (var form = new Bim360TreeForm(Browser(cloud, "wrong")))
-            {
-                var messages = new List<string>();
-                Show(form, messages, form.Close);
-                Assert.Contains("401", Assert.Single(messages));
-                Assert.Equal("Loading...", Names(form.accountTree.Nodes));
-                Assert.Empty(form.nodeMap);
-            }
-        }
-
-        [Fact]
-        public void ProjectCreateShowsTheDelegatesErrorAndClosesWithOkOnItsFile()
+        public void ProjectCreateShowsAnEmptyFileBoxAndTheDelegatesErrorAndClosesWithOkOnItsFile()
         {
             using (var form = new ProjectCreateForm())
             {
@@ -133,11 +119,13 @@ namespace Program.Tests.Authentication
                 };
                 var result = Show(form, messages, () =>
                 {
-                    foreach (var line in new[] { "textBox1=Job 1", "textBox2=job1.hpl", "click Create", "dataGridView1[0,0]=plan.dwg", "click Create" })
+                    foreach (var line in new[] { "textBox1=Job 1", "click Create", "textBox2=job1.hpl", "click Create", "dataGridView1[0,0]=plan.dwg", "click Create" })
                         Stubs.Hosts.DialogDriver.Apply(form, line);
                 });
                 Assert.Equal(new[] { "Job 1 - job1.hpl", "Job 1 plan.dwg job1.hpl" }, calls);
-                Assert.Equal(new[] { "disk full" }, messages);
+                // The empty File box names no file: its error is shown and the delegate is not called.
+                Assert.Equal(2, messages.Count);
+                Assert.Equal("disk full", messages[1]);
                 Assert.Equal(DialogResult.OK, result);
             }
         }

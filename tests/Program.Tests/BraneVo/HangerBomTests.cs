@@ -57,14 +57,14 @@ namespace Program.Tests.BraneVo
                 var wire = new WireHangerList();
                 wire.Add(lp[0].lgHangerItem);
                 Assert.Equal(0, wire.GetItem(lp[1].lgHangerItem.GetParameterValue("HS-1-Hanger")));
-                wire.AddItem(0, 1);
                 DuctHangerTable dt = Tables.CreateDuctHangerTable("BOM WIRE HANGERS", new Point3d(1, 8, 0), wire.GetItems(), doc);
                 Assert.True(Tables.Write(dt));
                 using (Transaction t = doc.TransactionManager.StartTransaction())
                 {
                     var bt = (BlockTable)t.GetObject(doc.Database.BlockTableId, OpenMode.ForRead);
                     var table = ((BlockTableRecord)t.GetObject(bt[BlockTableRecord.PaperSpace], OpenMode.ForRead)).Cast<ObjectId>().Select(id => t.GetObject(id, OpenMode.ForRead)).OfType<Table>().Single();
-                    Assert.Equal("2", table.Cells[2, 4].TextString);
+                    // The row is the hanger type that HangerTypes.csv gives the first marker.
+                    Assert.Equal("WH-1 Wire Hanger Duct", string.Join(" ", Enumerable.Range(0, 3).Select(c => table.Cells[2, c].TextString)));
                     Assert.Equal(3 * Tables.RowHeight, dt.Height);
                 }
             });

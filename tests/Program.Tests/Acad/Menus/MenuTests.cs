@@ -15,7 +15,7 @@ namespace Program.Tests.Acad.Menus
         private static void Call(string method, params object[] args) =>
             typeof(GTPmenu).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
 
-        /// <summary>The context menu (GTPmenu.cs): its items queue their commands; unlicensed it offers Deactivate.</summary>
+        /// <summary>The context menu (GTPmenu.cs): its items queue their registered commands; unlicensed it offers Deactivate.</summary>
         [Fact]
         public void ContextMenuItemsRunTheirCommands()
         {
@@ -31,7 +31,12 @@ namespace Program.Tests.Acad.Menus
                 menus.Single(m => m.Text == "Edit").MenuItems[0].PerformClick();
                 menus.Single(m => m.Text == "Zoom").MenuItems.First(m => m?.Text == "ZOOMOBJ").PerformClick();
                 menus.Single(m => m.Text == "Dims").MenuItems[1].PerformClick();
-                Assert.Equal(new[] { ".GTPS_HangerBom ", ".GTPS_ZoomO ", ".GTPS_DimLayerOverRides " }, HostScript.Pending.ToArray());
+                menus.Single(m => m.Text == "Zoom").MenuItems.First(m => m?.Text == "DESCFINDREPLACE").PerformClick();
+                Assert.Equal(new[] { ".GTPS_HangerBom ", ".GTPS_ZoomO ", ".GTPS_DimLayerOverRides ", ".LORLENEX_FindAndReplace " }, HostScript.Pending.ToArray());
+                // Each queued command is one the add-in registers.
+                var registered = typeof(GTPmenu).Assembly.GetTypes().SelectMany(t => t.GetMethods())
+                    .SelectMany(m => m.GetCustomAttributes<acad::Autodesk.AutoCAD.Runtime.CommandMethodAttribute>()).Select(a => "." + a.GlobalName + " ");
+                Assert.Subset(new System.Collections.Generic.HashSet<string>(registered), new System.Collections.Generic.HashSet<string>(HostScript.Pending));
                 HostScript.Pending.Clear();
             });
         }

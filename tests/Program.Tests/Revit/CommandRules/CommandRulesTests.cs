@@ -66,19 +66,25 @@ namespace Program.Tests.Revit.CommandRules
             string file = Path.GetTempFileName();
             File.WriteAllLines(file, new[] { "A12,1,2,3,Pipe Pt", "9,a,2,3", "7,10,0,-1", "8,1,1" });
             Document doc = ModelFile.Load(Program.Tests.Revit.RevitStartTests.Data("tower.json"));
+            string sds2Marker = null;
             var options = Ui.Run(() =>
             {
                 var form = new ImportOptions(doc, null, null);
                 form.ReadFile(file);
                 form.cbUnits.SelectedIndex = 2;
+                form.cbAlign.SelectedIndex = 1;
+                form.TakeOptions();
+                sds2Marker = form.UsedList[1].Location.ToString();
+                form.cbAlign.SelectedIndex = 0;
                 form.TakeOptions();
                 return form;
             });
             var p = options.UsedList[0];
             Assert.Equal(("A12", "Pipe Pt", 3), (p.PointString, p.PointDesc, options.existingOption));
             Assert.Equal(new XYZ(1 / 0.3048, 2 / 0.3048, 3 / 0.3048).ToString(), p.Location.ToString());
-            // an SDS2 alignment marker keeps its elevation -1
-            Assert.Equal(new XYZ(10 / 0.3048, 0, -1).ToString(), options.UsedList[1].Location.ToString());
+            // under SDS2 alignment a marker keeps its elevation -1; without it, -1 m is a point's elevation
+            Assert.Equal(new XYZ(10 / 0.3048, 0, -1).ToString(), sds2Marker);
+            Assert.Equal(new XYZ(10 / 0.3048, 0, -1 / 0.3048).ToString(), options.UsedList[1].Location.ToString());
             Assert.Equal("(1, 2, 3)", options.selected4Pts[0].Location.ToString());
         }
     
