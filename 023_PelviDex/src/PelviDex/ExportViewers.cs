@@ -7,45 +7,46 @@ using System.Windows.Forms;
 namespace PelviDex
 {
     /// <summary>
-    /// The exported points shown after an export: the job name, the file's lines and any log appended.
+    /// A read-only text view shown after an export, titled with the job, with any log appended.
     /// </summary>
-    public class HDLPoint : Form
+    public class ExportViewer : Form
     {
-        public TextBox txtPoints = new TextBox { Name = "txtPoints", Left = 10, Top = 10, Width = 460, Height = 300, Multiline = true, ScrollBars = ScrollBars.Both, ReadOnly = true };
+        private readonly string title;
+        protected readonly TextBox view;
 
-        public HDLPoint()
+        protected ExportViewer(string title, string viewName)
         {
-            Text = "Exported Points";
+            this.title = title;
+            view = new TextBox { Name = viewName, Left = 10, Top = 10, Width = 460, Height = 300, Multiline = true, ScrollBars = ScrollBars.Both, ReadOnly = true };
+            Text = title;
             Width = 500;
             Height = 360;
-            Controls.Add(txtPoints);
+            Controls.Add(view);
         }
 
-        public void CreatePoints(string name) => Text = "Exported Points: " + name;
+        public void CreatePoints(string name) => Text = title + ": " + name;
+
+        public void AdditionalLog(string path) => view.AppendText(File.ReadAllText(path) + Environment.NewLine);
+    }
+
+    /// <summary>
+    /// The exported points shown after an export: the job name, the file's lines and any log appended.
+    /// </summary>
+    public class HDLPoint : ExportViewer
+    {
+        public HDLPoint() : base("Exported Points", "txtPoints") { }
 
         /// <summary>Shows the file's points (coordinates in the export unit pntType).</summary>
         public void LoadPoints(string path, int pntType) =>
-            txtPoints.AppendText("Units: " + new[] { "", "feet", "inches", "metres", "US survey feet" }[Math.Max(0, Math.Min(4, pntType))] + Environment.NewLine + File.ReadAllText(path) + Environment.NewLine);
-
-        public void AdditionalLog(string path) => txtPoints.AppendText(File.ReadAllText(path) + Environment.NewLine);
+            view.AppendText("Units: " + new[] { "", "feet", "inches", "metres", "US survey feet" }[Math.Max(0, Math.Min(4, pntType))] + Environment.NewLine + File.ReadAllText(path) + Environment.NewLine);
     }
 
     /// <summary>The HP600 XML written by an export, shown as text, with any log appended.</summary>
-    public class Hp600XML : Form
+    public class Hp600XML : ExportViewer
     {
-        public TextBox txtXml = new TextBox { Name = "txtXml", Left = 10, Top = 10, Width = 460, Height = 300, Multiline = true, ScrollBars = ScrollBars.Both, ReadOnly = true };
+        public Hp600XML() : base("HP600 XML", "txtXml") { }
 
-        public Hp600XML()
-        {
-            Text = "HP600 XML";
-            Width = 500;
-            Height = 360;
-            Controls.Add(txtXml);
-        }
-
-        public void CreatePoints(string name) => Text = "HP600 XML: " + name;
-        public void ImportXML(string path) => txtXml.AppendText(File.ReadAllText(path) + Environment.NewLine);
-        public void AdditionalLog(string path) => txtXml.AppendText(File.ReadAllText(path) + Environment.NewLine);
+        public void ImportXML(string path) => AdditionalLog(path);
     }
 
     /// <summary>

@@ -13,38 +13,18 @@ namespace Support
 
         /// <summary>The items chosen with OK.</summary>
         public List<string> return_List => WizardParmResults;
-    }
-}
 
-namespace Support
-{
-    using System.Collections.Generic;
-    using System.Windows.Forms;
-
-    public partial class ListSelectionOptions
-    {
         // The same list, width and choice under the names the import uses.
         public ListBox cbItems => lstItems;
         public int lbWidth { get => lstWidth; set => lstWidth = value; }
         public List<string> tbReturn => WizardParmResults;
-    }
-}
 
-namespace Support
-{
-    using System.Collections.Generic;
-
-    public partial class ListSelectionOptions
-    {
         // The offered names, choice and list height under the names the Hilti job selector uses.
         public List<string> items => UpdateControlsWithCallBackNameArray;
         public List<string> selectedItems => WizardParmResults;
         public int visibleItemCount { get => m_listHeight; set => m_listHeight = value; }
-    }
 
-    /// <summary>The list and the choice under the names the add-points commands use.</summary>
-    public partial class ListSelectionOptions
-    {
+        // The list and the choice under the names the add-points commands use.
         public List<string> ListItems => UpdateControlsWithCallBackNameArray;
         public List<string> Selected => WizardParmResults;
         public ListBox lstPickListVals => list;
@@ -61,32 +41,10 @@ namespace Support
             set => selFlag = value == 2 ? 2 : 1;
         }
 
-        /// <summary>2 picks several items, any other value one.</summary>
-        public int iSelectionType
-        {
-            get => multi;
-            set => multi = value;
-        }
-
-        /// <summary>2 picks several items, any other value one.</summary>
-        public int DisplayRows
-        {
-            get => multi;
-            set => multi = value;
-        }
-
-        /// <summary>2 picks several items, any other value one.</summary>
-        public int SelectionStyle
-        {
-            get => multi;
-            set => multi = value;
-        }
-
-        /// <summary>2 picks several items, any other value one.</summary>
-        public int iSizeOpt
-        {
-            get => multi;
-            set => multi = value;
-        }
+        // multi under the names other callers use.
+        public int iSelectionType { get => multi; set => multi = value; }
+        public int DisplayRows { get => multi; set => multi = value; }
+        public int SelectionStyle { get => multi; set => multi = value; }
+        public int iSizeOpt { get => multi; set => multi = value; }
     }
 }
