@@ -61,8 +61,11 @@ namespace JalreTec
                             {
                                 int end_of_string = i - start + m.Index + m.Value.Length;
                                 values.Add(csv.Substring(start, end_of_string - 1));
-                                // Leaves i on the comma so the loop increment steps past it.
+                                // Leaves i on the comma so the loop increment steps past it; a
+                                // trailing comma adds the final empty field here.
                                 i += m.Index + m.Value.Length - 1;
+                                if (i == csv.Length - 1)
+                                    values.Add("");
                                 break;
                             }
                             else
@@ -81,9 +84,10 @@ namespace JalreTec
                     else
                     {
                         values.Add(csv.Substring(i, m.Index));
-                        // Leaves i on the comma; a trailing comma therefore adds no final empty
-                        // field.
+                        // Leaves i on the comma; a trailing comma adds the final empty field here.
                         i += m.Index;
+                        if (i == csv.Length - 1)
+                            values.Add("");
                     }
                 }
             }

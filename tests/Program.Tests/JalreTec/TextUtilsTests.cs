@@ -21,6 +21,8 @@ namespace Program.Tests.JalreTec
         [InlineData("\"a\"\"\",b", new[] { "a\"", "b" })]
         [InlineData("a,,b", new[] { "a", "", "b" })]
         [InlineData("a,\"b,c", new[] { "a", "\"b,c" })]
+        [InlineData("a,b,", new[] { "a", "b", "" })]
+        [InlineData("a,\"b\",", new[] { "a", "b", "" })]
         public void Csv_ParseRules(string line, string[] expected)
         {
             Assert.Equal(expected, CsvUtils.parse(line));
