@@ -133,9 +133,9 @@ namespace JalreTec
             xEl.SetAttribute("oID", p.Pointstring);
             xEl.SetAttribute("role", ConvertRole(p.Role));
             xEl.SetAttribute("desc", p.Description);
-            // Coordinates are written as "Y X Z" using the current culture, so a decimal comma can
-            // show up where a decimal point is expected.
-            xEl.InnerText = p.Y.ToString() + " " + p.X.ToString() + " " + p.Z.ToString();
+            // Coordinates are written as "Y X Z" using the invariant culture, so a decimal point is
+            // always used.
+            xEl.InnerText = p.Y.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + p.X.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + p.Z.ToString(System.Globalization.CultureInfo.InvariantCulture);
             return xEl;
         }
 
