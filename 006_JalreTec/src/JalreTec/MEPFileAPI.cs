@@ -285,6 +285,7 @@ namespace JalreTec
 		 *
 		 */
 		[DllImport(TRIMBLE_LIB)]
+		[return: MarshalAs(UnmanagedType.I1)]
 		public static extern bool TLAddLayer(H_TLFILE hFile, TL_LAYER_RECORD Record, UIntPtr RecordSize);
 
 		/**
@@ -298,6 +299,7 @@ namespace JalreTec
 		 * @return TRUE or FALSE
 		 */
 		[DllImport(TRIMBLE_LIB)]
+		[return: MarshalAs(UnmanagedType.I1)]
 		public static extern bool TLGetFirstLayer(H_TLFILE hFile, ref H_TLPOSITION Pos, ref TL_LAYER_RECORD Record, UIntPtr RecordSize);
 
 		/**
@@ -312,6 +314,7 @@ namespace JalreTec
 		 * @return TRUE or FALSE
 		 */
 		[DllImport(TRIMBLE_LIB)]
+		[return: MarshalAs(UnmanagedType.I1)]
 		public static extern bool TLGetNextLayer(H_TLFILE hFile, ref H_TLPOSITION Pos, ref TL_LAYER_RECORD Record, UIntPtr RecordSize); 
 
 		/**
@@ -410,7 +413,7 @@ namespace JalreTec
 		* @return TL_ERROR_CODE
 		*
 		*/
-		[DllImport(TRIMBLE_LIB)]
-		public static extern TL_ERROR_CODE TLGetError(H_TLFILE hFile, string ErrorString, UIntPtr ErrorLength);
+		[DllImport(TRIMBLE_LIB, CharSet=CharSet.Unicode)]
+		public static extern TL_ERROR_CODE TLGetError(H_TLFILE hFile, [MarshalAs(UnmanagedType.LPTStr)] System.Text.StringBuilder ErrorString, UIntPtr ErrorLength);
 	}
 }
