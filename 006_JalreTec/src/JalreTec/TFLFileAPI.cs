@@ -329,7 +329,7 @@ namespace JalreTec
             public uint FeatureType;   // Feature type in the file .e.g. PSM, MessageRecord
             public uint BlobPartID;   // 0 Start
             public uint ValidDataSize;   // Size of data with valid data in DataBuffer - TFL_LINKED_BLOB_BUFFER_SIZE when more records follow
-            [MarshalAs(UnmanagedType.U1)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = TFL_LINKED_BLOB_BUFFER_SIZE)]
             public byte[] DataBuffer;
             public uint NextFilePosition;
         }
@@ -465,6 +465,7 @@ namespace JalreTec
 
         // Manage Source DXF file path
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll", CharSet = CharSet.Unicode)]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLSetDXFPath(H_TFLFILE hFile, string DXFPathName);
 
         /// <summary>
@@ -472,6 +473,7 @@ namespace JalreTec
         /// enough for a path stored in TFL_FILEREC.
         /// </summary>
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll", CharSet = CharSet.Unicode)]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLGetDXFPath(H_TFLFILE hFile, [MarshalAs(UnmanagedType.LPWStr)] System.Text.StringBuilder DXFPathName, uint StringLen);
 
         // suspend write support for batch operations.
@@ -622,36 +624,42 @@ namespace JalreTec
         // Link Blob Support
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool TFLAddBlob(H_TFLFILE hFile, TFL_ARC_RECORD Record, int RecordSize); 
+        public static extern bool TFLAddBlob(H_TFLFILE hFile, TFL_LINKED_BLOB_RECORD Record, int RecordSize); 
 
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool TFLGetFirstBlob(H_TFLFILE hFile, ref H_TFLPOSITION Pos, ref TFL_ARC_RECORD Record, UIntPtr RecordSize);
+        public static extern bool TFLGetFirstBlob(H_TFLFILE hFile, ref H_TFLPOSITION Pos, ref TFL_LINKED_BLOB_RECORD Record, UIntPtr RecordSize);
 
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
         [return: MarshalAs(UnmanagedType.I1)]
-        public static extern bool TFLGetNextBlob(H_TFLFILE hFile, ref H_TFLPOSITION Pos, ref TFL_ARC_RECORD Record, UIntPtr RecordSize);
+        public static extern bool TFLGetNextBlob(H_TFLFILE hFile, ref H_TFLPOSITION Pos, ref TFL_LINKED_BLOB_RECORD Record, UIntPtr RecordSize);
 
         // Layer Support
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLAddLayer(H_TFLFILE hFile, TFL_LAYER_RECORD Record, UIntPtr RecordSize);
 
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll", CharSet = CharSet.Unicode)]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLGetLayer(H_TFLFILE hFile, string LayerName, ref TFL_LAYER_RECORD Record, UIntPtr RecordSize);
 
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll", CharSet = CharSet.Unicode)]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLGetLayerRecord(H_TFLFILE hFile, Guid ID, ref TFL_LAYER_RECORD Record, UIntPtr RecordSize);
 
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLGetFirstLayer(H_TFLFILE hFile, ref H_TFLPOSITION Pos, ref TFL_LAYER_RECORD Record, UIntPtr RecordSize);
 
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLGetNextLayer(H_TFLFILE hFile, ref H_TFLPOSITION Pos, ref TFL_LAYER_RECORD Record, UIntPtr RecordSize);
 
         /// <summary>
         /// Layer zero cannot be deleted. The library reports CanNotDeleteLayer0 when asked to.
         /// </summary>
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLDeleteLayer(H_TFLFILE hFile, Guid ID, Guid CoordSpaceID);
 
         // over write an existing layer record.  All values including the display flag will be over-written 
@@ -670,16 +678,20 @@ namespace JalreTec
 
         // Attribute Support
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLAddAttrib(H_TFLFILE hFile, TFL_ATTRIBREC Record, UIntPtr RecordSize);
 
 
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLGetFirstAttrib(H_TFLFILE hFile, ref H_TFLPOSITION Pos, ref TFL_ATTRIBREC Record, UIntPtr RecordSize);
 
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLGetNextAttrib(H_TFLFILE hFile, ref H_TFLPOSITION Pos, ref TFL_ATTRIBREC Record, UIntPtr RecordSize);
 
         [DllImport("Trimble.FieldLink.FileLibrary.x64.dll")]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool TFLDelAllAttribs(H_TFLFILE hFile, Guid AttachedToID);
 
     }
