@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace JalreTec
@@ -199,6 +200,7 @@ namespace JalreTec
 
 
             //Add Points
+            bool allPointsAdded = true;
             for (int i = 0; i < PointList.Count; i++)
             {
                 PointRec TP = PointList[i];
@@ -218,15 +220,16 @@ namespace JalreTec
                 MEPPoint_Record.Z = TP.Z;
                 MEPPoint_Record.IsStaked = false;
                 MEPPoint_Record.ID = MEPFileAPI.TLGenerateGUID();
-                // A failed point add does not stop the loop or change the returned value; the
-                // remaining points are still written.
+                // A failed point add does not stop the loop; the remaining points are still
+                // written and false is returned.
                 if (!MEPFileAPI.TLAddPoint(hFileWrite, ref MEPPoint_Record, (UIntPtr)(UInt32)System.Runtime.InteropServices.Marshal.SizeOf(MEPPoint_Record)))
                 {
                     MEPFileAPI.TLGetErrorString(hFileWrite);
+                    allPointsAdded = false;
                 }
             }
             CloseMEPAPI(hFileWrite);
-            return(true);
+            return(allPointsAdded);
         }
         /// <summary>
         /// Returns "name,X,Y,Z,desc" lines, design points first, then measured points; an
@@ -293,10 +296,9 @@ namespace JalreTec
                 {
                     TFLFileAPI.TFL_DESIGN_POINT_RECORD record = designPoint;
                     String pointName = record.Name;
-                    // Numbers use the current culture, so in a culture with a decimal comma the
-                    // line gets extra commas and can no longer be split on commas into five
-                    // fields.
-                    String pointString = (pointName + "," + record.X.ToString() + "," + record.Y.ToString() + "," + record.Z.ToString() + "," + record.Desc);
+                    // Numbers use the invariant culture, so the line can always be split on
+                    // commas into five fields.
+                    String pointString = (pointName + "," + record.X.ToString(CultureInfo.InvariantCulture) + "," + record.Y.ToString(CultureInfo.InvariantCulture) + "," + record.Z.ToString(CultureInfo.InvariantCulture) + "," + record.Desc);
                     pointList.Add(pointString);
                 }
                 foreach (var measuredPoint in measuredPoints) // for all records
@@ -305,7 +307,7 @@ namespace JalreTec
                     String pointName = record.Name;
                     // Measured coordinates are used, not design ones, so the line shows where the
                     // point was surveyed.
-                    String pointString = (pointName + "," + record.MeasuredX.ToString() + "," + record.MeasuredY.ToString() + "," + record.MeasuredZ.ToString() + "," + record.Desc);
+                    String pointString = (pointName + "," + record.MeasuredX.ToString(CultureInfo.InvariantCulture) + "," + record.MeasuredY.ToString(CultureInfo.InvariantCulture) + "," + record.MeasuredZ.ToString(CultureInfo.InvariantCulture) + "," + record.Desc);
                     pointList.Add(pointString);
                 }
                 
@@ -349,9 +351,9 @@ namespace JalreTec
                 {
                     MEPFileAPI.TL_POINTREC record = mep;
                     String pointName = record.PointName;
-                    // Numbers are formatted with the current culture, so the separators can vary
-                    // between machines.
-                    String pointString = (pointName + "," + record.X.ToString() + "," + record.Y.ToString() + "," + record.Z.ToString() + "," + record.PointDesc);
+                    // Numbers are formatted with the invariant culture, so the separators are the
+                    // same on every machine.
+                    String pointString = (pointName + "," + record.X.ToString(CultureInfo.InvariantCulture) + "," + record.Y.ToString(CultureInfo.InvariantCulture) + "," + record.Z.ToString(CultureInfo.InvariantCulture) + "," + record.PointDesc);
                     pointList.Add(pointString);
                 }
             }

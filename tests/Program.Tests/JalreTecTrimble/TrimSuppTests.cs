@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using JalreTec;
@@ -21,7 +22,7 @@ namespace Program.Tests.JalreTecTrimble
             new TrimSupp.PointRec { Pointstring = "P3", Description = "", Layer = "Level 1", X = 0.125, Y = 0, Z = 7 },
         };
 
-        static string Line(TrimSupp.PointRec p) => p.Pointstring + "," + p.X.ToString() + "," + p.Y.ToString() + "," + p.Z.ToString() + "," + p.Description;
+        static string Line(TrimSupp.PointRec p) => p.Pointstring + "," + p.X.ToString(CultureInfo.InvariantCulture) + "," + p.Y.ToString(CultureInfo.InvariantCulture) + "," + p.Z.ToString(CultureInfo.InvariantCulture) + "," + p.Description;
 
         string NewFile(string ext) { Directory.CreateDirectory(Dir); return Path.Combine(Dir, Guid.NewGuid().ToString("N") + ext); }
 
@@ -43,7 +44,11 @@ namespace Program.Tests.JalreTecTrimble
         public void ReadTFL_lists_design_points_before_measured_points()
         {
             var file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "JalreTecTrimble", "measured.tfl");
-            Assert.Equal(new[] { "D1," + 1.5.ToString() + ",2,3,design", "M1," + 1.75.ToString() + ",2,3,measured", "M2,4,5,6,as built" }, TrimSupp.ReadTFL(file));
+            // A decimal-comma culture still reads decimal points, so each line keeps its five fields.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { Assert.Equal(new[] { "D1,1.5,2,3,design", "M1,1.75,2,3,measured", "M2,4,5,6,as built" }, TrimSupp.ReadTFL(file)); }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         [Theory]
