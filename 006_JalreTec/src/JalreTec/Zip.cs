@@ -22,7 +22,7 @@ namespace JalreTec
         public static Func<IEnumerable<string>?, string?, List<KeyValuePair<string, string>>?> prepareFileEntries =
             (diskFiles, root) =>
                 diskFiles?.Where(f => f.StartsWith(root))
-                    .Select(f => root == null ? f : f.Substring(root.Length + 1))
+                    .Select(f => root == null ? f : f.Substring(root.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1))
                     .Select(useForwardSlashes!)
                     .Zip(diskFiles, (zippath, diskpath) => new KeyValuePair<string, string>(zippath, diskpath))
                     .OrderBy(p => p.Key)
