@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.Xml;
 using VALRELIO_Library;
 
@@ -214,16 +215,16 @@ namespace ValrelioData
 						{
 							PipeHangerRow item = new PipeHangerRow();
 							double num;
-							// TryParse uses the current culture and leaves num at 0 when the text
+							// TryParse uses the invariant culture and leaves num at 0 when the text
 							// does not parse, so a malformed value becomes a 0 entry rather than
 							// an error.
-							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Pipe_Size = num;
-							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Water = num;
-							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Vapor = num;
-							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Rod_Size = num;
 							empty.Add(item);
 						}
@@ -258,13 +259,13 @@ namespace ValrelioData
 						{
 							PipeHangerRow item = new PipeHangerRow();
 							double num;
-							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Pipe_Size = num;
-							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Water = num;
-							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Vapor = num;
-							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Rod_Size = num;
 							empty.Add(item);
 						}
@@ -298,13 +299,13 @@ namespace ValrelioData
 						{
 							PipeHangerRow item = new PipeHangerRow();
 							double num;
-							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Pipe_Size = num;
-							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Water = num;
-							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Vapor = num;
-							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Rod_Size = num;
 							empty.Add(item);
 						}
@@ -334,13 +335,13 @@ namespace ValrelioData
 						{
 							PipeHangerRow item = new PipeHangerRow();
 							double num;
-							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Pipe_Size = num;
-							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Water = num;
-							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Vapor = num;
-							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Rod_Size = num;
 							empty.Add(item);
 						}
@@ -370,13 +371,13 @@ namespace ValrelioData
 						{
 							PipeHangerRow item = new PipeHangerRow();
 							double num;
-							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Pipe_Size = num;
-							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Water = num;
-							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Vapor = num;
-							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Rod_Size = num;
 							empty.Add(item);
 						}
@@ -406,13 +407,13 @@ namespace ValrelioData
 						{
 							PipeHangerRow item = new PipeHangerRow();
 							double num;
-							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Pipe_Size = num;
-							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Water = num;
-							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Vapor = num;
-							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Rod_Size = num;
 							empty.Add(item);
 						}
@@ -442,13 +443,13 @@ namespace ValrelioData
 						{
 							PipeHangerRow item = new PipeHangerRow();
 							double num;
-							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Pipe_Size = num;
-							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Water = num;
-							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Vapor = num;
-							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Rod_Size = num;
 							empty.Add(item);
 						}
@@ -478,13 +479,13 @@ namespace ValrelioData
 						{
 							PipeHangerRow item = new PipeHangerRow();
 							double num;
-							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Pipe_Size = num;
-							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Water = num;
-							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Vapor = num;
-							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Rod_Size = num;
 							empty.Add(item);
 						}
@@ -514,13 +515,13 @@ namespace ValrelioData
 						{
 							PipeHangerRow item = new PipeHangerRow();
 							double num;
-							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Pipe_Size = num;
-							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Water = num;
-							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Vapor = num;
-							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Rod_Size = num;
 							empty.Add(item);
 						}
@@ -550,13 +551,13 @@ namespace ValrelioData
 						{
 							PipeHangerRow item = new PipeHangerRow();
 							double num;
-							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Pipe_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Pipe_Size = num;
-							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Water").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Water = num;
-							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Vapor").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Vapor = num;
-							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), out num);
+							double.TryParse(xmlNode.SelectSingleNode("Rod_Size").InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
 							item.Rod_Size = num;
 							empty.Add(item);
 						}
