@@ -470,12 +470,12 @@ namespace BraneVo
                 // insert whose name starts with "*U". The loop below keeps only those whose
                 // dynamic definition name is in fam_names_b.
                 filterlist[1] = new TypedValue((int)DxfCode.BlockName, "`*U*");
-                SelectionFilter filter2 = new SelectionFilter(filterlist);
-
                 if (layerFilter)
                 {
                     filterlist = InsertHelper.AddLayerFilter(filterlist, ref layers, true);
                 }
+
+                SelectionFilter filter2 = new SelectionFilter(filterlist);
 
                 found = doc.Editor.SelectAll(filter2).Value;
                 if (found != null)
@@ -508,6 +508,11 @@ namespace BraneVo
                         tr.Commit();
                     }
                 }
+            }
+
+            if (layerFilter && fam_names_b.Count == 0)
+            {
+                InsertHelper.AddLayerFilter(new TypedValue[0], ref layers, false);
             }
 
             ObjectIdCollection blockrefs = new ObjectIdCollection();
@@ -602,6 +607,7 @@ namespace BraneVo
                                 InsertHelper.Find_All_MultiViewParts(blkRef, doc, ref ducts);
                                 var gg = ducts.Bottom_Center_2d();
                                 ducts.Clear();
+                                ducts.Add(gg);
                             }
                             else if (marking == 4)
                             {
@@ -760,6 +766,7 @@ namespace BraneVo
                                     InsertHelper.Find_All_MultiViewParts(ent, doc, ref ducts);
                                     var adv = ducts.Bottom_Center_2d();
                                     ducts.Clear();
+                                    ducts.Add(adv);
 
                                 }
 
@@ -803,6 +810,7 @@ namespace BraneVo
                                         InsertHelper.Find_All_MultiViewParts(ent, doc, ref ducts);
                                         var adv = ducts.Bottom_Center_2d();
                                         ducts.Clear();
+                                        ducts.Add(adv);
 
                                     }
 
