@@ -106,13 +106,14 @@ namespace BraneVo
                 "Use custom description, standard Description (Civil Point), or extract description from civil point?",
                 "Point Description", new List<string> { "Custom", "Standard", "Extract" });
 
-            // -1 means the prompt was cancelled; the document lock is released before returning so
-            // the drawing is not left locked. Choice 1 (Standard) keeps "Civil Point", and choice
+            // -1 means the prompt was cancelled; the document lock is released and the UCS restored
+            // before returning so the drawing is not left locked. Choice 1 (Standard) keeps "Civil Point", and choice
             // 2 (Extract) reads each point's own description further down.
             switch (iResult)
             {
                 case -1:
                     Utils.unlockDoc(docLock);
+                    Utils.setUCS(curDoc_.Editor, ucs);
                     return;
                 case 0:
                     PointDesc = Utils.promptForString("Enter custom Point description.", "Custom Point description", PointDesc);
@@ -128,10 +129,11 @@ namespace BraneVo
             
             DialogResult result1 = txtBox.ShowDialog();
             // Closing the dialog without picking a button leaves selectedBtn_txt empty, which
-            // cancels the command. Only the first picked type is used.
+            // cancels the command and restores the UCS. Only the first picked type is used.
             if (txtBox.selectedBtn_txt.Count == 0)
             {
                 Utils.unlockDoc(docLock);
+                Utils.setUCS(curDoc_.Editor, ucs);
                 return;
             }
             else
