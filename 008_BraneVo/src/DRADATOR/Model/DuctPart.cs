@@ -486,7 +486,7 @@ namespace DRADATOR.Model
 			for (int i = 0; i <= 1 && i < words.Length; i++)
 			{
 				string[] tok = Regex.Split(words[i].Trim(), " ");
-				if (tok.Length > 1)
+				if (tok.Length > 0)
 				{
 					for (int j = tok.Length - 1; j >= 0; j--)
 					{
