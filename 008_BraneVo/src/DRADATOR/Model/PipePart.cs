@@ -143,11 +143,11 @@ namespace DRADATOR.Model
 								// comma-separated end sizes and keep every numeric word, but only
 								// from ends of more than one word. For example "Round 6, Round 8"
 								// gives ["6", "8"] and the last number, 8, becomes the search
-								// diameter. If EndSize_ is still null or has no comma, this throws
-								// and GetSize returns false.
+								// diameter. If EndSize_ is still null, this throws and GetSize
+								// returns false.
 								List<string> numbers = new List<string>();
 								string[] ends = EndSize_.Split(',');
-								for (int i = 0; i <= 1; i++)
+								for (int i = 0; i <= 1 && i < ends.Length; i++)
 								{
 									string[] words = ends[i].Trim().Split(' ');
 									if (words.Length > 1)
@@ -263,7 +263,7 @@ namespace DRADATOR.Model
 											}
 										}
 										Point3d first = startCluster[0];
-										Point3d farthest = default(Point3d);
+										Point3d farthest = first;
 										startCluster.RemoveAt(0);
 										double maxDistance = 0.0;
 										foreach (Point3d point in startCluster)
@@ -278,12 +278,12 @@ namespace DRADATOR.Model
 										// Each end point is the midpoint between the cluster's
 										// first point and its farthest member, which for points
 										// spread across one end face gives the centre of that
-										// face. A cluster with one point pairs it with the origin.
+										// face. A cluster with one point gives that point itself.
 										// An empty end cluster throws, and that is swallowed here,
 										// leaving EndPoint at the origin.
 										StartPoint = new LineSegment3d(first, farthest).MidPoint;
 										first = endCluster[0];
-										farthest = default(Point3d);
+										farthest = first;
 										endCluster.RemoveAt(0);
 										maxDistance = 0.0;
 										foreach (Point3d point in endCluster)
@@ -316,6 +316,8 @@ namespace DRADATOR.Model
 									Category = "CadPipeInsulation";
 								}
 							}
+							Diameter = OD;
+							Size = Diameter;
 							// Polylines and solids with neither pipe-fit nor insulation data end
 							// here with an empty SizeText, so they are rejected.
 							if (string.IsNullOrEmpty(SizeText))
@@ -473,8 +475,7 @@ namespace Holders
         {
             get
             {
-                // The normalised result is returned, but the field keeps the raw vector for
-                // StartRay, AxisLine and AxisPlane.
+                // The normalised result is returned; StartRay, AxisLine and AxisPlane read it.
                 direction = new Vector3d(endPoint.X - startPoint.X, endPoint.Y - startPoint.Y, endPoint.Z - startPoint.Z);
                 return direction.GetNormal();
             }
@@ -493,9 +494,8 @@ namespace Holders
             {
                 startRay = new Ray();
                 startRay.BasePoint = startPoint;
-                // This uses the direction field, which holds the start-to-end vector only after
-                // Direction has been read; before that it is the zero vector.
-                startRay.UnitDir = direction;
+                // Uses the direction computed from the current start and end points.
+                startRay.UnitDir = Direction;
                 return startRay;
             }
             private set
@@ -509,8 +509,7 @@ namespace Holders
             {
                 endRay = new Ray();
                 endRay.BasePoint = endPoint;
-                // Points from end towards start, and unlike StartRay it does not rely on Direction
-                // having been read first.
+                // Points from end towards start.
                 endRay.UnitDir = new Vector3d(startPoint.X - endPoint.X, startPoint.Y - endPoint.Y, startPoint.Z - endPoint.Z);
                 return endRay;
             }
@@ -525,7 +524,7 @@ namespace Holders
             {
                 axisLine = new Xline();
                 axisLine.BasePoint = startPoint;
-                axisLine.UnitDir = direction;
+                axisLine.UnitDir = Direction;
                 return axisLine;
             }
             private set
@@ -537,7 +536,7 @@ namespace Holders
         {
             get
             {
-                axisPlane = new Plane(startPoint, direction, direction.GetPerpendicularVector());
+                axisPlane = new Plane(startPoint, Direction, Direction.GetPerpendicularVector());
                 return axisPlane;
             }
             private set
