@@ -204,11 +204,11 @@ namespace BraneVo
             }
 
             PlacementOptions options = new PlacementOptions();
-            double ductNum = options.WallCode;
-            double pipeNum = options.DuctCode;
-            double sleeveNum = options.PipeCode;
-            double wallNum = options.ConduitCode;
-            double elecNum = options.SleeveCode;
+            double ductNum = options.DuctCode;
+            double pipeNum = options.PipeCode;
+            double sleeveNum = options.SleeveCode;
+            double wallNum = options.WallCode;
+            double elecNum = options.ConduitCode;
             double hangerNum = options.MaxPoints;
             double dimsNum = 1;
             // Values stored in the drawing win over the PlacementOptions defaults, key by key. A
