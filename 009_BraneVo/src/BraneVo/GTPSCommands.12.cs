@@ -47,10 +47,11 @@ namespace BraneVo
             txtFileName = txtFileName + "\\";
 
             // The command is registered with CommandFlags.Session, so the document must be locked
-            // explicitly before the drawing is edited. The lock is released at the end, on the
-            // early return for undefined units, and after a cancelled dialog, but not if an
-            // exception escapes in between.
+            // explicitly before the drawing is edited. The lock is released in the finally block,
+            // on every path out of the command, including an escaping exception.
             DocumentLock docLock = acDoc.LockDocument();
+            try
+            {
 
             ImportDialogModel fImportPoints = new ImportDialogModel(m_browser, JalreTec.ProgressBarForm.Run);
 
@@ -149,7 +150,7 @@ namespace BraneVo
 
                     Autodesk.AutoCAD.DatabaseServices.UnitsValue DWGUnit = acApp.DocumentManager.MdiActiveDocument.Database.Insunits;
                     if (DWGUnit == Autodesk.AutoCAD.DatabaseServices.UnitsValue.Undefined) { DWGUnit = BlockInserter.ShowUnitsDialog(); }
-                    if (DWGUnit == Autodesk.AutoCAD.DatabaseServices.UnitsValue.Undefined) { AcTrans.Abort(); docLock.Dispose(); return; }
+                    if (DWGUnit == Autodesk.AutoCAD.DatabaseServices.UnitsValue.Undefined) { AcTrans.Abort(); return; }
                     // Any unitChoice other than 1 to 4 leaves conversionFactor at 1.0, so the
                     // coordinates are taken as already being in drawing units.
                     switch (unitChoice)
@@ -164,10 +165,9 @@ namespace BraneVo
                             conversionFactor = UnitsConverter.GetConversionFactor(Autodesk.AutoCAD.DatabaseServices.UnitsValue.Meters, DWGUnit);
                             break;
                         case 4:
-                            // Unlike the other cases, this one converts to the raw Insunits, not
-                            // DWGUnit. So the fallback for an undefined drawing unit is not used
-                            // here.
-                            conversionFactor = UnitsConverter.GetConversionFactor(Autodesk.AutoCAD.DatabaseServices.UnitsValue.USSurveyFeet, acApp.DocumentManager.MdiActiveDocument.Database.Insunits);
+                            // Like the other cases, this one converts to DWGUnit, so the fallback
+                            // for an undefined drawing unit is used here too.
+                            conversionFactor = UnitsConverter.GetConversionFactor(Autodesk.AutoCAD.DatabaseServices.UnitsValue.USSurveyFeet, DWGUnit);
                             break;
 
                     }
@@ -543,8 +543,11 @@ namespace BraneVo
                 AppUtils.SetAttributeValue(h.InfoRecord, BlockDataReader.EASTINGKEY, Translate_Coord_East_);
                 h.Save();
             }
-
-            docLock.Dispose();
+            }
+            finally
+            {
+                docLock.Dispose();
+            }
         }
 
         [CommandMethod("GTPS_ComparePts", CommandFlags.NoBlockEditor)]
