@@ -218,11 +218,11 @@ namespace BraneVo
 
                                 TypedValue dxfName;
                                 // An anonymous reference reports a *-prefixed name, so the name of
-                                // its block table record is stored in the filter instead. This
+                                // its dynamic block table record is stored in the filter instead. This
                                 // keeps the stored filter the same for every copy of the block.
                                 if (br.Name.StartsWith("*"))
                                 {
-                                    var bt = myT.GetObject(br.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
+                                    var bt = myT.GetObject(br.DynamicBlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
 
                                     dxfName = new TypedValue(1, bt.Name);
                                 }
@@ -407,16 +407,16 @@ namespace BraneVo
 
                 // Dynamic and anonymous block references have names starting with *U, so a
                 // block-name filter on the effective name misses them. The filter below fetches
-                // every anonymous insert, and the loop keeps only those whose block table record
-                // name is one of the chosen names.
+                // every anonymous insert, and the loop keeps only those whose dynamic block table
+                // record name is one of the chosen names.
                 tvs1 = new TypedValue[2];
                 tvs1.SetValue(new TypedValue((int)DxfCode.Start, "INSERT"), 0);
                 tvs1.SetValue(new TypedValue((int)DxfCode.BlockName, "`*U*"), 1);
-                var filter2 = new SelectionFilter(tvs1);
                 if (readMarkSelectionAttr)
                 {
                     tvs1 = BlockInserter.SelectionFilterDictionary(tvs1, ref paramDel, true);
                 }
+                var filter2 = new SelectionFilter(tvs1);
 
                 ss = currentDoc.Editor.SelectAll(filter2).Value;
 
@@ -433,7 +433,7 @@ namespace BraneVo
                                     continue;
                                 }
 
-                                var name = (myTrans.GetObject(br.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord).Name;
+                                var name = (myTrans.GetObject(br.DynamicBlockTableRecord, OpenMode.ForRead) as BlockTableRecord).Name;
 
                                 if (String.IsNullOrEmpty(name))
                                 {
@@ -526,8 +526,9 @@ namespace BraneVo
                                 case 3:
                                     BlockInserter.CalcMarkPts(br, currentDoc, ref markPts);
 
-                                    var newList = markPts.SortByElevations();
+                                    var newList = new List<Point>(markPts.SortByElevations());
                                     markPts.Clear();
+                                    markPts.AddRange(newList);
 
                                     break;
                                 // This uses the same XY middle as Top Center but the lowest Z. For
@@ -574,7 +575,7 @@ namespace BraneVo
                                 {
                                     if (br.Name.StartsWith("*"))
                                     {
-                                        var btr = t2.GetObject(br.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
+                                        var btr = t2.GetObject(br.DynamicBlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
                                         locationPoint.PointDesc = _prjData.SizeName + btr.Name +
                                                                     (appendHandle ? " ; " + br.Handle.ToString() : "");
                                     }
