@@ -318,15 +318,14 @@ namespace BraneVo
 						{
 							string dupeName = dupeNames[dn];
 							pointChars = GTPSUtilityCommands.SplitPointNumber(dupeName);
-							// int.Parse here can throw when the number part holds a decimal, even
-							// though the collection pass accepted it through double.TryParse.
-							double startNum = int.Parse(pointChars[1]);
+							// The number part is parsed as a double, as in the collection pass.
+							double startNum = double.Parse(pointChars[1]);
 							List<int> dupeLocs = new List<int>();
 							for (int pn = 0; pn < PointNumbersStr.Count; pn++)
 							{
-								// A substring match, so "A1" also picks up "A10" and "A12"; each
-								// match counts as a copy of this name.
-								if (PointNumbersStr[pn].ToLower().Contains(dupeName.ToLower()))
+								// A whole-text match ignoring case; each match counts as a copy of
+								// this name.
+								if (string.Equals(PointNumbersStr[pn], dupeName, StringComparison.OrdinalIgnoreCase))
 								{
 									dupeLocs.Add(pn);
 								}
@@ -411,8 +410,8 @@ namespace BraneVo
 			//find dupe locations
 			for (int dl = 0; dl < PointNumbersStr.Count; dl++)
 			{
-				// Unlike the collection pass, this match is case-sensitive and substring-based.
-				if (PointNumbersStr[dl].Contains(currentDupe))
+				// Like the collection pass, this match ignores case and compares the whole text.
+				if (string.Equals(PointNumbersStr[dl], currentDupe, StringComparison.OrdinalIgnoreCase))
 				{
 					iDupeLocs.Add(dl);
 				}
@@ -469,6 +468,7 @@ namespace BraneVo
 									if (dupeNames.Count > 0)
 									{
 										currentDupe = dupeNames[counter];
+										pointChars = GTPSUtilityCommands.SplitPointNumber(currentDupe);
 										Application.UpdateScreen();
 										Autodesk.AutoCAD.Internal.Utils.FlushGraphics();
 									}
@@ -506,9 +506,8 @@ namespace BraneVo
 						int existing = 0;
 						for (existing = 0; existing < PointNumbersStr.Count; existing++)
 						{
-							// Uses substring matching, so entering 1 is refused when A10 exists,
-							// because "A10" contains "A1".
-							if (PointNumbersStr[existing].Contains(pointChars[0] + newNum.ToString()))
+							// A whole-text match ignoring case, as in the collection pass.
+							if (string.Equals(PointNumbersStr[existing], pointChars[0] + newNum.ToString(), StringComparison.OrdinalIgnoreCase))
 							{
 								break;
 							}
@@ -618,7 +617,7 @@ namespace BraneVo
 						iDupeLocs.Clear();
 						for (int dl = 0; dl < PointNumbersStr.Count; dl++)
 						{
-							if (PointNumbersStr[dl].Contains(currentDupe))
+							if (string.Equals(PointNumbersStr[dl], currentDupe, StringComparison.OrdinalIgnoreCase))
 							{
 								iDupeLocs.Add(dl);
 							}
