@@ -460,13 +460,13 @@ namespace BraneVo
 
             PlacementOptions options = new PlacementOptions();
 
-            // These starting values come from PlacementOptions under other names; they are used
-            // only when the saved numbers lack a key.
-            double duct = options.WallCode;
-            double pipe = options.DuctCode;
-            double slvpt = options.PipeCode;
-            double mstr_wall = options.ConduitCode;
-            double electri = options.SleeveCode;
+            // These starting values are the PlacementOptions defaults of each service; they are
+            // used only when the saved numbers lack a key.
+            double duct = options.DuctCode;
+            double pipe = options.PipeCode;
+            double slvpt = options.SleeveCode;
+            double mstr_wall = options.WallCode;
+            double electri = options.ConduitCode;
             double mstr_hngr = options.MaxPoints;
 
             Dictionary<string, int> gtp_numbers = dlg.GetNumbers();
