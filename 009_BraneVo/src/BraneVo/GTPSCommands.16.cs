@@ -377,6 +377,8 @@ namespace BraneVo
             // These commands are registered with CommandFlags.Session and run in application
             // context. The document must be locked before any entity is opened ForWrite.
             Autodesk.AutoCAD.ApplicationServices.DocumentLock docLock = curDoc_.LockDocument();
+            try
+            {
             using (Autodesk.AutoCAD.DatabaseServices.Transaction tx = curDoc_.Database.TransactionManager.StartTransaction())
             {
                 var bt = (Autodesk.AutoCAD.DatabaseServices.BlockTable)tx.GetObject(curDoc_.Database.BlockTableId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead, false);
@@ -417,6 +419,10 @@ namespace BraneVo
                     }
                 }
                 tx.Commit();
+            }
+            }
+            finally
+            {
                 docLock.Dispose();
             }
 
@@ -461,6 +467,8 @@ namespace BraneVo
             // The lock is taken before the layer is created and before the transaction opens. Both
             // of those write to the database.
             Autodesk.AutoCAD.ApplicationServices.DocumentLock docLock = curDoc_.LockDocument();
+            try
+            {
             // The layer is created or fetched before the transaction opens and outside it. This
             // happens even when no dimension qualifies, so a run that finds no overrides can still
             // leave the layer in the drawing.
@@ -498,6 +506,10 @@ namespace BraneVo
                     }
                 }
                 tx.Commit();
+            }
+            }
+            finally
+            {
                 docLock.Dispose();
             }
 
