@@ -115,10 +115,10 @@ namespace BraneVo
                     {
                         foreach (ObjectId pId in pSet.GetObjectIds())
                         {
-                            // This direct cast throws if the pickfirst set holds anything other
-                            // than a block reference, and the throw stops the transaction before
-                            // Commit.
-                            pRef = (BlockReference)acTrans.GetObject(pId, OpenMode.ForRead);
+                            // Anything in the pickfirst set other than a block reference is
+                            // skipped.
+                            pRef = acTrans.GetObject(pId, OpenMode.ForRead) as BlockReference;
+                            if (pRef == null) continue;
                             // Iterate the Block attributes to find the one we're toggling
                             IEnumerator atRef = pRef.AttributeCollection.GetEnumerator();
                             while (atRef.MoveNext())
