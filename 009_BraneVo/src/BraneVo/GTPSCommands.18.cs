@@ -386,7 +386,7 @@ public partial class GTPSCommands : Autodesk.AutoCAD.Runtime.IExtensionApplicati
                         }
                     }
                 }
-                if (string.IsNullOrEmpty(gor.G2n))
+                if (string.IsNullOrEmpty(gor.G2n) && gor.G2 != null)
                 {
                     if (LocateGridLineName(gor.G2, out lname, curDoc_, LayFil, ppf))
                     {
