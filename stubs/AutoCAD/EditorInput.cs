@@ -233,6 +233,14 @@ namespace Autodesk.AutoCAD.EditorInput
         public void WriteMessage(string message, params object[] parameter) =>
             HostScript.Echo(parameter == null || parameter.Length == 0 ? message : string.Format(message, parameter));
 
+        /// <summary>Runs a command with its answers at once, inside the current command; the stand-in knows UNDO n.</summary>
+        public void Command(params object[] parameter)
+        {
+            if (!string.Equals(Convert.ToString(parameter[0], CultureInfo.InvariantCulture).TrimStart('.', '_'), "UNDO", StringComparison.OrdinalIgnoreCase))
+                throw new NotSupportedException("Editor.Command " + parameter[0]);
+            doc.Undo(parameter.Length > 1 ? Convert.ToInt32(parameter[1], CultureInfo.InvariantCulture) : 1);
+        }
+
         private string Ask(PromptOptions o, string message)
         {
             string keys = o != null && o.Keywords.Count > 0 && o.AppendKeywordsToMessage ? " [" + string.Join("/", o.Keywords.Select(k => k.DisplayName)) + "]" : "";

@@ -517,9 +517,9 @@ namespace BraneVo
                             }
                         }
 
-                        // This copy keeps the first-seen order of the distinct names, so its
-                        // indexes line up with table rows only when no earlier name repeats.
-                        List<string> layoutSettingsTargets = allLocationPointNames.ToList();
+                        // This copy holds every row's name in table order, so its indexes line up
+                        // with table rows.
+                        List<string> layoutSettingsTargets = LP_FloorPlan.Rows.Cast<DataRow>().Select(r => (string)r[0]).ToList();
 
 
                         for (int ptLocTarget = 0; ptLocTarget < layoutSettingsTargets.Count; ptLocTarget++)
@@ -540,12 +540,9 @@ namespace BraneVo
 
                         foreach (string item in pointsForCAD.SelectedItems)
                         {
-                            // The index is looked up in the list of transformed names, while the
-                            // dialog was filled with the untransformed, sorted names. A selection
-                            // only maps to a row when ExtensionXmlChecker.Apply leaves the name
-                            // unchanged. The index is also the position among distinct names, not
-                            // a row number in the table.
-                            int getIndex = layoutSettingsTargets.IndexOf(item);
+                            // The selected name is transformed the same way before it is looked up
+                            // in the list of transformed names, giving the first matching table row.
+                            int getIndex = layoutSettingsTargets.IndexOf(ExtensionXmlChecker.Apply(item));
 
                             if (getIndex > -1)
                             {
@@ -633,12 +630,13 @@ namespace BraneVo
                     // autoOptions_1 only turns false after a non-block-edit placement.
                     if (!autoOptions_1)
                     {
-                        // The document lock is released before queuing "_Undo 1" and taken back
-                        // afterwards, so the command string runs against an unlocked document and
+                        // The document lock is released before running UNDO 1 and taken back
+                        // afterwards, so the command runs against an unlocked document and
                         // the loop keeps holding a lock for the next insert.
                         documentLocked.Dispose();
-                        curDoc_.SendStringToExecute("_Undo 1", true, false, false);
+                        MyEditor_.Command("_.UNDO", "1");
                         documentLocked = curDoc_.LockDocument();
+                        iAllowOffset -= 0.1;
                     }
                 }
                 else

@@ -50,14 +50,12 @@ namespace Program.Tests.Acad
                 acad::Stubs.Hosts.AcadHost.ListEntities(doc, output);
                 rows = output.ToString().Split('\n').Where(l => l.Contains("INSERT")).ToList();
                 pipeCount = new BlockDataReader(doc).ReadIntValues()[BlockDataReader.PipeCountKey];
-                // A typed reply in the pick loop queues an undo of the last marker group.
-                Assert.Equal(new[] { "_Undo 1" }, acad::Stubs.AutoCAD.HostScript.Pending.ToArray());
+                // A typed reply in the pick loop undoes the last marker group at once and steps the number back.
+                Assert.Empty(acad::Stubs.AutoCAD.HostScript.Pending);
             });
-            Assert.Equal(4, rows.Count);
-            Assert.Contains(rows, r => r.Contains("at (10,20,0)") && r.Contains("POINTNUMBER=5 ") && r.Contains("layer=LocationPoint"));
-            Assert.Contains(rows, r => r.Contains("at (10,20,3000)") && r.Contains("POINTNUMBER=5.0 ") && r.Contains("SYSTEM=Level 2"));
-            Assert.Contains(rows, r => r.Contains("at (30,40,0)") && r.Contains("POINTNUMBER=5.1 "));
-            Assert.Contains(rows, r => r.Contains("at (30,40,3000)") && r.Contains("POINTNUMBER=5.1.0 "));
+            Assert.Equal(2, rows.Count);
+            Assert.Contains(rows, r => r.Contains("at (30,40,0)") && r.Contains("POINTNUMBER=5 ") && r.Contains("layer=LocationPoint"));
+            Assert.Contains(rows, r => r.Contains("at (30,40,3000)") && r.Contains("POINTNUMBER=5.0 ") && r.Contains("SYSTEM=Level 2"));
             // The stored counter is kept one whole number above the last running number.
             Assert.Equal(6, pipeCount);
         }
