@@ -372,7 +372,8 @@ namespace BraneVo
                     {
                         try
                         {
-                            using (StreamWriter crsStream = File.CreateText(ui_parameters.SystemCode + ui_parameters.NoteText + ".lmp"))
+                            using (StreamWriter crsStream = File.CreateText(ui_parameters.SystemCode
+                                + (ui_parameters.SystemCode.EndsWith(@"\") ? "" : @"\") + ui_parameters.NoteText + ".lmp"))
                             {
                                 crsStream.WriteLine("[CNX]");
                                 crsStream.WriteLine("ProjectName=" + ui_parameters.NoteText + ".cnx");
