@@ -57,6 +57,7 @@ namespace BraneVo
                 {
                     int valHandle = prefix_handles[BlockDataReader.PointNumberKey];
                     prefix_ = valHandle.ToString();
+                    overall_scale = valHandle;
                 }
             }
             // This also covers a drawing whose stored values exist but lack the point number key.
@@ -64,6 +65,7 @@ namespace BraneVo
             {
                 int _h = Properties.Settings.Default.LastPointNumber;
                 prefix_ = _h.ToString();
+                overall_scale = _h;
             }
 
             var assocDataModelPropLookup = data_model.ReadStringValues();
@@ -489,6 +491,7 @@ namespace BraneVo
 
                             BlockInserter.InsertColumnBlk(curDoc_, build_ctrl_pt.PlacementKey, Properties.Settings.Default.BlockLineType);
                             Scale3d gridScale = build_ctrl_pt.Scale;
+                            overall_scale = build_ctrl_pt.PointNumber;
                             // gridPoints and gridDescs are parallel lists and stay aligned because
                             // they are always added to together.
                             for (int pointIndex = 0; pointIndex < gridPoints.Count; pointIndex++)
@@ -514,9 +517,9 @@ namespace BraneVo
                                         editor.WriteMessage("\nError inserting BuildingControlPoint block !!!");
                                     }
 
-                                    // If no crossing gets a marker, overall_scale keeps its
-                                    // earlier value (1.0 on the first pass), and that value is
-                                    // shown and saved as the next number.
+                                    // If no crossing gets a marker, overall_scale stays at the
+                                    // current point number, and that value is shown and saved
+                                    // as the next number.
                                     overall_scale = build_ctrl_pt.PointNumber;
                                     overall_scale++;
                                     build_ctrl_pt.PointNumber = overall_scale;
@@ -555,7 +558,7 @@ namespace BraneVo
             }
 
             // The next point number is saved as an integer. It is whatever the last mode left in
-            // overall_scale, and stays 1 if nothing was placed.
+            // overall_scale, and stays the loaded number if nothing was placed.
             data_model.IntegerValues[BlockDataReader.PointNumberKey] = Convert.ToInt32(overall_scale);
             data_model.StringValues[BlockDataReader.PlacementKeyName] = bld_pnt_dlg.NewCOntrolPoint.PlacementKey;
             data_model.SaveIntegerValues();
