@@ -372,11 +372,10 @@ namespace BraneVo
                             }
                         }
 
-                        // orderedColors is upper-cased but kept in first-seen order, so its
-                        // positions match rows only while there are no duplicates. Selected items
-                        // are matched against it exactly, so an abbreviation that is not already
-                        // upper case finds no match and is skipped.
-                        List<string> orderedColors = colors.ToList();
+                        // orderedColors is upper-cased and holds every row's abbreviation in table
+                        // order, so a position is a row number. Selected items are upper-cased
+                        // before they are matched against it.
+                        List<string> orderedColors = vertTable.Rows.Cast<DataRow>().Select(r => (string)r.ItemArray[0]).ToList();
                         for (int i = 0; i < orderedColors.Count; i++)
                         {
                             orderedColors[i] = orderedColors[i].ToUpper();
@@ -393,7 +392,7 @@ namespace BraneVo
                             // The stored index is used later as a row index into vertTable.
                             // Example: with rows A, B, C and B selected, the index is 1, and
                             // copies go at row 1's Z offset.
-                            int selIndx = orderedColors.IndexOf(val);
+                            int selIndx = orderedColors.IndexOf(val.ToUpper());
                             if (selIndx > -1)
                             {
                                 vertIndicies.Add(selIndx);
@@ -643,6 +642,7 @@ namespace BraneVo
                         PromptDoubleOptions pubPtPtGapOpts = new PromptDoubleOptions("Enter Point Spacing in " + Enum.GetName(typeof(UnitsValue), curUnits) + ":");
                         pubPtPtGapOpts.UseDefaultValue = true;
                         pubPtPtGapOpts.DefaultValue = defaultPtGap;
+                        pubPtPtGapOpts.AllowZero = false;
 
                         PromptDoubleResult pubPtPtGapRes = ed.GetDouble(pubPtPtGapOpts);
 
@@ -1133,7 +1133,7 @@ namespace BraneVo
                                         int numPt = 0;
                                         // Points are placed from the start distance in steps of
                                         // one spacing until the distance leaves the range 0 to
-                                        // length. A spacing of 0 or less never leaves this loop.
+                                        // length. The spacing prompt refuses 0.
                                         while ((placingDist >= 0) && (placingDist <= curveLength))
                                         {
                                             prevBoxOffset = 0;
