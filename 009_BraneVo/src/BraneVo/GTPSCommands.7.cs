@@ -190,6 +190,8 @@ namespace BraneVo
             // The lock is taken before ShowDialog and held across all later prompts. Every early
             // return must dispose db and restore userUcs.
             DocumentLock db = curDoc_.LockDocument();
+            try
+            {
             if (form.ShowDialog() != SWF.DialogResult.OK)
             {
                 db.Dispose();
@@ -311,6 +313,7 @@ namespace BraneVo
                     if (MEPS_.Rows.Count > 0)
                     {
                         List<string> peripheralTables = new List<string>();
+                        List<int> firstRows = new List<int>();
                         for (int i = 0; i < MEPS_.Rows.Count; i++)
                         {
                             var tabs = (string)MEPS_.Rows[i].ItemArray.GetValue(0);
@@ -318,6 +321,7 @@ namespace BraneVo
                             if (!peripheralTables.Contains(tabs))
                             {
                                 peripheralTables.Add(tabs);
+                                firstRows.Add(i);
                             }
                         }
                         // tableNames keeps the original discovery order, so an index found in it
@@ -334,15 +338,15 @@ namespace BraneVo
                         OFS.Mode = 2;
                         OFS.Items.AddRange(peripheralTables);
                         OFS.ShowDialog();
-                        // Each name picked in the dialog is looked up in the normalized tableNames
-                        // list. Names that do not match after normalization are silently dropped
-                        // from declined.
+                        // Each name picked in the dialog is normalized the same way and looked up in
+                        // tableNames; firstRows turns its position into the first MEPS_ row with
+                        // that name.
                         foreach (string item in OFS.SelectedItems)
                         {
-                            var index = tableNames.IndexOf(item);
+                            var index = tableNames.IndexOf(ExtensionXmlChecker.Apply(item));
                             if (index > -1)
                             {
-                                declined.Add(index);
+                                declined.Add(firstRows[index]);
                             }
                         }
                     }
@@ -425,7 +429,7 @@ namespace BraneVo
             PSO.AllowSubSelections = false;
             PSO.MessageForAdding = "\nSelect objects(Lines\\Arcs\\Polylines\\Feature Lines\\etc) to add points to";
             PSR = curEditor.GetSelection(PSO, CurveFilter);
-            if (PSR.Status == PromptStatus.Cancel)
+            if (PSR.Status == PromptStatus.Cancel || PSR.Value == null)
             {
                 db.Dispose();
                 curEditor.CurrentUserCoordinateSystem = userUcs;
@@ -569,6 +573,7 @@ namespace BraneVo
                     {
                         PromptDoubleOptions pdo = new PromptDoubleOptions("Enter Point Spacing in " + Enum.GetName(typeof(UnitsValue), curUnits) + ":");
                         pdo.AllowNegative = true;
+                        pdo.AllowZero = false;
                         pdo.DefaultValue = pointSpacing;
                         PromptDoubleResult curvePts = curEditor.GetDouble(pdo);
                         if (curvePts.Status == PromptStatus.None || curvePts.Status == PromptStatus.Cancel) { break; }
@@ -1023,7 +1028,7 @@ namespace BraneVo
                                     int count3 = 0;
                                     // The loop also ends on negative spacing, since start then
                                     // moves out of range one way or the other. A spacing of 0
-                                    // never moves start, so this loop does not end.
+                                    // is refused at the spacing prompt.
                                     while (start >= 0 && start <= length)
                                     {
                                         currentRemainder = 0;
@@ -1187,8 +1192,15 @@ namespace BraneVo
                 if (PSR.Status == PromptStatus.None || PSR.Status == PromptStatus.Cancel) { break; }
                 SS = PSR.Value;
             }
-            // The lock is released and the user's UCS restored only on normal exit; an exception
-            // thrown inside the loop skips both.
+            }
+            catch
+            {
+                db.Dispose();
+                curDoc_.Editor.CurrentUserCoordinateSystem = userUcs;
+                throw;
+            }
+            // The lock is released and the user's UCS restored here on normal exit; an exception
+            // releases and restores both in the catch above.
             db.Dispose();
             curDoc_.Editor.CurrentUserCoordinateSystem = userUcs;
             logger.Log("Return UCs to users settings");
