@@ -603,12 +603,16 @@ namespace BraneVo
                                 }
                                 break;
                         }
-                        // EndUndoMark is called only on success. On failure the undo mark is not
-                        // closed here, and nothing is written to the file.
+                        // The undo mark is closed here on success, and in the else branch on
+                        // failure. On failure nothing is written to the file.
                         extData.updateExtendedDataFile();
                         returnValue = type.InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, undoObject, parameters);
 
                         EditorFlusher.Flush(ed);
+                    }
+                    else
+                    {
+                        returnValue = type.InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, undoObject, parameters);
                     }
                 }
             }
