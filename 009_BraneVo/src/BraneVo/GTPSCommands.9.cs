@@ -236,6 +236,7 @@ namespace BraneVo
             if (acApp.ShowModalDialog(form) != WinForm.DialogResult.OK)
             {
                 dLock.Dispose();
+                curDoc_.Editor.CurrentUserCoordinateSystem = userUCS;
                 return;
             }
 
@@ -389,10 +390,17 @@ namespace BraneVo
                             while (batchSelected.MoveNext())
                             {
                                 string _item = batchSelected.Current;
-                                int idx = clbItems2.IndexOf(_item);
+                                int idx = clbItems2.IndexOf(_item.Trim());
                                 if (idx > -1)
                                 {
-                                    includeOffsetIndex.Add(idx);
+                                    for (int r = 0; r < dtable.Rows.Count; r++)
+                                    {
+                                        if (((string)dtable.Rows[r][0]).Trim() == clbItems2[idx])
+                                        {
+                                            includeOffsetIndex.Add(r);
+                                            break;
+                                        }
+                                    }
                                 }
                             }
                         }
@@ -517,7 +525,7 @@ namespace BraneVo
 
             // With no valid selection, psr.Value is null and the loop below does not run.
             SelectionSet points = psr.Value;
-            bool firstCall = true;
+            int placedCount = 0;
 
             object acadDoc = acApp.DocumentManager.MdiActiveDocument.GetAcadDocument();
 
@@ -572,15 +580,16 @@ namespace BraneVo
             // LocationNumber begins at the starting number and rises by one for each base marker
             // placed.
             locPt.PointNumber = ptScale;
-            // A Cancel at the prompt does not end the command. After a batch has been placed, it
-            // queues "_Undo 1" to roll back that batch, then prompts again. A Cancel before any
-            // batch is ignored.
+            // A Cancel at the prompt does not end the command. It queues "_Undo 1" to roll back
+            // the last batch of this run, at most once per batch placed, then prompts again. A
+            // Cancel with no batch left is ignored.
             while (points != null && (psr.Status == PromptStatus.OK || psr.Status == PromptStatus.Cancel))
             {
                 if (psr.Status == PromptStatus.Cancel)
                 {
-                    if (!firstCall)
+                    if (placedCount > 0)
                     {
+                        placedCount--;
                         // The lock is released while the undo is queued and then taken again, so
                         // the loop keeps the document locked.
                         dLock.Dispose();
@@ -695,7 +704,7 @@ namespace BraneVo
                         if (pTr != null) { pTr.Dispose(); }
                     }
 
-                    firstCall = false;
+                    placedCount++;
                     // After each committed batch, the next free number is stored. This happens
                     // only when it is higher than the value read at the start, so a drawing's
                     // counter never goes down.
@@ -768,7 +777,10 @@ namespace BraneVo
                 {
                     break;
                 }
-                points = psr.Value;
+                if (psr.Status == PromptStatus.OK)
+                {
+                    points = psr.Value;
+                }
             }
             // Normal exit releases the final lock and restores the user's UCS.
             dLock.Dispose();
