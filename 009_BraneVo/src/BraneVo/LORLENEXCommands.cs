@@ -304,9 +304,9 @@ namespace BraneVo
 
             Editor ed = curDoc_.Editor;
 
-            // The pattern is a regex, so the "." matches any character; the log name is the
-            // drawing name with ".dwg" replaced, matched case-insensitively.
-            string outFile = Regex.Replace(curDoc_.Name, ".dwg", ".ValrelioInfo", RegexOptions.IgnoreCase);
+            // The log name is the drawing name with its file extension replaced by
+            // ".ValrelioInfo".
+            string outFile = Path.ChangeExtension(curDoc_.Name, ".ValrelioInfo");
             ed.WriteMessage(outFile + "\n");
 
             PromptEntityOptions optEnt = new PromptEntityOptions("Select an object to dump");
@@ -573,11 +573,11 @@ namespace BraneVo
                         }
                     }
 
-                    // The upper-case copy keeps the original table order, so the indexes returned
-                    // match the first appearance of each type. The display list is sorted apart
-                    // from this copy, and a selected item is found in the copy only if the dialog
-                    // hands it back in upper case.
-                    List<string> selTypes = ptTypes.ToList();
+                    // The upper-case copy holds every row's type in table order, so the index
+                    // returned is the first row of that type. The display list is sorted apart
+                    // from this copy, and a selected item is upper-cased before it is looked up in
+                    // the copy.
+                    List<string> selTypes = dof.Rows.Cast<System.Data.DataRow>().Select(r => (string)r.ItemArray[0]).ToList();
 
                     for (int i = 0; i < selTypes.Count; i++)
                     {
@@ -597,7 +597,7 @@ namespace BraneVo
 
                     foreach (string s in mForm.SelectedItems)
                     {
-                        int j = selTypes.IndexOf(s);
+                        int j = selTypes.IndexOf(s.ToUpper());
 
                         if (j > -1)
                         {
