@@ -259,14 +259,19 @@ namespace BraneVo
             if (offsetTable != null && offsetTable.Rows.Count > 0)
             {
                List<string> offsetNames = new List<string>();
+               List<int> firstRows = new List<int>();
                for (int i = 0; i < offsetTable.Rows.Count; i++)
                {
                   string offsetName = (string)offsetTable.Rows[i][0];
                   // Each name appears once in the dialog even when several rows share it.
-                  if (!offsetNames.Contains(offsetName)) offsetNames.Add(offsetName);
+                  if (!offsetNames.Contains(offsetName))
+                  {
+                     offsetNames.Add(offsetName);
+                     firstRows.Add(i);
+                  }
                }
                // Copy before sorting; the copy keeps first-seen order and is run through
-               // ExtensionXmlChecker.Convert so it can be matched against the dialog's selected
+               // ExtensionXmlChecker.Apply so it can be matched against the dialog's selected
                // items.
                List<string> lookup = new List<string>(offsetNames);
                for (int i = 0; i < lookup.Count; i++)
@@ -280,11 +285,10 @@ namespace BraneVo
                AcApp.ShowModalDialog(offsetDialog);
                foreach (string selected in offsetDialog.SelectedItems)
                {
-                  // Indexes are looked up in the unsorted, converted copy made before the sort at
-                  // 252. The names shown are sorted, but the indexes still follow the order first
-                  // seen in the table.
-                  int index = lookup.IndexOf(selected);
-                  if (index > -1) offsetRows.Add(index);
+                  // The name is converted the same way and looked up in the unsorted, converted
+                  // copy; firstRows turns its index into the first table row that has that name.
+                  int index = lookup.IndexOf(ExtensionXmlChecker.Apply(selected));
+                  if (index > -1) offsetRows.Add(firstRows[index]);
                }
             }
          }
@@ -386,7 +390,7 @@ namespace BraneVo
          Point3d newPoint = default(Point3d);
          Scale3d blockScale = ScaleReader.Read(anchor);
          LocationNumberSetter.Set(anchor, startNumber);
-         bool nothingAdded = true;
+         int placedCount = 0;
 
          pointResult = curDoc_.Editor.GetPoint(pointOptions);
          // The prompt repeats until the user ends it. A point places a block, a keyword runs Undo
@@ -398,12 +402,13 @@ namespace BraneVo
                string keyword = pointResult.StringResult;
                if (keyword == "Undo")
                {
-                  if (!nothingAdded)
+                  if (placedCount > 0)
                   {
+                     placedCount--;
                      docLock.Dispose();
                      // The document lock is released before queuing the Undo command and taken
-                     // again afterwards. Undo only runs once this run has placed at least one
-                     // point, so it cannot step back into work done before the command.
+                     // again afterwards. Undo runs at most once per point placed in this run,
+                     // so it cannot step back into work done before the command.
                      curDoc_.SendStringToExecute("_Undo 1", true, false, false);
                      docLock = curDoc_.LockDocument();
                   }
@@ -428,7 +433,7 @@ namespace BraneVo
                // in this run.
                if (!placedPoints.Contains(newPoint))
                {
-                  nothingAdded = false;
+                  placedCount++;
                   Transaction tr = curDoc_.TransactionManager.StartTransaction();
                   // Each placement is wrapped in its own undo mark, closed after the counter is
                   // saved. This lets the Undo keyword remove one main point, its offset points and
