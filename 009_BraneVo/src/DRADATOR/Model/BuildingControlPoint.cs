@@ -236,7 +236,7 @@ namespace DRADATOR.Model
         {
             get
             {
-                return Elevation * 0.01;
+                return Elevation * 0.001;
             }
         }
 
