@@ -567,10 +567,9 @@ namespace DRADATOR.Model
 
         /// <summary>
         /// Pulls numbers out of a size string such as "12x8, 10x6" and returns start and end width
-        /// and height. Only the first two comma-separated fields are read, and a field adds numbers
-        /// only when it has more than one space-separated word. The words are walked from last to
-        /// first, so numbers are collected in reverse word order. A string without a comma throws
-        /// an index error when the second field is read.
+        /// and height. Only the first two comma-separated fields are read. The words are walked from last to
+        /// first, so numbers are collected in reverse word order. A string without a comma has
+        /// only its single field read.
         /// </summary>
         private bool ParseSizeString(out double SW, out double SH, out double EW, out double EH, string sizestr, DuctShape shape)
         {
@@ -581,10 +580,10 @@ namespace DRADATOR.Model
             List<string> sizeInfo = new List<string>();
             string[] tempParaArr = sizestr.Split(',');
             double dblTemp = -1;
-            for (int i = 0; i <= 1; i++)
+            for (int i = 0; i <= 1 && i < tempParaArr.Length; i++)
             {
                 string[] wh = tempParaArr[i].Trim().Split(' ');
-                if (wh.Length > 1)
+                if (wh.Length > 0)
                 {
                     for (int j = wh.Length - 1; j >= 0; j--)
                     {
