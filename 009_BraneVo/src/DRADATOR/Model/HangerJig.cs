@@ -48,8 +48,7 @@ namespace DRADATOR.Model
             _jointOffset = 2;
         }
         /// <summary>
-        /// Despite the name this is 45 degrees in radians, about 0.785. Sampler compares it against
-        /// a dot product, which is a length and not an angle.
+        /// Despite the name this is 45 degrees in radians, about 0.785. Sampler does not use it.
         /// </summary>
         private static double _90Deg = Math.PI / 180 * 45;
         #region Accessors
@@ -201,14 +200,13 @@ namespace DRADATOR.Model
 
                         Vector3d normVec1 = xVec1.GetNormal();
 
-                        Vector3d xVec2 = new Vector3d(_midWidthPt.X - _acquiredPoint.X, 
-                                                    _midWidthPt.Y - _acquiredPoint.Y, _midWidthPt.Z - _acquiredPoint.Z);
+                        Vector3d xVec2 = new Vector3d(_acquiredPoint.X - _midWidthPt.X, 
+                                                    _acquiredPoint.Y - _midWidthPt.Y, _acquiredPoint.Z - _midWidthPt.Z);
 
-                        // A positive dot product means the cursor lies on the far side from the
-                        // other start corner. For example, with corners (0,0) and (10,0) and the
-                        // cursor at (0,5), the dot product is 5, which is above 0.785, so the end
-                        // goes toward (10,0).
-                        if (xVec2.DotProduct(normVec1) > _90Deg)
+                        // A positive dot product means the cursor lies on the side of the other
+                        // start corner. For example, with corners (0,0) and (10,0) and the
+                        // cursor at (0,5), the dot product is -5, so the end goes toward (0,0).
+                        if (xVec2.DotProduct(normVec1) > 0)
                             _endPt = _midWidthPt + (xVec1.GetNormal() * dist);
                         else
                             _endPt = _midWidthPt + (-xVec1.GetNormal() * dist);
@@ -235,10 +233,10 @@ namespace DRADATOR.Model
                     // preview and never earlier drags.
                     _hangerPts.Clear();
 
-                    // This is a count of spacings, not a length. For example, a run of 100 at
-                    // spacing 30 gives 3.33, and the loop rounds up to 4 hangers after the joint
-                    // hanger. A spacing of 0 makes this infinite or NaN.
-                    double lineLength = new LineSegment3d(_midWidthPt, _endPt).Length / _spacing;
+                    // This is a count of whole spacings that fit after the joint offset, not a
+                    // length. For example, a run of 100 with joint offset 2 at spacing 30 gives 3
+                    // hangers after the joint hanger. A spacing of 0 makes this infinite or NaN.
+                    double lineLength = Math.Floor((new LineSegment3d(_midWidthPt, _endPt).Length - _jointOffset) / _spacing);
 
                     Vector3d xVecJoint = new Vector3d(_endPt.X - _midWidthPt.X,
                                                     _endPt.Y - _midWidthPt.Y,
@@ -250,8 +248,8 @@ namespace DRADATOR.Model
 
                     _hangerPts.Add(jointOffsetPt);
 
-                    // Each step advances one spacing from the previous hanger, so the last one can
-                    // land past the run end by up to one spacing.
+                    // Each step advances one spacing from the previous hanger, and the last one
+                    // stays within the run end.
                     for (int i = 0; i < lineLength; i++)
                     {
                         Vector3d xVecSpace = new Vector3d(_endPt.X - _midWidthPt.X,

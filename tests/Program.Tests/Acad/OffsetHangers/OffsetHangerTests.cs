@@ -54,7 +54,7 @@ namespace Program.Tests.Acad.OffsetHangers
         }
 
         /// <summary>Corners (1,0) and (11,0) start the run at (6,0); the end lies on the corners' line at the
-        /// cursor's distance (30); hangers start 2 in from the start and follow every 10 until past the end.</summary>
+        /// cursor's distance (30); hangers start 2 in from the start and follow every 10 up to the end.</summary>
         [Fact]
         public void HangerJigLaysHangersFromTheJointOffsetAtTheSpacing()
         {
@@ -69,8 +69,8 @@ namespace Program.Tests.Acad.OffsetHangers
                     Assert.Equal(acad::Autodesk.AutoCAD.EditorInput.PromptStatus.OK, doc.Editor.Drag(jig).Status);
                 }
                 Assert.Equal(new Point3d(-24, 0, 0), jig.EndPt);
-                Assert.Equal(new[] { 4.0, -6, -16, -26 }, jig.HangerPts.Cast<Point3d>().Select(p => p.X));
-                Assert.Equal(4, ComJig.ipMarkGeneratorJig.Marks.Count);
+                Assert.Equal(new[] { 4.0, -6, -16 }, jig.HangerPts.Cast<Point3d>().Select(p => p.X));
+                Assert.Equal(3, ComJig.ipMarkGeneratorJig.Marks.Count);
                 var line = (acad::Autodesk.AutoCAD.DatabaseServices.Line)jig.GetEntity();
                 Assert.Equal(new Point3d(6, 0, 0), line.StartPoint);
             });
