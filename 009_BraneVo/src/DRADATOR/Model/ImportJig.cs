@@ -203,11 +203,11 @@ namespace DRADATOR.Model
                                 }
                             }
                             LockPos = true;
-                            break;
+                            return SamplerStatus.OK;
                         case "Move":
                             _promptCounter = 0;
                             LockPos = true;
-                            break;
+                            return SamplerStatus.OK;
                         case "Color":
                             ColorDialog myDlg = new ColorDialog();
                             myDlg.Color = LocPtColor;
@@ -222,10 +222,10 @@ namespace DRADATOR.Model
                             break;
                         case "Text off":
                             TextOff = true;
-                            break;
+                            return SamplerStatus.OK;
                         case "Text on":
                             TextOff = false;
-                            break;
+                            return SamplerStatus.OK;
                         case "Save":
                             CtrlPtsLoc = new List<Point3d>();
                             // Index 0 of each glyph is the control point itself, moved by every
@@ -262,9 +262,9 @@ namespace DRADATOR.Model
                 return SamplerStatus.Cancel;
             }
 
-            // Even after a new point is taken, NoChange is returned, so the redraw relies on
-            // WorldDraw comparing _acquiredPoint with drawPoint.
-            return SamplerStatus.NoChange;
+            // After a new point is taken, OK is returned so WorldDraw runs and compares
+            // _acquiredPoint with drawPoint.
+            return SamplerStatus.OK;
         }
 
         protected override bool WorldDraw(WorldDraw draw)
