@@ -482,6 +482,8 @@ namespace DRADATOR.Model
         public JalreTec.DuctHangerItem GetDuctHangerItem()
             {
             JalreTec.DuctHangerItem item = new JalreTec.DuctHangerItem();
+            // A point read from a block without a description attribute has none.
+            string pointDesc_ = this.pointDesc_ ?? string.Empty;
             String DuctHangSize = "Hanger"; 
             String rodSize = "0";
             String straphSizeList = "0";
@@ -537,7 +539,7 @@ namespace DRADATOR.Model
                         }
                     }
                 int gaIdx = pointDesc_.IndexOf("Ga");
-                if (gaIdx != -1)
+                if (gaIdx >= 3)
                     {
                     // Takes the two characters that begin three places before "Ga". For example,
                     // "22 Ga" gives "22".
@@ -570,7 +572,7 @@ namespace DRADATOR.Model
                 if (hangerIdx != -1)
                     {
                     int gaIdx = pointDesc_.IndexOf("Ga");
-                    if (gaIdx != -1)
+                    if (gaIdx >= 3)
                         {
                         straphGaugeList = pointDesc_.Substring(gaIdx - 3, 2);
                         }
@@ -646,11 +648,11 @@ namespace DRADATOR.Model
         public double ElevationToDecimalInch => this.Elevation;
 
         /// <summary>
-        /// X and Y are scaled by 0.001, but elevation uses 0.01.
+        /// X, Y and elevation are all scaled by 0.001.
         /// </summary>
         public double EastingToDecimalMeters => this.Easting * 0.001;
         public double NorthingToDecimalMeters => this.Northing * 0.001;
-        public double ElevationToMeters => this.Elevation * 0.01;
+        public double ElevationToMeters => this.Elevation * 0.001;
         #endregion
 
         #region Equality & Comparison
@@ -664,7 +666,7 @@ namespace DRADATOR.Model
                 default:
                     // In this mode the order follows Easting and then Northing, with both compared
                     // in descending order.
-                    if (other.Easting > this.Easting) { return 0; }
+                    if (other.Easting > this.Easting) { return 1; }
                     else if (other.Easting == this.Easting)
                         {
                         var othery = other.Northing;
