@@ -121,7 +121,7 @@ namespace DRADATOR.Model
                         break;
                     }
                 }
-            } while (pr.Status == PromptStatus.OK);
+            } while (pr.Status == PromptStatus.OK || (pr.Status == PromptStatus.Keyword && pr.StringResult != "Done"));
         }
         protected override SamplerStatus Sampler(JigPrompts prompts)
         {
