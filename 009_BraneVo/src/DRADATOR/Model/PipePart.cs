@@ -141,10 +141,10 @@ namespace DRADATOR.Model
                         else
                         {
                             List<string> sizes = new List<string>();
-                            // The end-size text must hold at least two comma-separated ends; fewer
-                            // makes endSizes[1] throw, and the outer catch returns false.
+                            // Only the first two comma-separated ends are read; a text without a
+                            // comma has its one end read.
                             string[] endSizes = EndSize_.Split(new char[] { Convert.ToChar(",") });
-                            for (int i = 0; i <= 1; i++)
+                            for (int i = 0; i <= 1 && i < endSizes.Length; i++)
                             {
                                 // Only ends with more than one space-separated word are scanned,
                                 // and every numeric word is kept. The last number found wins: "DN
@@ -266,7 +266,7 @@ namespace DRADATOR.Model
                                         }
                                     }
                                     Point3d first = startEndPoints[0];
-                                    Point3d farthest = new Point3d();
+                                    Point3d farthest = first;
                                     startEndPoints.RemoveAt(0);
                                     double maxDistance = 0;
                                     foreach (Point3d point in startEndPoints)
@@ -281,10 +281,10 @@ namespace DRADATOR.Model
                                     // The end point is the midpoint between an end's first snap
                                     // point and the point in its group farthest from it, which is
                                     // the pipe axis when those two lie across the pipe. An end
-                                    // with only one point pairs it with the origin.
+                                    // with only one point uses that point itself.
                                     StartPoint = new LineSegment3d(first, farthest).MidPoint;
                                     first = endEndPoints[0];
-                                    farthest = new Point3d();
+                                    farthest = first;
                                     endEndPoints.RemoveAt(0);
                                     maxDistance = 0;
                                     foreach (Point3d point in endEndPoints)
