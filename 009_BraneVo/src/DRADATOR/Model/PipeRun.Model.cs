@@ -440,10 +440,8 @@ namespace DRADATOR.Model
                                     using (LineSegment3d lineSegment3d4 = new LineSegment3d(newRunPart[newRunPart.Count - 1].StartRounded, PipeSections_[pipeIndex].EndRounded))
                                     {
                                         // A part joins the ordered list when any of its ends lies
-                                        // within the gap of either end of the last part taken. It
-                                        // is also taken, whatever the distance, when half the span
-                                        // of either part exceeds the gap.
-                                        if (lineSegment3d.Length < partGap || (partGap < newRunPart[newRunPart.Count - 1].Span / 2.0 || (partGap < PipeSections_[pipeIndex].Span / 2.0 || (lineSegment3d2.Length < partGap || (lineSegment3d3.Length < partGap || lineSegment3d4.Length < partGap)))))
+                                        // within the gap of either end of the last part taken.
+                                        if (lineSegment3d.Length < partGap || (lineSegment3d2.Length < partGap || (lineSegment3d3.Length < partGap || lineSegment3d4.Length < partGap)))
                                         {
                                             newRunPart.Add(PipeSections_[pipeIndex]);
                                             PipeSections_.RemoveAt(pipeIndex);
