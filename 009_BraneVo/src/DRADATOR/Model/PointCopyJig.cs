@@ -261,12 +261,14 @@ namespace DRADATOR.Model
                             if (keyword.Equals("Text on"))
                             {
                                 TextOff = false;
+                                return SamplerStatus.OK;
                             }
                             break;
                         case 8:
                             if (keyword.Equals("Text off"))
                             {
                                 TextOff = true;
+                                return SamplerStatus.OK;
                             }
                             break;
                     }
@@ -311,7 +313,7 @@ namespace DRADATOR.Model
             {
                 return SamplerStatus.Cancel;
             }
-            return SamplerStatus.NoChange;
+            return SamplerStatus.OK;
         }
 
         protected override bool WorldDraw(WorldDraw draw)
