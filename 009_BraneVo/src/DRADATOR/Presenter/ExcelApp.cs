@@ -118,12 +118,18 @@ public class ExcelApp:IDisposable
 
             try
             {
-            // A failed save is swallowed, so the returned path can be Excel's default workbook
-            // name instead of FileName.
+            // A failed save closes the workbook unsaved, quits Excel and returns null, so the
+            // caller's File.Exists check reports that the file could not be created.
             WorkBook_.SaveAs(FileName, XlFileFormat.xlWorkbookNormal, missing, missing, missing, missing,
             XlSaveAsAccessMode.xlExclusive, missing, missing, missing, missing, missing);
             }catch(Exception e1)
             {
+            WorkBook_.Close(false, missing, missing);
+            ExcelApp_.Quit();
+            releaseObject(WorkSheet_);
+            releaseObject(WorkBook_);
+            releaseObject(ExcelApp_);
+            return null;
             }
             // The full name is read before Close, because the workbook object cannot be used after
             // it is closed.
