@@ -156,9 +156,8 @@ namespace Hangers
                 {
                 startRay = new Ray();
                 startRay.BasePoint = startPoint;
-                // Uses the cached direction field, which is set only when Direction is read, so
-                // read Direction first.
-                startRay.UnitDir = direction;
+                // Uses the direction computed from the current start and end points.
+                startRay.UnitDir = Direction;
                 return startRay;
                 }
             private set { startRay = value; }
@@ -187,8 +186,8 @@ namespace Hangers
                 {
                 this.guideLine = new Xline();
                 this.guideLine.BasePoint = this.startPoint;
-                // Depends on the same cached direction as StartRay.
-                this.guideLine.UnitDir = direction;
+                // Uses the same direction as StartRay.
+                this.guideLine.UnitDir = Direction;
                 return this.guideLine;
                 }
             private set { this.guideLine = value; }
@@ -198,8 +197,8 @@ namespace Hangers
             {
             get
                 {
-                // A plane built from a zero direction is invalid until Direction has been read.
-                this.workPlane = new Plane(startPoint, this.direction, this.direction.GetPerpendicularVector());
+                // Built from the direction of the current start and end points.
+                this.workPlane = new Plane(startPoint, Direction, Direction.GetPerpendicularVector());
                 return workPlane;
                 }
             private set { workPlane = value; }
