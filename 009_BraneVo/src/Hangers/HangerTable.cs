@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Globalization;
 using System.Xml;
 using System.IO;
 
@@ -65,23 +66,22 @@ namespace Hangers
                             // Pipe_Size gives Width 0.
                             double result = 0;
 
-                            // Parsing uses the current culture. On a system where the decimal
-                            // separator is a comma, "0.5" fails and becomes 0. A missing child
-                            // element makes the indexer return null, which throws, and the whole
-                            // table is lost.
-                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), out result);
+                            // Parsing uses the invariant culture, so "0.5" reads the same on
+                            // every system. A missing child element makes the indexer return
+                            // null, which throws, and the whole table is lost.
+                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Width = result;
 
                             // The columns are renamed on load: Water becomes PrimarySpacing, Vapor
                             // becomes SecondarySpacing, and Rod_Size becomes Length. Code reading
                             // HangerSpacing must use those property names.
-                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.PrimarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.SecondarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Length = result;
 
                             tubeDataBase.Add(tubeData);
@@ -117,16 +117,16 @@ namespace Hangers
                             HangerSpacing tubeData = new HangerSpacing();
                             double result = 0;
 
-                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), out result);
+                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Width = result;
 
-                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.PrimarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.SecondarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Length = result;
 
                             tubeDataBase.Add(tubeData);
@@ -160,16 +160,16 @@ namespace Hangers
                             HangerSpacing tubeData = new HangerSpacing();
                             double result = 0;
 
-                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), out result);
+                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Width = result;
 
-                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.PrimarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.SecondarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Length = result;
 
                             tubeDataBase.Add(tubeData);
@@ -201,16 +201,16 @@ namespace Hangers
                             HangerSpacing tubeData = new HangerSpacing();
                             double result = 0;
 
-                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), out result);
+                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Width = result;
 
-                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.PrimarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.SecondarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Length = result;
 
                             tubeDataBase.Add(tubeData);
@@ -242,16 +242,16 @@ namespace Hangers
                             HangerSpacing tubeData = new HangerSpacing();
                             double result = 0;
 
-                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), out result);
+                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Width = result;
 
-                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.PrimarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.SecondarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Length = result;
 
                             tubeDataBase.Add(tubeData);
@@ -283,16 +283,16 @@ namespace Hangers
                             HangerSpacing tubeData = new HangerSpacing();
                             double result = 0;
 
-                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), out result);
+                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Width = result;
 
-                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.PrimarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.SecondarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Length = result;
 
                             tubeDataBase.Add(tubeData);
@@ -324,16 +324,16 @@ namespace Hangers
                             HangerSpacing tubeData = new HangerSpacing();
                             double result = 0;
 
-                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), out result);
+                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Width = result;
 
-                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.PrimarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.SecondarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Length = result;
 
                             tubeDataBase.Add(tubeData);
@@ -365,16 +365,16 @@ namespace Hangers
                             HangerSpacing tubeData = new HangerSpacing();
                             double result = 0;
 
-                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), out result);
+                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Width = result;
 
-                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.PrimarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.SecondarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Length = result;
 
                             tubeDataBase.Add(tubeData);
@@ -406,16 +406,16 @@ namespace Hangers
                             HangerSpacing tubeData = new HangerSpacing();
                             double result = 0;
 
-                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), out result);
+                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Width = result;
 
-                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.PrimarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.SecondarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Length = result;
 
                             tubeDataBase.Add(tubeData);
@@ -447,16 +447,16 @@ namespace Hangers
                             HangerSpacing tubeData = new HangerSpacing();
                             double result = 0;
 
-                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), out result);
+                            bool success = double.TryParse(xmlNode["Pipe_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Width = result;
 
-                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Water"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.PrimarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Vapor"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.SecondarySpacing = result;
 
-                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), out result);
+                            success = double.TryParse(xmlNode["Rod_Size"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
                             tubeData.Length = result;
 
                             tubeDataBase.Add(tubeData);
