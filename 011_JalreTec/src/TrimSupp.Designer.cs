@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace JalreTec
@@ -182,6 +183,7 @@ namespace JalreTec
 
 
             // Add Points
+            bool allPointsAdded = true;
             for (int index = 0; index < PointList.Count; index++)
             {
                 PointRec tempRecord = PointList[index];
@@ -205,6 +207,7 @@ namespace JalreTec
                 if (!MEPFileAPI.TLAddPoint(handle, ref record, (UIntPtr)Marshal.SizeOf(record)))
                 {
                     MEPFileAPI.TLGetErrorString(handle);
+                    allPointsAdded = false;
                 }
 
             }
@@ -212,7 +215,7 @@ namespace JalreTec
             
 
             CloseMEPAPI(handle);
-            return true;
+            return allPointsAdded;
         }
 
         public static List<string> ReadTFL(string Filename)
@@ -270,12 +273,12 @@ namespace JalreTec
             string tempStr;
             foreach (TFLFileAPI.TFL_DESIGN_POINT_RECORD record in DPointRecords)
             {
-                tempStr = record.Name + "," + record.X.ToString() + "," + record.Y.ToString() + "," + record.Z.ToString() + "," + record.Desc;
+                tempStr = record.Name + "," + record.X.ToString(CultureInfo.InvariantCulture) + "," + record.Y.ToString(CultureInfo.InvariantCulture) + "," + record.Z.ToString(CultureInfo.InvariantCulture) + "," + record.Desc;
                 returnStr.Add(tempStr);
             }
             foreach (TFLFileAPI.TFL_MEASURED_POINT_RECORD record in MPointRecords)
             {
-                tempStr = record.Name + "," + record.MeasuredX.ToString() + "," + record.MeasuredY.ToString() + "," + record.MeasuredZ.ToString() + "," + record.Desc;
+                tempStr = record.Name + "," + record.MeasuredX.ToString(CultureInfo.InvariantCulture) + "," + record.MeasuredY.ToString(CultureInfo.InvariantCulture) + "," + record.MeasuredZ.ToString(CultureInfo.InvariantCulture) + "," + record.Desc;
                 returnStr.Add(tempStr);
             }
             return returnStr;
@@ -319,7 +322,7 @@ namespace JalreTec
 
             foreach (MEPFileAPI.TL_POINTREC record in pointRecords)
             {
-                tempStr = record.PointName + "," + record.X.ToString() + "," + record.Y.ToString() + "," + record.Z.ToString() + "," + record.PointDesc;
+                tempStr = record.PointName + "," + record.X.ToString(CultureInfo.InvariantCulture) + "," + record.Y.ToString(CultureInfo.InvariantCulture) + "," + record.Z.ToString(CultureInfo.InvariantCulture) + "," + record.PointDesc;
                 returnStr.Add(tempStr);
             }
 
