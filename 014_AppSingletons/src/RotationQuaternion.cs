@@ -35,16 +35,44 @@ namespace App.Singletons
             }
 
         /// <summary>
-        /// Uses the trace formula w = √(1+trace)/2; this relies on 1+trace being greater than 0,
-        /// otherwise w is 0 or NaN and the division fails.
+        /// Uses the trace formula w = √(1+trace)/2 when the trace is positive; otherwise the
+        /// component for the largest diagonal element is computed first.
         /// </summary>
         public RotationQuaternion(Matrix3D matrix)
             {
-            m_values[3] = Math.Sqrt(1d + matrix.M11 + matrix.M22 + matrix.M33) / 2d;
-            double divisor = 4d * m_values[3];
-            m_values[0] = (matrix.M32 - matrix.M23) / divisor;
-            m_values[1] = (matrix.M13 - matrix.M31) / divisor;
-            m_values[2] = (matrix.M21 - matrix.M12) / divisor;
+            double trace = matrix.M11 + matrix.M22 + matrix.M33;
+            if (trace > 0d)
+                {
+                m_values[3] = Math.Sqrt(1d + trace) / 2d;
+                double divisor = 4d * m_values[3];
+                m_values[0] = (matrix.M32 - matrix.M23) / divisor;
+                m_values[1] = (matrix.M13 - matrix.M31) / divisor;
+                m_values[2] = (matrix.M21 - matrix.M12) / divisor;
+                }
+            else if (matrix.M11 > matrix.M22 && matrix.M11 > matrix.M33)
+                {
+                double divisor = 2d * Math.Sqrt(1d + matrix.M11 - matrix.M22 - matrix.M33);
+                m_values[0] = divisor / 4d;
+                m_values[1] = (matrix.M12 + matrix.M21) / divisor;
+                m_values[2] = (matrix.M13 + matrix.M31) / divisor;
+                m_values[3] = (matrix.M32 - matrix.M23) / divisor;
+                }
+            else if (matrix.M22 > matrix.M33)
+                {
+                double divisor = 2d * Math.Sqrt(1d + matrix.M22 - matrix.M11 - matrix.M33);
+                m_values[0] = (matrix.M12 + matrix.M21) / divisor;
+                m_values[1] = divisor / 4d;
+                m_values[2] = (matrix.M23 + matrix.M32) / divisor;
+                m_values[3] = (matrix.M13 - matrix.M31) / divisor;
+                }
+            else
+                {
+                double divisor = 2d * Math.Sqrt(1d + matrix.M33 - matrix.M11 - matrix.M22);
+                m_values[0] = (matrix.M13 + matrix.M31) / divisor;
+                m_values[1] = (matrix.M23 + matrix.M32) / divisor;
+                m_values[2] = divisor / 4d;
+                m_values[3] = (matrix.M21 - matrix.M12) / divisor;
+                }
             }
 
         /// <summary>
