@@ -38,7 +38,7 @@ namespace App
                     // client_id holds the access token and client_secret holds the refresh token.
                     client_id = deserialized.GetValue("access_token").ToString();
                     var expiresIn = deserialized.GetValue("expires_in").ToString();
-                    client_secret = deserialized.GetValue("refresh_token").ToString();
+                    client_secret = deserialized.GetValue("refresh_token")?.ToString();
                     owner_id = deserialized.GetValue("owner_id").ToString();
                     // Expiry is local time: an expires_in of "3600" received at 10:00 gives 11:00.
                     client_expiration = DateTime.Now.AddSeconds(double.Parse(expiresIn));
