@@ -103,6 +103,12 @@ namespace App
             // One client is shared by every request in this run, so the timeout and User-Agent set
             // below apply to all of them.
             var httpClient = new HttpClient();
+            // A long timeout so that large file uploads and slow conversions are not
+            // cut off by the default limit.
+            httpClient.Timeout = System.TimeSpan.FromMinutes(20d);
+            httpClient.DefaultRequestHeaders.UserAgent.Add(
+                ProductInfoHeaderValue.Parse(
+                    EmbeddedResourceLoader.GetString(8927)));
 
             if (this.startButton.Text == bulkText)
             {
@@ -129,12 +135,6 @@ namespace App
 
                         this.restApi = new MAGNETDataConverterRESTAPI(
                             handler);
-                        // A long timeout so that large file uploads and slow conversions are not
-                        // cut off by the default limit.
-                        httpClient.Timeout = System.TimeSpan.FromMinutes(20d);
-                        httpClient.DefaultRequestHeaders.UserAgent.Add(
-                            ProductInfoHeaderValue.Parse(
-                                EmbeddedResourceLoader.GetString(8927)));
                         // The skip options are shown only once the service client exists, so steps
                         // can then be skipped on later runs.
                         this.skipGroupBox.Visible = true;
@@ -378,24 +378,25 @@ namespace App
                                     this.HandleAttachmentError))
                                 return;
                         }
-
-                        // Reached only when the attachment step runs; after a full pass the form
-                        // is set up for the next run and the output folder can be chosen again.
-                        this.skipButton.Visible = false;
-
-                        this.outputPanel.Enabled = true;
-
-                        // Marked as done, like the rows step, so a later run skips it.
-                        this.skipAttachmentsCheckBox.Checked = true;
-
-                        this.startButton.Text = bulkText;
-
-                        this.skipButton.Text = "Skip Current Bulk";
-
-                        this.startButton.Visible = true;
-
-                        this.cancellation = null;
                     }
+
+                    // Reached after the attachment step runs or is skipped; the form
+                    // is set up for the next run and the output folder can be chosen again.
+                    this.skipButton.Visible = false;
+
+                    this.outputPanel.Enabled = true;
+
+                    // Marked as done, like the rows step, so a later run skips it.
+                    this.skipAttachmentsCheckBox.Checked = true;
+
+                    this.startButton.Text = bulkText;
+
+                    this.skipButton.Text = "Skip Current Bulk";
+
+                    Cursor.Current = Cursors.Default;
+                    this.startButton.Visible = true;
+
+                    this.cancellation = null;
                 }
                 catch (Exception ex)
                 {
@@ -551,8 +552,8 @@ namespace App
                     this.HandleDownloadError))
                 return false;
 
-            // Runs only after the index has been saved. Its failure returns false without showing
-            // anything here.
+            // Runs only after the index has been saved. Its failure is shown and the controls
+            // restored before returning false.
             var action = await
                 this.restApi.SendIdAsync(
                     httpClient,
@@ -560,7 +561,16 @@ namespace App
                     default(CancellationToken));
 
             return action.Match<bool>(
-                ex => false,
+                ex =>
+                {
+                    MessageBox.Show(ex.Message);
+                    this.skipButton.Visible = false;
+                    this.outputPanel.Enabled = true;
+                    Cursor.Current = Cursors.Default;
+                    this.startButton.Visible = true;
+                    this.cancellation = null;
+                    return false;
+                },
                 () => this.FinishDownload(outputFileName));
         }
     }
