@@ -23,8 +23,8 @@ namespace DRADATOR.Presenter
         }
 
         /// <summary>
-        /// Opens an existing file and selects a sheet by name; if no sheet matches, WorkSheet_
-        /// stays null and getCell will throw.
+        /// Opens an existing file and selects a sheet by name; if no sheet matches, the workbook
+        /// is closed, Excel quits and the constructor throws.
         /// </summary>
         public ExcelApp(string fileName, string workSheetName)
         {
@@ -61,6 +61,9 @@ namespace DRADATOR.Presenter
             else
             {
                 MessageBox.Show("Worksheet " + workSheetName + " missing from this Excel file!!!");
+                WorkBook_.Close(false, Type.Missing, Type.Missing);
+                ExcelApp_.Quit();
+                throw new ArgumentException("Worksheet " + workSheetName + " missing from this Excel file.", "workSheetName");
             }
 
         }
@@ -90,14 +93,16 @@ namespace DRADATOR.Presenter
             return (Microsoft.Office.Interop.Excel.Range)WorkSheet_.Cells[iRow, iCol];
         }
         /// <summary>
-        /// Assumes WorkBook_ was set by the file-opening constructor; after the default constructor
+        /// Closes WorkBook_ only if one is open; after the default constructor or CreateWorkbook
         /// it is null.
         /// </summary>
         public void Dispose()
         {
             //Close the workBook and the open workbooks.
-            WorkBook_.Close(false, Type.Missing, Type.Missing);
-            ExcelApp_.Workbooks.Close();
+            if (WorkBook_ != null)
+                WorkBook_.Close(false, Type.Missing, Type.Missing);
+            if (ExcelApp_ != null)
+                ExcelApp_.Workbooks.Close();
         }
         /// <summary>
         /// Starts its own Excel instance, overwriting any set by a constructor, writes RowData with
@@ -121,8 +126,7 @@ namespace DRADATOR.Presenter
                     WorkSheet_.Cells[i + 1, j + 1] = RowData[i][j];
                 }
             }
-            // A failed SaveAs is swallowed, so the workbook is still closed and Excel still quits
-            // below.
+            // A failed SaveAs closes the workbook unsaved, quits Excel and returns null.
             try
             {
                 this.WorkBook_.SaveAs(FileName, Microsoft.Office.Interop.Excel.XlFileFormat.xlWorkbookNormal, missing, missing, missing, missing, Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlExclusive, missing, missing, missing, missing, missing);
@@ -130,6 +134,15 @@ namespace DRADATOR.Presenter
             catch(System.Exception)
             {
                 // SLOW - kicks error if file already exists and you chose to overwrite.
+                this.WorkBook_.Close(false, missing, missing);
+                this.ExcelApp_.Quit();
+                this.releaseObject(WorkSheet_);
+                this.releaseObject(WorkBook_);
+                this.releaseObject(ExcelApp_);
+                this.WorkSheet_ = null;
+                this.WorkBook_ = null;
+                this.ExcelApp_ = null;
+                return null;
             }
             // Read before Close, because the workbook object can no longer be queried once closed.
             string pathly = WorkBook_.FullName;
@@ -140,6 +153,9 @@ namespace DRADATOR.Presenter
             this.releaseObject(WorkSheet_);
             this.releaseObject(WorkBook_);
             this.releaseObject(ExcelApp_);
+            this.WorkSheet_ = null;
+            this.WorkBook_ = null;
+            this.ExcelApp_ = null;
             return pathly;
         }
         /// <summary>
