@@ -319,9 +319,9 @@ namespace PelviDex
                             {
                                 sEXValue = ParamOnExPt.AsString();
                             }
-                            // Existing points are matched to this hanger by a substring test of
-                            // the hanger id inside their PointElement value.
-                            if (sEXValue.Contains(element.Id.ToString()))
+                            // Existing points are matched to this hanger when their PointElement
+                            // value equals the hanger id.
+                            if (String.Equals(sEXValue?.Trim(), element.Id.ToString()))
                             {
                                 XYZ locationEX = RevitConstants.GetRevitElementLocation(exPt.Location);
                                 int iAlreadyThere = RevitConstants.Find(locationEX, sparePlaces);
