@@ -366,14 +366,14 @@ namespace PelviDex
                                     pointBasisReference = RevitConstants.GetElementXYZ(fabricationPart);
                                     // Top and bottom keep the part's insertion X and Y and take
                                     // only Z from the view-specific bounding box.
-                                    pointBasisReference = new XYZ(pointBasisReference.X, pointBasisReference.Y, fabricationPart.get_BoundingBox(activeUIDoc.ActiveView).Max.Z);
+                                    pointBasisReference = new XYZ(pointBasisReference.X, pointBasisReference.Y, (fabricationPart.get_BoundingBox(activeUIDoc.ActiveView) ?? fabricationPart.get_BoundingBox(null)).Max.Z);
                                     break;
                                 case 2:  // bottom
                                     pointBasisReference = RevitConstants.GetElementXYZ(fabricationPart);
-                                    pointBasisReference = new XYZ(pointBasisReference.X, pointBasisReference.Y, fabricationPart.get_BoundingBox(activeUIDoc.ActiveView).Min.Z);
+                                    pointBasisReference = new XYZ(pointBasisReference.X, pointBasisReference.Y, (fabricationPart.get_BoundingBox(activeUIDoc.ActiveView) ?? fabricationPart.get_BoundingBox(null)).Min.Z);
                                     break;
                                 case 3:  // center
-                                    BoundingBoxXYZ bbXYZ = fabricationPart.get_BoundingBox(activeUIDoc.ActiveView);
+                                    BoundingBoxXYZ bbXYZ = fabricationPart.get_BoundingBox(activeUIDoc.ActiveView) ?? fabricationPart.get_BoundingBox(null);
                                     XYZ min = bbXYZ.Min;
                                     XYZ max = bbXYZ.Max;
                                     pointBasisReference = new XYZ((min.X + max.X) / 2, (min.Y + max.Y) / 2, (min.Z + max.Z) / 2);
@@ -575,7 +575,7 @@ namespace PelviDex
                                                             Parameter nm3 = RevitConstants.GetParameter(subfam.Replace("PointNumber", "PointElement"), element);
                                                             if (nm3 != null) { pointelement = nm3; }
                                                         }
-                                                        pointnumber.Set(prefOrNestedFamilyWord + (startNumber++).ToString());
+                                                        pointnumber.Set(prefOrNestedFamilyWord + (numberFromItem ? elementXYZdesclist[baseRefPointNo].NumberString : (startNumber++).ToString()));
                                                         try
                                                         {
                                                             pointrole.Set(Properties.Settings.Default.DefaultPointRole);
