@@ -206,7 +206,7 @@ namespace PelviDex
                                 Part p = e as Part;
                                 if (p != null)
                                 {
-                                    string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsString();
+                                    string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsValueString();
                                     if (!choices.Contains(str))
                                         choices.Add(str);
                                 }
@@ -234,7 +234,7 @@ namespace PelviDex
                                 Part p = items[index] as Part;
                                 if (p != null)
                                 {
-                                    string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsString();
+                                    string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsValueString();
                                     if (!resultList.Contains(str))
                                         items.RemoveAt(index);
                                 }
@@ -265,7 +265,7 @@ namespace PelviDex
                                 Part p = e as Part;
                                 if (p != null)
                                 {
-                                    string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsString();
+                                    string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsValueString();
                                     if (!choices.Contains(str))
                                         choices.Add(str);
                                 }
@@ -362,7 +362,7 @@ namespace PelviDex
                                     if (!types.Contains(typeStr))
                                         continue;
                                 }
-                                string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsString();
+                                string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsValueString();
                                 if (!choices.Contains(str))
                                     choices.Add(str);
                             }
@@ -419,7 +419,7 @@ namespace PelviDex
                         Part p = e as Part;
                         if (p != null)
                         {
-                            string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsString();
+                            string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsValueString();
                             if (!choices.Contains(str))
                                 choices.Add(str);
                         }
@@ -446,7 +446,7 @@ namespace PelviDex
                                 Part p = items[index] as Part;
                                 if (p != null)
                                 {
-                                    string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsString();
+                                    string str = p.get_Parameter(BuiltInParameter.DPART_MATERIAL_ID_PARAM).AsValueString();
                                     if (!resultList.Contains(str))
                                         items.RemoveAt(index);
                                 }
