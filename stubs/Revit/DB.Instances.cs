@@ -25,7 +25,7 @@ namespace Autodesk.Revit.DB
                 return new Parameter(this, "Service", StorageType.String, sp.Service) { BuiltIn = bip, IsReadOnly = true };
             if (bip == BuiltInParameter.RBS_START_LEVEL_PARAM && this is MEPCurve)
                 return new Parameter(this, "Reference Level", StorageType.ElementId, LevelId) { BuiltIn = bip, IsReadOnly = true };
-            if (bip == BuiltInParameter.RBS_PIPE_DIAMETER_PARAM && this is MEPCurve)
+            if ((bip == BuiltInParameter.RBS_PIPE_DIAMETER_PARAM || bip == BuiltInParameter.RBS_CONDUIT_DIAMETER_PARAM) && this is MEPCurve)
                 return LookupParameter("Diameter");
             // a curve's offset: the height of its start above its level
             if (bip == BuiltInParameter.RBS_OFFSET_PARAM && this is MEPCurve && Location is LocationCurve lc)

@@ -450,7 +450,7 @@ namespace PelviDex
                 double dPipeOffset = 0;
                 if (bOffsetClearHalf)
                 {
-                    if (ductElem.get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM) is Parameter
+                    if (ductElem.get_Parameter(BuiltInParameter.RBS_CONDUIT_DIAMETER_PARAM) is Parameter
                         param)
                     {
                         if (param.HasValue)
@@ -459,15 +459,12 @@ namespace PelviDex
                         }
                     }
 
-                    // The offset is read once per conduit, and halving depends on the original
-                    // value. Only one branch should see the raw offset.
+                    // The diameter is read once per conduit; bottom gives minus half, top plus
+                    // half, and top wins when both are ticked.
                     if (dPipeOffset != 0)
                     {
-                        if (bOffsetBottomClearHalf)
+                        if (bOffsetBottomClearHalf && !bOffsetTopClearHalf)
                         {
-                            // When both boxes are ticked, the top branch runs second and halves
-                            // the value that is already negated. Say the offset is 10: bottom
-                            // gives -5, then top gives -2.5. Ticking only top gives +5.
                             dPipeOffset = -(dPipeOffset / 2);
                         }
                         if (bOffsetTopClearHalf)

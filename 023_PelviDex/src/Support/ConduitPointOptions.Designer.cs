@@ -151,12 +151,12 @@ namespace Support
             this.chkTop.Location = new System.Drawing.Point(330, 172);
             this.chkTop.Name = "chkTop";
             this.chkTop.Size = new System.Drawing.Size(200, 20);
-            this.chkTop.Text = "Top: half the offset up";
+            this.chkTop.Text = "Top: half the diameter up";
             // chkBottom
             this.chkBottom.Location = new System.Drawing.Point(330, 196);
             this.chkBottom.Name = "chkBottom";
             this.chkBottom.Size = new System.Drawing.Size(200, 20);
-            this.chkBottom.Text = "Bottom: half the offset down";
+            this.chkBottom.Text = "Bottom: half the diameter down";
             // lblLevel
             this.lblLevel.Location = new System.Drawing.Point(330, 222);
             this.lblLevel.Name = "lblLevel";
