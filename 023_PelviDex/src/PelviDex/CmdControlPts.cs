@@ -147,6 +147,7 @@ namespace PelviDex
       {
         int value = 0;
         value = Holder176.GetValue(ow1, ProjectParameterWriter.CurrentLevelKey);
+        conversion = value;
         selectedLevel = FormatIndex.Format(ref value);
       }
 
@@ -451,12 +452,13 @@ namespace PelviDex
 
               if (sUqX != null)
               {
-                bool success;
+                bool success = false;
                 do
                 {
                   sUqX = UserPrompt.ShowInput("Enter elevation value for grid points.", "Custom Elevation", "");
-                  // This repeats until the text parses, with no way out, even if the input box is
-                  // cancelled.
+                  // This repeats until the text parses; a cancelled or empty entry ends it without
+                  // a custom elevation.
+                  if (Holder414.IsNullOrEmpty(sUqX)) break;
                   success = SingletonHolder43.TryParse(sUqX, ref wrkElev);
                 }
                 while (!success);
@@ -482,7 +484,7 @@ namespace PelviDex
                 }
 
                 //override default value
-                overrideElev = wrkElev;
+                if (success) overrideElev = wrkElev;
               }
             }
             else if (gridElevation == 2)
@@ -640,6 +642,7 @@ namespace PelviDex
               RevitConstants.FinishUpdate(doc);
               double nextNumber = ControlPointElevationReader.Read(bcp);
               af.NextPointNumber = DoubleFormatter.Format(ref nextNumber);
+              conversion = nextNumber;
             }
           }
 
@@ -658,8 +661,8 @@ namespace PelviDex
             Holder204.SetList(mnr.ListValues, ProjectParameterWriter.ControlPointsKey, mnr.ControlPointFolders);
           }
         }
-        // The last number used is stored as the start for the next run; with no point placed in
-        // this run, conversion is still 1.
+        // The next point number is stored as the start for the next run; a run that places no
+        // point keeps the start it read.
         Holder269.SetValue(mnr.IntValues, ProjectParameterWriter.CurrentLevelKey, Holder106.ToInt(conversion));
         mnr.Save();//save properties
 
