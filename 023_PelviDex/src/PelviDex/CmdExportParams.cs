@@ -154,9 +154,10 @@ namespace PelviDex
             selectform = new ListSelectionOptions();
             selectform.Text = "Select Parameters:";
             selectform.m_listHeight = 2;
-            selectform.m_lbSelections.DataSource = strParametersList;
-            selectform.m_lbSelections.DataSource = strLocationParameters;
-            selectform.m_lbSelections.DataSource = strParameters;
+            List<string> strAllParameters = new List<string>(strParametersList);
+            strAllParameters.AddRange(strLocationParameters);
+            strAllParameters.AddRange(strParameters);
+            selectform.m_lbSelections.DataSource = strAllParameters;
             DialogResult drParameters = selectform.ShowDialog(revitMainWindow);
 
             // Selecting no parameters also ends the command as a success without asking for a
