@@ -174,9 +174,10 @@ namespace PelviDex
 
                     if (cpPt.CreateBuildingControlPointFromBlk(spline, newDoc, true))
                     {
-                        // Hashtable.Add keys on Elevation, so each model point needs a distinct
-                        // elevation key.
-                        htSplines.Add(cpPt.Elevation, cpPt);
+                        // Model points are keyed on Elevation. When several share an elevation,
+                        // the first one found is kept.
+                        if (!htSplines.ContainsKey(cpPt.Elevation))
+                            htSplines.Add(cpPt.Elevation, cpPt);
                     }
                 }
 
