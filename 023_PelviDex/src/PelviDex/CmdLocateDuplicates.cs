@@ -517,7 +517,7 @@ namespace PelviDex
                         RevitHelpers.Holder0762.Clear(duplicates);
                         for (int num10 = 0; num10 < RevitHelpers.Holder207.Count(PreviousPointNums); num10++)
                         {
-                            if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, num10), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), sCurrentPntNum)))
+                            if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, num10), sCurrentPntNum))
                             {
                                 RevitHelpers.IntListAdder.Add(duplicates, num10);
                             }
