@@ -209,7 +209,11 @@ namespace PelviDex
                         }
 
                         //Alphabetize the descriptions
-                        List<string> se = new(PointFileDesc);
+                        List<string> se = [];
+                        for (int i = 0; i < PointFileData.Rows.Count; i++)
+                        {
+                            se.Add((string)PointFileData.Rows[i].ItemArray.GetValue(0));
+                        }
                         PointFileDesc.Sort();
 
                         //Present the user a list to choose points from
@@ -220,8 +224,8 @@ namespace PelviDex
                         List<string> PointFileDescToUse = MarkPtMulti.DescriptionsSelected;
                         foreach (string sDesc in PointFileDescToUse)
                         {
-                            // Index into the first-seen list; it matches a row index only because
-                            // each description was added at its first row.
+                            // Index into the per-row list, so it is the first row holding the
+                            // description.
                             int iIndex = se.IndexOf(sDesc);
                             if (iIndex > -1)
                             {
