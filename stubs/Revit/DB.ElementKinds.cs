@@ -123,8 +123,10 @@ namespace Autodesk.Revit.DB
     {
         public Color ProjectionLineColor { get; private set; }
         public ElementId SurfaceForegroundPatternId { get; private set; } = ElementId.InvalidElementId;
+        public Color SurfaceForegroundPatternColor { get; private set; }
         public OverrideGraphicSettings SetProjectionLineColor(Color c) { ProjectionLineColor = c; return this; }
         public OverrideGraphicSettings SetSurfaceForegroundPatternId(ElementId id) { SurfaceForegroundPatternId = id; return this; }
+        public OverrideGraphicSettings SetSurfaceForegroundPatternColor(Color c) { SurfaceForegroundPatternColor = c; return this; }
     }
 
     public partial class View

@@ -211,7 +211,7 @@ namespace PelviDex
                     List<string> Buttons3_ = new List<string>();
                     Buttons3_.Add("Cancel");
                     Buttons3_.Add("Clear");
-                    if (Support.UserPrompt.CommandButtons(msg3_, title3_, Buttons3_) == 0)
+                    if (Support.UserPrompt.CommandButtons(msg3_, title3_, Buttons3_) != 1)
                     {
                         return;
                     }
@@ -244,7 +244,7 @@ namespace PelviDex
                     List<string> Buttons4_ = new List<string>();
                     Buttons4_.Add("Cancel");
                     Buttons4_.Add("Clear");
-                    if (Support.UserPrompt.CommandButtons(msg4_, title4_, Buttons4_) == 0)
+                    if (Support.UserPrompt.CommandButtons(msg4_, title4_, Buttons4_) != 1)
                     {
                         return;
                     }
@@ -347,6 +347,7 @@ namespace PelviDex
                         if (solidFill_ != null)
                         {
                             graphSetting_ = graphSetting_.SetSurfaceForegroundPatternId(solidFill_.Id);
+                            graphSetting_.SetSurfaceForegroundPatternColor(cDlgColor_);
                         }
 
                         _cr.doc.ActiveView.SetElementOverrides(eid, graphSetting_);
@@ -411,7 +412,7 @@ namespace PelviDex
                     List<string> Buttons6_ = new List<string>();
                     Buttons6_.Add("Cancel");
                     Buttons6_.Add("Clear");
-                    if (Support.UserPrompt.CommandButtons(msg6_, title6_, Buttons6_) == 0)
+                    if (Support.UserPrompt.CommandButtons(msg6_, title6_, Buttons6_) != 1)
                     {
                         return;
                     }
@@ -441,7 +442,7 @@ namespace PelviDex
                     List<string> Buttons7_ = new List<string>();
                     Buttons7_.Add("Cancel");
                     Buttons7_.Add("Clear");
-                    if (Support.UserPrompt.CommandButtons(msg7_, title7_, Buttons7_) == 0)
+                    if (Support.UserPrompt.CommandButtons(msg7_, title7_, Buttons7_) != 1)
                     {
                         return;
                     }
