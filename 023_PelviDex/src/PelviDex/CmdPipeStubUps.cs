@@ -300,7 +300,7 @@ namespace PelviDex
                 // both are ticked. Example: a 0.5 ft pipe moves by +0.25 or -0.25.
                 if (pipeDia != 0)
                 {
-                    if (bClash2) { pipeDia = -(pipeDia / 2); }
+                    if (bClash2 && !bClash1) { pipeDia = -(pipeDia / 2); }
                     if (bClash1) { pipeDia = pipeDia / 2; }
                     if (pipeDia != 0)
                     {
