@@ -265,10 +265,9 @@ namespace PelviDex
 											Line l = gei.Current as Line;
 											if(l != null)
 											{
-												// The dot product with BasisZ is below 0.0001 for
-												// horizontal lines; lines pointing downward give a
-												// negative result and pass as well.
-												if (l.Direction.DotProduct(XYZ.BasisZ) < 0.0001) //is flat on the horizontal plane
+												// The absolute dot product with BasisZ is below
+												// 0.0001 only for horizontal lines.
+												if (Math.Abs(l.Direction.DotProduct(XYZ.BasisZ)) < 0.0001) //is flat on the horizontal plane
 												{
 													if (!Utilities.AreSameLine(document.ActiveView.SketchPlane.GetPlane(), l.Evaluate(0, true)))
 													{
