@@ -175,15 +175,15 @@ namespace PelviDex
                 {
                     BuildingControlPoint controlPoint = new BuildingControlPoint();
 
-                    if (controlPoint.LoadFromElement(controlElement, doc, true))
+                    if (controlPoint.LoadFromElement(controlElement, doc, true) && !tbl.ContainsKey(controlPoint.Elevation))
                     {
                         tbl.Add(controlPoint.Elevation, controlPoint);
                     }
                 }
 
                 // Alignment needs at least two model control points with distinct elevations. The
-                // table is keyed by elevation, so a second point at the same elevation makes
-                // Hashtable.Add throw, and the whole command rolls back.
+                // table is keyed by elevation, so a second point at the same elevation is
+                // skipped.
                 alignCoordinates = tbl.Count > 1;
 
                 if (alignCoordinates)
