@@ -67,6 +67,14 @@ namespace Program.Tests.Revit
         }
 
         [Fact]
+        public void ClearDeviations_EscAtTheFencePickChangesNothing()
+        {
+            revit::Autodesk.Revit.UI.Selection.Selection.Answer = p => null;
+            Run(new RequestHandler(), GridSlot.ClearDeviations, "> click Fence");
+            Assert.DoesNotContain("transaction 'APL_ClearDeviations' committed", doc.Changes);
+        }
+
+        [Fact]
         public void DrawingServers_AddedThenClearedAndHitTested()
         {
             RevitMainApp.m_servers.Clear();

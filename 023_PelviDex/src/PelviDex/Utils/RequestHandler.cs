@@ -276,6 +276,8 @@ public class RequestHandler : IExternalEventHandler
 						{
 							ISelectionFilter selFilter = new VALRELIOSelFilter(uidoc.Document, false, null);
 
+							try
+							{
                             foreach (Reference selectedRef in uidoc.Selection.PickObjects(Autodesk.Revit.UI.Selection.ObjectType.Element, selFilter,
 								"Please pick the points to modify. ESC for Cancel."))
 							{
@@ -284,6 +286,11 @@ public class RequestHandler : IExternalEventHandler
 								{
 									points.Add(uidoc.Document.GetElement(selectedRef));
 								}
+							}
+							}
+							catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+							{
+								return;
 							}
 						}
 						else if (result == 3)
