@@ -115,9 +115,8 @@ namespace PelviDex.Utils
     public bool AllowElement(Element e)
     {
       // A CeilingAndFloor is matched on its own instance Name, while Floor above uses
-      // FloorType.Name. Because a Floor is tested earlier in BasicFoundationFilter but not here,
-      // floors also pass this ceiling filter.
-      if (e is CeilingAndFloor)
+      // FloorType.Name. Floors also derive from CeilingAndFloor, so they are excluded here.
+      if (e is CeilingAndFloor && !(e is Floor))
         return (ts_.Count() == 0 ? true : (ts_.Contains((e as CeilingAndFloor).Name) ? true : false));
       else if (e is Part)
       {
@@ -363,10 +362,9 @@ namespace PelviDex.Utils
               {
                 XYZ _s = (_p.Location as LocationCurve).Curve.GetEndPoint(0);
                 XYZ _e = (_p.Location as LocationCurve).Curve.GetEndPoint(1);
-                // XYZ.AngleTo measures the angle between the two endpoints taken as position
-                // vectors from the model origin, in radians from 0 to pi. It is not the direction
-                // of the pipe itself, so moving a pipe can change its angle without turning it.
-                double _a = _s.AngleTo(_e);
+                // The angle is the slope of the pipe from the horizontal plane, in degrees from 0
+                // to 90, and does not depend on the pipe's position or which end comes first.
+                double _a = Math.Abs(Math.PI / 2 - (_e - _s).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
                 // Both bounds are exclusive here. A pipe whose angle equals MaxAngle or MinAngle
                 // is rejected, unlike FabRunFilter, which keeps values on the bound.
                 if (MaxAngle > -1)
@@ -431,9 +429,9 @@ namespace PelviDex.Utils
                 {
                   XYZ _s1 = ((e as FabricationPart).Location as LocationCurve).Curve.GetEndPoint(0);
                   XYZ _e1 = ((e as FabricationPart).Location as LocationCurve).Curve.GetEndPoint(1);
-                  // The angle is taken between the endpoint position vectors, as in PipeFilter.
+                  // The angle is the slope from the horizontal plane, as in PipeFilter.
                   // The bounds here are inclusive, so an angle equal to a bound is kept.
-                  double _a = _s1.AngleTo(_e1);
+                  double _a = Math.Abs(Math.PI / 2 - (_e1 - _s1).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
                   if (MaxAngle > -1)
                     if (_a > MaxAngle)
                       return false;
@@ -594,7 +592,7 @@ namespace PelviDex.Utils
               {
                 XYZ _s = (_c.Location as LocationCurve).Curve.GetEndPoint(0);
                 XYZ _e = (_c.Location as LocationCurve).Curve.GetEndPoint(1);
-                double _a = _s.AngleTo(_e);
+                double _a = Math.Abs(Math.PI / 2 - (_e - _s).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
                 if (MaxAngle > -1)
                   rv = rv && _a < MaxAngle;
                 if (MinAngle > -1)
@@ -642,7 +640,7 @@ namespace PelviDex.Utils
             {
               XYZ _s = (_c.Location as LocationCurve).Curve.GetEndPoint(0);
               XYZ _e = (_c.Location as LocationCurve).Curve.GetEndPoint(1);
-              double _a = _s.AngleTo(_e);
+              double _a = Math.Abs(Math.PI / 2 - (_e - _s).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
               if (MaxAngle > -1)
                 rv = rv && _a < MaxAngle;
               if (MinAngle > -1)
@@ -686,7 +684,7 @@ namespace PelviDex.Utils
             {
               XYZ _s = (_c.Location as LocationCurve).Curve.GetEndPoint(0);
               XYZ _e = (_c.Location as LocationCurve).Curve.GetEndPoint(1);
-              double _a = _s.AngleTo(_e);
+              double _a = Math.Abs(Math.PI / 2 - (_e - _s).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
               if (MaxAngle > -1)
                 rv = rv && _a < MaxAngle;
               if (MinAngle > -1)
@@ -736,7 +734,7 @@ namespace PelviDex.Utils
               {
                 XYZ _s = (_p.Location as LocationCurve).Curve.GetEndPoint(0);
                 XYZ _e = (_p.Location as LocationCurve).Curve.GetEndPoint(1);
-                double _a = _s.AngleTo(_e);
+                double _a = Math.Abs(Math.PI / 2 - (_e - _s).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
                 if (MaxAngle > -1)
                   rv = rv && _a < MaxAngle;
                 if (MinAngle > -1)

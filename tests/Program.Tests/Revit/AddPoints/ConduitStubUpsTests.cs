@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using revit::Autodesk.Revit.DB;
+using revit::Autodesk.Revit.DB.Plumbing;
 using revit::PelviDex;
 using revit::Support;
 using Xunit;
@@ -46,6 +47,27 @@ namespace Program.Tests.Revit.AddPoints
             Assert.Equal(new[] { 2.0, 6.0 }, ((List<XYZ>)args[2]).Select(p => p.Z));     // from 2 up, to 9 at most
             Assert.Equal(90.0, (double)Helper("AngleBetween2Line", new XYZ(0, 0, 0), new XYZ(0, 0, 10)), 9);
             Assert.Equal(45.0, (double)Helper("AngleBetween2Line", new XYZ(0, 0, 0), new XYZ(3, 4, 5)), 9);
+        }
+
+        /// <summary>The stub-up commands' Vertical choice: a run's slope, wherever it stands, decides.</summary>
+        [Fact]
+        public void PipeFilter_VerticalKeepsRunsSteeperThan85Degrees()
+        {
+            var doc = new Document("filter");
+            var vertical = new revit::PelviDex.Utils.PipeFilter(-1, 85);
+            using (var t = new Transaction(doc, "pipes"))
+            {
+                t.Start();
+                Pipe Run(XYZ a, XYZ b)
+                {
+                    Pipe p = Pipe.Create(doc, ElementId.InvalidElementId, ElementId.InvalidElementId, ElementId.InvalidElementId, a, b);
+                    p.Category = new Category(BuiltInCategory.OST_PipeCurves, "Pipes");
+                    return p;
+                }
+                Assert.True(vertical.AllowElement(Run(new XYZ(40, 0, 0), new XYZ(40, 0, 10))));
+                Assert.False(vertical.AllowElement(Run(new XYZ(40, 0, 0), new XYZ(50, 0, 0))));
+                t.Commit();
+            }
         }
     }
 }
