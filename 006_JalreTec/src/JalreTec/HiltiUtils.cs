@@ -163,7 +163,7 @@ namespace JalreTec
                 createNode(pointRec, "Id", noAttribs, Guid.NewGuid().ToString());
                 createNode(pointRec, "TimeStamp", noAttribs, DateTime.UtcNow.ToString(options.timestampFormat, CultureInfo.InvariantCulture));
                 createNode(pointRec, "Location",
-                    CreateAttribs("H", p.Z.ToString(), "N", p.Y.ToString(), "E", p.X.ToString()),
+                    CreateAttribs("H", p.Z.ToString(CultureInfo.InvariantCulture), "N", p.Y.ToString(CultureInfo.InvariantCulture), "E", p.X.ToString(CultureInfo.InvariantCulture)),
                     noContent);
 
                 return pointRec;
@@ -907,12 +907,12 @@ namespace JalreTec
                         var subY = loc.Attributes.GetNamedItem("N");
                         var subZ = loc.Attributes.GetNamedItem("H");
                         var layer = pt.Attributes.GetNamedItem("Layer");
-                        // Coordinates are compared as ToString text in the current culture, so a
-                        // value written under a different culture or format counts as changed and
-                        // is rewritten.
-                        var newX = ptSpec.X.ToString();
-                        var newY = ptSpec.Y.ToString();
-                        var newZ = ptSpec.Z.ToString();
+                        // Coordinates are compared as ToString text in the invariant culture, as
+                        // they are written, so a value written in another format counts as changed
+                        // and is rewritten.
+                        var newX = ptSpec.X.ToString(CultureInfo.InvariantCulture);
+                        var newY = ptSpec.Y.ToString(CultureInfo.InvariantCulture);
+                        var newZ = ptSpec.Z.ToString(CultureInfo.InvariantCulture);
                         if (layer.Value != ptSpec.Layer ||
                             subX.Value != newX ||
                             subY.Value != newY ||
@@ -932,7 +932,7 @@ namespace JalreTec
             if (remainingPoints.Count == 0) { return remainingPoints; }
 
             // layer, Easting, Northing, Elevation
-            var layereastnorthelevIndex = indexPoints(p => p.Layer + "\n" + p.X.ToString() + "\n" + p.Y.ToString() + "\n" + p.Z.ToString(), remainingPoints);
+            var layereastnorthelevIndex = indexPoints(p => p.Layer + "\n" + p.X.ToString(CultureInfo.InvariantCulture) + "\n" + p.Y.ToString(CultureInfo.InvariantCulture) + "\n" + p.Z.ToString(CultureInfo.InvariantCulture), remainingPoints);
             // Every node is scanned again, including those already matched in pass 1, so one node
             // can match a second point here.
             foreach (var pt in pointsList)
@@ -970,7 +970,7 @@ namespace JalreTec
             if (remainingPoints.Count == 0) { return remainingPoints; }
 
             // Name, layer, Easting, Northing, Elevation
-            var namelayereastnorthelevIndex = indexPoints(p => p.Pointstring + "\n" + p.Layer + "\n" + p.X.ToString() + "\n" + p.Y.ToString() + "\n" + p.Z.ToString(), remainingPoints);
+            var namelayereastnorthelevIndex = indexPoints(p => p.Pointstring + "\n" + p.Layer + "\n" + p.X.ToString(CultureInfo.InvariantCulture) + "\n" + p.Y.ToString(CultureInfo.InvariantCulture) + "\n" + p.Z.ToString(CultureInfo.InvariantCulture), remainingPoints);
             foreach (var pt in pointsList)
             {
                 var namelayereastnorthelev = pt.Attributes.GetNamedItem("Name").Value + "\n" + pt.Attributes.GetNamedItem("Layer").Value + "\n";
