@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Xml;
 
@@ -57,16 +58,16 @@ namespace Hangers
               // If TryParse fails, db is set to 0, so an unreadable cell gives a 0 value instead
               // of an error. A row with no P_2 element makes n["P_2"] null, which throws and
               // abandons the whole table.
-              Double.TryParse(n["P_2"].InnerText.Trim(), out db);
+              Double.TryParse(n["P_2"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText.Trim(), out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText.Trim(), out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE_ROD"].InnerText.Trim(), out db);
+              Double.TryParse(n["WIRE_ROD"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // Rectangular tables carry no spacing column, so one spacing applies to every row of
@@ -110,16 +111,16 @@ namespace Hangers
 
               double db;
 
-              Double.TryParse(n["P_2"].InnerText, out db);
+              Double.TryParse(n["P_2"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE_ROD"].InnerText, out db);
+              Double.TryParse(n["WIRE_ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // Fixed spacing for this table in inches: 8 ft × 12 = 96.
@@ -160,16 +161,16 @@ namespace Hangers
 
               double db;
 
-              Double.TryParse(n["P_2"].InnerText, out db);
+              Double.TryParse(n["P_2"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE_ROD"].InnerText, out db);
+              Double.TryParse(n["WIRE_ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // Fixed spacing for this table in inches: 5 ft × 12 = 60.
@@ -210,16 +211,16 @@ namespace Hangers
 
               double db;
 
-              Double.TryParse(n["P_2"].InnerText, out db);
+              Double.TryParse(n["P_2"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE_ROD"].InnerText, out db);
+              Double.TryParse(n["WIRE_ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // Fixed spacing for this table in inches: 4 ft × 12 = 48.
@@ -262,22 +263,22 @@ namespace Hangers
               // The strap count is an integer column, so it is parsed separately from the doubles.
               int nb;
 
-              Double.TryParse(n["DIAMETER"].InnerText, out db);
+              Double.TryParse(n["DIAMETER"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE"].InnerText, out db);
+              Double.TryParse(n["WIRE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               // Round tables keep wire and rod in separate columns. The wire size goes into
               // Clearance so that Length holds the rod size, as it does for the rectangular
               // tables.
               d.Clearance = db;
 
-              Double.TryParse(n["ROD"].InnerText, out db);
+              Double.TryParse(n["ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // A missing or unreadable NUMBER gives Repeat = 0.
@@ -286,7 +287,7 @@ namespace Hangers
 
               // Round tables supply their own spacing for each row. In the imperial tables it is
               // stored as read, with no unit conversion.
-              Double.TryParse(n["MAX_SPACING"].InnerText.Trim(), out db);
+              Double.TryParse(n["MAX_SPACING"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Depth = db;
 
               hangers.Add(d);
@@ -325,25 +326,25 @@ namespace Hangers
               double db;
               int nb;
 
-              Double.TryParse(n["DIAMETER"].InnerText, out db);
+              Double.TryParse(n["DIAMETER"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE"].InnerText, out db);
+              Double.TryParse(n["WIRE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Clearance = db;
 
-              Double.TryParse(n["ROD"].InnerText, out db);
+              Double.TryParse(n["ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               Int32.TryParse(n["NUMBER"].InnerText, out nb);
               d.Repeat = nb;
 
-              Double.TryParse(n["MAX_SPACING"].InnerText.Trim(), out db);
+              Double.TryParse(n["MAX_SPACING"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Depth = db;
 
               hangers.Add(d);
@@ -381,16 +382,16 @@ namespace Hangers
 
               double db;
 
-              Double.TryParse(n["P_2"].InnerText, out db);
+              Double.TryParse(n["P_2"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE_ROD"].InnerText, out db);
+              Double.TryParse(n["WIRE_ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // Metric rectangular tables use a fixed spacing in millimetres, 3000 mm here. The
@@ -432,16 +433,16 @@ namespace Hangers
 
               double db;
 
-              Double.TryParse(n["P_2"].InnerText, out db);
+              Double.TryParse(n["P_2"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE_ROD"].InnerText, out db);
+              Double.TryParse(n["WIRE_ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // Fixed spacing for this table: 2400 mm.
@@ -482,16 +483,16 @@ namespace Hangers
 
               double db;
 
-              Double.TryParse(n["P_2"].InnerText, out db);
+              Double.TryParse(n["P_2"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE_ROD"].InnerText, out db);
+              Double.TryParse(n["WIRE_ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // Fixed spacing for this table: 2200 mm.
@@ -532,16 +533,16 @@ namespace Hangers
 
               double db;
 
-              Double.TryParse(n["P_2"].InnerText, out db);
+              Double.TryParse(n["P_2"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE_ROD"].InnerText, out db);
+              Double.TryParse(n["WIRE_ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // Fixed spacing for this table: 1500 mm.
@@ -582,16 +583,16 @@ namespace Hangers
 
               double db;
 
-              Double.TryParse(n["P_2"].InnerText, out db);
+              Double.TryParse(n["P_2"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE_ROD"].InnerText, out db);
+              Double.TryParse(n["WIRE_ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // Fixed spacing for this table: 1200 mm.
@@ -632,16 +633,16 @@ namespace Hangers
 
               double db;
 
-              Double.TryParse(n["P_2"].InnerText, out db);
+              Double.TryParse(n["P_2"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE_ROD"].InnerText, out db);
+              Double.TryParse(n["WIRE_ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               // Fixed spacing for this table: 900 mm.
@@ -683,25 +684,25 @@ namespace Hangers
               double db;
               int nb;
 
-              Double.TryParse(n["DIAMETER"].InnerText, out db);
+              Double.TryParse(n["DIAMETER"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE"].InnerText, out db);
+              Double.TryParse(n["WIRE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Clearance = db;
 
-              Double.TryParse(n["ROD"].InnerText, out db);
+              Double.TryParse(n["ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               Int32.TryParse(n["NUMBER"].InnerText, out nb);
               d.Repeat = nb;
 
-              Double.TryParse(n["MAX_SPACING"].InnerText.Trim(), out db);
+              Double.TryParse(n["MAX_SPACING"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               // Metric round tables give spacing in metres. It is scaled to millimetres so that
               // Depth matches the metric rectangular tables, for example 3.0 becomes 3000. A blank
               // cell stays 0.
@@ -744,25 +745,25 @@ namespace Hangers
               double db;
               int nb;
 
-              Double.TryParse(n["DIAMETER"].InnerText, out db);
+              Double.TryParse(n["DIAMETER"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Width = db;
 
-              Double.TryParse(n["STRAP_GAUGE"].InnerText, out db);
+              Double.TryParse(n["STRAP_GAUGE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Size = db;
 
-              Double.TryParse(n["STRAP_WIDTH"].InnerText, out db);
+              Double.TryParse(n["STRAP_WIDTH"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Scale = db;
 
-              Double.TryParse(n["WIRE"].InnerText, out db);
+              Double.TryParse(n["WIRE"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Clearance = db;
 
-              Double.TryParse(n["ROD"].InnerText, out db);
+              Double.TryParse(n["ROD"].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               d.Length = db;
 
               Int32.TryParse(n["NUMBER"].InnerText, out nb);
               d.Repeat = nb;
 
-              Double.TryParse(n["MAX_SPACING"].InnerText.Trim(), out db);
+              Double.TryParse(n["MAX_SPACING"].InnerText.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out db);
               // Converts metres to millimetres as in SmacnaRoundM0Hangers, for example 2.4 becomes
               // 2400.
               db *= 1000.0;
