@@ -106,9 +106,9 @@ namespace DRADATOR.ModelRev
                     buttons.Add("Cancel");
                     buttons.Add("Clear");
                     int result = VALRELIO.Functions.MessageBox(toAsk, title, buttons);
-                    // Button 0 is "Cancel", which rolls back and leaves every point untouched.
-                    // "Clear" falls through and applies the empty prefix to every point.
-                    if (result == 0)
+                    // Only "Clear" (button 1) falls through and applies the empty prefix to every
+                    // point; "Cancel" or closing the box rolls back and leaves every point untouched.
+                    if (result != 1)
                     {
                         trans.RollBack();
                         return;
@@ -183,6 +183,7 @@ namespace DRADATOR.ModelRev
                     if (solid != null)
                     {
                         OverrideGraphicSettings ogsClrFill = ogs.SetSurfaceForegroundPatternId(solid.Id);
+                        ogs.SetSurfaceForegroundPatternColor(clr);
                     }
                     doc.ActiveView.SetElementOverrides(id, ogs);
                 }
