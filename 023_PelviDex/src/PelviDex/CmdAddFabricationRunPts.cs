@@ -579,9 +579,9 @@ namespace PelviDex
                             if (startCenlinePt != 0.0)
                             {
                                 // Half the size moves the point from the centreline to the bottom
-                                // (negative) or the top (positive). If both flags are set, both
-                                // steps run: 2.0 becomes -1.0, then -0.5.
-                                if (setOffsetNeg)
+                                // (negative) or the top (positive). If both flags are set, the top
+                                // wins: 2.0 becomes +1.0.
+                                if (setOffsetNeg && !setOffset)
                                 {
                                     startCenlinePt = -(startCenlinePt / 2.0);
                                 }
@@ -1075,10 +1075,12 @@ namespace PelviDex
                                                         }
                                                     }
 
-                                                    // The number is used up whenever the nested point's
-                                                    // own PointNumber is empty, even when a linked
-                                                    // parameter on the host is set instead.
-                                                    bool setParam1 = param1.Set(GTPitemText3 + (itemNumber++).ToString());
+                                                    // Points with a parsed item number are named prefix
+                                                    // plus Number, as above; for the others the number is
+                                                    // used up whenever the nested point's own PointNumber
+                                                    // is empty, even when a linked parameter on the host
+                                                    // is set instead.
+                                                    bool setParam1 = param1.Set(GTPitemText3 + (setOrderParam && GTPLocationPts[ii].Number != 1.0 ? GTPLocationPts[ii].Name : (itemNumber++).ToString()));
 
                                                     try
                                                     {
