@@ -388,14 +388,14 @@ namespace PelviDex
                                     // Top keeps the location's X and Y and takes Z from the
                                     // bounding box maximum in the active view. Bottom does the
                                     // same with the minimum.
-                                    newPoint = new XYZ(newPoint.X, newPoint.Y, instance.get_BoundingBox(uidoc.ActiveView).Max.Z);
+                                    newPoint = new XYZ(newPoint.X, newPoint.Y, (instance.get_BoundingBox(uidoc.ActiveView) ?? instance.get_BoundingBox(null)).Max.Z);
                                     break;
                                 case 2:
                                     newPoint = RevitConstants.GetRevitElementLocation(instance.Location);
-                                    newPoint = new XYZ(newPoint.X, newPoint.Y, instance.get_BoundingBox(uidoc.ActiveView).Min.Z);
+                                    newPoint = new XYZ(newPoint.X, newPoint.Y, (instance.get_BoundingBox(uidoc.ActiveView) ?? instance.get_BoundingBox(null)).Min.Z);
                                     break;
                                 case 3:
-                                    BoundingBoxXYZ bounds = instance.get_BoundingBox(uidoc.ActiveView);
+                                    BoundingBoxXYZ bounds = instance.get_BoundingBox(uidoc.ActiveView) ?? instance.get_BoundingBox(null);
                                     // Centre is the midpoint of the view bounding box. For
                                     // example, Min (0,0,0) and Max (2,4,6) give (1,2,3). It
                                     // ignores the location point.
