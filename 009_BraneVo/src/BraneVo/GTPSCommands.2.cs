@@ -667,6 +667,7 @@ namespace BraneVo
                             MyEditor_.WriteMessage("\nError finding LocationPoint block !!!");
                             documentLocked.Dispose();
                             curDoc_.Editor.CurrentUserCoordinateSystem = tData;
+                            doc.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, doc, null);
                             return;
                         }
 
@@ -693,6 +694,7 @@ namespace BraneVo
                             MyEditor_.WriteMessage("\nError finding LocationPoint block !!!");
                             documentLocked.Dispose();
                             curDoc_.Editor.CurrentUserCoordinateSystem = tData;
+                            doc.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, doc, null);
                             return;
                         }
 

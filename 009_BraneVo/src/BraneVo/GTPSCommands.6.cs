@@ -929,6 +929,7 @@ namespace BraneVo
                                                 ed.WriteMessage("\nError placing LocationPoint block !!!");
                                                 doc_locker.Dispose();
                                                 ed.CurrentUserCoordinateSystem = p; // Return to users desired UCS setting
+                                                dlg.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, dlg, null);
                                                 return;
                                             }
 
@@ -984,6 +985,7 @@ namespace BraneVo
                                                 ed.WriteMessage("\nError placing LocationPoint block !!!");
                                                 doc_locker.Dispose();
                                                 ed.CurrentUserCoordinateSystem = p; // Return to users desired UCS setting
+                                                dlg.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, dlg, null);
                                                 return;
                                             }
                                             testList.Add(tst);
@@ -1092,6 +1094,7 @@ namespace BraneVo
                                                         ed.WriteMessage("\nError placing LocationPoint block !!!");
                                                         doc_locker.Dispose();
                                                         ed.CurrentUserCoordinateSystem = p; // Return to users desired UCS setting
+                                                        dlg.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, dlg, null);
                                                         return;
                                                     }
                                                     testList.Add(lastPt);
@@ -1147,6 +1150,7 @@ namespace BraneVo
                                                     ed.WriteMessage("\nError placing LocationPoint block !!!");
                                                     doc_locker.Dispose();
                                                     ed.CurrentUserCoordinateSystem = p; // Return to users desired UCS setting
+                                                    dlg.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, dlg, null);
                                                     return;
                                                 }
                                                 testList.Add(testPt);
@@ -1214,6 +1218,7 @@ namespace BraneVo
                                                         ed.WriteMessage("\nError placing LocationPoint block !!!");
                                                         doc_locker.Dispose();
                                                         ed.CurrentUserCoordinateSystem = p; // Return to users desired UCS setting
+                                                        dlg.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, dlg, null);
                                                         return;
                                                     }
                                                     testList.Add(testPt);

@@ -809,6 +809,7 @@ namespace BraneVo
                                             curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                             db.Dispose();
                                             curDoc_.Editor.CurrentUserCoordinateSystem = userUcs;
+                                            acadDoc.GetType().InvokeMember("EndUndoMark", System.Reflection.BindingFlags.InvokeMethod, null, acadDoc, null);
                                             return;
                                         }
                                         doneSpots.Add(point);
@@ -851,6 +852,7 @@ namespace BraneVo
                                             curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                             db.Dispose();
                                             curDoc_.Editor.CurrentUserCoordinateSystem = userUcs;
+                                            acadDoc.GetType().InvokeMember("EndUndoMark", System.Reflection.BindingFlags.InvokeMethod, null, acadDoc, null);
                                             return;
                                         }
                                         doneSpots.Add(point);
@@ -995,6 +997,7 @@ namespace BraneVo
                                                     curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                                     db.Dispose();
                                                     curDoc_.Editor.CurrentUserCoordinateSystem = userUcs;
+                                                    acadDoc.GetType().InvokeMember("EndUndoMark", System.Reflection.BindingFlags.InvokeMethod, null, acadDoc, null);
                                                     return;
                                                 }
                                                 doneSpots.Add(point);
@@ -1041,6 +1044,7 @@ namespace BraneVo
                                                 curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                                 db.Dispose();
                                                 curDoc_.Editor.CurrentUserCoordinateSystem = userUcs;
+                                                acadDoc.GetType().InvokeMember("EndUndoMark", System.Reflection.BindingFlags.InvokeMethod, null, acadDoc, null);
                                                 return;
                                             }
                                             doneSpots.Add(point);
@@ -1095,6 +1099,7 @@ namespace BraneVo
                                                     curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                                     db.Dispose();
                                                     curDoc_.Editor.CurrentUserCoordinateSystem = userUcs;
+                                                    acadDoc.GetType().InvokeMember("EndUndoMark", System.Reflection.BindingFlags.InvokeMethod, null, acadDoc, null);
                                                     return;
                                                 }
                                                 doneSpots.Add(point);

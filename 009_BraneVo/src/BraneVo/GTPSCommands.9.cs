@@ -645,12 +645,13 @@ namespace BraneVo
                                                          pID.Handle.ToString()) != ErrorStatus.OK)
                                     {
                                         // A failed placement ends the whole command at once. The
-                                        // UCS is restored and the lock released, but this batch's
-                                        // transaction is disposed without commit, and its end undo
-                                        // mark is never issued.
+                                        // UCS is restored, the lock released and the end undo mark
+                                        // issued, but this batch's transaction is disposed without
+                                        // commit.
                                         ed.WriteMessage("\nError placing LocationPoint block !!!");
                                         dLock.Dispose();
                                         curDoc_.Editor.CurrentUserCoordinateSystem = userUCS;
+                                        acadDoc.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, acadDoc, null);
                                         return;
                                     }
                                     // Recording each new position stops duplicate points within

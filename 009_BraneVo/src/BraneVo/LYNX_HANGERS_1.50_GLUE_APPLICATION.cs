@@ -448,6 +448,7 @@ namespace BraneVo
                         docLock.Dispose();
                         // A failed main insert stops the whole command. Points placed earlier in
                         // this run stay.
+                        acadDoc.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, acadDoc, null);
                         return;
                      }
                      placedPoints.Add(newPoint);
