@@ -359,12 +359,14 @@ namespace BraneVo
                     if (oCFileDataTable.Rows.Count > 0)
                     {
                         List<string> offsetNames = new List<string>();
+                        List<int> firstRows = new List<int>();
                         for (int i = 0; i < oCFileDataTable.Rows.Count; i++)
                         {
                             string offsetName = (string)oCFileDataTable.Rows[i][0];
                             if (!offsetNames.Contains(offsetName))
                             {
                                 offsetNames.Add(offsetName);
+                                firstRows.Add(i);
                             }
                         }
                         // offsetKeys keeps the first-seen order with formatted names, while
@@ -382,13 +384,12 @@ namespace BraneVo
                         Application.ShowModalDialog(offsetDialog);
                         foreach (string selectedName in offsetDialog.SelectedItems)
                         {
-                            // The index found in the de-duplicated list is later used as a row
-                            // index in the table. These agree only when no name was repeated
-                            // before that row.
-                            int offsetIndex = offsetKeys.IndexOf(selectedName);
+                            // The name is formatted the same way and looked up in offsetKeys;
+                            // firstRows turns its index into the first table row with that name.
+                            int offsetIndex = offsetKeys.IndexOf(ExtensionXmlChecker.Apply(selectedName));
                             if (offsetIndex > -1)
                             {
-                                ScaleCounterChanges.Add(offsetIndex);
+                                ScaleCounterChanges.Add(firstRows[offsetIndex]);
                             }
                         }
                     }
