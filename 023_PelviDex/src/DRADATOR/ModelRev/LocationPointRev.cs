@@ -670,7 +670,7 @@ namespace DRADATOR.ModelRev
 
                 //now match a gauge
                 int gaMarker = pointDesc_.IndexOf("Ga");
-                if (gaMarker != -1)
+                if (gaMarker >= 3)
                 {
                     // The gauge is the two characters starting three before "Ga", so "18 Ga" gives
                     // "18". A non-numeric result becomes gauge 0 further down.
@@ -707,7 +707,7 @@ namespace DRADATOR.ModelRev
                 {                    
                     //match a gauge
                     int gaMarker = pointDesc_.IndexOf("Ga");
-                    if (gaMarker != -1)
+                    if (gaMarker >= 3)
                     {
                         gaugeNeeded = pointDesc_.Substring(gaMarker - 3, 2);
                     }
