@@ -82,10 +82,10 @@ public class CmdImportAutomatePts : IExternalCommand {
                         Element current = enumerator14.Current;
                         BuildingControlPoint buildingControlPoint = new BuildingControlPoint();
                         if (BuildingControlPointUtils.GetBuildingControlPt(buildingControlPoint, current, document, true)) {
-                            // Hashtable.Add throws on a duplicate key, so two stored control
-                            // points with the same elevation raise an exception here. Execute
-                            // catches it and reports a failure.
-                            aHDominants.Add(ControlPointElevationReader.GetElevation(buildingControlPoint), buildingControlPoint);
+                            // Stored points are keyed on elevation; when several share one, the
+                            // first one found is kept.
+                            if (!aHDominants.ContainsKey(ControlPointElevationReader.GetElevation(buildingControlPoint)))
+                                aHDominants.Add(ControlPointElevationReader.GetElevation(buildingControlPoint), buildingControlPoint);
                         }
                     }
                 } finally {
