@@ -93,7 +93,7 @@ namespace PelviDex
             foreach (Element e in RevitConstants.GetElements(uidoc.Selection.GetElementIds(), doc))
             {
                 {
-                    if (e is CeilingAndFloor)
+                    if (e is CeilingAndFloor && !(e is Floor))
                         walls.Add(e);
                 }
             }
