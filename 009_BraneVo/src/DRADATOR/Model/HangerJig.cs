@@ -47,10 +47,6 @@ namespace DRADATOR.Model
             _insulOffset = 0;
             _jointOffset = 2;
         }
-        /// <summary>
-        /// Despite the name this is 45 degrees in radians, about 0.785. Sampler does not use it.
-        /// </summary>
-        private static double _90Deg = Math.PI / 180 * 45;
         #region Accessors
         public double Spacing
         {
