@@ -227,7 +227,7 @@ namespace PelviDex
                 while (refblocks.MoveNext())
                 {
                     Autodesk.Revit.DB.Reference refblock = refblocks.Current;
-                    items.Add(RevitConstants.dss(refblock, doc));
+                    items.Add(RevitConstants.LoadElementFromRef(refblock, doc));
                 }
             }
 
@@ -279,7 +279,7 @@ namespace PelviDex
                 while (refblocks.MoveNext())
                 {
                     Autodesk.Revit.DB.Reference refblock = refblocks.Current;
-                    items.Add(RevitConstants.dss(refblock, doc));
+                    items.Add(RevitConstants.LoadElementFromRef(refblock, doc));
                 }
             }
 
@@ -313,7 +313,7 @@ namespace PelviDex
             List<Autodesk.Revit.DB.Element> plns = ElementCollector2.myf(doc, false, false);
             List<Autodesk.Revit.DB.XYZ> ptsplnroot = new List<Autodesk.Revit.DB.XYZ>();
             HashSet<string> ptsplnid = new HashSet<string>();
-            RevitConstants.dwq(plns, ref ptsplnroot, ref ptsplnid);
+            RevitConstants.CollectPointData(plns, ref ptsplnroot, ref ptsplnid);
 
             List<LocationPointRev> pts = new List<LocationPointRev>();
             List<Autodesk.Revit.DB.ElementId> ptEids = new List<Autodesk.Revit.DB.ElementId>();
@@ -400,7 +400,7 @@ namespace PelviDex
             {
                 tout.Start();
 
-                oFamilySymbol = RevitConstants.dwl(RevitConstants.dwa(doc), type_name);
+                oFamilySymbol = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilySymbols(doc), type_name);
 
                 tout.Commit();
             }
@@ -426,11 +426,11 @@ namespace PelviDex
                     // -1 means no marker sits at this position yet. Adding the position below
                     // after creating one means two placement points at the same spot still get
                     // only one marker.
-                    int find = RevitConstants.dtt(SingletonHolder50.qab(pts[i]), ptsplnroot);
+                    int find = RevitConstants.Find(SingletonHolder50.qab(pts[i]), ptsplnroot);
                     if (find == -1)
                     {
                         if (labelType == 0)
-                            ws = RevitConstants.dyj(Holder186.ntg(pts[i]));
+                            ws = RevitConstants.ToPointName(Holder186.ntg(pts[i]));
 
                         // Post-increment, so the first new marker takes the dialog's start number.
                         // For example, starting at 5 and creating three markers gives 5, 6 and 7,
@@ -475,11 +475,11 @@ namespace PelviDex
                 {
                     ProjectParameterWriter ws_002 = new ProjectParameterWriter(doc);
 
-                    CounterContains.ndx(ws_002.dkj, ProjectParameterWriter.GetName(type_name));
+                    CounterContains.ndx(ws_002.TagStartNumbers, ProjectParameterWriter.GetName(type_name));
 
-                    Holder274.oah(ws_002.dkj, ProjectParameterWriter.GetName(type_name), labelnumber);
+                    Holder274.oah(ws_002.TagStartNumbers, ProjectParameterWriter.GetName(type_name), labelnumber);
 
-                    ws_002.dkr();
+                    ws_002.SaveFile();
                 }
 
                 tout.Commit();

@@ -77,15 +77,15 @@ namespace PelviDex
 
             Support.ProjectParameterWriter bac = new Support.ProjectParameterWriter(Support.DocumentProvider.lzk(revitDoc));
 
-            // Running point number. It starts at 3000 unless the project parameter keyed by djl
+            // Running point number. It starts at 3000 unless the project parameter keyed by WallStartKey
             // holds a stored value, in which case numbering continues from that value.
             int num = 3000;
-            Dictionary<string, int> projectWirelessCounting = bac.dkt();
+            Dictionary<string, int> projectWirelessCounting = bac.TagStartNumbers;
             if (projectWirelessCounting.Count > 0)
             {
-                if (projectWirelessCounting.ContainsKey(Support.ProjectParameterWriter.djl))
+                if (projectWirelessCounting.ContainsKey(Support.ProjectParameterWriter.WallStartKey))
                 {
-                    num = projectWirelessCounting[Support.ProjectParameterWriter.djl];
+                    num = projectWirelessCounting[Support.ProjectParameterWriter.WallStartKey];
                 }
             }
             // Snapshot of the starting number, so the counter is written back only when at least
@@ -96,7 +96,7 @@ namespace PelviDex
             HashSet<string> viaGroupIDs = new HashSet<string>();
             // Seeds newPoints with locations taken from existing elements. Points already present
             // are skipped at placement, so re-running over the same geometry adds no duplicates.
-            Support.RevitConstants.dwq(ownedElements, ref newPoints, ref viaGroupIDs);
+            Support.RevitConstants.CollectPointData(ownedElements, ref newPoints, ref viaGroupIDs);
             // Default interior spacing value. It is used only when the user picks "Distance" or
             // "Percentage" below; "Automatic" ignores it.
             double num3 = 3.0;
@@ -114,7 +114,7 @@ namespace PelviDex
             Support.ListAppender.mkk(list, "Faces");
             Support.ListAppender.mkk(list, "Edges");
             Support.ListAppender.mkk(list, "Topography");
-            num4 = Support.UserPrompt.fmx(message, title, list);
+            num4 = Support.UserPrompt.CommandButtons(message, title, list);
             // Closing a dialog returns -1. That ends the command with success and no changes.
             if (num4 == -1)
             {
@@ -127,7 +127,7 @@ namespace PelviDex
                 var list2 = Support.StringListFactory.myp();
                 Support.ListAppender.mkk(list2, "Faces");
                 Support.ListAppender.mkk(list2, "Edges");
-                num5 = Support.UserPrompt.fmx(message2, title2, list2);
+                num5 = Support.UserPrompt.CommandButtons(message2, title2, list2);
                 if (num5 == -1)
                 {
                     return true;
@@ -143,7 +143,7 @@ namespace PelviDex
                 Support.ListAppender.mkk(list3, "Edges");
                 Support.ListAppender.mkk(list3, "Grid");
                 Support.ListAppender.mkk(list3, "Mesh");
-                num6 = Support.UserPrompt.fmx(message3, title3, list3);
+                num6 = Support.UserPrompt.CommandButtons(message3, title3, list3);
                 if (num6 == -1)
                 {
                     return true;
@@ -157,7 +157,7 @@ namespace PelviDex
                 Support.ListAppender.mkk(list4, "Edges");
                 Support.ListAppender.mkk(list4, "Grid");
                 Support.ListAppender.mkk(list4, "Mesh");
-                num6 = Support.UserPrompt.fmx(message4, title4, list4);
+                num6 = Support.UserPrompt.CommandButtons(message4, title4, list4);
                 if (num6 == -1)
                 {
                     return true;
@@ -166,7 +166,7 @@ namespace PelviDex
                 // View3D, so other view types stop here.
                 if (num6 == 1 && Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)).ViewType != ViewType.ThreeD)
                 {
-                    DialogResult dialogResult = Support.MessageDisplay.oou("Grid creation on a topographic surface requires a 3D view.  Please switch to a 3D view.");
+                    DialogResult dialogResult = Support.MessageDisplay.InformationBox("Grid creation on a topographic surface requires a 3D view.  Please switch to a 3D view.");
                     return true;
                 }
             }
@@ -180,7 +180,7 @@ namespace PelviDex
                 Support.ListAppender.mkk(list5, "Automatic");
                 Support.ListAppender.mkk(list5, "Distance");
                 Support.ListAppender.mkk(list5, "Percentage");
-                num8 = Support.UserPrompt.fmx(message5, title5, list5);
+                num8 = Support.UserPrompt.CommandButtons(message5, title5, list5);
                 if (num8 == -1)
                 {
                     return true;
@@ -205,7 +205,7 @@ namespace PelviDex
                     string entered;
                     do
                     {
-                        entered = Support.UserPrompt.fmy(string.Concat("Enter ", text, " value for interior points."), text, defaultText);
+                        entered = Support.UserPrompt.CustomInput(string.Concat("Enter ", text, " value for interior points."), text, defaultText);
                         // Plain numbers are taken as-is. Text such as 3' falls through to dyq,
                         // which reads it against the document.
                         if (!double.TryParse(entered, out value))
@@ -243,13 +243,13 @@ namespace PelviDex
                         Support.ListAppender.mkk(list6, "Centimeters");
                         Support.ListAppender.mkk(list6, "X x Y count");
                         Support.ListAppender.mkk(list6, "% x %");
-                        num7 = Support.UserPrompt.fmx(message6, title6, list6);
+                        num7 = Support.UserPrompt.CommandButtons(message6, title6, list6);
                         if (num7 == -1)
                         {
                             return true;
                         }
                     }
-                    value2 = Support.UserPrompt.fmy("Enter grid values in X x Y format.", "Grid Dimensions", value2);
+                    value2 = Support.UserPrompt.CustomInput("Enter grid values in X x Y format.", "Grid Dimensions", value2);
                     // An empty entry cancels the whole command with success.
                     if (value2.Equals(string.Empty))
                     {
@@ -258,15 +258,15 @@ namespace PelviDex
                     string[] array = value2.Split('x');
                     if (array.Length == 2)
                     {
-                        // Units 0–5 are lengths converted by dyk. 6 (count) and 7 (percentage)
+                        // Units 0–5 are lengths converted by ToInternalUnits. 6 (count) and 7 (percentage)
                         // keep the raw numbers for the per-face step math below.
                         if (double.TryParse(array[0].Trim(), out num9) && num7 < 6)
                         {
-                            num9 = Support.RevitConstants.dyk(num7, num9);
+                            num9 = Support.RevitConstants.ToInternalUnits(num7, num9);
                         }
                         if (double.TryParse(array[1].Trim(), out num10) && num7 < 6)
                         {
-                            num10 = Support.RevitConstants.dyk(num7, num10);
+                            num10 = Support.RevitConstants.ToInternalUnits(num7, num10);
                         }
                     }
                 }
@@ -304,7 +304,7 @@ namespace PelviDex
                     {
                         break;
                     }
-                    text2 = Support.RevitConstants.dyj(enteredDescription);
+                    text2 = Support.RevitConstants.ToPointName(enteredDescription);
                 }
                 // Fresh collections each pass, so points and geometry from an earlier pick are
                 // never placed twice through these lists.
@@ -318,16 +318,16 @@ namespace PelviDex
                     switch (num4)
                     {
                         case 0:
-                            postWorker = Support.RevitConstants.dub(revitDoc);
+                            postWorker = revitDoc.Selection.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Element, "Select an element. ESC to finish.");
                             break;
                         case 1:
-                            postWorker = Support.RevitConstants.dud(revitDoc);
+                            postWorker = revitDoc.Selection.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Face, "Select a face. ESC to finish.");
                             break;
                         case 2:
-                            postWorker = Support.RevitConstants.duc(revitDoc);
+                            postWorker = revitDoc.Selection.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Edge, "Select an edge. ESC to finish.");
                             break;
                         case 3:
-                            postWorker = Support.RevitConstants.duf(revitDoc);
+                            postWorker = revitDoc.Selection.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Element, new PelviDex.Utils.TopographyFilter(), "Select a topography surface. ESC to finish.");
                             break;
                         default:
                             postWorker = null;
@@ -342,7 +342,7 @@ namespace PelviDex
                 {
                     if (num6 == 1 && num4 == 3)
                     {
-                        Autodesk.Revit.DB.Architecture.TopographySurface topographySurface = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
+                        Autodesk.Revit.DB.Architecture.TopographySurface topographySurface = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
                         if (topographySurface != null)
                         {
                             // Reached only for topography grid, where the face-grid unit dialog
@@ -359,7 +359,7 @@ namespace PelviDex
                                 Support.ListAppender.mkk(list13, "Meters");
                                 Support.ListAppender.mkk(list13, "Milimeters");
                                 Support.ListAppender.mkk(list13, "Centimeters");
-                                num7 = Support.UserPrompt.fmx(message7, title, list13);
+                                num7 = Support.UserPrompt.CommandButtons(message7, title, list13);
                                 if (num7 == -1)
                                 {
                                     return true;
@@ -371,10 +371,10 @@ namespace PelviDex
                             string text4 = string.Concat(Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
                             do
                             {
-                                value2 = Support.UserPrompt.fmy(string.Concat("Enter grid density. Surface Boundaries are ", text4), "Grid spacing", value2);
+                                value2 = Support.UserPrompt.CustomInput(string.Concat("Enter grid density. Surface Boundaries are ", text4), "Grid spacing", value2);
                                 if (double.TryParse(value2.Trim(), out num11))
                                 {
-                                    num11 = Support.RevitConstants.dyk(num7, num11);
+                                    num11 = Support.RevitConstants.ToInternalUnits(num7, num11);
                                 }
                             }
                             while (!(num11 >= 0.5));
@@ -384,7 +384,7 @@ namespace PelviDex
                     {
                         // Collects every solid of the picked element, including solids one level
                         // inside geometry instances. Deeper nesting is not walked.
-                        Element element = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc));
+                        Element element = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc));
                         if (element != null)
                         {
                             Options options = Support.OptionsFactory.pqj();
@@ -495,7 +495,7 @@ namespace PelviDex
                     }
                     else if (num4 == 1)
                     {
-                        Face face2 = Support.RevitConstants.dsu(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Face;
+                        Face face2 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Face;
                         if (Support.NullChecker.mlm(null, face2))
                         {
                             // Edge mode on a single face takes every edge of every loop, so outer
@@ -541,7 +541,7 @@ namespace PelviDex
                     }
                     else if (num4 == 2)
                     {
-                        Edge edge3 = Support.RevitConstants.dsu(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Edge;
+                        Edge edge3 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Edge;
                         if (Support.NullChecker.mlm(null, edge3))
                         {
                             Support.Holder0722.hxq(list10, edge3);
@@ -557,7 +557,7 @@ namespace PelviDex
                             Options options2 = Support.OptionsFactory.pqj();
                             Support.DetailLevelSetter.pqf(options2, ViewDetailLevel.Fine);
                             Support.GeometryOptionsSetter.ppd(options2, true);
-                            GeometryElement geometryElement2 = Support.GeometryElementGetter.ppn(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)), options2);
+                            GeometryElement geometryElement2 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)), options2);
                             IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement2);
                             try
                             {
@@ -590,7 +590,7 @@ namespace PelviDex
                             Options options3 = Support.OptionsFactory.pqj();
                             Support.DetailLevelSetter.pqf(options3, ViewDetailLevel.Fine);
                             Support.GeometryOptionsSetter.ppd(options3, true);
-                            GeometryElement geometryElement3 = Support.GeometryElementGetter.ppn(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)), options3);
+                            GeometryElement geometryElement3 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)), options3);
                             IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement3);
                             try
                             {
@@ -613,7 +613,7 @@ namespace PelviDex
                         }
                         else if (num6 == 1)
                         {
-                            Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
+                            Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
                             if (topographySurface2 != null)
                             {
                                 BoundingBoxXYZ boundingBoxXYZ2 = Support.BoundingBoxGetter.nah(topographySurface2, Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
@@ -645,10 +645,10 @@ namespace PelviDex
                                             // Only a hit on the picked surface counts. The first
                                             // such hit gives the point, and later hits on the same
                                             // ray are ignored.
-                                            if (Support.ElementIdMatcher.mck(Support.Holder123.nog(Support.Singleton325.llp(list13, i).GetReference()), Support.ElementIdConverter.mvp(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)))))
+                                            if (Support.ElementIdMatcher.mck(Support.Holder123.nog(Support.Singleton325.llp(list13, i).GetReference()), Support.ElementIdConverter.mvp(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)))))
                                             {
                                                 xYZ = Support.ReferencePointGetter.mul(Support.Singleton325.llp(list13, i).GetReference());
-                                                if (Support.RevitConstants.dtt(xYZ, list8) != -1)
+                                                if (Support.RevitConstants.Find(xYZ, list8) != -1)
                                                 {
                                                     break;
                                                 }
@@ -715,7 +715,7 @@ namespace PelviDex
                                         if (Support.Holder4072.iyp(face3, uV))
                                         {
                                             XYZ xYZ2 = Support.Holder2812.ion(face3, uV);
-                                            if (xYZ2 != null && Support.RevitConstants.dtt(xYZ2, list8) == -1)
+                                            if (xYZ2 != null && Support.RevitConstants.Find(xYZ2, list8) == -1)
                                             {
                                                 Support.Holder082.nlc(list8, xYZ2);
                                             }
@@ -726,7 +726,7 @@ namespace PelviDex
                             else if (num6 == 2)
                             {
                                 // Mesh mode adds all three vertices of every triangle. Shared
-                                // vertices are added once through the dtt check.
+                                // vertices are added once through the Find check.
                                 Mesh mesh3 = Support.SingletonHolder104.jkf(face3);
                                 for (int i = 0; i < Support.Holder1712.ifs(mesh3); i++)
                                 {
@@ -734,15 +734,15 @@ namespace PelviDex
                                     XYZ xYZ3 = Support.SingletonHolder299.jzr(triangle, 0);
                                     XYZ xYZ4 = Support.SingletonHolder299.jzr(triangle, 1);
                                     XYZ xYZ5 = Support.SingletonHolder299.jzr(triangle, 2);
-                                    if (Support.RevitConstants.dtt(xYZ3, list8) == -1)
+                                    if (Support.RevitConstants.Find(xYZ3, list8) == -1)
                                     {
                                         Support.Holder082.nlc(list8, xYZ3);
                                     }
-                                    if (Support.RevitConstants.dtt(xYZ4, list8) == -1)
+                                    if (Support.RevitConstants.Find(xYZ4, list8) == -1)
                                     {
                                         Support.Holder082.nlc(list8, xYZ4);
                                     }
-                                    if (Support.RevitConstants.dtt(xYZ5, list8) == -1)
+                                    if (Support.RevitConstants.Find(xYZ5, list8) == -1)
                                     {
                                         Support.Holder082.nlc(list8, xYZ5);
                                     }
@@ -884,7 +884,7 @@ namespace PelviDex
                                     while (Support.Holder423.ome(enumerator11))
                                     {
                                         XYZ xYZ11 = Support.XyzCurrentGetter.poh(enumerator11);
-                                        if (Support.RevitConstants.dtt(xYZ11, list8) == -1)
+                                        if (Support.RevitConstants.Find(xYZ11, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ11);
                                         }
@@ -914,7 +914,7 @@ namespace PelviDex
                                     if (num22 < 1.0 && num22 > 0.0)
                                     {
                                         XYZ xYZ12 = Support.CurveEndpointGetter.mmm(edge7, num22);
-                                        if (Support.RevitConstants.dtt(xYZ12, list8) == -1)
+                                        if (Support.RevitConstants.Find(xYZ12, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ12);
                                         }
@@ -939,7 +939,7 @@ namespace PelviDex
                                     if (num24 < 1.0 && num24 > 0.0)
                                     {
                                         XYZ xYZ13 = Support.CurveEndpointGetter.mmm(edge7, num24);
-                                        if (Support.RevitConstants.dtt(xYZ13, list8) == -1)
+                                        if (Support.RevitConstants.Find(xYZ13, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ13);
                                         }
@@ -974,7 +974,7 @@ namespace PelviDex
                                     while (Support.Holder423.ome(enumerator11))
                                     {
                                         XYZ xYZ14 = Support.XyzCurrentGetter.poh(enumerator11);
-                                        if (Support.RevitConstants.dtt(xYZ14, list8) == -1)
+                                        if (Support.RevitConstants.Find(xYZ14, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ14);
                                         }
@@ -1002,7 +1002,7 @@ namespace PelviDex
                                         // Lines are sampled by normalized parameter, so 0.5 is the
                                         // midpoint whatever the line's length.
                                         XYZ xYZ15 = Support.CurvePointFromExtentsProvider.pqt(line3, num25, true);
-                                        if (Support.RevitConstants.dtt(xYZ15, list8) == -1)
+                                        if (Support.RevitConstants.Find(xYZ15, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ15);
                                         }
@@ -1022,7 +1022,7 @@ namespace PelviDex
                                     if (num27 < 1.0 && num27 > 0.0)
                                     {
                                         XYZ xYZ16 = Support.CurvePointFromExtentsProvider.pqt(line3, num27, true);
-                                        if (Support.RevitConstants.dtt(xYZ16, list8) == -1)
+                                        if (Support.RevitConstants.Find(xYZ16, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ16);
                                         }
@@ -1049,15 +1049,15 @@ namespace PelviDex
                                 XYZ xYZ17 = Support.SingletonHolder299.jzr(triangle2, 0);
                                 XYZ xYZ18 = Support.SingletonHolder299.jzr(triangle2, 1);
                                 XYZ xYZ19 = Support.SingletonHolder299.jzr(triangle2, 2);
-                                if (Support.RevitConstants.dtt(xYZ17, list8) == -1)
+                                if (Support.RevitConstants.Find(xYZ17, list8) == -1)
                                 {
                                     Support.Holder082.nlc(list8, xYZ17);
                                 }
-                                if (Support.RevitConstants.dtt(xYZ18, list8) == -1)
+                                if (Support.RevitConstants.Find(xYZ18, list8) == -1)
                                 {
                                     Support.Holder082.nlc(list8, xYZ18);
                                 }
-                                if (Support.RevitConstants.dtt(xYZ19, list8) == -1)
+                                if (Support.RevitConstants.Find(xYZ19, list8) == -1)
                                 {
                                     Support.Holder082.nlc(list8, xYZ19);
                                 }
@@ -1078,30 +1078,30 @@ namespace PelviDex
                         var list14 = Support.StringListFactory.myp();
                         Support.ListAppender.mkk(list14, "Cancel");
                         Support.ListAppender.mkk(list14, "Continue");
-                        if (Support.UserPrompt.fmx(title, defaultValue2, list14) == 0)
+                        if (Support.UserPrompt.CommandButtons(title, defaultValue2, list14) == 0)
                         {
                             Support.SingletonHolder66.qbj(list8);
                         }
                     }
                     // Markers use the family symbol returned for "Wall Pt". If that lookup returns
                     // null, nothing is placed this pass, and nothing is added to newPoints either.
-                    FamilySymbol familySymbol = Support.RevitConstants.dwl(Support.RevitConstants.dwa(Support.DocumentProvider.lzk(revitDoc)), "Wall Pt");
+                    FamilySymbol familySymbol = Support.RevitConstants.FindFamilySymbol(Support.RevitConstants.GetFamilySymbols(Support.DocumentProvider.lzk(revitDoc)), "Wall Pt");
                     if (familySymbol != null)
                     {
                         for (int n = 0; n < Support.Holder376.oii(list8); n++)
                         {
                             // Points already in newPoints are skipped. Each placed point is added
                             // back below, so later picks in the same run skip it as well.
-                            if (Support.RevitConstants.dtt(Support.ListItemGetter.nax(list8, n), newPoints) != -1)
+                            if (Support.RevitConstants.Find(Support.ListItemGetter.nax(list8, n), newPoints) != -1)
                             {
                                 continue;
                             }
-                            // When onc is true, instances carry only the description, no number is
+                            // When isFamily is true, instances carry only the description, no number is
                             // used and the counter is left alone.
-                            if (Support.Holder434.onc(Support.DocumentProvider.lzk(revitDoc)))
+                            if (Support.RevitConstants.isFamily(Support.DocumentProvider.lzk(revitDoc)))
                             {
-                                FamilyInstance familyInstance = Support.RevitConstants.dwo(Support.ListItemGetter.nax(list8, n), familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
-                                bool flag3 = Support.RevitConstants.dyi(Support.DocumentProvider.lzk(revitDoc), familyInstance, text2, "");
+                                FamilyInstance familyInstance = Support.RevitConstants.FamilyInstance(Support.ListItemGetter.nax(list8, n), familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                                bool flag3 = Support.RevitConstants.Set_Parameter(Support.DocumentProvider.lzk(revitDoc), familyInstance, text2, "");
                             }
                             else
                             {
@@ -1118,13 +1118,13 @@ namespace PelviDex
                 }
             }
             while (postWorker != null);
-            // The counter is saved only if at least one numbered point was made and onc is false.
-            // It is stored through dkj under djl, then dkr writes it, so the next run continues
+            // The counter is saved only if at least one numbered point was made and isFamily is false.
+            // It is stored through TagStartNumbers under WallStartKey, then SaveFile writes it, so the next run continues
             // the sequence.
-            if (num > num2 && !Support.Holder434.onc(Support.DocumentProvider.lzk(revitDoc)))
+            if (num > num2 && !Support.RevitConstants.isFamily(Support.DocumentProvider.lzk(revitDoc)))
             {
-                Support.Holder274.oah(bac.dkj, Support.ProjectParameterWriter.djl, num);
-                bac.dkr();
+                Support.Holder274.oah(bac.TagStartNumbers, Support.ProjectParameterWriter.WallStartKey, num);
+                bac.SaveFile();
             }
             return true;
         }

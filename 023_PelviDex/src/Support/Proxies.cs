@@ -284,10 +284,6 @@ namespace Support
 
     internal sealed partial class RevitConstants
     {
-        public static Reference dub(UIDocument uidoc) => uidoc.Selection.PickObject(ObjectType.Element, "Select an element. ESC to finish.");
-        public static Reference dud(UIDocument uidoc) => uidoc.Selection.PickObject(ObjectType.Face, "Select a face. ESC to finish.");
-        public static Reference duc(UIDocument uidoc) => uidoc.Selection.PickObject(ObjectType.Edge, "Select an edge. ESC to finish.");
-        public static Reference duf(UIDocument uidoc) => uidoc.Selection.PickObject(ObjectType.Element, new PelviDex.Utils.TopographyFilter(), "Select a topography surface. ESC to finish.");
         /// <summary>The edges of the mesh's triangles, each once.</summary>
         public static List<Line> dxm(Autodesk.Revit.ApplicationServices.Application app, Mesh mesh)
         {
@@ -301,38 +297,8 @@ namespace Support
                 }
             return lines;
         }
-        public static void dwq(List<Element> points, ref List<XYZ> locations, ref HashSet<string> names) => CollectPointData(points, ref locations, ref names);
-        public static double dyk(int unit, double value) => ToInternalUnits(unit, value);
-        public static string dyj(string label) => ToPointName(label);
-        public static int dtt(XYZ p, List<XYZ> points) => Find(p, points);
-        public static FamilySymbol dwl(List<FamilySymbol> symbols, string name) => FindFamilySymbol(symbols, name);
-        public static List<FamilySymbol> dwa(Document doc) => GetFamilySymbols(doc);
-        public static FamilyInstance dwo(XYZ point, FamilySymbol symbol, Autodesk.Revit.DB.Structure.StructuralType structuralType) => FamilyInstance(point, symbol, structuralType);
-        public static bool dyi(Document doc, Element e, string description, string number) => Set_Parameter(doc, e, description, number);
-        public static Element dss(Reference r, Document doc) => LoadElementFromRef(r, doc);
-        public static GeometryObject dsu(Reference r, Document doc) => GetGeometryObject(r, doc);
     }
 
-    public partial class UserPrompt
-    {
-        public static int fmx(string message, string title, List<string> buttons) => CommandButtons(message, title, buttons);
-        public static string fmy(string prompt, string title, string defaultValue) => CustomInput(prompt, title, defaultValue);
-    }
-
-    public partial class ProjectParameterWriter
-    {
-        public const string djl = WallStartKey;
-        public Dictionary<string, int> dkt() => TagStartNumbers;
-        public Dictionary<string, int> dkj => TagStartNumbers;
-        public void dkr() => SaveFile();
-    }
-
-    public static partial class MessageDisplay
-    {
-        public static System.Windows.Forms.DialogResult oou(string message) => InformationBox(message);
-    }
-
-    public static class Holder434 { public static bool onc(Document doc) => RevitConstants.isFamily(doc); }
     public static class SingletonHolder99 { public static View qdz(Document doc) => doc.ActiveView; }
     public static class SingletonHolder342 { public static Autodesk.Revit.ApplicationServices.Application kdf(UIApplication app) => app.Application; }
     public static class BoundingBoxGetter { public static BoundingBoxXYZ nah(Element e, View view) => e.get_BoundingBox(view); }
