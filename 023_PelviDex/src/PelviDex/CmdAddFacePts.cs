@@ -365,10 +365,10 @@ namespace PelviDex
                                     return true;
                                 }
                             }
-                            BoundingBoxXYZ boundingBoxXYZ = Support.BoundingBoxGetter.nah(topographySurface, Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
+                            BoundingBoxXYZ boundingBoxXYZ = topographySurface.get_BoundingBox(Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
                             // Shows the surface's X and Y extents, rounded to 2 places, to help
                             // the user choose a spacing.
-                            string text4 = string.Concat(Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
+                            string text4 = string.Concat(Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Math.Round(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Math.Round(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
                             do
                             {
                                 value2 = Support.UserPrompt.CustomInput(string.Concat("Enter grid density. Surface Boundaries are ", text4), "Grid spacing", value2);
@@ -401,13 +401,13 @@ namespace PelviDex
                                 {
                                     GeometryObject geometryObject = Support.GeometryCurrentGetter.poz(enumerator3);
                                     Solid solid = geometryObject as Solid;
-                                    if (Support.NullChecker.mlm(null, solid))
+                                    if (null != solid)
                                     {
                                         Support.SingletonHolder235.jur(solids, solid);
                                         continue;
                                     }
                                     GeometryInstance geometryInstance = geometryObject as GeometryInstance;
-                                    if (!Support.NullChecker.mlm(null, geometryInstance))
+                                    if (!(null != geometryInstance))
                                     {
                                         continue;
                                     }
@@ -416,7 +416,7 @@ namespace PelviDex
                                     {
                                         while (Support.Holder423.ome(enumerator4))
                                         {
-                                            if (Support.GeometryCurrentGetter.poz(enumerator4) is Solid solid2 && Support.NullChecker.mlm(null, solid2))
+                                            if (Support.GeometryCurrentGetter.poz(enumerator4) is Solid solid2 && null != solid2)
                                             {
                                                 Support.SingletonHolder235.jur(solids, solid2);
                                             }
@@ -496,7 +496,7 @@ namespace PelviDex
                     else if (num4 == 1)
                     {
                         Face face2 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Face;
-                        if (Support.NullChecker.mlm(null, face2))
+                        if (null != face2)
                         {
                             // Edge mode on a single face takes every edge of every loop, so outer
                             // and inner boundaries are both marked.
@@ -542,7 +542,7 @@ namespace PelviDex
                     else if (num4 == 2)
                     {
                         Edge edge3 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Edge;
-                        if (Support.NullChecker.mlm(null, edge3))
+                        if (null != edge3)
                         {
                             Support.Holder0722.hxq(list10, edge3);
                         }
@@ -564,7 +564,7 @@ namespace PelviDex
                                 while (Support.Holder423.ome(enumerator3))
                                 {
                                     mesh = (Support.GeometryCurrentGetter.poz(enumerator3) as Mesh);
-                                    if (Support.NullChecker.mlm(null, mesh))
+                                    if (null != mesh)
                                     {
                                         List<Line> item = Support.RevitConstants.dxm(Support.SingletonHolder342.kdf(Support.Holder394.oju(m_revit)), mesh);
                                         if (Support.Holder3592.iuv(item) > 0)
@@ -597,7 +597,7 @@ namespace PelviDex
                                 while (Support.Holder423.ome(enumerator3))
                                 {
                                     mesh2 = (Support.GeometryCurrentGetter.poz(enumerator3) as Mesh);
-                                    if (Support.NullChecker.mlm(null, mesh2))
+                                    if (null != mesh2)
                                     {
                                         Support.Holder0232.hts(list12, mesh2);
                                     }
@@ -616,26 +616,26 @@ namespace PelviDex
                             Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
                             if (topographySurface2 != null)
                             {
-                                BoundingBoxXYZ boundingBoxXYZ2 = Support.BoundingBoxGetter.nah(topographySurface2, Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
+                                BoundingBoxXYZ boundingBoxXYZ2 = topographySurface2.get_BoundingBox(Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
                                 // The grid covers the bounding box in plan with equal X and Y
                                 // steps of num11, starting from the box's minimum corner. Example:
                                 // X from 0 to 10 with step 2.5 gives X = 0, 2.5, 5, 7.5, 10.
-                                double x = Support.Holder057.nja(Support.Holder074.nkm(boundingBoxXYZ2));
-                                double x2 = Support.Holder057.nja(Support.BoxMaxGetter.lwq(boundingBoxXYZ2));
+                                double x = boundingBoxXYZ2.Min.X;
+                                double x2 = boundingBoxXYZ2.Max.X;
                                 double num13 = num11;
-                                double y = Support.Holder131.nox(Support.BoxMaxGetter.lwq(boundingBoxXYZ2));
+                                double y = boundingBoxXYZ2.Max.Y;
                                 double num14 = num11;
                                 // Rays start at the box's minimum elevation and point up along
                                 // BasisZ, so they hit the surface from below.
-                                double z = Support.ElevationReader.mky(Support.Holder074.nkm(boundingBoxXYZ2));
+                                double z = Support.ElevationReader.mky(boundingBoxXYZ2.Min);
                                 XYZ direction = XYZ.BasisZ;
                                 View3D view3D = Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)) as View3D;
-                                for (double num15 = Support.Holder131.nox(Support.Holder074.nkm(boundingBoxXYZ2)); num15 <= y; num15 += num14)
+                                for (double num15 = boundingBoxXYZ2.Min.Y; num15 <= y; num15 += num14)
                                 {
                                     for (double num16 = x; num16 <= x2; num16 += num13)
                                     {
                                         XYZ xYZ = Support.XyzFactory.mvb(num16, num15, z);
-                                        IList<ReferenceWithContext> list13 = Support.Holder1672.ifk(Support.SingletonHolder295.jzj(view3D), xYZ, direction);
+                                        IList<ReferenceWithContext> list13 = Support.SingletonHolder295.jzj(view3D).Find(xYZ, direction);
                                         if (Support.SingletonHolder200.jrt(list13) <= 0)
                                         {
                                             continue;
@@ -645,9 +645,9 @@ namespace PelviDex
                                             // Only a hit on the picked surface counts. The first
                                             // such hit gives the point, and later hits on the same
                                             // ray are ignored.
-                                            if (Support.ElementIdMatcher.mck(Support.Holder123.nog(Support.Singleton325.llp(list13, i).GetReference()), Support.ElementIdConverter.mvp(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)))))
+                                            if (Support.Singleton325.llp(list13, i).GetReference().ElementId == Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)).Id)
                                             {
-                                                xYZ = Support.ReferencePointGetter.mul(Support.Singleton325.llp(list13, i).GetReference());
+                                                xYZ = Support.Singleton325.llp(list13, i).GetReference().GlobalPoint;
                                                 if (Support.RevitConstants.Find(xYZ, list8) != -1)
                                                 {
                                                     break;
@@ -668,15 +668,15 @@ namespace PelviDex
                         {
                             Face face3 = Support.Singleton231.lec(ref enumerator2);
                             // Grid on a face walks its UV bounding box. Each UV sample is kept
-                            // only when iyp accepts it for the face, so points outside trimmed
+                            // only when IsInside accepts it for the face, so points outside trimmed
                             // regions are dropped.
                             if (num6 == 1)
                             {
-                                BoundingBoxUV boundingBoxUV = Support.Holder139.npp(face3);
-                                double uVMin = Support.Singleton008.kmk(Support.Holder1382.idc(boundingBoxUV));
-                                double uVMax = Support.Singleton008.kmk(Support.Holder3772.iwh(boundingBoxUV));
-                                double vVMax = Support.SingletonHolder360.ket(Support.Holder3772.iwh(boundingBoxUV));
-                                double vVMin = Support.SingletonHolder360.ket(Support.Holder1382.idc(boundingBoxUV));
+                                BoundingBoxUV boundingBoxUV = face3.GetBoundingBox();
+                                double uVMin = Support.Singleton008.kmk(boundingBoxUV.Min);
+                                double uVMax = Support.Singleton008.kmk(boundingBoxUV.Max);
+                                double vVMax = Support.SingletonHolder360.ket(boundingBoxUV.Max);
+                                double vVMin = Support.SingletonHolder360.ket(boundingBoxUV.Min);
                                 double num17 = num9;
                                 double num18 = num11;
                                 if (num7 == 6)
@@ -707,14 +707,14 @@ namespace PelviDex
                                         MessageBox.Show("Adding grid marks by distance only works well on planar faces, it is suggested that you use count or percentage spacing for curved face types.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                     }
                                 }
-                                for (double num19 = Support.SingletonHolder360.ket(Support.Holder1382.idc(boundingBoxUV)); num19 <= vVMax; num19 += num18)
+                                for (double num19 = Support.SingletonHolder360.ket(boundingBoxUV.Min); num19 <= vVMax; num19 += num18)
                                 {
                                     for (double num20 = uVMin; num20 <= uVMax; num20 += num17)
                                     {
-                                        UV uV = Support.Holder390.ojm(num20, num19);
-                                        if (Support.Holder4072.iyp(face3, uV))
+                                        UV uV = new UV(num20, num19);
+                                        if (face3.IsInside(uV))
                                         {
-                                            XYZ xYZ2 = Support.Holder2812.ion(face3, uV);
+                                            XYZ xYZ2 = face3.Evaluate(uV);
                                             if (xYZ2 != null && Support.RevitConstants.Find(xYZ2, list8) == -1)
                                             {
                                                 Support.Holder082.nlc(list8, xYZ2);
@@ -728,9 +728,9 @@ namespace PelviDex
                                 // Mesh mode adds all three vertices of every triangle. Shared
                                 // vertices are added once through the Find check.
                                 Mesh mesh3 = Support.SingletonHolder104.jkf(face3);
-                                for (int i = 0; i < Support.Holder1712.ifs(mesh3); i++)
+                                for (int i = 0; i < mesh3.NumTriangles; i++)
                                 {
-                                    MeshTriangle triangle = Support.Holder0272.hua(mesh3, i);
+                                    MeshTriangle triangle = mesh3.get_Triangle(i);
                                     XYZ xYZ3 = Support.SingletonHolder299.jzr(triangle, 0);
                                     XYZ xYZ4 = Support.SingletonHolder299.jzr(triangle, 1);
                                     XYZ xYZ5 = Support.SingletonHolder299.jzr(triangle, 2);
@@ -752,9 +752,9 @@ namespace PelviDex
                             {
                                 // Edge mode on collected faces adds every loop edge into list10,
                                 // to be handled with the directly picked edges.
-                                for (int j = 0; j < Support.SingletonHolder46.pzt(Support.FaceEdgeSourceGetter.mng(face3)); j++)
+                                for (int j = 0; j < Support.SingletonHolder46.pzt(face3.EdgeLoops); j++)
                                 {
-                                    System.Collections.IEnumerator enumerator8 = Support.EdgeEnumeratorFactory.mlw(Support.LoopGetter.mmo(Support.FaceEdgeSourceGetter.mng(face3), j));
+                                    System.Collections.IEnumerator enumerator8 = Support.EdgeEnumeratorFactory.mlw(face3.EdgeLoops.get_Item(j));
                                     try
                                     {
                                         while (Support.Holder423.ome(enumerator8))
@@ -802,8 +802,8 @@ namespace PelviDex
                             continue;
                         }
                         Edge edge5 = Support.Singleton373.lpl(list10, k);
-                        XYZ xYZ6 = Support.CurveEndpointGetter.mmm(edge5, 0.0);
-                        XYZ xYZ7 = Support.CurveEndpointGetter.mmm(edge5, 1.0);
+                        XYZ xYZ6 = edge5.Evaluate(0.0);
+                        XYZ xYZ7 = edge5.Evaluate(1.0);
                         for (int l = k - 1; l >= 0; l--)
                         {
                             if (Support.SingletonHolder152.jnz(array, l))
@@ -811,26 +811,26 @@ namespace PelviDex
                                 continue;
                             }
                             Edge edge6 = Support.Singleton373.lpl(list10, l);
-                            XYZ xYZ8 = Support.CurveEndpointGetter.mmm(edge6, 0.0);
-                            XYZ xYZ9 = Support.CurveEndpointGetter.mmm(edge6, 1.0);
-                            if ((Support.Holder252.nyn(xYZ6, xYZ8) && Support.Holder252.nyn(xYZ7, xYZ9)) || (Support.Holder252.nyn(xYZ6, xYZ9) && Support.Holder252.nyn(xYZ7, xYZ8)))
+                            XYZ xYZ8 = edge6.Evaluate(0.0);
+                            XYZ xYZ9 = edge6.Evaluate(1.0);
+                            if ((xYZ6.IsAlmostEqualTo(xYZ8) && xYZ7.IsAlmostEqualTo(xYZ9)) || (xYZ6.IsAlmostEqualTo(xYZ9) && xYZ7.IsAlmostEqualTo(xYZ8)))
                             {
                                 Line line = null;
                                 Line line2 = null;
                                 try
                                 {
-                                    line = Support.Holder261.nzf(Support.CurveEndpointGetter.mmm(edge5, 0.0), Support.CurveEndpointGetter.mmm(edge5, 1.0));
+                                    line = Line.CreateBound(edge5.Evaluate(0.0), edge5.Evaluate(1.0));
                                     // line2 joins the midpoints of the two edges. Its midpoint
                                     // lands on the first edge's chord midpoint only when both
                                     // edges pass through the same middle point, within 0.001.
-                                    line2 = Support.Holder261.nzf(Support.CurveEndpointGetter.mmm(edge5, 0.5), Support.CurveEndpointGetter.mmm(edge6, 0.5));
+                                    line2 = Line.CreateBound(edge5.Evaluate(0.5), edge6.Evaluate(0.5));
                                 }
                                 catch
                                 {
                                 }
                                 // If either line cannot be built (for example, coincident points),
                                 // the search for this edge stops and both edges stay.
-                                if (!Support.NullChecker.mlm(null, line) || !Support.NullChecker.mlm(null, line2))
+                                if (!(null != line) || !(null != line2))
                                 {
                                     break;
                                 }
@@ -871,7 +871,7 @@ namespace PelviDex
                         while (enumerator10.MoveNext())
                         {
                             Edge edge7 = enumerator10.Current;
-                            if (!Support.NullChecker.mlm(null, edge7))
+                            if (!(null != edge7))
                             {
                                 continue;
                             }
@@ -905,7 +905,7 @@ namespace PelviDex
                                 // length. Example: spacing 3 on a 10-long edge gives 0.3, 0.6,
                                 // 0.9, then 1.2 ends the loop. The points are start, the three
                                 // interior points, then end.
-                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 0.0));
+                                Support.Holder082.nlc(list8, edge7.Evaluate(0.0));
                                 double num22 = 0.0;
                                 double num23 = edge7.ApproximateLength;
                                 do
@@ -913,7 +913,7 @@ namespace PelviDex
                                     num22 += num3 / num23;
                                     if (num22 < 1.0 && num22 > 0.0)
                                     {
-                                        XYZ xYZ12 = Support.CurveEndpointGetter.mmm(edge7, num22);
+                                        XYZ xYZ12 = edge7.Evaluate(num22);
                                         if (Support.RevitConstants.Find(xYZ12, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ12);
@@ -923,12 +923,12 @@ namespace PelviDex
                                 while (num22 < 1.0 && num22 > 0.0);
                                 // End points are added without the duplicate check, so the same
                                 // corner can enter list8 once per edge that reaches it.
-                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 1.0));
+                                Support.Holder082.nlc(list8, edge7.Evaluate(1.0));
                                 continue;
                             }
                             if (num8 == 2)
                             {
-                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 0.0));
+                                Support.Holder082.nlc(list8, edge7.Evaluate(0.0));
                                 double num24 = 0.0;
                                 do
                                 {
@@ -938,7 +938,7 @@ namespace PelviDex
                                     num24 += num3 / 100.0;
                                     if (num24 < 1.0 && num24 > 0.0)
                                     {
-                                        XYZ xYZ13 = Support.CurveEndpointGetter.mmm(edge7, num24);
+                                        XYZ xYZ13 = edge7.Evaluate(num24);
                                         if (Support.RevitConstants.Find(xYZ13, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ13);
@@ -946,7 +946,7 @@ namespace PelviDex
                                     }
                                 }
                                 while (num24 < 1.0 && num24 > 0.0);
-                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 1.0));
+                                Support.Holder082.nlc(list8, edge7.Evaluate(1.0));
                             }
                         }
                     }
@@ -960,7 +960,7 @@ namespace PelviDex
                         while (Support.SingletonHolder346.kdn(ref enumerator12))
                         {
                             Line line3 = Support.Holder1242.ibu(ref enumerator12);
-                            if (!Support.NullChecker.mlm(null, line3))
+                            if (!(null != line3))
                             {
                                 continue;
                             }
@@ -1043,9 +1043,9 @@ namespace PelviDex
                         while (enumerator13.MoveNext())
                         {
                             Mesh mesh4 = Support.Holder2672.ing(ref enumerator13);
-                            for (int i = 0; i < Support.Holder1712.ifs(mesh4); i++)
+                            for (int i = 0; i < mesh4.NumTriangles; i++)
                             {
-                                MeshTriangle triangle2 = Support.Holder0272.hua(mesh4, i);
+                                MeshTriangle triangle2 = mesh4.get_Triangle(i);
                                 XYZ xYZ17 = Support.SingletonHolder299.jzr(triangle2, 0);
                                 XYZ xYZ18 = Support.SingletonHolder299.jzr(triangle2, 1);
                                 XYZ xYZ19 = Support.SingletonHolder299.jzr(triangle2, 2);

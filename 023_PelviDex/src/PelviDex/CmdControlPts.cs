@@ -312,7 +312,7 @@ namespace PelviDex
                 MatrixNormalizer.Normalize(ref mtx);
                 // The site matrix is normalized before use, and the point is transformed as a WPF
                 // Point3D and then turned back into an XYZ.
-                Point3D itemP = SingletonHolder67.Transform(new Point3D(Holder057.GetX(selectedLoc), Holder131.GetY(selectedLoc), ElevationReader.GetZ(selectedLoc)), mtx);
+                Point3D itemP = SingletonHolder67.Transform(new Point3D(selectedLoc.X, selectedLoc.Y, ElevationReader.GetZ(selectedLoc)), mtx);
                 selectedLoc = XyzFactory.Create(Point3DXReader.GetX(ref itemP), Holder257.GetY(ref itemP), Holder183.GetZ(ref itemP));
               }
 
@@ -624,7 +624,7 @@ namespace PelviDex
                 // replaces every grid point's Z before the duplicate check.
                 if (overrideElev != -999999)
                 {
-                  Holder352.SetAt(gridPoints, pt, XyzFactory.Create(Holder057.GetX(ListItemGetter.Get(gridPoints, pt)), Holder131.GetY(ListItemGetter.Get(gridPoints, pt)), overrideElev));
+                  Holder352.SetAt(gridPoints, pt, XyzFactory.Create(ListItemGetter.Get(gridPoints, pt).X, ListItemGetter.Get(gridPoints, pt).Y, overrideElev));
                 }
 
                 // The point is compared after the elevation override, so a grid point that matches

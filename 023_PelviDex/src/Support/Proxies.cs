@@ -301,13 +301,6 @@ namespace Support
 
     public static class SingletonHolder99 { public static View qdz(Document doc) => doc.ActiveView; }
     public static class SingletonHolder342 { public static Autodesk.Revit.ApplicationServices.Application kdf(UIApplication app) => app.Application; }
-    public static class BoundingBoxGetter { public static BoundingBoxXYZ nah(Element e, View view) => e.get_BoundingBox(view); }
-    public static class Holder074 { public static XYZ nkm(BoundingBoxXYZ box) => box.Min; }
-    public static class BoxMaxGetter { public static XYZ lwq(BoundingBoxXYZ box) => box.Max; }
-    public static class Holder057 { public static double nja(XYZ p) => p.X; }
-    public static class Holder131 { public static double nox(XYZ p) => p.Y; }
-    public static class Holder061 { public static double njk(double d, int digits) => System.Math.Round(d, digits); }
-    public static class NullChecker { public static bool mlm(object a, object b) => a != b; }
     public static class Holder423 { public static bool ome(IEnumerator e) => e.MoveNext(); }
     public static class DisposeHelper { public static void Dispose(System.IDisposable d) => d.Dispose(); public static void mwh(System.IDisposable d) => Dispose(d); }
     public static class GeometryEnumeratorFactory { public static IEnumerator<GeometryObject> ppj(GeometryElement ge) => ge.GetEnumerator(); }
@@ -318,9 +311,7 @@ namespace Support
     public static class FaceEnumeratorFactory { public static IEnumerator mud(FaceArray faces) => faces.GetEnumerator(); }
     public static class EdgeEnumeratorFactory { public static IEnumerator mlw(EdgeArray edges) => edges.GetEnumerator(); }
     public static class SingletonHolder439 { public static IEnumerator kla(EdgeArrayArray loops) => loops.GetEnumerator(); }
-    public static class FaceEdgeSourceGetter { public static EdgeArrayArray mng(Face f) => f.EdgeLoops; }
     public static class SingletonHolder46 { public static int pzt(EdgeArrayArray loops) => loops.Size; }
-    public static class LoopGetter { public static EdgeArray mmo(EdgeArrayArray loops, int i) => loops.get_Item(i); }
 
     public static class Holder443 { public static List<Face> jbl() => new List<Face>(); }
     public static class Holder1202 { public static void ibm(List<Face> list, Face f) => list.Add(f); }
@@ -349,34 +340,18 @@ namespace Support
     public static class Holder3112 { public static int iqz(List<bool> list) => list.Count; }
     public static class SingletonHolder66 { public static void qbj(List<XYZ> list) => list.Clear(); }
 
-    public static class Holder139 { public static BoundingBoxUV npp(Face f) => f.GetBoundingBox(); }
-    public static class Holder1382 { public static UV idc(BoundingBoxUV box) => box.Min; }
-    public static class Holder3772 { public static UV iwh(BoundingBoxUV box) => box.Max; }
     public static class Singleton008 { public static double kmk(UV uv) => uv.U; }
     public static class SingletonHolder360 { public static double ket(UV uv) => uv.V; }
-    public static class Holder390 { public static UV ojm(double u, double v) => new UV(u, v); }
-    public static class Holder4072 { public static bool iyp(Face f, UV uv) => f.IsInside(uv); }
-    public static class Holder2812 { public static XYZ ion(Face f, UV uv) => f.Evaluate(uv); }
     public static class SingletonHolder104 { public static Mesh jkf(Face f) => f.Triangulate(); }
-    public static class Holder1712 { public static int ifs(Mesh m) => m.NumTriangles; }
-    public static class Holder0272 { public static MeshTriangle hua(Mesh m, int i) => m.get_Triangle(i); }
     public static class SingletonHolder299 { public static XYZ jzr(MeshTriangle t, int i) => t.get_Vertex(i); }
-    public static class CurveEndpointGetter { public static XYZ mmm(Edge e, double param) => e.Evaluate(param); }
     public static class Singleton184 { public static IList<XYZ> lai(Edge e) => e.Tessellate(); }
     public static class SingletonHolder72 { public static IList<XYZ> qbx(Line l) => l.Tessellate(); }
     public static class SingletonHolder87 { public static double qdb(Line l) => l.Length; }
     public static class Holder180 { public static IEnumerator<XYZ> nst(IList<XYZ> points) => points.GetEnumerator(); }
     public static class XyzCurrentGetter { public static XYZ poh(IEnumerator<XYZ> e) => e.Current; }
-    public static class Holder252 { public static bool nyn(XYZ a, XYZ b) => a.IsAlmostEqualTo(b); }
     public static class Singleton136 { public static bool kwo(XYZ a, XYZ b, double tolerance) => a.IsAlmostEqualTo(b, tolerance); }
-    public static class Holder261 { public static Line nzf(XYZ a, XYZ b) => Line.CreateBound(a, b); }
 
     public static class SingletonHolder295 { public static ReferenceIntersector jzj(View3D view) => new ReferenceIntersector(view); }
-    public static class Holder1672 { public static IList<ReferenceWithContext> ifk(ReferenceIntersector ri, XYZ origin, XYZ direction) => ri.Find(origin, direction); }
     public static class SingletonHolder200 { public static int jrt(IList<ReferenceWithContext> list) => list.Count; }
     public static class Singleton325 { public static ReferenceWithContext llp(IList<ReferenceWithContext> list, int i) => list[i]; }
-    public static class Holder123 { public static ElementId nog(Reference r) => r.ElementId; }
-    public static class ReferencePointGetter { public static XYZ mul(Reference r) => r.GlobalPoint; }
-    public static class ElementIdConverter { public static ElementId mvp(Element e) => e.Id; }
-    public static class ElementIdMatcher { public static bool mck(ElementId a, ElementId b) => a == b; }
 }
