@@ -309,7 +309,7 @@ namespace PelviDex
                 // Fresh collections each pass, so points and geometry from an earlier pick are
                 // never placed twice through these lists.
                 List<XYZ> list8 = Support.XyzListFactory.pbl();
-                List<Face> list9 = Support.Holder443.jbl();
+                List<Face> list9 = new List<Face>();
                 List<Edge> list10 = Support.Singleton361.lon();
                 List<Line> list11 = Support.Singleton124.kvq();
                 List<Mesh> list12 = Support.Singleton267.lgz();
@@ -394,12 +394,12 @@ namespace PelviDex
                             Support.DetailLevelSetter.pqf(options, ViewDetailLevel.Fine);
                             GeometryElement geometryElement = Support.GeometryElementGetter.ppn(element, options);
                             List<Solid> solids = new List<Solid>();
-                            IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement);
+                            IEnumerator<GeometryObject> enumerator3 = geometryElement.GetEnumerator();
                             try
                             {
-                                while (Support.Holder423.ome(enumerator3))
+                                while (enumerator3.MoveNext())
                                 {
-                                    GeometryObject geometryObject = Support.GeometryCurrentGetter.poz(enumerator3);
+                                    GeometryObject geometryObject = enumerator3.Current;
                                     Solid solid = geometryObject as Solid;
                                     if (null != solid)
                                     {
@@ -411,12 +411,12 @@ namespace PelviDex
                                     {
                                         continue;
                                     }
-                                    IEnumerator<GeometryObject> enumerator4 = Support.GeometryEnumeratorFactory.ppj(Support.SingletonHolder140.jnb(geometryInstance));
+                                    IEnumerator<GeometryObject> enumerator4 = Support.SingletonHolder140.jnb(geometryInstance).GetEnumerator();
                                     try
                                     {
-                                        while (Support.Holder423.ome(enumerator4))
+                                        while (enumerator4.MoveNext())
                                         {
-                                            if (Support.GeometryCurrentGetter.poz(enumerator4) is Solid solid2 && null != solid2)
+                                            if (enumerator4.Current is Solid solid2 && null != solid2)
                                             {
                                                 Support.SingletonHolder235.jur(solids, solid2);
                                             }
@@ -426,7 +426,7 @@ namespace PelviDex
                                     {
                                         if (enumerator4 != null)
                                         {
-                                            Support.DisposeHelper.mwh(enumerator4);
+                                            enumerator4.Dispose();
                                         }
                                     }
                                 }
@@ -435,7 +435,7 @@ namespace PelviDex
                             {
                                 if (enumerator3 != null)
                                 {
-                                    Support.DisposeHelper.mwh(enumerator3);
+                                    enumerator3.Dispose();
                                 }
                             }
                             List<Solid>.Enumerator enumerator5 = Support.SingletonHolder044.jfh(solids);
@@ -448,13 +448,13 @@ namespace PelviDex
                                     // The continue skips the edge branch once faces are taken.
                                     if (num5 == 0)
                                     {
-                                        System.Collections.IEnumerator enumerator6 = Support.FaceEnumeratorFactory.mud(solid3.Faces);
+                                        System.Collections.IEnumerator enumerator6 = solid3.Faces.GetEnumerator();
                                         try
                                         {
-                                            while (Support.Holder423.ome(enumerator6))
+                                            while (enumerator6.MoveNext())
                                             {
                                                 Face f = (Face)enumerator6.Current;
-                                                Support.Holder1202.ibm(list9, f);
+                                                list9.Add(f);
                                             }
                                             continue;
                                         }
@@ -462,26 +462,26 @@ namespace PelviDex
                                         {
                                             if (enumerator6 is IDisposable disposable)
                                             {
-                                                Support.DisposeHelper.mwh(disposable);
+                                                disposable.Dispose();
                                             }
                                         }
                                     }
                                     if (num5 == 1)
                                     {
-                                        System.Collections.IEnumerator enumerator7 = Support.EdgeEnumeratorFactory.mlw(solid3.Edges);
+                                        System.Collections.IEnumerator enumerator7 = solid3.Edges.GetEnumerator();
                                         try
                                         {
-                                            while (Support.Holder423.ome(enumerator7))
+                                            while (enumerator7.MoveNext())
                                             {
                                                 Edge edge = (Edge)enumerator7.Current;
-                                                Support.Holder0722.hxq(list10, edge);
+                                                list10.Add(edge);
                                             }
                                         }
                                         finally
                                         {
                                             if (enumerator7 is IDisposable disposable2)
                                             {
-                                                Support.DisposeHelper.mwh(disposable2);
+                                                disposable2.Dispose();
                                             }
                                         }
                                     }
@@ -505,22 +505,22 @@ namespace PelviDex
                                 System.Collections.IEnumerator enumerator8 = Support.SingletonHolder439.kla(face2.EdgeLoops);
                                 try
                                 {
-                                    while (Support.Holder423.ome(enumerator8))
+                                    while (enumerator8.MoveNext())
                                     {
-                                        System.Collections.IEnumerator enumerator9 = Support.EdgeEnumeratorFactory.mlw((EdgeArray)enumerator8.Current);
+                                        System.Collections.IEnumerator enumerator9 = ((EdgeArray)enumerator8.Current).GetEnumerator();
                                         try
                                         {
-                                            while (Support.Holder423.ome(enumerator9))
+                                            while (enumerator9.MoveNext())
                                             {
                                                 Edge edge2 = (Edge)enumerator9.Current;
-                                                Support.Holder0722.hxq(list10, edge2);
+                                                list10.Add(edge2);
                                             }
                                         }
                                         finally
                                         {
                                             if (enumerator9 is IDisposable disposable3)
                                             {
-                                                Support.DisposeHelper.mwh(disposable3);
+                                                disposable3.Dispose();
                                             }
                                         }
                                     }
@@ -529,13 +529,13 @@ namespace PelviDex
                                 {
                                     if (enumerator8 is IDisposable disposable)
                                     {
-                                        Support.DisposeHelper.mwh(disposable);
+                                        disposable.Dispose();
                                     }
                                 }
                             }
                             else
                             {
-                                Support.Holder1202.ibm(list9, face2);
+                                list9.Add(face2);
                             }
                         }
                     }
@@ -544,7 +544,7 @@ namespace PelviDex
                         Edge edge3 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Edge;
                         if (null != edge3)
                         {
-                            Support.Holder0722.hxq(list10, edge3);
+                            list10.Add(edge3);
                         }
                     }
                     else if (num4 == 3)
@@ -558,18 +558,18 @@ namespace PelviDex
                             Support.DetailLevelSetter.pqf(options2, ViewDetailLevel.Fine);
                             Support.GeometryOptionsSetter.ppd(options2, true);
                             GeometryElement geometryElement2 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)), options2);
-                            IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement2);
+                            IEnumerator<GeometryObject> enumerator3 = geometryElement2.GetEnumerator();
                             try
                             {
-                                while (Support.Holder423.ome(enumerator3))
+                                while (enumerator3.MoveNext())
                                 {
-                                    mesh = (Support.GeometryCurrentGetter.poz(enumerator3) as Mesh);
+                                    mesh = (enumerator3.Current as Mesh);
                                     if (null != mesh)
                                     {
                                         List<Line> item = Support.RevitConstants.dxm(Support.SingletonHolder342.kdf(Support.Holder394.oju(m_revit)), mesh);
-                                        if (Support.Holder3592.iuv(item) > 0)
+                                        if (item.Count > 0)
                                         {
-                                            Support.Holder2632.imy(list11, item);
+                                            list11.AddRange(item);
                                         }
                                     }
                                 }
@@ -578,7 +578,7 @@ namespace PelviDex
                             {
                                 if (enumerator3 != null)
                                 {
-                                    Support.DisposeHelper.mwh(enumerator3);
+                                    enumerator3.Dispose();
                                 }
                             }
                         }
@@ -591,15 +591,15 @@ namespace PelviDex
                             Support.DetailLevelSetter.pqf(options3, ViewDetailLevel.Fine);
                             Support.GeometryOptionsSetter.ppd(options3, true);
                             GeometryElement geometryElement3 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)), options3);
-                            IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement3);
+                            IEnumerator<GeometryObject> enumerator3 = geometryElement3.GetEnumerator();
                             try
                             {
-                                while (Support.Holder423.ome(enumerator3))
+                                while (enumerator3.MoveNext())
                                 {
-                                    mesh2 = (Support.GeometryCurrentGetter.poz(enumerator3) as Mesh);
+                                    mesh2 = (enumerator3.Current as Mesh);
                                     if (null != mesh2)
                                     {
-                                        Support.Holder0232.hts(list12, mesh2);
+                                        list12.Add(mesh2);
                                     }
                                 }
                             }
@@ -607,7 +607,7 @@ namespace PelviDex
                             {
                                 if (enumerator3 != null)
                                 {
-                                    Support.DisposeHelper.mwh(enumerator3);
+                                    enumerator3.Dispose();
                                 }
                             }
                         }
@@ -754,20 +754,20 @@ namespace PelviDex
                                 // to be handled with the directly picked edges.
                                 for (int j = 0; j < Support.SingletonHolder46.pzt(face3.EdgeLoops); j++)
                                 {
-                                    System.Collections.IEnumerator enumerator8 = Support.EdgeEnumeratorFactory.mlw(face3.EdgeLoops.get_Item(j));
+                                    System.Collections.IEnumerator enumerator8 = face3.EdgeLoops.get_Item(j).GetEnumerator();
                                     try
                                     {
-                                        while (Support.Holder423.ome(enumerator8))
+                                        while (enumerator8.MoveNext())
                                         {
                                             Edge edge4 = (Edge)enumerator8.Current;
-                                            Support.Holder0722.hxq(list10, edge4);
+                                            list10.Add(edge4);
                                         }
                                     }
                                     finally
                                     {
                                         if (enumerator8 is IDisposable disposable)
                                         {
-                                            Support.DisposeHelper.mwh(disposable);
+                                            disposable.Dispose();
                                         }
                                     }
                                 }
@@ -784,7 +784,7 @@ namespace PelviDex
                     var array = Support.SingletonHolder391.khe();
                     for (int i = 0; i < Support.SingletonHolder009.jcj(list10); i++)
                     {
-                        Support.Holder2152.ijg(array, false);
+                        array.Add(false);
                     }
                     // Pairs edges sharing both endpoints, in either direction, so the same
                     // boundary from two faces is not processed twice. Index 0 is only ever the
@@ -858,7 +858,7 @@ namespace PelviDex
                     }
                     // Removal runs from the highest index down, so earlier indices stay valid
                     // while items are taken out.
-                    for (int m = Support.Holder3112.iqz(array) - 1; m >= 0; m--)
+                    for (int m = array.Count - 1; m >= 0; m--)
                     {
                         if (Support.SingletonHolder152.jnz(array, m))
                         {
@@ -878,12 +878,12 @@ namespace PelviDex
                             // Automatic spacing uses the points Revit tessellates for the edge.
                             if (num8 < 1)
                             {
-                                IEnumerator<XYZ> enumerator11 = Support.Holder180.nst(Support.Singleton184.lai(edge7));
+                                IEnumerator<XYZ> enumerator11 = Support.Singleton184.lai(edge7).GetEnumerator();
                                 try
                                 {
-                                    while (Support.Holder423.ome(enumerator11))
+                                    while (enumerator11.MoveNext())
                                     {
-                                        XYZ xYZ11 = Support.XyzCurrentGetter.poh(enumerator11);
+                                        XYZ xYZ11 = enumerator11.Current;
                                         if (Support.RevitConstants.Find(xYZ11, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ11);
@@ -895,7 +895,7 @@ namespace PelviDex
                                 {
                                     if (enumerator11 != null)
                                     {
-                                        Support.DisposeHelper.mwh(enumerator11);
+                                        enumerator11.Dispose();
                                     }
                                 }
                             }
@@ -959,7 +959,7 @@ namespace PelviDex
                     {
                         while (Support.SingletonHolder346.kdn(ref enumerator12))
                         {
-                            Line line3 = Support.Holder1242.ibu(ref enumerator12);
+                            Line line3 = enumerator12.Current;
                             if (!(null != line3))
                             {
                                 continue;
@@ -968,12 +968,12 @@ namespace PelviDex
                             // from topography meshes.
                             if (num8 < 1)
                             {
-                                IEnumerator<XYZ> enumerator11 = Support.Holder180.nst(Support.SingletonHolder72.qbx(line3));
+                                IEnumerator<XYZ> enumerator11 = Support.SingletonHolder72.qbx(line3).GetEnumerator();
                                 try
                                 {
-                                    while (Support.Holder423.ome(enumerator11))
+                                    while (enumerator11.MoveNext())
                                     {
-                                        XYZ xYZ14 = Support.XyzCurrentGetter.poh(enumerator11);
+                                        XYZ xYZ14 = enumerator11.Current;
                                         if (Support.RevitConstants.Find(xYZ14, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ14);
@@ -985,7 +985,7 @@ namespace PelviDex
                                 {
                                     if (enumerator11 != null)
                                     {
-                                        Support.DisposeHelper.mwh(enumerator11);
+                                        enumerator11.Dispose();
                                     }
                                 }
                             }
@@ -1037,12 +1037,12 @@ namespace PelviDex
                     {
                         enumerator12.Dispose();
                     }
-                    List<Mesh>.Enumerator enumerator13 = Support.Holder3632.ivd(list12);
+                    List<Mesh>.Enumerator enumerator13 = list12.GetEnumerator();
                     try
                     {
                         while (enumerator13.MoveNext())
                         {
-                            Mesh mesh4 = Support.Holder2672.ing(ref enumerator13);
+                            Mesh mesh4 = enumerator13.Current;
                             for (int i = 0; i < mesh4.NumTriangles; i++)
                             {
                                 MeshTriangle triangle2 = mesh4.get_Triangle(i);

@@ -87,7 +87,7 @@ namespace PelviDex
         if (null != gr0)
         {
           {
-            DisposeHelper.Dispose(gr0);
+            gr0.Dispose();
           }
         }
       }
@@ -675,7 +675,7 @@ namespace PelviDex
         if (null != gr0)
         {
           {
-            DisposeHelper.Dispose(gr0);
+            gr0.Dispose();
           }
         }
       }

@@ -277,7 +277,6 @@ namespace Support
     using Autodesk.Revit.DB;
     using Autodesk.Revit.DB.Architecture;
     using Autodesk.Revit.UI;
-    using Autodesk.Revit.UI.Selection;
 
     // The face points (CmdAddFacePts): one-line steps whose job the code tells; its numbering and placement are those
     // of its twin CmdAddModelLinePts.
@@ -301,43 +300,26 @@ namespace Support
 
     public static class SingletonHolder99 { public static View qdz(Document doc) => doc.ActiveView; }
     public static class SingletonHolder342 { public static Autodesk.Revit.ApplicationServices.Application kdf(UIApplication app) => app.Application; }
-    public static class Holder423 { public static bool ome(IEnumerator e) => e.MoveNext(); }
-    public static class DisposeHelper { public static void Dispose(System.IDisposable d) => d.Dispose(); public static void mwh(System.IDisposable d) => Dispose(d); }
-    public static class GeometryEnumeratorFactory { public static IEnumerator<GeometryObject> ppj(GeometryElement ge) => ge.GetEnumerator(); }
-    public static class GeometryCurrentGetter { public static GeometryObject poz(IEnumerator<GeometryObject> e) => e.Current; }
     public static class SingletonHolder140 { public static GeometryElement jnb(GeometryInstance gi) => gi.GetInstanceGeometry(); }
     public static class SingletonHolder235 { public static void jur(List<Solid> list, Solid s) => list.Add(s); }
     public static class SingletonHolder044 { public static List<Solid>.Enumerator jfh(List<Solid> list) => list.GetEnumerator(); }
-    public static class FaceEnumeratorFactory { public static IEnumerator mud(FaceArray faces) => faces.GetEnumerator(); }
-    public static class EdgeEnumeratorFactory { public static IEnumerator mlw(EdgeArray edges) => edges.GetEnumerator(); }
     public static class SingletonHolder439 { public static IEnumerator kla(EdgeArrayArray loops) => loops.GetEnumerator(); }
     public static class SingletonHolder46 { public static int pzt(EdgeArrayArray loops) => loops.Size; }
 
-    public static class Holder443 { public static List<Face> jbl() => new List<Face>(); }
-    public static class Holder1202 { public static void ibm(List<Face> list, Face f) => list.Add(f); }
     public static class Singleton087 { public static bool ksm(ref List<Face>.Enumerator e) => e.MoveNext(); }
     public static class Singleton231 { public static Face lec(ref List<Face>.Enumerator e) => e.Current; }
     public static class Singleton361 { public static List<Edge> lon() => new List<Edge>(); }
-    public static class Holder0722 { public static void hxq(List<Edge> list, Edge e) => list.Add(e); }
     public static class SingletonHolder009 { public static int jcj(List<Edge> list) => list.Count; }
     public static class Singleton373 { public static Edge lpl(List<Edge> list, int i) => list[i]; }
     public static class SingletonHolder247 { public static void jvr(List<Edge> list, int i) => list.RemoveAt(i); }
     public static class SingletonHolder056 { public static List<Edge>.Enumerator jgf(List<Edge> list) => list.GetEnumerator(); }
     public static class Singleton124 { public static List<Line> kvq() => new List<Line>(); }
-    public static class Holder3592 { public static int iuv(List<Line> list) => list.Count; }
-    public static class Holder2632 { public static void imy(List<Line> list, List<Line> lines) => list.AddRange(lines); }
     public static class SingletonHolder443 { public static List<Line>.Enumerator kli(List<Line> list) => list.GetEnumerator(); }
     public static class SingletonHolder346 { public static bool kdn(ref List<Line>.Enumerator e) => e.MoveNext(); }
-    public static class Holder1242 { public static Line ibu(ref List<Line>.Enumerator e) => e.Current; }
     public static class Singleton267 { public static List<Mesh> lgz() => new List<Mesh>(); }
-    public static class Holder0232 { public static void hts(List<Mesh> list, Mesh m) => list.Add(m); }
-    public static class Holder3632 { public static List<Mesh>.Enumerator ivd(List<Mesh> list) => list.GetEnumerator(); }
-    public static class Holder2672 { public static Mesh ing(ref List<Mesh>.Enumerator e) => e.Current; }
     public static class SingletonHolder391 { public static List<bool> khe() => new List<bool>(); }
-    public static class Holder2152 { public static void ijg(List<bool> list, bool b) => list.Add(b); }
     public static class SingletonHolder152 { public static bool jnz(List<bool> list, int i) => list[i]; }
     public static class Singleton277 { public static void lhx(List<bool> list, int i, bool b) => list[i] = b; }
-    public static class Holder3112 { public static int iqz(List<bool> list) => list.Count; }
     public static class SingletonHolder66 { public static void qbj(List<XYZ> list) => list.Clear(); }
 
     public static class Singleton008 { public static double kmk(UV uv) => uv.U; }
@@ -347,8 +329,6 @@ namespace Support
     public static class Singleton184 { public static IList<XYZ> lai(Edge e) => e.Tessellate(); }
     public static class SingletonHolder72 { public static IList<XYZ> qbx(Line l) => l.Tessellate(); }
     public static class SingletonHolder87 { public static double qdb(Line l) => l.Length; }
-    public static class Holder180 { public static IEnumerator<XYZ> nst(IList<XYZ> points) => points.GetEnumerator(); }
-    public static class XyzCurrentGetter { public static XYZ poh(IEnumerator<XYZ> e) => e.Current; }
     public static class Singleton136 { public static bool kwo(XYZ a, XYZ b, double tolerance) => a.IsAlmostEqualTo(b, tolerance); }
 
     public static class SingletonHolder295 { public static ReferenceIntersector jzj(View3D view) => new ReferenceIntersector(view); }
