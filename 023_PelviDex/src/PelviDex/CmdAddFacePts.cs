@@ -77,15 +77,15 @@ namespace PelviDex
 
             Support.ProjectParameterWriter bac = new Support.ProjectParameterWriter(Support.DocumentProvider.lzk(revitDoc));
 
-            // Running point number. It starts at 3000 unless the project parameter keyed by djl
+            // Running point number. It starts at 3000 unless the project parameter keyed by WallStartKey
             // holds a stored value, in which case numbering continues from that value.
             int num = 3000;
-            Dictionary<string, int> projectWirelessCounting = bac.dkt();
+            Dictionary<string, int> projectWirelessCounting = bac.TagStartNumbers;
             if (projectWirelessCounting.Count > 0)
             {
-                if (projectWirelessCounting.ContainsKey(Support.ProjectParameterWriter.djl))
+                if (projectWirelessCounting.ContainsKey(Support.ProjectParameterWriter.WallStartKey))
                 {
-                    num = projectWirelessCounting[Support.ProjectParameterWriter.djl];
+                    num = projectWirelessCounting[Support.ProjectParameterWriter.WallStartKey];
                 }
             }
             // Snapshot of the starting number, so the counter is written back only when at least
@@ -96,7 +96,7 @@ namespace PelviDex
             HashSet<string> viaGroupIDs = new HashSet<string>();
             // Seeds newPoints with locations taken from existing elements. Points already present
             // are skipped at placement, so re-running over the same geometry adds no duplicates.
-            Support.RevitConstants.dwq(ownedElements, ref newPoints, ref viaGroupIDs);
+            Support.RevitConstants.CollectPointData(ownedElements, ref newPoints, ref viaGroupIDs);
             // Default interior spacing value. It is used only when the user picks "Distance" or
             // "Percentage" below; "Automatic" ignores it.
             double num3 = 3.0;
@@ -114,7 +114,7 @@ namespace PelviDex
             Support.ListAppender.mkk(list, "Faces");
             Support.ListAppender.mkk(list, "Edges");
             Support.ListAppender.mkk(list, "Topography");
-            num4 = Support.UserPrompt.fmx(message, title, list);
+            num4 = Support.UserPrompt.CommandButtons(message, title, list);
             // Closing a dialog returns -1. That ends the command with success and no changes.
             if (num4 == -1)
             {
@@ -127,7 +127,7 @@ namespace PelviDex
                 var list2 = Support.StringListFactory.myp();
                 Support.ListAppender.mkk(list2, "Faces");
                 Support.ListAppender.mkk(list2, "Edges");
-                num5 = Support.UserPrompt.fmx(message2, title2, list2);
+                num5 = Support.UserPrompt.CommandButtons(message2, title2, list2);
                 if (num5 == -1)
                 {
                     return true;
@@ -143,7 +143,7 @@ namespace PelviDex
                 Support.ListAppender.mkk(list3, "Edges");
                 Support.ListAppender.mkk(list3, "Grid");
                 Support.ListAppender.mkk(list3, "Mesh");
-                num6 = Support.UserPrompt.fmx(message3, title3, list3);
+                num6 = Support.UserPrompt.CommandButtons(message3, title3, list3);
                 if (num6 == -1)
                 {
                     return true;
@@ -157,7 +157,7 @@ namespace PelviDex
                 Support.ListAppender.mkk(list4, "Edges");
                 Support.ListAppender.mkk(list4, "Grid");
                 Support.ListAppender.mkk(list4, "Mesh");
-                num6 = Support.UserPrompt.fmx(message4, title4, list4);
+                num6 = Support.UserPrompt.CommandButtons(message4, title4, list4);
                 if (num6 == -1)
                 {
                     return true;
@@ -166,7 +166,7 @@ namespace PelviDex
                 // View3D, so other view types stop here.
                 if (num6 == 1 && Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)).ViewType != ViewType.ThreeD)
                 {
-                    DialogResult dialogResult = Support.MessageDisplay.oou("Grid creation on a topographic surface requires a 3D view.  Please switch to a 3D view.");
+                    DialogResult dialogResult = Support.MessageDisplay.InformationBox("Grid creation on a topographic surface requires a 3D view.  Please switch to a 3D view.");
                     return true;
                 }
             }
@@ -180,7 +180,7 @@ namespace PelviDex
                 Support.ListAppender.mkk(list5, "Automatic");
                 Support.ListAppender.mkk(list5, "Distance");
                 Support.ListAppender.mkk(list5, "Percentage");
-                num8 = Support.UserPrompt.fmx(message5, title5, list5);
+                num8 = Support.UserPrompt.CommandButtons(message5, title5, list5);
                 if (num8 == -1)
                 {
                     return true;
@@ -205,7 +205,7 @@ namespace PelviDex
                     string entered;
                     do
                     {
-                        entered = Support.UserPrompt.fmy(string.Concat("Enter ", text, " value for interior points."), text, defaultText);
+                        entered = Support.UserPrompt.CustomInput(string.Concat("Enter ", text, " value for interior points."), text, defaultText);
                         // Plain numbers are taken as-is. Text such as 3' falls through to dyq,
                         // which reads it against the document.
                         if (!double.TryParse(entered, out value))
@@ -243,13 +243,13 @@ namespace PelviDex
                         Support.ListAppender.mkk(list6, "Centimeters");
                         Support.ListAppender.mkk(list6, "X x Y count");
                         Support.ListAppender.mkk(list6, "% x %");
-                        num7 = Support.UserPrompt.fmx(message6, title6, list6);
+                        num7 = Support.UserPrompt.CommandButtons(message6, title6, list6);
                         if (num7 == -1)
                         {
                             return true;
                         }
                     }
-                    value2 = Support.UserPrompt.fmy("Enter grid values in X x Y format.", "Grid Dimensions", value2);
+                    value2 = Support.UserPrompt.CustomInput("Enter grid values in X x Y format.", "Grid Dimensions", value2);
                     // An empty entry cancels the whole command with success.
                     if (value2.Equals(string.Empty))
                     {
@@ -258,15 +258,15 @@ namespace PelviDex
                     string[] array = value2.Split('x');
                     if (array.Length == 2)
                     {
-                        // Units 0–5 are lengths converted by dyk. 6 (count) and 7 (percentage)
+                        // Units 0–5 are lengths converted by ToInternalUnits. 6 (count) and 7 (percentage)
                         // keep the raw numbers for the per-face step math below.
                         if (double.TryParse(array[0].Trim(), out num9) && num7 < 6)
                         {
-                            num9 = Support.RevitConstants.dyk(num7, num9);
+                            num9 = Support.RevitConstants.ToInternalUnits(num7, num9);
                         }
                         if (double.TryParse(array[1].Trim(), out num10) && num7 < 6)
                         {
-                            num10 = Support.RevitConstants.dyk(num7, num10);
+                            num10 = Support.RevitConstants.ToInternalUnits(num7, num10);
                         }
                     }
                 }
@@ -304,12 +304,12 @@ namespace PelviDex
                     {
                         break;
                     }
-                    text2 = Support.RevitConstants.dyj(enteredDescription);
+                    text2 = Support.RevitConstants.ToPointName(enteredDescription);
                 }
                 // Fresh collections each pass, so points and geometry from an earlier pick are
                 // never placed twice through these lists.
                 List<XYZ> list8 = Support.XyzListFactory.pbl();
-                List<Face> list9 = Support.Holder443.jbl();
+                List<Face> list9 = new List<Face>();
                 List<Edge> list10 = Support.Singleton361.lon();
                 List<Line> list11 = Support.Singleton124.kvq();
                 List<Mesh> list12 = Support.Singleton267.lgz();
@@ -318,16 +318,16 @@ namespace PelviDex
                     switch (num4)
                     {
                         case 0:
-                            postWorker = Support.RevitConstants.dub(revitDoc);
+                            postWorker = revitDoc.Selection.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Element, "Select an element. ESC to finish.");
                             break;
                         case 1:
-                            postWorker = Support.RevitConstants.dud(revitDoc);
+                            postWorker = revitDoc.Selection.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Face, "Select a face. ESC to finish.");
                             break;
                         case 2:
-                            postWorker = Support.RevitConstants.duc(revitDoc);
+                            postWorker = revitDoc.Selection.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Edge, "Select an edge. ESC to finish.");
                             break;
                         case 3:
-                            postWorker = Support.RevitConstants.duf(revitDoc);
+                            postWorker = revitDoc.Selection.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Element, new PelviDex.Utils.TopographyFilter(), "Select a topography surface. ESC to finish.");
                             break;
                         default:
                             postWorker = null;
@@ -342,7 +342,7 @@ namespace PelviDex
                 {
                     if (num6 == 1 && num4 == 3)
                     {
-                        Autodesk.Revit.DB.Architecture.TopographySurface topographySurface = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
+                        Autodesk.Revit.DB.Architecture.TopographySurface topographySurface = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
                         if (topographySurface != null)
                         {
                             // Reached only for topography grid, where the face-grid unit dialog
@@ -359,22 +359,22 @@ namespace PelviDex
                                 Support.ListAppender.mkk(list13, "Meters");
                                 Support.ListAppender.mkk(list13, "Milimeters");
                                 Support.ListAppender.mkk(list13, "Centimeters");
-                                num7 = Support.UserPrompt.fmx(message7, title, list13);
+                                num7 = Support.UserPrompt.CommandButtons(message7, title, list13);
                                 if (num7 == -1)
                                 {
                                     return true;
                                 }
                             }
-                            BoundingBoxXYZ boundingBoxXYZ = Support.BoundingBoxGetter.nah(topographySurface, Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
+                            BoundingBoxXYZ boundingBoxXYZ = topographySurface.get_BoundingBox(Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
                             // Shows the surface's X and Y extents, rounded to 2 places, to help
                             // the user choose a spacing.
-                            string text4 = string.Concat(Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Support.Holder061.njk(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
+                            string text4 = string.Concat(Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Math.Round(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Math.Round(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
                             do
                             {
-                                value2 = Support.UserPrompt.fmy(string.Concat("Enter grid density. Surface Boundaries are ", text4), "Grid spacing", value2);
+                                value2 = Support.UserPrompt.CustomInput(string.Concat("Enter grid density. Surface Boundaries are ", text4), "Grid spacing", value2);
                                 if (double.TryParse(value2.Trim(), out num11))
                                 {
-                                    num11 = Support.RevitConstants.dyk(num7, num11);
+                                    num11 = Support.RevitConstants.ToInternalUnits(num7, num11);
                                 }
                             }
                             while (!(num11 >= 0.5));
@@ -384,7 +384,7 @@ namespace PelviDex
                     {
                         // Collects every solid of the picked element, including solids one level
                         // inside geometry instances. Deeper nesting is not walked.
-                        Element element = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc));
+                        Element element = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc));
                         if (element != null)
                         {
                             Options options = Support.OptionsFactory.pqj();
@@ -394,29 +394,29 @@ namespace PelviDex
                             Support.DetailLevelSetter.pqf(options, ViewDetailLevel.Fine);
                             GeometryElement geometryElement = Support.GeometryElementGetter.ppn(element, options);
                             List<Solid> solids = new List<Solid>();
-                            IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement);
+                            IEnumerator<GeometryObject> enumerator3 = geometryElement.GetEnumerator();
                             try
                             {
-                                while (Support.Holder423.ome(enumerator3))
+                                while (enumerator3.MoveNext())
                                 {
-                                    GeometryObject geometryObject = Support.GeometryCurrentGetter.poz(enumerator3);
+                                    GeometryObject geometryObject = enumerator3.Current;
                                     Solid solid = geometryObject as Solid;
-                                    if (Support.NullChecker.mlm(null, solid))
+                                    if (null != solid)
                                     {
                                         Support.SingletonHolder235.jur(solids, solid);
                                         continue;
                                     }
                                     GeometryInstance geometryInstance = geometryObject as GeometryInstance;
-                                    if (!Support.NullChecker.mlm(null, geometryInstance))
+                                    if (!(null != geometryInstance))
                                     {
                                         continue;
                                     }
-                                    IEnumerator<GeometryObject> enumerator4 = Support.GeometryEnumeratorFactory.ppj(Support.SingletonHolder140.jnb(geometryInstance));
+                                    IEnumerator<GeometryObject> enumerator4 = Support.SingletonHolder140.jnb(geometryInstance).GetEnumerator();
                                     try
                                     {
-                                        while (Support.Holder423.ome(enumerator4))
+                                        while (enumerator4.MoveNext())
                                         {
-                                            if (Support.GeometryCurrentGetter.poz(enumerator4) is Solid solid2 && Support.NullChecker.mlm(null, solid2))
+                                            if (enumerator4.Current is Solid solid2 && null != solid2)
                                             {
                                                 Support.SingletonHolder235.jur(solids, solid2);
                                             }
@@ -426,7 +426,7 @@ namespace PelviDex
                                     {
                                         if (enumerator4 != null)
                                         {
-                                            Support.DisposeHelper.mwh(enumerator4);
+                                            enumerator4.Dispose();
                                         }
                                     }
                                 }
@@ -435,7 +435,7 @@ namespace PelviDex
                             {
                                 if (enumerator3 != null)
                                 {
-                                    Support.DisposeHelper.mwh(enumerator3);
+                                    enumerator3.Dispose();
                                 }
                             }
                             List<Solid>.Enumerator enumerator5 = Support.SingletonHolder044.jfh(solids);
@@ -448,13 +448,13 @@ namespace PelviDex
                                     // The continue skips the edge branch once faces are taken.
                                     if (num5 == 0)
                                     {
-                                        System.Collections.IEnumerator enumerator6 = Support.FaceEnumeratorFactory.mud(solid3.Faces);
+                                        System.Collections.IEnumerator enumerator6 = solid3.Faces.GetEnumerator();
                                         try
                                         {
-                                            while (Support.Holder423.ome(enumerator6))
+                                            while (enumerator6.MoveNext())
                                             {
                                                 Face f = (Face)enumerator6.Current;
-                                                Support.Holder1202.ibm(list9, f);
+                                                list9.Add(f);
                                             }
                                             continue;
                                         }
@@ -462,26 +462,26 @@ namespace PelviDex
                                         {
                                             if (enumerator6 is IDisposable disposable)
                                             {
-                                                Support.DisposeHelper.mwh(disposable);
+                                                disposable.Dispose();
                                             }
                                         }
                                     }
                                     if (num5 == 1)
                                     {
-                                        System.Collections.IEnumerator enumerator7 = Support.EdgeEnumeratorFactory.mlw(solid3.Edges);
+                                        System.Collections.IEnumerator enumerator7 = solid3.Edges.GetEnumerator();
                                         try
                                         {
-                                            while (Support.Holder423.ome(enumerator7))
+                                            while (enumerator7.MoveNext())
                                             {
                                                 Edge edge = (Edge)enumerator7.Current;
-                                                Support.Holder0722.hxq(list10, edge);
+                                                list10.Add(edge);
                                             }
                                         }
                                         finally
                                         {
                                             if (enumerator7 is IDisposable disposable2)
                                             {
-                                                Support.DisposeHelper.mwh(disposable2);
+                                                disposable2.Dispose();
                                             }
                                         }
                                     }
@@ -495,8 +495,8 @@ namespace PelviDex
                     }
                     else if (num4 == 1)
                     {
-                        Face face2 = Support.RevitConstants.dsu(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Face;
-                        if (Support.NullChecker.mlm(null, face2))
+                        Face face2 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Face;
+                        if (null != face2)
                         {
                             // Edge mode on a single face takes every edge of every loop, so outer
                             // and inner boundaries are both marked.
@@ -505,22 +505,22 @@ namespace PelviDex
                                 System.Collections.IEnumerator enumerator8 = Support.SingletonHolder439.kla(face2.EdgeLoops);
                                 try
                                 {
-                                    while (Support.Holder423.ome(enumerator8))
+                                    while (enumerator8.MoveNext())
                                     {
-                                        System.Collections.IEnumerator enumerator9 = Support.EdgeEnumeratorFactory.mlw((EdgeArray)enumerator8.Current);
+                                        System.Collections.IEnumerator enumerator9 = ((EdgeArray)enumerator8.Current).GetEnumerator();
                                         try
                                         {
-                                            while (Support.Holder423.ome(enumerator9))
+                                            while (enumerator9.MoveNext())
                                             {
                                                 Edge edge2 = (Edge)enumerator9.Current;
-                                                Support.Holder0722.hxq(list10, edge2);
+                                                list10.Add(edge2);
                                             }
                                         }
                                         finally
                                         {
                                             if (enumerator9 is IDisposable disposable3)
                                             {
-                                                Support.DisposeHelper.mwh(disposable3);
+                                                disposable3.Dispose();
                                             }
                                         }
                                     }
@@ -529,22 +529,22 @@ namespace PelviDex
                                 {
                                     if (enumerator8 is IDisposable disposable)
                                     {
-                                        Support.DisposeHelper.mwh(disposable);
+                                        disposable.Dispose();
                                     }
                                 }
                             }
                             else
                             {
-                                Support.Holder1202.ibm(list9, face2);
+                                list9.Add(face2);
                             }
                         }
                     }
                     else if (num4 == 2)
                     {
-                        Edge edge3 = Support.RevitConstants.dsu(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Edge;
-                        if (Support.NullChecker.mlm(null, edge3))
+                        Edge edge3 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Edge;
+                        if (null != edge3)
                         {
-                            Support.Holder0722.hxq(list10, edge3);
+                            list10.Add(edge3);
                         }
                     }
                     else if (num4 == 3)
@@ -557,19 +557,19 @@ namespace PelviDex
                             Options options2 = Support.OptionsFactory.pqj();
                             Support.DetailLevelSetter.pqf(options2, ViewDetailLevel.Fine);
                             Support.GeometryOptionsSetter.ppd(options2, true);
-                            GeometryElement geometryElement2 = Support.GeometryElementGetter.ppn(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)), options2);
-                            IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement2);
+                            GeometryElement geometryElement2 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)), options2);
+                            IEnumerator<GeometryObject> enumerator3 = geometryElement2.GetEnumerator();
                             try
                             {
-                                while (Support.Holder423.ome(enumerator3))
+                                while (enumerator3.MoveNext())
                                 {
-                                    mesh = (Support.GeometryCurrentGetter.poz(enumerator3) as Mesh);
-                                    if (Support.NullChecker.mlm(null, mesh))
+                                    mesh = (enumerator3.Current as Mesh);
+                                    if (null != mesh)
                                     {
                                         List<Line> item = Support.RevitConstants.dxm(Support.SingletonHolder342.kdf(Support.Holder394.oju(m_revit)), mesh);
-                                        if (Support.Holder3592.iuv(item) > 0)
+                                        if (item.Count > 0)
                                         {
-                                            Support.Holder2632.imy(list11, item);
+                                            list11.AddRange(item);
                                         }
                                     }
                                 }
@@ -578,7 +578,7 @@ namespace PelviDex
                             {
                                 if (enumerator3 != null)
                                 {
-                                    Support.DisposeHelper.mwh(enumerator3);
+                                    enumerator3.Dispose();
                                 }
                             }
                         }
@@ -590,16 +590,16 @@ namespace PelviDex
                             Options options3 = Support.OptionsFactory.pqj();
                             Support.DetailLevelSetter.pqf(options3, ViewDetailLevel.Fine);
                             Support.GeometryOptionsSetter.ppd(options3, true);
-                            GeometryElement geometryElement3 = Support.GeometryElementGetter.ppn(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)), options3);
-                            IEnumerator<GeometryObject> enumerator3 = Support.GeometryEnumeratorFactory.ppj(geometryElement3);
+                            GeometryElement geometryElement3 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)), options3);
+                            IEnumerator<GeometryObject> enumerator3 = geometryElement3.GetEnumerator();
                             try
                             {
-                                while (Support.Holder423.ome(enumerator3))
+                                while (enumerator3.MoveNext())
                                 {
-                                    mesh2 = (Support.GeometryCurrentGetter.poz(enumerator3) as Mesh);
-                                    if (Support.NullChecker.mlm(null, mesh2))
+                                    mesh2 = (enumerator3.Current as Mesh);
+                                    if (null != mesh2)
                                     {
-                                        Support.Holder0232.hts(list12, mesh2);
+                                        list12.Add(mesh2);
                                     }
                                 }
                             }
@@ -607,35 +607,35 @@ namespace PelviDex
                             {
                                 if (enumerator3 != null)
                                 {
-                                    Support.DisposeHelper.mwh(enumerator3);
+                                    enumerator3.Dispose();
                                 }
                             }
                         }
                         else if (num6 == 1)
                         {
-                            Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
+                            Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
                             if (topographySurface2 != null)
                             {
-                                BoundingBoxXYZ boundingBoxXYZ2 = Support.BoundingBoxGetter.nah(topographySurface2, Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
+                                BoundingBoxXYZ boundingBoxXYZ2 = topographySurface2.get_BoundingBox(Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
                                 // The grid covers the bounding box in plan with equal X and Y
                                 // steps of num11, starting from the box's minimum corner. Example:
                                 // X from 0 to 10 with step 2.5 gives X = 0, 2.5, 5, 7.5, 10.
-                                double x = Support.Holder057.nja(Support.Holder074.nkm(boundingBoxXYZ2));
-                                double x2 = Support.Holder057.nja(Support.BoxMaxGetter.lwq(boundingBoxXYZ2));
+                                double x = boundingBoxXYZ2.Min.X;
+                                double x2 = boundingBoxXYZ2.Max.X;
                                 double num13 = num11;
-                                double y = Support.Holder131.nox(Support.BoxMaxGetter.lwq(boundingBoxXYZ2));
+                                double y = boundingBoxXYZ2.Max.Y;
                                 double num14 = num11;
                                 // Rays start at the box's minimum elevation and point up along
                                 // BasisZ, so they hit the surface from below.
-                                double z = Support.ElevationReader.mky(Support.Holder074.nkm(boundingBoxXYZ2));
+                                double z = Support.ElevationReader.mky(boundingBoxXYZ2.Min);
                                 XYZ direction = XYZ.BasisZ;
                                 View3D view3D = Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)) as View3D;
-                                for (double num15 = Support.Holder131.nox(Support.Holder074.nkm(boundingBoxXYZ2)); num15 <= y; num15 += num14)
+                                for (double num15 = boundingBoxXYZ2.Min.Y; num15 <= y; num15 += num14)
                                 {
                                     for (double num16 = x; num16 <= x2; num16 += num13)
                                     {
                                         XYZ xYZ = Support.XyzFactory.mvb(num16, num15, z);
-                                        IList<ReferenceWithContext> list13 = Support.Holder1672.ifk(Support.SingletonHolder295.jzj(view3D), xYZ, direction);
+                                        IList<ReferenceWithContext> list13 = Support.SingletonHolder295.jzj(view3D).Find(xYZ, direction);
                                         if (Support.SingletonHolder200.jrt(list13) <= 0)
                                         {
                                             continue;
@@ -645,10 +645,10 @@ namespace PelviDex
                                             // Only a hit on the picked surface counts. The first
                                             // such hit gives the point, and later hits on the same
                                             // ray are ignored.
-                                            if (Support.ElementIdMatcher.mck(Support.Holder123.nog(Support.Singleton325.llp(list13, i).GetReference()), Support.ElementIdConverter.mvp(Support.RevitConstants.dss(postWorker, Support.DocumentProvider.lzk(revitDoc)))))
+                                            if (Support.Singleton325.llp(list13, i).GetReference().ElementId == Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)).Id)
                                             {
-                                                xYZ = Support.ReferencePointGetter.mul(Support.Singleton325.llp(list13, i).GetReference());
-                                                if (Support.RevitConstants.dtt(xYZ, list8) != -1)
+                                                xYZ = Support.Singleton325.llp(list13, i).GetReference().GlobalPoint;
+                                                if (Support.RevitConstants.Find(xYZ, list8) != -1)
                                                 {
                                                     break;
                                                 }
@@ -668,15 +668,15 @@ namespace PelviDex
                         {
                             Face face3 = Support.Singleton231.lec(ref enumerator2);
                             // Grid on a face walks its UV bounding box. Each UV sample is kept
-                            // only when iyp accepts it for the face, so points outside trimmed
+                            // only when IsInside accepts it for the face, so points outside trimmed
                             // regions are dropped.
                             if (num6 == 1)
                             {
-                                BoundingBoxUV boundingBoxUV = Support.Holder139.npp(face3);
-                                double uVMin = Support.Singleton008.kmk(Support.Holder1382.idc(boundingBoxUV));
-                                double uVMax = Support.Singleton008.kmk(Support.Holder3772.iwh(boundingBoxUV));
-                                double vVMax = Support.SingletonHolder360.ket(Support.Holder3772.iwh(boundingBoxUV));
-                                double vVMin = Support.SingletonHolder360.ket(Support.Holder1382.idc(boundingBoxUV));
+                                BoundingBoxUV boundingBoxUV = face3.GetBoundingBox();
+                                double uVMin = Support.Singleton008.kmk(boundingBoxUV.Min);
+                                double uVMax = Support.Singleton008.kmk(boundingBoxUV.Max);
+                                double vVMax = Support.SingletonHolder360.ket(boundingBoxUV.Max);
+                                double vVMin = Support.SingletonHolder360.ket(boundingBoxUV.Min);
                                 double num17 = num9;
                                 double num18 = num11;
                                 if (num7 == 6)
@@ -707,15 +707,15 @@ namespace PelviDex
                                         MessageBox.Show("Adding grid marks by distance only works well on planar faces, it is suggested that you use count or percentage spacing for curved face types.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                     }
                                 }
-                                for (double num19 = Support.SingletonHolder360.ket(Support.Holder1382.idc(boundingBoxUV)); num19 <= vVMax; num19 += num18)
+                                for (double num19 = Support.SingletonHolder360.ket(boundingBoxUV.Min); num19 <= vVMax; num19 += num18)
                                 {
                                     for (double num20 = uVMin; num20 <= uVMax; num20 += num17)
                                     {
-                                        UV uV = Support.Holder390.ojm(num20, num19);
-                                        if (Support.Holder4072.iyp(face3, uV))
+                                        UV uV = new UV(num20, num19);
+                                        if (face3.IsInside(uV))
                                         {
-                                            XYZ xYZ2 = Support.Holder2812.ion(face3, uV);
-                                            if (xYZ2 != null && Support.RevitConstants.dtt(xYZ2, list8) == -1)
+                                            XYZ xYZ2 = face3.Evaluate(uV);
+                                            if (xYZ2 != null && Support.RevitConstants.Find(xYZ2, list8) == -1)
                                             {
                                                 Support.Holder082.nlc(list8, xYZ2);
                                             }
@@ -726,23 +726,23 @@ namespace PelviDex
                             else if (num6 == 2)
                             {
                                 // Mesh mode adds all three vertices of every triangle. Shared
-                                // vertices are added once through the dtt check.
+                                // vertices are added once through the Find check.
                                 Mesh mesh3 = Support.SingletonHolder104.jkf(face3);
-                                for (int i = 0; i < Support.Holder1712.ifs(mesh3); i++)
+                                for (int i = 0; i < mesh3.NumTriangles; i++)
                                 {
-                                    MeshTriangle triangle = Support.Holder0272.hua(mesh3, i);
+                                    MeshTriangle triangle = mesh3.get_Triangle(i);
                                     XYZ xYZ3 = Support.SingletonHolder299.jzr(triangle, 0);
                                     XYZ xYZ4 = Support.SingletonHolder299.jzr(triangle, 1);
                                     XYZ xYZ5 = Support.SingletonHolder299.jzr(triangle, 2);
-                                    if (Support.RevitConstants.dtt(xYZ3, list8) == -1)
+                                    if (Support.RevitConstants.Find(xYZ3, list8) == -1)
                                     {
                                         Support.Holder082.nlc(list8, xYZ3);
                                     }
-                                    if (Support.RevitConstants.dtt(xYZ4, list8) == -1)
+                                    if (Support.RevitConstants.Find(xYZ4, list8) == -1)
                                     {
                                         Support.Holder082.nlc(list8, xYZ4);
                                     }
-                                    if (Support.RevitConstants.dtt(xYZ5, list8) == -1)
+                                    if (Support.RevitConstants.Find(xYZ5, list8) == -1)
                                     {
                                         Support.Holder082.nlc(list8, xYZ5);
                                     }
@@ -752,22 +752,22 @@ namespace PelviDex
                             {
                                 // Edge mode on collected faces adds every loop edge into list10,
                                 // to be handled with the directly picked edges.
-                                for (int j = 0; j < Support.SingletonHolder46.pzt(Support.FaceEdgeSourceGetter.mng(face3)); j++)
+                                for (int j = 0; j < Support.SingletonHolder46.pzt(face3.EdgeLoops); j++)
                                 {
-                                    System.Collections.IEnumerator enumerator8 = Support.EdgeEnumeratorFactory.mlw(Support.LoopGetter.mmo(Support.FaceEdgeSourceGetter.mng(face3), j));
+                                    System.Collections.IEnumerator enumerator8 = face3.EdgeLoops.get_Item(j).GetEnumerator();
                                     try
                                     {
-                                        while (Support.Holder423.ome(enumerator8))
+                                        while (enumerator8.MoveNext())
                                         {
                                             Edge edge4 = (Edge)enumerator8.Current;
-                                            Support.Holder0722.hxq(list10, edge4);
+                                            list10.Add(edge4);
                                         }
                                     }
                                     finally
                                     {
                                         if (enumerator8 is IDisposable disposable)
                                         {
-                                            Support.DisposeHelper.mwh(disposable);
+                                            disposable.Dispose();
                                         }
                                     }
                                 }
@@ -784,7 +784,7 @@ namespace PelviDex
                     var array = Support.SingletonHolder391.khe();
                     for (int i = 0; i < Support.SingletonHolder009.jcj(list10); i++)
                     {
-                        Support.Holder2152.ijg(array, false);
+                        array.Add(false);
                     }
                     // Pairs edges sharing both endpoints, in either direction, so the same
                     // boundary from two faces is not processed twice. Index 0 is only ever the
@@ -802,8 +802,8 @@ namespace PelviDex
                             continue;
                         }
                         Edge edge5 = Support.Singleton373.lpl(list10, k);
-                        XYZ xYZ6 = Support.CurveEndpointGetter.mmm(edge5, 0.0);
-                        XYZ xYZ7 = Support.CurveEndpointGetter.mmm(edge5, 1.0);
+                        XYZ xYZ6 = edge5.Evaluate(0.0);
+                        XYZ xYZ7 = edge5.Evaluate(1.0);
                         for (int l = k - 1; l >= 0; l--)
                         {
                             if (Support.SingletonHolder152.jnz(array, l))
@@ -811,26 +811,26 @@ namespace PelviDex
                                 continue;
                             }
                             Edge edge6 = Support.Singleton373.lpl(list10, l);
-                            XYZ xYZ8 = Support.CurveEndpointGetter.mmm(edge6, 0.0);
-                            XYZ xYZ9 = Support.CurveEndpointGetter.mmm(edge6, 1.0);
-                            if ((Support.Holder252.nyn(xYZ6, xYZ8) && Support.Holder252.nyn(xYZ7, xYZ9)) || (Support.Holder252.nyn(xYZ6, xYZ9) && Support.Holder252.nyn(xYZ7, xYZ8)))
+                            XYZ xYZ8 = edge6.Evaluate(0.0);
+                            XYZ xYZ9 = edge6.Evaluate(1.0);
+                            if ((xYZ6.IsAlmostEqualTo(xYZ8) && xYZ7.IsAlmostEqualTo(xYZ9)) || (xYZ6.IsAlmostEqualTo(xYZ9) && xYZ7.IsAlmostEqualTo(xYZ8)))
                             {
                                 Line line = null;
                                 Line line2 = null;
                                 try
                                 {
-                                    line = Support.Holder261.nzf(Support.CurveEndpointGetter.mmm(edge5, 0.0), Support.CurveEndpointGetter.mmm(edge5, 1.0));
+                                    line = Line.CreateBound(edge5.Evaluate(0.0), edge5.Evaluate(1.0));
                                     // line2 joins the midpoints of the two edges. Its midpoint
                                     // lands on the first edge's chord midpoint only when both
                                     // edges pass through the same middle point, within 0.001.
-                                    line2 = Support.Holder261.nzf(Support.CurveEndpointGetter.mmm(edge5, 0.5), Support.CurveEndpointGetter.mmm(edge6, 0.5));
+                                    line2 = Line.CreateBound(edge5.Evaluate(0.5), edge6.Evaluate(0.5));
                                 }
                                 catch
                                 {
                                 }
                                 // If either line cannot be built (for example, coincident points),
                                 // the search for this edge stops and both edges stay.
-                                if (!Support.NullChecker.mlm(null, line) || !Support.NullChecker.mlm(null, line2))
+                                if (!(null != line) || !(null != line2))
                                 {
                                     break;
                                 }
@@ -858,7 +858,7 @@ namespace PelviDex
                     }
                     // Removal runs from the highest index down, so earlier indices stay valid
                     // while items are taken out.
-                    for (int m = Support.Holder3112.iqz(array) - 1; m >= 0; m--)
+                    for (int m = array.Count - 1; m >= 0; m--)
                     {
                         if (Support.SingletonHolder152.jnz(array, m))
                         {
@@ -871,20 +871,20 @@ namespace PelviDex
                         while (enumerator10.MoveNext())
                         {
                             Edge edge7 = enumerator10.Current;
-                            if (!Support.NullChecker.mlm(null, edge7))
+                            if (!(null != edge7))
                             {
                                 continue;
                             }
                             // Automatic spacing uses the points Revit tessellates for the edge.
                             if (num8 < 1)
                             {
-                                IEnumerator<XYZ> enumerator11 = Support.Holder180.nst(Support.Singleton184.lai(edge7));
+                                IEnumerator<XYZ> enumerator11 = Support.Singleton184.lai(edge7).GetEnumerator();
                                 try
                                 {
-                                    while (Support.Holder423.ome(enumerator11))
+                                    while (enumerator11.MoveNext())
                                     {
-                                        XYZ xYZ11 = Support.XyzCurrentGetter.poh(enumerator11);
-                                        if (Support.RevitConstants.dtt(xYZ11, list8) == -1)
+                                        XYZ xYZ11 = enumerator11.Current;
+                                        if (Support.RevitConstants.Find(xYZ11, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ11);
                                         }
@@ -895,7 +895,7 @@ namespace PelviDex
                                 {
                                     if (enumerator11 != null)
                                     {
-                                        Support.DisposeHelper.mwh(enumerator11);
+                                        enumerator11.Dispose();
                                     }
                                 }
                             }
@@ -905,7 +905,7 @@ namespace PelviDex
                                 // length. Example: spacing 3 on a 10-long edge gives 0.3, 0.6,
                                 // 0.9, then 1.2 ends the loop. The points are start, the three
                                 // interior points, then end.
-                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 0.0));
+                                Support.Holder082.nlc(list8, edge7.Evaluate(0.0));
                                 double num22 = 0.0;
                                 double num23 = edge7.ApproximateLength;
                                 do
@@ -913,8 +913,8 @@ namespace PelviDex
                                     num22 += num3 / num23;
                                     if (num22 < 1.0 && num22 > 0.0)
                                     {
-                                        XYZ xYZ12 = Support.CurveEndpointGetter.mmm(edge7, num22);
-                                        if (Support.RevitConstants.dtt(xYZ12, list8) == -1)
+                                        XYZ xYZ12 = edge7.Evaluate(num22);
+                                        if (Support.RevitConstants.Find(xYZ12, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ12);
                                         }
@@ -923,12 +923,12 @@ namespace PelviDex
                                 while (num22 < 1.0 && num22 > 0.0);
                                 // End points are added without the duplicate check, so the same
                                 // corner can enter list8 once per edge that reaches it.
-                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 1.0));
+                                Support.Holder082.nlc(list8, edge7.Evaluate(1.0));
                                 continue;
                             }
                             if (num8 == 2)
                             {
-                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 0.0));
+                                Support.Holder082.nlc(list8, edge7.Evaluate(0.0));
                                 double num24 = 0.0;
                                 do
                                 {
@@ -938,15 +938,15 @@ namespace PelviDex
                                     num24 += num3 / 100.0;
                                     if (num24 < 1.0 && num24 > 0.0)
                                     {
-                                        XYZ xYZ13 = Support.CurveEndpointGetter.mmm(edge7, num24);
-                                        if (Support.RevitConstants.dtt(xYZ13, list8) == -1)
+                                        XYZ xYZ13 = edge7.Evaluate(num24);
+                                        if (Support.RevitConstants.Find(xYZ13, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ13);
                                         }
                                     }
                                 }
                                 while (num24 < 1.0 && num24 > 0.0);
-                                Support.Holder082.nlc(list8, Support.CurveEndpointGetter.mmm(edge7, 1.0));
+                                Support.Holder082.nlc(list8, edge7.Evaluate(1.0));
                             }
                         }
                     }
@@ -959,8 +959,8 @@ namespace PelviDex
                     {
                         while (Support.SingletonHolder346.kdn(ref enumerator12))
                         {
-                            Line line3 = Support.Holder1242.ibu(ref enumerator12);
-                            if (!Support.NullChecker.mlm(null, line3))
+                            Line line3 = enumerator12.Current;
+                            if (!(null != line3))
                             {
                                 continue;
                             }
@@ -968,13 +968,13 @@ namespace PelviDex
                             // from topography meshes.
                             if (num8 < 1)
                             {
-                                IEnumerator<XYZ> enumerator11 = Support.Holder180.nst(Support.SingletonHolder72.qbx(line3));
+                                IEnumerator<XYZ> enumerator11 = Support.SingletonHolder72.qbx(line3).GetEnumerator();
                                 try
                                 {
-                                    while (Support.Holder423.ome(enumerator11))
+                                    while (enumerator11.MoveNext())
                                     {
-                                        XYZ xYZ14 = Support.XyzCurrentGetter.poh(enumerator11);
-                                        if (Support.RevitConstants.dtt(xYZ14, list8) == -1)
+                                        XYZ xYZ14 = enumerator11.Current;
+                                        if (Support.RevitConstants.Find(xYZ14, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ14);
                                         }
@@ -985,7 +985,7 @@ namespace PelviDex
                                 {
                                     if (enumerator11 != null)
                                     {
-                                        Support.DisposeHelper.mwh(enumerator11);
+                                        enumerator11.Dispose();
                                     }
                                 }
                             }
@@ -1002,7 +1002,7 @@ namespace PelviDex
                                         // Lines are sampled by normalized parameter, so 0.5 is the
                                         // midpoint whatever the line's length.
                                         XYZ xYZ15 = Support.CurvePointFromExtentsProvider.pqt(line3, num25, true);
-                                        if (Support.RevitConstants.dtt(xYZ15, list8) == -1)
+                                        if (Support.RevitConstants.Find(xYZ15, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ15);
                                         }
@@ -1022,7 +1022,7 @@ namespace PelviDex
                                     if (num27 < 1.0 && num27 > 0.0)
                                     {
                                         XYZ xYZ16 = Support.CurvePointFromExtentsProvider.pqt(line3, num27, true);
-                                        if (Support.RevitConstants.dtt(xYZ16, list8) == -1)
+                                        if (Support.RevitConstants.Find(xYZ16, list8) == -1)
                                         {
                                             Support.Holder082.nlc(list8, xYZ16);
                                         }
@@ -1037,27 +1037,27 @@ namespace PelviDex
                     {
                         enumerator12.Dispose();
                     }
-                    List<Mesh>.Enumerator enumerator13 = Support.Holder3632.ivd(list12);
+                    List<Mesh>.Enumerator enumerator13 = list12.GetEnumerator();
                     try
                     {
                         while (enumerator13.MoveNext())
                         {
-                            Mesh mesh4 = Support.Holder2672.ing(ref enumerator13);
-                            for (int i = 0; i < Support.Holder1712.ifs(mesh4); i++)
+                            Mesh mesh4 = enumerator13.Current;
+                            for (int i = 0; i < mesh4.NumTriangles; i++)
                             {
-                                MeshTriangle triangle2 = Support.Holder0272.hua(mesh4, i);
+                                MeshTriangle triangle2 = mesh4.get_Triangle(i);
                                 XYZ xYZ17 = Support.SingletonHolder299.jzr(triangle2, 0);
                                 XYZ xYZ18 = Support.SingletonHolder299.jzr(triangle2, 1);
                                 XYZ xYZ19 = Support.SingletonHolder299.jzr(triangle2, 2);
-                                if (Support.RevitConstants.dtt(xYZ17, list8) == -1)
+                                if (Support.RevitConstants.Find(xYZ17, list8) == -1)
                                 {
                                     Support.Holder082.nlc(list8, xYZ17);
                                 }
-                                if (Support.RevitConstants.dtt(xYZ18, list8) == -1)
+                                if (Support.RevitConstants.Find(xYZ18, list8) == -1)
                                 {
                                     Support.Holder082.nlc(list8, xYZ18);
                                 }
-                                if (Support.RevitConstants.dtt(xYZ19, list8) == -1)
+                                if (Support.RevitConstants.Find(xYZ19, list8) == -1)
                                 {
                                     Support.Holder082.nlc(list8, xYZ19);
                                 }
@@ -1078,30 +1078,30 @@ namespace PelviDex
                         var list14 = Support.StringListFactory.myp();
                         Support.ListAppender.mkk(list14, "Cancel");
                         Support.ListAppender.mkk(list14, "Continue");
-                        if (Support.UserPrompt.fmx(title, defaultValue2, list14) == 0)
+                        if (Support.UserPrompt.CommandButtons(title, defaultValue2, list14) == 0)
                         {
                             Support.SingletonHolder66.qbj(list8);
                         }
                     }
                     // Markers use the family symbol returned for "Wall Pt". If that lookup returns
                     // null, nothing is placed this pass, and nothing is added to newPoints either.
-                    FamilySymbol familySymbol = Support.RevitConstants.dwl(Support.RevitConstants.dwa(Support.DocumentProvider.lzk(revitDoc)), "Wall Pt");
+                    FamilySymbol familySymbol = Support.RevitConstants.FindFamilySymbol(Support.RevitConstants.GetFamilySymbols(Support.DocumentProvider.lzk(revitDoc)), "Wall Pt");
                     if (familySymbol != null)
                     {
                         for (int n = 0; n < Support.Holder376.oii(list8); n++)
                         {
                             // Points already in newPoints are skipped. Each placed point is added
                             // back below, so later picks in the same run skip it as well.
-                            if (Support.RevitConstants.dtt(Support.ListItemGetter.nax(list8, n), newPoints) != -1)
+                            if (Support.RevitConstants.Find(Support.ListItemGetter.nax(list8, n), newPoints) != -1)
                             {
                                 continue;
                             }
-                            // When onc is true, instances carry only the description, no number is
+                            // When isFamily is true, instances carry only the description, no number is
                             // used and the counter is left alone.
-                            if (Support.Holder434.onc(Support.DocumentProvider.lzk(revitDoc)))
+                            if (Support.RevitConstants.isFamily(Support.DocumentProvider.lzk(revitDoc)))
                             {
-                                FamilyInstance familyInstance = Support.RevitConstants.dwo(Support.ListItemGetter.nax(list8, n), familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
-                                bool flag3 = Support.RevitConstants.dyi(Support.DocumentProvider.lzk(revitDoc), familyInstance, text2, "");
+                                FamilyInstance familyInstance = Support.RevitConstants.FamilyInstance(Support.ListItemGetter.nax(list8, n), familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                                bool flag3 = Support.RevitConstants.Set_Parameter(Support.DocumentProvider.lzk(revitDoc), familyInstance, text2, "");
                             }
                             else
                             {
@@ -1118,13 +1118,13 @@ namespace PelviDex
                 }
             }
             while (postWorker != null);
-            // The counter is saved only if at least one numbered point was made and onc is false.
-            // It is stored through dkj under djl, then dkr writes it, so the next run continues
+            // The counter is saved only if at least one numbered point was made and isFamily is false.
+            // It is stored through TagStartNumbers under WallStartKey, then SaveFile writes it, so the next run continues
             // the sequence.
-            if (num > num2 && !Support.Holder434.onc(Support.DocumentProvider.lzk(revitDoc)))
+            if (num > num2 && !Support.RevitConstants.isFamily(Support.DocumentProvider.lzk(revitDoc)))
             {
-                Support.Holder274.oah(bac.dkj, Support.ProjectParameterWriter.djl, num);
-                bac.dkr();
+                Support.Holder274.oah(bac.TagStartNumbers, Support.ProjectParameterWriter.WallStartKey, num);
+                bac.SaveFile();
             }
             return true;
         }
