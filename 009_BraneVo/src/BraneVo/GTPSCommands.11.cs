@@ -69,7 +69,7 @@ namespace BraneVo
                         {
                             if (string.Compare(((AttributeReference)trans.GetObject(atRefId, OpenMode.ForRead)).Tag, "POINTNUMBER") == 0)
                             {
-                                var locationPoint = Builder.BuildLocationPoint();
+                                var locationPoint = new LocationPoint();
                                 if (!locationPoint.CreateLocationPointFromBlk(objId, doc, true))
                                 {
                                     break;
@@ -343,7 +343,7 @@ namespace BraneVo
 
                 for (int el = 0; el < spcss.Length; el++)
                 {
-                    BuildingControlPoint controlPt = Builder.BuildBuildingControlPointEmpty();
+                    BuildingControlPoint controlPt = new BuildingControlPoint();
 
                     if (controlPt.CreateBuildingControlPointFromBlk(spcss[el], doc, true))
                     {
@@ -482,7 +482,7 @@ namespace BraneVo
                         foreach (ObjectId element in ssAllIds)
                         {
 
-                            BuildingControlPoint controlPt = Builder.BuildBuildingControlPointEmpty();
+                            BuildingControlPoint controlPt = new BuildingControlPoint();
 
                             if (controlPt.CreateBuildingControlPointFromBlk(element, doc, true))
                             {

@@ -505,11 +505,11 @@ namespace BraneVo
                 }
             }
 
-            CommandEchoSetter.Apply(InsulationKind.None);
+            LocationPoint.SortingBy = InsulationKind.None;
 
             // Sorting first sets the order in which running numbers are given within each service
             // type.
-            SharedInstance316.Sort(LocationObjList);
+            LocationObjList.Sort();
 
             dlg.LoadDuctLayers();
             dlg.LoadPipeLayers();

@@ -473,8 +473,8 @@ namespace BraneVo
                 if (selType == 1)
                 {
                     PromptSelectionOptions options = new PromptSelectionOptions();
-                    AllowNoneSetter.Set(options, false);
-                    AllowSelectSetter.Set(options, false);
+                    options.AllowDuplicates = false;
+                    options.AllowSubSelections = false;
                     options.MessageForAdding = "\nSelect Fabrication Items to add points onto.";
                     psSel = ed.GetSelection(options);
                 }

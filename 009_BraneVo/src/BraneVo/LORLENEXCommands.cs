@@ -102,9 +102,9 @@ namespace BraneVo
 
             // The point list is set up and processed before the rows are built, so the table
             // reflects whatever these calls change in the list.
-            CommandEchoSetter.Set(InsulationKind.Standard);
-            SharedInstance316.Process(lps);
-            SharedInstance392.Process(lps);
+            LocationPoint.SortingBy = InsulationKind.Standard;
+            lps.Sort();
+            lps.Reverse();
 
             var stable_ = new List<List<string>>();
 
