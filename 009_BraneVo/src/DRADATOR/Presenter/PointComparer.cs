@@ -1,3 +1,4 @@
+using System;
 using Autodesk.AutoCAD.Geometry;
 using DRADATOR.Model;
 using Hangers;
@@ -13,10 +14,10 @@ namespace DRADATOR.Presenter
     public class PointComparer : IComparer<LocationPoint>
     {
         public PipeStatusKind Pattern_ = PipeStatusKind.LowerLeft;
-        Point2d UL = Isle.pdt();
-        Point2d LL = Isle.pdt();
-        Point2d UR = Isle.pdt();
-        Point2d LR = Isle.pdt();
+        Point2d UL = new Point2d();
+        Point2d LL = new Point2d();
+        Point2d UR = new Point2d();
+        Point2d LR = new Point2d();
 
         public PointComparer(PipeStatusKind pattern)
         {
@@ -39,34 +40,34 @@ namespace DRADATOR.Presenter
             Point3d position;
             // Seeding min and max from the first point instead of 0.0 keeps a box that lies wholly
             // away from the origin from being stretched to include it.
-            if (ListCounter2.lay(locPts) > 0)
+            if (locPts.Count > 0)
             {
-                position = LocationPointPositionReader.jwr(ListItemGetter.lee(locPts, 0));
-                maxx = SharedInstance211.irt(ref position);
-                position = LocationPointPositionReader.jwr(ListItemGetter.lee(locPts, 0));
-                minx = SharedInstance211.irt(ref position);
-                position = LocationPointPositionReader.jwr(ListItemGetter.lee(locPts, 0));
-                maxy = CoordinateExtractor.jqz(ref position);
-                position = LocationPointPositionReader.jwr(ListItemGetter.lee(locPts, 0));
-                miny = CoordinateExtractor.jqz(ref position);
+                position = locPts[0].Location;
+                maxx = position.X;
+                position = locPts[0].Location;
+                minx = position.X;
+                position = locPts[0].Location;
+                maxy = position.Y;
+                position = locPts[0].Location;
+                miny = position.Y;
             }
             // Starts at 1 because the first point already seeded the bounds. For points (2,5),
             // (8,1), (4,9) the corners come out as LL (2,1), UL (2,9), LR (8,1) and UR (8,9).
-            for (int i = 1; i < ListCounter2.lay(locPts); i++)
+            for (int i = 1; i < locPts.Count; i++)
             {
-                LocationPoint lp = ListItemGetter.lee(locPts, i);
+                LocationPoint lp = locPts[i];
                 // if the y value is greater than the current max set the y value as a new max.
-                position = LocationPointPositionReader.jwr(lp);
-                maxy = Maximizer.kza(maxy, CoordinateExtractor.jqz(ref position));
+                position = lp.Location;
+                maxy = Math.Max(maxy, position.Y);
                 // if the x value is greater than the current max set the x value as a new max.
-                position = LocationPointPositionReader.jwr(lp);
-                maxx = Maximizer.kza(maxx, SharedInstance211.irt(ref position));
+                position = lp.Location;
+                maxx = Math.Max(maxx, position.X);
                 // if the y value is smaller than the current min value set the y value as a new min
-                position = LocationPointPositionReader.jwr(lp);
-                miny = Drift.pbt(miny, CoordinateExtractor.jqz(ref position));
+                position = lp.Location;
+                miny = Math.Min(miny, position.Y);
                 // if the x value is smaller than the current min value set the x value as a new min
-                position = LocationPointPositionReader.jwr(lp);
-                minx = Drift.pbt(minx, SharedInstance211.irt(ref position));
+                position = lp.Location;
+                minx = Math.Min(minx, position.X);
             }
             UL = new Point2d(minx, maxy);
             LL = new Point2d(minx, miny);
@@ -79,10 +80,10 @@ namespace DRADATOR.Presenter
         /// </summary>
         private static Point2d PlanPoint(LocationPoint locPt)
         {
-            Point3d position = LocationPointPositionReader.jwr(locPt);
-            double px = SharedInstance211.irt(ref position);
-            position = LocationPointPositionReader.jwr(locPt);
-            return new Point2d(px, CoordinateExtractor.jqz(ref position));
+            Point3d position = locPt.Location;
+            double px = position.X;
+            position = locPt.Location;
+            return new Point2d(px, position.Y);
         }
 
         /// <summary>
@@ -97,20 +98,20 @@ namespace DRADATOR.Presenter
             switch (Pattern_)
             {
                 case PipeStatusKind.LowerLeft:
-                    d1 = Marker344.opi(ref LL, PlanPoint(x));
-                    d2 = Marker344.opi(ref LL, PlanPoint(y));
+                    d1 = LL.GetDistanceTo(PlanPoint(x));
+                    d2 = LL.GetDistanceTo(PlanPoint(y));
                     break;
                 case PipeStatusKind.UpperLeft:
-                    d1 = Marker344.opi(ref UL, PlanPoint(x));
-                    d2 = Marker344.opi(ref UL, PlanPoint(y));
+                    d1 = UL.GetDistanceTo(PlanPoint(x));
+                    d2 = UL.GetDistanceTo(PlanPoint(y));
                     break;
                 case PipeStatusKind.LowerRight:
-                    d1 = Marker344.opi(ref LR, PlanPoint(x));
-                    d2 = Marker344.opi(ref LR, PlanPoint(y));
+                    d1 = LR.GetDistanceTo(PlanPoint(x));
+                    d2 = LR.GetDistanceTo(PlanPoint(y));
                     break;
                 case PipeStatusKind.UpperRight:
-                    d1 = Marker344.opi(ref UR, PlanPoint(x));
-                    d2 = Marker344.opi(ref UR, PlanPoint(y));
+                    d1 = UR.GetDistanceTo(PlanPoint(x));
+                    d2 = UR.GetDistanceTo(PlanPoint(y));
                     break;
             }
             // Explicit three-way result, so distances that differ by less than one unit still

@@ -1,25 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Autodesk.AutoCAD.Geometry;
 using DRADATOR.Model;
 using Hangers;
 
 namespace DRADATOR.Presenter
 {
-	/// <summary>One-line proxies of the point comparer: list count and item, a point's position and
-	/// its X and Y, max and min, and plan distance.</summary>
-	internal static class Isle { public static Point2d pdt() => new Point2d(); }
-	internal static class ListCounter2 { public static int lay<T>(List<T> list) => list.Count; }
-	internal static class ListItemGetter { public static T lee<T>(List<T> list, int index) => list[index]; }
-	internal static class LocationPointPositionReader { public static Point3d jwr(LocationPoint lp) => lp.Location; }
-	internal static class SharedInstance211 { public static double irt(ref Point3d p) => p.X; }
-	internal static class CoordinateExtractor { public static double jqz(ref Point3d p) => p.Y; }
-	internal static class Maximizer { public static double kza(double a, double b) => Math.Max(a, b); }
-	internal static class Drift { public static double pbt(double a, double b) => Math.Min(a, b); }
-	internal static class Marker344 { public static double opi(ref Point2d a, Point2d b) => a.GetDistanceTo(b); }
-
 	public static class SortPatternExtensions
 	{
 		/// <summary>The comparer that orders points from the pattern's corner.</summary>
