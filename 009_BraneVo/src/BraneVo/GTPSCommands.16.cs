@@ -400,7 +400,7 @@ namespace BraneVo
                             // measurement.
                             if (ent.DimensionText != "" && !ent.DimensionText.Contains("<>"))
                             {
-                                SharedInstance449.Prepare(ent);
+                                if (!ent.IsWriteEnabled) ent.UpgradeOpen();
                                 // Setting the text to an empty string makes the dimension show its
                                 // measured value again. The earlier test ensures this runs only on
                                 // real overrides, so modifiedCount counts only changed dimensions.
@@ -490,7 +490,7 @@ namespace BraneVo
                             // still contains "<>" stay on their current layer.
                             if (ent.DimensionText != "" && !ent.DimensionText.Contains("<>"))
                             {
-                                SharedInstance449.Prepare(ent);
+                                if (!ent.IsWriteEnabled) ent.UpgradeOpen();
                                 // The second argument also applies the layer to any subentities.
                                 // The layer is assigned by ObjectId, so it must already exist in
                                 // this database.
@@ -580,10 +580,10 @@ namespace BraneVo
                                 switch (DType)
                                 {
                                     case "Autodesk.AutoCAD.DatabaseServices.AlignedDimension":
-                                        MeasurementString = Marker410.Format(dim.Measurement);
+                                        MeasurementString = Autodesk.AutoCAD.Runtime.Converter.DistanceToString(dim.Measurement, Autodesk.AutoCAD.Runtime.DistanceUnitFormat.Decimal, 4);
                                         break;
                                     case "Autodesk.AutoCAD.DatabaseServices.RotatedDimension":
-                                        MeasurementString = Marker410.Format(dim.Measurement);
+                                        MeasurementString = Autodesk.AutoCAD.Runtime.Converter.DistanceToString(dim.Measurement, Autodesk.AutoCAD.Runtime.DistanceUnitFormat.Decimal, 4);
                                         break;
                                     // Angular dimensions report Measurement in radians, so they
                                     // use a different formatter from the linear and radial cases.
@@ -595,7 +595,7 @@ namespace BraneVo
                                     case "Autodesk.AutoCAD.DatabaseServices.DiametricDimension":
                                     case "Autodesk.AutoCAD.DatabaseServices.RadialDimension":
                                     case "Autodesk.AutoCAD.DatabaseServices.RadialDimensionLarge":
-                                        MeasurementString = Marker410.Format(dim.Measurement);
+                                        MeasurementString = Autodesk.AutoCAD.Runtime.Converter.DistanceToString(dim.Measurement, Autodesk.AutoCAD.Runtime.DistanceUnitFormat.Decimal, 4);
                                         break;
                                     default:
                                         MeasurementString = dim.Measurement.ToString();

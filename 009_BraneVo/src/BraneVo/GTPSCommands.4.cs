@@ -181,7 +181,7 @@ namespace BraneVo
             // ensure a default path is available for the export file(s)
             if (sDefDocPath == "")
             {
-                sDefDocPath = SharedInstance119.GetDefaultPath(ActiveDocumentProvider.Get());
+                sDefDocPath = Path.GetDirectoryName(Path.GetFullPath(ActiveDocumentProvider.Get().Name));
             }
 
             // set export location
@@ -274,7 +274,7 @@ namespace BraneVo
                 // user's default.
                 if (ui_parameters.SystemCode != sDefDocPath)
                 {
-                    if (ui_parameters.SystemCode != SharedInstance314.GetAppLocation())
+                    if (ui_parameters.SystemCode != BlockInserter.BlockFolder)
                     {
                         DocumentLock DocLock = curDoc_.LockDocument();
                         // Type code 18 stores the value as a string in the drawing data.

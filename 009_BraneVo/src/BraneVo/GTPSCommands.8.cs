@@ -608,7 +608,7 @@ namespace BraneVo
                         extData.updateExtendedDataFile();
                         returnValue = type.InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, undoObject, parameters);
 
-                        EditorFlusher.Flush(ed);
+                        ed.UpdateScreen();
                     }
                     else
                     {

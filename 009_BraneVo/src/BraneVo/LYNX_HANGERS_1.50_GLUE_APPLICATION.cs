@@ -115,11 +115,11 @@ namespace BraneVo
             form.Coatings.AddRange(ValueConverter.ToStringList(SharedInstance015.Read(AcApp.DocumentManager.MdiActiveDocument)));
          form.Orientations.AddRange(reader.HangerValues);
 
-         SharedInstance055.Sort(form.Materials);
-         SharedInstance055.Sort(form.Sizes);
-         SharedInstance055.Sort(form.Services);
-         SharedInstance055.Sort(form.Finishes);
-         SharedInstance055.Sort(form.Coatings);
+         form.Materials.Sort();
+         form.Sizes.Sort();
+         form.Services.Sort();
+         form.Finishes.Sort();
+         form.Coatings.Sort();
 
          // Location values are read whether or not they were stored before, and each is normalized
          // before display.
@@ -146,7 +146,7 @@ namespace BraneVo
          }
 
          // The selected row is restored from the value kept with the document.
-         form.SelectedRow = (int)SharedInstance213.Read(SharedInstance305.Read(curDoc_));
+         form.SelectedRow = (int)SharedInstance213.Read(curDoc_.Database);
          // The form gets the reader itself.
          form.Candidate = reader;
 
@@ -168,13 +168,13 @@ namespace BraneVo
             case DRADATOR.MEPsystem.DUCT:
                if (!string.IsNullOrEmpty(form.Supplier))
                {
-                  SharedInstance069.Set(reader.TextValues, BlockDataReader.DuctTextKey, form.Supplier);
+                  reader.TextValues[BlockDataReader.DuctTextKey] = form.Supplier;
                   // A new value is added to the stored list once. Existing values are not written
                   // again.
                   if (!reader.DuctValues.Contains(form.Supplier))
                   {
                      reader.DuctValues.Add(form.Supplier);
-                     AttributeDefinitionWriter.Write(reader.ListValues, BlockDataReader.DuctListKey, reader.DuctValues);
+                     reader.ListValues[BlockDataReader.DuctListKey] = reader.DuctValues;
                   }
                }
                // An empty location keeps the value stored before.
@@ -184,11 +184,11 @@ namespace BraneVo
             case DRADATOR.MEPsystem.PIPE:
                if (!string.IsNullOrEmpty(form.Model))
                {
-                  SharedInstance069.Set(reader.TextValues, BlockDataReader.PipeTextKey, form.Model);
+                  reader.TextValues[BlockDataReader.PipeTextKey] = form.Model;
                   if (!reader.PipeValues.Contains(form.Model))
                   {
                      reader.PipeValues.Add(form.Model);
-                     AttributeDefinitionWriter.Write(reader.ListValues, BlockDataReader.PipeListKey, reader.PipeValues);
+                     reader.ListValues[BlockDataReader.PipeListKey] = reader.PipeValues;
                   }
                }
                if (!string.IsNullOrEmpty(form.Location))
@@ -197,11 +197,11 @@ namespace BraneVo
             case DRADATOR.MEPsystem.SLEEVE:
                if (!string.IsNullOrEmpty(form.Finish))
                {
-                  SharedInstance069.Set(reader.TextValues, BlockDataReader.SleeveTextKey, form.Finish);
+                  reader.TextValues[BlockDataReader.SleeveTextKey] = form.Finish;
                   if (!reader.SleeveValues.Contains(form.Finish))
                   {
                      reader.SleeveValues.Add(form.Finish);
-                     AttributeDefinitionWriter.Write(reader.ListValues, BlockDataReader.SleeveListKey, reader.SleeveValues);
+                     reader.ListValues[BlockDataReader.SleeveListKey] = reader.SleeveValues;
                   }
                }
                if (!string.IsNullOrEmpty(form.Location))
@@ -210,11 +210,11 @@ namespace BraneVo
             case DRADATOR.MEPsystem.WALL:
                if (!string.IsNullOrEmpty(form.Coating))
                {
-                  SharedInstance069.Set(reader.TextValues, BlockDataReader.WallTextKey, form.Coating);
+                  reader.TextValues[BlockDataReader.WallTextKey] = form.Coating;
                   if (!reader.WallValues.Contains(form.Coating))
                   {
                      reader.WallValues.Add(form.Coating);
-                     AttributeDefinitionWriter.Write(reader.ListValues, BlockDataReader.WallListKey, reader.WallValues);
+                     reader.ListValues[BlockDataReader.WallListKey] = reader.WallValues;
                   }
                }
                if (!string.IsNullOrEmpty(form.Location))
@@ -223,11 +223,11 @@ namespace BraneVo
             case DRADATOR.MEPsystem.ELEC:
                if (!string.IsNullOrEmpty(form.Orientation))
                {
-                  SharedInstance069.Set(reader.TextValues, BlockDataReader.ElecTextKey, form.Orientation);
+                  reader.TextValues[BlockDataReader.ElecTextKey] = form.Orientation;
                   if (!reader.ElecValues.Contains(form.Orientation))
                   {
                      reader.ElecValues.Add(form.Orientation);
-                     AttributeDefinitionWriter.Write(reader.ListValues, BlockDataReader.ElecListKey, reader.ElecValues);
+                     reader.ListValues[BlockDataReader.ElecListKey] = reader.ElecValues;
                   }
                }
                if (!string.IsNullOrEmpty(form.Location))
@@ -237,8 +237,8 @@ namespace BraneVo
                // Hanger saves the whole list from the form, and sets its text even when it is
                // empty. The other systems add only a non-empty value that is not already in their
                // list.
-               AttributeDefinitionWriter.Write(reader.ListValues, BlockDataReader.HangerListKey, form.Orientations);
-               SharedInstance069.Set(reader.TextValues, BlockDataReader.HangerTextKey, form.Mount);
+               reader.ListValues[BlockDataReader.HangerListKey] = form.Orientations;
+               reader.TextValues[BlockDataReader.HangerTextKey] = form.Mount;
                if (!string.IsNullOrEmpty(form.Location))
                   reader.SetValue(BlockDataReader.HangerLocationKey, new TypedValue(18, TextNormalizer.Normalize(form.Location)));
                break;
@@ -252,7 +252,7 @@ namespace BraneVo
          // table is null or empty, offsetRows stays empty and only main points are placed.
          bool includeOffsets = form.IsCancelled;
          List<int> offsetRows = new List<int>();
-         System.Data.DataTable offsetTable = SharedInstance109.Create();
+         System.Data.DataTable offsetTable = new System.Data.DataTable();
          if (includeOffsets)
          {
             offsetTable = ActiveDataTableReader.Read(AcApp.DocumentManager.MdiActiveDocument);
@@ -276,7 +276,7 @@ namespace BraneVo
                List<string> lookup = new List<string>(offsetNames);
                for (int i = 0; i < lookup.Count; i++)
                   lookup[i] = ExtensionXmlChecker.Apply(lookup[i]);
-               SharedInstance055.Sort(offsetNames);
+               offsetNames.Sort();
 
                OffsetPointsDialog offsetDialog = new OffsetPointsDialog(curDoc_);
                offsetDialog.Text = "Included Offset Pts";
@@ -327,18 +327,18 @@ namespace BraneVo
          }
 
          DRADATOR.Model.LocationPoint anchor = form.Anchor;
-         BlockInserter.ImportBlock(curDoc_, LocationPointNameReader.Read(anchor), ActiveSpaceReader.Read(AcApp.DocumentManager.MdiActiveDocument));
+         BlockInserter.ImportBlock(curDoc_, anchor.LocationPointName, ActiveSpaceReader.Read(AcApp.DocumentManager.MdiActiveDocument));
          double scale = 0d;
          // A value that does not parse leaves the scale or elevation at 0. That 0 is applied to
          // the anchor and saved as the stored default.
          double.TryParse(form.Material, out scale);
-         Marker402.SetScale(anchor, new Scale3d(scale));
+         anchor.Scale = new Scale3d(scale);
          double elevation = 0d;
          double.TryParse(form.HangerType, out elevation);
-         ElevationSetter.Set(anchor, elevation);
+         anchor.Elevation = elevation;
          // Scale and elevation are stored so the next run opens with the same values.
-         AttributeDoubleSetter.Set(reader.DoubleValues, BlockDataReader.ScaleKey, scale);
-         AttributeDoubleSetter.Set(reader.DoubleValues, BlockDataReader.ElevationKey, elevation);
+         reader.DoubleValues[BlockDataReader.ScaleKey] = scale;
+         reader.DoubleValues[BlockDataReader.ElevationKey] = elevation;
          reader.SaveDoubleValues();
 
          Editor editor = curDoc_.Editor;
@@ -359,37 +359,37 @@ namespace BraneVo
                // The stored counter for the chosen system is raised to the start number, never
                // lowered. The cast truncates, so 3.7 is stored as 3.
                if (ductNumber < startNumber)
-                  AttributeIntWriter.Write(reader.IntValues, BlockDataReader.DuctNumberKey, (int)startNumber);
+                  reader.IntValues[BlockDataReader.DuctNumberKey] = (int)startNumber;
                break;
             case DRADATOR.MEPsystem.PIPE:
                if (pipeNumber < startNumber)
-                  AttributeIntWriter.Write(reader.IntValues, BlockDataReader.PipeNumberKey, (int)startNumber);
+                  reader.IntValues[BlockDataReader.PipeNumberKey] = (int)startNumber;
                break;
             case DRADATOR.MEPsystem.SLEEVE:
                if (sleeveNumber < startNumber)
-                  AttributeIntWriter.Write(reader.IntValues, BlockDataReader.SleeveNumberKey, (int)startNumber);
+                  reader.IntValues[BlockDataReader.SleeveNumberKey] = (int)startNumber;
                break;
             case DRADATOR.MEPsystem.WALL:
                if (wallNumber < startNumber)
-                  AttributeIntWriter.Write(reader.IntValues, BlockDataReader.WallNumberKey, (int)startNumber);
+                  reader.IntValues[BlockDataReader.WallNumberKey] = (int)startNumber;
                break;
             case DRADATOR.MEPsystem.ELEC:
                if (elecNumber < startNumber)
-                  AttributeIntWriter.Write(reader.IntValues, BlockDataReader.ElecNumberKey, (int)startNumber);
+                  reader.IntValues[BlockDataReader.ElecNumberKey] = (int)startNumber;
                break;
             case DRADATOR.MEPsystem.HANGER:
                if (hangerNumber < startNumber)
-                  AttributeIntWriter.Write(reader.IntValues, BlockDataReader.HangerNumberKey, (int)startNumber);
+                  reader.IntValues[BlockDataReader.HangerNumberKey] = (int)startNumber;
                break;
          }
 
-         object acadDoc = SharedInstance149.Read(curDoc_);
+         object acadDoc = curDoc_.GetAcadDocument();
          pointOptions.Message = "Enter offsets for new point:";
          // "Set new base" lets the user move the base point without leaving the offset loop.
-         SharedInstance410.Add(SharedInstance139.GetKeywords(pointOptions), "Set new base");
+         pointOptions.Keywords.Add("Set new base");
          Point3d newPoint = default(Point3d);
-         Scale3d blockScale = ScaleReader.Read(anchor);
-         LocationNumberSetter.Set(anchor, startNumber);
+         Scale3d blockScale = anchor.Scale;
+         anchor.PointNumber = startNumber;
          int placedCount = 0;
 
          pointResult = curDoc_.Editor.GetPoint(pointOptions);
@@ -438,11 +438,11 @@ namespace BraneVo
                   // Each placement is wrapped in its own undo mark, closed after the counter is
                   // saved. This lets the Undo keyword remove one main point, its offset points and
                   // the number step together. The marks are called by late binding on the object
-                  // from SharedInstance149.
+                  // from GetAcadDocument.
                   acadDoc.GetType().InvokeMember("StartUndoMark", BindingFlags.InvokeMethod, null, acadDoc, null);
                   using (tr)
                   {
-                     if (SharedInstance278.InsertLocationPoint(blockPath, "LocationPoint", ref newPoint, ref blockScale, LocationPointNameReader.Read(anchor), DescriptionReader.Read(anchor), SharedInstance394.Read(anchor), Marker416.Read(anchor), BlockLayerNameReader.Read(anchor), "", BlockLinetypeReader.Read(anchor), "") != ErrorStatus.OK)
+                     if (SharedInstance278.InsertLocationPoint(blockPath, "LocationPoint", ref newPoint, ref blockScale, anchor.LocationPointName, anchor.PointString, anchor.GetWallSizeSummary(), anchor.GetServiceType(), anchor.GetWallSize(), "", anchor.GetRefScheme(), "") != ErrorStatus.OK)
                      {
                         editor.WriteMessage("\nError placing LocationPoint block !!!");
                         docLock.Dispose();
@@ -461,68 +461,68 @@ namespace BraneVo
                         Point3d offsetPoint = newPoint + new Vector3d(0d, 0d, 1d) * offsetHeight;
                         // The description gets the row index as a suffix, so "D12" with row 2
                         // becomes "D12.2". The offset name from column 0 takes the place of the
-                        // main point's Marker416 value.
-                        SharedInstance278.InsertLocationPoint(blockPath, "LocationPoint", ref offsetPoint, ref blockScale, LocationPointNameReader.Read(anchor), DescriptionReader.Read(anchor) + "." + row.ToString(), SharedInstance394.Read(anchor), offsetName, BlockLayerNameReader.Read(anchor), "", BlockLinetypeReader.Read(anchor), "");
+                        // main point's GetServiceType() value.
+                        SharedInstance278.InsertLocationPoint(blockPath, "LocationPoint", ref offsetPoint, ref blockScale, anchor.LocationPointName, anchor.PointString + "." + row.ToString(), anchor.GetWallSizeSummary(), offsetName, anchor.GetWallSize(), "", anchor.GetRefScheme(), "");
                         placedPoints.Add(offsetPoint);
                      }
                      // The location number goes up only after the main and offset blocks are in,
                      // inside the same transaction, so one number is used per main point.
-                     LocationNumberSetter.Set(anchor, LocationCountReader.Read(anchor) + 1d);
+                     anchor.PointNumber = anchor.PointNumber + 1d;
                      tr.Commit();
                   }
 
                   // The new count is written back to the drawing only when it is above the number
                   // read when the command started. The old key is removed first, then written
                   // again.
-                  int lastNumber = (int)LocationCountReader.Read(anchor);
+                  int lastNumber = (int)anchor.PointNumber;
                   switch (form.SystemType)
                   {
                      case DRADATOR.MEPsystem.DUCT:
                         if (ductNumber < lastNumber)
                         {
-                           SharedInstance356.Remove(reader.IntValues, BlockDataReader.DuctNumberKey);
-                           AttributeIntWriter.Write(reader.IntValues, BlockDataReader.DuctNumberKey, lastNumber);
+                           reader.IntValues.Remove(BlockDataReader.DuctNumberKey);
+                           reader.IntValues[BlockDataReader.DuctNumberKey] = lastNumber;
                         }
                         break;
                      case DRADATOR.MEPsystem.PIPE:
                         if (pipeNumber < lastNumber)
                         {
-                           SharedInstance356.Remove(reader.IntValues, BlockDataReader.PipeNumberKey);
-                           AttributeIntWriter.Write(reader.IntValues, BlockDataReader.PipeNumberKey, lastNumber);
+                           reader.IntValues.Remove(BlockDataReader.PipeNumberKey);
+                           reader.IntValues[BlockDataReader.PipeNumberKey] = lastNumber;
                         }
                         break;
                      case DRADATOR.MEPsystem.SLEEVE:
                         if (sleeveNumber < lastNumber)
                         {
-                           SharedInstance356.Remove(reader.IntValues, BlockDataReader.SleeveNumberKey);
-                           AttributeIntWriter.Write(reader.IntValues, BlockDataReader.SleeveNumberKey, lastNumber);
+                           reader.IntValues.Remove(BlockDataReader.SleeveNumberKey);
+                           reader.IntValues[BlockDataReader.SleeveNumberKey] = lastNumber;
                         }
                         break;
                      case DRADATOR.MEPsystem.WALL:
                         if (wallNumber < lastNumber)
                         {
-                           SharedInstance356.Remove(reader.IntValues, BlockDataReader.WallNumberKey);
-                           AttributeIntWriter.Write(reader.IntValues, BlockDataReader.WallNumberKey, lastNumber);
+                           reader.IntValues.Remove(BlockDataReader.WallNumberKey);
+                           reader.IntValues[BlockDataReader.WallNumberKey] = lastNumber;
                         }
                         break;
                      case DRADATOR.MEPsystem.ELEC:
                         if (elecNumber < lastNumber)
                         {
-                           SharedInstance356.Remove(reader.IntValues, BlockDataReader.ElecNumberKey);
-                           AttributeIntWriter.Write(reader.IntValues, BlockDataReader.ElecNumberKey, lastNumber);
+                           reader.IntValues.Remove(BlockDataReader.ElecNumberKey);
+                           reader.IntValues[BlockDataReader.ElecNumberKey] = lastNumber;
                         }
                         break;
                      case DRADATOR.MEPsystem.HANGER:
                         if (hangerNumber < lastNumber)
                         {
-                           SharedInstance356.Remove(reader.IntValues, BlockDataReader.HangerNumberKey);
-                           AttributeIntWriter.Write(reader.IntValues, BlockDataReader.HangerNumberKey, lastNumber);
+                           reader.IntValues.Remove(BlockDataReader.HangerNumberKey);
+                           reader.IntValues[BlockDataReader.HangerNumberKey] = lastNumber;
                         }
                         break;
                   }
                   reader.SaveIntValues();
                   acadDoc.GetType().InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, acadDoc, null);
-                  EditorFlusher.Flush(editor);
+                  editor.UpdateScreen();
                }
             }
             pointResult = curDoc_.Editor.GetPoint(pointOptions);

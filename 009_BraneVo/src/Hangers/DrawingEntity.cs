@@ -145,7 +145,7 @@ namespace Hangers
             get
                 {
                 // Recomputed and rounded on every read; the field only caches the last value.
-                span = DistanceRounding.Round(SharedInstance020.Measure(this.StartPoint, EndPoint));
+                span = Math.Round(this.StartPoint.DistanceTo(EndPoint), 2);
                 return span;
                 }
             }
