@@ -261,7 +261,7 @@ namespace BraneVo
             }
 
 
-            PS_Last.SelectedRow = (int)SharedInstance213.Read(curDoc_.Database);
+            PS_Last.SelectedRow = (int)curDoc_.Database.Insunits;
             PS_Last.Candidate = dataReader;
             PS_Last.Settings.ActiveDocument = curDoc_;
 

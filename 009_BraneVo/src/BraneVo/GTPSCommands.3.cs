@@ -183,7 +183,7 @@ namespace BraneVo
             }
 
             // The cast to int throws if Read returns something that is not a boxed int.
-            s.SelectedRow = (int)SharedInstance213.Read(curDoc_.Database);
+            s.SelectedRow = (int)curDoc_.Database.Insunits;
             s.Candidate = ao;
             s.Settings.ActiveDocument = curDoc_;
 

@@ -118,7 +118,7 @@ namespace BraneVo
             Editor editor = curDoc_.Editor;
             // Markers already in the pickfirst selection supply the positions to skip in grid mode
             // and the descriptions offered in the dialog.
-            SelectionSet pickfirstSet = SharedInstance390.GetPickfirstSelection(curDoc_);
+            SelectionSet pickfirstSet = SelectionProvider.GetPickFirstSet(curDoc_);
             List<Point3d> PointList1 = new List<Point3d>();
             List<string> DisplayDesc1 = new List<string>();
             using (Transaction acTrans1 = curDoc_.Database.TransactionManager.StartTransaction())

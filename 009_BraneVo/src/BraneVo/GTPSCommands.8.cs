@@ -257,7 +257,7 @@ namespace BraneVo
             }
             // The selected row comes from a value stored in the database. The cast assumes the
             // reader returns a boxed int.
-            frmDlg.SelectedRow = (int)SharedInstance213.Read(curDoc_.Database);
+            frmDlg.SelectedRow = (int)curDoc_.Database.Insunits;
             frmDlg.Candidate = extData;
             // The document is locked while the dialog and the inserts run. The lock is disposed on
             // every exit: after the dialog is cancelled, after either combo is cancelled, and at

@@ -146,7 +146,7 @@ namespace BraneVo
          }
 
          // The selected row is restored from the value kept with the document.
-         form.SelectedRow = (int)SharedInstance213.Read(curDoc_.Database);
+         form.SelectedRow = (int)curDoc_.Database.Insunits;
          // The form gets the reader itself.
          form.Candidate = reader;
 

@@ -8,9 +8,4 @@ namespace Hangers
 		/// <summary>The document's pick-first selection; null when nothing is selected.</summary>
 		public static SelectionSet GetPickSet(this Document doc) => SelectionProvider.GetPickFirstSet(doc);
 	}
-
-	public static class SharedInstance390
-	{
-		public static SelectionSet GetPickfirstSelection(Document doc) => SelectionProvider.GetPickFirstSet(doc);
-	}
 }

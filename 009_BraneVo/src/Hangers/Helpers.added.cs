@@ -71,18 +71,6 @@ namespace Hangers
 		public static string Combine(string folder, string separator) => folder.EndsWith(separator) ? folder : folder + separator;
 	}
 
-	public static class SharedInstance160
-	{
-		public static CultureInfo GetCulture() => CultureInfo.InvariantCulture;
-		public static IFormatProvider GetFormatProvider() => CultureInfo.InvariantCulture;
-	}
-
-	/// <summary>The drawing's insertion units.</summary>
-	public static class SharedInstance213
-	{
-		public static UnitsValue Read(Database db) => db.Insunits;
-	}
-
 	/// <summary>The name of the block open in the block editor, whose definition is then the current space.</summary>
 	public static class EditedBlockNameReader
 	{

@@ -58,7 +58,7 @@ public sealed partial class ProjectData
 	/// Taken once when the instance is created, so later changes in the shared culture do not reach
 	/// an existing ProjectData.
 	/// </summary>
-	public CultureInfo Culture = SharedInstance160.GetCulture();
+	public CultureInfo Culture = CultureInfo.InvariantCulture;
 
 	/// <summary>
 	/// File name relative to whatever folder the caller resolves it against.

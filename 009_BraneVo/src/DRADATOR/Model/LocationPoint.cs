@@ -114,11 +114,11 @@ namespace DRADATOR.Model
                     {
                     // G15 with the shared provider keeps the number in a fixed,
                     // culture-independent form, for example prefix "A" and 12.5 give "A12.5".
-                    return pointPrefix_ + pointNumber_.ToString("G15", SharedInstance160.GetFormatProvider());
+                    return pointPrefix_ + pointNumber_.ToString("G15", System.Globalization.CultureInfo.InvariantCulture);
                     }
                 else
                     {
-                    return pointNumber_.ToString("G15", SharedInstance160.GetFormatProvider());
+                    return pointNumber_.ToString("G15", System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
             }
