@@ -632,7 +632,7 @@ namespace BraneVo
                                     // Points for a system other than NONE carry the source block's
                                     // handle, which ties each location point back to the block it
                                     // was placed on.
-                                    status = SharedInstance278.InsertLocationPoint(path, "LocationPoint", ref insPoint, ref size,
+                                    status = LocationPointInserter.InsertLocationPoint(path, "LocationPoint", ref insPoint, ref size,
                                         locationPoint.LocationPointName, locationPoint.PointString, locationPoint.ElevationText,
                                         locationPoint.PointDesc, locationPoint.Layer, "", locationPoint.Linetype,
                                         objectId.Handle.ToString());

@@ -690,7 +690,7 @@ namespace BraneVo
 
                 Point3d ptItemCoord = item.Point;
 
-                if (SharedInstance278.LocBlockMake(textLocationFolder, "LocationPoint",
+                if (LocationPointInserter.LocBlockMake(textLocationFolder, "LocationPoint",
                                                     ref ptItemCoord, ref scaleValue,
                                                     item.Layer,
                                                     item.Description,

@@ -662,7 +662,7 @@ namespace BraneVo
 
                         // A failed insert ends the whole command after restoring the lock and UCS.
                         // Markers placed earlier in the run stay in place.
-                        if (SharedInstance278.InsertLocationPoint(refScheme, "VALRELIO_BlockInsert", ref mypointPts, ref ptScale, "APL Block Inserts", "", mypoint.GetWallSizeSummary(), mypoint.GetServiceType(), mypoint.GetWallSize(), mypoint.LocationPointName, mypoint.GetRefScheme(), "") != ErrorStatus.OK)
+                        if (LocationPointInserter.InsertLocationPoint(refScheme, "VALRELIO_BlockInsert", ref mypointPts, ref ptScale, "APL Block Inserts", "", mypoint.GetWallSizeSummary(), mypoint.GetServiceType(), mypoint.GetWallSize(), mypoint.LocationPointName, mypoint.GetRefScheme(), "") != ErrorStatus.OK)
                         {
                             MyEditor_.WriteMessage("\nError finding LocationPoint block !!!");
                             documentLocked.Dispose();
@@ -689,7 +689,7 @@ namespace BraneVo
                         mypoint.PointNumber = iAllowOffset;
 
 
-                        if (SharedInstance278.InsertLocationPoint(refScheme, "LocationPoint", ref mypointPts, ref MyInsertScale, mypoint.LocationPointName, mypoint.PointString, mypoint.GetWallSizeSummary(), mypoint.GetServiceType(), mypoint.GetWallSize(), "", mypoint.GetRefScheme(), "") != ErrorStatus.OK)
+                        if (LocationPointInserter.InsertLocationPoint(refScheme, "LocationPoint", ref mypointPts, ref MyInsertScale, mypoint.LocationPointName, mypoint.PointString, mypoint.GetWallSizeSummary(), mypoint.GetServiceType(), mypoint.GetWallSize(), "", mypoint.GetRefScheme(), "") != ErrorStatus.OK)
                         {
                             MyEditor_.WriteMessage("\nError finding LocationPoint block !!!");
                             documentLocked.Dispose();
@@ -728,7 +728,7 @@ namespace BraneVo
                                 // index, so copies of marker 5.1 at rows 0 and 2 get 5.1.0 and
                                 // 5.1.2. The return status is not checked, so a failed copy does
                                 // not stop the loop.
-                                SharedInstance278.InsertLocationPoint(refScheme, "LocationPoint", ref offsetP, ref MyInsertScale,
+                                LocationPointInserter.InsertLocationPoint(refScheme, "LocationPoint", ref offsetP, ref MyInsertScale,
                                                 mypoint.LocationPointName, mypoint.PointString + "." + pt.ToString(),
                                                 mypoint.GetWallSizeSummary(), location_Item1, mypoint.GetWallSize(), "",
                                                 mypoint.GetRefScheme(), "");

@@ -705,7 +705,7 @@ namespace BraneVo
                                 // A failed insert ends the command right away. The open
                                 // transaction is disposed by the finally block, and counters and
                                 // logs are not saved.
-                                if (SharedInstance278.InsertLocationPoint(path, "LocationPoint", ref insertPoint, ref insertScale, p0.LocationPointName, p0.PointString, p0.PointDesc, sRCSName, p0.Layer, "", p0.Role, id.Handle.ToString()) != ErrorStatus.OK)
+                                if (LocationPointInserter.InsertLocationPoint(path, "LocationPoint", ref insertPoint, ref insertScale, p0.LocationPointName, p0.PointString, p0.PointDesc, sRCSName, p0.Layer, "", p0.Role, id.Handle.ToString()) != ErrorStatus.OK)
                                 {
                                     curDoc_.Editor.WriteMessage("\nError inserting LocationPoint block !!!");
                                     initLockDoc.Dispose();
@@ -729,7 +729,7 @@ namespace BraneVo
                                         // Its description gets "." and the offset index, and it
                                         // carries no source handle.
                                         Point3d m1 = insertPoint + new Vector3d(0.0, 0.0, 1.0) * dataScale;
-                                        SharedInstance278.InsertLocationPoint(path, "LocationPoint", ref m1, ref insertScale, p0.LocationPointName, p0.PointString + "." + currrentiD.ToString(), p0.PointDesc, dataAngle, p0.Layer, "", p0.Role, "");
+                                        LocationPointInserter.InsertLocationPoint(path, "LocationPoint", ref m1, ref insertScale, p0.LocationPointName, p0.PointString + "." + currrentiD.ToString(), p0.PointDesc, dataAngle, p0.Layer, "", p0.Role, "");
                                     }
                                 }
                                 // The counter moves forward only for markers numbered by the

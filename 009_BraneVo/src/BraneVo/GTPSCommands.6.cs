@@ -923,7 +923,7 @@ namespace BraneVo
                                         // goes up even when a point is skipped.
                                         if (!testList.Contains(lastPt))
                                         {
-                                            ErrorStatus es = SharedInstance278.InsertLocationPoint(mepents, "LocationPoint", ref lastPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
+                                            ErrorStatus es = LocationPointInserter.InsertLocationPoint(mepents, "LocationPoint", ref lastPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
                                             if (es != ErrorStatus.OK)
                                             {
                                                 ed.WriteMessage("\nError placing LocationPoint block !!!");
@@ -946,7 +946,7 @@ namespace BraneVo
                                                     string abbv = (string)vertTable.Rows[index].ItemArray[0];
                                                     double zElev = (double)vertTable.Rows[index].ItemArray[1];
                                                     Point3d offsetpt = lastPt + new Vector3d(0, 0, 1) * zElev;
-                                                    SharedInstance278.InsertLocationPoint(mepents, "LocationPoint",
+                                                    LocationPointInserter.InsertLocationPoint(mepents, "LocationPoint",
                                                         ref offsetpt, ref curDynBlockScale, theLocationPtSetts.LocationPointName,
                                                         index.ToString() + "-" + theLocationPtSetts.PointString,
                                                         theLocationPtSetts.PointDesc,
@@ -979,7 +979,7 @@ namespace BraneVo
 
                                         if (!testList.Contains(tst))
                                         {
-                                            ErrorStatus es = SharedInstance278.InsertLocationPoint(mepents, "LocationPoint", ref tst, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
+                                            ErrorStatus es = LocationPointInserter.InsertLocationPoint(mepents, "LocationPoint", ref tst, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
                                             if (es != ErrorStatus.OK)
                                             {
                                                 ed.WriteMessage("\nError placing LocationPoint block !!!");
@@ -997,7 +997,7 @@ namespace BraneVo
                                                     string abbv = (string)vertTable.Rows[index].ItemArray[0];
                                                     double zElev = (double)vertTable.Rows[index].ItemArray[1];
                                                     Point3d offsetpt = tst + new Vector3d(0, 0, 1) * zElev;
-                                                    SharedInstance278.InsertLocationPoint(mepents, "LocationPoint",
+                                                    LocationPointInserter.InsertLocationPoint(mepents, "LocationPoint",
                                                         ref offsetpt, ref curDynBlockScale, theLocationPtSetts.LocationPointName,
                                                         index.ToString() + "-" + theLocationPtSetts.PointString,
                                                         theLocationPtSetts.PointDesc,
@@ -1088,7 +1088,7 @@ namespace BraneVo
                                                 markedEndPts.Add(lastPt);
                                                 if (!testList.Contains(lastPt))
                                                 {
-                                                    ErrorStatus es = SharedInstance278.InsertLocationPoint(mepents, "LocationPoint", ref lastPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
+                                                    ErrorStatus es = LocationPointInserter.InsertLocationPoint(mepents, "LocationPoint", ref lastPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
                                                     if (es != ErrorStatus.OK)
                                                     {
                                                         ed.WriteMessage("\nError placing LocationPoint block !!!");
@@ -1106,7 +1106,7 @@ namespace BraneVo
                                                             string abbv = (string)vertTable.Rows[index].ItemArray[0];
                                                             double zElev = (double)vertTable.Rows[index].ItemArray[1];
                                                             Point3d offsetpt = lastPt + new Vector3d(0, 0, 1) * zElev;
-                                                            SharedInstance278.InsertLocationPoint(mepents, "LocationPoint",
+                                                            LocationPointInserter.InsertLocationPoint(mepents, "LocationPoint",
                                                                 ref offsetpt, ref curDynBlockScale, theLocationPtSetts.LocationPointName,
                                                                 index.ToString() + "-" + theLocationPtSetts.PointString,
                                                                 theLocationPtSetts.PointDesc,
@@ -1144,7 +1144,7 @@ namespace BraneVo
                                             testPt = new Point3d(Math.Round(testPt.X, 5), Math.Round(testPt.Y, 5), Math.Round(testPt.Z, 5));
                                             if (!testList.Contains(testPt))
                                             {
-                                                ErrorStatus es = SharedInstance278.InsertLocationPoint(mepents, "LocationPoint", ref testPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
+                                                ErrorStatus es = LocationPointInserter.InsertLocationPoint(mepents, "LocationPoint", ref testPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
                                                 if (es != ErrorStatus.OK)
                                                 {
                                                     ed.WriteMessage("\nError placing LocationPoint block !!!");
@@ -1161,7 +1161,7 @@ namespace BraneVo
                                                         string abbv = (string)vertTable.Rows[index].ItemArray[0];
                                                         double zElev = (double)vertTable.Rows[index].ItemArray[1];
                                                         Point3d offsetpt = testPt + new Vector3d(0, 0, 1) * zElev;
-                                                        SharedInstance278.InsertLocationPoint(mepents, "LocationPoint",
+                                                        LocationPointInserter.InsertLocationPoint(mepents, "LocationPoint",
                                                             ref offsetpt, ref curDynBlockScale, theLocationPtSetts.LocationPointName,
                                                             index.ToString() + "-" + theLocationPtSetts.PointString,
                                                             theLocationPtSetts.PointDesc,
@@ -1212,7 +1212,7 @@ namespace BraneVo
                                                 if (!testList.Contains(testPt))
                                                 {
                                                     theLocationPtSetts.PointNumber = Math.Ceiling(theLocationPtSetts.PointNumber);
-                                                    ErrorStatus es = SharedInstance278.InsertLocationPoint(mepents, "LocationPoint", ref testPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
+                                                    ErrorStatus es = LocationPointInserter.InsertLocationPoint(mepents, "LocationPoint", ref testPt, ref curDynBlockScale, theLocationPtSetts.LocationPointName, theLocationPtSetts.PointString, theLocationPtSetts.PointDesc, theLocationPtSetts.SystemDesc, theLocationPtSetts.Layer, string.Empty, theLocationPtSetts.Role, string.Empty);
                                                     if (es != ErrorStatus.OK)
                                                     {
                                                         ed.WriteMessage("\nError placing LocationPoint block !!!");
@@ -1230,7 +1230,7 @@ namespace BraneVo
                                                             string abbv = (string)vertTable.Rows[index].ItemArray[0];
                                                             double zElev = (double)vertTable.Rows[index].ItemArray[1];
                                                             Point3d offsetpt = testPt + new Vector3d(0, 0, 1) * zElev;
-                                                            SharedInstance278.InsertLocationPoint(mepents, "LocationPoint",
+                                                            LocationPointInserter.InsertLocationPoint(mepents, "LocationPoint",
                                                                 ref offsetpt, ref curDynBlockScale, theLocationPtSetts.LocationPointName,
                                                                 index.ToString() + "-" + theLocationPtSetts.PointString,
                                                                 theLocationPtSetts.PointDesc,

@@ -804,7 +804,7 @@ namespace BraneVo
                                     point = endPoints[i3];
                                     if (!doneSpots.Contains(point))
                                     {
-                                        if (SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
+                                        if (LocationPointInserter.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
                                         {
                                             curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                             db.Dispose();
@@ -824,7 +824,7 @@ namespace BraneVo
                                                 string offsetVal = (string)MEPS_.Rows[valIndex].ItemArray.GetValue(0);
                                                 double offsetVal2 = (double)MEPS_.Rows[valIndex].ItemArray.GetValue(1);
                                                 Point3d endPoint3 = point + new Vector3d(0, 0, 1) * offsetVal2;
-                                                SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
+                                                LocationPointInserter.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
                                                 doneSpots.Add(endPoint3);
                                             }
                                         }
@@ -847,7 +847,7 @@ namespace BraneVo
                                     point = new Point3d(Math.Round(point.X, 5), Math.Round(point.Y, 5), Math.Round(point.Z, 5));
                                     if (!doneSpots.Contains(point))
                                     {
-                                        if (SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
+                                        if (LocationPointInserter.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
                                         {
                                             curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                             db.Dispose();
@@ -863,7 +863,7 @@ namespace BraneVo
                                                 string offsetVal = (string)MEPS_.Rows[valIndex].ItemArray.GetValue(0);
                                                 double offsetVal2 = (double)MEPS_.Rows[valIndex].ItemArray.GetValue(1);
                                                 Point3d endPoint3 = point + new Vector3d(0, 0, 1) * offsetVal2;
-                                                SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
+                                                LocationPointInserter.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
                                                 doneSpots.Add(endPoint3);
                                             }
                                         }
@@ -992,7 +992,7 @@ namespace BraneVo
                                             pt3ds.Add(point);
                                             if (!doneSpots.Contains(point))
                                             {
-                                                if (SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
+                                                if (LocationPointInserter.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
                                                 {
                                                     curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                                     db.Dispose();
@@ -1008,7 +1008,7 @@ namespace BraneVo
                                                         string offsetVal = (string)MEPS_.Rows[valIndex].ItemArray.GetValue(0);
                                                         double offsetVal2 = (double)MEPS_.Rows[valIndex].ItemArray.GetValue(1);
                                                         Point3d endPoint3 = point + new Vector3d(0, 0, 1) * offsetVal2;
-                                                        SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
+                                                        LocationPointInserter.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
                                                         doneSpots.Add(endPoint3);
                                                     }
                                                 }
@@ -1039,7 +1039,7 @@ namespace BraneVo
                                         point = new Point3d(Math.Round(point.X, 5), Math.Round(point.Y, 5), Math.Round(point.Z, 5));
                                         if (!doneSpots.Contains(point))
                                         {
-                                            if (SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
+                                            if (LocationPointInserter.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
                                             {
                                                 curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                                 db.Dispose();
@@ -1055,7 +1055,7 @@ namespace BraneVo
                                                     string offsetVal = (string)MEPS_.Rows[valIndex].ItemArray.GetValue(0);
                                                     double offsetVal2 = (double)MEPS_.Rows[valIndex].ItemArray.GetValue(1);
                                                     Point3d endPoint3 = point + new Vector3d(0, 0, 1) * offsetVal2;
-                                                    SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
+                                                    LocationPointInserter.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
                                                     doneSpots.Add(endPoint3);
                                                 }
                                             }
@@ -1094,7 +1094,7 @@ namespace BraneVo
                                             if (!doneSpots.Contains(point))
                                             {
                                                 lp.PointNumber = Math.Ceiling(lp.PointNumber);
-                                                if (SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
+                                                if (LocationPointInserter.InsertLocationPoint(filePath, "LocationPoint", ref point, ref lp_scale, lp.LocationPointName, lp.Name, lp.PointDesc, lp.SystemDesc, lp.Layer, "", lp.Role, "") != ErrorStatus.OK)
                                                 {
                                                     curEditor.WriteMessage("\nError placing LocationPoint block !!!");
                                                     db.Dispose();
@@ -1110,7 +1110,7 @@ namespace BraneVo
                                                         string offsetVal = (string)MEPS_.Rows[valIndex].ItemArray.GetValue(0);
                                                         double offsetVal2 = (double)MEPS_.Rows[valIndex].ItemArray.GetValue(1);
                                                         Point3d endPoint3 = point + new Vector3d(0, 0, 1) * offsetVal2;
-                                                        SharedInstance278.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
+                                                        LocationPointInserter.InsertLocationPoint(filePath, "LocationPoint", ref endPoint3, ref lp_scale, lp.LocationPointName, valIndex.ToString() + "-" + lp.Name, lp.PointDesc, offsetVal, lp.Layer, "", lp.Role, "");
                                                         doneSpots.Add(endPoint3);
                                                     }
                                                 }

@@ -530,7 +530,7 @@ namespace BraneVo
                                 }
                                 else
                                     InsPt.setPointNumber(lp.getPointNumber());
-                                if (SharedInstance278.InsertBlockReference(s, "LocationPoint", ref pt, ref referenceScale, InsPt.BlockName, InsPt.Description,
+                                if (LocationPointInserter.InsertBlockReference(s, "LocationPoint", ref pt, ref referenceScale, InsPt.BlockName, InsPt.Description,
                                         InsPt.ClassName, lp.getBlockRotation(), InsPt.LayerName, "", InsPt.Linetype, "") != Autodesk.AutoCAD.Runtime.ErrorStatus.OK)
                                 {
                                     inserted = false;

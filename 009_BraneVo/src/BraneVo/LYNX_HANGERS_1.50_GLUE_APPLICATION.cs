@@ -442,7 +442,7 @@ namespace BraneVo
                   acadDoc.GetType().InvokeMember("StartUndoMark", BindingFlags.InvokeMethod, null, acadDoc, null);
                   using (tr)
                   {
-                     if (SharedInstance278.InsertLocationPoint(blockPath, "LocationPoint", ref newPoint, ref blockScale, anchor.LocationPointName, anchor.PointString, anchor.GetWallSizeSummary(), anchor.GetServiceType(), anchor.GetWallSize(), "", anchor.GetRefScheme(), "") != ErrorStatus.OK)
+                     if (LocationPointInserter.InsertLocationPoint(blockPath, "LocationPoint", ref newPoint, ref blockScale, anchor.LocationPointName, anchor.PointString, anchor.GetWallSizeSummary(), anchor.GetServiceType(), anchor.GetWallSize(), "", anchor.GetRefScheme(), "") != ErrorStatus.OK)
                      {
                         editor.WriteMessage("\nError placing LocationPoint block !!!");
                         docLock.Dispose();
@@ -462,7 +462,7 @@ namespace BraneVo
                         // The description gets the row index as a suffix, so "D12" with row 2
                         // becomes "D12.2". The offset name from column 0 takes the place of the
                         // main point's GetServiceType() value.
-                        SharedInstance278.InsertLocationPoint(blockPath, "LocationPoint", ref offsetPoint, ref blockScale, anchor.LocationPointName, anchor.PointString + "." + row.ToString(), anchor.GetWallSizeSummary(), offsetName, anchor.GetWallSize(), "", anchor.GetRefScheme(), "");
+                        LocationPointInserter.InsertLocationPoint(blockPath, "LocationPoint", ref offsetPoint, ref blockScale, anchor.LocationPointName, anchor.PointString + "." + row.ToString(), anchor.GetWallSizeSummary(), offsetName, anchor.GetWallSize(), "", anchor.GetRefScheme(), "");
                         placedPoints.Add(offsetPoint);
                      }
                      // The location number goes up only after the main and offset blocks are in,

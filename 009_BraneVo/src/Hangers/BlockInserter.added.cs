@@ -165,7 +165,7 @@ namespace Hangers
 	}
 
 	/// <summary>Inserts a location-point marker block.</summary>
-	public static class SharedInstance278
+	public static class LocationPointInserter
 	{
 		/// <summary>Inserts block "blockName" at the point: on layer "layer", with POINTNUMBER, DESCRIPTION,
 		/// SYSTEM, SIZE, POINTROLE, SCHEME and NOTE filled from the remaining values.</summary>

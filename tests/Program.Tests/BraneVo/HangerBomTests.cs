@@ -32,7 +32,7 @@ namespace Program.Tests.BraneVo
         {
             var at = new Point3d(x, 0, 10);
             var s = new Scale3d(1);
-            SharedInstance278.InsertLocationPoint("", "LocationPoint", ref at, ref s, "LocationPoint", number, text, "DUCT", "", "", "", "");
+            LocationPointInserter.InsertLocationPoint("", "LocationPoint", ref at, ref s, "LocationPoint", number, text, "DUCT", "", "", "", "");
         }
 
         /// <summary>GTPS_HangerBom behind its check: the markers' hanger types come from HangerTypes.csv (flat-file

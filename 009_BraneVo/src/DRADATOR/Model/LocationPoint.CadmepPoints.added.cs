@@ -1,7 +1,7 @@
 namespace DRADATOR.Model
 {
 	/// <summary>A location point as GTPS_AddCADmepPts places it: the values it hands the marker insert, in the
-	/// order of SharedInstance278.InsertLocationPoint (block/layer, number text, description, system).</summary>
+	/// order of LocationPointInserter.InsertLocationPoint (block/layer, number text, description, system).</summary>
 	public partial class LocationPoint
 	{
 		public string BlockName => LocationPointName;

@@ -30,9 +30,9 @@ namespace Program.Tests.Acad.PointCommands
             // A custom layer moves only the marker placed at that point.
             Point3d at = new Point3d(1, 2, 3);
             var s = new Scale3d(1);
-            Assert.Equal(acad::Autodesk.AutoCAD.Runtime.ErrorStatus.OK, SharedInstance278.InsertLocationPoint("", "LocationPoint", ref at, ref s, "LocationPoint", "7", "", "", "", "", "", ""));
+            Assert.Equal(acad::Autodesk.AutoCAD.Runtime.ErrorStatus.OK, LocationPointInserter.InsertLocationPoint("", "LocationPoint", ref at, ref s, "LocationPoint", "7", "", "", "", "", "", ""));
             Point3d other = new Point3d(9, 9, 0);
-            SharedInstance278.InsertLocationPoint("", "LocationPoint", ref other, ref s, "LocationPoint", "8", "", "", "", "", "", "");
+            LocationPointInserter.InsertLocationPoint("", "LocationPoint", ref other, ref s, "LocationPoint", "8", "", "", "", "", "", "");
             BlockInserter.ApplyLayer(doc, at, "MY-MARKS");
             using (Transaction t = doc.TransactionManager.StartTransaction())
             {
@@ -61,7 +61,7 @@ namespace Program.Tests.Acad.PointCommands
             for (int i = 0; i < at.Length; i++)
             {
                 Point3d p = at[i];
-                SharedInstance278.InsertLocationPoint("", "LocationPoint", ref p, ref s, "LocationPoint", (i + 1).ToString(), "d" + i, "PIPE", "", "", "", "");
+                LocationPointInserter.InsertLocationPoint("", "LocationPoint", ref p, ref s, "LocationPoint", (i + 1).ToString(), "d" + i, "PIPE", "", "", "", "");
             }
         }
 
