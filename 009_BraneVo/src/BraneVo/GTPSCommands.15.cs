@@ -505,11 +505,11 @@ namespace BraneVo
                 }
             }
 
-            CommandEchoSetter.Apply(InsulationKind.None);
+            LocationPoint.SortingBy = InsulationKind.None;
 
             // Sorting first sets the order in which running numbers are given within each service
             // type.
-            SharedInstance316.Sort(LocationObjList);
+            LocationObjList.Sort();
 
             dlg.LoadDuctLayers();
             dlg.LoadPipeLayers();
@@ -690,7 +690,7 @@ namespace BraneVo
 
                 Point3d ptItemCoord = item.Point;
 
-                if (SharedInstance278.LocBlockMake(textLocationFolder, "LocationPoint",
+                if (LocationPointInserter.LocBlockMake(textLocationFolder, "LocationPoint",
                                                     ref ptItemCoord, ref scaleValue,
                                                     item.Layer,
                                                     item.Description,

@@ -257,7 +257,7 @@ namespace BraneVo
             }
             // The selected row comes from a value stored in the database. The cast assumes the
             // reader returns a boxed int.
-            frmDlg.SelectedRow = (int)SharedInstance213.Read(curDoc_.Database);
+            frmDlg.SelectedRow = (int)curDoc_.Database.Insunits;
             frmDlg.Candidate = extData;
             // The document is locked while the dialog and the inserts run. The lock is disposed on
             // every exit: after the dialog is cancelled, after either combo is cancelled, and at
@@ -473,8 +473,8 @@ namespace BraneVo
                 if (selType == 1)
                 {
                     PromptSelectionOptions options = new PromptSelectionOptions();
-                    AllowNoneSetter.Set(options, false);
-                    AllowSelectSetter.Set(options, false);
+                    options.AllowDuplicates = false;
+                    options.AllowSubSelections = false;
                     options.MessageForAdding = "\nSelect Fabrication Items to add points onto.";
                     psSel = ed.GetSelection(options);
                 }
@@ -530,7 +530,7 @@ namespace BraneVo
                                 }
                                 else
                                     InsPt.setPointNumber(lp.getPointNumber());
-                                if (SharedInstance278.InsertBlockReference(s, "LocationPoint", ref pt, ref referenceScale, InsPt.BlockName, InsPt.Description,
+                                if (LocationPointInserter.InsertBlockReference(s, "LocationPoint", ref pt, ref referenceScale, InsPt.BlockName, InsPt.Description,
                                         InsPt.ClassName, lp.getBlockRotation(), InsPt.LayerName, "", InsPt.Linetype, "") != Autodesk.AutoCAD.Runtime.ErrorStatus.OK)
                                 {
                                     inserted = false;
@@ -608,7 +608,7 @@ namespace BraneVo
                         extData.updateExtendedDataFile();
                         returnValue = type.InvokeMember("EndUndoMark", BindingFlags.InvokeMethod, null, undoObject, parameters);
 
-                        EditorFlusher.Flush(ed);
+                        ed.UpdateScreen();
                     }
                     else
                     {
