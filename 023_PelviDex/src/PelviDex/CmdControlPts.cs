@@ -56,9 +56,9 @@ namespace PelviDex
 
       Result rc = Result.Succeeded;
       m_revit = cmdData as ExternalCommandData;
-      UIApplication uiApp = Holder394.GetApplication(m_revit);
+      UIApplication uiApp = m_revit.Application;
       UIDocument uiDoc = UiDocumentProvider.GetActiveUIDocument(uiApp);
-      Document doc = DocumentProvider.GetDocument(uiDoc);
+      Document doc = uiDoc.Document;
       TransactionGroup gr0 = TransactionFactory.CreateGroup(doc);
 
       try
@@ -102,7 +102,7 @@ namespace PelviDex
     {
       double wrkElev = 0;  //keep track of the selected workelevation of host model.
 
-      Document doc = DocumentProvider.GetDocument(UiDocumentProvider.GetActiveUIDocument(Holder394.GetApplication(m_revit)));
+      Document doc = UiDocumentProvider.GetActiveUIDocument(m_revit.Application).Document;
       double conversion = 1;
       ProjectParameterWriter mnr = new ProjectParameterWriter(doc);
       string selectedLevel = string.Empty;
@@ -179,7 +179,7 @@ namespace PelviDex
       Transform dirT = null;
       SiteTransform setTransform = null;
       int qqUnits = -1;
-      Transaction gr0 = Holder125.CreateTransaction(DocumentProvider.GetDocument(UiDocumentProvider.GetActiveUIDocument(Holder394.GetApplication(m_revit))));
+      Transaction gr0 = new Transaction(UiDocumentProvider.GetActiveUIDocument(m_revit.Application).Document);
 
       try
       {
@@ -214,7 +214,7 @@ namespace PelviDex
               }
               else
               {
-                RevitConstants.PickPoint(Holder394.GetApplication(m_revit), TaskDialogResult, "Select a location to place Control Point:", out selectedLoc, out esc1);
+                RevitConstants.PickPoint(m_revit.Application, TaskDialogResult, "Select a location to place Control Point:", out selectedLoc, out esc1);
               }
             }
 
@@ -355,7 +355,7 @@ namespace PelviDex
             // settings.
             while (false == esc1)
             {
-              RevitConstants.PickPoint(Holder394.GetApplication(m_revit), TaskDialogResult, "Select a location to place Control Point(ESC to finish):", out selectedLoc, out esc1);
+              RevitConstants.PickPoint(m_revit.Application, TaskDialogResult, "Select a location to place Control Point(ESC to finish):", out selectedLoc, out esc1);
               if (!esc1)
               {
                 Holder036.SetLocation(bcp, selectedLoc);
@@ -529,7 +529,7 @@ namespace PelviDex
 
             ISelectionFilter selFilter = Holder303.CreateGridFilter();
 
-            foreach (Reference r2 in Holder243.PickObjects(Holder071.GetSelection(UiDocumentProvider.GetActiveUIDocument(Holder394.GetApplication(m_revit))), ObjectType.Element, selFilter, "Please select Grid Lines. ESC for Cancel."))
+            foreach (Reference r2 in Holder243.PickObjects(Holder071.GetSelection(UiDocumentProvider.GetActiveUIDocument(m_revit.Application)), ObjectType.Element, selFilter, "Please select Grid Lines. ESC for Cancel."))
             {
               try
               {

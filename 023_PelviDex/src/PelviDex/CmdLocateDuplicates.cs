@@ -28,41 +28,41 @@ namespace PelviDex
             m_revit = cmdData;
             Result istat = Result.Succeeded;
             
-            Transaction ThisTran = RevitHelpers.Holder125.CreateTransaction(RevitHelpers.DocumentProvider.GetDocument(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit))));
+            Transaction ThisTran = new Transaction(m_revit.Application.ActiveUIDocument.Document);
             try
             {
                 // Every renumber and delete made during the command runs inside this one
                 // transaction, so a rollback undoes all of them together.
-                TransactionStatus ts = RevitHelpers.TransactionStarter.Start(ThisTran, "Locate Duplicate Points");
+                TransactionStatus ts = ThisTran.Start("Locate Duplicate Points");
                 try
                 {
-                    if (RevitHelpers.RevitConstants.ShouldRegenerate(RevitHelpers.DocumentProvider.GetDocument(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit)))))
+                    if (RevitHelpers.RevitConstants.ShouldRegenerate(m_revit.Application.ActiveUIDocument.Document))
                     {
-                        RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit))));
+                        m_revit.Application.ActiveUIDocument.Document.Regenerate();
                     }
-                    int iDupes = RevitHelpers.Holder290.LocateDuplicates(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit)));
+                    int iDupes = RevitHelpers.Holder290.LocateDuplicates(m_revit.Application.ActiveUIDocument);
                 }
                 catch (Exception ex)
                 {
-                    msg = RevitHelpers.Holder358.GetMessage(ex);
+                    msg = ex.Message;
                     istat = Result.Failed;
                 }
                 // Commit only when no exception reached the catch above. Otherwise roll back,
                 // which discards every edit made through the duplicate dialogs as well.
                 if (Result.Succeeded == istat)
                 {
-                    TransactionStatus st1 = RevitHelpers.Holder346.Commit(ThisTran);
+                    TransactionStatus st1 = ThisTran.Commit();
                 }
                 else
                 {
-                    TransactionStatus st1 = RevitHelpers.Holder096.RollBack(ThisTran);
+                    TransactionStatus st1 = ThisTran.RollBack();
                 }                
             }
             finally
             {
                 if (null != ThisTran)
                 {
-                    RevitHelpers.DisposeHelper.Dispose(ThisTran);
+                    ThisTran.Dispose();
                 }
             }
             return istat;
@@ -72,7 +72,7 @@ namespace PelviDex
             // Done stays false until one of the exit paths below sets it. That includes the early
             // returns for "no points" and "no duplicates".
             RevitHelpers.CommandState.Done = false;
-            List<Element> AllpointLocations = RevitHelpers.ElementCollector2.CollectPoints(RevitHelpers.DocumentProvider.GetDocument(doc), false, true);
+            List<Element> AllpointLocations = RevitHelpers.ElementCollector2.CollectPoints(doc.Document, false, true);
             if (RevitHelpers.Holder101.Count(AllpointLocations) == 0)
             {
                 DialogResult dr29 = RevitHelpers.MessageDisplay.Show("No Point locations found, thus no duplicates check could be performed.");
@@ -216,14 +216,14 @@ namespace PelviDex
                         {
                             // A failure on one point is reported and the loop moves on to the
                             // remaining duplicates.
-                            DialogResult dl4 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", RevitHelpers.Holder358.GetMessage(ex)));
+                            DialogResult dl4 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", ex.Message));
                         }
                     }
                 }
 
                 // Regenerate so the model reflects all renumbered values before the summary
                 // message.
-                RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(doc));
+                doc.Document.Regenerate();
                 DialogResult dl70 = RevitHelpers.MessageDisplay.Show("All Duplicates Resolved.");
                 RevitHelpers.CommandState.Done = true;
                 return 0;
@@ -378,11 +378,11 @@ namespace PelviDex
                                         sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
                                     }
                                 }
-                                RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(doc));
+                                doc.Document.Regenerate();
                             }
                             catch (Exception m6)
                             {
-                                DialogResult dl81 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", RevitHelpers.Holder358.GetMessage(m6)));
+                                DialogResult dl81 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", m6.Message));
                             }
                         }
 
@@ -403,7 +403,7 @@ namespace PelviDex
                         }
                         else
                         {
-                            ICollection<ElementId> QRLcns = RevitHelpers.Singleton042.Delete(RevitHelpers.DocumentProvider.GetDocument(doc), RevitHelpers.ElementIdConverter.GetId(RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
+                            ICollection<ElementId> QRLcns = RevitHelpers.Singleton042.Delete(doc.Document, RevitHelpers.ElementIdConverter.GetId(RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
                             // An empty result from the delete call is treated as the delete having
                             // failed, and the lists are left unchanged.
                             if (RevitHelpers.CollectionCounter.Count(QRLcns) == 0)
@@ -438,7 +438,7 @@ namespace PelviDex
                                         sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
                                     }
                                 }
-                                RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(doc));
+                                doc.Document.Regenerate();
                             }
 
                         }
@@ -446,7 +446,7 @@ namespace PelviDex
                     }
                     catch (Exception m7)
                     {
-                        DialogResult dl96 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", RevitHelpers.Holder358.GetMessage(m7)));
+                        DialogResult dl96 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", m7.Message));
                     }
                 }   //  End Delete Button.
                 else if (mng == 3)

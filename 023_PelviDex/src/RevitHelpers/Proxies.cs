@@ -11,17 +11,7 @@ namespace RevitHelpers
     // compares or renumbers, as 009's twin (GTPSCommands.14, LocateDuplicates) does: point numbers are
     // compared ignoring case and a typed number is rounded.
 
-    public static class Holder394 { public static UIApplication GetApplication(ExternalCommandData data) => data.Application; }
-    public static class UiDocumentProvider { public static UIDocument GetActiveUiDocument(UIApplication app) => app.ActiveUIDocument; }
-    public static class DocumentProvider { public static Document GetDocument(UIDocument uidoc) => uidoc.Document; }
-    public static class Holder125 { public static Transaction CreateTransaction(Document doc) => new Transaction(doc); }
-    public static class TransactionStarter { public static TransactionStatus Start(Transaction t, string name) => t.Start(name); }
-    public static class Holder346 { public static TransactionStatus Commit(Transaction t) => t.Commit(); }
-    public static class Holder096 { public static TransactionStatus RollBack(Transaction t) => t.RollBack(); }
-    public static class DisposeHelper { public static void Dispose(IDisposable d) => d.Dispose(); }
-    public static class Holder003 { public static void Regenerate(Document doc) => doc.Regenerate(); }
     public static class Holder290 { public static int LocateDuplicates(UIDocument uidoc) => PelviDex.CmdLocateDuplicates.LocateDupes(uidoc); }
-    public static class Holder358 { public static string GetMessage(Exception ex) => ex.Message; }
 
     internal static class RevitConstants
     {
