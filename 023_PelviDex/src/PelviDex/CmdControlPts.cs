@@ -131,7 +131,7 @@ namespace PelviDex
         Holder082.Add(bldgListAll, RevitConstants.ToXyz(ElementLocationGetter.GetLocation(e)));
 
         //get the existing folder names to make the selection list
-        string folder = ParameterStringReader.Read(RevitConstants.LookupParameter("pointdescription", Holder191.GetParameters(e)));
+        string folder = RevitConstants.GetParameterString(RevitConstants.LookupParameter("pointdescription", Holder191.GetParameters(e)));
         //make sure we don't re-add what is already there
         if (!Holder024.Contains(fnames, folder))
         {

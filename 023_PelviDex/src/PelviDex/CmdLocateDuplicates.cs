@@ -1,6 +1,7 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using DRADATOR.ModelRev;
 using Support;
 using System;
 using System.Collections.Generic;
@@ -36,11 +37,11 @@ namespace PelviDex
                 TransactionStatus ts = ThisTran.Start("Locate Duplicate Points");
                 try
                 {
-                    if (RevitHelpers.RevitConstants.ShouldRegenerate(m_revit.Application.ActiveUIDocument.Document))
+                    if (RevitConstants.NeedsRegeneration(m_revit.Application.ActiveUIDocument.Document))
                     {
                         m_revit.Application.ActiveUIDocument.Document.Regenerate();
                     }
-                    int iDupes = RevitHelpers.Holder290.LocateDuplicates(m_revit.Application.ActiveUIDocument);
+                    int iDupes = LocateDupes(m_revit.Application.ActiveUIDocument);
                 }
                 catch (Exception ex)
                 {
@@ -72,7 +73,7 @@ namespace PelviDex
             // Done stays false until one of the exit paths below sets it. That includes the early
             // returns for "no points" and "no duplicates".
             RevitHelpers.CommandState.Done = false;
-            List<Element> AllpointLocations = RevitHelpers.ElementCollector2.CollectPoints(doc.Document, false, true);
+            List<Element> AllpointLocations = LocationPointRev.GetBlocks(doc.Document, false, true);
             if (RevitHelpers.Holder101.Count(AllpointLocations) == 0)
             {
                 DialogResult dr29 = RevitHelpers.MessageDisplay.Show("No Point locations found, thus no duplicates check could be performed.");
@@ -93,14 +94,14 @@ namespace PelviDex
                 try
                 {
                     double dNew = 0;
-                    string sPointNumber = RevitHelpers.ParameterStringReader.Read(RevitHelpers.RevitConstants.LookupParameter("PointNumber", dml));
+                    string sPointNumber = RevitConstants.GetParameterString(RevitConstants.GetParameter("PointNumber", dml));
                     if (!RevitHelpers.Holder414.IsEmpty(sPointNumber))
                     {
                         // Only numbers whose second split part parses as a number can be flagged
                         // as duplicates. Points with non-numeric suffixes are still recorded
                         // below, so they keep the two lists aligned and block those names from
                         // reuse.
-                        if (RevitHelpers.SingletonHolder43.TryParse(RevitHelpers.Holder267.GetAt(RevitHelpers.Holder154.Split(sPointNumber), 1), ref dNew))
+                        if (RevitHelpers.SingletonHolder43.TryParse(RevitHelpers.Holder267.GetAt(LocationPointRev.ParsePointString(sPointNumber), 1), ref dNew))
                         {
                             // A number counts as duplicated the second time it is seen. The inner
                             // check keeps each duplicated number only once in
@@ -139,7 +140,7 @@ namespace PelviDex
             List<string> sButtons = RevitHelpers.StringListFactory.Create();
             RevitHelpers.ListAppender.Add(sButtons, RevitHelpers.ManualStyleProvider.GetText());
             RevitHelpers.ListAppender.Add(sButtons, "Automatic");
-            int dmt = RevitHelpers.UserPrompt.ShowButtons(sMsg, sTitle, sButtons);
+            int dmt = UserPrompt.CommandButtons(sMsg, sTitle, sButtons);
             // 1 is the second button, "Automatic". Any other answer falls through to the manual
             // dialog loop below.
             if (dmt == 1)
@@ -147,7 +148,7 @@ namespace PelviDex
                 for (int npp = 0; npp < RevitHelpers.Holder207.Count(ListOfCurrentPointNums); npp++)
                 {
                     string sOg = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, npp);
-                    List<string> splt = RevitHelpers.Holder154.Split(sOg);
+                    List<string> splt = LocationPointRev.ParsePointString(sOg);
                     double dlast = RevitHelpers.DoubleParser.Parse(RevitHelpers.Holder267.GetAt(splt, 1));
                     List<Element> ElementsToRenumber = RevitHelpers.ElementListFactory.Create();
                     //  Get the old duplicate Points.
@@ -183,7 +184,7 @@ namespace PelviDex
                             Element PointElem = RevitHelpers.Holder058.GetSuperComponent(RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3) as FamilyInstance);
                             if (PointElem != null)
                             {
-                                string sPar = RevitHelpers.RevitConstants.GetText(RevitHelpers.RevitConstants.LookupParameter("LinkedParam", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3)));
+                                string sPar = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3)));
                                 if (!RevitHelpers.Holder414.IsEmpty(sPar))
                                 {
                                     FamilyInstance m1 = PointElem as FamilyInstance;
@@ -192,7 +193,7 @@ namespace PelviDex
                                         PointElem = RevitHelpers.Holder058.GetSuperComponent(m1);
                                         m1 = PointElem as FamilyInstance;
                                     }
-                                    Parameter par = RevitHelpers.RevitConstants.LookupParameter(sPar, PointElem);
+                                    Parameter par = RevitConstants.GetParameter(sPar, PointElem);
                                     if (par != null)
                                     {
                                         ThisParameter = par;
@@ -201,7 +202,7 @@ namespace PelviDex
                             }
                             else
                             {
-                                ThisParameter = RevitHelpers.RevitConstants.LookupParameter("PointNumber", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3));
+                                ThisParameter = RevitConstants.GetParameter("PointNumber", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3));
                             }
                             if (ThisParameter != null)
                             {
@@ -239,7 +240,7 @@ namespace PelviDex
             // duplicate or blocks a new number.
             double dRemovedValue = -1000;
             string sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0);
-            List<string> sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+            List<string> sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
             List<int> duplicates = RevitHelpers.Holder240.Create();
             int msn = 0;
             string sLastPntNum = sCurrentPntNum;
@@ -270,7 +271,7 @@ namespace PelviDex
             RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0))));
             // Button indexes follow the list order: 0 Renumber, 1 Delete, 2 next number, 3
             // previous number, 4 Cancel, 5 next point, 6 previous point.
-            int mng = RevitHelpers.UserPrompt.ShowButtons(sHeader, "Locate Duplicates:", sHolder);
+            int mng = UserPrompt.CommandButtons(sHeader, "Locate Duplicates:", sHolder);
             double dNextPoint = 0.0;
             // The loop ends on Cancel (4) or -1.
             while (mng != 4 && mng != -1)
@@ -285,7 +286,7 @@ namespace PelviDex
                     {
                         df16++;
                     }
-                    bool llx = RevitHelpers.SingletonHolder43.TryParse(RevitHelpers.UserPrompt.AskInput("New Location Point #:", "Autodesk Point Layout", (df16 > -1) ? RevitHelpers.DoubleFormatter.Format(ref df16) : ""), ref dNextPoint);
+                    bool llx = RevitHelpers.SingletonHolder43.TryParse(UserPrompt.CustomInput("New Location Point #:", "Autodesk Point Layout", (df16 > -1) ? RevitHelpers.DoubleFormatter.Format(ref df16) : ""), ref dNextPoint);
 
                     // A value of zero is treated as no new number, and the dialog is shown again
                     // unchanged.
@@ -321,7 +322,7 @@ namespace PelviDex
                                 Element PointElem = RevitHelpers.Holder058.GetSuperComponent(RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)) as FamilyInstance);
                                 if (PointElem != null)
                                 {
-                                    string sParm = RevitHelpers.RevitConstants.GetText(RevitHelpers.RevitConstants.LookupParameter("LinkedParam", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
+                                    string sParm = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
                                     if (!RevitHelpers.Holder414.IsEmpty(sParm))
                                     {
                                         FamilyInstance m2 = PointElem as FamilyInstance;
@@ -330,7 +331,7 @@ namespace PelviDex
                                             PointElem = RevitHelpers.Holder058.GetSuperComponent(m2);
                                             m2 = PointElem as FamilyInstance;
                                         }
-                                        Parameter par = RevitHelpers.RevitConstants.LookupParameter(sParm, PointElem);
+                                        Parameter par = RevitConstants.GetParameter(sParm, PointElem);
                                         if (par != null)
                                         {
                                             sFinished = par;
@@ -339,7 +340,7 @@ namespace PelviDex
                                 }
                                 else
                                 {
-                                    sFinished = RevitHelpers.RevitConstants.LookupParameter("PointNumber", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)));
+                                    sFinished = RevitConstants.GetParameter("PointNumber", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)));
                                 }
                                 if (sFinished != null)
                                 {
@@ -375,7 +376,7 @@ namespace PelviDex
                                     if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
                                     {
                                         sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
-                                        sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                                        sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                                     }
                                 }
                                 doc.Document.Regenerate();
@@ -435,7 +436,7 @@ namespace PelviDex
                                     if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
                                     {
                                         sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
-                                        sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                                        sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                                     }
                                 }
                                 doc.Document.Regenerate();
@@ -461,7 +462,7 @@ namespace PelviDex
                         onm--;
                     }
                     sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
-                    sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                    sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                 }
                 else if (mng == 2)
                 {   //  next duplicate point number.
@@ -475,7 +476,7 @@ namespace PelviDex
                         onm++;
                     }
                     sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
-                    sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                    sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                 }
                 else if (mng == 6)
                 {   //  previous point carrying the current number.
@@ -539,7 +540,7 @@ namespace PelviDex
                     RevitHelpers.ListAppender.Add(sHolder, "Cancel");
                     RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(sCurrentPntNum), ")"));
                     RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(sCurrentPntNum)));
-                    mng = RevitHelpers.UserPrompt.ShowButtons(sHeader, "Locate Duplicates:", sHolder);
+                    mng = UserPrompt.CommandButtons(sHeader, "Locate Duplicates:", sHolder);
                 }
                 else
                 {

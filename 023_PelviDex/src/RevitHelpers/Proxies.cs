@@ -11,22 +11,11 @@ namespace RevitHelpers
     // compares or renumbers, as 009's twin (GTPSCommands.14, LocateDuplicates) does: point numbers are
     // compared ignoring case and a typed number is rounded.
 
-    public static class Holder290 { public static int LocateDuplicates(UIDocument uidoc) => PelviDex.CmdLocateDuplicates.LocateDupes(uidoc); }
 
-    internal static class RevitConstants
-    {
-        public static bool ShouldRegenerate(Document doc) => Support.RevitConstants.NeedsRegeneration(doc);
-        public static Parameter LookupParameter(string name, Element e) => Support.RevitConstants.GetParameter(name, e);
-        public static string GetText(Parameter p) => Support.RevitConstants.GetParameterString(p);
-    }
 
     /// <summary>Whether the duplicate check has finished.</summary>
     public static class CommandState { public static bool Done; }
-    public static class ElementCollector2 { public static List<Element> CollectPoints(Document doc, bool noControlPoints, bool curViewOnly) => LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly); }
-    public static class ParameterStringReader { public static string Read(Parameter p) => Support.RevitConstants.GetParameterString(p); }
     public static class ParamStringSetter { public static bool Set(Parameter p, string value) => p.Set(value); }
-    /// <summary>A point number's prefix and number ("A12" gives "A", "12").</summary>
-    public static class Holder154 { public static List<string> Split(string pointNumber) => LocationPointRev.ParsePointString(pointNumber); }
     public static class ComparerProvider { public static IEqualityComparer<string> Get() => StringComparer.OrdinalIgnoreCase; }
     public static class ProjectLocationNameReader { public static string Read(string pointNumber) => pointNumber.ToLower(); }
     public static class NumberNormalizer { public static double Normalize(double number) => Math.Round(number); }
@@ -38,11 +27,6 @@ namespace RevitHelpers
     public static class SingletonHolder395 { public static void ShowElement(UIDocument uidoc, Element e) => uidoc.ShowElements(e); }
 
     public static class MessageDisplay { public static DialogResult Show(string message) => MessageBox.Show(message, PelviDex.LicMsg.App_Name); }
-    public static class UserPrompt
-    {
-        public static int ShowButtons(string message, string title, List<string> buttons) => Support.UserPrompt.CommandButtons(message, title, buttons);
-        public static string AskInput(string prompt, string title, string defaultValue) => Support.UserPrompt.CustomInput(prompt, title, defaultValue);
-    }
     /// <summary>The manual-renumbering button's caption: a hidden string, shown only; its table is not in the source, so it is empty.</summary>
     public static class ManualStyleProvider { public static string GetText() => ""; }
 
