@@ -160,7 +160,7 @@ namespace PelviDex
                         }
                     }
                     //  Order the Points by their element id.
-                    RevitHelpers.SingletonHolder204.Sort(ElementsToRenumber, (e1, e2) => RevitHelpers.TextComparer.Compare(RevitHelpers.Holder053.AsText(RevitHelpers.ElementIdConverter.GetId(e1)), RevitHelpers.Holder053.AsText(RevitHelpers.ElementIdConverter.GetId(e2))));
+                    RevitHelpers.SingletonHolder204.Sort(ElementsToRenumber, (e1, e2) => RevitHelpers.TextComparer.Compare(RevitHelpers.Holder053.AsText(e1.Id), RevitHelpers.Holder053.AsText(e2.Id)));
                     //  skipping first subsidiary Point.
                     for (int num3 = 1; num3 < RevitHelpers.Holder101.Count(ElementsToRenumber); num3++)
                     {
@@ -181,16 +181,16 @@ namespace PelviDex
                             // host. The host parameter named by the point's LinkedParam value is
                             // the one set. A nested point with an empty LinkedParam gets no
                             // parameter written.
-                            Element PointElem = RevitHelpers.Holder058.GetSuperComponent(RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3) as FamilyInstance);
+                            Element PointElem = (RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3) as FamilyInstance)?.SuperComponent;
                             if (PointElem != null)
                             {
                                 string sPar = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3)));
                                 if (!RevitHelpers.Holder414.IsEmpty(sPar))
                                 {
                                     FamilyInstance m1 = PointElem as FamilyInstance;
-                                    while (m1 != null && RevitHelpers.Holder058.GetSuperComponent(m1) != null)
+                                    while (m1 != null && m1?.SuperComponent != null)
                                     {
-                                        PointElem = RevitHelpers.Holder058.GetSuperComponent(m1);
+                                        PointElem = m1?.SuperComponent;
                                         m1 = PointElem as FamilyInstance;
                                     }
                                     Parameter par = RevitConstants.GetParameter(sPar, PointElem);
@@ -206,7 +206,7 @@ namespace PelviDex
                             }
                             if (ThisParameter != null)
                             {
-                                bool lpt = RevitHelpers.ParamStringSetter.Set(ThisParameter, RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)));
+                                bool lpt = ThisParameter.Set(RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)));
                             }
                             // The new name is recorded even when no parameter was set, so the name
                             // is never handed out twice in this run. The OrderedDML index locates
@@ -319,16 +319,16 @@ namespace PelviDex
                                 // Nested points are resolved the same way as in the automatic
                                 // pass: their number is set on the outermost host through the
                                 // parameter named by LinkedParam.
-                                Element PointElem = RevitHelpers.Holder058.GetSuperComponent(RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)) as FamilyInstance);
+                                Element PointElem = (RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)) as FamilyInstance)?.SuperComponent;
                                 if (PointElem != null)
                                 {
                                     string sParm = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
                                     if (!RevitHelpers.Holder414.IsEmpty(sParm))
                                     {
                                         FamilyInstance m2 = PointElem as FamilyInstance;
-                                        while (m2 != null && RevitHelpers.Holder058.GetSuperComponent(m2) != null)
+                                        while (m2 != null && m2?.SuperComponent != null)
                                         {
-                                            PointElem = RevitHelpers.Holder058.GetSuperComponent(m2);
+                                            PointElem = m2?.SuperComponent;
                                             m2 = PointElem as FamilyInstance;
                                         }
                                         Parameter par = RevitConstants.GetParameter(sParm, PointElem);
@@ -344,7 +344,7 @@ namespace PelviDex
                                 }
                                 if (sFinished != null)
                                 {
-                                    bool lny = RevitHelpers.ParamStringSetter.Set(sFinished, RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
+                                    bool lny = sFinished.Set(RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
                                 }
                                 RevitHelpers.Holder4112.SetItem(PreviousPointNums, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
                                 df16 = dActualPNtValue;
@@ -395,19 +395,19 @@ namespace PelviDex
                     try
                     {
                         FamilyInstance PointElem = RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)) as FamilyInstance;
-                        Element parentelem = RevitHelpers.Holder058.GetSuperComponent(PointElem);
+                        Element parentelem = PointElem?.SuperComponent;
                         // A nested point cannot be deleted from the project, so only a message is
                         // shown and nothing changes.
                         if (parentelem != null)
                         {
-                            DialogResult drq2 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder284.Concat("That location point is embeded within a family, you will have to manually delete it from the family: ", RevitHelpers.ElementNameReader.GetName(RevitHelpers.Holder058.GetSuperComponent(PointElem)), "."));
+                            DialogResult drq2 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder284.Concat("That location point is embeded within a family, you will have to manually delete it from the family: ", (PointElem?.SuperComponent).Name, "."));
                         }
                         else
                         {
-                            ICollection<ElementId> QRLcns = RevitHelpers.Singleton042.Delete(doc.Document, RevitHelpers.ElementIdConverter.GetId(RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
+                            ICollection<ElementId> QRLcns = RevitHelpers.Singleton042.Delete(doc.Document, RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)).Id);
                             // An empty result from the delete call is treated as the delete having
                             // failed, and the lists are left unchanged.
-                            if (RevitHelpers.CollectionCounter.Count(QRLcns) == 0)
+                            if (QRLcns.Count == 0)
                             {
                                 DialogResult dr06 = RevitHelpers.MessageDisplay.Show("Deleting the point in Revit failed.");
                             }

@@ -15,15 +15,10 @@ namespace RevitHelpers
 
     /// <summary>Whether the duplicate check has finished.</summary>
     public static class CommandState { public static bool Done; }
-    public static class ParamStringSetter { public static bool Set(Parameter p, string value) => p.Set(value); }
     public static class ComparerProvider { public static IEqualityComparer<string> Get() => StringComparer.OrdinalIgnoreCase; }
     public static class ProjectLocationNameReader { public static string Read(string pointNumber) => pointNumber.ToLower(); }
     public static class NumberNormalizer { public static double Normalize(double number) => Math.Round(number); }
-    public static class Holder058 { public static FamilyInstance GetSuperComponent(FamilyInstance fi) => fi?.SuperComponent; }
-    public static class ElementIdConverter { public static ElementId GetId(Element e) => e.Id; }
-    public static class ElementNameReader { public static string GetName(Element e) => e.Name; }
     public static class Singleton042 { public static ICollection<ElementId> Delete(Document doc, ElementId id) => doc.Delete(id); }
-    public static class CollectionCounter { public static int Count(ICollection<ElementId> ids) => ids.Count; }
     public static class SingletonHolder395 { public static void ShowElement(UIDocument uidoc, Element e) => uidoc.ShowElements(e); }
 
     public static class MessageDisplay { public static DialogResult Show(string message) => MessageBox.Show(message, PelviDex.LicMsg.App_Name); }
