@@ -518,7 +518,7 @@ namespace PelviDex
                 return true;
               }
 
-              int index = Holder109.IndexOf(aLevels, Holder267.GetAt(box.SelectedItems, 0));
+              int index = aLevels.IndexOf(box.SelectedItems[0]);
               overrideElev = DoubleListItemReader.Get(aElevations, index);
             }
 
@@ -631,7 +631,7 @@ namespace PelviDex
                 // an existing control point at the new Z is skipped.
                 if (RevitConstants.IndexOf(ListItemGetter.Get(gridPoints, pt), bldgListAll) == -1)
                 {
-                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(ListItemGetter.Get(gridPoints, pt), fsyw, doc, ControlPointLevelReader.GetLevel(bcp), Holder196.Concat(Holder235.GetDescription(bcp), gridDesc == 0 ? Holder267.GetAt(cpg, pt) : ""), ControlPointNumberReader.GetNumber(bcp), Holder278.Read(bcp));
+                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(ListItemGetter.Get(gridPoints, pt), fsyw, doc, ControlPointLevelReader.GetLevel(bcp), Holder196.Concat(Holder235.GetDescription(bcp), gridDesc == 0 ? cpg[pt] : ""), ControlPointNumberReader.GetNumber(bcp), Holder278.Read(bcp));
                   Holder082.Add(bldgListAll, ListItemGetter.Get(gridPoints, pt));
                   // The sequence advances only when an instance is created, so skipped duplicates
                   // do not consume a number.

@@ -74,7 +74,7 @@ namespace PelviDex
             // returns for "no points" and "no duplicates".
             RevitHelpers.CommandState.Done = false;
             List<Element> AllpointLocations = LocationPointRev.GetBlocks(doc.Document, false, true);
-            if (RevitHelpers.Holder101.Count(AllpointLocations) == 0)
+            if (AllpointLocations.Count == 0)
             {
                 DialogResult dr29 = RevitHelpers.MessageDisplay.Show("No Point locations found, thus no duplicates check could be performed.");
                 RevitHelpers.CommandState.Done = true;
@@ -83,9 +83,9 @@ namespace PelviDex
                 return -1;
             }
             int counter = 0;
-            List<Element> OrderedDML = RevitHelpers.ElementListFactory.Create();
-            List<string> PreviousPointNums = RevitHelpers.StringListFactory.Create();
-            List<string> ListOfCurrentPointNums = RevitHelpers.StringListFactory.Create();
+            List<Element> OrderedDML = new List<Element>();
+            List<string> PreviousPointNums = new List<string>();
+            List<string> ListOfCurrentPointNums = new List<string>();
             // OrderedDML and PreviousPointNums are filled together and must stay index-aligned.
             // Index i in one always refers to the same element as index i in the other, and every
             // later lookup depends on that.
@@ -101,7 +101,7 @@ namespace PelviDex
                         // as duplicates. Points with non-numeric suffixes are still recorded
                         // below, so they keep the two lists aligned and block those names from
                         // reuse.
-                        if (RevitHelpers.SingletonHolder43.TryParse(RevitHelpers.Holder267.GetAt(LocationPointRev.ParsePointString(sPointNumber), 1), ref dNew))
+                        if (RevitHelpers.SingletonHolder43.TryParse(LocationPointRev.ParsePointString(sPointNumber)[1], ref dNew))
                         {
                             // A number counts as duplicated the second time it is seen. The inner
                             // check keeps each duplicated number only once in
@@ -110,14 +110,14 @@ namespace PelviDex
                             {
                                 if (!ListOfCurrentPointNums.Contains(sPointNumber, RevitHelpers.ComparerProvider.Get()))
                                 {
-                                    RevitHelpers.ListAppender.Add(ListOfCurrentPointNums, sPointNumber);
+                                    ListOfCurrentPointNums.Add(sPointNumber);
                                 }
                             }
                         }
                         // Points with an empty number are skipped entirely. They never enter
                         // either list and can never be renumbered or deleted here.
-                        RevitHelpers.ListAdder.Add(OrderedDML, dml);
-                        RevitHelpers.ListAppender.Add(PreviousPointNums, sPointNumber);
+                        OrderedDML.Add(dml);
+                        PreviousPointNums.Add(sPointNumber);
                         counter++;
                     }
                 }
@@ -128,41 +128,41 @@ namespace PelviDex
                 
             }
             // ListOfCurrentPointNums empty means every non-empty number was unique.
-            if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) == 0)
+            if (ListOfCurrentPointNums.Count == 0)
             {
                 DialogResult dr68 = RevitHelpers.MessageDisplay.Show("No duplicates were found.");
                 RevitHelpers.CommandState.Done = true;
                 return -1;
             }
-            int ccon = RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+            int ccon = ListOfCurrentPointNums.Count;
             string sMsg = RevitHelpers.Holder196.Concat(RevitHelpers.FormatIndex.Format(ref ccon), " duplicates detected:  Would you like Manual or Automatic renumbering.");
             string sTitle = "Duplicates";
-            List<string> sButtons = RevitHelpers.StringListFactory.Create();
-            RevitHelpers.ListAppender.Add(sButtons, RevitHelpers.ManualStyleProvider.GetText());
-            RevitHelpers.ListAppender.Add(sButtons, "Automatic");
+            List<string> sButtons = new List<string>();
+            sButtons.Add(RevitHelpers.ManualStyleProvider.GetText());
+            sButtons.Add("Automatic");
             int dmt = UserPrompt.CommandButtons(sMsg, sTitle, sButtons);
             // 1 is the second button, "Automatic". Any other answer falls through to the manual
             // dialog loop below.
             if (dmt == 1)
             {
-                for (int npp = 0; npp < RevitHelpers.Holder207.Count(ListOfCurrentPointNums); npp++)
+                for (int npp = 0; npp < ListOfCurrentPointNums.Count; npp++)
                 {
-                    string sOg = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, npp);
+                    string sOg = ListOfCurrentPointNums[npp];
                     List<string> splt = LocationPointRev.ParsePointString(sOg);
-                    double dlast = RevitHelpers.DoubleParser.Parse(RevitHelpers.Holder267.GetAt(splt, 1));
-                    List<Element> ElementsToRenumber = RevitHelpers.ElementListFactory.Create();
+                    double dlast = RevitHelpers.DoubleParser.Parse(splt[1]);
+                    List<Element> ElementsToRenumber = new List<Element>();
                     //  Get the old duplicate Points.
-                    for (int nbg = 0; nbg < RevitHelpers.Holder207.Count(PreviousPointNums); nbg++)
+                    for (int nbg = 0; nbg < PreviousPointNums.Count; nbg++)
                     {
-                        if (RevitHelpers.Holder147.AreEqual(RevitHelpers.ProjectLocationNameReader.Read(RevitHelpers.Holder267.GetAt(PreviousPointNums, nbg)), RevitHelpers.ProjectLocationNameReader.Read(sOg)))
+                        if (RevitHelpers.Holder147.AreEqual(RevitHelpers.ProjectLocationNameReader.Read(PreviousPointNums[nbg]), RevitHelpers.ProjectLocationNameReader.Read(sOg)))
                         {
-                            RevitHelpers.ListAdder.Add(ElementsToRenumber, RevitHelpers.Holder280.GetAt(OrderedDML, nbg));
+                            ElementsToRenumber.Add(OrderedDML[nbg]);
                         }
                     }
                     //  Order the Points by their element id.
                     RevitHelpers.SingletonHolder204.Sort(ElementsToRenumber, (e1, e2) => RevitHelpers.TextComparer.Compare(RevitHelpers.Holder053.AsText(e1.Id), RevitHelpers.Holder053.AsText(e2.Id)));
                     //  skipping first subsidiary Point.
-                    for (int num3 = 1; num3 < RevitHelpers.Holder101.Count(ElementsToRenumber); num3++)
+                    for (int num3 = 1; num3 < ElementsToRenumber.Count; num3++)
                     {
                         //  Increment the Point name
                         double dCounter = dlast + 1;
@@ -170,7 +170,7 @@ namespace PelviDex
                         // unused. Example: prefix "A", original A5, with A6 already taken, gives
                         // A7. Because each new name is written back into PreviousPointNums below,
                         // the next duplicate probes past it too.
-                        while (PreviousPointNums.Contains(RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)), RevitHelpers.ComparerProvider.Get()))
+                        while (PreviousPointNums.Contains(RevitHelpers.Holder196.Concat(splt[0], RevitHelpers.DoubleFormatter.Format(ref dCounter)), RevitHelpers.ComparerProvider.Get()))
                         {
                             dCounter += 1;
                         }
@@ -181,10 +181,10 @@ namespace PelviDex
                             // host. The host parameter named by the point's LinkedParam value is
                             // the one set. A nested point with an empty LinkedParam gets no
                             // parameter written.
-                            Element PointElem = (RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3) as FamilyInstance)?.SuperComponent;
+                            Element PointElem = (ElementsToRenumber[num3] as FamilyInstance)?.SuperComponent;
                             if (PointElem != null)
                             {
-                                string sPar = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3)));
+                                string sPar = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", ElementsToRenumber[num3]));
                                 if (!RevitHelpers.Holder414.IsEmpty(sPar))
                                 {
                                     FamilyInstance m1 = PointElem as FamilyInstance;
@@ -202,16 +202,16 @@ namespace PelviDex
                             }
                             else
                             {
-                                ThisParameter = RevitConstants.GetParameter("PointNumber", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3));
+                                ThisParameter = RevitConstants.GetParameter("PointNumber", ElementsToRenumber[num3]);
                             }
                             if (ThisParameter != null)
                             {
-                                bool lpt = ThisParameter.Set(RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)));
+                                bool lpt = ThisParameter.Set(RevitHelpers.Holder196.Concat(splt[0], RevitHelpers.DoubleFormatter.Format(ref dCounter)));
                             }
                             // The new name is recorded even when no parameter was set, so the name
                             // is never handed out twice in this run. The OrderedDML index locates
                             // the matching slot in PreviousPointNums.
-                            RevitHelpers.Holder4112.SetItem(PreviousPointNums, RevitHelpers.Singleton235.IndexOf(OrderedDML, RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3)), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)));
+                            PreviousPointNums[RevitHelpers.Singleton235.IndexOf(OrderedDML, ElementsToRenumber[num3])] = RevitHelpers.Holder196.Concat(splt[0], RevitHelpers.DoubleFormatter.Format(ref dCounter));
                         }
                         catch (Exception ex)
                         {
@@ -232,43 +232,43 @@ namespace PelviDex
 
             // The manual pass starts on the first duplicated number and zooms to the first point
             // carrying it.
-            RevitHelpers.SingletonHolder395.ShowElement(doc, RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.Holder109.IndexOf(PreviousPointNums, RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0))));
+            RevitHelpers.SingletonHolder395.ShowElement(doc, OrderedDML[PreviousPointNums.IndexOf(ListOfCurrentPointNums[0])]);
             int onm = 0;
             double dActualPNtValue = 0.0;
             // Deleted points get the values -1000, -999 and so on, formatted without a prefix.
             // These can never equal a prefixed point number, so a deleted slot never matches a
             // duplicate or blocks a new number.
             double dRemovedValue = -1000;
-            string sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0);
+            string sCurrentPntNum = ListOfCurrentPointNums[0];
             List<string> sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
-            List<int> duplicates = RevitHelpers.Holder240.Create();
+            List<int> duplicates = new List<int>();
             int msn = 0;
             string sLastPntNum = sCurrentPntNum;
             double df16 = -1;
 
             // duplicates holds indexes into OrderedDML and PreviousPointNums for every point
             // sharing the current number. msn selects which of them is shown.
-            for (int num11 = 0; num11 < RevitHelpers.Holder207.Count(PreviousPointNums); num11++)
+            for (int num11 = 0; num11 < PreviousPointNums.Count; num11++)
             {
-                if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, num11), sCurrentPntNum))
+                if (RevitHelpers.Holder147.AreEqual(PreviousPointNums[num11], sCurrentPntNum))
                 {
-                    RevitHelpers.IntListAdder.Add(duplicates, num11);
+                    duplicates.Add(num11);
                 }
             }
 
             //  launch form to resolve duplicates.
-            ccon = RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+            ccon = ListOfCurrentPointNums.Count;
             int iShown = msn + 1;
-            int iDupCount = RevitHelpers.Holder314.Count(duplicates);
-            string sHeader = RevitHelpers.StringArrayJoiner.Join(new string[] { "Current Duplicate #", RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0), " (", RevitHelpers.FormatIndex.Format(ref ccon), ")-(", RevitHelpers.FormatIndex.Format(ref iShown), "/", RevitHelpers.FormatIndex.Format(ref iDupCount), ")" });
-            List<string> sHolder = RevitHelpers.StringListFactory.Create();
-            RevitHelpers.ListAppender.Add(sHolder, "Renumber");
-            RevitHelpers.ListAppender.Add(sHolder, "Delete");
-            RevitHelpers.ListAppender.Add(sHolder, "Next #)");
-            RevitHelpers.ListAppender.Add(sHolder, "(Prev #");
-            RevitHelpers.ListAppender.Add(sHolder, "Cancel");
-            RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0)), ")"));
-            RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0))));
+            int iDupCount = duplicates.Count;
+            string sHeader = RevitHelpers.StringArrayJoiner.Join(new string[] { "Current Duplicate #", ListOfCurrentPointNums[0], " (", RevitHelpers.FormatIndex.Format(ref ccon), ")-(", RevitHelpers.FormatIndex.Format(ref iShown), "/", RevitHelpers.FormatIndex.Format(ref iDupCount), ")" });
+            List<string> sHolder = new List<string>();
+            sHolder.Add("Renumber");
+            sHolder.Add("Delete");
+            sHolder.Add("Next #)");
+            sHolder.Add("(Prev #");
+            sHolder.Add("Cancel");
+            sHolder.Add(RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(ListOfCurrentPointNums[0]), ")"));
+            sHolder.Add(RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(ListOfCurrentPointNums[0])));
             // Button indexes follow the list order: 0 Renumber, 1 Delete, 2 next number, 3
             // previous number, 4 Cancel, 5 next point, 6 previous point.
             int mng = UserPrompt.CommandButtons(sHeader, "Locate Duplicates:", sHolder);
@@ -296,20 +296,20 @@ namespace PelviDex
                         dActualPNtValue = RevitHelpers.NumberNormalizer.Normalize(dNextPoint);
 
                         int csr = 0;
-                        for (csr = 0; csr < RevitHelpers.Holder207.Count(PreviousPointNums); csr++)
+                        for (csr = 0; csr < PreviousPointNums.Count; csr++)
                         {
                             // The new name is checked against every recorded point, including
                             // those already renumbered in this run. Entries for deleted points
                             // carry no prefix, so they never match here.
-                            if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, csr), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue))))
+                            if (RevitHelpers.Holder147.AreEqual(PreviousPointNums[csr], RevitHelpers.Holder196.Concat(sValedite[0], RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue))))
                             {
                                 break;
                             }
                         }
 
-                        if (csr < RevitHelpers.Holder207.Count(PreviousPointNums))
+                        if (csr < PreviousPointNums.Count)
                         {
-                            DialogResult dr04 = RevitHelpers.MessageDisplay.Show(RevitHelpers.MessageFormatter.Concat("Invalid # entered, ", RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue), " is already in use."));
+                            DialogResult dr04 = RevitHelpers.MessageDisplay.Show(RevitHelpers.MessageFormatter.Concat("Invalid # entered, ", sValedite[0], RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue), " is already in use."));
                         }
                         else
                         {
@@ -319,10 +319,10 @@ namespace PelviDex
                                 // Nested points are resolved the same way as in the automatic
                                 // pass: their number is set on the outermost host through the
                                 // parameter named by LinkedParam.
-                                Element PointElem = (RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)) as FamilyInstance)?.SuperComponent;
+                                Element PointElem = (OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] as FamilyInstance)?.SuperComponent;
                                 if (PointElem != null)
                                 {
-                                    string sParm = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
+                                    string sParm = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)]));
                                     if (!RevitHelpers.Holder414.IsEmpty(sParm))
                                     {
                                         FamilyInstance m2 = PointElem as FamilyInstance;
@@ -340,42 +340,42 @@ namespace PelviDex
                                 }
                                 else
                                 {
-                                    sFinished = RevitConstants.GetParameter("PointNumber", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)));
+                                    sFinished = RevitConstants.GetParameter("PointNumber", OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)]);
                                 }
                                 if (sFinished != null)
                                 {
-                                    bool lny = sFinished.Set(RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
+                                    bool lny = sFinished.Set(RevitHelpers.Holder196.Concat(sValedite[0], RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
                                 }
-                                RevitHelpers.Holder4112.SetItem(PreviousPointNums, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
+                                PreviousPointNums[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] = RevitHelpers.Holder196.Concat(sValedite[0], RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue));
                                 df16 = dActualPNtValue;
                                 // With more than two points sharing the number, one is dropped
                                 // from duplicates and the rest are still duplicates. With exactly
                                 // two, changing one leaves the other unique, so the number itself
                                 // leaves ListOfCurrentPointNums.
-                                if (RevitHelpers.Holder314.Count(duplicates) > 2)
+                                if (duplicates.Count > 2)
                                 {
                                     RevitHelpers.SingletonHolder108.RemoveAt(duplicates, msn);
                                     // msn wraps to the first point when the removed entry was the
                                     // last one.
-                                    if (msn >= RevitHelpers.Holder314.Count(duplicates))
+                                    if (msn >= duplicates.Count)
                                     {
                                         msn = 0;
                                     }
                                 }
                                 else
                                 {
-                                    RevitHelpers.StringListRemover.Remove(ListOfCurrentPointNums, RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm));
+                                    ListOfCurrentPointNums.Remove(ListOfCurrentPointNums[onm]);
                                     // onm wraps to the first number when the removed entry was the
                                     // last one in the list.
-                                    if (onm == RevitHelpers.Holder207.Count(ListOfCurrentPointNums))
+                                    if (onm == ListOfCurrentPointNums.Count)
                                     {
                                         onm = 0;
                                     }
                                     // When the list is now empty, sCurrentPntNum is left as is,
                                     // and the check after the button handling ends the loop.
-                                    if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
+                                    if (ListOfCurrentPointNums.Count > 0)
                                     {
-                                        sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
+                                        sCurrentPntNum = ListOfCurrentPointNums[onm];
                                         sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                                     }
                                 }
@@ -394,7 +394,7 @@ namespace PelviDex
                     //  On Delete, the point passed will always be the current duplicate of the current point number.
                     try
                     {
-                        FamilyInstance PointElem = RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)) as FamilyInstance;
+                        FamilyInstance PointElem = OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] as FamilyInstance;
                         Element parentelem = PointElem?.SuperComponent;
                         // A nested point cannot be deleted from the project, so only a message is
                         // shown and nothing changes.
@@ -404,7 +404,7 @@ namespace PelviDex
                         }
                         else
                         {
-                            ICollection<ElementId> QRLcns = RevitHelpers.Singleton042.Delete(doc.Document, RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)).Id);
+                            ICollection<ElementId> QRLcns = RevitHelpers.Singleton042.Delete(doc.Document, OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)].Id);
                             // An empty result from the delete call is treated as the delete having
                             // failed, and the lists are left unchanged.
                             if (QRLcns.Count == 0)
@@ -417,25 +417,25 @@ namespace PelviDex
                                 double dRemoved = dRemovedValue++;
                                 // The slot is overwritten rather than removed, so OrderedDML and
                                 // PreviousPointNums stay index-aligned.
-                                RevitHelpers.Holder4112.SetItem(PreviousPointNums, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn), RevitHelpers.DoubleFormatter.Format(ref dRemoved));
-                                if (RevitHelpers.Holder314.Count(duplicates) > 2)
+                                PreviousPointNums[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] = RevitHelpers.DoubleFormatter.Format(ref dRemoved);
+                                if (duplicates.Count > 2)
                                 {
                                     RevitHelpers.SingletonHolder108.RemoveAt(duplicates, msn);
-                                    if (msn >= RevitHelpers.Holder314.Count(duplicates))
+                                    if (msn >= duplicates.Count)
                                     {
                                         msn = 0;
                                     }
                                 }
                                 else
                                 {
-                                    RevitHelpers.StringListRemover.Remove(ListOfCurrentPointNums, RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm));
-                                    if (onm == RevitHelpers.Holder207.Count(ListOfCurrentPointNums))
+                                    ListOfCurrentPointNums.Remove(ListOfCurrentPointNums[onm]);
+                                    if (onm == ListOfCurrentPointNums.Count)
                                     {
                                         onm = 0;
                                     }
-                                    if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
+                                    if (ListOfCurrentPointNums.Count > 0)
                                     {
-                                        sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
+                                        sCurrentPntNum = ListOfCurrentPointNums[onm];
                                         sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                                     }
                                 }
@@ -455,19 +455,19 @@ namespace PelviDex
                     // Moving to the previous number wraps from the first to the last.
                     if (onm == 0)
                     {
-                        onm = RevitHelpers.Holder207.Count(ListOfCurrentPointNums) - 1;
+                        onm = ListOfCurrentPointNums.Count - 1;
                     }
                     else
                     {
                         onm--;
                     }
-                    sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
+                    sCurrentPntNum = ListOfCurrentPointNums[onm];
                     sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                 }
                 else if (mng == 2)
                 {   //  next duplicate point number.
                     // Moving to the next number wraps from the last to the first.
-                    if (onm == RevitHelpers.Holder207.Count(ListOfCurrentPointNums) - 1)
+                    if (onm == ListOfCurrentPointNums.Count - 1)
                     {
                         onm = 0;
                     }
@@ -475,7 +475,7 @@ namespace PelviDex
                     {
                         onm++;
                     }
-                    sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
+                    sCurrentPntNum = ListOfCurrentPointNums[onm];
                     sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                 }
                 else if (mng == 6)
@@ -484,7 +484,7 @@ namespace PelviDex
                     // number.
                     if (msn == 0)
                     {
-                        msn = RevitHelpers.Holder314.Count(duplicates) - 1;
+                        msn = duplicates.Count - 1;
                     }
                     else
                     {
@@ -493,7 +493,7 @@ namespace PelviDex
                 }
                 else if (mng == 5)
                 {   //  next point carrying the current number.
-                    if (msn == RevitHelpers.Holder314.Count(duplicates) - 1)
+                    if (msn == duplicates.Count - 1)
                     {
                         msn = 0;
                     }
@@ -506,40 +506,40 @@ namespace PelviDex
                 {
                     // Any other button answer ends the command and returns the count of numbers
                     // still duplicated.
-                    return RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+                    return ListOfCurrentPointNums.Count;
                 }
-                if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
+                if (ListOfCurrentPointNums.Count > 0)
                 {
                     // The duplicates index list is rebuilt only when the current number has
                     // changed, and the point selection resets to the first entry.
                     if (RevitHelpers.Holder354.AreDifferent(sCurrentPntNum, sLastPntNum))
                     {
                         sLastPntNum = sCurrentPntNum;
-                        RevitHelpers.Holder0762.Clear(duplicates);
-                        for (int num10 = 0; num10 < RevitHelpers.Holder207.Count(PreviousPointNums); num10++)
+                        duplicates.Clear();
+                        for (int num10 = 0; num10 < PreviousPointNums.Count; num10++)
                         {
-                            if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, num10), sCurrentPntNum))
+                            if (RevitHelpers.Holder147.AreEqual(PreviousPointNums[num10], sCurrentPntNum))
                             {
-                                RevitHelpers.IntListAdder.Add(duplicates, num10);
+                                duplicates.Add(num10);
                             }
                         }
                         msn = 0;
                     }
                     // Zoom to the selected point before asking again, so the header's (n/m) count
                     // matches what is highlighted.
-                    RevitHelpers.SingletonHolder395.ShowElement(doc, RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)));
-                    ccon = RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+                    RevitHelpers.SingletonHolder395.ShowElement(doc, OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)]);
+                    ccon = ListOfCurrentPointNums.Count;
                     iShown = msn + 1;
-                    iDupCount = RevitHelpers.Holder314.Count(duplicates);
+                    iDupCount = duplicates.Count;
                     sHeader = RevitHelpers.StringArrayJoiner.Join(new string[] { "Current Duplicate #", RevitHelpers.Holder053.AsText(sCurrentPntNum), " (", RevitHelpers.FormatIndex.Format(ref ccon), ")-(", RevitHelpers.FormatIndex.Format(ref iShown), "/", RevitHelpers.FormatIndex.Format(ref iDupCount), ")" });
-                    sHolder = RevitHelpers.StringListFactory.Create();
-                    RevitHelpers.ListAppender.Add(sHolder, "Renumber");
-                    RevitHelpers.ListAppender.Add(sHolder, "Delete");
-                    RevitHelpers.ListAppender.Add(sHolder, "Next #)");
-                    RevitHelpers.ListAppender.Add(sHolder, "(Prev #");
-                    RevitHelpers.ListAppender.Add(sHolder, "Cancel");
-                    RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(sCurrentPntNum), ")"));
-                    RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(sCurrentPntNum)));
+                    sHolder = new List<string>();
+                    sHolder.Add("Renumber");
+                    sHolder.Add("Delete");
+                    sHolder.Add("Next #)");
+                    sHolder.Add("(Prev #");
+                    sHolder.Add("Cancel");
+                    sHolder.Add(RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(sCurrentPntNum), ")"));
+                    sHolder.Add(RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(sCurrentPntNum)));
                     mng = UserPrompt.CommandButtons(sHeader, "Locate Duplicates:", sHolder);
                 }
                 else
@@ -550,7 +550,7 @@ namespace PelviDex
                     break;
                 }
             }   //  while loop.
-            return RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+            return ListOfCurrentPointNums.Count;
         }
     }
 }

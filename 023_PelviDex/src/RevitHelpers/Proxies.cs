@@ -25,25 +25,10 @@ namespace RevitHelpers
     /// <summary>The manual-renumbering button's caption: a hidden string, shown only; its table is not in the source, so it is empty.</summary>
     public static class ManualStyleProvider { public static string GetText() => ""; }
 
-    public static class ElementListFactory { public static List<Element> Create() => new List<Element>(); }
-    public static class ListAdder { public static void Add(List<Element> list, Element e) => list.Add(e); }
-    public static class Holder101 { public static int Count(List<Element> list) => list.Count; }
-    public static class Holder280 { public static Element GetAt(List<Element> list, int i) => list[i]; }
     public static class Singleton235 { public static int IndexOf(List<Element> list, Element e) => list.IndexOf(e); }
     public static class SingletonHolder204 { public static void Sort(List<Element> list, Comparison<Element> comparison) => list.Sort(comparison); }
-    public static class StringListFactory { public static List<string> Create() => new List<string>(); }
-    public static class ListAppender { public static void Add(List<string> list, string s) => list.Add(s); }
-    public static class Holder207 { public static int Count(List<string> list) => list.Count; }
-    public static class Holder267 { public static string GetAt(List<string> list, int i) => list[i]; }
-    public static class Holder4112 { public static void SetItem(List<string> list, int i, string s) => list[i] = s; }
-    public static class Holder109 { public static int IndexOf(List<string> list, string s) => list.IndexOf(s); }
-    public static class StringListRemover { public static bool Remove(List<string> list, string s) => list.Remove(s); }
-    public static class Holder240 { public static List<int> Create() => new List<int>(); }
-    public static class IntListAdder { public static void Add(List<int> list, int i) => list.Add(i); }
-    public static class Holder314 { public static int Count(List<int> list) => list.Count; }
     public static class SingletonHolder65 { public static int GetAt(List<int> list, int i) => list[i]; }
     public static class SingletonHolder108 { public static void RemoveAt(List<int> list, int i) => list.RemoveAt(i); }
-    public static class Holder0762 { public static void Clear(List<int> list) => list.Clear(); }
 
     public static class Holder414 { public static bool IsEmpty(string s) => string.IsNullOrEmpty(s); }
     public static class Holder147 { public static bool AreEqual(string a, string b) => a == b; }
