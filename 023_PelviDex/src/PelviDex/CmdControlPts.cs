@@ -148,7 +148,7 @@ namespace PelviDex
         int value = 0;
         value = Holder176.GetValue(ow1, ProjectParameterWriter.CurrentLevelKey);
         conversion = value;
-        selectedLevel = FormatIndex.Format(ref value);
+        selectedLevel = value.ToString();
       }
 
       if (Holder414.IsNullOrEmpty(selectedLevel))
@@ -326,7 +326,7 @@ namespace PelviDex
                 // The next point number is the current sequence value plus one; for example, a
                 // sequence of 12 shows 13 as the next number in the form.
                 conversion = conversion + 1;
-                af.NextPointNumber = DoubleFormatter.Format(ref conversion);
+                af.NextPointNumber = conversion.ToString();
                 FamilySymbol fsyw1 = RevitConstants.FindSymbol(RevitConstants.GetFamilySymbols(doc), "Control Pt");
                 if (null != fsyw1)
                 {
@@ -365,7 +365,7 @@ namespace PelviDex
                 {
                   conversion = ControlPointElevationReader.Read(bcp);
                   conversion = conversion + 1;
-                  af.NextPointNumber = DoubleFormatter.Format(ref conversion);
+                  af.NextPointNumber = conversion.ToString();
                   FamilySymbol fsyw2 = RevitConstants.FindSymbol(RevitConstants.GetFamilySymbols(doc), "Control Pt");
                   if (null != fsyw2)
                   {
@@ -641,7 +641,7 @@ namespace PelviDex
 
               RevitConstants.FinishUpdate(doc);
               double nextNumber = ControlPointElevationReader.Read(bcp);
-              af.NextPointNumber = DoubleFormatter.Format(ref nextNumber);
+              af.NextPointNumber = nextNumber.ToString();
               conversion = nextNumber;
             }
           }

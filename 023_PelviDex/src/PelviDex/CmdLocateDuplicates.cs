@@ -95,7 +95,7 @@ namespace PelviDex
                 {
                     double dNew = 0;
                     string sPointNumber = RevitConstants.GetParameterString(RevitConstants.GetParameter("PointNumber", dml));
-                    if (!RevitHelpers.Holder414.IsEmpty(sPointNumber))
+                    if (!string.IsNullOrEmpty(sPointNumber))
                     {
                         // Only numbers whose second split part parses as a number can be flagged
                         // as duplicates. Points with non-numeric suffixes are still recorded
@@ -106,9 +106,9 @@ namespace PelviDex
                             // A number counts as duplicated the second time it is seen. The inner
                             // check keeps each duplicated number only once in
                             // ListOfCurrentPointNums, however many points share it.
-                            if (PreviousPointNums.Contains(sPointNumber, RevitHelpers.ComparerProvider.Get()))
+                            if (PreviousPointNums.Contains(sPointNumber, StringComparer.OrdinalIgnoreCase))
                             {
-                                if (!ListOfCurrentPointNums.Contains(sPointNumber, RevitHelpers.ComparerProvider.Get()))
+                                if (!ListOfCurrentPointNums.Contains(sPointNumber, StringComparer.OrdinalIgnoreCase))
                                 {
                                     ListOfCurrentPointNums.Add(sPointNumber);
                                 }
@@ -135,7 +135,7 @@ namespace PelviDex
                 return -1;
             }
             int ccon = ListOfCurrentPointNums.Count;
-            string sMsg = RevitHelpers.Holder196.Concat(RevitHelpers.FormatIndex.Format(ref ccon), " duplicates detected:  Would you like Manual or Automatic renumbering.");
+            string sMsg = ccon.ToString() + " duplicates detected:  Would you like Manual or Automatic renumbering.";
             string sTitle = "Duplicates";
             List<string> sButtons = new List<string>();
             sButtons.Add(RevitHelpers.ManualStyleProvider.GetText());
@@ -149,18 +149,18 @@ namespace PelviDex
                 {
                     string sOg = ListOfCurrentPointNums[npp];
                     List<string> splt = LocationPointRev.ParsePointString(sOg);
-                    double dlast = RevitHelpers.DoubleParser.Parse(splt[1]);
+                    double dlast = double.Parse(splt[1]);
                     List<Element> ElementsToRenumber = new List<Element>();
                     //  Get the old duplicate Points.
                     for (int nbg = 0; nbg < PreviousPointNums.Count; nbg++)
                     {
-                        if (RevitHelpers.Holder147.AreEqual(RevitHelpers.ProjectLocationNameReader.Read(PreviousPointNums[nbg]), RevitHelpers.ProjectLocationNameReader.Read(sOg)))
+                        if (PreviousPointNums[nbg].ToLower() == sOg.ToLower())
                         {
                             ElementsToRenumber.Add(OrderedDML[nbg]);
                         }
                     }
                     //  Order the Points by their element id.
-                    RevitHelpers.SingletonHolder204.Sort(ElementsToRenumber, (e1, e2) => RevitHelpers.TextComparer.Compare(RevitHelpers.Holder053.AsText(e1.Id), RevitHelpers.Holder053.AsText(e2.Id)));
+                    RevitHelpers.SingletonHolder204.Sort(ElementsToRenumber, (e1, e2) => string.Compare(e1.Id.ToString(), e2.Id.ToString()));
                     //  skipping first subsidiary Point.
                     for (int num3 = 1; num3 < ElementsToRenumber.Count; num3++)
                     {
@@ -170,7 +170,7 @@ namespace PelviDex
                         // unused. Example: prefix "A", original A5, with A6 already taken, gives
                         // A7. Because each new name is written back into PreviousPointNums below,
                         // the next duplicate probes past it too.
-                        while (PreviousPointNums.Contains(RevitHelpers.Holder196.Concat(splt[0], RevitHelpers.DoubleFormatter.Format(ref dCounter)), RevitHelpers.ComparerProvider.Get()))
+                        while (PreviousPointNums.Contains(splt[0] + dCounter.ToString(), StringComparer.OrdinalIgnoreCase))
                         {
                             dCounter += 1;
                         }
@@ -185,7 +185,7 @@ namespace PelviDex
                             if (PointElem != null)
                             {
                                 string sPar = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", ElementsToRenumber[num3]));
-                                if (!RevitHelpers.Holder414.IsEmpty(sPar))
+                                if (!string.IsNullOrEmpty(sPar))
                                 {
                                     FamilyInstance m1 = PointElem as FamilyInstance;
                                     while (m1 != null && m1?.SuperComponent != null)
@@ -206,18 +206,18 @@ namespace PelviDex
                             }
                             if (ThisParameter != null)
                             {
-                                bool lpt = ThisParameter.Set(RevitHelpers.Holder196.Concat(splt[0], RevitHelpers.DoubleFormatter.Format(ref dCounter)));
+                                bool lpt = ThisParameter.Set(splt[0] + dCounter.ToString());
                             }
                             // The new name is recorded even when no parameter was set, so the name
                             // is never handed out twice in this run. The OrderedDML index locates
                             // the matching slot in PreviousPointNums.
-                            PreviousPointNums[RevitHelpers.Singleton235.IndexOf(OrderedDML, ElementsToRenumber[num3])] = RevitHelpers.Holder196.Concat(splt[0], RevitHelpers.DoubleFormatter.Format(ref dCounter));
+                            PreviousPointNums[RevitHelpers.Singleton235.IndexOf(OrderedDML, ElementsToRenumber[num3])] = splt[0] + dCounter.ToString();
                         }
                         catch (Exception ex)
                         {
                             // A failure on one point is reported and the loop moves on to the
                             // remaining duplicates.
-                            DialogResult dl4 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", ex.Message));
+                            DialogResult dl4 = RevitHelpers.MessageDisplay.Show("Error Occured:" + ex.Message);
                         }
                     }
                 }
@@ -250,7 +250,7 @@ namespace PelviDex
             // sharing the current number. msn selects which of them is shown.
             for (int num11 = 0; num11 < PreviousPointNums.Count; num11++)
             {
-                if (RevitHelpers.Holder147.AreEqual(PreviousPointNums[num11], sCurrentPntNum))
+                if (PreviousPointNums[num11] == sCurrentPntNum)
                 {
                     duplicates.Add(num11);
                 }
@@ -260,15 +260,15 @@ namespace PelviDex
             ccon = ListOfCurrentPointNums.Count;
             int iShown = msn + 1;
             int iDupCount = duplicates.Count;
-            string sHeader = RevitHelpers.StringArrayJoiner.Join(new string[] { "Current Duplicate #", ListOfCurrentPointNums[0], " (", RevitHelpers.FormatIndex.Format(ref ccon), ")-(", RevitHelpers.FormatIndex.Format(ref iShown), "/", RevitHelpers.FormatIndex.Format(ref iDupCount), ")" });
+            string sHeader = string.Concat(new string[] { "Current Duplicate #", ListOfCurrentPointNums[0], " (", ccon.ToString(), ")-(", iShown.ToString(), "/", iDupCount.ToString(), ")" });
             List<string> sHolder = new List<string>();
             sHolder.Add("Renumber");
             sHolder.Add("Delete");
             sHolder.Add("Next #)");
             sHolder.Add("(Prev #");
             sHolder.Add("Cancel");
-            sHolder.Add(RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(ListOfCurrentPointNums[0]), ")"));
-            sHolder.Add(RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(ListOfCurrentPointNums[0])));
+            sHolder.Add("Next " + ListOfCurrentPointNums[0].ToString() + ")");
+            sHolder.Add("(Prev " + ListOfCurrentPointNums[0].ToString());
             // Button indexes follow the list order: 0 Renumber, 1 Delete, 2 next number, 3
             // previous number, 4 Cancel, 5 next point, 6 previous point.
             int mng = UserPrompt.CommandButtons(sHeader, "Locate Duplicates:", sHolder);
@@ -286,14 +286,14 @@ namespace PelviDex
                     {
                         df16++;
                     }
-                    bool llx = RevitHelpers.SingletonHolder43.TryParse(UserPrompt.CustomInput("New Location Point #:", "Autodesk Point Layout", (df16 > -1) ? RevitHelpers.DoubleFormatter.Format(ref df16) : ""), ref dNextPoint);
+                    bool llx = RevitHelpers.SingletonHolder43.TryParse(UserPrompt.CustomInput("New Location Point #:", "Autodesk Point Layout", (df16 > -1) ? df16.ToString() : ""), ref dNextPoint);
 
                     // A value of zero is treated as no new number, and the dialog is shown again
                     // unchanged.
                     if (dNextPoint != 0)
                     {
                         //  can't allow Points with the same number as one that already exists.
-                        dActualPNtValue = RevitHelpers.NumberNormalizer.Normalize(dNextPoint);
+                        dActualPNtValue = Math.Round(dNextPoint);
 
                         int csr = 0;
                         for (csr = 0; csr < PreviousPointNums.Count; csr++)
@@ -301,7 +301,7 @@ namespace PelviDex
                             // The new name is checked against every recorded point, including
                             // those already renumbered in this run. Entries for deleted points
                             // carry no prefix, so they never match here.
-                            if (RevitHelpers.Holder147.AreEqual(PreviousPointNums[csr], RevitHelpers.Holder196.Concat(sValedite[0], RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue))))
+                            if (PreviousPointNums[csr] == sValedite[0] + dActualPNtValue.ToString())
                             {
                                 break;
                             }
@@ -309,7 +309,7 @@ namespace PelviDex
 
                         if (csr < PreviousPointNums.Count)
                         {
-                            DialogResult dr04 = RevitHelpers.MessageDisplay.Show(RevitHelpers.MessageFormatter.Concat("Invalid # entered, ", sValedite[0], RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue), " is already in use."));
+                            DialogResult dr04 = RevitHelpers.MessageDisplay.Show("Invalid # entered, " + sValedite[0] + dActualPNtValue.ToString() + " is already in use.");
                         }
                         else
                         {
@@ -323,7 +323,7 @@ namespace PelviDex
                                 if (PointElem != null)
                                 {
                                     string sParm = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)]));
-                                    if (!RevitHelpers.Holder414.IsEmpty(sParm))
+                                    if (!string.IsNullOrEmpty(sParm))
                                     {
                                         FamilyInstance m2 = PointElem as FamilyInstance;
                                         while (m2 != null && m2?.SuperComponent != null)
@@ -344,9 +344,9 @@ namespace PelviDex
                                 }
                                 if (sFinished != null)
                                 {
-                                    bool lny = sFinished.Set(RevitHelpers.Holder196.Concat(sValedite[0], RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
+                                    bool lny = sFinished.Set(sValedite[0] + dActualPNtValue.ToString());
                                 }
-                                PreviousPointNums[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] = RevitHelpers.Holder196.Concat(sValedite[0], RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue));
+                                PreviousPointNums[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] = sValedite[0] + dActualPNtValue.ToString();
                                 df16 = dActualPNtValue;
                                 // With more than two points sharing the number, one is dropped
                                 // from duplicates and the rest are still duplicates. With exactly
@@ -383,7 +383,7 @@ namespace PelviDex
                             }
                             catch (Exception m6)
                             {
-                                DialogResult dl81 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", m6.Message));
+                                DialogResult dl81 = RevitHelpers.MessageDisplay.Show("Error Occured:" + m6.Message);
                             }
                         }
 
@@ -400,7 +400,7 @@ namespace PelviDex
                         // shown and nothing changes.
                         if (parentelem != null)
                         {
-                            DialogResult drq2 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder284.Concat("That location point is embeded within a family, you will have to manually delete it from the family: ", (PointElem?.SuperComponent).Name, "."));
+                            DialogResult drq2 = RevitHelpers.MessageDisplay.Show("That location point is embeded within a family, you will have to manually delete it from the family: " + (PointElem?.SuperComponent).Name + ".");
                         }
                         else
                         {
@@ -417,7 +417,7 @@ namespace PelviDex
                                 double dRemoved = dRemovedValue++;
                                 // The slot is overwritten rather than removed, so OrderedDML and
                                 // PreviousPointNums stay index-aligned.
-                                PreviousPointNums[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] = RevitHelpers.DoubleFormatter.Format(ref dRemoved);
+                                PreviousPointNums[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] = dRemoved.ToString();
                                 if (duplicates.Count > 2)
                                 {
                                     RevitHelpers.SingletonHolder108.RemoveAt(duplicates, msn);
@@ -447,7 +447,7 @@ namespace PelviDex
                     }
                     catch (Exception m7)
                     {
-                        DialogResult dl96 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", m7.Message));
+                        DialogResult dl96 = RevitHelpers.MessageDisplay.Show("Error Occured:" + m7.Message);
                     }
                 }   //  End Delete Button.
                 else if (mng == 3)
@@ -512,13 +512,13 @@ namespace PelviDex
                 {
                     // The duplicates index list is rebuilt only when the current number has
                     // changed, and the point selection resets to the first entry.
-                    if (RevitHelpers.Holder354.AreDifferent(sCurrentPntNum, sLastPntNum))
+                    if (sCurrentPntNum != sLastPntNum)
                     {
                         sLastPntNum = sCurrentPntNum;
                         duplicates.Clear();
                         for (int num10 = 0; num10 < PreviousPointNums.Count; num10++)
                         {
-                            if (RevitHelpers.Holder147.AreEqual(PreviousPointNums[num10], sCurrentPntNum))
+                            if (PreviousPointNums[num10] == sCurrentPntNum)
                             {
                                 duplicates.Add(num10);
                             }
@@ -531,15 +531,15 @@ namespace PelviDex
                     ccon = ListOfCurrentPointNums.Count;
                     iShown = msn + 1;
                     iDupCount = duplicates.Count;
-                    sHeader = RevitHelpers.StringArrayJoiner.Join(new string[] { "Current Duplicate #", RevitHelpers.Holder053.AsText(sCurrentPntNum), " (", RevitHelpers.FormatIndex.Format(ref ccon), ")-(", RevitHelpers.FormatIndex.Format(ref iShown), "/", RevitHelpers.FormatIndex.Format(ref iDupCount), ")" });
+                    sHeader = string.Concat(new string[] { "Current Duplicate #", sCurrentPntNum.ToString(), " (", ccon.ToString(), ")-(", iShown.ToString(), "/", iDupCount.ToString(), ")" });
                     sHolder = new List<string>();
                     sHolder.Add("Renumber");
                     sHolder.Add("Delete");
                     sHolder.Add("Next #)");
                     sHolder.Add("(Prev #");
                     sHolder.Add("Cancel");
-                    sHolder.Add(RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(sCurrentPntNum), ")"));
-                    sHolder.Add(RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(sCurrentPntNum)));
+                    sHolder.Add("Next " + sCurrentPntNum.ToString() + ")");
+                    sHolder.Add("(Prev " + sCurrentPntNum.ToString());
                     mng = UserPrompt.CommandButtons(sHeader, "Locate Duplicates:", sHolder);
                 }
                 else
