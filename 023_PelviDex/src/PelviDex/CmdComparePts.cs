@@ -98,7 +98,7 @@ namespace PelviDex
 				ptComparer.comparisonMode = 1;
 				ptComparer.curApp = m_revit.Application;
 				ptComparer.curDoc = m_revit.Application.ActiveUIDocument.Document;
-				ptComparer.projectUnits = ProjectUnitsFactory.Create(m_revit.Application.ActiveUIDocument.Document);
+				ptComparer.projectUnits = m_revit.Application.ActiveUIDocument.Document.GetUnits();
 				ptComparer.pointList = pts;
 
 				var projectLocation = m_revit.Application.ActiveUIDocument.Document.ActiveProjectLocation;

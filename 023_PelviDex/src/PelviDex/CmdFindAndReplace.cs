@@ -115,7 +115,7 @@ namespace PelviDex
             }
             PointDescriptionForm fr = new PointDescriptionForm();
             fr.types = pTypes;
-            GeneralFunctions.ImmortalityActivate(fr);
+            fr.TopMost = true;
             if (fr.ShowDialog() != DialogResult.OK)
             {
                 return true;

@@ -189,7 +189,7 @@ namespace PelviDex
           
             }
        
-            List<Autodesk.Revit.DB.Element> eList = ListUtils.CopyList(filPoints);
+            List<Autodesk.Revit.DB.Element> eList = new List<Element>(filPoints);
             if (TypPoints.Count > 0) UtilityFunctions.ElementListAdd(eList, TypPoints);
 
 
@@ -197,8 +197,8 @@ namespace PelviDex
             // starting with a digit goes to the vertical list. For example "A" is horizontal and
             // "3" is vertical. Unnamed grids are skipped.
             List<Autodesk.Revit.DB.Element> gridsAll = RevitConstants.FindElementsOfCategory(Doc, BuiltInCategory.OST_Grids);
-            List<Grid> gridsh = ListUtils.NewGridList(); // temp list of horizontal grids
-            List<Grid> gridsv = ListUtils.NewGridList();
+            List<Grid> gridsh = new List<Grid>(); // temp list of horizontal grids
+            List<Grid> gridsv = new List<Grid>();
             foreach (Element a in gridsAll)
             {
                 if (a is Grid)
@@ -207,11 +207,11 @@ namespace PelviDex
                     {
                         if (!Int32.TryParse(a.Name.Substring(0, 1), out int temp))
                         {
-                            ListUtils.AddToGenericGridList(gridsh, (Grid)a);
+                            gridsh.Add((Grid)a);
                         }
                         else
                         {
-                            ListUtils.AddToGenericGridList(gridsv, (Grid)a);
+                            gridsv.Add((Grid)a);
                         }
                     }
                 }
@@ -287,54 +287,54 @@ namespace PelviDex
                 GlueObjectsModifier g = new GlueObjectsModifier();
                 XYZ iter = UtilityFunctions.XYZ2DSecond();
                 System.Windows.Forms.SaveFileDialog sfd = UtilityFunctions.CreateSaveFileDialog();
-                GeneralFunctions.Filter(sfd, "(*.xls)|*.xls");
+                sfd.Filter = "(*.xls)|*.xls";
               
                 if (UtilityFunctions.ShowSaveDialog(sfd) != DialogResult.OK)
                 {
                     return true;
                 }
                 
-                List<List<string>> cleanup = ListUtils.NewListOfListsOfStringss();
+                List<List<string>> cleanup = new List<List<string>>();
                 // The first two rows are a title and the column headers. Each data row follows the
                 // header's order: number, description, then grid, distance and angle, once for
                 // each direction.
-                ListUtils.AddToListOfListString(cleanup,UtilityFunctions.ConvertToStringList(new string[] { "APL", "Point Grid Offset List" }));
+                cleanup.Add(UtilityFunctions.ConvertToStringList(new string[] { "APL", "Point Grid Offset List" }));
 
-                ListUtils.AddToListOfListString(cleanup,UtilityFunctions.ConvertToStringList(new string[] { "Number","Description",
+                cleanup.Add(UtilityFunctions.ConvertToStringList(new string[] { "Number","Description",
                 "Grid"," Distance", "Angle","Grid","Distance", "Angle" }));
 
                 for (int i = 0; i < myRes.Count(); i++)
                 {
                     List<string> glueLP = new List<string>();
-                    ListUtils.AddToGenericStringList(glueLP, myRes.ElementAt(i).LP.PointString);
-                    ListUtils.AddToGenericStringList(glueLP, myRes.ElementAt(i).LP.PointDesc);
+                    glueLP.Add(myRes.ElementAt(i).LP.PointString);
+                    glueLP.Add(myRes.ElementAt(i).LP.PointDesc);
                     if (myRes.ElementAt(i).G1 != null)
                     {
-                        ListUtils.AddToGenericStringList(glueLP, myRes.ElementAt(i).G1.Name.ToString());
-                        ListUtils.AddToGenericStringList(glueLP, UnitConversion.FormatLength(Doc, myRes.ElementAt(i).IR1.Distance));
+                        glueLP.Add(myRes.ElementAt(i).G1.Name.ToString());
+                        glueLP.Add(UnitConversion.FormatLength(Doc, myRes.ElementAt(i).IR1.Distance));
 
                         // The angle is taken along the vector from the point to its projection on
                         // the grid. It is converted from radians, rounded to 2 decimals and given
                         // a degree sign. For example, 0.7854 rad becomes 45° ("45°").
-                        ListUtils.AddToGenericStringList(glueLP, UtilityFunctions.Round(UtilityFunctions.InternalAngle2ReportingSystem(doc, UtilityFunctions.XYZ2D(UtilityFunctions.XYZ2D(myRes.ElementAt(i).LP.Easting, myRes.ElementAt(i).LP.Northing, 0.0), myRes.ElementAt(i).IR1.XYZPoint), iter) * 180 / Math.PI, 2).ToString() + "°");
+                        glueLP.Add(UtilityFunctions.Round(UtilityFunctions.InternalAngle2ReportingSystem(doc, UtilityFunctions.XYZ2D(UtilityFunctions.XYZ2D(myRes.ElementAt(i).LP.Easting, myRes.ElementAt(i).LP.Northing, 0.0), myRes.ElementAt(i).IR1.XYZPoint), iter) * 180 / Math.PI, 2).ToString() + "°");
                     }
                     else
                     {
                         // Three blanks keep the vertical-grid columns lined up when no horizontal
                         // grid exists.
-                        ListUtils.AddToGenericStringList(glueLP, "");
-                        ListUtils.AddToGenericStringList(glueLP, "");
-                        ListUtils.AddToGenericStringList(glueLP, "");
+                        glueLP.Add("");
+                        glueLP.Add("");
+                        glueLP.Add("");
                     }
                     // Nothing is padded when G2 is null, so that row simply ends early.
                     if (myRes.ElementAt(i).G2 !=null)
                     {
-                        ListUtils.AddToGenericStringList(glueLP, myRes.ElementAt(i).G2.Name.ToString());
-                        ListUtils.AddToGenericStringList(glueLP, UnitConversion.FormatLength(Doc, myRes.ElementAt(i).IR2.Distance));
+                        glueLP.Add(myRes.ElementAt(i).G2.Name.ToString());
+                        glueLP.Add(UnitConversion.FormatLength(Doc, myRes.ElementAt(i).IR2.Distance));
 
-                        ListUtils.AddToGenericStringList(glueLP, UtilityFunctions.Round(UtilityFunctions.InternalAngle2ReportingSystem(doc, UtilityFunctions.XYZ2D(UtilityFunctions.XYZ2D(myRes.ElementAt(i).LP.Easting, myRes.ElementAt(i).LP.Northing, 0.0), myRes.ElementAt(i).IR2.XYZPoint), iter) * 180 / Math.PI, 2).ToString() + "°");
+                        glueLP.Add(UtilityFunctions.Round(UtilityFunctions.InternalAngle2ReportingSystem(doc, UtilityFunctions.XYZ2D(UtilityFunctions.XYZ2D(myRes.ElementAt(i).LP.Easting, myRes.ElementAt(i).LP.Northing, 0.0), myRes.ElementAt(i).IR2.XYZPoint), iter) * 180 / Math.PI, 2).ToString() + "°");
                     }
-                    ListUtils.AddToListOfListString(cleanup, glueLP);
+                    cleanup.Add(glueLP);
                 }
                 ProjectDataUtils.BiffCrossReferenceCodeStreamWriter(MainModel.MainWindow(), UtilityFunctions.FullName(sfd), cleanup);
                 // Whether the write worked is judged only by the file existing afterwards.

@@ -1,4 +1,3 @@
-using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,29 +6,7 @@ using System.Windows.Forms;
 
 namespace PelviDex
 {
-    // One-line call helpers of the point report, comparison and find/replace commands.
-
-    public static class ProjectUnitsFactory
-    {
-        public static Units Create(Document doc) => doc.GetUnits();
-    }
-
-    public static class GeneralFunctions
-    {
-        /// <summary>Keeps the dialog above the host window.</summary>
-        public static void ImmortalityActivate(Form form) => form.TopMost = true;
-        public static void Filter(FileDialog dialog, string filter) => dialog.Filter = filter;
-    }
-
-    public static class ListUtils
-    {
-        public static List<Element> CopyList(List<Element> list) => new List<Element>(list);
-        public static List<Grid> NewGridList() => new List<Grid>();
-        public static void AddToGenericGridList(List<Grid> list, Grid g) => list.Add(g);
-        public static List<List<string>> NewListOfListsOfStringss() => new List<List<string>>();
-        public static void AddToListOfListString(List<List<string>> rows, List<string> row) => rows.Add(row);
-        public static void AddToGenericStringList(List<string> list, string s) => list.Add(s);
-    }
+    // Call helpers of the point report.
 
     public static class PointTagParser
     {
