@@ -193,7 +193,7 @@ namespace PelviDex
           //the control pt to place
           var bcp = af.ControlPointType;
 
-          ControlPointPlacer.Apply(bcp, RevitConstants.NormalizeDescription(Holder235.GetDescription(bcp)));
+          ControlPointPlacer.Apply(bcp, RevitConstants.NormalizeDescription(bcp.PointDesc));
 
           XYZ selectedLoc = Holder306.GetOrigin();
           bool esc1 = false;
@@ -303,7 +303,7 @@ namespace PelviDex
             if (RevitConstants.Compare(Holder306.GetOrigin(), selectedLoc) != 0)
             {
               //if the picked point is on a 2d plane
-              if (dirT != null) { selectedLoc = PointFactory.Apply(dirT, selectedLoc); }
+              if (dirT != null) { selectedLoc = dirT.OfPoint(selectedLoc); }
 
               //if the selected xyz uses a site transform
               else if (setTransform != null)
@@ -316,8 +316,8 @@ namespace PelviDex
                 selectedLoc = XyzFactory.Create(Point3DXReader.GetX(ref itemP), Holder257.GetY(ref itemP), Holder183.GetZ(ref itemP));
               }
 
-              Holder036.SetLocation(bcp, selectedLoc);
-              XYZ loc = ControlPointLocationReader.GetLocation(bcp);
+              bcp.Location = selectedLoc;
+              XYZ loc = bcp.Location;
 
               // Points already in the host or building control points are not placed again.
               if (RevitConstants.IndexOf(loc, bldgListAll) == -1)
@@ -330,7 +330,7 @@ namespace PelviDex
                 FamilySymbol fsyw1 = RevitConstants.FindSymbol(RevitConstants.GetFamilySymbols(doc), "Control Pt");
                 if (null != fsyw1)
                 {
-                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(loc, fsyw1, doc, ControlPointLevelReader.GetLevel(bcp), Holder235.GetDescription(bcp), ControlPointNumberReader.GetNumber(bcp), "");
+                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(loc, fsyw1, doc, ControlPointLevelReader.GetLevel(bcp), bcp.PointDesc, ControlPointNumberReader.GetNumber(bcp), "");
                   RevitConstants.FinishUpdate(doc);
                   Holder082.Add(bldgListAll, loc);
                 }
@@ -358,8 +358,8 @@ namespace PelviDex
               RevitConstants.PickPoint(m_revit.Application, TaskDialogResult, "Select a location to place Control Point(ESC to finish):", out selectedLoc, out esc1);
               if (!esc1)
               {
-                Holder036.SetLocation(bcp, selectedLoc);
-                XYZ loc = ControlPointLocationReader.GetLocation(bcp);
+                bcp.Location = selectedLoc;
+                XYZ loc = bcp.Location;
 
                 if (RevitConstants.IndexOf(loc, bldgListAll) == -1)
                 {
@@ -472,7 +472,7 @@ namespace PelviDex
                 if (null != dirT)
                 {
                   // update wrkElev based on wrkplane solution
-                  wrkElev = ElevationReader.GetZ(PointFactory.Apply(dirT, XyzFactory.Create(0, 0, wrkElev)));
+                  wrkElev = ElevationReader.GetZ(dirT.OfPoint(XyzFactory.Create(0, 0, wrkElev)));
                 }
                 else if (null != setTransform)
                 {
@@ -631,7 +631,7 @@ namespace PelviDex
                 // an existing control point at the new Z is skipped.
                 if (RevitConstants.IndexOf(ListItemGetter.Get(gridPoints, pt), bldgListAll) == -1)
                 {
-                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(ListItemGetter.Get(gridPoints, pt), fsyw, doc, ControlPointLevelReader.GetLevel(bcp), Holder196.Concat(Holder235.GetDescription(bcp), gridDesc == 0 ? cpg[pt] : ""), ControlPointNumberReader.GetNumber(bcp), Holder278.Read(bcp));
+                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(ListItemGetter.Get(gridPoints, pt), fsyw, doc, ControlPointLevelReader.GetLevel(bcp), Holder196.Concat(bcp.PointDesc, gridDesc == 0 ? cpg[pt] : ""), ControlPointNumberReader.GetNumber(bcp), Holder278.Read(bcp));
                   Holder082.Add(bldgListAll, ListItemGetter.Get(gridPoints, pt));
                   // The sequence advances only when an instance is created, so skipped duplicates
                   // do not consume a number.

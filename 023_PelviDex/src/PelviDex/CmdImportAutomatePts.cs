@@ -38,7 +38,7 @@ public class CmdImportAutomatePts : IExternalCommand {
             }
             return Result.Succeeded;
         } catch (Exception ex) {
-            msg = Holder358.ReportExceptionMessage(ex);
+            msg = ex.Message;
             return Result.Failed;
         }
     }
@@ -76,7 +76,7 @@ public class CmdImportAutomatePts : IExternalCommand {
                 Hashtable aHDominants = new Hashtable();
                 List<BuildingControlPoint> blueTSBackups = new List<BuildingControlPoint>();
                 List<BuildingControlPoint> cp_Blues_Cent_Backups = new List<BuildingControlPoint>();
-                IEnumerator<Element> enumerator14 = Holder150.FindControlPointElements(document, true).GetEnumerator();
+                IEnumerator<Element> enumerator14 = BuildingControlPoint.GetBlocks(document, true).GetEnumerator();
                 try {
                     while (enumerator14.MoveNext()) {
                         Element current = enumerator14.Current;
@@ -84,8 +84,8 @@ public class CmdImportAutomatePts : IExternalCommand {
                         if (BuildingControlPointUtils.GetBuildingControlPt(buildingControlPoint, current, document, true)) {
                             // Stored points are keyed on elevation; when several share one, the
                             // first one found is kept.
-                            if (!aHDominants.ContainsKey(ControlPointElevationReader.GetElevation(buildingControlPoint)))
-                                aHDominants.Add(ControlPointElevationReader.GetElevation(buildingControlPoint), buildingControlPoint);
+                            if (!aHDominants.ContainsKey(buildingControlPoint.Elevation))
+                                aHDominants.Add(buildingControlPoint.Elevation, buildingControlPoint);
                         }
                     }
                 } finally {
@@ -99,9 +99,9 @@ public class CmdImportAutomatePts : IExternalCommand {
                     using (IEnumerator<BuildingControlPoint> enumerator15 = selected4Pts.GetEnumerator()) {
                         while (enumerator15.MoveNext()) {
                             BuildingControlPoint current2 = enumerator15.Current;
-                            bool hasBackup = aHDominants.ContainsKey(ControlPointElevationReader.GetElevation(current2));
+                            bool hasBackup = aHDominants.ContainsKey(current2.Elevation);
                             if (hasBackup) {
-                                blueTSBackups.Add(aHDominants[ControlPointElevationReader.GetElevation(current2)] as BuildingControlPoint);
+                                blueTSBackups.Add(aHDominants[current2.Elevation] as BuildingControlPoint);
                                 cp_Blues_Cent_Backups.Add(current2);
                             }
                             // This check runs inside the loop, so the first two selected points
@@ -112,10 +112,10 @@ public class CmdImportAutomatePts : IExternalCommand {
                                 List<Point3D> list3 = new List<Point3D>();
                                 // The order of the four points matters: the two selected points
                                 // first, then their two stored counterparts at the same indexes.
-                                list3.Add(new Point3D(ControlPointLocationReader.GetLocation(cp_Blues_Cent_Backups[0]).X, ControlPointLocationReader.GetLocation(cp_Blues_Cent_Backups[0]).Y, ControlPointLocationReader.GetLocation(cp_Blues_Cent_Backups[0]).Z));
-                                list3.Add(new Point3D(ControlPointLocationReader.GetLocation(cp_Blues_Cent_Backups[1]).X, ControlPointLocationReader.GetLocation(cp_Blues_Cent_Backups[1]).Y, ControlPointLocationReader.GetLocation(cp_Blues_Cent_Backups[1]).Z));
-                                list3.Add(new Point3D(ControlPointLocationReader.GetLocation(blueTSBackups[0]).X, ControlPointLocationReader.GetLocation(blueTSBackups[0]).Y, ControlPointLocationReader.GetLocation(blueTSBackups[0]).Z));
-                                list3.Add(new Point3D(ControlPointLocationReader.GetLocation(blueTSBackups[1]).X, ControlPointLocationReader.GetLocation(blueTSBackups[1]).Y, ControlPointLocationReader.GetLocation(blueTSBackups[1]).Z));
+                                list3.Add(new Point3D(cp_Blues_Cent_Backups[0].Location.X, cp_Blues_Cent_Backups[0].Location.Y, cp_Blues_Cent_Backups[0].Location.Z));
+                                list3.Add(new Point3D(cp_Blues_Cent_Backups[1].Location.X, cp_Blues_Cent_Backups[1].Location.Y, cp_Blues_Cent_Backups[1].Location.Z));
+                                list3.Add(new Point3D(blueTSBackups[0].Location.X, blueTSBackups[0].Location.Y, blueTSBackups[0].Location.Z));
+                                list3.Add(new Point3D(blueTSBackups[1].Location.X, blueTSBackups[1].Location.Y, blueTSBackups[1].Location.Z));
                                 matched = PointMatcher.MatchUpTwoPoints(list3, ref m3dProjectToReality);
                                 if (matched) {
                                     break;
@@ -133,7 +133,7 @@ public class CmdImportAutomatePts : IExternalCommand {
                     anchorWithBackupPoints = matched;
                 }
             }
-            List<Element> eX = Holder150.FindControlPointElements(document, true);
+            List<Element> eX = BuildingControlPoint.GetBlocks(document, true);
             bool hasElementList = eX != null;
             if (hasElementList) {
                 bool isEmpty = eX.Count <= 0;
@@ -154,7 +154,7 @@ public class CmdImportAutomatePts : IExternalCommand {
                                         // elevation equals that of a loaded element. Each index is
                                         // recorded once, even if several elements share that
                                         // elevation.
-                                        bool isDuplicate = ControlPointElevationReader.GetElevation(buildingControlPoint2) == ControlPointElevationReader.GetElevation(selected4Pts[idx]) && !list.Contains(idx);
+                                        bool isDuplicate = buildingControlPoint2.Elevation == selected4Pts[idx].Elevation && !list.Contains(idx);
                                         if (isDuplicate) {
                                             list.Add(idx);
                                         }
@@ -174,7 +174,7 @@ public class CmdImportAutomatePts : IExternalCommand {
                         }
                     }
                     catch (Exception ex) {
-                        m_errorMessage = Holder053.GetErrorMessage(ex);
+                        m_errorMessage = ex.Message;
                         result = false;
                         return result;
                     }
@@ -188,8 +188,8 @@ public class CmdImportAutomatePts : IExternalCommand {
                 try {
                     while (enumerator14.MoveNext()) {
                         BuildingControlPoint current4 = enumerator14.Current;
-                        XYZ val = ControlPointLocationReader.GetLocation(current4);
-                        Holder036.SetLocation(current4, Holder181.ConvertUnits(val, existingRadio, 1));
+                        XYZ val = current4.Location;
+                        current4.Location = Holder181.ConvertUnits(val, existingRadio, 1);
                     }
                 } finally {
                     enumerator14.Dispose();
@@ -204,16 +204,16 @@ public class CmdImportAutomatePts : IExternalCommand {
                 try {
                     while (enumerator14.MoveNext()) {
                         BuildingControlPoint current5 = enumerator14.Current;
-                        XYZ val = ControlPointLocationReader.GetLocation(current5);
+                        XYZ val = current5.Location;
                         if (anchorWithBackupPoints) {
                             Point3D point = Point3D.Multiply(new Point3D(val.X, val.Y, val.Z), m3dProjectToReality);
                             val = new XYZ(point.X, point.Y, point.Z);
-                            Holder036.SetLocation(current5, val);
+                            current5.Location = val;
                         } else {
                             bool hasProjectReality = variable.projectReality is not null;
                             if (hasProjectReality) {
-                                val = PointFactory.Apply(variable.projectReality, val);
-                                Holder036.SetLocation(current5, val);
+                                val = variable.projectReality.OfPoint(val);
+                                current5.Location = val;
                             } else {
                                 bool hasMeterFile = variable.importMeterFile != null;
                                 if (hasMeterFile) {
@@ -225,7 +225,7 @@ public class CmdImportAutomatePts : IExternalCommand {
                                     // propagates to Execute, which reports a failure.
                                     meterMatrix.Invert();
                                     Point3D point = Point3D.Multiply(new Point3D(val.X, val.Y, val.Z), meterMatrix);
-                                    Holder036.SetLocation(current5, new XYZ(point.X, point.Y, point.Z));
+                                    current5.Location = new XYZ(point.X, point.Y, point.Z);
                                 }
                             }
                         }
@@ -245,8 +245,8 @@ public class CmdImportAutomatePts : IExternalCommand {
                     BuildingControlPoint current6 = enumerator17.Current;
                     // Every point is created as a wall kind with a zero third argument. Only
                     // location, description and elevation come from the survey data.
-                    LocationPointRev locationPointRev = new LocationPointRev(ControlPointLocationReader.GetLocation(current6), PenetrationKind.WALL.ToString(), 0.0, Holder235.GetDescription(current6));
-                    SingletonHolder55.SetElevation(locationPointRev, ControlPointElevationReader.GetElevation(current6));
+                    LocationPointRev locationPointRev = new LocationPointRev(current6.Location, PenetrationKind.WALL.ToString(), 0.0, current6.PointDesc);
+                    SingletonHolder55.SetElevation(locationPointRev, current6.Elevation);
                     RevitMainApp.TSPoints.Add(locationPointRev);
                 }
             } finally {
@@ -266,7 +266,7 @@ public class CmdImportAutomatePts : IExternalCommand {
             }
             catch {
             }
-            Holder003.Refresh(m_revit.Application.ActiveUIDocument.Document);
+            m_revit.Application.ActiveUIDocument.Document.Regenerate();
             trans.Commit();
         }
 

@@ -34,7 +34,7 @@ namespace PelviDex
                 m_revit = cmdData;
                 if (!PipeSelector.Invoke(this)) { msg = m_errorMessage; rc = Result.Failed; }
             }
-            catch (Exception ex) { msg = Holder358.ReportExceptionMessage(ex); rc = Result.Failed; }
+            catch (Exception ex) { msg = ex.Message; rc = Result.Failed; }
             // All placement happens in one transaction; any failure or exception rolls back every
             // point created in this run.
             if (rc == Result.Failed) { TransactionStatus cy = Holder096.RollBack(oTx); } else { TransactionStatus by = Holder346.Commit(oTx); }

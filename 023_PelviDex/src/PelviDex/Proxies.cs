@@ -34,32 +34,10 @@ namespace PelviDex
 
 namespace PelviDex
 {
-    using System;
-    using System.Collections.Generic;
     using Autodesk.Revit.DB;
     using DRADATOR.ModelRev;
 
     // One-line call helpers of the automated import.
-
-    public static class Holder358
-    {
-        public static string ReportExceptionMessage(Exception ex) => ex.Message;
-    }
-
-    public static class Holder053
-    {
-        public static string GetErrorMessage(Exception ex) => ex.Message;
-    }
-
-    public static class Holder150
-    {
-        public static List<Element> FindControlPointElements(Document doc, bool curViewOnly) => BuildingControlPoint.GetBlocks(doc, curViewOnly);
-    }
-
-    public static class Holder036
-    {
-        public static void SetLocation(BuildingControlPoint p, XYZ location) => p.Location = location;
-    }
 
     public static class Holder181
     {
@@ -67,34 +45,9 @@ namespace PelviDex
         public static XYZ ConvertUnits(XYZ p, int fromOption, int toOption) => LocationPointRev.ConvertPointUOM(p, fromOption - 1, toOption - 1);
     }
 
-    public static class Holder235
-    {
-        public static string GetDescription(BuildingControlPoint p) => p.PointDesc;
-    }
-
     public static class SingletonHolder55
     {
         public static void SetElevation(LocationPointRev p, double elevation) => p.Elevation = elevation;
-    }
-
-    public static class Holder003
-    {
-        public static void Refresh(Document doc) => doc.Regenerate();
-    }
-
-    public static class PointFactory
-    {
-        public static XYZ Apply(Transform t, XYZ p) => t.OfPoint(p);
-    }
-
-    public static class ControlPointLocationReader
-    {
-        public static XYZ GetLocation(BuildingControlPoint p) => p.Location;
-    }
-
-    public static class ControlPointElevationReader
-    {
-        public static double GetElevation(BuildingControlPoint p) => p.Elevation;
     }
 }
 
