@@ -85,7 +85,7 @@ namespace PelviDex
             // Cloud models are saved first so that the export works from the current model state.
             if (RevitConstants.IsModelInCloud(doc))
             {
-                ModelUtils.SaveCloudModel(doc);
+                doc.Save();
             }
 
             FrmExportSetup form = new FrmExportSetup(doc);
@@ -237,7 +237,7 @@ namespace PelviDex
                 {
                     for (int row = 0; row < exportPts.CPList.Count(); row++)
                     {
-                        PointConversion.ConvertPoint(exportPts.CPList[row], doc);
+                        exportPts.CPList[row].UpdatePointStringFromElement(doc);
                     }
                 }
             }
@@ -291,7 +291,7 @@ namespace PelviDex
                 }
                 else
                 {
-                    listControlPoints = ModelUtils.GetControlPointElements(doc, true);
+                    listControlPoints = BuildingControlPoint.GetBlocks(doc, true);
                 }
                 if (listControlPoints != null) { 
                     foreach (Element elemController in listControlPoints)

@@ -166,7 +166,7 @@ namespace PelviDex
                 Hashtable htSplines = new Hashtable();
                 List<BuildingControlPoint> sLines = new List<BuildingControlPoint>();
                 List<BuildingControlPoint> sPts = new List<BuildingControlPoint>();
-                List<Element> splines = ModelCurveByObjectType.GetCurveElements(newDoc, true);
+                List<Element> splines = BuildingControlPoint.GetBlocks(newDoc, true);
 
                 foreach (Element spline in splines)
                 {
@@ -221,7 +221,7 @@ namespace PelviDex
                 }
             }
 
-            List<Element> cpPts = (ModelCurveByObjectType.GetCurveElements(newDoc, true));
+            List<Element> cpPts = (BuildingControlPoint.GetBlocks(newDoc, true));
 
             if (cpPts != null && cpPts.Count > 0)
             {
@@ -611,7 +611,7 @@ namespace PelviDex
 
             // The model points are read again because the earlier alignment may have changed the
             // list of points being compared.
-            cpPts = ModelCurveByObjectType.GetCurveElements(newDoc, true, true);
+            cpPts = ElementUtils.GetElements(newDoc, true, true);
             if (cpPts != null)
             {
                 t.Start("CheckImportPoints");
@@ -965,7 +965,7 @@ namespace PelviDex
                                 }
                             }
                         }
-                        else if (rvtVersionInfo.IsClicEngineer(newDoc))
+                        else if (RevitConstants.GetRevitFamily(newDoc)?.IsAdaptive == false)
                         {
                             if (symbol != null)
                             {

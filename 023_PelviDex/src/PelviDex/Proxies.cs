@@ -54,19 +54,11 @@ namespace PelviDex
 namespace PelviDex
 {
     using System;
-    using System.Collections.Generic;
     using Autodesk.Revit.DB;
     using DRADATOR.ModelRev;
     using Support;
 
     // Call helpers of the point import.
-
-    public static class ModelCurveByObjectType
-    {
-        /// <summary>The control points of the model; with withLayoutPoints the layout points too.</summary>
-        public static List<Element> GetCurveElements(Document doc, bool curViewOnly, bool withLayoutPoints = false) =>
-            withLayoutPoints ? ElementUtils.GetElements(doc, curViewOnly, true) : BuildingControlPoint.GetBlocks(doc, curViewOnly);
-    }
 
     public static class MathXMethods
     {
@@ -88,29 +80,15 @@ namespace PelviDex
         /// <summary>A thousandth of the unit, in feet.</summary>
         public static double GetTolerance(int unit) => LocationPointRev.ConvertPointUOM(new XYZ(0.001, 0, 0), unit, (int)UnitsOfMeasurement.Feet).X;
     }
-
-    public static class rvtVersionInfo
-    {
-        /// <summary>Whether the layout points are plain (one-click) instances rather than adaptive components.</summary>
-        public static bool IsClicEngineer(Document doc) => RevitConstants.GetRevitFamily(doc)?.IsAdaptive == false;
-    }
 }
 
 namespace PelviDex
 {
-    using System.Collections.Generic;
     using System.Linq;
-    using Autodesk.Revit.DB;
     using Autodesk.Revit.UI;
     using DRADATOR.ModelRev;
 
     // Call helpers of the point export.
-
-    public static class ModelUtils
-    {
-        public static void SaveCloudModel(Document doc) => doc.Save();
-        public static List<Element> GetControlPointElements(Document doc, bool curViewOnly) => BuildingControlPoint.GetBlocks(doc, curViewOnly);
-    }
 
     public static class Globals
     {
@@ -129,8 +107,5 @@ namespace PelviDex
             Globals.DupPntIDsChecked = duplicated == 0;
             return duplicated;
         }
-
-        /// <summary>Takes the point's number again from its element (after duplicates were renumbered).</summary>
-        public static void ConvertPoint(LocationPointRev lp, Document doc) => lp.UpdatePointStringFromElement(doc);
     }
 }
