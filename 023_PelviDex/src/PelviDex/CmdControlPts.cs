@@ -56,9 +56,9 @@ namespace PelviDex
 
       Result rc = Result.Succeeded;
       m_revit = cmdData as ExternalCommandData;
-      UIApplication uiApp = Holder394.GetApplication(m_revit);
+      UIApplication uiApp = m_revit.Application;
       UIDocument uiDoc = UiDocumentProvider.GetActiveUIDocument(uiApp);
-      Document doc = DocumentProvider.GetDocument(uiDoc);
+      Document doc = uiDoc.Document;
       TransactionGroup gr0 = TransactionFactory.CreateGroup(doc);
 
       try
@@ -102,7 +102,7 @@ namespace PelviDex
     {
       double wrkElev = 0;  //keep track of the selected workelevation of host model.
 
-      Document doc = DocumentProvider.GetDocument(UiDocumentProvider.GetActiveUIDocument(Holder394.GetApplication(m_revit)));
+      Document doc = UiDocumentProvider.GetActiveUIDocument(m_revit.Application).Document;
       double conversion = 1;
       ProjectParameterWriter mnr = new ProjectParameterWriter(doc);
       string selectedLevel = string.Empty;
@@ -131,7 +131,7 @@ namespace PelviDex
         Holder082.Add(bldgListAll, RevitConstants.ToXyz(ElementLocationGetter.GetLocation(e)));
 
         //get the existing folder names to make the selection list
-        string folder = ParameterStringReader.Read(RevitConstants.LookupParameter("pointdescription", Holder191.GetParameters(e)));
+        string folder = RevitConstants.GetParameterString(RevitConstants.LookupParameter("pointdescription", Holder191.GetParameters(e)));
         //make sure we don't re-add what is already there
         if (!Holder024.Contains(fnames, folder))
         {
@@ -148,7 +148,7 @@ namespace PelviDex
         int value = 0;
         value = Holder176.GetValue(ow1, ProjectParameterWriter.CurrentLevelKey);
         conversion = value;
-        selectedLevel = FormatIndex.Format(ref value);
+        selectedLevel = value.ToString();
       }
 
       if (Holder414.IsNullOrEmpty(selectedLevel))
@@ -179,7 +179,7 @@ namespace PelviDex
       Transform dirT = null;
       SiteTransform setTransform = null;
       int qqUnits = -1;
-      Transaction gr0 = Holder125.CreateTransaction(DocumentProvider.GetDocument(UiDocumentProvider.GetActiveUIDocument(Holder394.GetApplication(m_revit))));
+      Transaction gr0 = new Transaction(UiDocumentProvider.GetActiveUIDocument(m_revit.Application).Document);
 
       try
       {
@@ -193,7 +193,7 @@ namespace PelviDex
           //the control pt to place
           var bcp = af.ControlPointType;
 
-          ControlPointPlacer.Apply(bcp, RevitConstants.NormalizeDescription(Holder235.GetDescription(bcp)));
+          ControlPointPlacer.Apply(bcp, RevitConstants.NormalizeDescription(bcp.PointDesc));
 
           XYZ selectedLoc = Holder306.GetOrigin();
           bool esc1 = false;
@@ -214,7 +214,7 @@ namespace PelviDex
               }
               else
               {
-                RevitConstants.PickPoint(Holder394.GetApplication(m_revit), TaskDialogResult, "Select a location to place Control Point:", out selectedLoc, out esc1);
+                RevitConstants.PickPoint(m_revit.Application, TaskDialogResult, "Select a location to place Control Point:", out selectedLoc, out esc1);
               }
             }
 
@@ -303,7 +303,7 @@ namespace PelviDex
             if (RevitConstants.Compare(Holder306.GetOrigin(), selectedLoc) != 0)
             {
               //if the picked point is on a 2d plane
-              if (dirT != null) { selectedLoc = PointFactory.Apply(dirT, selectedLoc); }
+              if (dirT != null) { selectedLoc = dirT.OfPoint(selectedLoc); }
 
               //if the selected xyz uses a site transform
               else if (setTransform != null)
@@ -316,8 +316,8 @@ namespace PelviDex
                 selectedLoc = XyzFactory.Create(Point3DXReader.GetX(ref itemP), Holder257.GetY(ref itemP), Holder183.GetZ(ref itemP));
               }
 
-              Holder036.SetLocation(bcp, selectedLoc);
-              XYZ loc = ControlPointLocationReader.GetLocation(bcp);
+              bcp.Location = selectedLoc;
+              XYZ loc = bcp.Location;
 
               // Points already in the host or building control points are not placed again.
               if (RevitConstants.IndexOf(loc, bldgListAll) == -1)
@@ -326,11 +326,11 @@ namespace PelviDex
                 // The next point number is the current sequence value plus one; for example, a
                 // sequence of 12 shows 13 as the next number in the form.
                 conversion = conversion + 1;
-                af.NextPointNumber = DoubleFormatter.Format(ref conversion);
+                af.NextPointNumber = conversion.ToString();
                 FamilySymbol fsyw1 = RevitConstants.FindSymbol(RevitConstants.GetFamilySymbols(doc), "Control Pt");
                 if (null != fsyw1)
                 {
-                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(loc, fsyw1, doc, ControlPointLevelReader.GetLevel(bcp), Holder235.GetDescription(bcp), ControlPointNumberReader.GetNumber(bcp), "");
+                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(loc, fsyw1, doc, ControlPointLevelReader.GetLevel(bcp), bcp.PointDesc, ControlPointNumberReader.GetNumber(bcp), "");
                   RevitConstants.FinishUpdate(doc);
                   Holder082.Add(bldgListAll, loc);
                 }
@@ -355,17 +355,17 @@ namespace PelviDex
             // settings.
             while (false == esc1)
             {
-              RevitConstants.PickPoint(Holder394.GetApplication(m_revit), TaskDialogResult, "Select a location to place Control Point(ESC to finish):", out selectedLoc, out esc1);
+              RevitConstants.PickPoint(m_revit.Application, TaskDialogResult, "Select a location to place Control Point(ESC to finish):", out selectedLoc, out esc1);
               if (!esc1)
               {
-                Holder036.SetLocation(bcp, selectedLoc);
-                XYZ loc = ControlPointLocationReader.GetLocation(bcp);
+                bcp.Location = selectedLoc;
+                XYZ loc = bcp.Location;
 
                 if (RevitConstants.IndexOf(loc, bldgListAll) == -1)
                 {
                   conversion = ControlPointElevationReader.Read(bcp);
                   conversion = conversion + 1;
-                  af.NextPointNumber = DoubleFormatter.Format(ref conversion);
+                  af.NextPointNumber = conversion.ToString();
                   FamilySymbol fsyw2 = RevitConstants.FindSymbol(RevitConstants.GetFamilySymbols(doc), "Control Pt");
                   if (null != fsyw2)
                   {
@@ -472,7 +472,7 @@ namespace PelviDex
                 if (null != dirT)
                 {
                   // update wrkElev based on wrkplane solution
-                  wrkElev = ElevationReader.GetZ(PointFactory.Apply(dirT, XyzFactory.Create(0, 0, wrkElev)));
+                  wrkElev = ElevationReader.GetZ(dirT.OfPoint(XyzFactory.Create(0, 0, wrkElev)));
                 }
                 else if (null != setTransform)
                 {
@@ -518,7 +518,7 @@ namespace PelviDex
                 return true;
               }
 
-              int index = Holder109.IndexOf(aLevels, Holder267.GetAt(box.SelectedItems, 0));
+              int index = aLevels.IndexOf(box.SelectedItems[0]);
               overrideElev = DoubleListItemReader.Get(aElevations, index);
             }
 
@@ -529,7 +529,7 @@ namespace PelviDex
 
             ISelectionFilter selFilter = Holder303.CreateGridFilter();
 
-            foreach (Reference r2 in Holder243.PickObjects(Holder071.GetSelection(UiDocumentProvider.GetActiveUIDocument(Holder394.GetApplication(m_revit))), ObjectType.Element, selFilter, "Please select Grid Lines. ESC for Cancel."))
+            foreach (Reference r2 in Holder243.PickObjects(Holder071.GetSelection(UiDocumentProvider.GetActiveUIDocument(m_revit.Application)), ObjectType.Element, selFilter, "Please select Grid Lines. ESC for Cancel."))
             {
               try
               {
@@ -631,7 +631,7 @@ namespace PelviDex
                 // an existing control point at the new Z is skipped.
                 if (RevitConstants.IndexOf(ListItemGetter.Get(gridPoints, pt), bldgListAll) == -1)
                 {
-                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(ListItemGetter.Get(gridPoints, pt), fsyw, doc, ControlPointLevelReader.GetLevel(bcp), Holder196.Concat(Holder235.GetDescription(bcp), gridDesc == 0 ? Holder267.GetAt(cpg, pt) : ""), ControlPointNumberReader.GetNumber(bcp), Holder278.Read(bcp));
+                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(ListItemGetter.Get(gridPoints, pt), fsyw, doc, ControlPointLevelReader.GetLevel(bcp), Holder196.Concat(bcp.PointDesc, gridDesc == 0 ? cpg[pt] : ""), ControlPointNumberReader.GetNumber(bcp), Holder278.Read(bcp));
                   Holder082.Add(bldgListAll, ListItemGetter.Get(gridPoints, pt));
                   // The sequence advances only when an instance is created, so skipped duplicates
                   // do not consume a number.
@@ -641,7 +641,7 @@ namespace PelviDex
 
               RevitConstants.FinishUpdate(doc);
               double nextNumber = ControlPointElevationReader.Read(bcp);
-              af.NextPointNumber = DoubleFormatter.Format(ref nextNumber);
+              af.NextPointNumber = nextNumber.ToString();
               conversion = nextNumber;
             }
           }

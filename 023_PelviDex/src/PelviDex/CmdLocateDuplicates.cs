@@ -1,6 +1,7 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using DRADATOR.ModelRev;
 using Support;
 using System;
 using System.Collections.Generic;
@@ -28,41 +29,41 @@ namespace PelviDex
             m_revit = cmdData;
             Result istat = Result.Succeeded;
             
-            Transaction ThisTran = RevitHelpers.Holder125.CreateTransaction(RevitHelpers.DocumentProvider.GetDocument(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit))));
+            Transaction ThisTran = new Transaction(m_revit.Application.ActiveUIDocument.Document);
             try
             {
                 // Every renumber and delete made during the command runs inside this one
                 // transaction, so a rollback undoes all of them together.
-                TransactionStatus ts = RevitHelpers.TransactionStarter.Start(ThisTran, "Locate Duplicate Points");
+                TransactionStatus ts = ThisTran.Start("Locate Duplicate Points");
                 try
                 {
-                    if (RevitHelpers.RevitConstants.ShouldRegenerate(RevitHelpers.DocumentProvider.GetDocument(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit)))))
+                    if (RevitConstants.NeedsRegeneration(m_revit.Application.ActiveUIDocument.Document))
                     {
-                        RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit))));
+                        m_revit.Application.ActiveUIDocument.Document.Regenerate();
                     }
-                    int iDupes = RevitHelpers.Holder290.LocateDuplicates(RevitHelpers.UiDocumentProvider.GetActiveUiDocument(RevitHelpers.Holder394.GetApplication(m_revit)));
+                    int iDupes = LocateDupes(m_revit.Application.ActiveUIDocument);
                 }
                 catch (Exception ex)
                 {
-                    msg = RevitHelpers.Holder358.GetMessage(ex);
+                    msg = ex.Message;
                     istat = Result.Failed;
                 }
                 // Commit only when no exception reached the catch above. Otherwise roll back,
                 // which discards every edit made through the duplicate dialogs as well.
                 if (Result.Succeeded == istat)
                 {
-                    TransactionStatus st1 = RevitHelpers.Holder346.Commit(ThisTran);
+                    TransactionStatus st1 = ThisTran.Commit();
                 }
                 else
                 {
-                    TransactionStatus st1 = RevitHelpers.Holder096.RollBack(ThisTran);
+                    TransactionStatus st1 = ThisTran.RollBack();
                 }                
             }
             finally
             {
                 if (null != ThisTran)
                 {
-                    RevitHelpers.DisposeHelper.Dispose(ThisTran);
+                    ThisTran.Dispose();
                 }
             }
             return istat;
@@ -72,8 +73,8 @@ namespace PelviDex
             // Done stays false until one of the exit paths below sets it. That includes the early
             // returns for "no points" and "no duplicates".
             RevitHelpers.CommandState.Done = false;
-            List<Element> AllpointLocations = RevitHelpers.ElementCollector2.CollectPoints(RevitHelpers.DocumentProvider.GetDocument(doc), false, true);
-            if (RevitHelpers.Holder101.Count(AllpointLocations) == 0)
+            List<Element> AllpointLocations = LocationPointRev.GetBlocks(doc.Document, false, true);
+            if (AllpointLocations.Count == 0)
             {
                 DialogResult dr29 = RevitHelpers.MessageDisplay.Show("No Point locations found, thus no duplicates check could be performed.");
                 RevitHelpers.CommandState.Done = true;
@@ -82,9 +83,9 @@ namespace PelviDex
                 return -1;
             }
             int counter = 0;
-            List<Element> OrderedDML = RevitHelpers.ElementListFactory.Create();
-            List<string> PreviousPointNums = RevitHelpers.StringListFactory.Create();
-            List<string> ListOfCurrentPointNums = RevitHelpers.StringListFactory.Create();
+            List<Element> OrderedDML = new List<Element>();
+            List<string> PreviousPointNums = new List<string>();
+            List<string> ListOfCurrentPointNums = new List<string>();
             // OrderedDML and PreviousPointNums are filled together and must stay index-aligned.
             // Index i in one always refers to the same element as index i in the other, and every
             // later lookup depends on that.
@@ -93,30 +94,30 @@ namespace PelviDex
                 try
                 {
                     double dNew = 0;
-                    string sPointNumber = RevitHelpers.ParameterStringReader.Read(RevitHelpers.RevitConstants.LookupParameter("PointNumber", dml));
-                    if (!RevitHelpers.Holder414.IsEmpty(sPointNumber))
+                    string sPointNumber = RevitConstants.GetParameterString(RevitConstants.GetParameter("PointNumber", dml));
+                    if (!string.IsNullOrEmpty(sPointNumber))
                     {
                         // Only numbers whose second split part parses as a number can be flagged
                         // as duplicates. Points with non-numeric suffixes are still recorded
                         // below, so they keep the two lists aligned and block those names from
                         // reuse.
-                        if (RevitHelpers.SingletonHolder43.TryParse(RevitHelpers.Holder267.GetAt(RevitHelpers.Holder154.Split(sPointNumber), 1), ref dNew))
+                        if (RevitHelpers.SingletonHolder43.TryParse(LocationPointRev.ParsePointString(sPointNumber)[1], ref dNew))
                         {
                             // A number counts as duplicated the second time it is seen. The inner
                             // check keeps each duplicated number only once in
                             // ListOfCurrentPointNums, however many points share it.
-                            if (PreviousPointNums.Contains(sPointNumber, RevitHelpers.ComparerProvider.Get()))
+                            if (PreviousPointNums.Contains(sPointNumber, StringComparer.OrdinalIgnoreCase))
                             {
-                                if (!ListOfCurrentPointNums.Contains(sPointNumber, RevitHelpers.ComparerProvider.Get()))
+                                if (!ListOfCurrentPointNums.Contains(sPointNumber, StringComparer.OrdinalIgnoreCase))
                                 {
-                                    RevitHelpers.ListAppender.Add(ListOfCurrentPointNums, sPointNumber);
+                                    ListOfCurrentPointNums.Add(sPointNumber);
                                 }
                             }
                         }
                         // Points with an empty number are skipped entirely. They never enter
                         // either list and can never be renumbered or deleted here.
-                        RevitHelpers.ListAdder.Add(OrderedDML, dml);
-                        RevitHelpers.ListAppender.Add(PreviousPointNums, sPointNumber);
+                        OrderedDML.Add(dml);
+                        PreviousPointNums.Add(sPointNumber);
                         counter++;
                     }
                 }
@@ -127,41 +128,41 @@ namespace PelviDex
                 
             }
             // ListOfCurrentPointNums empty means every non-empty number was unique.
-            if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) == 0)
+            if (ListOfCurrentPointNums.Count == 0)
             {
                 DialogResult dr68 = RevitHelpers.MessageDisplay.Show("No duplicates were found.");
                 RevitHelpers.CommandState.Done = true;
                 return -1;
             }
-            int ccon = RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
-            string sMsg = RevitHelpers.Holder196.Concat(RevitHelpers.FormatIndex.Format(ref ccon), " duplicates detected:  Would you like Manual or Automatic renumbering.");
+            int ccon = ListOfCurrentPointNums.Count;
+            string sMsg = ccon.ToString() + " duplicates detected:  Would you like Manual or Automatic renumbering.";
             string sTitle = "Duplicates";
-            List<string> sButtons = RevitHelpers.StringListFactory.Create();
-            RevitHelpers.ListAppender.Add(sButtons, RevitHelpers.ManualStyleProvider.GetText());
-            RevitHelpers.ListAppender.Add(sButtons, "Automatic");
-            int dmt = RevitHelpers.UserPrompt.ShowButtons(sMsg, sTitle, sButtons);
+            List<string> sButtons = new List<string>();
+            sButtons.Add(RevitHelpers.ManualStyleProvider.GetText());
+            sButtons.Add("Automatic");
+            int dmt = UserPrompt.CommandButtons(sMsg, sTitle, sButtons);
             // 1 is the second button, "Automatic". Any other answer falls through to the manual
             // dialog loop below.
             if (dmt == 1)
             {
-                for (int npp = 0; npp < RevitHelpers.Holder207.Count(ListOfCurrentPointNums); npp++)
+                for (int npp = 0; npp < ListOfCurrentPointNums.Count; npp++)
                 {
-                    string sOg = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, npp);
-                    List<string> splt = RevitHelpers.Holder154.Split(sOg);
-                    double dlast = RevitHelpers.DoubleParser.Parse(RevitHelpers.Holder267.GetAt(splt, 1));
-                    List<Element> ElementsToRenumber = RevitHelpers.ElementListFactory.Create();
+                    string sOg = ListOfCurrentPointNums[npp];
+                    List<string> splt = LocationPointRev.ParsePointString(sOg);
+                    double dlast = double.Parse(splt[1]);
+                    List<Element> ElementsToRenumber = new List<Element>();
                     //  Get the old duplicate Points.
-                    for (int nbg = 0; nbg < RevitHelpers.Holder207.Count(PreviousPointNums); nbg++)
+                    for (int nbg = 0; nbg < PreviousPointNums.Count; nbg++)
                     {
-                        if (RevitHelpers.Holder147.AreEqual(RevitHelpers.ProjectLocationNameReader.Read(RevitHelpers.Holder267.GetAt(PreviousPointNums, nbg)), RevitHelpers.ProjectLocationNameReader.Read(sOg)))
+                        if (PreviousPointNums[nbg].ToLower() == sOg.ToLower())
                         {
-                            RevitHelpers.ListAdder.Add(ElementsToRenumber, RevitHelpers.Holder280.GetAt(OrderedDML, nbg));
+                            ElementsToRenumber.Add(OrderedDML[nbg]);
                         }
                     }
                     //  Order the Points by their element id.
-                    RevitHelpers.SingletonHolder204.Sort(ElementsToRenumber, (e1, e2) => RevitHelpers.TextComparer.Compare(RevitHelpers.Holder053.AsText(RevitHelpers.ElementIdConverter.GetId(e1)), RevitHelpers.Holder053.AsText(RevitHelpers.ElementIdConverter.GetId(e2))));
+                    RevitHelpers.SingletonHolder204.Sort(ElementsToRenumber, (e1, e2) => string.Compare(e1.Id.ToString(), e2.Id.ToString()));
                     //  skipping first subsidiary Point.
-                    for (int num3 = 1; num3 < RevitHelpers.Holder101.Count(ElementsToRenumber); num3++)
+                    for (int num3 = 1; num3 < ElementsToRenumber.Count; num3++)
                     {
                         //  Increment the Point name
                         double dCounter = dlast + 1;
@@ -169,7 +170,7 @@ namespace PelviDex
                         // unused. Example: prefix "A", original A5, with A6 already taken, gives
                         // A7. Because each new name is written back into PreviousPointNums below,
                         // the next duplicate probes past it too.
-                        while (PreviousPointNums.Contains(RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)), RevitHelpers.ComparerProvider.Get()))
+                        while (PreviousPointNums.Contains(splt[0] + dCounter.ToString(), StringComparer.OrdinalIgnoreCase))
                         {
                             dCounter += 1;
                         }
@@ -180,19 +181,19 @@ namespace PelviDex
                             // host. The host parameter named by the point's LinkedParam value is
                             // the one set. A nested point with an empty LinkedParam gets no
                             // parameter written.
-                            Element PointElem = RevitHelpers.Holder058.GetSuperComponent(RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3) as FamilyInstance);
+                            Element PointElem = (ElementsToRenumber[num3] as FamilyInstance)?.SuperComponent;
                             if (PointElem != null)
                             {
-                                string sPar = RevitHelpers.RevitConstants.GetText(RevitHelpers.RevitConstants.LookupParameter("LinkedParam", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3)));
-                                if (!RevitHelpers.Holder414.IsEmpty(sPar))
+                                string sPar = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", ElementsToRenumber[num3]));
+                                if (!string.IsNullOrEmpty(sPar))
                                 {
                                     FamilyInstance m1 = PointElem as FamilyInstance;
-                                    while (m1 != null && RevitHelpers.Holder058.GetSuperComponent(m1) != null)
+                                    while (m1 != null && m1?.SuperComponent != null)
                                     {
-                                        PointElem = RevitHelpers.Holder058.GetSuperComponent(m1);
+                                        PointElem = m1?.SuperComponent;
                                         m1 = PointElem as FamilyInstance;
                                     }
-                                    Parameter par = RevitHelpers.RevitConstants.LookupParameter(sPar, PointElem);
+                                    Parameter par = RevitConstants.GetParameter(sPar, PointElem);
                                     if (par != null)
                                     {
                                         ThisParameter = par;
@@ -201,29 +202,29 @@ namespace PelviDex
                             }
                             else
                             {
-                                ThisParameter = RevitHelpers.RevitConstants.LookupParameter("PointNumber", RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3));
+                                ThisParameter = RevitConstants.GetParameter("PointNumber", ElementsToRenumber[num3]);
                             }
                             if (ThisParameter != null)
                             {
-                                bool lpt = RevitHelpers.ParamStringSetter.Set(ThisParameter, RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)));
+                                bool lpt = ThisParameter.Set(splt[0] + dCounter.ToString());
                             }
                             // The new name is recorded even when no parameter was set, so the name
                             // is never handed out twice in this run. The OrderedDML index locates
                             // the matching slot in PreviousPointNums.
-                            RevitHelpers.Holder4112.SetItem(PreviousPointNums, RevitHelpers.Singleton235.IndexOf(OrderedDML, RevitHelpers.Holder280.GetAt(ElementsToRenumber, num3)), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(splt, 0), RevitHelpers.DoubleFormatter.Format(ref dCounter)));
+                            PreviousPointNums[RevitHelpers.Singleton235.IndexOf(OrderedDML, ElementsToRenumber[num3])] = splt[0] + dCounter.ToString();
                         }
                         catch (Exception ex)
                         {
                             // A failure on one point is reported and the loop moves on to the
                             // remaining duplicates.
-                            DialogResult dl4 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", RevitHelpers.Holder358.GetMessage(ex)));
+                            DialogResult dl4 = RevitHelpers.MessageDisplay.Show("Error Occured:" + ex.Message);
                         }
                     }
                 }
 
                 // Regenerate so the model reflects all renumbered values before the summary
                 // message.
-                RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(doc));
+                doc.Document.Regenerate();
                 DialogResult dl70 = RevitHelpers.MessageDisplay.Show("All Duplicates Resolved.");
                 RevitHelpers.CommandState.Done = true;
                 return 0;
@@ -231,46 +232,46 @@ namespace PelviDex
 
             // The manual pass starts on the first duplicated number and zooms to the first point
             // carrying it.
-            RevitHelpers.SingletonHolder395.ShowElement(doc, RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.Holder109.IndexOf(PreviousPointNums, RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0))));
+            RevitHelpers.SingletonHolder395.ShowElement(doc, OrderedDML[PreviousPointNums.IndexOf(ListOfCurrentPointNums[0])]);
             int onm = 0;
             double dActualPNtValue = 0.0;
             // Deleted points get the values -1000, -999 and so on, formatted without a prefix.
             // These can never equal a prefixed point number, so a deleted slot never matches a
             // duplicate or blocks a new number.
             double dRemovedValue = -1000;
-            string sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0);
-            List<string> sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
-            List<int> duplicates = RevitHelpers.Holder240.Create();
+            string sCurrentPntNum = ListOfCurrentPointNums[0];
+            List<string> sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
+            List<int> duplicates = new List<int>();
             int msn = 0;
             string sLastPntNum = sCurrentPntNum;
             double df16 = -1;
 
             // duplicates holds indexes into OrderedDML and PreviousPointNums for every point
             // sharing the current number. msn selects which of them is shown.
-            for (int num11 = 0; num11 < RevitHelpers.Holder207.Count(PreviousPointNums); num11++)
+            for (int num11 = 0; num11 < PreviousPointNums.Count; num11++)
             {
-                if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, num11), sCurrentPntNum))
+                if (PreviousPointNums[num11] == sCurrentPntNum)
                 {
-                    RevitHelpers.IntListAdder.Add(duplicates, num11);
+                    duplicates.Add(num11);
                 }
             }
 
             //  launch form to resolve duplicates.
-            ccon = RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+            ccon = ListOfCurrentPointNums.Count;
             int iShown = msn + 1;
-            int iDupCount = RevitHelpers.Holder314.Count(duplicates);
-            string sHeader = RevitHelpers.StringArrayJoiner.Join(new string[] { "Current Duplicate #", RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0), " (", RevitHelpers.FormatIndex.Format(ref ccon), ")-(", RevitHelpers.FormatIndex.Format(ref iShown), "/", RevitHelpers.FormatIndex.Format(ref iDupCount), ")" });
-            List<string> sHolder = RevitHelpers.StringListFactory.Create();
-            RevitHelpers.ListAppender.Add(sHolder, "Renumber");
-            RevitHelpers.ListAppender.Add(sHolder, "Delete");
-            RevitHelpers.ListAppender.Add(sHolder, "Next #)");
-            RevitHelpers.ListAppender.Add(sHolder, "(Prev #");
-            RevitHelpers.ListAppender.Add(sHolder, "Cancel");
-            RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0)), ")"));
-            RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, 0))));
+            int iDupCount = duplicates.Count;
+            string sHeader = string.Concat(new string[] { "Current Duplicate #", ListOfCurrentPointNums[0], " (", ccon.ToString(), ")-(", iShown.ToString(), "/", iDupCount.ToString(), ")" });
+            List<string> sHolder = new List<string>();
+            sHolder.Add("Renumber");
+            sHolder.Add("Delete");
+            sHolder.Add("Next #)");
+            sHolder.Add("(Prev #");
+            sHolder.Add("Cancel");
+            sHolder.Add("Next " + ListOfCurrentPointNums[0].ToString() + ")");
+            sHolder.Add("(Prev " + ListOfCurrentPointNums[0].ToString());
             // Button indexes follow the list order: 0 Renumber, 1 Delete, 2 next number, 3
             // previous number, 4 Cancel, 5 next point, 6 previous point.
-            int mng = RevitHelpers.UserPrompt.ShowButtons(sHeader, "Locate Duplicates:", sHolder);
+            int mng = UserPrompt.CommandButtons(sHeader, "Locate Duplicates:", sHolder);
             double dNextPoint = 0.0;
             // The loop ends on Cancel (4) or -1.
             while (mng != 4 && mng != -1)
@@ -285,30 +286,30 @@ namespace PelviDex
                     {
                         df16++;
                     }
-                    bool llx = RevitHelpers.SingletonHolder43.TryParse(RevitHelpers.UserPrompt.AskInput("New Location Point #:", "Autodesk Point Layout", (df16 > -1) ? RevitHelpers.DoubleFormatter.Format(ref df16) : ""), ref dNextPoint);
+                    bool llx = RevitHelpers.SingletonHolder43.TryParse(UserPrompt.CustomInput("New Location Point #:", "Autodesk Point Layout", (df16 > -1) ? df16.ToString() : ""), ref dNextPoint);
 
                     // A value of zero is treated as no new number, and the dialog is shown again
                     // unchanged.
                     if (dNextPoint != 0)
                     {
                         //  can't allow Points with the same number as one that already exists.
-                        dActualPNtValue = RevitHelpers.NumberNormalizer.Normalize(dNextPoint);
+                        dActualPNtValue = Math.Round(dNextPoint);
 
                         int csr = 0;
-                        for (csr = 0; csr < RevitHelpers.Holder207.Count(PreviousPointNums); csr++)
+                        for (csr = 0; csr < PreviousPointNums.Count; csr++)
                         {
                             // The new name is checked against every recorded point, including
                             // those already renumbered in this run. Entries for deleted points
                             // carry no prefix, so they never match here.
-                            if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, csr), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue))))
+                            if (PreviousPointNums[csr] == sValedite[0] + dActualPNtValue.ToString())
                             {
                                 break;
                             }
                         }
 
-                        if (csr < RevitHelpers.Holder207.Count(PreviousPointNums))
+                        if (csr < PreviousPointNums.Count)
                         {
-                            DialogResult dr04 = RevitHelpers.MessageDisplay.Show(RevitHelpers.MessageFormatter.Concat("Invalid # entered, ", RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue), " is already in use."));
+                            DialogResult dr04 = RevitHelpers.MessageDisplay.Show("Invalid # entered, " + sValedite[0] + dActualPNtValue.ToString() + " is already in use.");
                         }
                         else
                         {
@@ -318,19 +319,19 @@ namespace PelviDex
                                 // Nested points are resolved the same way as in the automatic
                                 // pass: their number is set on the outermost host through the
                                 // parameter named by LinkedParam.
-                                Element PointElem = RevitHelpers.Holder058.GetSuperComponent(RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)) as FamilyInstance);
+                                Element PointElem = (OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] as FamilyInstance)?.SuperComponent;
                                 if (PointElem != null)
                                 {
-                                    string sParm = RevitHelpers.RevitConstants.GetText(RevitHelpers.RevitConstants.LookupParameter("LinkedParam", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
-                                    if (!RevitHelpers.Holder414.IsEmpty(sParm))
+                                    string sParm = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)]));
+                                    if (!string.IsNullOrEmpty(sParm))
                                     {
                                         FamilyInstance m2 = PointElem as FamilyInstance;
-                                        while (m2 != null && RevitHelpers.Holder058.GetSuperComponent(m2) != null)
+                                        while (m2 != null && m2?.SuperComponent != null)
                                         {
-                                            PointElem = RevitHelpers.Holder058.GetSuperComponent(m2);
+                                            PointElem = m2?.SuperComponent;
                                             m2 = PointElem as FamilyInstance;
                                         }
-                                        Parameter par = RevitHelpers.RevitConstants.LookupParameter(sParm, PointElem);
+                                        Parameter par = RevitConstants.GetParameter(sParm, PointElem);
                                         if (par != null)
                                         {
                                             sFinished = par;
@@ -339,50 +340,50 @@ namespace PelviDex
                                 }
                                 else
                                 {
-                                    sFinished = RevitHelpers.RevitConstants.LookupParameter("PointNumber", RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)));
+                                    sFinished = RevitConstants.GetParameter("PointNumber", OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)]);
                                 }
                                 if (sFinished != null)
                                 {
-                                    bool lny = RevitHelpers.ParamStringSetter.Set(sFinished, RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
+                                    bool lny = sFinished.Set(sValedite[0] + dActualPNtValue.ToString());
                                 }
-                                RevitHelpers.Holder4112.SetItem(PreviousPointNums, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn), RevitHelpers.Holder196.Concat(RevitHelpers.Holder267.GetAt(sValedite, 0), RevitHelpers.DoubleFormatter.Format(ref dActualPNtValue)));
+                                PreviousPointNums[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] = sValedite[0] + dActualPNtValue.ToString();
                                 df16 = dActualPNtValue;
                                 // With more than two points sharing the number, one is dropped
                                 // from duplicates and the rest are still duplicates. With exactly
                                 // two, changing one leaves the other unique, so the number itself
                                 // leaves ListOfCurrentPointNums.
-                                if (RevitHelpers.Holder314.Count(duplicates) > 2)
+                                if (duplicates.Count > 2)
                                 {
                                     RevitHelpers.SingletonHolder108.RemoveAt(duplicates, msn);
                                     // msn wraps to the first point when the removed entry was the
                                     // last one.
-                                    if (msn >= RevitHelpers.Holder314.Count(duplicates))
+                                    if (msn >= duplicates.Count)
                                     {
                                         msn = 0;
                                     }
                                 }
                                 else
                                 {
-                                    RevitHelpers.StringListRemover.Remove(ListOfCurrentPointNums, RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm));
+                                    ListOfCurrentPointNums.Remove(ListOfCurrentPointNums[onm]);
                                     // onm wraps to the first number when the removed entry was the
                                     // last one in the list.
-                                    if (onm == RevitHelpers.Holder207.Count(ListOfCurrentPointNums))
+                                    if (onm == ListOfCurrentPointNums.Count)
                                     {
                                         onm = 0;
                                     }
                                     // When the list is now empty, sCurrentPntNum is left as is,
                                     // and the check after the button handling ends the loop.
-                                    if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
+                                    if (ListOfCurrentPointNums.Count > 0)
                                     {
-                                        sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
-                                        sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                                        sCurrentPntNum = ListOfCurrentPointNums[onm];
+                                        sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                                     }
                                 }
-                                RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(doc));
+                                doc.Document.Regenerate();
                             }
                             catch (Exception m6)
                             {
-                                DialogResult dl81 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", RevitHelpers.Holder358.GetMessage(m6)));
+                                DialogResult dl81 = RevitHelpers.MessageDisplay.Show("Error Occured:" + m6.Message);
                             }
                         }
 
@@ -393,20 +394,20 @@ namespace PelviDex
                     //  On Delete, the point passed will always be the current duplicate of the current point number.
                     try
                     {
-                        FamilyInstance PointElem = RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)) as FamilyInstance;
-                        Element parentelem = RevitHelpers.Holder058.GetSuperComponent(PointElem);
+                        FamilyInstance PointElem = OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] as FamilyInstance;
+                        Element parentelem = PointElem?.SuperComponent;
                         // A nested point cannot be deleted from the project, so only a message is
                         // shown and nothing changes.
                         if (parentelem != null)
                         {
-                            DialogResult drq2 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder284.Concat("That location point is embeded within a family, you will have to manually delete it from the family: ", RevitHelpers.ElementNameReader.GetName(RevitHelpers.Holder058.GetSuperComponent(PointElem)), "."));
+                            DialogResult drq2 = RevitHelpers.MessageDisplay.Show("That location point is embeded within a family, you will have to manually delete it from the family: " + (PointElem?.SuperComponent).Name + ".");
                         }
                         else
                         {
-                            ICollection<ElementId> QRLcns = RevitHelpers.Singleton042.Delete(RevitHelpers.DocumentProvider.GetDocument(doc), RevitHelpers.ElementIdConverter.GetId(RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn))));
+                            ICollection<ElementId> QRLcns = RevitHelpers.Singleton042.Delete(doc.Document, OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)].Id);
                             // An empty result from the delete call is treated as the delete having
                             // failed, and the lists are left unchanged.
-                            if (RevitHelpers.CollectionCounter.Count(QRLcns) == 0)
+                            if (QRLcns.Count == 0)
                             {
                                 DialogResult dr06 = RevitHelpers.MessageDisplay.Show("Deleting the point in Revit failed.");
                             }
@@ -416,29 +417,29 @@ namespace PelviDex
                                 double dRemoved = dRemovedValue++;
                                 // The slot is overwritten rather than removed, so OrderedDML and
                                 // PreviousPointNums stay index-aligned.
-                                RevitHelpers.Holder4112.SetItem(PreviousPointNums, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn), RevitHelpers.DoubleFormatter.Format(ref dRemoved));
-                                if (RevitHelpers.Holder314.Count(duplicates) > 2)
+                                PreviousPointNums[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] = dRemoved.ToString();
+                                if (duplicates.Count > 2)
                                 {
                                     RevitHelpers.SingletonHolder108.RemoveAt(duplicates, msn);
-                                    if (msn >= RevitHelpers.Holder314.Count(duplicates))
+                                    if (msn >= duplicates.Count)
                                     {
                                         msn = 0;
                                     }
                                 }
                                 else
                                 {
-                                    RevitHelpers.StringListRemover.Remove(ListOfCurrentPointNums, RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm));
-                                    if (onm == RevitHelpers.Holder207.Count(ListOfCurrentPointNums))
+                                    ListOfCurrentPointNums.Remove(ListOfCurrentPointNums[onm]);
+                                    if (onm == ListOfCurrentPointNums.Count)
                                     {
                                         onm = 0;
                                     }
-                                    if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
+                                    if (ListOfCurrentPointNums.Count > 0)
                                     {
-                                        sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
-                                        sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                                        sCurrentPntNum = ListOfCurrentPointNums[onm];
+                                        sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                                     }
                                 }
-                                RevitHelpers.Holder003.Regenerate(RevitHelpers.DocumentProvider.GetDocument(doc));
+                                doc.Document.Regenerate();
                             }
 
                         }
@@ -446,7 +447,7 @@ namespace PelviDex
                     }
                     catch (Exception m7)
                     {
-                        DialogResult dl96 = RevitHelpers.MessageDisplay.Show(RevitHelpers.Holder196.Concat("Error Occured:", RevitHelpers.Holder358.GetMessage(m7)));
+                        DialogResult dl96 = RevitHelpers.MessageDisplay.Show("Error Occured:" + m7.Message);
                     }
                 }   //  End Delete Button.
                 else if (mng == 3)
@@ -454,19 +455,19 @@ namespace PelviDex
                     // Moving to the previous number wraps from the first to the last.
                     if (onm == 0)
                     {
-                        onm = RevitHelpers.Holder207.Count(ListOfCurrentPointNums) - 1;
+                        onm = ListOfCurrentPointNums.Count - 1;
                     }
                     else
                     {
                         onm--;
                     }
-                    sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
-                    sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                    sCurrentPntNum = ListOfCurrentPointNums[onm];
+                    sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                 }
                 else if (mng == 2)
                 {   //  next duplicate point number.
                     // Moving to the next number wraps from the last to the first.
-                    if (onm == RevitHelpers.Holder207.Count(ListOfCurrentPointNums) - 1)
+                    if (onm == ListOfCurrentPointNums.Count - 1)
                     {
                         onm = 0;
                     }
@@ -474,8 +475,8 @@ namespace PelviDex
                     {
                         onm++;
                     }
-                    sCurrentPntNum = RevitHelpers.Holder267.GetAt(ListOfCurrentPointNums, onm);
-                    sValedite = RevitHelpers.Holder154.Split(sCurrentPntNum);
+                    sCurrentPntNum = ListOfCurrentPointNums[onm];
+                    sValedite = LocationPointRev.ParsePointString(sCurrentPntNum);
                 }
                 else if (mng == 6)
                 {   //  previous point carrying the current number.
@@ -483,7 +484,7 @@ namespace PelviDex
                     // number.
                     if (msn == 0)
                     {
-                        msn = RevitHelpers.Holder314.Count(duplicates) - 1;
+                        msn = duplicates.Count - 1;
                     }
                     else
                     {
@@ -492,7 +493,7 @@ namespace PelviDex
                 }
                 else if (mng == 5)
                 {   //  next point carrying the current number.
-                    if (msn == RevitHelpers.Holder314.Count(duplicates) - 1)
+                    if (msn == duplicates.Count - 1)
                     {
                         msn = 0;
                     }
@@ -505,41 +506,41 @@ namespace PelviDex
                 {
                     // Any other button answer ends the command and returns the count of numbers
                     // still duplicated.
-                    return RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+                    return ListOfCurrentPointNums.Count;
                 }
-                if (RevitHelpers.Holder207.Count(ListOfCurrentPointNums) > 0)
+                if (ListOfCurrentPointNums.Count > 0)
                 {
                     // The duplicates index list is rebuilt only when the current number has
                     // changed, and the point selection resets to the first entry.
-                    if (RevitHelpers.Holder354.AreDifferent(sCurrentPntNum, sLastPntNum))
+                    if (sCurrentPntNum != sLastPntNum)
                     {
                         sLastPntNum = sCurrentPntNum;
-                        RevitHelpers.Holder0762.Clear(duplicates);
-                        for (int num10 = 0; num10 < RevitHelpers.Holder207.Count(PreviousPointNums); num10++)
+                        duplicates.Clear();
+                        for (int num10 = 0; num10 < PreviousPointNums.Count; num10++)
                         {
-                            if (RevitHelpers.Holder147.AreEqual(RevitHelpers.Holder267.GetAt(PreviousPointNums, num10), sCurrentPntNum))
+                            if (PreviousPointNums[num10] == sCurrentPntNum)
                             {
-                                RevitHelpers.IntListAdder.Add(duplicates, num10);
+                                duplicates.Add(num10);
                             }
                         }
                         msn = 0;
                     }
                     // Zoom to the selected point before asking again, so the header's (n/m) count
                     // matches what is highlighted.
-                    RevitHelpers.SingletonHolder395.ShowElement(doc, RevitHelpers.Holder280.GetAt(OrderedDML, RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)));
-                    ccon = RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+                    RevitHelpers.SingletonHolder395.ShowElement(doc, OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)]);
+                    ccon = ListOfCurrentPointNums.Count;
                     iShown = msn + 1;
-                    iDupCount = RevitHelpers.Holder314.Count(duplicates);
-                    sHeader = RevitHelpers.StringArrayJoiner.Join(new string[] { "Current Duplicate #", RevitHelpers.Holder053.AsText(sCurrentPntNum), " (", RevitHelpers.FormatIndex.Format(ref ccon), ")-(", RevitHelpers.FormatIndex.Format(ref iShown), "/", RevitHelpers.FormatIndex.Format(ref iDupCount), ")" });
-                    sHolder = RevitHelpers.StringListFactory.Create();
-                    RevitHelpers.ListAppender.Add(sHolder, "Renumber");
-                    RevitHelpers.ListAppender.Add(sHolder, "Delete");
-                    RevitHelpers.ListAppender.Add(sHolder, "Next #)");
-                    RevitHelpers.ListAppender.Add(sHolder, "(Prev #");
-                    RevitHelpers.ListAppender.Add(sHolder, "Cancel");
-                    RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder284.Concat("Next ", RevitHelpers.Holder053.AsText(sCurrentPntNum), ")"));
-                    RevitHelpers.ListAppender.Add(sHolder, RevitHelpers.Holder196.Concat("(Prev ", RevitHelpers.Holder053.AsText(sCurrentPntNum)));
-                    mng = RevitHelpers.UserPrompt.ShowButtons(sHeader, "Locate Duplicates:", sHolder);
+                    iDupCount = duplicates.Count;
+                    sHeader = string.Concat(new string[] { "Current Duplicate #", sCurrentPntNum.ToString(), " (", ccon.ToString(), ")-(", iShown.ToString(), "/", iDupCount.ToString(), ")" });
+                    sHolder = new List<string>();
+                    sHolder.Add("Renumber");
+                    sHolder.Add("Delete");
+                    sHolder.Add("Next #)");
+                    sHolder.Add("(Prev #");
+                    sHolder.Add("Cancel");
+                    sHolder.Add("Next " + sCurrentPntNum.ToString() + ")");
+                    sHolder.Add("(Prev " + sCurrentPntNum.ToString());
+                    mng = UserPrompt.CommandButtons(sHeader, "Locate Duplicates:", sHolder);
                 }
                 else
                 {
@@ -549,7 +550,7 @@ namespace PelviDex
                     break;
                 }
             }   //  while loop.
-            return RevitHelpers.Holder207.Count(ListOfCurrentPointNums);
+            return ListOfCurrentPointNums.Count;
         }
     }
 }

@@ -1,4 +1,3 @@
-using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,29 +6,7 @@ using System.Windows.Forms;
 
 namespace PelviDex
 {
-    // One-line call helpers of the point report, comparison and find/replace commands.
-
-    public static class ProjectUnitsFactory
-    {
-        public static Units Create(Document doc) => doc.GetUnits();
-    }
-
-    public static class GeneralFunctions
-    {
-        /// <summary>Keeps the dialog above the host window.</summary>
-        public static void ImmortalityActivate(Form form) => form.TopMost = true;
-        public static void Filter(FileDialog dialog, string filter) => dialog.Filter = filter;
-    }
-
-    public static class ListUtils
-    {
-        public static List<Element> CopyList(List<Element> list) => new List<Element>(list);
-        public static List<Grid> NewGridList() => new List<Grid>();
-        public static void AddToGenericGridList(List<Grid> list, Grid g) => list.Add(g);
-        public static List<List<string>> NewListOfListsOfStringss() => new List<List<string>>();
-        public static void AddToListOfListString(List<List<string>> rows, List<string> row) => rows.Add(row);
-        public static void AddToGenericStringList(List<string> list, string s) => list.Add(s);
-    }
+    // Call helpers of the point report.
 
     public static class PointTagParser
     {
@@ -57,32 +34,10 @@ namespace PelviDex
 
 namespace PelviDex
 {
-    using System;
-    using System.Collections.Generic;
     using Autodesk.Revit.DB;
     using DRADATOR.ModelRev;
 
     // One-line call helpers of the automated import.
-
-    public static class Holder358
-    {
-        public static string ReportExceptionMessage(Exception ex) => ex.Message;
-    }
-
-    public static class Holder053
-    {
-        public static string GetErrorMessage(Exception ex) => ex.Message;
-    }
-
-    public static class Holder150
-    {
-        public static List<Element> FindControlPointElements(Document doc, bool curViewOnly) => BuildingControlPoint.GetBlocks(doc, curViewOnly);
-    }
-
-    public static class Holder036
-    {
-        public static void SetLocation(BuildingControlPoint p, XYZ location) => p.Location = location;
-    }
 
     public static class Holder181
     {
@@ -90,53 +45,20 @@ namespace PelviDex
         public static XYZ ConvertUnits(XYZ p, int fromOption, int toOption) => LocationPointRev.ConvertPointUOM(p, fromOption - 1, toOption - 1);
     }
 
-    public static class Holder235
-    {
-        public static string GetDescription(BuildingControlPoint p) => p.PointDesc;
-    }
-
     public static class SingletonHolder55
     {
         public static void SetElevation(LocationPointRev p, double elevation) => p.Elevation = elevation;
-    }
-
-    public static class Holder003
-    {
-        public static void Refresh(Document doc) => doc.Regenerate();
-    }
-
-    public static class PointFactory
-    {
-        public static XYZ Apply(Transform t, XYZ p) => t.OfPoint(p);
-    }
-
-    public static class ControlPointLocationReader
-    {
-        public static XYZ GetLocation(BuildingControlPoint p) => p.Location;
-    }
-
-    public static class ControlPointElevationReader
-    {
-        public static double GetElevation(BuildingControlPoint p) => p.Elevation;
     }
 }
 
 namespace PelviDex
 {
     using System;
-    using System.Collections.Generic;
     using Autodesk.Revit.DB;
     using DRADATOR.ModelRev;
     using Support;
 
     // Call helpers of the point import.
-
-    public static class ModelCurveByObjectType
-    {
-        /// <summary>The control points of the model; with withLayoutPoints the layout points too.</summary>
-        public static List<Element> GetCurveElements(Document doc, bool curViewOnly, bool withLayoutPoints = false) =>
-            withLayoutPoints ? ElementUtils.GetElements(doc, curViewOnly, true) : BuildingControlPoint.GetBlocks(doc, curViewOnly);
-    }
 
     public static class MathXMethods
     {
@@ -158,29 +80,15 @@ namespace PelviDex
         /// <summary>A thousandth of the unit, in feet.</summary>
         public static double GetTolerance(int unit) => LocationPointRev.ConvertPointUOM(new XYZ(0.001, 0, 0), unit, (int)UnitsOfMeasurement.Feet).X;
     }
-
-    public static class rvtVersionInfo
-    {
-        /// <summary>Whether the layout points are plain (one-click) instances rather than adaptive components.</summary>
-        public static bool IsClicEngineer(Document doc) => RevitConstants.GetRevitFamily(doc)?.IsAdaptive == false;
-    }
 }
 
 namespace PelviDex
 {
-    using System.Collections.Generic;
     using System.Linq;
-    using Autodesk.Revit.DB;
     using Autodesk.Revit.UI;
     using DRADATOR.ModelRev;
 
     // Call helpers of the point export.
-
-    public static class ModelUtils
-    {
-        public static void SaveCloudModel(Document doc) => doc.Save();
-        public static List<Element> GetControlPointElements(Document doc, bool curViewOnly) => BuildingControlPoint.GetBlocks(doc, curViewOnly);
-    }
 
     public static class Globals
     {
@@ -199,8 +107,5 @@ namespace PelviDex
             Globals.DupPntIDsChecked = duplicated == 0;
             return duplicated;
         }
-
-        /// <summary>Takes the point's number again from its element (after duplicates were renumbered).</summary>
-        public static void ConvertPoint(LocationPointRev lp, Document doc) => lp.UpdatePointStringFromElement(doc);
     }
 }
