@@ -2,7 +2,7 @@ namespace Hangers;
 
 public sealed partial class AppHost
 {
-	/// <summary>The licence level of the BOM and face-conversion commands (GTPSCommands.19).</summary>
+	/// <summary>The licence level of the BOM and face-conversion commands (GTPSCommands.HangerBom).</summary>
 	public bool GTPS() => Licensed("GTPS");
 
 	/// <summary>The licence level that also grants APL_ConvertFacesToLines.</summary>

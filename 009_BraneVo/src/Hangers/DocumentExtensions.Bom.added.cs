@@ -4,7 +4,7 @@ using Autodesk.AutoCAD.EditorInput;
 
 namespace Hangers
 {
-	/// <summary>The drawing as the BOM commands (GTPSCommands.19) ask for it.</summary>
+	/// <summary>The drawing as the BOM commands (GTPSCommands.HangerBom) ask for it.</summary>
 	public static class DocumentBomExtensions
 	{
 		/// <summary>The drawing's file path; the BOM files are written beside it under its name.</summary>

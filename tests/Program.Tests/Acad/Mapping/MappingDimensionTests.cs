@@ -16,7 +16,7 @@ namespace Program.Tests.Acad.Mapping
 {
     public class MappingDimensionTests
     {
-        /// <summary>GTPSCommands.16's licensed commands stop at their check; GTPS_About has none and opens its dialog.</summary>
+        /// <summary>GTPSCommands.MappingAndDXF's licensed commands stop at their check; GTPS_About has none and opens its dialog.</summary>
         [Fact]
         public void LicensedCommandsStopAtTheirCheck()
         {
