@@ -123,7 +123,7 @@ namespace PelviDex
 
             addPtFrm.gtd = false;
 
-            IWin32Window owner = Holder011.nfe(HandleProvider.oom(Holder378.oio()));
+            IWin32Window owner = new Utils.RevWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
 
             DialogResult result = addPtFrm.ShowDialog(owner);
 

@@ -133,7 +133,7 @@ namespace PelviDex
             helper.InitialSelectionMode = Holder413.Read(ActiveUserKeyProvider.GetKey());
             helper.InitialSelectionAll  = Holder318.Read(ActiveUserKeyProvider.GetKey());
             helper.InitialDivisionMode  = Holder047.Read(ActiveUserKeyProvider.GetKey());
-            IWin32Window owner          = Holder011.Wrap(HandleProvider.GetHandle(Holder378.GetCurrentProcess()));
+            IWin32Window owner          = new Utils.RevWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
             DialogResult dialogResult   = helper.ShowDialog(owner);
 
             // Cancel or Abort stops here before any setting is stored or any model change is made.
@@ -213,7 +213,7 @@ namespace PelviDex
                     var frm = new ListSelectionOptions();
                     frm.Text = "Select Ceiling Types:";
                     frm.SelectionStyle          = 2;
-                    ListBoxItemsSetter.SetItems(frm.ItemList, names);
+                    frm.ItemList.AddRange(names);
                     DialogResult typeResult = frm.ShowDialog(owner);
                     // Closing the type list with nothing chosen fails the command. m_errorMessage
                     // is not extended in this case.
@@ -299,7 +299,7 @@ namespace PelviDex
                     var frm = new ListSelectionOptions();
                     frm.Text = "Select Ceiling Types:";
                     frm.SelectionStyle          = 2;
-                    ListBoxItemsSetter.SetItems(frm.ItemList, names);
+                    frm.ItemList.AddRange(names);
                     DialogResult typeResult = frm.ShowDialog(owner);
                     if (frm.SelectedItems.Count == 0)
                         return false;

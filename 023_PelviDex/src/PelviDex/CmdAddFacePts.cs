@@ -32,7 +32,7 @@ namespace PelviDex
             Autodesk.Revit.UI.Result result = Autodesk.Revit.UI.Result.Succeeded;
             // All markers placed across repeated picks land in this one transaction, so a failure
             // or exception anywhere rolls back every point from the run, not just the last pick.
-            using (Transaction transaction = new Transaction(Support.DocumentProvider.lzk(Support.UiDocumentProvider.ozv(Support.Holder394.oju(m_revit)))))
+            using (Transaction transaction = new Transaction(m_revit.Application.ActiveUIDocument.Document))
             {
                 transaction.Start("Face Points");
                 try
@@ -73,9 +73,9 @@ namespace PelviDex
         /// </summary>
         private bool MarkFace()
         {
-            UIDocument revitDoc = Support.UiDocumentProvider.ozv(Support.Holder394.oju(m_revit));
+            UIDocument revitDoc = m_revit.Application.ActiveUIDocument;
 
-            Support.ProjectParameterWriter bac = new Support.ProjectParameterWriter(Support.DocumentProvider.lzk(revitDoc));
+            Support.ProjectParameterWriter bac = new Support.ProjectParameterWriter(revitDoc.Document);
 
             // Running point number. It starts at 3000 unless the project parameter keyed by WallStartKey
             // holds a stored value, in which case numbering continues from that value.
@@ -91,7 +91,7 @@ namespace PelviDex
             // Snapshot of the starting number, so the counter is written back only when at least
             // one numbered point was created.
             int num2 = num;
-            List<Element> ownedElements = Support.ElementCollector2.myf(Support.DocumentProvider.lzk(revitDoc), false, false);
+            List<Element> ownedElements = Support.ElementCollector2.myf(revitDoc.Document, false, false);
             List<XYZ> newPoints = new List<XYZ>();
             HashSet<string> viaGroupIDs = new HashSet<string>();
             // Seeds newPoints with locations taken from existing elements. Points already present
@@ -164,7 +164,7 @@ namespace PelviDex
                 }
                 // Grid on a surface ray-casts through the active view further down, which needs a
                 // View3D, so other view types stop here.
-                if (num6 == 1 && Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)).ViewType != ViewType.ThreeD)
+                if (num6 == 1 && Support.SingletonHolder99.qdz(revitDoc.Document).ViewType != ViewType.ThreeD)
                 {
                     DialogResult dialogResult = Support.MessageDisplay.InformationBox("Grid creation on a topographic surface requires a 3D view.  Please switch to a 3D view.");
                     return true;
@@ -210,7 +210,7 @@ namespace PelviDex
                         // which reads it against the document.
                         if (!double.TryParse(entered, out value))
                         {
-                            value = Support.UnitConversion.dyq(Support.DocumentProvider.lzk(revitDoc), entered);
+                            value = Support.UnitConversion.dyq(revitDoc.Document, entered);
                         }
                     }
                     while (value == 0.0);
@@ -342,7 +342,7 @@ namespace PelviDex
                 {
                     if (num6 == 1 && num4 == 3)
                     {
-                        Autodesk.Revit.DB.Architecture.TopographySurface topographySurface = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
+                        Autodesk.Revit.DB.Architecture.TopographySurface topographySurface = Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document) as Autodesk.Revit.DB.Architecture.TopographySurface;
                         if (topographySurface != null)
                         {
                             // Reached only for topography grid, where the face-grid unit dialog
@@ -365,10 +365,10 @@ namespace PelviDex
                                     return true;
                                 }
                             }
-                            BoundingBoxXYZ boundingBoxXYZ = topographySurface.get_BoundingBox(Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
+                            BoundingBoxXYZ boundingBoxXYZ = topographySurface.get_BoundingBox(Support.SingletonHolder99.qdz(revitDoc.Document));
                             // Shows the surface's X and Y extents, rounded to 2 places, to help
                             // the user choose a spacing.
-                            string text4 = string.Concat(Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Math.Round(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(Support.DocumentProvider.lzk(revitDoc), Math.Round(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
+                            string text4 = string.Concat(Support.UnitConversion.dyr(revitDoc.Document, Math.Round(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(revitDoc.Document, Math.Round(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
                             do
                             {
                                 value2 = Support.UserPrompt.CustomInput(string.Concat("Enter grid density. Surface Boundaries are ", text4), "Grid spacing", value2);
@@ -384,7 +384,7 @@ namespace PelviDex
                     {
                         // Collects every solid of the picked element, including solids one level
                         // inside geometry instances. Deeper nesting is not walked.
-                        Element element = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc));
+                        Element element = Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document);
                         if (element != null)
                         {
                             Options options = Support.OptionsFactory.pqj();
@@ -495,7 +495,7 @@ namespace PelviDex
                     }
                     else if (num4 == 1)
                     {
-                        Face face2 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Face;
+                        Face face2 = Support.RevitConstants.GetGeometryObject(postWorker, revitDoc.Document) as Face;
                         if (null != face2)
                         {
                             // Edge mode on a single face takes every edge of every loop, so outer
@@ -541,7 +541,7 @@ namespace PelviDex
                     }
                     else if (num4 == 2)
                     {
-                        Edge edge3 = Support.RevitConstants.GetGeometryObject(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Edge;
+                        Edge edge3 = Support.RevitConstants.GetGeometryObject(postWorker, revitDoc.Document) as Edge;
                         if (null != edge3)
                         {
                             list10.Add(edge3);
@@ -557,7 +557,7 @@ namespace PelviDex
                             Options options2 = Support.OptionsFactory.pqj();
                             Support.DetailLevelSetter.pqf(options2, ViewDetailLevel.Fine);
                             Support.GeometryOptionsSetter.ppd(options2, true);
-                            GeometryElement geometryElement2 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)), options2);
+                            GeometryElement geometryElement2 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document), options2);
                             IEnumerator<GeometryObject> enumerator3 = geometryElement2.GetEnumerator();
                             try
                             {
@@ -566,7 +566,7 @@ namespace PelviDex
                                     mesh = (enumerator3.Current as Mesh);
                                     if (null != mesh)
                                     {
-                                        List<Line> item = Support.RevitConstants.dxm(Support.SingletonHolder342.kdf(Support.Holder394.oju(m_revit)), mesh);
+                                        List<Line> item = Support.RevitConstants.dxm(Support.SingletonHolder342.kdf(m_revit.Application), mesh);
                                         if (item.Count > 0)
                                         {
                                             list11.AddRange(item);
@@ -590,7 +590,7 @@ namespace PelviDex
                             Options options3 = Support.OptionsFactory.pqj();
                             Support.DetailLevelSetter.pqf(options3, ViewDetailLevel.Fine);
                             Support.GeometryOptionsSetter.ppd(options3, true);
-                            GeometryElement geometryElement3 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)), options3);
+                            GeometryElement geometryElement3 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document), options3);
                             IEnumerator<GeometryObject> enumerator3 = geometryElement3.GetEnumerator();
                             try
                             {
@@ -613,10 +613,10 @@ namespace PelviDex
                         }
                         else if (num6 == 1)
                         {
-                            Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)) as Autodesk.Revit.DB.Architecture.TopographySurface;
+                            Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document) as Autodesk.Revit.DB.Architecture.TopographySurface;
                             if (topographySurface2 != null)
                             {
-                                BoundingBoxXYZ boundingBoxXYZ2 = topographySurface2.get_BoundingBox(Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)));
+                                BoundingBoxXYZ boundingBoxXYZ2 = topographySurface2.get_BoundingBox(Support.SingletonHolder99.qdz(revitDoc.Document));
                                 // The grid covers the bounding box in plan with equal X and Y
                                 // steps of num11, starting from the box's minimum corner. Example:
                                 // X from 0 to 10 with step 2.5 gives X = 0, 2.5, 5, 7.5, 10.
@@ -629,7 +629,7 @@ namespace PelviDex
                                 // BasisZ, so they hit the surface from below.
                                 double z = Support.ElevationReader.mky(boundingBoxXYZ2.Min);
                                 XYZ direction = XYZ.BasisZ;
-                                View3D view3D = Support.SingletonHolder99.qdz(Support.DocumentProvider.lzk(revitDoc)) as View3D;
+                                View3D view3D = Support.SingletonHolder99.qdz(revitDoc.Document) as View3D;
                                 for (double num15 = boundingBoxXYZ2.Min.Y; num15 <= y; num15 += num14)
                                 {
                                     for (double num16 = x; num16 <= x2; num16 += num13)
@@ -645,7 +645,7 @@ namespace PelviDex
                                             // Only a hit on the picked surface counts. The first
                                             // such hit gives the point, and later hits on the same
                                             // ray are ignored.
-                                            if (Support.Singleton325.llp(list13, i).GetReference().ElementId == Support.RevitConstants.LoadElementFromRef(postWorker, Support.DocumentProvider.lzk(revitDoc)).Id)
+                                            if (Support.Singleton325.llp(list13, i).GetReference().ElementId == Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document).Id)
                                             {
                                                 xYZ = Support.Singleton325.llp(list13, i).GetReference().GlobalPoint;
                                                 if (Support.RevitConstants.Find(xYZ, list8) != -1)
@@ -1085,7 +1085,7 @@ namespace PelviDex
                     }
                     // Markers use the family symbol returned for "Wall Pt". If that lookup returns
                     // null, nothing is placed this pass, and nothing is added to newPoints either.
-                    FamilySymbol familySymbol = Support.RevitConstants.FindFamilySymbol(Support.RevitConstants.GetFamilySymbols(Support.DocumentProvider.lzk(revitDoc)), "Wall Pt");
+                    FamilySymbol familySymbol = Support.RevitConstants.FindFamilySymbol(Support.RevitConstants.GetFamilySymbols(revitDoc.Document), "Wall Pt");
                     if (familySymbol != null)
                     {
                         for (int n = 0; n < Support.Holder376.oii(list8); n++)
@@ -1098,10 +1098,10 @@ namespace PelviDex
                             }
                             // When isFamily is true, instances carry only the description, no number is
                             // used and the counter is left alone.
-                            if (Support.RevitConstants.isFamily(Support.DocumentProvider.lzk(revitDoc)))
+                            if (Support.RevitConstants.isFamily(revitDoc.Document))
                             {
                                 FamilyInstance familyInstance = Support.RevitConstants.FamilyInstance(Support.ListItemGetter.nax(list8, n), familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
-                                bool flag3 = Support.RevitConstants.Set_Parameter(Support.DocumentProvider.lzk(revitDoc), familyInstance, text2, "");
+                                bool flag3 = Support.RevitConstants.Set_Parameter(revitDoc.Document, familyInstance, text2, "");
                             }
                             else
                             {
@@ -1109,19 +1109,19 @@ namespace PelviDex
                                 // point gets one more. Example: a stored 3000 numbers three points
                                 // 3000, 3001 and 3002, leaving num at 3003.
                                 int pointNumber = num++;
-                                FamilyInstance familyInstance = Support.RevitConstants.CreateAdaptiveInstance(Support.ListItemGetter.nax(list8, n), familySymbol, Support.DocumentProvider.lzk(revitDoc), Support.FormatIndex.lwk(ref pointNumber), text2, Support.DocumentLevelGetter.ppb(Support.ActiveUserKeyProvider.otc()), "");
+                                FamilyInstance familyInstance = Support.RevitConstants.CreateAdaptiveInstance(Support.ListItemGetter.nax(list8, n), familySymbol, revitDoc.Document, Support.FormatIndex.lwk(ref pointNumber), text2, Support.DocumentLevelGetter.ppb(Support.ActiveUserKeyProvider.otc()), "");
                             }
                             Support.Holder082.nlc(newPoints, Support.ListItemGetter.nax(list8, n));
                         }
                     }
-                    Support.RevitConstants.FinishUpdate(Support.DocumentProvider.lzk(revitDoc));
+                    Support.RevitConstants.FinishUpdate(revitDoc.Document);
                 }
             }
             while (postWorker != null);
             // The counter is saved only if at least one numbered point was made and isFamily is false.
             // It is stored through TagStartNumbers under WallStartKey, then SaveFile writes it, so the next run continues
             // the sequence.
-            if (num > num2 && !Support.RevitConstants.isFamily(Support.DocumentProvider.lzk(revitDoc)))
+            if (num > num2 && !Support.RevitConstants.isFamily(revitDoc.Document))
             {
                 Support.Holder274.oah(bac.TagStartNumbers, Support.ProjectParameterWriter.WallStartKey, num);
                 bac.SaveFile();

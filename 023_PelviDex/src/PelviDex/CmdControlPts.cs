@@ -57,7 +57,7 @@ namespace PelviDex
       Result rc = Result.Succeeded;
       m_revit = cmdData as ExternalCommandData;
       UIApplication uiApp = m_revit.Application;
-      UIDocument uiDoc = UiDocumentProvider.GetActiveUIDocument(uiApp);
+      UIDocument uiDoc = uiApp.ActiveUIDocument;
       Document doc = uiDoc.Document;
       TransactionGroup gr0 = TransactionFactory.CreateGroup(doc);
 
@@ -102,7 +102,7 @@ namespace PelviDex
     {
       double wrkElev = 0;  //keep track of the selected workelevation of host model.
 
-      Document doc = UiDocumentProvider.GetActiveUIDocument(m_revit.Application).Document;
+      Document doc = m_revit.Application.ActiveUIDocument.Document;
       double conversion = 1;
       ProjectParameterWriter mnr = new ProjectParameterWriter(doc);
       string selectedLevel = string.Empty;
@@ -179,11 +179,11 @@ namespace PelviDex
       Transform dirT = null;
       SiteTransform setTransform = null;
       int qqUnits = -1;
-      Transaction gr0 = new Transaction(UiDocumentProvider.GetActiveUIDocument(m_revit.Application).Document);
+      Transaction gr0 = new Transaction(m_revit.Application.ActiveUIDocument.Document);
 
       try
       {
-        TransactionStatus gs0 = TransactionStarter.Start(gr0, "Add Control Points");
+        TransactionStatus gs0 = gr0.Start("Add Control Points");
 
         // Yes is a single pick, OK is typed coordinates, Retry is repeated picks, and Ignore is
         // grid intersections. The form is shown again after each pass until another result ends
@@ -501,19 +501,19 @@ namespace PelviDex
               }
 
               ListSelectionOptions box = new ListSelectionOptions();
-              DialogTitleSetter.SetTitle(box, "Select Level:");
+              box.Text = "Select Level:";
               box.VisibleItemCount = 20;
-              ListBoxItemsSetter.SetItems(box.ItemList, aLevels);
+              box.ItemList.AddRange(aLevels);
 
-              IWin32Window hWin = Holder011.CreateWindow(HandleProvider.GetMainWindowHandle(Holder378.GetCurrentProcess()));
+              IWin32Window hWin = new Utils.RevWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
 
-              DialogResult dialogResult = Holder158.ShowDialog(box, hWin);
+              DialogResult dialogResult = box.ShowDialog(hWin);
               if (Holder207.Count(box.SelectedItems) == 0)
               {
                 // Choosing no level ends the whole command here; the transaction is committed with
                 // whatever was placed in earlier passes, and the folder and numbering settings
                 // below are not saved.
-                TransactionStatus status = Holder346.Commit(gr0);
+                TransactionStatus status = gr0.Commit();
 
                 return true;
               }
@@ -529,7 +529,7 @@ namespace PelviDex
 
             ISelectionFilter selFilter = Holder303.CreateGridFilter();
 
-            foreach (Reference r2 in Holder243.PickObjects(Holder071.GetSelection(UiDocumentProvider.GetActiveUIDocument(m_revit.Application)), ObjectType.Element, selFilter, "Please select Grid Lines. ESC for Cancel."))
+            foreach (Reference r2 in m_revit.Application.ActiveUIDocument.Selection.PickObjects(ObjectType.Element, selFilter, "Please select Grid Lines. ESC for Cancel."))
             {
               try
               {
@@ -668,7 +668,7 @@ namespace PelviDex
 
         // The command's own group is only assimilated after this method returns, so settings and
         // placed points commit together.
-        TransactionStatus gs1 = Holder346.Commit(gr0);
+        TransactionStatus gs1 = gr0.Commit();
       }
       finally
       {

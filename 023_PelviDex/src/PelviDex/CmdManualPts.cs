@@ -218,7 +218,7 @@ namespace PelviDex
 
                         //Present the user a list to choose points from
                         ListSelectionOptions MarkPtMulti = new() { PickMode = 2 };
-                        ListBoxItemsSetter.SetItems(MarkPtMulti.DescriptionList, PointFileDesc);
+                        MarkPtMulti.DescriptionList.AddRange(PointFileDesc);
                         DialogResult MarksResult = MarkPtMulti.ShowDialog();
 
                         List<string> PointFileDescToUse = MarkPtMulti.DescriptionsSelected;

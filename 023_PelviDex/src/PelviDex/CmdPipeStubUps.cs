@@ -27,17 +27,17 @@ namespace PelviDex
 
             m_revit = cmdData;
             Result rc = Result.Succeeded;
-            using Transaction oTx = Holder125.Create(DocumentProvider.Get(UiDocumentProvider.Get(UiApplicationProvider.Get(m_revit))));
-            TransactionStarter.Start(oTx, "Mark Pipe");
+            using Transaction oTx = new Transaction(m_revit.Application.ActiveUIDocument.Document);
+            oTx.Start("Mark Pipe");
             try
             {
                 m_revit = cmdData;
-                if (!PipeSelector.Invoke(this)) { msg = m_errorMessage; rc = Result.Failed; }
+                if (!AddPipePts()) { msg = m_errorMessage; rc = Result.Failed; }
             }
             catch (Exception ex) { msg = ex.Message; rc = Result.Failed; }
             // All placement happens in one transaction; any failure or exception rolls back every
             // point created in this run.
-            if (rc == Result.Failed) { TransactionStatus cy = Holder096.RollBack(oTx); } else { TransactionStatus by = Holder346.Commit(oTx); }
+            if (rc == Result.Failed) { TransactionStatus cy = oTx.RollBack(); } else { TransactionStatus by = oTx.Commit(); }
 
             return rc;
         }
@@ -50,12 +50,12 @@ namespace PelviDex
         /// </summary>
         internal bool AddPipePts()
         {
-            UIDocument uidoc = UiDocumentProvider.Get(UiApplicationProvider.Get(m_revit));
-            Autodesk.Revit.DB.Document doc = DocumentProvider.Get(UiDocumentProvider.Get(UiApplicationProvider.Get(m_revit)));
+            UIDocument uidoc = m_revit.Application.ActiveUIDocument;
+            Autodesk.Revit.DB.Document doc = m_revit.Application.ActiveUIDocument.Document;
             // Pipes already selected before the command make the dialog start in from-selection
             // mode with the first one as its sample; otherwise the first existing reference point
             // is used, if there is one.
-            foreach (Element oElem in RevitConstants.Get_Elements(ElementCollector.GetElementIds(Holder071.GetSelection(uidoc)), doc))
+            foreach (Element oElem in RevitConstants.Get_Elements(uidoc.Selection.GetElementIds(), doc))
             {
                 if (oElem is Pipe) { ListAdder.Add(SelElements, oElem); }
             }
@@ -83,8 +83,8 @@ namespace PelviDex
             ofrm.TextDescription = "Append Diameter to description?"; ofrm.TextFootageTitle = "Offset Top"; ofrm.TextFootageQty = "Offset Bottom";
             ofrm.ShowCheckBoxBegin = true;
             ofrm.ShowCheckBoxEnd = true;
-            var gap = HandleProvider.GetMainWindowHandle(Holder378.GetCurrentProcess());
-            DialogResult result = Holder158.ShowDialog(ofrm, Holder011.CreateOwner(gap));
+            var gap = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
+            DialogResult result = ofrm.ShowDialog(new Utils.RevWindowHandle(gap));
             // Cancelling the options dialog returns true, so the transaction is committed with no
             // changes rather than reported as a failure.
             if (result == DialogResult.Cancel || result == DialogResult.Abort) { return true; }
@@ -134,11 +134,11 @@ namespace PelviDex
                 if (Holder207.Count(oSeTs) > 0)
                 {
                     ListSelectionOptions sForm = new ListSelectionOptions();
-                    DialogTitleSetter.SetTitle(sForm, "Select Types:"); sForm.iSizeOpt = 2;
-                    ListBoxItemsSetter.SetItems(sForm.ItemList, oSeTs);
+                    sForm.Text = "Select Types:"; sForm.iSizeOpt = 2;
+                    sForm.ItemList.AddRange(oSeTs);
                     // Closing the type list with nothing chosen ends the command as a failure
                     // before any points are made.
-                    DialogResult sresult = Holder158.ShowDialog(sForm, Holder011.CreateOwner(gap)); if (Holder207.Count(sForm.SelectedItems) == 0) { return false; }
+                    DialogResult sresult = sForm.ShowDialog(new Utils.RevWindowHandle(gap)); if (Holder207.Count(sForm.SelectedItems) == 0) { return false; }
                     List<string> lSeTsIn = Holder215.ToList(sForm.SelectedItems);
                     foreach (Element oE in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_PipeCurves))
                     {
@@ -158,10 +158,10 @@ namespace PelviDex
                 // Orientation 2 keeps pipes steeper than 85 degrees and 1 keeps those flatter than
                 // 15; -1 turns that bound off. The type filter and the model-wide scan use the
                 // same limits.
-                if (selOrient == 2) { oSelFltr = SelectionFilterFactory2.Create(-1, 85); }
-                else if (selOrient == 1) { oSelFltr = SelectionFilterFactory2.Create(15, -1); }
-                else { oSelFltr = Holder251.Create(); }
-                foreach (Reference oPik in Holder243.PickObjects(Holder071.GetSelection(uidoc), ObjectType.Element, oSelFltr, "Please select Pipe Runs. ESC for Cancel."))
+                if (selOrient == 2) { oSelFltr = new Utils.PipeFilter(-1, 85); }
+                else if (selOrient == 1) { oSelFltr = new Utils.PipeFilter(15, -1); }
+                else { oSelFltr = new Utils.PipeFilter(); }
+                foreach (Reference oPik in uidoc.Selection.PickObjects(ObjectType.Element, oSelFltr, "Please select Pipe Runs. ESC for Cancel."))
                 {
                     ListAdder.Add(SelElements, RevitConstants.GetElement(oPik, doc));
                 }
@@ -180,15 +180,15 @@ namespace PelviDex
                 if (Holder207.Count(oSeTs) > 0)
                 {
                     ListSelectionOptions sForm = new ListSelectionOptions();
-                    DialogTitleSetter.SetTitle(sForm, "Select Pipe Types:"); sForm.iSizeOpt = 2;
-                    ListBoxItemsSetter.SetItems(sForm.ItemList, oSeTs);
-                    DialogResult sresult = Holder158.ShowDialog(sForm, Holder011.CreateOwner(gap)); if (Holder207.Count(sForm.SelectedItems) == 0) { return false; }
+                    sForm.Text = "Select Pipe Types:"; sForm.iSizeOpt = 2;
+                    sForm.ItemList.AddRange(oSeTs);
+                    DialogResult sresult = sForm.ShowDialog(new Utils.RevWindowHandle(gap)); if (Holder207.Count(sForm.SelectedItems) == 0) { return false; }
                     List<string> lSeTsIn = Holder215.ToList(sForm.SelectedItems);
                     ISelectionFilter ospfltrt;
-                    if (selOrient == 2) { ospfltrt = Holder030.CreateFilter(lSeTsIn, -1, 85); }
-                    else if (selOrient == 1) { ospfltrt = Holder030.CreateFilter(lSeTsIn, 15, -1); }
-                    else { ospfltrt = Holder030.CreateFilter(lSeTsIn, -1, -1); }
-                    foreach (Reference oPik in Holder243.PickObjects(Holder071.GetSelection(uidoc), ObjectType.Element, ospfltrt, "Please select Pipe Runs. ESC for Cancel."))
+                    if (selOrient == 2) { ospfltrt = new Utils.PipeFilter(lSeTsIn, -1, 85); }
+                    else if (selOrient == 1) { ospfltrt = new Utils.PipeFilter(lSeTsIn, 15, -1); }
+                    else { ospfltrt = new Utils.PipeFilter(lSeTsIn, -1, -1); }
+                    foreach (Reference oPik in uidoc.Selection.PickObjects(ObjectType.Element, ospfltrt, "Please select Pipe Runs. ESC for Cancel."))
                     {
                         ListAdder.Add(SelElements, RevitConstants.GetElement(oPik, doc));
                     }

@@ -173,24 +173,6 @@ namespace Support
     // The pipe run points (CmdPipeStubUps): one-line steps whose job the code tells; its settings are those its twin
     // CmdConduitStubUps reads and writes at the same places.
 
-    public static class Holder125 { public static Transaction Create(Document doc) => new Transaction(doc); }
-    public static class TransactionStarter { public static TransactionStatus Start(Transaction t, string name) => t.Start(name); }
-    public static class Holder096 { public static TransactionStatus RollBack(Transaction t) => t.RollBack(); }
-    public static class Holder346 { public static TransactionStatus Commit(Transaction t) => t.Commit(); }
-    public static class UiApplicationProvider { public static UIApplication Get(ExternalCommandData data) => data.Application; }
-    public static class Holder394 { public static UIApplication oju(ExternalCommandData data) => UiApplicationProvider.Get(data); }
-    public static class UiDocumentProvider { public static UIDocument Get(UIApplication app) => app.ActiveUIDocument; public static UIDocument ozv(UIApplication app) => Get(app); }
-    public static class DocumentProvider { public static Document Get(UIDocument uidoc) => uidoc.Document; public static Document lzk(UIDocument uidoc) => Get(uidoc); }
-    public static class PipeSelector { public static bool Invoke(PelviDex.CmdPipeStubUps cmd) => cmd.AddPipePts(); }
-    public static class ElementCollector { public static ICollection<ElementId> GetElementIds(Selection sel) => sel.GetElementIds(); }
-    public static class Holder071 { public static Selection GetSelection(UIDocument uidoc) => uidoc.Selection; }
-    public static class Holder243 { public static IList<Reference> PickObjects(Selection sel, ObjectType type, ISelectionFilter filter, string prompt) => sel.PickObjects(type, filter, prompt); }
-    public static class HandleProvider { public static IntPtr GetMainWindowHandle(Process p) => p.MainWindowHandle; }
-    public static class Holder378 { public static Process GetCurrentProcess() => Process.GetCurrentProcess(); }
-    public static class Holder011 { public static IWin32Window CreateOwner(IntPtr handle) => new PelviDex.Utils.RevWindowHandle(handle); }
-    public static class Holder158 { public static DialogResult ShowDialog(Form form, IWin32Window owner) => form.ShowDialog(owner); }
-    public static class DialogTitleSetter { public static void SetTitle(Form form, string title) => form.Text = title; }
-    public static class ListBoxItemsSetter { public static void SetItems(List<string> items, List<string> values) => items.AddRange(values); }
 
     public static class ListAdder { public static void Add(List<Element> list, Element e) => list.Add(e); }
     public static class ListClearer { public static void Clear(List<Element> list) => list.Clear(); }
@@ -247,9 +229,6 @@ namespace Support
     public static class CurveExtentsGetter { public static CurveExtents Get(SolidCurveIntersection sci, int i) => sci.GetCurveSegmentExtents(i); }
     public static class CurvePointFromExtentsProvider { public static XYZ Evaluate(Curve c, double t, bool normalized) => c.Evaluate(t, normalized); public static XYZ pqt(Curve c, double t, bool normalized) => Evaluate(c, t, normalized); }
 
-    public static class SelectionFilterFactory2 { public static ISelectionFilter Create(double maxAngle, double minAngle) => new PelviDex.Utils.PipeFilter(maxAngle, minAngle); }
-    public static class Holder251 { public static ISelectionFilter Create() => new PelviDex.Utils.PipeFilter(); }
-    public static class Holder030 { public static ISelectionFilter CreateFilter(List<string> types, double maxAngle, double minAngle) => new PelviDex.Utils.PipeFilter(types, maxAngle, minAngle); }
 
     // The run settings, read into and written from the options form where CmdConduitStubUps reads and writes them.
     internal static class SingletonHolder76 { public static int Get(Settings s) => s.TSConduitRunPts_NamingOpt; }
