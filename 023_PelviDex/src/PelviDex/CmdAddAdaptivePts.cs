@@ -437,7 +437,7 @@ namespace PelviDex
                         // and labelnumber ends at 8.
                         int index = labelnumber++;
 
-                        FamilyInstance oFamilyInstance = RevitConstants.CreateAdaptiveInstance(SingletonHolder50.qab(pts[i]), oFamilySymbol, doc, (instance_name + FormatIndex.lwk(ref index)), ws, DocumentLevelGetter.ppb(ActiveUserKeyProvider.otc()), pts[i].BlockId_.ToString(), type_name);
+                        FamilyInstance oFamilyInstance = RevitConstants.CreateAdaptiveInstance(SingletonHolder50.qab(pts[i]), oFamilySymbol, doc, (instance_name + index.ToString()), ws, DocumentLevelGetter.ppb(ActiveUserKeyProvider.otc()), pts[i].BlockId_.ToString(), type_name);
 
                         // With option 1, each marker is linked to its own host component through
                         // ptEids[i]. Above 1, every marker is linked to the one element chosen in
@@ -475,9 +475,9 @@ namespace PelviDex
                 {
                     ProjectParameterWriter ws_002 = new ProjectParameterWriter(doc);
 
-                    CounterContains.ndx(ws_002.TagStartNumbers, ProjectParameterWriter.GetName(type_name));
+                    ws_002.TagStartNumbers.ContainsKey(ProjectParameterWriter.GetName(type_name));
 
-                    Holder274.oah(ws_002.TagStartNumbers, ProjectParameterWriter.GetName(type_name), labelnumber);
+                    ws_002.TagStartNumbers[ProjectParameterWriter.GetName(type_name)] = labelnumber;
 
                     ws_002.SaveFile();
                 }

@@ -109,11 +109,11 @@ namespace PelviDex
             int num8 = -1;
             string message = "Select Elements, Faces, Edges or Topography?";
             string title = "Selection type";
-            var list = Support.StringListFactory.myp();
-            Support.ListAppender.mkk(list, "Elements");
-            Support.ListAppender.mkk(list, "Faces");
-            Support.ListAppender.mkk(list, "Edges");
-            Support.ListAppender.mkk(list, "Topography");
+            var list = new List<string>();
+            list.Add("Elements");
+            list.Add("Faces");
+            list.Add("Edges");
+            list.Add("Topography");
             num4 = Support.UserPrompt.CommandButtons(message, title, list);
             // Closing a dialog returns -1. That ends the command with success and no changes.
             if (num4 == -1)
@@ -124,9 +124,9 @@ namespace PelviDex
             {
                 string message2 = "Mark Faces or Edges of select Element?";
                 string title2 = "Selection type";
-                var list2 = Support.StringListFactory.myp();
-                Support.ListAppender.mkk(list2, "Faces");
-                Support.ListAppender.mkk(list2, "Edges");
+                var list2 = new List<string>();
+                list2.Add("Faces");
+                list2.Add("Edges");
                 num5 = Support.UserPrompt.CommandButtons(message2, title2, list2);
                 if (num5 == -1)
                 {
@@ -139,10 +139,10 @@ namespace PelviDex
             {
                 string message3 = "Mark edges of face, create a grid on the face, or create a traingular mesh on face?";
                 string title3 = "Mark type";
-                var list3 = Support.StringListFactory.myp();
-                Support.ListAppender.mkk(list3, "Edges");
-                Support.ListAppender.mkk(list3, "Grid");
-                Support.ListAppender.mkk(list3, "Mesh");
+                var list3 = new List<string>();
+                list3.Add("Edges");
+                list3.Add("Grid");
+                list3.Add("Mesh");
                 num6 = Support.UserPrompt.CommandButtons(message3, title3, list3);
                 if (num6 == -1)
                 {
@@ -153,10 +153,10 @@ namespace PelviDex
             {
                 string message4 = "Mark edges of surface, Create a grid on the Surface, or create a traingular mesh on Surface?";
                 string title4 = "Mark type";
-                var list4 = Support.StringListFactory.myp();
-                Support.ListAppender.mkk(list4, "Edges");
-                Support.ListAppender.mkk(list4, "Grid");
-                Support.ListAppender.mkk(list4, "Mesh");
+                var list4 = new List<string>();
+                list4.Add("Edges");
+                list4.Add("Grid");
+                list4.Add("Mesh");
                 num6 = Support.UserPrompt.CommandButtons(message4, title4, list4);
                 if (num6 == -1)
                 {
@@ -176,10 +176,10 @@ namespace PelviDex
             {
                 string message5 = "How should points be spaced?  Start and end points will always be marked.  Interior points can be based upon a set distance apart, or a percentage of the edge length.";
                 string title5 = "Point Spacing";
-                var list5 = Support.StringListFactory.myp();
-                Support.ListAppender.mkk(list5, "Automatic");
-                Support.ListAppender.mkk(list5, "Distance");
-                Support.ListAppender.mkk(list5, "Percentage");
+                var list5 = new List<string>();
+                list5.Add("Automatic");
+                list5.Add("Distance");
+                list5.Add("Percentage");
                 num8 = Support.UserPrompt.CommandButtons(message5, title5, list5);
                 if (num8 == -1)
                 {
@@ -234,15 +234,15 @@ namespace PelviDex
                     {
                         string message6 = "Entered values will be in what unit of measure?";
                         string title6 = "Unit value";
-                        var list6 = Support.StringListFactory.myp();
-                        Support.ListAppender.mkk(list6, "Decimal Feet");
-                        Support.ListAppender.mkk(list6, "Decimal Inches");
-                        Support.ListAppender.mkk(list6, "Decimal Yards");
-                        Support.ListAppender.mkk(list6, "Meters");
-                        Support.ListAppender.mkk(list6, "Milimeters");
-                        Support.ListAppender.mkk(list6, "Centimeters");
-                        Support.ListAppender.mkk(list6, "X x Y count");
-                        Support.ListAppender.mkk(list6, "% x %");
+                        var list6 = new List<string>();
+                        list6.Add("Decimal Feet");
+                        list6.Add("Decimal Inches");
+                        list6.Add("Decimal Yards");
+                        list6.Add("Meters");
+                        list6.Add("Milimeters");
+                        list6.Add("Centimeters");
+                        list6.Add("X x Y count");
+                        list6.Add("% x %");
                         num7 = Support.UserPrompt.CommandButtons(message6, title6, list6);
                         if (num7 == -1)
                         {
@@ -287,10 +287,10 @@ namespace PelviDex
                     string defaultValue = "Enter description for Location points:";
                     title = "Description";
                     string text3 = text2;
-                    var list7 = Support.StringListFactory.myp();
-                    Support.ListAppender.mkk(list7, "Cancel");
-                    Support.ListAppender.mkk(list7, "Ok");
-                    Support.ListAppender.mkk(list7, "Don't ask again");
+                    var list7 = new List<string>();
+                    list7.Add("Cancel");
+                    list7.Add("Ok");
+                    list7.Add("Don't ask again");
                     string enteredDescription = eiResult.fnb(defaultValue, title, text3, list7);
                     int num12 = eiResult.flr;
                     eiResult.Dispose();
@@ -308,7 +308,7 @@ namespace PelviDex
                 }
                 // Fresh collections each pass, so points and geometry from an earlier pick are
                 // never placed twice through these lists.
-                List<XYZ> list8 = Support.XyzListFactory.pbl();
+                List<XYZ> list8 = new List<XYZ>();
                 List<Face> list9 = new List<Face>();
                 List<Edge> list10 = Support.Singleton361.lon();
                 List<Line> list11 = Support.Singleton124.kvq();
@@ -352,13 +352,13 @@ namespace PelviDex
                             {
                                 string message7 = "Entered values will be in what unit of measure?";
                                 title = "Unit value";
-                                var list13 = Support.StringListFactory.myp();
-                                Support.ListAppender.mkk(list13, "Decimal Feet");
-                                Support.ListAppender.mkk(list13, "Decimal Inches");
-                                Support.ListAppender.mkk(list13, "Decimal Yards");
-                                Support.ListAppender.mkk(list13, "Meters");
-                                Support.ListAppender.mkk(list13, "Milimeters");
-                                Support.ListAppender.mkk(list13, "Centimeters");
+                                var list13 = new List<string>();
+                                list13.Add("Decimal Feet");
+                                list13.Add("Decimal Inches");
+                                list13.Add("Decimal Yards");
+                                list13.Add("Meters");
+                                list13.Add("Milimeters");
+                                list13.Add("Centimeters");
                                 num7 = Support.UserPrompt.CommandButtons(message7, title, list13);
                                 if (num7 == -1)
                                 {
@@ -652,7 +652,7 @@ namespace PelviDex
                                                 {
                                                     break;
                                                 }
-                                                Support.Holder082.nlc(list8, xYZ);
+                                                list8.Add(xYZ);
                                                 break;
                                             }
                                         }
@@ -717,7 +717,7 @@ namespace PelviDex
                                             XYZ xYZ2 = face3.Evaluate(uV);
                                             if (xYZ2 != null && Support.RevitConstants.Find(xYZ2, list8) == -1)
                                             {
-                                                Support.Holder082.nlc(list8, xYZ2);
+                                                list8.Add(xYZ2);
                                             }
                                         }
                                     }
@@ -736,15 +736,15 @@ namespace PelviDex
                                     XYZ xYZ5 = Support.SingletonHolder299.jzr(triangle, 2);
                                     if (Support.RevitConstants.Find(xYZ3, list8) == -1)
                                     {
-                                        Support.Holder082.nlc(list8, xYZ3);
+                                        list8.Add(xYZ3);
                                     }
                                     if (Support.RevitConstants.Find(xYZ4, list8) == -1)
                                     {
-                                        Support.Holder082.nlc(list8, xYZ4);
+                                        list8.Add(xYZ4);
                                     }
                                     if (Support.RevitConstants.Find(xYZ5, list8) == -1)
                                     {
-                                        Support.Holder082.nlc(list8, xYZ5);
+                                        list8.Add(xYZ5);
                                     }
                                 }
                             }
@@ -841,7 +841,7 @@ namespace PelviDex
                                     // Matching midpoints: the midpoint is added and both edges are
                                     // removed, so only that point stands for the pair. Endpoints
                                     // are still added later if other edges reach them.
-                                    Support.Holder082.nlc(list8, point);
+                                    list8.Add(point);
                                     Support.Singleton277.lhx(array, k, true);
                                     Support.Singleton277.lhx(array, l, true);
                                     break;
@@ -886,7 +886,7 @@ namespace PelviDex
                                         XYZ xYZ11 = enumerator11.Current;
                                         if (Support.RevitConstants.Find(xYZ11, list8) == -1)
                                         {
-                                            Support.Holder082.nlc(list8, xYZ11);
+                                            list8.Add(xYZ11);
                                         }
                                     }
                                     continue;
@@ -905,7 +905,7 @@ namespace PelviDex
                                 // length. Example: spacing 3 on a 10-long edge gives 0.3, 0.6,
                                 // 0.9, then 1.2 ends the loop. The points are start, the three
                                 // interior points, then end.
-                                Support.Holder082.nlc(list8, edge7.Evaluate(0.0));
+                                list8.Add(edge7.Evaluate(0.0));
                                 double num22 = 0.0;
                                 double num23 = edge7.ApproximateLength;
                                 do
@@ -916,19 +916,19 @@ namespace PelviDex
                                         XYZ xYZ12 = edge7.Evaluate(num22);
                                         if (Support.RevitConstants.Find(xYZ12, list8) == -1)
                                         {
-                                            Support.Holder082.nlc(list8, xYZ12);
+                                            list8.Add(xYZ12);
                                         }
                                     }
                                 }
                                 while (num22 < 1.0 && num22 > 0.0);
                                 // End points are added without the duplicate check, so the same
                                 // corner can enter list8 once per edge that reaches it.
-                                Support.Holder082.nlc(list8, edge7.Evaluate(1.0));
+                                list8.Add(edge7.Evaluate(1.0));
                                 continue;
                             }
                             if (num8 == 2)
                             {
-                                Support.Holder082.nlc(list8, edge7.Evaluate(0.0));
+                                list8.Add(edge7.Evaluate(0.0));
                                 double num24 = 0.0;
                                 do
                                 {
@@ -941,12 +941,12 @@ namespace PelviDex
                                         XYZ xYZ13 = edge7.Evaluate(num24);
                                         if (Support.RevitConstants.Find(xYZ13, list8) == -1)
                                         {
-                                            Support.Holder082.nlc(list8, xYZ13);
+                                            list8.Add(xYZ13);
                                         }
                                     }
                                 }
                                 while (num24 < 1.0 && num24 > 0.0);
-                                Support.Holder082.nlc(list8, edge7.Evaluate(1.0));
+                                list8.Add(edge7.Evaluate(1.0));
                             }
                         }
                     }
@@ -976,7 +976,7 @@ namespace PelviDex
                                         XYZ xYZ14 = enumerator11.Current;
                                         if (Support.RevitConstants.Find(xYZ14, list8) == -1)
                                         {
-                                            Support.Holder082.nlc(list8, xYZ14);
+                                            list8.Add(xYZ14);
                                         }
                                     }
                                     continue;
@@ -991,7 +991,7 @@ namespace PelviDex
                             }
                             if (num8 == 1)
                             {
-                                Support.Holder082.nlc(list8, Support.Holder152.nqp(line3, 0));
+                                list8.Add(Support.Holder152.nqp(line3, 0));
                                 double num25 = 0.0;
                                 double num26 = Support.SingletonHolder87.qdb(line3);
                                 do
@@ -1004,17 +1004,17 @@ namespace PelviDex
                                         XYZ xYZ15 = Support.CurvePointFromExtentsProvider.pqt(line3, num25, true);
                                         if (Support.RevitConstants.Find(xYZ15, list8) == -1)
                                         {
-                                            Support.Holder082.nlc(list8, xYZ15);
+                                            list8.Add(xYZ15);
                                         }
                                     }
                                 }
                                 while (num25 < 1.0 && num25 > 0.0);
-                                Support.Holder082.nlc(list8, Support.CurvePointFromExtentsProvider.pqt(line3, 1.0, true));
+                                list8.Add(Support.CurvePointFromExtentsProvider.pqt(line3, 1.0, true));
                                 continue;
                             }
                             if (num8 == 2)
                             {
-                                Support.Holder082.nlc(list8, Support.CurvePointFromExtentsProvider.pqt(line3, 0.0, true));
+                                list8.Add(Support.CurvePointFromExtentsProvider.pqt(line3, 0.0, true));
                                 double num27 = 0.0;
                                 do
                                 {
@@ -1024,12 +1024,12 @@ namespace PelviDex
                                         XYZ xYZ16 = Support.CurvePointFromExtentsProvider.pqt(line3, num27, true);
                                         if (Support.RevitConstants.Find(xYZ16, list8) == -1)
                                         {
-                                            Support.Holder082.nlc(list8, xYZ16);
+                                            list8.Add(xYZ16);
                                         }
                                     }
                                 }
                                 while (num27 < 1.0 && num27 > 0.0);
-                                Support.Holder082.nlc(list8, Support.CurvePointFromExtentsProvider.pqt(line3, 1.0, true));
+                                list8.Add(Support.CurvePointFromExtentsProvider.pqt(line3, 1.0, true));
                             }
                         }
                     }
@@ -1051,15 +1051,15 @@ namespace PelviDex
                                 XYZ xYZ19 = Support.SingletonHolder299.jzr(triangle2, 2);
                                 if (Support.RevitConstants.Find(xYZ17, list8) == -1)
                                 {
-                                    Support.Holder082.nlc(list8, xYZ17);
+                                    list8.Add(xYZ17);
                                 }
                                 if (Support.RevitConstants.Find(xYZ18, list8) == -1)
                                 {
-                                    Support.Holder082.nlc(list8, xYZ18);
+                                    list8.Add(xYZ18);
                                 }
                                 if (Support.RevitConstants.Find(xYZ19, list8) == -1)
                                 {
-                                    Support.Holder082.nlc(list8, xYZ19);
+                                    list8.Add(xYZ19);
                                 }
                             }
                         }
@@ -1070,14 +1070,14 @@ namespace PelviDex
                     }
                     // Past 10000 candidates the user confirms first. Choice 0 passes list8 to qbj
                     // before placement.
-                    if (Support.Holder376.oii(list8) > 10000)
+                    if (list8.Count > 10000)
                     {
-                        int num28 = Support.Holder376.oii(list8);
-                        title = string.Concat(Support.FormatIndex.lwk(ref num28), " Location points would result from adding a grid to the selected face/s, this could take a significant amount of time.");
+                        int num28 = list8.Count;
+                        title = string.Concat(num28.ToString(), " Location points would result from adding a grid to the selected face/s, this could take a significant amount of time.");
                         string defaultValue2 = "Warning!";
-                        var list14 = Support.StringListFactory.myp();
-                        Support.ListAppender.mkk(list14, "Cancel");
-                        Support.ListAppender.mkk(list14, "Continue");
+                        var list14 = new List<string>();
+                        list14.Add("Cancel");
+                        list14.Add("Continue");
                         if (Support.UserPrompt.CommandButtons(title, defaultValue2, list14) == 0)
                         {
                             Support.SingletonHolder66.qbj(list8);
@@ -1088,11 +1088,11 @@ namespace PelviDex
                     FamilySymbol familySymbol = Support.RevitConstants.FindFamilySymbol(Support.RevitConstants.GetFamilySymbols(revitDoc.Document), "Wall Pt");
                     if (familySymbol != null)
                     {
-                        for (int n = 0; n < Support.Holder376.oii(list8); n++)
+                        for (int n = 0; n < list8.Count; n++)
                         {
                             // Points already in newPoints are skipped. Each placed point is added
                             // back below, so later picks in the same run skip it as well.
-                            if (Support.RevitConstants.Find(Support.ListItemGetter.nax(list8, n), newPoints) != -1)
+                            if (Support.RevitConstants.Find(list8[n], newPoints) != -1)
                             {
                                 continue;
                             }
@@ -1100,7 +1100,7 @@ namespace PelviDex
                             // used and the counter is left alone.
                             if (Support.RevitConstants.isFamily(revitDoc.Document))
                             {
-                                FamilyInstance familyInstance = Support.RevitConstants.FamilyInstance(Support.ListItemGetter.nax(list8, n), familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                                FamilyInstance familyInstance = Support.RevitConstants.FamilyInstance(list8[n], familySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
                                 bool flag3 = Support.RevitConstants.Set_Parameter(revitDoc.Document, familyInstance, text2, "");
                             }
                             else
@@ -1109,9 +1109,9 @@ namespace PelviDex
                                 // point gets one more. Example: a stored 3000 numbers three points
                                 // 3000, 3001 and 3002, leaving num at 3003.
                                 int pointNumber = num++;
-                                FamilyInstance familyInstance = Support.RevitConstants.CreateAdaptiveInstance(Support.ListItemGetter.nax(list8, n), familySymbol, revitDoc.Document, Support.FormatIndex.lwk(ref pointNumber), text2, Support.DocumentLevelGetter.ppb(Support.ActiveUserKeyProvider.otc()), "");
+                                FamilyInstance familyInstance = Support.RevitConstants.CreateAdaptiveInstance(list8[n], familySymbol, revitDoc.Document, pointNumber.ToString(), text2, Support.DocumentLevelGetter.ppb(Support.ActiveUserKeyProvider.otc()), "");
                             }
-                            Support.Holder082.nlc(newPoints, Support.ListItemGetter.nax(list8, n));
+                            newPoints.Add(list8[n]);
                         }
                     }
                     Support.RevitConstants.FinishUpdate(revitDoc.Document);
@@ -1123,7 +1123,7 @@ namespace PelviDex
             // the sequence.
             if (num > num2 && !Support.RevitConstants.isFamily(revitDoc.Document))
             {
-                Support.Holder274.oah(bac.TagStartNumbers, Support.ProjectParameterWriter.WallStartKey, num);
+                bac.TagStartNumbers[Support.ProjectParameterWriter.WallStartKey] = num;
                 bac.SaveFile();
             }
             return true;

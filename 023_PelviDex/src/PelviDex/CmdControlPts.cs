@@ -114,33 +114,33 @@ namespace PelviDex
       //building control pts are cached here.
       List<Element> brs = Holder150.CollectControlPoints(doc, true);
 
-      List<XYZ> bldgListAll = XyzListFactory.Create();
+      List<XYZ> bldgListAll = new List<XYZ>();
 
       //list of the folder options make list
-      List<string> fnames = StringListFactory.Create();
+      List<string> fnames = new List<string>();
 
       //add host control pts
       foreach (Element e in rdls)
       {
-        Holder082.Add(bldgListAll, RevitConstants.ToXyz(ElementLocationGetter.GetLocation(e)));
+        bldgListAll.Add(RevitConstants.ToXyz(ElementLocationGetter.GetLocation(e)));
       }
       //add bldg control pts
       foreach (Element e in brs)
       {
         //get xyz, add to list
-        Holder082.Add(bldgListAll, RevitConstants.ToXyz(ElementLocationGetter.GetLocation(e)));
+        bldgListAll.Add(RevitConstants.ToXyz(ElementLocationGetter.GetLocation(e)));
 
         //get the existing folder names to make the selection list
         string folder = RevitConstants.GetParameterString(RevitConstants.LookupParameter("pointdescription", Holder191.GetParameters(e)));
         //make sure we don't re-add what is already there
-        if (!Holder024.Contains(fnames, folder))
+        if (!fnames.Contains(folder))
         {
           // Each folder name is kept once, then the list is sorted to give the form a stable
           // order.
           fnames.Add(folder);
         }
       }
-      Holder322.Sort(fnames);
+      fnames.Sort();
 
       Dictionary<string, int> ow1 = mnr.GetIntValues();
       if (Holder093.Count(ow1) > 0 && Holder078.ContainsKey(ow1, ProjectParameterWriter.CurrentLevelKey))
@@ -204,9 +204,9 @@ namespace PelviDex
             {
               string question = "Use Workplane based snapping, or Element based?";
               string title = "Snap Style";
-              List<string> l1 = StringListFactory.Create();
-              ListAppender.Append(l1, "Workplane");
-              ListAppender.Append(l1, "Element");
+              List<string> l1 = new List<string>();
+              l1.Add("Workplane");
+              l1.Add("Element");
               int TaskDialogResult = UserPrompt.ShowOptions(question, title, l1);
               if (TaskDialogResult == -1)
               {
@@ -254,14 +254,14 @@ namespace PelviDex
                 {
                   string question = "Entered values will be in what unit of measure?";
                   string title = "Unit value";
-                  List<string> l1 = StringListFactory.Create();
-                  ListAppender.Append(l1, "Decimal Feet");
-                  ListAppender.Append(l1, "Decimal Inches");
-                  ListAppender.Append(l1, "Decimal Yards");
-                  ListAppender.Append(l1, "Meters");
-                  ListAppender.Append(l1, "Milimeters");
-                  ListAppender.Append(l1, "Centimeters");
-                  ListAppender.Append(l1, "US Survey Ft");
+                  List<string> l1 = new List<string>();
+                  l1.Add("Decimal Feet");
+                  l1.Add("Decimal Inches");
+                  l1.Add("Decimal Yards");
+                  l1.Add("Meters");
+                  l1.Add("Milimeters");
+                  l1.Add("Centimeters");
+                  l1.Add("US Survey Ft");
                   qqUnits = UserPrompt.ShowOptions(question, title, l1);
 
                   if (qqUnits == -1)
@@ -332,7 +332,7 @@ namespace PelviDex
                 {
                   FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(loc, fsyw1, doc, ControlPointLevelReader.GetLevel(bcp), bcp.PointDesc, ControlPointNumberReader.GetNumber(bcp), "");
                   RevitConstants.FinishUpdate(doc);
-                  Holder082.Add(bldgListAll, loc);
+                  bldgListAll.Add(loc);
                 }
               }
             }
@@ -341,9 +341,9 @@ namespace PelviDex
           {
             string question = "Use Workplane based snapping, or Element based?";
             string title = "Snap Style";
-            List<string> l1 = StringListFactory.Create();
-            ListAppender.Append(l1, "Workplane");
-            ListAppender.Append(l1, "Element");
+            List<string> l1 = new List<string>();
+            l1.Add("Workplane");
+            l1.Add("Element");
             int TaskDialogResult = UserPrompt.ShowOptions(question, title, l1);
 
             if (TaskDialogResult == -1)
@@ -374,7 +374,7 @@ namespace PelviDex
                     // Unlike the single-pick path, this path writes the new sequence value back to
                     // the control point after each placement.
                     ControlPointSequenceWriter.Write(bcp, conversion);
-                    Holder082.Add(bldgListAll, loc);
+                    bldgListAll.Add(loc);
                   }
                 }
               }
@@ -386,17 +386,17 @@ namespace PelviDex
             ///Grid extractor
             string question = "Append Grid Line names to the description?";
             string title = "Grid Description";
-            List<string> l1 = StringListFactory.Create();
-            ListAppender.Append(l1, "Yes");
-            ListAppender.Append(l1, "No");
+            List<string> l1 = new List<string>();
+            l1.Add("Yes");
+            l1.Add("No");
             int gridDesc = UserPrompt.ShowOptions(question, title, l1);
 
             string question2 = "Use Grid elevations(commonly 0), specify custom elevation, or set elevations to a specific Levels elevation?";
             string title2 = "Elevation";
-            List<string> l2 = StringListFactory.Create();
-            ListAppender.Append(l2, "Grid");
-            ListAppender.Append(l2, "Custom");
-            ListAppender.Append(l2, "Choose Level");
+            List<string> l2 = new List<string>();
+            l2.Add("Grid");
+            l2.Add("Custom");
+            l2.Add("Choose Level");
             int gridElevation = UserPrompt.ShowOptions(question2, title2, l2);
 
             double overrideElev = -999999;
@@ -434,14 +434,14 @@ namespace PelviDex
               {
                 string question3 = "Elevation value will be in what unit of measure?";
                 string title3 = "Unit value";
-                List<string> l3 = StringListFactory.Create();
-                ListAppender.Append(l3, "Decimal Feet");
-                ListAppender.Append(l3, "Decimal Inches");
-                ListAppender.Append(l3, "Decimal Yards");
-                ListAppender.Append(l3, "Meters");
-                ListAppender.Append(l3, "Milimeters");
-                ListAppender.Append(l3, "Centimeters");
-                ListAppender.Append(l3, "US Survey Ft");
+                List<string> l3 = new List<string>();
+                l3.Add("Decimal Feet");
+                l3.Add("Decimal Inches");
+                l3.Add("Decimal Yards");
+                l3.Add("Meters");
+                l3.Add("Milimeters");
+                l3.Add("Centimeters");
+                l3.Add("US Survey Ft");
                 qqUnits = UserPrompt.ShowOptions(question3, title3, l3);
 
                 if (qqUnits == -1)
@@ -491,12 +491,12 @@ namespace PelviDex
             {
               //this will prompt to pick a level
               List<double> aElevations = Holder220.CreateDoubleList();
-              List<string> aLevels = StringListFactory.Create();
+              List<string> aLevels = new List<string>();
 
               foreach (Level lvl in Holder134.ToElements(Holder060.OfClass(Holder426.Filter(ElementCollectorFactory.Create(doc)), Holder331.TypeFromHandle(typeof(Level).TypeHandle))))
               {
                 double elev = lvl.Elevation;
-                ListAppender.Append(aLevels, ElementNameReader.GetName(lvl) + " (" + NumberFormatter.Format(ref elev, "00.#") + "FT)");
+                aLevels.Add(ElementNameReader.GetName(lvl) + " (" + NumberFormatter.Format(ref elev, "00.#") + "FT)");
                 Holder122.Add(aElevations, lvl.Elevation);
               }
 
@@ -508,7 +508,7 @@ namespace PelviDex
               IWin32Window hWin = new Utils.RevWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
 
               DialogResult dialogResult = box.ShowDialog(hWin);
-              if (Holder207.Count(box.SelectedItems) == 0)
+              if (box.SelectedItems.Count == 0)
               {
                 // Choosing no level ends the whole command here; the transaction is committed with
                 // whatever was placed in earlier passes, and the folder and numbering settings
@@ -523,9 +523,9 @@ namespace PelviDex
             }
 
             List<Grid> grds = Holder401.CreateGridList();
-            List<XYZ> gridPoints = XyzListFactory.Create();
+            List<XYZ> gridPoints = new List<XYZ>();
 
-            List<string> cpg = StringListFactory.Create();
+            List<string> cpg = new List<string>();
 
             ISelectionFilter selFilter = Holder303.CreateGridFilter();
 
@@ -574,7 +574,7 @@ namespace PelviDex
                         // name per kept point and stays index-aligned with gridPoints.
                         if (RevitConstants.IndexOf(p3, gridPoints) == -1)
                         {
-                          Holder082.Add(gridPoints, p3);
+                          gridPoints.Add(p3);
 
                           if (gridDesc == 0)
                           {
@@ -585,24 +585,24 @@ namespace PelviDex
                               // the description.
                               if (!SingletonHolder43.TryParse(gridName, ref checkX0))
                               {
-                                ListAppender.Append(cpg, Holder284.Concat(gridName, "-", gridName2));
+                                cpg.Add(gridName + "-" + gridName2);
                               }
                               else
                               {
-                                ListAppender.Append(cpg, Holder284.Concat(gridName2, "-", gridName));
+                                cpg.Add(gridName2 + "-" + gridName);
                               }
                             }
                             else
                             {
                               if (!Holder414.IsNullOrEmpty(gridName2))
                               {
-                                ListAppender.Append(cpg, gridName2);
+                                cpg.Add(gridName2);
                               }
                               else
                               {
                                 // An empty entry is still appended so cpg keeps one entry per
                                 // point; the lookup by point index relies on that.
-                                ListAppender.Append(cpg, "");
+                                cpg.Add("");
                               }
                             }
                           }
@@ -618,21 +618,21 @@ namespace PelviDex
             FamilySymbol fsyw = RevitConstants.FindSymbol(RevitConstants.GetFamilySymbols(doc), "Control Pt");
             if (null != fsyw)
             {
-              for (int pt = 0; pt < Holder376.Count(gridPoints); pt++)
+              for (int pt = 0; pt < gridPoints.Count; pt++)
               {
                 // -999999 marks that no custom or level elevation was chosen; any other value
                 // replaces every grid point's Z before the duplicate check.
                 if (overrideElev != -999999)
                 {
-                  Holder352.SetAt(gridPoints, pt, XyzFactory.Create(ListItemGetter.Get(gridPoints, pt).X, ListItemGetter.Get(gridPoints, pt).Y, overrideElev));
+                  Holder352.SetAt(gridPoints, pt, XyzFactory.Create(gridPoints[pt].X, gridPoints[pt].Y, overrideElev));
                 }
 
                 // The point is compared after the elevation override, so a grid point that matches
                 // an existing control point at the new Z is skipped.
-                if (RevitConstants.IndexOf(ListItemGetter.Get(gridPoints, pt), bldgListAll) == -1)
+                if (RevitConstants.IndexOf(gridPoints[pt], bldgListAll) == -1)
                 {
-                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(ListItemGetter.Get(gridPoints, pt), fsyw, doc, ControlPointLevelReader.GetLevel(bcp), Holder196.Concat(bcp.PointDesc, gridDesc == 0 ? cpg[pt] : ""), ControlPointNumberReader.GetNumber(bcp), Holder278.Read(bcp));
-                  Holder082.Add(bldgListAll, ListItemGetter.Get(gridPoints, pt));
+                  FamilyInstance fi = RevitConstants.CreateAdaptiveInstance(gridPoints[pt], fsyw, doc, ControlPointLevelReader.GetLevel(bcp), bcp.PointDesc + (gridDesc == 0 ? cpg[pt] : ""), ControlPointNumberReader.GetNumber(bcp), Holder278.Read(bcp));
+                  bldgListAll.Add(gridPoints[pt]);
                   // The sequence advances only when an instance is created, so skipped duplicates
                   // do not consume a number.
                   ControlPointSequenceWriter.Write(bcp, ControlPointElevationReader.Read(bcp) + 1);
@@ -655,9 +655,9 @@ namespace PelviDex
         //lets store the last use folder
         if (!Holder414.IsNullOrEmpty(af.SearchKey))
         {
-          if (!Holder024.Contains(mnr.ControlPointFolders, af.SearchKey))
+          if (!mnr.ControlPointFolders.Contains(af.SearchKey))
           {
-            ListAppender.Append(mnr.ControlPointFolders, af.SearchKey);
+            mnr.ControlPointFolders.Add(af.SearchKey);
             Holder204.SetList(mnr.ListValues, ProjectParameterWriter.ControlPointsKey, mnr.ControlPointFolders);
           }
         }

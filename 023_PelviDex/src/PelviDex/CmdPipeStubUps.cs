@@ -57,14 +57,14 @@ namespace PelviDex
             // is used, if there is one.
             foreach (Element oElem in RevitConstants.Get_Elements(uidoc.Selection.GetElementIds(), doc))
             {
-                if (oElem is Pipe) { ListAdder.Add(SelElements, oElem); }
+                if (oElem is Pipe) { SelElements.Add(oElem); }
             }
             var ofrm = new ConduitPointOptions();
-            if (Holder101.Count(SelElements) > 0) {
+            if (SelElements.Count > 0) {
                 ofrm.bLoadActiveViewElems = true;
-                ofrm.ActiveViewElem = Holder280.Get(SelElements, 0);
+                ofrm.ActiveViewElem = SelElements[0];
             }
-            else { List<Element> oRefPts = RevitConstants.colActiveViewRVTLinks(doc); if (Holder101.Count(oRefPts) > 0) ofrm.ActiveViewElem = Holder280.Get(oRefPts, 0); }
+            else { List<Element> oRefPts = RevitConstants.colActiveViewRVTLinks(doc); if (oRefPts.Count > 0) ofrm.ActiveViewElem = oRefPts[0]; }
             ofrm.ActiveDocument = doc;
             ofrm.Title = "Pipe Pt";
             ofrm.SchedFormat = false;
@@ -120,32 +120,32 @@ namespace PelviDex
             //All
             if (selType == 0)
             {
-                ListClearer.Clear(SelElements);
-                List<string> oSeTs = StringListFactory.Create();
+                SelElements.Clear();
+                List<string> oSeTs = new List<string>();
                 foreach (Element oE in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_PipeCurves))
                 {
                     Pipe oP = oE as Pipe;
                     if (oP != null)
                     {
-                        if (!Holder024.Contains(oSeTs, ElementNameReader.GetName(oP))) { ListAppender.Add(oSeTs, ElementNameReader.GetName(oP)); }
+                        if (!oSeTs.Contains(ElementNameReader.GetName(oP))) { oSeTs.Add(ElementNameReader.GetName(oP)); }
                     }
                 }
-                Holder322.Sort(oSeTs);
-                if (Holder207.Count(oSeTs) > 0)
+                oSeTs.Sort();
+                if (oSeTs.Count > 0)
                 {
                     ListSelectionOptions sForm = new ListSelectionOptions();
                     sForm.Text = "Select Types:"; sForm.iSizeOpt = 2;
                     sForm.ItemList.AddRange(oSeTs);
                     // Closing the type list with nothing chosen ends the command as a failure
                     // before any points are made.
-                    DialogResult sresult = sForm.ShowDialog(new Utils.RevWindowHandle(gap)); if (Holder207.Count(sForm.SelectedItems) == 0) { return false; }
-                    List<string> lSeTsIn = Holder215.ToList(sForm.SelectedItems);
+                    DialogResult sresult = sForm.ShowDialog(new Utils.RevWindowHandle(gap)); if (sForm.SelectedItems.Count == 0) { return false; }
+                    List<string> lSeTsIn = new List<string>(sForm.SelectedItems);
                     foreach (Element oE in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_PipeCurves))
                     {
                         Pipe oP = oE as Pipe;
                         if (oP != null)
                         {
-                            if (Holder024.Contains(lSeTsIn, ElementNameReader.GetName(oP))) { ListAdder.Add(SelElements, oP); }
+                            if (lSeTsIn.Contains(ElementNameReader.GetName(oP))) { SelElements.Add(oP); }
                         }
                     }
                 }
@@ -153,7 +153,7 @@ namespace PelviDex
             //Selection
             else if (selType == 1)
             {
-                ListClearer.Clear(SelElements);
+                SelElements.Clear();
                 ISelectionFilter oSelFltr;
                 // Orientation 2 keeps pipes steeper than 85 degrees and 1 keeps those flatter than
                 // 15; -1 turns that bound off. The type filter and the model-wide scan use the
@@ -163,40 +163,40 @@ namespace PelviDex
                 else { oSelFltr = new Utils.PipeFilter(); }
                 foreach (Reference oPik in uidoc.Selection.PickObjects(ObjectType.Element, oSelFltr, "Please select Pipe Runs. ESC for Cancel."))
                 {
-                    ListAdder.Add(SelElements, RevitConstants.GetElement(oPik, doc));
+                    SelElements.Add(RevitConstants.GetElement(oPik, doc));
                 }
             }
             //types
             else if (selType == 2)
             {
-                ListClearer.Clear(SelElements);
-                List<string> oSeTs = StringListFactory.Create();
+                SelElements.Clear();
+                List<string> oSeTs = new List<string>();
                 foreach (Element oE in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_PipeCurves))
                 {
                     Pipe oP = oE as Pipe;
-                    if (oP != null) { if (!Holder024.Contains(oSeTs, ElementNameReader.GetName(oP))) { ListAppender.Add(oSeTs, ElementNameReader.GetName(oP)); } }
+                    if (oP != null) { if (!oSeTs.Contains(ElementNameReader.GetName(oP))) { oSeTs.Add(ElementNameReader.GetName(oP)); } }
                 }
-                Holder322.Sort(oSeTs);
-                if (Holder207.Count(oSeTs) > 0)
+                oSeTs.Sort();
+                if (oSeTs.Count > 0)
                 {
                     ListSelectionOptions sForm = new ListSelectionOptions();
                     sForm.Text = "Select Pipe Types:"; sForm.iSizeOpt = 2;
                     sForm.ItemList.AddRange(oSeTs);
-                    DialogResult sresult = sForm.ShowDialog(new Utils.RevWindowHandle(gap)); if (Holder207.Count(sForm.SelectedItems) == 0) { return false; }
-                    List<string> lSeTsIn = Holder215.ToList(sForm.SelectedItems);
+                    DialogResult sresult = sForm.ShowDialog(new Utils.RevWindowHandle(gap)); if (sForm.SelectedItems.Count == 0) { return false; }
+                    List<string> lSeTsIn = new List<string>(sForm.SelectedItems);
                     ISelectionFilter ospfltrt;
                     if (selOrient == 2) { ospfltrt = new Utils.PipeFilter(lSeTsIn, -1, 85); }
                     else if (selOrient == 1) { ospfltrt = new Utils.PipeFilter(lSeTsIn, 15, -1); }
                     else { ospfltrt = new Utils.PipeFilter(lSeTsIn, -1, -1); }
                     foreach (Reference oPik in uidoc.Selection.PickObjects(ObjectType.Element, ospfltrt, "Please select Pipe Runs. ESC for Cancel."))
                     {
-                        ListAdder.Add(SelElements, RevitConstants.GetElement(oPik, doc));
+                        SelElements.Add(RevitConstants.GetElement(oPik, doc));
                     }
                 }
             }
             else if (selType == 3)
             {
-                ListClearer.Clear(SelElements);
+                SelElements.Clear();
                 foreach (Element oE in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_PipeCurves))
                 {
                     Pipe oP = oE as Pipe;
@@ -205,16 +205,16 @@ namespace PelviDex
                         if (selOrient == 1)
                         {
                             LocationCurve locCrv = ElementLocationGetter.Get(oP) as LocationCurve;
-                            if (RevitConstants.AngleBetween2Line(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) < 15) { ListAdder.Add(SelElements, oP); }
+                            if (RevitConstants.AngleBetween2Line(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) < 15) { SelElements.Add(oP); }
                         }
                         else if (selOrient == 2)
                         {
                             LocationCurve locCrv = ElementLocationGetter.Get(oP) as LocationCurve;
-                            if (RevitConstants.AngleBetween2Line(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) > 85) { ListAdder.Add(SelElements, oP); }
+                            if (RevitConstants.AngleBetween2Line(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) > 85) { SelElements.Add(oP); }
                         }
                         else
                         {
-                            ListAdder.Add(SelElements, oP);
+                            SelElements.Add(oP);
                         }
                     }
                 }
@@ -223,22 +223,22 @@ namespace PelviDex
             {
 
             }
-            else { m_errorMessage = Holder196.Concat(m_errorMessage, "Canceled"); return false; }
+            else { m_errorMessage = m_errorMessage + "Canceled"; return false; }
             //RUN
-            if (Holder101.Count(SelElements) == 0) { m_errorMessage = Holder196.Concat(m_errorMessage, "Please select Pipe Runs"); return false; }
+            if (SelElements.Count == 0) { m_errorMessage = m_errorMessage + "Please select Pipe Runs"; return false; }
             // Existing point positions and their marks are collected first, so new points avoid
             // both occupied places and used numbers.
             List<Element> moPs = ElementCollector2.Collect(doc, false, false);
-            List<XYZ> oPSet = XyzListFactory.Create();
-            HashSet<string> sMs = HashSetFactory.Create();
+            List<XYZ> oPSet = new List<XYZ>();
+            HashSet<string> sMs = new HashSet<string>();
             RevitConstants.CollectPointData(moPs, ref oPSet, ref sMs);
             Options oOptns = OptionsFactory.Create(); GeometryOptionsSetter.Set(oOptns, true);
             var ostr = new ProjectParameterWriter(doc);
 
-            List<XYZ> oTPs = XyzListFactory.Create();
-            List<string> sAuts = StringListFactory.Create();
-            List<string> sDias = StringListFactory.Create();
-            List<Element> oFloros = ElementListFactory.Create();
+            List<XYZ> oTPs = new List<XYZ>();
+            List<string> sAuts = new List<string>();
+            List<string> sDias = new List<string>();
+            List<Element> oFloros = new List<Element>();
             // Hosts for clash marks are gathered once, before the pipe loop, and then reused for
             // every pipe.
             if (selShape == 4) {
@@ -246,18 +246,18 @@ namespace PelviDex
                 foreach (Element oFldrs in RevitConstants.WallFoundations_Values(doc))
                 {
                     WallFoundation oFF = oFldrs as WallFoundation;
-                    if (oFF != null) { ListAdder.Add(oFloros, oFF); }
+                    if (oFF != null) { oFloros.Add(oFF); }
                 }
                 List<Element> oFlors = RevitConstants.Floors_Values(doc);
                 foreach (Element oFldrs in oFlors)
                 {
                     Floor oF = oFldrs as Floor;
-                    if (oF != null) { ListAdder.Add(oFloros, oF); }
+                    if (oF != null) { oFloros.Add(oF); }
                 }
                 foreach (Element oFldrs in RevitConstants.Parts_Values(doc))
                 {
                     Part oF = oFldrs as Part;
-                    if (oF != null) { ListAdder.Add(oFloros, oF); }
+                    if (oF != null) { oFloros.Add(oF); }
                 }
                 // Parts are read again after the update, from the floor list; only elements that
                 // are Part instances are added.
@@ -265,12 +265,12 @@ namespace PelviDex
                 foreach (Element oFldrs in oFlors)
                 {
                     Part oF = oFldrs as Part;
-                    if (oF != null) { ListAdder.Add(oFloros, oF); }
+                    if (oF != null) { oFloros.Add(oF); }
                 }
                 foreach (Element oFldrs in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_Walls))
                 {
                     Wall oF = oFldrs as Wall;
-                    if (oF != null) { ListAdder.Add(oFloros, oF); }
+                    if (oF != null) { oFloros.Add(oF); }
                 }
             }
             foreach (Pipe oPipe in SelElements)
@@ -280,7 +280,7 @@ namespace PelviDex
                 {
                     // A fixed description containing "@" has its tokens filled in per pipe, so
                     // each pipe can get its own text.
-                    sAut = sDir; if (Holder005.IndexOf(sAut, "@") > -1) { RevitConstants.ResolveLabel(oPipe, ref sAut); }
+                    sAut = sDir; if (sAut.IndexOf("@") > -1) { RevitConstants.ResolveLabel(oPipe, ref sAut); }
                 }
                 else if (selDir == 0) { sAut = ElementNameReader.GetName(oPipe); }
                 LocationCurve oLnCrv = ElementLocationGetter.Get(oPipe) as LocationCurve;
@@ -316,17 +316,17 @@ namespace PelviDex
                     // at the same index; all three lists must grow together or the labels drift.
                     // Points already present are skipped, so connected pipes sharing an end give a
                     // single mark.
-                    if (RevitConstants.Find(oNXYZ, oTPs) == -1) { Holder082.Add(oTPs, oNXYZ); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                    if (RevitConstants.Find(oNXYZ, oTPs) == -1) { oTPs.Add(oNXYZ); sDias.Add(RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); sAuts.Add(sAut); }
                 }
                 if (selShape == 1 || selShape == 3)
                 {
-                    if (RevitConstants.Find(oEXYZ, oTPs) == -1) { Holder082.Add(oTPs, oEXYZ); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                    if (RevitConstants.Find(oEXYZ, oTPs) == -1) { oTPs.Add(oEXYZ); sDias.Add(RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); sAuts.Add(sAut); }
                 }
                 if (selShape == 0)
                 {
-                    List<XYZ> oRTPs = XyzListFactory.Create();
+                    List<XYZ> oRTPs = new List<XYZ>();
                     RevitConstants.PointsAlongLine(oLnCrv, ptOffset, ref oRTPs, dClash, dSlope);
-                    if (Holder376.Count(oRTPs) > 0)
+                    if (oRTPs.Count > 0)
                     {
                         foreach (XYZ oXYZ in oRTPs)
                         {
@@ -339,7 +339,7 @@ namespace PelviDex
                             }
                             // Unlike the end styles, run points are not checked for duplicates
                             // here; they are only filtered against existing points when placing.
-                            Holder082.Add(oTPs, newXYZ); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut);
+                            oTPs.Add(newXYZ); sDias.Add(RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); sAuts.Add(sAut);
                         }
                     }
                 }
@@ -367,8 +367,8 @@ namespace PelviDex
                                     // the pipe curve at the segment's extents.
                                     XYZ oNX = CurvePointFromExtentsProvider.Evaluate(CurveGetter.GetCurve(oLnCrv), ieieo.StartParameter, false);
                                     XYZ oCX = CurvePointFromExtentsProvider.Evaluate(CurveGetter.GetCurve(oLnCrv), ieieo.EndParameter, false);
-                                    if (RevitConstants.Find(oNX, oTPs) == -1) { Holder082.Add(oTPs, oNX); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
-                                    if (RevitConstants.Find(oCX, oTPs) == -1) { Holder082.Add(oTPs, oCX); ListAppender.Add(sDias, RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); ListAppender.Add(sAuts, sAut); }
+                                    if (RevitConstants.Find(oNX, oTPs) == -1) { oTPs.Add(oNX); sDias.Add(RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); sAuts.Add(sAut); }
+                                    if (RevitConstants.Find(oCX, oTPs) == -1) { oTPs.Add(oCX); sDias.Add(RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); sAuts.Add(sAut); }
                                 }
                             }
                         }
@@ -381,25 +381,25 @@ namespace PelviDex
             FamilySymbol oFS = RevitConstants.FindFamilySymbol(RevitConstants.GetFamilySymbols(doc), sTargetArea);
             if (oFS != null)
             {
-                for (int i = 0; i < Holder376.Count(oTPs); i++)
+                for (int i = 0; i < oTPs.Count; i++)
                 {
                     // A candidate that lands on an existing point gets no new instance and uses no
                     // number; the index i still advances so sAuts and sDias stay aligned with
                     // oTPs.
-                    if (RevitConstants.Find(ListItemGetter.Get(oTPs, i), oPSet) == -1)
+                    if (RevitConstants.Find(oTPs[i], oPSet) == -1)
                     {
-                        string sAut = Holder267.Get(sAuts, i);
+                        string sAut = sAuts[i];
                         // Marks already present on existing points are in sMs, so the counter
                         // skips any number whose text is taken; HashSet.Add returning false means
                         // a clash. Example: start 5 with "5" and "6" used gives mark 7.
-                        while (!Holder409.Add(sMs, FormatIndex.ToText(ref oMp))) { oMp++; }
+                        while (!sMs.Add(oMp.ToString())) { oMp++; }
                         // The mark uses the current value and the counter then moves past it, so
                         // the next point starts its search one higher.
                         int iMark = oMp++;
-                        RevitConstants.CreateAdaptiveInstance(ListItemGetter.Get(oTPs, i), oFS, doc, FormatIndex.ToText(ref iMark), (bAppendDia ? Holder284.Concat(Holder267.Get(sDias, i), " ", sAut) : sAut), DocumentLevelGetter.Get(ActiveUserKeyProvider.Get()), "", sTargetArea);
+                        RevitConstants.CreateAdaptiveInstance(oTPs[i], oFS, doc, iMark.ToString(), (bAppendDia ? sDias[i] + " " + sAut : sAut), DocumentLevelGetter.Get(ActiveUserKeyProvider.Get()), "", sTargetArea);
                         // Adding the new position to oPSet stops a second candidate at the same
                         // spot from placing a duplicate within this run.
-                        Holder082.Add(oPSet, ListItemGetter.Get(oTPs, i));
+                        oPSet.Add(oTPs[i]);
                     }
                 }
                 RevitConstants.FinishUpdate(doc);
@@ -408,7 +408,7 @@ namespace PelviDex
                 // start.
                 if (holdMp < oMp)
                 {
-                    bool bOk1 = CounterContains.ContainsKey(ostr.TagStartNumbers, ProjectParameterWriter.GetName(sTargetArea)); Holder274.SetValue(ostr.TagStartNumbers, ProjectParameterWriter.GetName(sTargetArea), oMp); ostr.SaveFile();
+                    bool bOk1 = ostr.TagStartNumbers.ContainsKey(ProjectParameterWriter.GetName(sTargetArea)); ostr.TagStartNumbers[ProjectParameterWriter.GetName(sTargetArea)] = oMp; ostr.SaveFile();
                 }
                 return true;
             }

@@ -174,37 +174,13 @@ namespace Support
     // CmdConduitStubUps reads and writes at the same places.
 
 
-    public static class ListAdder { public static void Add(List<Element> list, Element e) => list.Add(e); }
-    public static class ListClearer { public static void Clear(List<Element> list) => list.Clear(); }
-    public static class Holder101 { public static int Count(List<Element> list) => list.Count; }
-    public static class Holder280 { public static Element Get(List<Element> list, int i) => list[i]; }
     public static class ElementCollector2
     {
         public static List<Element> myf(Document doc, bool noControlPoints, bool curViewOnly) => RMD.LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly);
         public static List<Element> GetElements(Document doc, bool noControlPoints, bool curViewOnly) => RMD.LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly);
         public static List<Element> Collect(Document doc, bool noControlPoints, bool curViewOnly) => RMD.LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly);
     }
-    public static class ElementListFactory { public static List<Element> Create() => new List<Element>(); }
-    public static class StringListFactory { public static List<string> Create() => new List<string>(); public static List<string> myp() => Create(); }
-    public static class ListAppender { public static void Add(List<string> list, string s) => list.Add(s); public static void mkk(List<string> list, string s) => Add(list, s); }
-    public static class Holder024 { public static bool Contains(List<string> list, string s) => list.Contains(s); }
-    public static class Holder322 { public static void Sort(List<string> list) => list.Sort(); }
-    public static class Holder207 { public static int Count(List<string> list) => list.Count; }
-    public static class Holder215 { public static List<string> ToList(List<string> list) => new List<string>(list); }
-    public static class Holder267 { public static string Get(List<string> list, int i) => list[i]; }
-    public static class HashSetFactory { public static HashSet<string> Create() => new HashSet<string>(); }
-    public static class Holder409 { public static bool Add(HashSet<string> set, string s) => set.Add(s); }
-    public static class XyzListFactory { public static List<XYZ> Create() => new List<XYZ>(); public static List<XYZ> pbl() => Create(); }
-    public static class Holder082 { public static void Add(List<XYZ> list, XYZ p) => list.Add(p); public static void nlc(List<XYZ> list, XYZ p) => Add(list, p); }
-    public static class Holder376 { public static int Count(List<XYZ> list) => list.Count; public static int oii(List<XYZ> list) => Count(list); }
-    public static class ListItemGetter { public static XYZ Get(List<XYZ> list, int i) => list[i]; public static XYZ nax(List<XYZ> list, int i) => Get(list, i); }
-    public static class CounterContains { public static bool ContainsKey(Dictionary<string, int> counters, string key) => counters.ContainsKey(key); }
-    public static class Holder274 { public static void SetValue(Dictionary<string, int> counters, string key, int value) => counters[key] = value; public static void oah(Dictionary<string, int> counters, string key, int value) => SetValue(counters, key, value); }
 
-    public static class Holder196 { public static string Concat(string a, string b) => a + b; }
-    public static class Holder284 { public static string Concat(string a, string b, string c) => a + b + c; }
-    public static class Holder005 { public static int IndexOf(string s, string value) => s.IndexOf(value); }
-    public static class FormatIndex { public static string ToText(ref int i) => i.ToString(); public static string lwk(ref int i) => ToText(ref i); }
 
     public static class ElementNameReader { public static string GetName(Element e) => e.Name; }
     public static class ElementLocationGetter { public static Location Get(Element e) => e.Location; }
