@@ -366,9 +366,9 @@ namespace PelviDex
             RevitConstants.CollectExisting(lineElements, ref dontadd_xyz, ref toplines);
 
             Options viewOptions = new Options();
-            // The second argument of GeometryOptionsSetter.Apply is true here; the element
+            // ComputeReferences is set to true here; the element
             // geometry below is read through these options.
-            GeometryOptionsSetter.Apply(viewOptions, true);
+            viewOptions.ComputeReferences = true;
 
             // xyz_list_check, pointsRevs and inPointsId are parallel lists. Index i in each refers
             // to the same point, so every add must touch all three together.

@@ -387,12 +387,12 @@ namespace PelviDex
                         Element element = Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document);
                         if (element != null)
                         {
-                            Options options = Support.OptionsFactory.pqj();
+                            Options options = new Options();
                             // Fine detail and the true setting on ppd are applied before reading
                             // geometry, so the faces and edges come from that representation.
-                            Support.GeometryOptionsSetter.ppd(options, true);
-                            Support.DetailLevelSetter.pqf(options, ViewDetailLevel.Fine);
-                            GeometryElement geometryElement = Support.GeometryElementGetter.ppn(element, options);
+                            options.ComputeReferences = true;
+                            options.DetailLevel = ViewDetailLevel.Fine;
+                            GeometryElement geometryElement = element.get_Geometry(options);
                             List<Solid> solids = new List<Solid>();
                             IEnumerator<GeometryObject> enumerator3 = geometryElement.GetEnumerator();
                             try
@@ -554,10 +554,10 @@ namespace PelviDex
                             // Topography edges come from dxm, run on each mesh in the surface
                             // geometry. Empty results are skipped.
                             Mesh mesh = null;
-                            Options options2 = Support.OptionsFactory.pqj();
-                            Support.DetailLevelSetter.pqf(options2, ViewDetailLevel.Fine);
-                            Support.GeometryOptionsSetter.ppd(options2, true);
-                            GeometryElement geometryElement2 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document), options2);
+                            Options options2 = new Options();
+                            options2.DetailLevel = ViewDetailLevel.Fine;
+                            options2.ComputeReferences = true;
+                            GeometryElement geometryElement2 = Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document).get_Geometry(options2);
                             IEnumerator<GeometryObject> enumerator3 = geometryElement2.GetEnumerator();
                             try
                             {
@@ -587,10 +587,10 @@ namespace PelviDex
                             // Topography mesh mode keeps the meshes whole. Their vertices are
                             // added after the face loop.
                             Mesh mesh2 = null;
-                            Options options3 = Support.OptionsFactory.pqj();
-                            Support.DetailLevelSetter.pqf(options3, ViewDetailLevel.Fine);
-                            Support.GeometryOptionsSetter.ppd(options3, true);
-                            GeometryElement geometryElement3 = Support.GeometryElementGetter.ppn(Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document), options3);
+                            Options options3 = new Options();
+                            options3.DetailLevel = ViewDetailLevel.Fine;
+                            options3.ComputeReferences = true;
+                            GeometryElement geometryElement3 = Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document).get_Geometry(options3);
                             IEnumerator<GeometryObject> enumerator3 = geometryElement3.GetEnumerator();
                             try
                             {
@@ -627,14 +627,14 @@ namespace PelviDex
                                 double num14 = num11;
                                 // Rays start at the box's minimum elevation and point up along
                                 // BasisZ, so they hit the surface from below.
-                                double z = Support.ElevationReader.mky(boundingBoxXYZ2.Min);
+                                double z = boundingBoxXYZ2.Min.Z;
                                 XYZ direction = XYZ.BasisZ;
                                 View3D view3D = Support.SingletonHolder99.qdz(revitDoc.Document) as View3D;
                                 for (double num15 = boundingBoxXYZ2.Min.Y; num15 <= y; num15 += num14)
                                 {
                                     for (double num16 = x; num16 <= x2; num16 += num13)
                                     {
-                                        XYZ xYZ = Support.XyzFactory.mvb(num16, num15, z);
+                                        XYZ xYZ = new XYZ(num16, num15, z);
                                         IList<ReferenceWithContext> list13 = Support.SingletonHolder295.jzj(view3D).Find(xYZ, direction);
                                         if (Support.SingletonHolder200.jrt(list13) <= 0)
                                         {
@@ -702,7 +702,7 @@ namespace PelviDex
                                     num18 = num10;
                                     num17 = num9;
                                     PlanarFace planarFace = face3 as PlanarFace;
-                                    if (Support.CurveNullChecker.ncx(null, planarFace))
+                                    if (planarFace is null)
                                     {
                                         MessageBox.Show("Adding grid marks by distance only works well on planar faces, it is suggested that you use count or percentage spacing for curved face types.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                     }
@@ -834,8 +834,8 @@ namespace PelviDex
                                 {
                                     break;
                                 }
-                                XYZ point = Support.CurvePointFromExtentsProvider.pqt(line, 0.5, true);
-                                XYZ xYZ10 = Support.CurvePointFromExtentsProvider.pqt(line2, 0.5, true);
+                                XYZ point = line.Evaluate(0.5, true);
+                                XYZ xYZ10 = line2.Evaluate(0.5, true);
                                 if (Support.Singleton136.kwo(point, xYZ10, 0.001))
                                 {
                                     // Matching midpoints: the midpoint is added and both edges are
@@ -991,7 +991,7 @@ namespace PelviDex
                             }
                             if (num8 == 1)
                             {
-                                list8.Add(Support.Holder152.nqp(line3, 0));
+                                list8.Add(line3.GetEndPoint(0));
                                 double num25 = 0.0;
                                 double num26 = Support.SingletonHolder87.qdb(line3);
                                 do
@@ -1001,7 +1001,7 @@ namespace PelviDex
                                     {
                                         // Lines are sampled by normalized parameter, so 0.5 is the
                                         // midpoint whatever the line's length.
-                                        XYZ xYZ15 = Support.CurvePointFromExtentsProvider.pqt(line3, num25, true);
+                                        XYZ xYZ15 = line3.Evaluate(num25, true);
                                         if (Support.RevitConstants.Find(xYZ15, list8) == -1)
                                         {
                                             list8.Add(xYZ15);
@@ -1009,19 +1009,19 @@ namespace PelviDex
                                     }
                                 }
                                 while (num25 < 1.0 && num25 > 0.0);
-                                list8.Add(Support.CurvePointFromExtentsProvider.pqt(line3, 1.0, true));
+                                list8.Add(line3.Evaluate(1.0, true));
                                 continue;
                             }
                             if (num8 == 2)
                             {
-                                list8.Add(Support.CurvePointFromExtentsProvider.pqt(line3, 0.0, true));
+                                list8.Add(line3.Evaluate(0.0, true));
                                 double num27 = 0.0;
                                 do
                                 {
                                     num27 += num3 / 100.0;
                                     if (num27 < 1.0 && num27 > 0.0)
                                     {
-                                        XYZ xYZ16 = Support.CurvePointFromExtentsProvider.pqt(line3, num27, true);
+                                        XYZ xYZ16 = line3.Evaluate(num27, true);
                                         if (Support.RevitConstants.Find(xYZ16, list8) == -1)
                                         {
                                             list8.Add(xYZ16);
@@ -1029,7 +1029,7 @@ namespace PelviDex
                                     }
                                 }
                                 while (num27 < 1.0 && num27 > 0.0);
-                                list8.Add(Support.CurvePointFromExtentsProvider.pqt(line3, 1.0, true));
+                                list8.Add(line3.Evaluate(1.0, true));
                             }
                         }
                     }

@@ -122,13 +122,13 @@ namespace PelviDex
       //add host control pts
       foreach (Element e in rdls)
       {
-        bldgListAll.Add(RevitConstants.ToXyz(ElementLocationGetter.GetLocation(e)));
+        bldgListAll.Add(RevitConstants.ToXyz(e.Location));
       }
       //add bldg control pts
       foreach (Element e in brs)
       {
         //get xyz, add to list
-        bldgListAll.Add(RevitConstants.ToXyz(ElementLocationGetter.GetLocation(e)));
+        bldgListAll.Add(RevitConstants.ToXyz(e.Location));
 
         //get the existing folder names to make the selection list
         string folder = RevitConstants.GetParameterString(RevitConstants.LookupParameter("pointdescription", Holder191.GetParameters(e)));
@@ -285,7 +285,7 @@ namespace PelviDex
                     {
                       try
                       {
-                        selectedLoc = XyzFactory.Create(RevitConstants.ConvertToFeet(qqUnits, DoubleParser.Parse(ptTxt[0], ComparisonOptions.GetCulture())), RevitConstants.ConvertToFeet(qqUnits, DoubleParser.Parse(ptTxt[1], ComparisonOptions.GetCulture())), RevitConstants.ConvertToFeet(qqUnits, DoubleParser.Parse(ptTxt[2], ComparisonOptions.GetCulture())));
+                        selectedLoc = new XYZ(RevitConstants.ConvertToFeet(qqUnits, DoubleParser.Parse(ptTxt[0], ComparisonOptions.GetCulture())), RevitConstants.ConvertToFeet(qqUnits, DoubleParser.Parse(ptTxt[1], ComparisonOptions.GetCulture())), RevitConstants.ConvertToFeet(qqUnits, DoubleParser.Parse(ptTxt[2], ComparisonOptions.GetCulture())));
                         qks = null;
                       }
                       catch { qks = null; }
@@ -312,8 +312,8 @@ namespace PelviDex
                 MatrixNormalizer.Normalize(ref mtx);
                 // The site matrix is normalized before use, and the point is transformed as a WPF
                 // Point3D and then turned back into an XYZ.
-                Point3D itemP = SingletonHolder67.Transform(new Point3D(selectedLoc.X, selectedLoc.Y, ElevationReader.GetZ(selectedLoc)), mtx);
-                selectedLoc = XyzFactory.Create(Point3DXReader.GetX(ref itemP), Holder257.GetY(ref itemP), Holder183.GetZ(ref itemP));
+                Point3D itemP = SingletonHolder67.Transform(new Point3D(selectedLoc.X, selectedLoc.Y, selectedLoc.Z), mtx);
+                selectedLoc = new XYZ(Point3DXReader.GetX(ref itemP), Holder257.GetY(ref itemP), Holder183.GetZ(ref itemP));
               }
 
               bcp.Location = selectedLoc;
@@ -472,7 +472,7 @@ namespace PelviDex
                 if (null != dirT)
                 {
                   // update wrkElev based on wrkplane solution
-                  wrkElev = ElevationReader.GetZ(dirT.OfPoint(XyzFactory.Create(0, 0, wrkElev)));
+                  wrkElev = dirT.OfPoint(new XYZ(0, 0, wrkElev)).Z;
                 }
                 else if (null != setTransform)
                 {
@@ -496,7 +496,7 @@ namespace PelviDex
               foreach (Level lvl in Holder134.ToElements(Holder060.OfClass(Holder426.Filter(ElementCollectorFactory.Create(doc)), Holder331.TypeFromHandle(typeof(Level).TypeHandle))))
               {
                 double elev = lvl.Elevation;
-                aLevels.Add(ElementNameReader.GetName(lvl) + " (" + NumberFormatter.Format(ref elev, "00.#") + "FT)");
+                aLevels.Add(lvl.Name + " (" + NumberFormatter.Format(ref elev, "00.#") + "FT)");
                 Holder122.Add(aElevations, lvl.Elevation);
               }
 
@@ -544,10 +544,10 @@ namespace PelviDex
 
             for (int pt = 0; pt < Holder328.Count(grds) - 1; pt++)
             {
-              string gridName = ElementNameReader.GetName(Holder229.GetAt(grds, pt));
+              string gridName = Holder229.GetAt(grds, pt).Name;
               Curve crvA = CurveReader.GetCurve(Holder229.GetAt(grds, pt));
 
-              if (!CurveNullChecker.AreEqual(null, crvA))
+              if (crvA is not null)
               {
                 double checkX0 = 0;
 
@@ -555,7 +555,7 @@ namespace PelviDex
                 {
                   try
                   {
-                    string gridName2 = ElementNameReader.GetName(Holder229.GetAt(grds, pt2));
+                    string gridName2 = Holder229.GetAt(grds, pt2).Name;
                     Curve crvB = CurveReader.GetCurve(Holder229.GetAt(grds, pt2));
 
                     IntersectionResultArray ira = IntersectionResultArrayFactory.Create();
@@ -624,7 +624,7 @@ namespace PelviDex
                 // replaces every grid point's Z before the duplicate check.
                 if (overrideElev != -999999)
                 {
-                  Holder352.SetAt(gridPoints, pt, XyzFactory.Create(gridPoints[pt].X, gridPoints[pt].Y, overrideElev));
+                  Holder352.SetAt(gridPoints, pt, new XYZ(gridPoints[pt].X, gridPoints[pt].Y, overrideElev));
                 }
 
                 // The point is compared after the elevation override, so a grid point that matches

@@ -127,7 +127,7 @@ namespace PelviDex
                     Pipe oP = oE as Pipe;
                     if (oP != null)
                     {
-                        if (!oSeTs.Contains(ElementNameReader.GetName(oP))) { oSeTs.Add(ElementNameReader.GetName(oP)); }
+                        if (!oSeTs.Contains(oP.Name)) { oSeTs.Add(oP.Name); }
                     }
                 }
                 oSeTs.Sort();
@@ -145,7 +145,7 @@ namespace PelviDex
                         Pipe oP = oE as Pipe;
                         if (oP != null)
                         {
-                            if (lSeTsIn.Contains(ElementNameReader.GetName(oP))) { SelElements.Add(oP); }
+                            if (lSeTsIn.Contains(oP.Name)) { SelElements.Add(oP); }
                         }
                     }
                 }
@@ -174,7 +174,7 @@ namespace PelviDex
                 foreach (Element oE in RevitConstants.GetElementsOfCategory(doc, BuiltInCategory.OST_PipeCurves))
                 {
                     Pipe oP = oE as Pipe;
-                    if (oP != null) { if (!oSeTs.Contains(ElementNameReader.GetName(oP))) { oSeTs.Add(ElementNameReader.GetName(oP)); } }
+                    if (oP != null) { if (!oSeTs.Contains(oP.Name)) { oSeTs.Add(oP.Name); } }
                 }
                 oSeTs.Sort();
                 if (oSeTs.Count > 0)
@@ -204,13 +204,13 @@ namespace PelviDex
                     {
                         if (selOrient == 1)
                         {
-                            LocationCurve locCrv = ElementLocationGetter.Get(oP) as LocationCurve;
-                            if (RevitConstants.AngleBetween2Line(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) < 15) { SelElements.Add(oP); }
+                            LocationCurve locCrv = oP.Location as LocationCurve;
+                            if (RevitConstants.AngleBetween2Line(locCrv.Curve.GetEndPoint(0), locCrv.Curve.GetEndPoint(1)) < 15) { SelElements.Add(oP); }
                         }
                         else if (selOrient == 2)
                         {
-                            LocationCurve locCrv = ElementLocationGetter.Get(oP) as LocationCurve;
-                            if (RevitConstants.AngleBetween2Line(Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 0), Holder152.GetEndPoint(CurveGetter.GetCurve(locCrv), 1)) > 85) { SelElements.Add(oP); }
+                            LocationCurve locCrv = oP.Location as LocationCurve;
+                            if (RevitConstants.AngleBetween2Line(locCrv.Curve.GetEndPoint(0), locCrv.Curve.GetEndPoint(1)) > 85) { SelElements.Add(oP); }
                         }
                         else
                         {
@@ -232,7 +232,7 @@ namespace PelviDex
             List<XYZ> oPSet = new List<XYZ>();
             HashSet<string> sMs = new HashSet<string>();
             RevitConstants.CollectPointData(moPs, ref oPSet, ref sMs);
-            Options oOptns = OptionsFactory.Create(); GeometryOptionsSetter.Set(oOptns, true);
+            Options oOptns = new Options(); oOptns.ComputeReferences = true;
             var ostr = new ProjectParameterWriter(doc);
 
             List<XYZ> oTPs = new List<XYZ>();
@@ -282,19 +282,19 @@ namespace PelviDex
                     // each pipe can get its own text.
                     sAut = sDir; if (sAut.IndexOf("@") > -1) { RevitConstants.ResolveLabel(oPipe, ref sAut); }
                 }
-                else if (selDir == 0) { sAut = ElementNameReader.GetName(oPipe); }
-                LocationCurve oLnCrv = ElementLocationGetter.Get(oPipe) as LocationCurve;
-                XYZ oNXYZ = Holder152.GetEndPoint(CurveGetter.GetCurve(oLnCrv), 0);
-                XYZ oEXYZ = Holder152.GetEndPoint(CurveGetter.GetCurve(oLnCrv), 1);
+                else if (selDir == 0) { sAut = oPipe.Name; }
+                LocationCurve oLnCrv = oPipe.Location as LocationCurve;
+                XYZ oNXYZ = oLnCrv.Curve.GetEndPoint(0);
+                XYZ oEXYZ = oLnCrv.Curve.GetEndPoint(1);
                 // The endpoints are swapped so oNXYZ is always the lower one. Bottom/End (style 2)
                 // then marks the lower end and Top/Start (style 1) the upper end, whatever way the
                 // pipe was drawn.
-                if (ElevationReader.GetZ(oNXYZ) > ElevationReader.GetZ(oEXYZ)) { XYZ hold = oNXYZ; oNXYZ = oEXYZ; oEXYZ = hold; }
+                if (oNXYZ.Z > oEXYZ.Z) { XYZ hold = oNXYZ; oNXYZ = oEXYZ; oEXYZ = hold; }
                 double pipeDia = 0;
                 // The outer diameter is read only when an offset is wanted; a missing or empty
                 // parameter leaves it at zero and the points stay on the centreline.
                 if (bClashRm)
-                { Parameter oP = oPipe.get_Parameter(BuiltInParameter.RBS_PIPE_OUTER_DIAMETER); pipeDia = (oP != null && Holder201.HasValue(oP) ? Holder103.AsDouble(oP) : 0); }
+                { Parameter oP = oPipe.get_Parameter(BuiltInParameter.RBS_PIPE_OUTER_DIAMETER); pipeDia = (oP != null && oP.HasValue ? oP.AsDouble() : 0); }
                 // pipeDia ends up as the signed vertical shift: minus half the outer diameter for
                 // Offset Bottom, plus half for Offset Top. Top is checked last, so it wins when
                 // both are ticked. Example: a 0.5 ft pipe moves by +0.25 or -0.25.
@@ -306,7 +306,7 @@ namespace PelviDex
                     {
                         // Both endpoints are shifted here, so the end styles use the offset
                         // points, but clash points in style 4 are taken from the unshifted curve.
-                        oNXYZ = Holder068.Add(oNXYZ, XyzFactory.Create(0, 0, pipeDia)); oEXYZ = Holder068.Add(oEXYZ, XyzFactory.Create(0, 0, pipeDia));
+                        oNXYZ = oNXYZ + new XYZ(0, 0, pipeDia); oEXYZ = oEXYZ + new XYZ(0, 0, pipeDia);
                     }
                 }
 
@@ -316,11 +316,11 @@ namespace PelviDex
                     // at the same index; all three lists must grow together or the labels drift.
                     // Points already present are skipped, so connected pipes sharing an end give a
                     // single mark.
-                    if (RevitConstants.Find(oNXYZ, oTPs) == -1) { oTPs.Add(oNXYZ); sDias.Add(RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); sAuts.Add(sAut); }
+                    if (RevitConstants.Find(oNXYZ, oTPs) == -1) { oTPs.Add(oNXYZ); sDias.Add(RevitConstants.FormatDiameter(oPipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble())); sAuts.Add(sAut); }
                 }
                 if (selShape == 1 || selShape == 3)
                 {
-                    if (RevitConstants.Find(oEXYZ, oTPs) == -1) { oTPs.Add(oEXYZ); sDias.Add(RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); sAuts.Add(sAut); }
+                    if (RevitConstants.Find(oEXYZ, oTPs) == -1) { oTPs.Add(oEXYZ); sDias.Add(RevitConstants.FormatDiameter(oPipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble())); sAuts.Add(sAut); }
                 }
                 if (selShape == 0)
                 {
@@ -335,11 +335,11 @@ namespace PelviDex
                             {
                                 // Run points come from the unshifted location curve, so the same
                                 // offset is applied to each one.
-                                newXYZ = Holder068.Add(oXYZ, XyzFactory.Create(0, 0, pipeDia));
+                                newXYZ = oXYZ + new XYZ(0, 0, pipeDia);
                             }
                             // Unlike the end styles, run points are not checked for duplicates
                             // here; they are only filtered against existing points when placing.
-                            oTPs.Add(newXYZ); sDias.Add(RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); sAuts.Add(sAut);
+                            oTPs.Add(newXYZ); sDias.Add(RevitConstants.FormatDiameter(oPipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble())); sAuts.Add(sAut);
                         }
                     }
                 }
@@ -347,28 +347,28 @@ namespace PelviDex
                 {
                     foreach (Element oEffct in oFloros)
                     {
-                        Options oOptionsF = OptionsFactory.Create(); GeometryOptionsSetter.Set(oOptionsF, true); DetailLevelSetter.Set(oOptionsF, ViewDetailLevel.Fine);
-                        foreach (GeometryObject oGeometryObject in GeometryElementGetter.Get(oEffct, oOptionsF))
+                        Options oOptionsF = new Options(); oOptionsF.ComputeReferences = true; oOptionsF.DetailLevel = ViewDetailLevel.Fine;
+                        foreach (GeometryObject oGeometryObject in oEffct.get_Geometry(oOptionsF))
                         {
                             Solid oSld = oGeometryObject as Solid;
-                            if (!CurveNullChecker.AreEqual(oSld, null))
+                            if (oSld is not null)
                             {
-                                SolidCurveIntersectionOptions oXO = IntersectionOptionsFactory.Create();
+                                SolidCurveIntersectionOptions oXO = new SolidCurveIntersectionOptions();
                                 //returns a set of intersections with regions or curve segments of the original lines.
-                                SolidCurveIntersection oSCI = SolidCurveIntersectionFactory.Intersect(oSld, CurveGetter.GetCurve(oLnCrv), oXO);
+                                SolidCurveIntersection oSCI = oSld.IntersectWithCurve(oLnCrv.Curve, oXO);
                                 // The upper bound is count minus one with "<=", so an empty
                                 // intersection set runs zero times.
-                                for (int iSCI = 0; iSCI <= IntersectionCountGetter.Get(oSCI) - 1; iSCI++)
+                                for (int iSCI = 0; iSCI <= oSCI.SegmentCount - 1; iSCI++)
                                 {
-                                    Curve setset = CurveFromIntersectionReader.GetCurve(oSCI, iSCI);
-                                    CurveExtents ieieo = CurveExtentsGetter.Get(oSCI, iSCI);
+                                    Curve setset = oSCI.GetCurveSegment(iSCI);
+                                    CurveExtents ieieo = oSCI.GetCurveSegmentExtents(iSCI);
                                     // Each intersection segment gives two marks, where the pipe
                                     // enters and where it leaves the solid, found by evaluating
                                     // the pipe curve at the segment's extents.
-                                    XYZ oNX = CurvePointFromExtentsProvider.Evaluate(CurveGetter.GetCurve(oLnCrv), ieieo.StartParameter, false);
-                                    XYZ oCX = CurvePointFromExtentsProvider.Evaluate(CurveGetter.GetCurve(oLnCrv), ieieo.EndParameter, false);
-                                    if (RevitConstants.Find(oNX, oTPs) == -1) { oTPs.Add(oNX); sDias.Add(RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); sAuts.Add(sAut); }
-                                    if (RevitConstants.Find(oCX, oTPs) == -1) { oTPs.Add(oCX); sDias.Add(RevitConstants.FormatDiameter(ElementIdGetter2.Get(ParameterGetter.Get(oPipe, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM)))); sAuts.Add(sAut); }
+                                    XYZ oNX = oLnCrv.Curve.Evaluate(ieieo.StartParameter, false);
+                                    XYZ oCX = oLnCrv.Curve.Evaluate(ieieo.EndParameter, false);
+                                    if (RevitConstants.Find(oNX, oTPs) == -1) { oTPs.Add(oNX); sDias.Add(RevitConstants.FormatDiameter(oPipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble())); sAuts.Add(sAut); }
+                                    if (RevitConstants.Find(oCX, oTPs) == -1) { oTPs.Add(oCX); sDias.Add(RevitConstants.FormatDiameter(oPipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble())); sAuts.Add(sAut); }
                                 }
                             }
                         }

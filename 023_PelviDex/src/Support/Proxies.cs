@@ -182,28 +182,6 @@ namespace Support
     }
 
 
-    public static class ElementNameReader { public static string GetName(Element e) => e.Name; }
-    public static class ElementLocationGetter { public static Location Get(Element e) => e.Location; }
-    public static class CurveGetter { public static Curve GetCurve(LocationCurve lc) => lc.Curve; }
-    public static class Holder152 { public static XYZ GetEndPoint(Curve c, int i) => c.GetEndPoint(i); public static XYZ nqp(Curve c, int i) => GetEndPoint(c, i); }
-    public static class ElevationReader { public static double GetZ(XYZ p) => p.Z; public static double mky(XYZ p) => GetZ(p); }
-    public static class XyzFactory { public static XYZ Create(double x, double y, double z) => new XYZ(x, y, z); public static XYZ mvb(double x, double y, double z) => Create(x, y, z); }
-    public static class Holder068 { public static XYZ Add(XYZ a, XYZ b) => a + b; }
-    public static class ParameterGetter { public static Parameter Get(Element e, BuiltInParameter p) => e.get_Parameter(p); }
-    public static class ElementIdGetter2 { public static double Get(Parameter p) => p.AsDouble(); }
-    public static class Holder201 { public static bool HasValue(Parameter p) => p.HasValue; }
-    public static class Holder103 { public static double AsDouble(Parameter p) => p.AsDouble(); }
-    public static class OptionsFactory { public static Options Create() => new Options(); public static Options pqj() => Create(); }
-    public static class GeometryOptionsSetter { public static void Set(Options o, bool computeReferences) => o.ComputeReferences = computeReferences; public static void ppd(Options o, bool computeReferences) => Set(o, computeReferences); }
-    public static class DetailLevelSetter { public static void Set(Options o, ViewDetailLevel level) => o.DetailLevel = level; public static void pqf(Options o, ViewDetailLevel level) => Set(o, level); }
-    public static class GeometryElementGetter { public static GeometryElement Get(Element e, Options o) => e.get_Geometry(o); public static GeometryElement ppn(Element e, Options o) => Get(e, o); }
-    public static class CurveNullChecker { public static bool AreEqual(object a, object b) => a == b; public static bool ncx(object a, object b) => AreEqual(a, b); }
-    public static class IntersectionOptionsFactory { public static SolidCurveIntersectionOptions Create() => new SolidCurveIntersectionOptions(); }
-    public static class SolidCurveIntersectionFactory { public static SolidCurveIntersection Intersect(Solid s, Curve c, SolidCurveIntersectionOptions o) => s.IntersectWithCurve(c, o); }
-    public static class IntersectionCountGetter { public static int Get(SolidCurveIntersection sci) => sci.SegmentCount; }
-    public static class CurveFromIntersectionReader { public static Curve GetCurve(SolidCurveIntersection sci, int i) => sci.GetCurveSegment(i); }
-    public static class CurveExtentsGetter { public static CurveExtents Get(SolidCurveIntersection sci, int i) => sci.GetCurveSegmentExtents(i); }
-    public static class CurvePointFromExtentsProvider { public static XYZ Evaluate(Curve c, double t, bool normalized) => c.Evaluate(t, normalized); public static XYZ pqt(Curve c, double t, bool normalized) => Evaluate(c, t, normalized); }
 
 
     // The run settings, read into and written from the options form where CmdConduitStubUps reads and writes them.
