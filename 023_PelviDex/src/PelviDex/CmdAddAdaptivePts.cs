@@ -111,15 +111,15 @@ namespace PelviDex
 
             // AddAdaptivePt
             addPtFrm.guk = "Add Adaptive Component Points:";
-            addPtFrm.gtj = SingletonHolder54.qaj(ActiveUserKeyProvider.otc());
+            addPtFrm.gtj = SingletonHolder54.qaj(Properties.Settings.Default);
 
-            addPtFrm.gtf = Holder170.nrz(ActiveUserKeyProvider.otc());
+            addPtFrm.gtf = Holder170.nrz(Properties.Settings.Default);
 
-            addPtFrm.gtg = OffsetSettingReader.pnn(ActiveUserKeyProvider.otc());
+            addPtFrm.gtg = OffsetSettingReader.pnn(Properties.Settings.Default);
 
-            addPtFrm.gth = Holder413.olk(ActiveUserKeyProvider.otc());
+            addPtFrm.gth = Holder413.olk(Properties.Settings.Default);
 
-            addPtFrm.gti = Holder318.odu(ActiveUserKeyProvider.otc());
+            addPtFrm.gti = Holder318.odu(Properties.Settings.Default);
 
             addPtFrm.gtd = false;
 
@@ -146,14 +146,14 @@ namespace PelviDex
 
             // The dialog choices are stored for the current user before processing starts, so they
             // are kept even if a later step fails.
-            Holder121.noc(ActiveUserKeyProvider.otc(), labelType);
+            Holder121.noc(Properties.Settings.Default, labelType);
 
-            OffsetSetter.muh(ActiveUserKeyProvider.otc(), addPtFrm.gsq);
+            OffsetSetter.muh(Properties.Settings.Default, addPtFrm.gsq);
             // The stored value is 1 for modes 0 and 3, and 2 otherwise.
-            Holder342.ofs(ActiveUserKeyProvider.otc(), (mark == 0 || mark == 3) ? 1 : 2);
+            Holder342.ofs(Properties.Settings.Default, (mark == 0 || mark == 3) ? 1 : 2);
             // The stored value is true only for modes 0 and 2.
-            Holder268.nzv(ActiveUserKeyProvider.otc(), (mark == 0 || mark == 2));
-            Holder155.nqv(ActiveUserKeyProvider.otc());
+            Holder268.nzv(Properties.Settings.Default, (mark == 0 || mark == 2));
+            Properties.Settings.Default.Save();
 
             int bb = addPtFrm.gsp;
             ElementId bb2 = addPtFrm.gul;
@@ -437,7 +437,7 @@ namespace PelviDex
                         // and labelnumber ends at 8.
                         int index = labelnumber++;
 
-                        FamilyInstance oFamilyInstance = RevitConstants.CreateAdaptiveInstance(SingletonHolder50.qab(pts[i]), oFamilySymbol, doc, (instance_name + index.ToString()), ws, DocumentLevelGetter.ppb(ActiveUserKeyProvider.otc()), pts[i].BlockId_.ToString(), type_name);
+                        FamilyInstance oFamilyInstance = RevitConstants.CreateAdaptiveInstance(SingletonHolder50.qab(pts[i]), oFamilySymbol, doc, (instance_name + index.ToString()), ws, Properties.Settings.Default.PointLevelParam, pts[i].BlockId_.ToString(), type_name);
 
                         // With option 1, each marker is linked to its own host component through
                         // ptEids[i]. Above 1, every marker is linked to the one element chosen in

@@ -127,12 +127,12 @@ namespace PelviDex
             helper.Heading                      = "Add Ceiling Points:";
             // Each dialog field starts from the value stored under the active user key. The
             // choices are written back after the dialog closes.
-            helper.InitialNamingMode    = SingletonHolder54.Read(ActiveUserKeyProvider.GetKey());
-            helper.InitialSurfaceType   = Holder170.Read(ActiveUserKeyProvider.GetKey());
-            helper.InitialOffset        = OffsetSettingReader.Read(ActiveUserKeyProvider.GetKey());
-            helper.InitialSelectionMode = Holder413.Read(ActiveUserKeyProvider.GetKey());
-            helper.InitialSelectionAll  = Holder318.Read(ActiveUserKeyProvider.GetKey());
-            helper.InitialDivisionMode  = Holder047.Read(ActiveUserKeyProvider.GetKey());
+            helper.InitialNamingMode    = SingletonHolder54.Read(Properties.Settings.Default);
+            helper.InitialSurfaceType   = Holder170.Read(Properties.Settings.Default);
+            helper.InitialOffset        = OffsetSettingReader.Read(Properties.Settings.Default);
+            helper.InitialSelectionMode = Holder413.Read(Properties.Settings.Default);
+            helper.InitialSelectionAll  = Holder318.Read(Properties.Settings.Default);
+            helper.InitialDivisionMode  = Holder047.Read(Properties.Settings.Default);
             IWin32Window owner          = new Utils.RevWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
             DialogResult dialogResult   = helper.ShowDialog(owner);
 
@@ -153,14 +153,14 @@ namespace PelviDex
             string eItemid                      = helper.CustomName;
             string del_ntag_tg1                 = helper.FamilyName;
             string prefix_mtag                  = helper.Prefix;
-            Holder121.Write(ActiveUserKeyProvider.GetKey(), helper.NamingMode);
-            OffsetSetter.Write(ActiveUserKeyProvider.GetKey(), helper.SurfaceType);
+            Holder121.Write(Properties.Settings.Default, helper.NamingMode);
+            OffsetSetter.Write(Properties.Settings.Default, helper.SurfaceType);
             // Selection modes 0 and 3 are stored as 1 and all other modes as 2. Modes 0 and 2
             // store true here.
-            Holder343.Write(ActiveUserKeyProvider.GetKey(), helper.SelectionMode == 0 || helper.SelectionMode == 3 ? 1 : 2);
-            Holder268.Write(ActiveUserKeyProvider.GetKey(), helper.SelectionMode == 0 || helper.SelectionMode == 2);
-            WidthSetter.Write(ActiveUserKeyProvider.GetKey(), helper.DivisionMode);
-            Holder155.Save(ActiveUserKeyProvider.GetKey());
+            Holder343.Write(Properties.Settings.Default, helper.SelectionMode == 0 || helper.SelectionMode == 3 ? 1 : 2);
+            Holder268.Write(Properties.Settings.Default, helper.SelectionMode == 0 || helper.SelectionMode == 2);
+            WidthSetter.Write(Properties.Settings.Default, helper.DivisionMode);
+            Properties.Settings.Default.Save();
 
             int nameMode                        = helper.NamingMode;
             int paramMode                       = helper.ParameterMode;
@@ -626,7 +626,7 @@ namespace PelviDex
                         // counter moves past it. After C7 the counter is 8.
                         var markName  = prefix_mtag + (wpWallCnt++).ToString();
                         {
-                            FamilyInstance ceilingPt = RevitConstants.CreateAdaptiveInstance(ptLoc, famSymbol, document, markName, pointLocSuffix, DocumentLevelGetter.Get(ActiveUserKeyProvider.GetKey()), "", del_ntag_tg1);
+                            FamilyInstance ceilingPt = RevitConstants.CreateAdaptiveInstance(ptLoc, famSymbol, document, markName, pointLocSuffix, Properties.Settings.Default.PointLevelParam, "", del_ntag_tg1);
                             // Parameter modes: 1 writes the source element's id onto the point;
                             // above 1 writes the element chosen in the dialog; 0 writes nothing.
                             if (paramMode == 1)

@@ -1109,7 +1109,7 @@ namespace PelviDex
                                 // point gets one more. Example: a stored 3000 numbers three points
                                 // 3000, 3001 and 3002, leaving num at 3003.
                                 int pointNumber = num++;
-                                FamilyInstance familyInstance = Support.RevitConstants.CreateAdaptiveInstance(list8[n], familySymbol, revitDoc.Document, pointNumber.ToString(), text2, Support.DocumentLevelGetter.ppb(Support.ActiveUserKeyProvider.otc()), "");
+                                FamilyInstance familyInstance = Support.RevitConstants.CreateAdaptiveInstance(list8[n], familySymbol, revitDoc.Document, pointNumber.ToString(), text2, Properties.Settings.Default.PointLevelParam, "");
                             }
                             newPoints.Add(list8[n]);
                         }

@@ -345,7 +345,7 @@ namespace PelviDex
                             {
                                 wallCounter++;
                             }
-                            RevitConstants.CreateAdaptiveInstance(wLocs[i], fSym, doc, (wallCounter++).ToString(), tagStr, DocumentLevelGetter.Get(ActiveUserKeyProvider.Get()), "");
+                            RevitConstants.CreateAdaptiveInstance(wLocs[i], fSym, doc, (wallCounter++).ToString(), tagStr, Properties.Settings.Default.PointLevelParam, "");
                         }
                         chkLocs.Add(wLocs[i]);
                     }

@@ -239,7 +239,7 @@ namespace PelviDex
                         {
                             wallCounter++;
                         }
-                        RevitConstants.CreateAdaptiveInstance(wLocs[i], fSym, doc, (wallCounter++).ToString(), "Room Pt", DocumentLevelGetter.Get(ActiveUserKeyProvider.Get()), "");
+                        RevitConstants.CreateAdaptiveInstance(wLocs[i], fSym, doc, (wallCounter++).ToString(), "Room Pt", Properties.Settings.Default.PointLevelParam, "");
                         chkLocs.Add(wLocs[i]);
                     }
                 }

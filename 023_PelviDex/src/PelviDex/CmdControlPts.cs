@@ -162,7 +162,7 @@ namespace PelviDex
       af.ExistingFolderNames = fnames;
       af.NewFolderName = "1";
       af.SelectedFolderName = "1";
-      af.SearchKey = ProjectSettingsReader.Read(ActiveUserKeyProvider.GetKey());
+      af.SearchKey = ProjectSettingsReader.Read(Properties.Settings.Default);
       af.ControlPointConfig = mnr;
 
       //open the form to find the location
@@ -649,8 +649,8 @@ namespace PelviDex
           dr = Holder272.ShowDialog(af);
         }
 
-        Holder008.Save(ActiveUserKeyProvider.GetKey(), af.SearchKey);
-        Holder155.Flush(ActiveUserKeyProvider.GetKey());
+        Holder008.Save(Properties.Settings.Default, af.SearchKey);
+        Properties.Settings.Default.Save();
 
         //lets store the last use folder
         if (!Holder414.IsNullOrEmpty(af.SearchKey))

@@ -69,17 +69,17 @@ namespace PelviDex
             ofrm.Title = "Pipe Pt";
             ofrm.SchedFormat = false;
             ofrm.Prompt = "Add Pipe Run Points:";
-            ofrm.UserPrefsProject = SingletonHolder76.Get(ActiveUserKeyProvider.Get());
-            ofrm.LevelPrefsUser = SingletonHolder81.Get(ActiveUserKeyProvider.Get());
-            ofrm.LevelPrefsRevit = SettingsReader.Get(ActiveUserKeyProvider.Get());
-            ofrm.ActiveDocPrefs = SingletonHolder93.Get(ActiveUserKeyProvider.Get());
-            ofrm.ActiveViewPrefs = SingletonHolder96.Get(ActiveUserKeyProvider.Get());
-            ofrm.TextFootagePrefs = SingletonHolder78.Get(ActiveUserKeyProvider.Get());
+            ofrm.UserPrefsProject = SingletonHolder76.Get(Properties.Settings.Default);
+            ofrm.LevelPrefsUser = SingletonHolder81.Get(Properties.Settings.Default);
+            ofrm.LevelPrefsRevit = Properties.Settings.Default.TSConduitRunPts_Direction;
+            ofrm.ActiveDocPrefs = SingletonHolder93.Get(Properties.Settings.Default);
+            ofrm.ActiveViewPrefs = SingletonHolder96.Get(Properties.Settings.Default);
+            ofrm.TextFootagePrefs = SingletonHolder78.Get(Properties.Settings.Default);
             ofrm.ActionOptsTitle = "Marking Style:";
             ofrm.ActionOpts = new List<string>() { "Along Run", "Top/Start", "Bottom/End", "Both T/S B/E", "Clash/Intersections" };
             ofrm.DirectionTitle = "Filter by direction:";
             ofrm.DirectionOpts = new List<string>() { "All", "Horizontal", "Vertical" };
-            ofrm.TextTitle = Holder420.Get(ActiveUserKeyProvider.Get());
+            ofrm.TextTitle = Properties.Settings.Default.MarkPropertiesPts_Append;
             ofrm.TextDescription = "Append Diameter to description?"; ofrm.TextFootageTitle = "Offset Top"; ofrm.TextFootageQty = "Offset Bottom";
             ofrm.ShowCheckBoxBegin = true;
             ofrm.ShowCheckBoxEnd = true;
@@ -103,16 +103,16 @@ namespace PelviDex
             bool bAppendDia = ofrm.bAppendDia;
             bool bClash1 = ofrm.bcheckBoxTop;
             bool bClash2 = ofrm.bcheckBoxBot; bool bClashRm = bClash1 | bClash2;
-            SingletonHolder84.Set(ActiveUserKeyProvider.Get(), ofrm.intListSource);
-            SingletonHolder86.Set(ActiveUserKeyProvider.Get(), ofrm.intLocation);
-            SingletonHolder82.Set(ActiveUserKeyProvider.Get(), ofrm.intDirectionOpt1);
+            SingletonHolder84.Set(Properties.Settings.Default, ofrm.intListSource);
+            SingletonHolder86.Set(Properties.Settings.Default, ofrm.intLocation);
+            SingletonHolder82.Set(Properties.Settings.Default, ofrm.intDirectionOpt1);
             // The stored setting is 1 for whole-model selection types 0 and 3 and 2 for the
             // picking types 1 and 2.
-            MarkingStyleSetter.Set(ActiveUserKeyProvider.Get(), ofrm.intOption1 == 0 || ofrm.intOption1 == 3 ? 1 : 2);
-            SingletonHolder94.Set(ActiveUserKeyProvider.Get(), ofrm.intOption1 == 0 || ofrm.intOption1 == 2);
-            FilterSetter.Set(ActiveUserKeyProvider.Get(), ofrm.bAppendDia);
-            Holder300.Set(ActiveUserKeyProvider.Get(), ofrm.intTextFootage);
-            Holder155.Save(ActiveUserKeyProvider.Get());
+            Properties.Settings.Default.TSConduitRunPts_SelectMode = ofrm.intOption1 == 0 || ofrm.intOption1 == 3 ? 1 : 2;
+            SingletonHolder94.Set(Properties.Settings.Default, ofrm.intOption1 == 0 || ofrm.intOption1 == 2);
+            Properties.Settings.Default.MarkPropertiesPts_Append = ofrm.bAppendDia;
+            Properties.Settings.Default.TSConduitRunPts_Footage = ofrm.intTextFootage;
+            Properties.Settings.Default.Save();
             bool bNoFloorST = ofrm.bCheckClash;
             bool bKeepDir = ofrm.bCheckHost;
 
@@ -396,7 +396,7 @@ namespace PelviDex
                         // The mark uses the current value and the counter then moves past it, so
                         // the next point starts its search one higher.
                         int iMark = oMp++;
-                        RevitConstants.CreateAdaptiveInstance(oTPs[i], oFS, doc, iMark.ToString(), (bAppendDia ? sDias[i] + " " + sAut : sAut), DocumentLevelGetter.Get(ActiveUserKeyProvider.Get()), "", sTargetArea);
+                        RevitConstants.CreateAdaptiveInstance(oTPs[i], oFS, doc, iMark.ToString(), (bAppendDia ? sDias[i] + " " + sAut : sAut), Properties.Settings.Default.PointLevelParam, "", sTargetArea);
                         // Adding the new position to oPSet stops a second candidate at the same
                         // spot from placing a duplicate within this run.
                         oPSet.Add(oTPs[i]);

@@ -105,23 +105,6 @@ namespace Support
 
 namespace Support
 {
-    // The user settings the point commands read (CmdAddFabricationHangerPts reads the same setting by name).
-
-    internal static class ActiveUserKeyProvider
-    {
-        public static PelviDex.Properties.Settings Get() => PelviDex.Properties.Settings.Default;
-        public static PelviDex.Properties.Settings otc() => Get();
-    }
-
-    internal static class DocumentLevelGetter
-    {
-        public static string Get(PelviDex.Properties.Settings settings) => settings.PointLevelParam;
-        public static string ppb(PelviDex.Properties.Settings settings) => Get(settings);
-    }
-}
-
-namespace Support
-{
     using Autodesk.Revit;
     using Autodesk.Revit.UI;
 
@@ -187,19 +170,13 @@ namespace Support
     // The run settings, read into and written from the options form where CmdConduitStubUps reads and writes them.
     internal static class SingletonHolder76 { public static int Get(Settings s) => s.TSConduitRunPts_NamingOpt; }
     internal static class SingletonHolder81 { public static int Get(Settings s) => s.TSConduitRunPts_TagLocation; }
-    internal static class SettingsReader { public static int Get(Settings s) => s.TSConduitRunPts_Direction; }
     internal static class SingletonHolder93 { public static int Get(Settings s) => s.TSConduitRunPts_SelectMode; }
     internal static class SingletonHolder96 { public static bool Get(Settings s) => s.TSConduitRunPts_ByType; }
     internal static class SingletonHolder78 { public static int Get(Settings s) => s.TSConduitRunPts_Footage; }
-    internal static class Holder420 { public static bool Get(Settings s) => s.MarkPropertiesPts_Append; }
     internal static class SingletonHolder84 { public static void Set(Settings s, int v) => s.TSConduitRunPts_NamingOpt = v; }
     internal static class SingletonHolder86 { public static void Set(Settings s, int v) => s.TSConduitRunPts_TagLocation = v; }
     internal static class SingletonHolder82 { public static void Set(Settings s, int v) => s.TSConduitRunPts_Direction = v; }
-    internal static class MarkingStyleSetter { public static void Set(Settings s, int v) => s.TSConduitRunPts_SelectMode = v; }
     internal static class SingletonHolder94 { public static void Set(Settings s, bool v) => s.TSConduitRunPts_ByType = v; }
-    internal static class FilterSetter { public static void Set(Settings s, bool v) => s.MarkPropertiesPts_Append = v; }
-    internal static class Holder300 { public static void Set(Settings s, int v) => s.TSConduitRunPts_Footage = v; }
-    internal static class Holder155 { public static void Save(Settings s) => s.Save(); }
 }
 
 namespace Support
