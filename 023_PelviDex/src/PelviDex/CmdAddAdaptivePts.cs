@@ -310,7 +310,7 @@ namespace PelviDex
 
             // Collects every existing marker and its position. ptsplnroot is the list of occupied
             // positions, and it grows as markers are moved or created.
-            List<Autodesk.Revit.DB.Element> plns = ElementCollector2.myf(doc, false, false);
+            List<Autodesk.Revit.DB.Element> plns = LocationPointRev.GetBlocks(doc, false, false);
             List<Autodesk.Revit.DB.XYZ> ptsplnroot = new List<Autodesk.Revit.DB.XYZ>();
             HashSet<string> ptsplnid = new HashSet<string>();
             RevitConstants.CollectPointData(plns, ref ptsplnroot, ref ptsplnid);

@@ -360,7 +360,7 @@ namespace PelviDex
 
             // Existing point positions and their mark strings are gathered first. Locations
             // already marked are skipped, and existing mark numbers are not reused.
-            List<Element> lineElements = ElementCollector2.Collect(doc, false, false);
+            List<Element> lineElements = LocationPointRev.GetBlocks(doc, false, false);
             List<XYZ> dontadd_xyz = new List<XYZ>();
             HashSet<string> toplines = new HashSet<string>();
             RevitConstants.CollectExisting(lineElements, ref dontadd_xyz, ref toplines);

@@ -91,7 +91,7 @@ namespace PelviDex
             // Snapshot of the starting number, so the counter is written back only when at least
             // one numbered point was created.
             int num2 = num;
-            List<Element> ownedElements = Support.ElementCollector2.myf(revitDoc.Document, false, false);
+            List<Element> ownedElements = DRADATOR.ModelRev.LocationPointRev.GetBlocks(revitDoc.Document, false, false);
             List<XYZ> newPoints = new List<XYZ>();
             HashSet<string> viaGroupIDs = new HashSet<string>();
             // Seeds newPoints with locations taken from existing elements. Points already present

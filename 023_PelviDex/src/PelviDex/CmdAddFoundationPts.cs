@@ -378,7 +378,7 @@ namespace PelviDex
                 return false;
             }
 
-            List<Element> orphanedTags = ElementCollector2.Collect(doc, false, false);
+            List<Element> orphanedTags = LocationPointRev.GetBlocks(doc, false, false);
             List<XYZ> existingPoints = new List<XYZ>();
             HashSet<string> existingPointMarks = new HashSet<string>();
             // Points and marks of existing tags are loaded first. Insertion then skips any new

@@ -172,7 +172,7 @@ namespace PelviDex
 
             Document doc = m_revit.Application.ActiveUIDocument.Document;
 
-            List<Element> chkLocs1 = ElementCollector2.GetElements(doc, false, false);
+            List<Element> chkLocs1 = DRADATOR.ModelRev.LocationPointRev.GetBlocks(doc, false, false);
             List<XYZ> chkLocs = new List<XYZ>();
             HashSet<string> wIds = new HashSet<string>();
             RevitConstants.CollectPointData(chkLocs1, ref chkLocs, ref wIds);

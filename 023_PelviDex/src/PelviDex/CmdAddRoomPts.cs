@@ -162,7 +162,7 @@ namespace PelviDex
 
             // Existing element locations and IDs are loaded first, so that new markers skip
             // occupied positions and never reuse an existing number.
-            List<Element> ectmpDocEls = ElementCollector2.GetElements(doc, false, false);
+            List<Element> ectmpDocEls = DRADATOR.ModelRev.LocationPointRev.GetBlocks(doc, false, false);
             List<XYZ> chkLocs = new List<XYZ>();
             HashSet<string> wIds = new HashSet<string>();
             RevitConstants.CollectPointData(ectmpDocEls, ref chkLocs, ref wIds);

@@ -121,7 +121,7 @@ namespace PelviDex
       {
         // Only the "All" choice also gathers pipes and conduit, so lstPipesConduit stays empty for
         // Fence and Filter.
-        lstLocPts = RevitConstants.dre(IF.getDoc(curUIDoc), true, true);
+        lstLocPts = RMD.LocationPointRev.GetBlocks(IF.getDoc(curUIDoc), true, true);
         lstPipesConduit = RevitConstants.dsu(IF.getDoc(curUIDoc), true);
       }
       else if (ret == -1)       //nothing found
@@ -189,7 +189,7 @@ namespace PelviDex
       {
         RMD.LocationPointRev locpt = new RMD.LocationPointRev();
         //there should only ever be one return, so just ignore it
-        bool ret3 = RevitConstants.dsl(locpt, p, IF.getDoc(curUIDoc), false);
+        bool ret3 = locpt.CreateLocationPointFromBlk(p, IF.getDoc(curUIDoc), false);
 
         lstRevPts.Add(locpt);
       }
@@ -197,7 +197,7 @@ namespace PelviDex
       {
         RMD.LocationPointRev locpt = new RMD.LocationPointRev();
         //there should only ever be one return, so just ignore it
-        bool ret3 = RevitConstants.dsl(locpt, p, IF.getDoc(curUIDoc), false);
+        bool ret3 = locpt.CreateLocationPointFromBlk(p, IF.getDoc(curUIDoc), false);
 
         lstRevPts.Add(locpt);
       }

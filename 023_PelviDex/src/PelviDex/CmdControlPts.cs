@@ -109,7 +109,7 @@ namespace PelviDex
 
       // Host and building control point locations are collected together so that later placements
       // skip any location already used.
-      List<Element> rdls = ElementCollector2.Collect(doc, true, true);
+      List<Element> rdls = DRADATOR.ModelRev.LocationPointRev.GetBlocks(doc, true, true);
 
       //building control pts are cached here.
       List<Element> brs = Holder150.CollectControlPoints(doc, true);

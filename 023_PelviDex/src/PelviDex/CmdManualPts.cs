@@ -138,7 +138,7 @@ namespace PelviDex
                 UtilDat.PntFamType = (string)revData.GetStoredValue(ProjectParameterWriter.KeyFamilyType, TypeCode.String);
 
                 //See what family points are in the doc already
-                List<Element> fams = ElementCollector2.GetElements(doc, false, false);
+                List<Element> fams = LocationPointRev.GetBlocks(doc, false, false);
                 RevitConstants.PlaceExistingPtsInList(fams, ref existPts, ref listExistPtRevU);
 
                 //See what Point Descriptions are in the doc already

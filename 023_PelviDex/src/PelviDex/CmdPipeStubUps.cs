@@ -228,7 +228,7 @@ namespace PelviDex
             if (SelElements.Count == 0) { m_errorMessage = m_errorMessage + "Please select Pipe Runs"; return false; }
             // Existing point positions and their marks are collected first, so new points avoid
             // both occupied places and used numbers.
-            List<Element> moPs = ElementCollector2.Collect(doc, false, false);
+            List<Element> moPs = DRADATOR.ModelRev.LocationPointRev.GetBlocks(doc, false, false);
             List<XYZ> oPSet = new List<XYZ>();
             HashSet<string> sMs = new HashSet<string>();
             RevitConstants.CollectPointData(moPs, ref oPSet, ref sMs);

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using RMD = DRADATOR.ModelRev;
 
 namespace Support
 {
@@ -17,11 +16,9 @@ namespace Support
     /// </summary>
     internal sealed partial class RevitConstants
     {
-        public static List<Element> dre(Document doc, bool noControlPoints, bool curViewOnly) => RMD.LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly);
         public static List<Element> dsu(Document doc, bool curViewOnly) =>
             (curViewOnly && doc.ActiveView != null ? new FilteredElementCollector(doc, doc.ActiveView.Id) : new FilteredElementCollector(doc))
                 .Where(e => e is Pipe || e is Conduit).ToList();
-        public static bool dsl(RMD.LocationPointRev lp, Element e, Document doc, bool lpOnly) => lp.CreateLocationPointFromBlk(e, doc, lpOnly);
 
         private static ElementId FirstType<T>(Document doc) where T : ElementType =>
             new FilteredElementCollector(doc).OfClass(typeof(T)).FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
@@ -144,28 +141,7 @@ namespace Support
 
 namespace Support
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Diagnostics;
-    using System.Windows.Forms;
-    using Autodesk.Revit.DB;
-    using Autodesk.Revit.UI;
-    using Autodesk.Revit.UI.Selection;
     using Settings = PelviDex.Properties.Settings;
-
-    // The pipe run points (CmdPipeStubUps): one-line steps whose job the code tells; its settings are those its twin
-    // CmdConduitStubUps reads and writes at the same places.
-
-
-    public static class ElementCollector2
-    {
-        public static List<Element> myf(Document doc, bool noControlPoints, bool curViewOnly) => RMD.LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly);
-        public static List<Element> GetElements(Document doc, bool noControlPoints, bool curViewOnly) => RMD.LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly);
-        public static List<Element> Collect(Document doc, bool noControlPoints, bool curViewOnly) => RMD.LocationPointRev.GetBlocks(doc, noControlPoints, curViewOnly);
-    }
-
-
-
 
     // The run settings, read into and written from the options form where CmdConduitStubUps reads and writes them.
     internal static class SingletonHolder76 { public static int Get(Settings s) => s.TSConduitRunPts_NamingOpt; }
