@@ -1,4 +1,5 @@
 using System;
+using Autodesk.Revit;
 using Support;
 
 namespace DRADATOR
@@ -9,7 +10,7 @@ namespace DRADATOR
         {
             this._signRequest = string.Empty;
             this.serviceUI = Singleton194.GetServiceUI();
-            this.service = ServiceFactory.CreateService();
+            this.service = new AdWebServicesBase();
         }
         /// <summary>
         /// CanBeUsed is true as soon as the type is first touched.
@@ -23,7 +24,7 @@ namespace DRADATOR
             // Any pending sign request is cleared before signing in, so SignRequest never carries
             // over into the new session.
             this._signRequest = string.Empty;
-            return LoginDispatcher.Login(this.serviceUI);
+            return this.serviceUI.LoggedinOnServer;
         }
         public bool Logout()
         {

@@ -112,16 +112,6 @@ namespace Support
         public static ADWebService GetServiceUI() => new ADWebService();
     }
 
-    public static class ServiceFactory
-    {
-        public static AdWebServicesBase CreateService() => new AdWebServicesBase();
-    }
-
-    public static class LoginDispatcher
-    {
-        public static bool Login(ADWebService ui) => ui.LoggedinOnServer;
-    }
-
     public static class SingletonHolder067
     {
         /// <summary>Signed out when nobody is signed in any more.</summary>
