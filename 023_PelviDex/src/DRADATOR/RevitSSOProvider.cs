@@ -1,5 +1,6 @@
 using System;
 using Autodesk.Revit;
+using Autodesk.Revit.UI;
 using Support;
 
 namespace DRADATOR
@@ -9,7 +10,7 @@ namespace DRADATOR
         public RevitSSOProvider()
         {
             this._signRequest = string.Empty;
-            this.serviceUI = Singleton194.GetServiceUI();
+            this.serviceUI = new ADWebService();
             this.service = new AdWebServicesBase();
         }
         /// <summary>
@@ -29,7 +30,7 @@ namespace DRADATOR
         public bool Logout()
         {
             this._signRequest = string.Empty;
-            return SingletonHolder067.Logout(this.serviceUI);
+            return !this.serviceUI.LoggedinOnServer;
         }
         public bool IsLoginValid
         {
@@ -53,7 +54,7 @@ namespace DRADATOR
                 // Returns null rather than a stale name once the login is no longer valid.
                 if (SingletonHolder163.IsValid(this.service))
                 {
-                    return SingletonHolder258.GetUserName(this.service);
+                    return this.service.GetLoginUserName();
                 }
                 return null;
             }

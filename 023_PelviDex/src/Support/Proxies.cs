@@ -103,29 +103,12 @@ namespace Support
 namespace Support
 {
     using Autodesk.Revit;
-    using Autodesk.Revit.UI;
 
     // Revit's web-service sign-in as DRADATOR.RevitSSOProvider uses it (as 009's AutoCADSSOProvider asks the sign-in SDK).
-
-    public static class Singleton194
-    {
-        public static ADWebService GetServiceUI() => new ADWebService();
-    }
-
-    public static class SingletonHolder067
-    {
-        /// <summary>Signed out when nobody is signed in any more.</summary>
-        public static bool Logout(ADWebService ui) => !ui.LoggedinOnServer;
-    }
 
     public static class SingletonHolder163
     {
         public static bool IsValid(AdWebServicesBase service) => service.LoggedinOnServer && !string.IsNullOrEmpty(service.GetOAuth2AccessToken());
-    }
-
-    public static class SingletonHolder258
-    {
-        public static string GetUserName(AdWebServicesBase service) => service.GetLoginUserName();
     }
 }
 
