@@ -69,12 +69,12 @@ namespace PelviDex
             ofrm.Title = "Pipe Pt";
             ofrm.SchedFormat = false;
             ofrm.Prompt = "Add Pipe Run Points:";
-            ofrm.UserPrefsProject = SingletonHolder76.Get(Properties.Settings.Default);
-            ofrm.LevelPrefsUser = SingletonHolder81.Get(Properties.Settings.Default);
+            ofrm.UserPrefsProject = Properties.Settings.Default.TSConduitRunPts_NamingOpt;
+            ofrm.LevelPrefsUser = Properties.Settings.Default.TSConduitRunPts_TagLocation;
             ofrm.LevelPrefsRevit = Properties.Settings.Default.TSConduitRunPts_Direction;
-            ofrm.ActiveDocPrefs = SingletonHolder93.Get(Properties.Settings.Default);
-            ofrm.ActiveViewPrefs = SingletonHolder96.Get(Properties.Settings.Default);
-            ofrm.TextFootagePrefs = SingletonHolder78.Get(Properties.Settings.Default);
+            ofrm.ActiveDocPrefs = Properties.Settings.Default.TSConduitRunPts_SelectMode;
+            ofrm.ActiveViewPrefs = Properties.Settings.Default.TSConduitRunPts_ByType;
+            ofrm.TextFootagePrefs = Properties.Settings.Default.TSConduitRunPts_Footage;
             ofrm.ActionOptsTitle = "Marking Style:";
             ofrm.ActionOpts = new List<string>() { "Along Run", "Top/Start", "Bottom/End", "Both T/S B/E", "Clash/Intersections" };
             ofrm.DirectionTitle = "Filter by direction:";
@@ -103,13 +103,13 @@ namespace PelviDex
             bool bAppendDia = ofrm.bAppendDia;
             bool bClash1 = ofrm.bcheckBoxTop;
             bool bClash2 = ofrm.bcheckBoxBot; bool bClashRm = bClash1 | bClash2;
-            SingletonHolder84.Set(Properties.Settings.Default, ofrm.intListSource);
-            SingletonHolder86.Set(Properties.Settings.Default, ofrm.intLocation);
-            SingletonHolder82.Set(Properties.Settings.Default, ofrm.intDirectionOpt1);
+            Properties.Settings.Default.TSConduitRunPts_NamingOpt = ofrm.intListSource;
+            Properties.Settings.Default.TSConduitRunPts_TagLocation = ofrm.intLocation;
+            Properties.Settings.Default.TSConduitRunPts_Direction = ofrm.intDirectionOpt1;
             // The stored setting is 1 for whole-model selection types 0 and 3 and 2 for the
             // picking types 1 and 2.
             Properties.Settings.Default.TSConduitRunPts_SelectMode = ofrm.intOption1 == 0 || ofrm.intOption1 == 3 ? 1 : 2;
-            SingletonHolder94.Set(Properties.Settings.Default, ofrm.intOption1 == 0 || ofrm.intOption1 == 2);
+            Properties.Settings.Default.TSConduitRunPts_ByType = ofrm.intOption1 == 0 || ofrm.intOption1 == 2;
             Properties.Settings.Default.MarkPropertiesPts_Append = ofrm.bAppendDia;
             Properties.Settings.Default.TSConduitRunPts_Footage = ofrm.intTextFootage;
             Properties.Settings.Default.Save();

@@ -114,22 +114,6 @@ namespace Support
 
 namespace Support
 {
-    using Settings = PelviDex.Properties.Settings;
-
-    // The run settings, read into and written from the options form where CmdConduitStubUps reads and writes them.
-    internal static class SingletonHolder76 { public static int Get(Settings s) => s.TSConduitRunPts_NamingOpt; }
-    internal static class SingletonHolder81 { public static int Get(Settings s) => s.TSConduitRunPts_TagLocation; }
-    internal static class SingletonHolder93 { public static int Get(Settings s) => s.TSConduitRunPts_SelectMode; }
-    internal static class SingletonHolder96 { public static bool Get(Settings s) => s.TSConduitRunPts_ByType; }
-    internal static class SingletonHolder78 { public static int Get(Settings s) => s.TSConduitRunPts_Footage; }
-    internal static class SingletonHolder84 { public static void Set(Settings s, int v) => s.TSConduitRunPts_NamingOpt = v; }
-    internal static class SingletonHolder86 { public static void Set(Settings s, int v) => s.TSConduitRunPts_TagLocation = v; }
-    internal static class SingletonHolder82 { public static void Set(Settings s, int v) => s.TSConduitRunPts_Direction = v; }
-    internal static class SingletonHolder94 { public static void Set(Settings s, bool v) => s.TSConduitRunPts_ByType = v; }
-}
-
-namespace Support
-{
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
