@@ -164,7 +164,7 @@ namespace PelviDex
                 }
                 // Grid on a surface ray-casts through the active view further down, which needs a
                 // View3D, so other view types stop here.
-                if (num6 == 1 && Support.SingletonHolder99.qdz(revitDoc.Document).ViewType != ViewType.ThreeD)
+                if (num6 == 1 && revitDoc.Document.ActiveView.ViewType != ViewType.ThreeD)
                 {
                     DialogResult dialogResult = Support.MessageDisplay.InformationBox("Grid creation on a topographic surface requires a 3D view.  Please switch to a 3D view.");
                     return true;
@@ -310,9 +310,9 @@ namespace PelviDex
                 // never placed twice through these lists.
                 List<XYZ> list8 = new List<XYZ>();
                 List<Face> list9 = new List<Face>();
-                List<Edge> list10 = Support.Singleton361.lon();
-                List<Line> list11 = Support.Singleton124.kvq();
-                List<Mesh> list12 = Support.Singleton267.lgz();
+                List<Edge> list10 = new List<Edge>();
+                List<Line> list11 = new List<Line>();
+                List<Mesh> list12 = new List<Mesh>();
                 try
                 {
                     switch (num4)
@@ -365,7 +365,7 @@ namespace PelviDex
                                     return true;
                                 }
                             }
-                            BoundingBoxXYZ boundingBoxXYZ = topographySurface.get_BoundingBox(Support.SingletonHolder99.qdz(revitDoc.Document));
+                            BoundingBoxXYZ boundingBoxXYZ = topographySurface.get_BoundingBox(revitDoc.Document.ActiveView);
                             // Shows the surface's X and Y extents, rounded to 2 places, to help
                             // the user choose a spacing.
                             string text4 = string.Concat(Support.UnitConversion.dyr(revitDoc.Document, Math.Round(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(revitDoc.Document, Math.Round(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
@@ -403,7 +403,7 @@ namespace PelviDex
                                     Solid solid = geometryObject as Solid;
                                     if (null != solid)
                                     {
-                                        Support.SingletonHolder235.jur(solids, solid);
+                                        solids.Add(solid);
                                         continue;
                                     }
                                     GeometryInstance geometryInstance = geometryObject as GeometryInstance;
@@ -411,14 +411,14 @@ namespace PelviDex
                                     {
                                         continue;
                                     }
-                                    IEnumerator<GeometryObject> enumerator4 = Support.SingletonHolder140.jnb(geometryInstance).GetEnumerator();
+                                    IEnumerator<GeometryObject> enumerator4 = geometryInstance.GetInstanceGeometry().GetEnumerator();
                                     try
                                     {
                                         while (enumerator4.MoveNext())
                                         {
                                             if (enumerator4.Current is Solid solid2 && null != solid2)
                                             {
-                                                Support.SingletonHolder235.jur(solids, solid2);
+                                                solids.Add(solid2);
                                             }
                                         }
                                     }
@@ -438,7 +438,7 @@ namespace PelviDex
                                     enumerator3.Dispose();
                                 }
                             }
-                            List<Solid>.Enumerator enumerator5 = Support.SingletonHolder044.jfh(solids);
+                            List<Solid>.Enumerator enumerator5 = solids.GetEnumerator();
                             try
                             {
                                 while (enumerator5.MoveNext())
@@ -502,7 +502,7 @@ namespace PelviDex
                             // and inner boundaries are both marked.
                             if (num6 == 0)
                             {
-                                System.Collections.IEnumerator enumerator8 = Support.SingletonHolder439.kla(face2.EdgeLoops);
+                                System.Collections.IEnumerator enumerator8 = face2.EdgeLoops.GetEnumerator();
                                 try
                                 {
                                     while (enumerator8.MoveNext())
@@ -566,7 +566,7 @@ namespace PelviDex
                                     mesh = (enumerator3.Current as Mesh);
                                     if (null != mesh)
                                     {
-                                        List<Line> item = Support.RevitConstants.dxm(Support.SingletonHolder342.kdf(m_revit.Application), mesh);
+                                        List<Line> item = Support.RevitConstants.dxm(m_revit.Application.Application, mesh);
                                         if (item.Count > 0)
                                         {
                                             list11.AddRange(item);
@@ -616,7 +616,7 @@ namespace PelviDex
                             Autodesk.Revit.DB.Architecture.TopographySurface topographySurface2 = Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document) as Autodesk.Revit.DB.Architecture.TopographySurface;
                             if (topographySurface2 != null)
                             {
-                                BoundingBoxXYZ boundingBoxXYZ2 = topographySurface2.get_BoundingBox(Support.SingletonHolder99.qdz(revitDoc.Document));
+                                BoundingBoxXYZ boundingBoxXYZ2 = topographySurface2.get_BoundingBox(revitDoc.Document.ActiveView);
                                 // The grid covers the bounding box in plan with equal X and Y
                                 // steps of num11, starting from the box's minimum corner. Example:
                                 // X from 0 to 10 with step 2.5 gives X = 0, 2.5, 5, 7.5, 10.
@@ -629,25 +629,25 @@ namespace PelviDex
                                 // BasisZ, so they hit the surface from below.
                                 double z = boundingBoxXYZ2.Min.Z;
                                 XYZ direction = XYZ.BasisZ;
-                                View3D view3D = Support.SingletonHolder99.qdz(revitDoc.Document) as View3D;
+                                View3D view3D = revitDoc.Document.ActiveView as View3D;
                                 for (double num15 = boundingBoxXYZ2.Min.Y; num15 <= y; num15 += num14)
                                 {
                                     for (double num16 = x; num16 <= x2; num16 += num13)
                                     {
                                         XYZ xYZ = new XYZ(num16, num15, z);
-                                        IList<ReferenceWithContext> list13 = Support.SingletonHolder295.jzj(view3D).Find(xYZ, direction);
-                                        if (Support.SingletonHolder200.jrt(list13) <= 0)
+                                        IList<ReferenceWithContext> list13 = new ReferenceIntersector(view3D).Find(xYZ, direction);
+                                        if (list13.Count <= 0)
                                         {
                                             continue;
                                         }
-                                        for (int i = 0; i < Support.SingletonHolder200.jrt(list13); i++)
+                                        for (int i = 0; i < list13.Count; i++)
                                         {
                                             // Only a hit on the picked surface counts. The first
                                             // such hit gives the point, and later hits on the same
                                             // ray are ignored.
-                                            if (Support.Singleton325.llp(list13, i).GetReference().ElementId == Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document).Id)
+                                            if (list13[i].GetReference().ElementId == Support.RevitConstants.LoadElementFromRef(postWorker, revitDoc.Document).Id)
                                             {
-                                                xYZ = Support.Singleton325.llp(list13, i).GetReference().GlobalPoint;
+                                                xYZ = list13[i].GetReference().GlobalPoint;
                                                 if (Support.RevitConstants.Find(xYZ, list8) != -1)
                                                 {
                                                     break;
@@ -664,19 +664,19 @@ namespace PelviDex
                     List<Face>.Enumerator enumerator2 = list9.GetEnumerator();
                     try
                     {
-                        while (Support.Singleton087.ksm(ref enumerator2))
+                        while (enumerator2.MoveNext())
                         {
-                            Face face3 = Support.Singleton231.lec(ref enumerator2);
+                            Face face3 = enumerator2.Current;
                             // Grid on a face walks its UV bounding box. Each UV sample is kept
                             // only when IsInside accepts it for the face, so points outside trimmed
                             // regions are dropped.
                             if (num6 == 1)
                             {
                                 BoundingBoxUV boundingBoxUV = face3.GetBoundingBox();
-                                double uVMin = Support.Singleton008.kmk(boundingBoxUV.Min);
-                                double uVMax = Support.Singleton008.kmk(boundingBoxUV.Max);
-                                double vVMax = Support.SingletonHolder360.ket(boundingBoxUV.Max);
-                                double vVMin = Support.SingletonHolder360.ket(boundingBoxUV.Min);
+                                double uVMin = boundingBoxUV.Min.U;
+                                double uVMax = boundingBoxUV.Max.U;
+                                double vVMax = boundingBoxUV.Max.V;
+                                double vVMin = boundingBoxUV.Min.V;
                                 double num17 = num9;
                                 double num18 = num11;
                                 if (num7 == 6)
@@ -707,7 +707,7 @@ namespace PelviDex
                                         MessageBox.Show("Adding grid marks by distance only works well on planar faces, it is suggested that you use count or percentage spacing for curved face types.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                     }
                                 }
-                                for (double num19 = Support.SingletonHolder360.ket(boundingBoxUV.Min); num19 <= vVMax; num19 += num18)
+                                for (double num19 = boundingBoxUV.Min.V; num19 <= vVMax; num19 += num18)
                                 {
                                     for (double num20 = uVMin; num20 <= uVMax; num20 += num17)
                                     {
@@ -727,13 +727,13 @@ namespace PelviDex
                             {
                                 // Mesh mode adds all three vertices of every triangle. Shared
                                 // vertices are added once through the Find check.
-                                Mesh mesh3 = Support.SingletonHolder104.jkf(face3);
+                                Mesh mesh3 = face3.Triangulate();
                                 for (int i = 0; i < mesh3.NumTriangles; i++)
                                 {
                                     MeshTriangle triangle = mesh3.get_Triangle(i);
-                                    XYZ xYZ3 = Support.SingletonHolder299.jzr(triangle, 0);
-                                    XYZ xYZ4 = Support.SingletonHolder299.jzr(triangle, 1);
-                                    XYZ xYZ5 = Support.SingletonHolder299.jzr(triangle, 2);
+                                    XYZ xYZ3 = triangle.get_Vertex(0);
+                                    XYZ xYZ4 = triangle.get_Vertex(1);
+                                    XYZ xYZ5 = triangle.get_Vertex(2);
                                     if (Support.RevitConstants.Find(xYZ3, list8) == -1)
                                     {
                                         list8.Add(xYZ3);
@@ -752,7 +752,7 @@ namespace PelviDex
                             {
                                 // Edge mode on collected faces adds every loop edge into list10,
                                 // to be handled with the directly picked edges.
-                                for (int j = 0; j < Support.SingletonHolder46.pzt(face3.EdgeLoops); j++)
+                                for (int j = 0; j < face3.EdgeLoops.Size; j++)
                                 {
                                     System.Collections.IEnumerator enumerator8 = face3.EdgeLoops.get_Item(j).GetEnumerator();
                                     try
@@ -781,8 +781,8 @@ namespace PelviDex
 
                     // One flag per edge in list10. A set flag marks the edge for removal before
                     // points are placed along edges.
-                    var array = Support.SingletonHolder391.khe();
-                    for (int i = 0; i < Support.SingletonHolder009.jcj(list10); i++)
+                    var array = new List<bool>();
+                    for (int i = 0; i < list10.Count; i++)
                     {
                         array.Add(false);
                     }
@@ -790,27 +790,27 @@ namespace PelviDex
                     // boundary from two faces is not processed twice. Index 0 is only ever the
                     // inner partner, and edges at least 120 long are never paired from the outer
                     // side.
-                    for (int k = Support.SingletonHolder009.jcj(list10) - 1; k > 0; k--)
+                    for (int k = list10.Count - 1; k > 0; k--)
                     {
                         double num21 = 120.0;
-                        if (Support.Singleton373.lpl(list10, k).ApproximateLength >= num21)
+                        if (list10[k].ApproximateLength >= num21)
                         {
                             continue;
                         }
-                        if (Support.SingletonHolder152.jnz(array, k))
+                        if (array[k])
                         {
                             continue;
                         }
-                        Edge edge5 = Support.Singleton373.lpl(list10, k);
+                        Edge edge5 = list10[k];
                         XYZ xYZ6 = edge5.Evaluate(0.0);
                         XYZ xYZ7 = edge5.Evaluate(1.0);
                         for (int l = k - 1; l >= 0; l--)
                         {
-                            if (Support.SingletonHolder152.jnz(array, l))
+                            if (array[l])
                             {
                                 continue;
                             }
-                            Edge edge6 = Support.Singleton373.lpl(list10, l);
+                            Edge edge6 = list10[l];
                             XYZ xYZ8 = edge6.Evaluate(0.0);
                             XYZ xYZ9 = edge6.Evaluate(1.0);
                             if ((xYZ6.IsAlmostEqualTo(xYZ8) && xYZ7.IsAlmostEqualTo(xYZ9)) || (xYZ6.IsAlmostEqualTo(xYZ9) && xYZ7.IsAlmostEqualTo(xYZ8)))
@@ -836,22 +836,22 @@ namespace PelviDex
                                 }
                                 XYZ point = line.Evaluate(0.5, true);
                                 XYZ xYZ10 = line2.Evaluate(0.5, true);
-                                if (Support.Singleton136.kwo(point, xYZ10, 0.001))
+                                if (point.IsAlmostEqualTo(xYZ10, 0.001))
                                 {
                                     // Matching midpoints: the midpoint is added and both edges are
                                     // removed, so only that point stands for the pair. Endpoints
                                     // are still added later if other edges reach them.
                                     list8.Add(point);
-                                    Support.Singleton277.lhx(array, k, true);
-                                    Support.Singleton277.lhx(array, l, true);
+                                    array[k] = true;
+                                    array[l] = true;
                                     break;
                                 }
                                 else if (num4 == 2)
                                 {
                                     break;
                                 }
-                                Support.Singleton277.lhx(array, k, true);
-                                Support.Singleton277.lhx(array, l, true);
+                                array[k] = true;
+                                array[l] = true;
                                 break;
                             }
                         }
@@ -860,12 +860,12 @@ namespace PelviDex
                     // while items are taken out.
                     for (int m = array.Count - 1; m >= 0; m--)
                     {
-                        if (Support.SingletonHolder152.jnz(array, m))
+                        if (array[m])
                         {
-                            Support.SingletonHolder247.jvr(list10, m);
+                            list10.RemoveAt(m);
                         }
                     }
-                    List<Edge>.Enumerator enumerator10 = Support.SingletonHolder056.jgf(list10);
+                    List<Edge>.Enumerator enumerator10 = list10.GetEnumerator();
                     try
                     {
                         while (enumerator10.MoveNext())
@@ -878,7 +878,7 @@ namespace PelviDex
                             // Automatic spacing uses the points Revit tessellates for the edge.
                             if (num8 < 1)
                             {
-                                IEnumerator<XYZ> enumerator11 = Support.Singleton184.lai(edge7).GetEnumerator();
+                                IEnumerator<XYZ> enumerator11 = edge7.Tessellate().GetEnumerator();
                                 try
                                 {
                                     while (enumerator11.MoveNext())
@@ -954,10 +954,10 @@ namespace PelviDex
                     {
                         enumerator10.Dispose();
                     }
-                    List<Line>.Enumerator enumerator12 = Support.SingletonHolder443.kli(list11);
+                    List<Line>.Enumerator enumerator12 = list11.GetEnumerator();
                     try
                     {
-                        while (Support.SingletonHolder346.kdn(ref enumerator12))
+                        while (enumerator12.MoveNext())
                         {
                             Line line3 = enumerator12.Current;
                             if (!(null != line3))
@@ -968,7 +968,7 @@ namespace PelviDex
                             // from topography meshes.
                             if (num8 < 1)
                             {
-                                IEnumerator<XYZ> enumerator11 = Support.SingletonHolder72.qbx(line3).GetEnumerator();
+                                IEnumerator<XYZ> enumerator11 = line3.Tessellate().GetEnumerator();
                                 try
                                 {
                                     while (enumerator11.MoveNext())
@@ -993,7 +993,7 @@ namespace PelviDex
                             {
                                 list8.Add(line3.GetEndPoint(0));
                                 double num25 = 0.0;
-                                double num26 = Support.SingletonHolder87.qdb(line3);
+                                double num26 = line3.Length;
                                 do
                                 {
                                     num25 += num3 / num26;
@@ -1046,9 +1046,9 @@ namespace PelviDex
                             for (int i = 0; i < mesh4.NumTriangles; i++)
                             {
                                 MeshTriangle triangle2 = mesh4.get_Triangle(i);
-                                XYZ xYZ17 = Support.SingletonHolder299.jzr(triangle2, 0);
-                                XYZ xYZ18 = Support.SingletonHolder299.jzr(triangle2, 1);
-                                XYZ xYZ19 = Support.SingletonHolder299.jzr(triangle2, 2);
+                                XYZ xYZ17 = triangle2.get_Vertex(0);
+                                XYZ xYZ18 = triangle2.get_Vertex(1);
+                                XYZ xYZ19 = triangle2.get_Vertex(2);
                                 if (Support.RevitConstants.Find(xYZ17, list8) == -1)
                                 {
                                     list8.Add(xYZ17);
@@ -1080,7 +1080,7 @@ namespace PelviDex
                         list14.Add("Continue");
                         if (Support.UserPrompt.CommandButtons(title, defaultValue2, list14) == 0)
                         {
-                            Support.SingletonHolder66.qbj(list8);
+                            list8.Clear();
                         }
                     }
                     // Markers use the family symbol returned for "Wall Pt". If that lookup returns

@@ -114,12 +114,10 @@ namespace Support
 
 namespace Support
 {
-    using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
     using Autodesk.Revit.DB;
     using Autodesk.Revit.DB.Architecture;
-    using Autodesk.Revit.UI;
 
     // The face points (CmdAddFacePts): one-line steps whose job the code tells; its numbering and placement are those
     // of its twin CmdAddModelLinePts.
@@ -140,41 +138,4 @@ namespace Support
             return lines;
         }
     }
-
-    public static class SingletonHolder99 { public static View qdz(Document doc) => doc.ActiveView; }
-    public static class SingletonHolder342 { public static Autodesk.Revit.ApplicationServices.Application kdf(UIApplication app) => app.Application; }
-    public static class SingletonHolder140 { public static GeometryElement jnb(GeometryInstance gi) => gi.GetInstanceGeometry(); }
-    public static class SingletonHolder235 { public static void jur(List<Solid> list, Solid s) => list.Add(s); }
-    public static class SingletonHolder044 { public static List<Solid>.Enumerator jfh(List<Solid> list) => list.GetEnumerator(); }
-    public static class SingletonHolder439 { public static IEnumerator kla(EdgeArrayArray loops) => loops.GetEnumerator(); }
-    public static class SingletonHolder46 { public static int pzt(EdgeArrayArray loops) => loops.Size; }
-
-    public static class Singleton087 { public static bool ksm(ref List<Face>.Enumerator e) => e.MoveNext(); }
-    public static class Singleton231 { public static Face lec(ref List<Face>.Enumerator e) => e.Current; }
-    public static class Singleton361 { public static List<Edge> lon() => new List<Edge>(); }
-    public static class SingletonHolder009 { public static int jcj(List<Edge> list) => list.Count; }
-    public static class Singleton373 { public static Edge lpl(List<Edge> list, int i) => list[i]; }
-    public static class SingletonHolder247 { public static void jvr(List<Edge> list, int i) => list.RemoveAt(i); }
-    public static class SingletonHolder056 { public static List<Edge>.Enumerator jgf(List<Edge> list) => list.GetEnumerator(); }
-    public static class Singleton124 { public static List<Line> kvq() => new List<Line>(); }
-    public static class SingletonHolder443 { public static List<Line>.Enumerator kli(List<Line> list) => list.GetEnumerator(); }
-    public static class SingletonHolder346 { public static bool kdn(ref List<Line>.Enumerator e) => e.MoveNext(); }
-    public static class Singleton267 { public static List<Mesh> lgz() => new List<Mesh>(); }
-    public static class SingletonHolder391 { public static List<bool> khe() => new List<bool>(); }
-    public static class SingletonHolder152 { public static bool jnz(List<bool> list, int i) => list[i]; }
-    public static class Singleton277 { public static void lhx(List<bool> list, int i, bool b) => list[i] = b; }
-    public static class SingletonHolder66 { public static void qbj(List<XYZ> list) => list.Clear(); }
-
-    public static class Singleton008 { public static double kmk(UV uv) => uv.U; }
-    public static class SingletonHolder360 { public static double ket(UV uv) => uv.V; }
-    public static class SingletonHolder104 { public static Mesh jkf(Face f) => f.Triangulate(); }
-    public static class SingletonHolder299 { public static XYZ jzr(MeshTriangle t, int i) => t.get_Vertex(i); }
-    public static class Singleton184 { public static IList<XYZ> lai(Edge e) => e.Tessellate(); }
-    public static class SingletonHolder72 { public static IList<XYZ> qbx(Line l) => l.Tessellate(); }
-    public static class SingletonHolder87 { public static double qdb(Line l) => l.Length; }
-    public static class Singleton136 { public static bool kwo(XYZ a, XYZ b, double tolerance) => a.IsAlmostEqualTo(b, tolerance); }
-
-    public static class SingletonHolder295 { public static ReferenceIntersector jzj(View3D view) => new ReferenceIntersector(view); }
-    public static class SingletonHolder200 { public static int jrt(IList<ReferenceWithContext> list) => list.Count; }
-    public static class Singleton325 { public static ReferenceWithContext llp(IList<ReferenceWithContext> list, int i) => list[i]; }
 }
