@@ -459,7 +459,7 @@ namespace PelviDex
                   // This repeats until the text parses; a cancelled or empty entry ends it without
                   // a custom elevation.
                   if (Holder414.IsNullOrEmpty(sUqX)) break;
-                  success = SingletonHolder43.TryParse(sUqX, ref wrkElev);
+                  success = double.TryParse(sUqX, out wrkElev);
                 }
                 while (!success);
 
@@ -583,7 +583,7 @@ namespace PelviDex
                               // When the first grid name parses as a number, the pair is written
                               // as the other name first, so a letter grid leads a numbered one in
                               // the description.
-                              if (!SingletonHolder43.TryParse(gridName, ref checkX0))
+                              if (!double.TryParse(gridName, out checkX0))
                               {
                                 cpg.Add(gridName + "-" + gridName2);
                               }

@@ -246,7 +246,7 @@ public class CmdImportAutomatePts : IExternalCommand {
                     // Every point is created as a wall kind with a zero third argument. Only
                     // location, description and elevation come from the survey data.
                     LocationPointRev locationPointRev = new LocationPointRev(current6.Location, PenetrationKind.WALL.ToString(), 0.0, current6.PointDesc);
-                    SingletonHolder55.SetElevation(locationPointRev, current6.Elevation);
+                    locationPointRev.Elevation = current6.Elevation;
                     RevitMainApp.TSPoints.Add(locationPointRev);
                 }
             } finally {

@@ -101,7 +101,7 @@ namespace PelviDex
                         // as duplicates. Points with non-numeric suffixes are still recorded
                         // below, so they keep the two lists aligned and block those names from
                         // reuse.
-                        if (RevitHelpers.SingletonHolder43.TryParse(LocationPointRev.ParsePointString(sPointNumber)[1], ref dNew))
+                        if (double.TryParse(LocationPointRev.ParsePointString(sPointNumber)[1], out dNew))
                         {
                             // A number counts as duplicated the second time it is seen. The inner
                             // check keeps each duplicated number only once in
@@ -160,7 +160,7 @@ namespace PelviDex
                         }
                     }
                     //  Order the Points by their element id.
-                    RevitHelpers.SingletonHolder204.Sort(ElementsToRenumber, (e1, e2) => string.Compare(e1.Id.ToString(), e2.Id.ToString()));
+                    ElementsToRenumber.Sort((e1, e2) => string.Compare(e1.Id.ToString(), e2.Id.ToString()));
                     //  skipping first subsidiary Point.
                     for (int num3 = 1; num3 < ElementsToRenumber.Count; num3++)
                     {
@@ -211,7 +211,7 @@ namespace PelviDex
                             // The new name is recorded even when no parameter was set, so the name
                             // is never handed out twice in this run. The OrderedDML index locates
                             // the matching slot in PreviousPointNums.
-                            PreviousPointNums[RevitHelpers.Singleton235.IndexOf(OrderedDML, ElementsToRenumber[num3])] = splt[0] + dCounter.ToString();
+                            PreviousPointNums[OrderedDML.IndexOf(ElementsToRenumber[num3])] = splt[0] + dCounter.ToString();
                         }
                         catch (Exception ex)
                         {
@@ -232,7 +232,7 @@ namespace PelviDex
 
             // The manual pass starts on the first duplicated number and zooms to the first point
             // carrying it.
-            RevitHelpers.SingletonHolder395.ShowElement(doc, OrderedDML[PreviousPointNums.IndexOf(ListOfCurrentPointNums[0])]);
+            doc.ShowElements(OrderedDML[PreviousPointNums.IndexOf(ListOfCurrentPointNums[0])]);
             int onm = 0;
             double dActualPNtValue = 0.0;
             // Deleted points get the values -1000, -999 and so on, formatted without a prefix.
@@ -286,7 +286,7 @@ namespace PelviDex
                     {
                         df16++;
                     }
-                    bool llx = RevitHelpers.SingletonHolder43.TryParse(UserPrompt.CustomInput("New Location Point #:", "Autodesk Point Layout", (df16 > -1) ? df16.ToString() : ""), ref dNextPoint);
+                    bool llx = double.TryParse(UserPrompt.CustomInput("New Location Point #:", "Autodesk Point Layout", (df16 > -1) ? df16.ToString() : ""), out dNextPoint);
 
                     // A value of zero is treated as no new number, and the dialog is shown again
                     // unchanged.
@@ -319,10 +319,10 @@ namespace PelviDex
                                 // Nested points are resolved the same way as in the automatic
                                 // pass: their number is set on the outermost host through the
                                 // parameter named by LinkedParam.
-                                Element PointElem = (OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] as FamilyInstance)?.SuperComponent;
+                                Element PointElem = (OrderedDML[duplicates[msn]] as FamilyInstance)?.SuperComponent;
                                 if (PointElem != null)
                                 {
-                                    string sParm = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)]));
+                                    string sParm = RevitConstants.GetParameterString(RevitConstants.GetParameter("LinkedParam", OrderedDML[duplicates[msn]]));
                                     if (!string.IsNullOrEmpty(sParm))
                                     {
                                         FamilyInstance m2 = PointElem as FamilyInstance;
@@ -340,13 +340,13 @@ namespace PelviDex
                                 }
                                 else
                                 {
-                                    sFinished = RevitConstants.GetParameter("PointNumber", OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)]);
+                                    sFinished = RevitConstants.GetParameter("PointNumber", OrderedDML[duplicates[msn]]);
                                 }
                                 if (sFinished != null)
                                 {
                                     bool lny = sFinished.Set(sValedite[0] + dActualPNtValue.ToString());
                                 }
-                                PreviousPointNums[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] = sValedite[0] + dActualPNtValue.ToString();
+                                PreviousPointNums[duplicates[msn]] = sValedite[0] + dActualPNtValue.ToString();
                                 df16 = dActualPNtValue;
                                 // With more than two points sharing the number, one is dropped
                                 // from duplicates and the rest are still duplicates. With exactly
@@ -354,7 +354,7 @@ namespace PelviDex
                                 // leaves ListOfCurrentPointNums.
                                 if (duplicates.Count > 2)
                                 {
-                                    RevitHelpers.SingletonHolder108.RemoveAt(duplicates, msn);
+                                    duplicates.RemoveAt(msn);
                                     // msn wraps to the first point when the removed entry was the
                                     // last one.
                                     if (msn >= duplicates.Count)
@@ -394,7 +394,7 @@ namespace PelviDex
                     //  On Delete, the point passed will always be the current duplicate of the current point number.
                     try
                     {
-                        FamilyInstance PointElem = OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] as FamilyInstance;
+                        FamilyInstance PointElem = OrderedDML[duplicates[msn]] as FamilyInstance;
                         Element parentelem = PointElem?.SuperComponent;
                         // A nested point cannot be deleted from the project, so only a message is
                         // shown and nothing changes.
@@ -404,7 +404,7 @@ namespace PelviDex
                         }
                         else
                         {
-                            ICollection<ElementId> QRLcns = RevitHelpers.Singleton042.Delete(doc.Document, OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)].Id);
+                            ICollection<ElementId> QRLcns = doc.Document.Delete(OrderedDML[duplicates[msn]].Id);
                             // An empty result from the delete call is treated as the delete having
                             // failed, and the lists are left unchanged.
                             if (QRLcns.Count == 0)
@@ -417,10 +417,10 @@ namespace PelviDex
                                 double dRemoved = dRemovedValue++;
                                 // The slot is overwritten rather than removed, so OrderedDML and
                                 // PreviousPointNums stay index-aligned.
-                                PreviousPointNums[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)] = dRemoved.ToString();
+                                PreviousPointNums[duplicates[msn]] = dRemoved.ToString();
                                 if (duplicates.Count > 2)
                                 {
-                                    RevitHelpers.SingletonHolder108.RemoveAt(duplicates, msn);
+                                    duplicates.RemoveAt(msn);
                                     if (msn >= duplicates.Count)
                                     {
                                         msn = 0;
@@ -527,7 +527,7 @@ namespace PelviDex
                     }
                     // Zoom to the selected point before asking again, so the header's (n/m) count
                     // matches what is highlighted.
-                    RevitHelpers.SingletonHolder395.ShowElement(doc, OrderedDML[RevitHelpers.SingletonHolder65.GetAt(duplicates, msn)]);
+                    doc.ShowElements(OrderedDML[duplicates[msn]]);
                     ccon = ListOfCurrentPointNums.Count;
                     iShown = msn + 1;
                     iDupCount = duplicates.Count;

@@ -44,11 +44,6 @@ namespace PelviDex
         /// <summary>The dialog's unit options count from 1 in UnitsOfMeasurement order (1 feet, 2 inches, 3 metres, 4 US survey feet).</summary>
         public static XYZ ConvertUnits(XYZ p, int fromOption, int toOption) => LocationPointRev.ConvertPointUOM(p, fromOption - 1, toOption - 1);
     }
-
-    public static class SingletonHolder55
-    {
-        public static void SetElevation(LocationPointRev p, double elevation) => p.Elevation = elevation;
-    }
 }
 
 namespace PelviDex
