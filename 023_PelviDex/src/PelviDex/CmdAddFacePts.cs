@@ -206,11 +206,11 @@ namespace PelviDex
                     do
                     {
                         entered = Support.UserPrompt.CustomInput(string.Concat("Enter ", text, " value for interior points."), text, defaultText);
-                        // Plain numbers are taken as-is. Text such as 3' falls through to dyq,
+                        // Plain numbers are taken as-is. Text such as 3' falls through to get_dimensionFootInches,
                         // which reads it against the document.
                         if (!double.TryParse(entered, out value))
                         {
-                            value = Support.UnitConversion.dyq(revitDoc.Document, entered);
+                            value = Support.UnitConversion.get_dimensionFootInches(revitDoc.Document, entered);
                         }
                     }
                     while (value == 0.0);
@@ -368,7 +368,7 @@ namespace PelviDex
                             BoundingBoxXYZ boundingBoxXYZ = topographySurface.get_BoundingBox(revitDoc.Document.ActiveView);
                             // Shows the surface's X and Y extents, rounded to 2 places, to help
                             // the user choose a spacing.
-                            string text4 = string.Concat(Support.UnitConversion.dyr(revitDoc.Document, Math.Round(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.dyr(revitDoc.Document, Math.Round(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
+                            string text4 = string.Concat(Support.UnitConversion.FeetToString(revitDoc.Document, Math.Round(Math.Abs(boundingBoxXYZ.Max.X - boundingBoxXYZ.Min.X), 2)), " x ", Support.UnitConversion.FeetToString(revitDoc.Document, Math.Round(Math.Abs(boundingBoxXYZ.Max.Y - boundingBoxXYZ.Min.Y), 2)));
                             do
                             {
                                 value2 = Support.UserPrompt.CustomInput(string.Concat("Enter grid density. Surface Boundaries are ", text4), "Grid spacing", value2);
@@ -551,7 +551,7 @@ namespace PelviDex
                     {
                         if (num6 == 0)
                         {
-                            // Topography edges come from dxm, run on each mesh in the surface
+                            // Topography edges come from MeshEdgeLines, run on each mesh in the surface
                             // geometry. Empty results are skipped.
                             Mesh mesh = null;
                             Options options2 = new Options();
@@ -566,7 +566,7 @@ namespace PelviDex
                                     mesh = (enumerator3.Current as Mesh);
                                     if (null != mesh)
                                     {
-                                        List<Line> item = Support.RevitConstants.dxm(m_revit.Application.Application, mesh);
+                                        List<Line> item = Support.RevitConstants.MeshEdgeLines(m_revit.Application.Application, mesh);
                                         if (item.Count > 0)
                                         {
                                             list11.AddRange(item);

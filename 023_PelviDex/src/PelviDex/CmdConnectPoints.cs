@@ -122,7 +122,7 @@ namespace PelviDex
         // Only the "All" choice also gathers pipes and conduit, so lstPipesConduit stays empty for
         // Fence and Filter.
         lstLocPts = RMD.LocationPointRev.GetBlocks(IF.getDoc(curUIDoc), true, true);
-        lstPipesConduit = RevitConstants.dsu(IF.getDoc(curUIDoc), true);
+        lstPipesConduit = RevitConstants.PipesAndConduits(IF.getDoc(curUIDoc), true);
       }
       else if (ret == -1)       //nothing found
       {
@@ -211,17 +211,17 @@ namespace PelviDex
 
       if (TagType == 1)
       {
-        EID = RevitConstants.dva(IF.getDoc(curUIDoc));
-        pSize = RevitConstants.dvd(IF.getDoc(curUIDoc));
+        EID = RevitConstants.FirstPipeType(IF.getDoc(curUIDoc));
+        pSize = RevitConstants.FirstPipeDiameter(IF.getDoc(curUIDoc));
       }
       else if (TagType == 2)
       {
-        EID = RevitConstants.dus(IF.getDoc(curUIDoc));
+        EID = RevitConstants.FirstConduitType(IF.getDoc(curUIDoc));
       }
       else if (TagType == 3)
       {
-        EID = RevitConstants.dvf(IF.getDoc(curUIDoc));
-        lvl = RevitConstants.dvm(IF.getDoc(curUIDoc));
+        EID = RevitConstants.FirstWallType(IF.getDoc(curUIDoc));
+        lvl = RevitConstants.LowestLevel(IF.getDoc(curUIDoc));
         string dlgText4 = "What elevation should the walls be created at, specify custom elevation, or set elevations to selected Levels elevation?";
         string dlgTitle4 = "Elevation - bottom of Wall";
         List<string> items4 = new List<string>();
@@ -245,12 +245,12 @@ namespace PelviDex
             }
           }
 
-          string defstring = UnitConversion.dyr(IF.getDoc(curUIDoc), IF.convertFromFootInt(lvl));
+          string defstring = UnitConversion.FeetToString(IF.getDoc(curUIDoc), IF.convertFromFootInt(lvl));
           double newelev;
           do
           {
             defstring = UserPrompt.CustomInput("Enter elevation value for walls (Relative Coordinates).", "Custom Elevation", defstring);
-            newelev = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring);
+            newelev = UnitConversion.get_dimensionFootInches(IF.getDoc(curUIDoc), defstring);
           } while (newelev == 0.0);
 
           // The entered value is relative to the chosen tree node; either a Revit transform or a
@@ -271,18 +271,18 @@ namespace PelviDex
           // 10.0 gives 2.5.
           ho2 = newelev - IF.convertFromFootInt(lvl);
         }
-        string defstring2 = UnitConversion.dyr(IF.getDoc(curUIDoc), h);
+        string defstring2 = UnitConversion.FeetToString(IF.getDoc(curUIDoc), h);
         double temp;
         do
         {
           defstring2 = UserPrompt.CustomInput("Enter height of walls.", "Wall Height", defstring2);
-          temp = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring2);
+          temp = UnitConversion.get_dimensionFootInches(IF.getDoc(curUIDoc), defstring2);
         } while (temp == 0.0);
         h = temp;
       }
       else if (TagType == 5)
       {
-        EID = RevitConstants.dux(IF.getDoc(curUIDoc));
+        EID = RevitConstants.FirstFlexPipeType(IF.getDoc(curUIDoc));
 
         // The size prompts start with a four-inch text default that UnitConversion parses; any
         // non-positive result reprompts.
@@ -292,13 +292,13 @@ namespace PelviDex
         do
         {
           defstring = UserPrompt.CustomInput("Enter diameter of FlexPipe to use.", "Size", defstring);
-          temp = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring);
+          temp = UnitConversion.get_dimensionFootInches(IF.getDoc(curUIDoc), defstring);
         } while (temp <= 0.0);
         pSize = temp;
       }
       else if (TagType == 6)
       {
-        EID = RevitConstants.duu(IF.getDoc(curUIDoc));
+        EID = RevitConstants.FirstFlexDuctType(IF.getDoc(curUIDoc));
         if (IF.getIntegerElementId(EID) == 122024)
         {
           string defstring = "4\"";
@@ -307,7 +307,7 @@ namespace PelviDex
           do
           {
             defstring = UserPrompt.CustomInput("Enter diameter of FlexPipe to use.", "Size", defstring);
-            temp = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring);
+            temp = UnitConversion.get_dimensionFootInches(IF.getDoc(curUIDoc), defstring);
           } while (temp <= 0.0);
           pSize = temp;
           // h = -1 marks a round flex element, which has no separate height.
@@ -321,19 +321,19 @@ namespace PelviDex
           do
           {
             defstring = UserPrompt.CustomInput("Enter width of FlexDuct to use.", "Width", defstring);
-            temp = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring);
+            temp = UnitConversion.get_dimensionFootInches(IF.getDoc(curUIDoc), defstring);
           } while (temp <= 0.0);
           pSize = temp;
           do
           {
             defstring = UserPrompt.CustomInput("Enter height of FlexDuct to use.", "Height", defstring);
-            temp = UnitConversion.dyq(IF.getDoc(curUIDoc), defstring);
+            temp = UnitConversion.get_dimensionFootInches(IF.getDoc(curUIDoc), defstring);
           } while (temp <= 0.0);
           h = temp;
         }
       }
 
-      // Walls and model lines skip this check; walls still receive whatever EID dvf returned.
+      // Walls and model lines skip this check; walls still receive whatever EID FirstWallType returned.
       if (TagType == 1 || TagType == 2 || TagType == 5 || TagType == 6)
       {
         if (IF.getIntegerElementId(EID) == -1)
@@ -379,12 +379,12 @@ namespace PelviDex
         // for them.
         if (Tstyle == 5)
         {
-          FlexPipe fp = RevitConstants.duy(iType, Pts, IF.getDoc(doc), Jstyle == 0, Psize);
+          FlexPipe fp = RevitConstants.CreateFlexPipe(iType, Pts, IF.getDoc(doc), Jstyle == 0, Psize);
           return true;
         }
         else if (Tstyle == 6)
         {
-          FlexDuct fd = RevitConstants.duv(iType, Pts, IF.getDoc(doc), Jstyle == 0, Psize, wHeight);
+          FlexDuct fd = RevitConstants.CreateFlexDuct(iType, Pts, IF.getDoc(doc), Jstyle == 0, Psize, wHeight);
           return true;
         }
 
@@ -398,23 +398,23 @@ namespace PelviDex
           switch (Tstyle)
           {
             case 0:       //model lines
-              RevitConstants.dvi(pt1, pt2, IF.getDoc(doc));
+              RevitConstants.CreateModelLine(pt1, pt2, IF.getDoc(doc));
               break;
 
             case 1:
-              Pipe p = RevitConstants.dvb(iType, pt1, pt2, IF.getDoc(doc), Jstyle == 0, Psize);
+              Pipe p = RevitConstants.CreatePipe(iType, pt1, pt2, IF.getDoc(doc), Jstyle == 0, Psize);
               break;
 
             case 2:
-              Conduit pc = RevitConstants.dut(iType, pt1, pt2, IF.getDoc(doc));
+              Conduit pc = RevitConstants.CreateConduit(iType, pt1, pt2, IF.getDoc(doc));
               break;
 
             case 3:
-              Wall w = RevitConstants.dvh(iType, lvl, pt1, pt2, wHeight, wOffset, IF.getDoc(doc));
+              Wall w = RevitConstants.CreateWall(iType, lvl, pt1, pt2, wHeight, wOffset, IF.getDoc(doc));
               break;
 
             case 4:
-              CableTray ct = RevitConstants.dve(iType, pt1, pt2, IF.getDoc(doc));
+              CableTray ct = RevitConstants.CreateCableTray(iType, pt1, pt2, IF.getDoc(doc));
               break;
 
             default:
@@ -450,11 +450,11 @@ namespace PelviDex
                 switch (Tstyle)
                 {
                   case 5:
-                    FlexPipe fp = RevitConstants.duy(iType, Pts, IF.getDoc(doc), Jstyle == 0, Psize);
+                    FlexPipe fp = RevitConstants.CreateFlexPipe(iType, Pts, IF.getDoc(doc), Jstyle == 0, Psize);
                     break;
 
                   case 6:
-                    FlexDuct fd = RevitConstants.duv(iType, Pts, IF.getDoc(doc), Jstyle == 0, Psize, wHeight);
+                    FlexDuct fd = RevitConstants.CreateFlexDuct(iType, Pts, IF.getDoc(doc), Jstyle == 0, Psize, wHeight);
                     break;
                 }
               }
@@ -475,23 +475,23 @@ namespace PelviDex
               switch (Tstyle)
               {
                 case 0:       //model lines
-                  RevitConstants.dvi(pt1, pt2, IF.getDoc(doc));
+                  RevitConstants.CreateModelLine(pt1, pt2, IF.getDoc(doc));
                   break;
 
                 case 1:
-                  Pipe p = RevitConstants.dvb(iType, pt1, pt2, IF.getDoc(doc), Jstyle == 0, Psize);
+                  Pipe p = RevitConstants.CreatePipe(iType, pt1, pt2, IF.getDoc(doc), Jstyle == 0, Psize);
                   break;
 
                 case 2:
-                  Conduit pc = RevitConstants.dut(iType, pt1, pt2, IF.getDoc(doc));
+                  Conduit pc = RevitConstants.CreateConduit(iType, pt1, pt2, IF.getDoc(doc));
                   break;
 
                 case 3:
-                  Wall w = RevitConstants.dvh(iType, lvl, pt1, pt2, wHeight, wOffset, IF.getDoc(doc));
+                  Wall w = RevitConstants.CreateWall(iType, lvl, pt1, pt2, wHeight, wOffset, IF.getDoc(doc));
                   break;
 
                 case 4:
-                  CableTray ct = RevitConstants.dve(iType, pt1, pt2, IF.getDoc(doc));
+                  CableTray ct = RevitConstants.CreateCableTray(iType, pt1, pt2, IF.getDoc(doc));
                   break;
 
                 default:

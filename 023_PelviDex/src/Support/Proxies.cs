@@ -16,22 +16,22 @@ namespace Support
     /// </summary>
     internal sealed partial class RevitConstants
     {
-        public static List<Element> dsu(Document doc, bool curViewOnly) =>
+        public static List<Element> PipesAndConduits(Document doc, bool curViewOnly) =>
             (curViewOnly && doc.ActiveView != null ? new FilteredElementCollector(doc, doc.ActiveView.Id) : new FilteredElementCollector(doc))
                 .Where(e => e is Pipe || e is Conduit).ToList();
 
         private static ElementId FirstType<T>(Document doc) where T : ElementType =>
             new FilteredElementCollector(doc).OfClass(typeof(T)).FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
-        public static ElementId dva(Document doc) => FirstType<PipeType>(doc);
-        public static ElementId dus(Document doc) => FirstType<ConduitType>(doc);
-        public static ElementId dvf(Document doc) => FirstType<WallType>(doc);
-        public static ElementId dux(Document doc) => FirstType<FlexPipeType>(doc);
-        public static ElementId duu(Document doc) => FirstType<FlexDuctType>(doc);
+        public static ElementId FirstPipeType(Document doc) => FirstType<PipeType>(doc);
+        public static ElementId FirstConduitType(Document doc) => FirstType<ConduitType>(doc);
+        public static ElementId FirstWallType(Document doc) => FirstType<WallType>(doc);
+        public static ElementId FirstFlexPipeType(Document doc) => FirstType<FlexPipeType>(doc);
+        public static ElementId FirstFlexDuctType(Document doc) => FirstType<FlexDuctType>(doc);
         /// <summary>The diameter of the model's first pipe; -1 (the type's own size) when there is none.</summary>
-        public static double dvd(Document doc) =>
+        public static double FirstPipeDiameter(Document doc) =>
             new FilteredElementCollector(doc).OfClass(typeof(Pipe)).Select(p => p.LookupParameter("Diameter")?.AsDouble() ?? 0).FirstOrDefault(d => d > 0) is double d && d > 0 ? d : -1.0;
         /// <summary>The lowest level.</summary>
-        public static Level dvm(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().OrderBy(l => l.Elevation).FirstOrDefault();
+        public static Level LowestLevel(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().OrderBy(l => l.Elevation).FirstOrDefault();
 
         /// <summary>The highest level at or below the height (else the lowest level).</summary>
         private static ElementId LevelAt(Document doc, double z)
@@ -46,31 +46,31 @@ namespace Support
             if (size > 0) e.LookupParameter(name)?.Set(size);
         }
 
-        public static ModelCurve dvi(XYZ p1, XYZ p2, Document doc)
+        public static ModelCurve CreateModelLine(XYZ p1, XYZ p2, Document doc)
         {
             XYZ dir = (p2 - p1).Normalize();
             XYZ normal = dir.CrossProduct(System.Math.Abs(dir.Z) > 0.99 ? XYZ.BasisX : XYZ.BasisZ).CrossProduct(dir).Normalize();
             return doc.Create.NewModelCurve(Autodesk.Revit.DB.Line.CreateBound(p1, p2), SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(normal, p1)));
         }
-        public static Pipe dvb(ElementId type, XYZ p1, XYZ p2, Document doc, bool top, double size)
+        public static Pipe CreatePipe(ElementId type, XYZ p1, XYZ p2, Document doc, bool top, double size)
         {
             Pipe p = Pipe.Create(doc, FirstType<PipingSystemType>(doc), type, LevelAt(doc, p1.Z), Centre(p1, top, size), Centre(p2, top, size));
             SetSize(p, "Diameter", size);
             return p;
         }
-        public static Conduit dut(ElementId type, XYZ p1, XYZ p2, Document doc) => Conduit.Create(doc, type, p1, p2, LevelAt(doc, p1.Z));
-        public static CableTray dve(ElementId type, XYZ p1, XYZ p2, Document doc) => CableTray.Create(doc, type, p1, p2, LevelAt(doc, p1.Z));
+        public static Conduit CreateConduit(ElementId type, XYZ p1, XYZ p2, Document doc) => Conduit.Create(doc, type, p1, p2, LevelAt(doc, p1.Z));
+        public static CableTray CreateCableTray(ElementId type, XYZ p1, XYZ p2, Document doc) => CableTray.Create(doc, type, p1, p2, LevelAt(doc, p1.Z));
         /// <summary>A wall on the level along the points' plan line, offset from the level and of the height given.</summary>
-        public static Wall dvh(ElementId type, Level lvl, XYZ p1, XYZ p2, double height, double offset, Document doc) =>
+        public static Wall CreateWall(ElementId type, Level lvl, XYZ p1, XYZ p2, double height, double offset, Document doc) =>
             Wall.Create(doc, Autodesk.Revit.DB.Line.CreateBound(new XYZ(p1.X, p1.Y, lvl.Elevation), new XYZ(p2.X, p2.Y, lvl.Elevation)), type, lvl.Id, height, offset, false, false);
-        public static FlexPipe duy(ElementId type, List<XYZ> pts, Document doc, bool top, double size)
+        public static FlexPipe CreateFlexPipe(ElementId type, List<XYZ> pts, Document doc, bool top, double size)
         {
             FlexPipe p = FlexPipe.Create(doc, FirstType<PipingSystemType>(doc), type, LevelAt(doc, pts[0].Z), pts.Select(q => Centre(q, top, size)).ToList());
             SetSize(p, "Diameter", size);
             return p;
         }
         /// <summary>A round flex duct (height -1) takes the size as its diameter, a rectangular one as its width.</summary>
-        public static FlexDuct duv(ElementId type, List<XYZ> pts, Document doc, bool top, double size, double height)
+        public static FlexDuct CreateFlexDuct(ElementId type, List<XYZ> pts, Document doc, bool top, double size, double height)
         {
             FlexDuct d = FlexDuct.Create(doc, FirstType<MechanicalSystemType>(doc), type, LevelAt(doc, pts[0].Z), pts.Select(q => Centre(q, top, height > 0 ? height : size)).ToList());
             SetSize(d, height > 0 ? "Width" : "Diameter", size);
@@ -85,10 +85,9 @@ namespace Support
     /// </summary>
     public static partial class UnitConversion
     {
-        public static double get_dimensionFootInches(Document doc, string text) => dyq(doc, text);
-        public static string dyr(Document doc, double feet) => feet.ToString("0.####", CultureInfo.CurrentCulture) + "'";
+        public static string FeetToString(Document doc, double feet) => feet.ToString("0.####", CultureInfo.CurrentCulture) + "'";
 
-        public static double dyq(Document doc, string text)
+        public static double get_dimensionFootInches(Document doc, string text)
         {
             Match m = Regex.Match(text ?? "", @"^\s*(?:(-?[\d.,]+)\s*'(?!')\s*-?\s*)?(?:([\d.,]+)\s*(?:""|''))?\s*$");
             if (!m.Success || (!m.Groups[1].Success && !m.Groups[2].Success))
@@ -125,7 +124,7 @@ namespace Support
     internal sealed partial class RevitConstants
     {
         /// <summary>The edges of the mesh's triangles, each once.</summary>
-        public static List<Line> dxm(Autodesk.Revit.ApplicationServices.Application app, Mesh mesh)
+        public static List<Line> MeshEdgeLines(Autodesk.Revit.ApplicationServices.Application app, Mesh mesh)
         {
             var lines = new List<Line>();
             for (int i = 0; i < mesh.NumTriangles; i++)

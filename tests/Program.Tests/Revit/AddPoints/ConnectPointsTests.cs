@@ -60,10 +60,10 @@ namespace Program.Tests.Revit.AddPoints
         [Fact]
         public void TypedLengths_FeetAndInches()
         {
-            Assert.Equal(10.5, UnitConversion.dyq(null, "10' 6\""));
-            Assert.Equal(4.0 / 12, UnitConversion.dyq(null, "4\""), 9);
-            Assert.Equal(12.5, UnitConversion.dyq(null, UnitConversion.dyr(null, 12.5)));
-            Assert.Equal(0.0, UnitConversion.dyq(null, "four"));
+            Assert.Equal(10.5, UnitConversion.get_dimensionFootInches(null, "10' 6\""));
+            Assert.Equal(4.0 / 12, UnitConversion.get_dimensionFootInches(null, "4\""), 9);
+            Assert.Equal(12.5, UnitConversion.get_dimensionFootInches(null, UnitConversion.FeetToString(null, 12.5)));
+            Assert.Equal(0.0, UnitConversion.get_dimensionFootInches(null, "four"));
         }
     }
 }
