@@ -88,6 +88,14 @@ namespace Program.Tests.Revit
         }
 
         [Fact]
+        public void ModifyPoints_ClosingTheClearBoxKeepsTheDescriptions()
+        {
+            Document doc = ModelFile.Load(RevitStartTests.Data("tower.json"));
+            Work(doc, new CmdModifyPoints(), "ModifyPoints", new long[0], "> click All", "> click Description", "> click OK", "> close");
+            Assert.Equal("east face", doc.GetElement(new ElementId(1002)).LookupParameter("PointDescription").AsString());
+        }
+
+        [Fact]
         public void AddFacePts_MarksTheCornersOfAPickedElementsFaces()
         {
             Document doc = ModelFile.Load(RevitStartTests.Data("tower.json"));
