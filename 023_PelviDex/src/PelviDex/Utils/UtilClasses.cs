@@ -364,7 +364,7 @@ namespace PelviDex.Utils
                 XYZ _e = (_p.Location as LocationCurve).Curve.GetEndPoint(1);
                 // The angle is the slope of the pipe from the horizontal plane, in degrees from 0
                 // to 90, and does not depend on the pipe's position or which end comes first.
-                double _a = Math.Abs(Math.PI / 2 - (_e - _s).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
+                double _a = Support.RevitConstants.AngleBetween2Line(_s, _e);
                 // Both bounds are exclusive here. A pipe whose angle equals MaxAngle or MinAngle
                 // is rejected, unlike FabRunFilter, which keeps values on the bound.
                 if (MaxAngle > -1)
@@ -431,7 +431,7 @@ namespace PelviDex.Utils
                   XYZ _e1 = ((e as FabricationPart).Location as LocationCurve).Curve.GetEndPoint(1);
                   // The angle is the slope from the horizontal plane, as in PipeFilter.
                   // The bounds here are inclusive, so an angle equal to a bound is kept.
-                  double _a = Math.Abs(Math.PI / 2 - (_e1 - _s1).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
+                  double _a = Support.RevitConstants.AngleBetween2Line(_s1, _e1);
                   if (MaxAngle > -1)
                     if (_a > MaxAngle)
                       return false;
@@ -592,7 +592,7 @@ namespace PelviDex.Utils
               {
                 XYZ _s = (_c.Location as LocationCurve).Curve.GetEndPoint(0);
                 XYZ _e = (_c.Location as LocationCurve).Curve.GetEndPoint(1);
-                double _a = Math.Abs(Math.PI / 2 - (_e - _s).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
+                double _a = Support.RevitConstants.AngleBetween2Line(_s, _e);
                 if (MaxAngle > -1)
                   rv = rv && _a < MaxAngle;
                 if (MinAngle > -1)
@@ -640,7 +640,7 @@ namespace PelviDex.Utils
             {
               XYZ _s = (_c.Location as LocationCurve).Curve.GetEndPoint(0);
               XYZ _e = (_c.Location as LocationCurve).Curve.GetEndPoint(1);
-              double _a = Math.Abs(Math.PI / 2 - (_e - _s).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
+              double _a = Support.RevitConstants.AngleBetween2Line(_s, _e);
               if (MaxAngle > -1)
                 rv = rv && _a < MaxAngle;
               if (MinAngle > -1)
@@ -684,7 +684,7 @@ namespace PelviDex.Utils
             {
               XYZ _s = (_c.Location as LocationCurve).Curve.GetEndPoint(0);
               XYZ _e = (_c.Location as LocationCurve).Curve.GetEndPoint(1);
-              double _a = Math.Abs(Math.PI / 2 - (_e - _s).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
+              double _a = Support.RevitConstants.AngleBetween2Line(_s, _e);
               if (MaxAngle > -1)
                 rv = rv && _a < MaxAngle;
               if (MinAngle > -1)
@@ -734,7 +734,7 @@ namespace PelviDex.Utils
               {
                 XYZ _s = (_p.Location as LocationCurve).Curve.GetEndPoint(0);
                 XYZ _e = (_p.Location as LocationCurve).Curve.GetEndPoint(1);
-                double _a = Math.Abs(Math.PI / 2 - (_e - _s).AngleTo(XYZ.BasisZ)) * 180 / Math.PI;
+                double _a = Support.RevitConstants.AngleBetween2Line(_s, _e);
                 if (MaxAngle > -1)
                   rv = rv && _a < MaxAngle;
                 if (MinAngle > -1)
