@@ -61,11 +61,8 @@ namespace JalreTec
                             {
                                 int end_of_string = i - start + m.Index + m.Value.Length;
                                 values.Add(csv.Substring(start, end_of_string - 1));
-                                // Leaves i on the comma so the loop increment steps past it; a
-                                // trailing comma adds the final empty field here.
+                                // Leaves i on the comma so the loop increment steps past it.
                                 i += m.Index + m.Value.Length - 1;
-                                if (i == csv.Length - 1)
-                                    values.Add("");
                                 break;
                             }
                             else
@@ -84,12 +81,14 @@ namespace JalreTec
                     else
                     {
                         values.Add(csv.Substring(i, m.Index));
-                        // Leaves i on the comma; a trailing comma adds the final empty field here.
+                        // Leaves i on the comma.
                         i += m.Index;
-                        if (i == csv.Length - 1)
-                            values.Add("");
                     }
                 }
+                // Both branches leave i on the comma that ends a field (or past the end); a
+                // trailing comma adds the final empty field.
+                if (i == csv.Length - 1)
+                    values.Add("");
             }
             // Quoted fields are kept with their quotes during the scan and unquoted here.
             return values.Select(decode).ToList();
