@@ -526,7 +526,7 @@ namespace BraneVo
                                 case 3:
                                     BlockInserter.CalcMarkPts(br, currentDoc, ref markPts);
 
-                                    var newList = new List<Point>(markPts.SortByElevations());
+                                    var newList = markPts.SortByElevations();
                                     markPts.Clear();
                                     markPts.AddRange(newList);
 
