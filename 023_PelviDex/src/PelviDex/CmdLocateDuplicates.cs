@@ -188,9 +188,9 @@ namespace PelviDex
                                 if (!string.IsNullOrEmpty(sPar))
                                 {
                                     FamilyInstance m1 = PointElem as FamilyInstance;
-                                    while (m1 != null && m1?.SuperComponent != null)
+                                    while (m1 != null && m1.SuperComponent != null)
                                     {
-                                        PointElem = m1?.SuperComponent;
+                                        PointElem = m1.SuperComponent;
                                         m1 = PointElem as FamilyInstance;
                                     }
                                     Parameter par = RevitConstants.GetParameter(sPar, PointElem);
@@ -326,9 +326,9 @@ namespace PelviDex
                                     if (!string.IsNullOrEmpty(sParm))
                                     {
                                         FamilyInstance m2 = PointElem as FamilyInstance;
-                                        while (m2 != null && m2?.SuperComponent != null)
+                                        while (m2 != null && m2.SuperComponent != null)
                                         {
-                                            PointElem = m2?.SuperComponent;
+                                            PointElem = m2.SuperComponent;
                                             m2 = PointElem as FamilyInstance;
                                         }
                                         Parameter par = RevitConstants.GetParameter(sParm, PointElem);
@@ -400,7 +400,7 @@ namespace PelviDex
                         // shown and nothing changes.
                         if (parentelem != null)
                         {
-                            DialogResult drq2 = RevitHelpers.MessageDisplay.Show("That location point is embeded within a family, you will have to manually delete it from the family: " + (PointElem?.SuperComponent).Name + ".");
+                            DialogResult drq2 = RevitHelpers.MessageDisplay.Show("That location point is embeded within a family, you will have to manually delete it from the family: " + parentelem.Name + ".");
                         }
                         else
                         {
