@@ -407,7 +407,7 @@ namespace PelviDex
                                         continue;
                                     }
                                     GeometryInstance geometryInstance = geometryObject as GeometryInstance;
-                                    if (!(null != geometryInstance))
+                                    if (geometryInstance is null)
                                     {
                                         continue;
                                     }
@@ -416,7 +416,7 @@ namespace PelviDex
                                     {
                                         while (enumerator4.MoveNext())
                                         {
-                                            if (enumerator4.Current is Solid solid2 && null != solid2)
+                                            if (enumerator4.Current is Solid solid2)
                                             {
                                                 solids.Add(solid2);
                                             }
@@ -830,7 +830,7 @@ namespace PelviDex
                                 }
                                 // If either line cannot be built (for example, coincident points),
                                 // the search for this edge stops and both edges stay.
-                                if (!(null != line) || !(null != line2))
+                                if (line is null || line2 is null)
                                 {
                                     break;
                                 }
@@ -871,7 +871,7 @@ namespace PelviDex
                         while (enumerator10.MoveNext())
                         {
                             Edge edge7 = enumerator10.Current;
-                            if (!(null != edge7))
+                            if (edge7 is null)
                             {
                                 continue;
                             }
@@ -960,7 +960,7 @@ namespace PelviDex
                         while (enumerator12.MoveNext())
                         {
                             Line line3 = enumerator12.Current;
-                            if (!(null != line3))
+                            if (line3 is null)
                             {
                                 continue;
                             }
