@@ -116,10 +116,8 @@ namespace Support
     using System.Collections.Generic;
     using System.Linq;
     using Autodesk.Revit.DB;
-    using Autodesk.Revit.DB.Architecture;
 
-    // The face points (CmdAddFacePts): one-line steps whose job the code tells; its numbering and placement are those
-    // of its twin CmdAddModelLinePts.
+    // The face points (CmdAddFacePts): a mesh's edges as lines.
 
     internal sealed partial class RevitConstants
     {
