@@ -43,7 +43,7 @@ namespace BraneVo
             }
 
             Autodesk.AutoCAD.ApplicationServices.Document doc = curDoc_;
-            DocumentLock docLock = doc.LockDocument();
+            using DocumentLock docLock = doc.LockDocument();
 
             log.Log("Collecting points for Hanger BOM Tables");
             if (curDoc_.GetPartition() is not SelectionSet sampledSet)
@@ -266,7 +266,7 @@ namespace BraneVo
             try
             {
                 // Releases the lock taken before point collection. The early return after a failed
-                // partition skips this line.
+                // partition or an exception in the hanger loop skips this line; the using releases it then.
                 docLock.Dispose();
             }
             catch
