@@ -438,9 +438,9 @@ namespace BraneVo
                         {
                             System.Data.DataRow drw = FindReplace.Rows[j];
 
-                            // Hashtable.Add throws on a duplicate key, so two chosen rows with the
-                            // same Find text will stop the command.
-                            FindReplaceMap.Add(drw["Find"], drw["Replace"]);
+                            // Set by key, so an index typed twice keeps one entry; of two chosen rows
+                            // with the same Find text the later one wins.
+                            FindReplaceMap[drw["Find"]] = drw["Replace"];
                         }
                     }
 
