@@ -79,6 +79,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public string Name => doc.Name;
         public void StartUndoMark() { open = new List<ObjectId>(); groups.Add(open); }
         public void EndUndoMark() { open = null; }
+        /// <summary>Runs the command text at once, as SendCommand does from a session command; the stand-in knows "UNDO n".</summary>
+        public void SendCommand(string command) => doc.Editor.Command(command.Trim().Split(' '));
         internal int Undo(int n)
         {
             int done = 0;

@@ -406,11 +406,15 @@ namespace BraneVo
                   {
                      placedCount--;
                      docLock.Dispose();
-                     // The document lock is released before queuing the Undo command and taken
-                     // again afterwards. Undo runs at most once per point placed in this run,
-                     // so it cannot step back into work done before the command.
-                     curDoc_.SendStringToExecute("_Undo 1", true, false, false);
+                     // The document lock is released before running UNDO 1 and taken again
+                     // afterwards; from this session command the document's SendCommand runs it
+                     // at once. Undo runs at most once per point placed in this run, so it cannot
+                     // step back into work done before the command. The undone main and offset
+                     // positions leave the list and the number steps back with them.
+                     acadDoc.GetType().InvokeMember("SendCommand", BindingFlags.InvokeMethod, null, acadDoc, new object[] { "_.UNDO 1\n" });
                      docLock = curDoc_.LockDocument();
+                     placedPoints.RemoveRange(placedPoints.Count - 1 - offsetRows.Count, 1 + offsetRows.Count);
+                     anchor.PointNumber = anchor.PointNumber - 1d;
                   }
                }
                else if (keyword == "Set")
