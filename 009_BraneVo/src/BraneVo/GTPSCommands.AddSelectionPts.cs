@@ -756,8 +756,7 @@ namespace BraneVo
                 trs.Dispose();
             }
 
-            // The next free number is saved back for the chosen trade. Hanger is not listed here,
-            // so its counter is not saved.
+            // The next free number is saved back for the chosen trade.
             switch (s.SystemType)
             {
                 case MEPsystem.DUCT:
@@ -777,6 +776,9 @@ namespace BraneVo
                     break;
                 case MEPsystem.ELEC:
                     ao.IntValues[BlockDataReader.ElecCountKey] = ScaleCounter;
+                    break;
+                case MEPsystem.HANGER:
+                    ao.IntValues[BlockDataReader.HangerCountKey] = ScaleCounter;
                     break;
             }
 
