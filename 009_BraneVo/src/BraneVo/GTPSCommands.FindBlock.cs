@@ -658,8 +658,14 @@ namespace BraneVo
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        // As on a failed insert, the run is reported and dropped whole: the
+                        // transaction is aborted and the settings are not saved.
+                        currentDoc.Editor.WriteMessage("\nError Occured:" + ex.ToString());
+                        t2.Abort();
+                        docLock.Dispose();
+                        return;
                     }
 
                     t2.Commit();
