@@ -947,13 +947,16 @@ namespace BraneVo
 
                         }
                     }
-                    catch (System.Exception)
+                    catch (System.Exception ex)
                     {
+                        // As on a failed insert, an exception in the loops above ends the command:
+                        // it is reported, the transaction is aborted and the counters are not saved.
+                        doc.Editor.WriteMessage("\nError Occured:" + ex.Message);
+                        tr.Abort();
+                        docLock.Dispose();
+                        return;
                     }
 
-                    // The commit also runs after an exception in the loops above, which stops
-                    // processing of the remaining items. Blocks inserted before the exception are
-                    // kept.
                     tr.Commit();
 
                     if (view_item)
