@@ -879,6 +879,7 @@ namespace JalreTec
             // This is a copy, so the caller's list is never modified.
             var remainingPoints = new List<PointRec>(ourPoints); // start out with everything, because it isn't possible to remove all points
             var nameIndex = indexPoints(p => p.Pointstring, remainingPoints);
+            var matchedByName = new HashSet<XmlNode>();
             foreach (var pt in pointsList)
             {
                 var val = pt.Attributes.GetNamedItem("Name").Value;
@@ -896,6 +897,7 @@ namespace JalreTec
                         var ptSpec = pts.FirstOrDefault();
                         remainingPoints.Remove(ptSpec);
                         pts.RemoveAt(0);
+                        matchedByName.Add(pt);
                         if (pts.Count == 0)
                         {
                             nameIndex.Remove(val);
@@ -933,9 +935,9 @@ namespace JalreTec
 
             // layer, Easting, Northing, Elevation
             var layereastnorthelevIndex = indexPoints(p => p.Layer + "\n" + p.X.ToString(CultureInfo.InvariantCulture) + "\n" + p.Y.ToString(CultureInfo.InvariantCulture) + "\n" + p.Z.ToString(CultureInfo.InvariantCulture), remainingPoints);
-            // Every node is scanned again, including those already matched in pass 1, so one node
-            // can match a second point here.
-            foreach (var pt in pointsList)
+            // Nodes matched in pass 1 are skipped, so a node is not taken from the point that
+            // matched it by name.
+            foreach (var pt in pointsList.Where(n => !matchedByName.Contains(n)))
             {
                 var layereastnorthelev = pt.Attributes.GetNamedItem("Layer").Value + "\n";
                 var loc = pt.SelectSingleNode("Location");

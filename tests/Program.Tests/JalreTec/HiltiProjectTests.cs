@@ -105,6 +105,17 @@ namespace Program.Tests.JalreTec
         }
 
         [Fact]
+        public void UpdateHpl30_PointBesideANamedOneKeepsBoth()
+        {
+            var file = NewProject(out var dir);
+            // P9 stands where P1 stands, on its layer: P1 keeps its node and P9 gets a new one.
+            var update = new List<PointRec> { Pt("P1", "Sleeve", "L1", 1, 2, 3), Pt("P9", "Sleeve", "L1", 1, 2, 3) };
+            var r = Ui.Run(() => HiltiUtils.UpdateHpl30(file, update, new Maybe<FileInfo>(), jobs => new Maybe<string>("Job A"), Options));
+            Assert.Null(Error(r));
+            Assert.Equal(new[] { "P1", "P2", "P9" }, Attr(Entry(file, "Jobs/Job A/Job.xml"), "//LayoutPoint", "Name"));
+        }
+
+        [Fact]
         public void NoJobChosen_IsAnErrorAndLeavesFilesAlone()
         {
             var file = NewProject(out var dir);
