@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization.Formatters.Binary;
 using Autodesk.Revit.DB;
@@ -16,6 +19,14 @@ namespace App.Singletons {
         protected string fieldName;
         protected bool isAppendOnly;
         protected bool isEnabled;
+
+        /// <summary>Binds only the stored type and the types of its fields; any other type named in the data fails the read.</summary>
+        private sealed class LegacyTypeBinder : SerializationBinder {
+            public override Type BindToType(string assemblyName, string typeName) {
+                Type type = typeof(T).FullName == typeName ? typeof(T) : typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Select(f => f.FieldType).FirstOrDefault(t => t.FullName == typeName);
+                return type ?? throw new SerializationException("Unexpected type " + typeName);
+            }
+        }
 
         private EntityStore() {
         }
