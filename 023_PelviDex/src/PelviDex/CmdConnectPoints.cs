@@ -435,8 +435,8 @@ namespace PelviDex
           for (int i = 0; i < LocPts.Count; i++)
           {
             // A point joins the current run only when its id is one more than the previous id; the
-            // first point always starts a run.
-            if (i == 0 || IF.getIntegerElementId(LocPts[i].BlockId_) == IF.getIntegerElementId(LocPts[i - 1].BlockId_) + 1)
+            // first point of each run always starts it.
+            if (Pts.Count == 0 || IF.getIntegerElementId(LocPts[i].BlockId_) == IF.getIntegerElementId(LocPts[i - 1].BlockId_) + 1)
             {
               Pts.Add(IF.convertPoint(LocPts[i]));
             }

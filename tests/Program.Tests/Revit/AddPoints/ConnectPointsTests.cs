@@ -49,6 +49,13 @@ namespace Program.Tests.Revit.AddPoints
         }
 
         [Fact]
+        public void FlexPipe_EachNumberedRunIsOnePipe()
+        {
+            // 1-2 and 5-6 are two runs: each is one flex pipe from its first point to its last
+            Assert.Equal(new[] { "(1, 0, 5)-(2, 0, 5)", "(5, 0, 5)-(6, 0, 5)" }, Connect(0, 5, 0, Points(1, 2, 5, 6)));
+        }
+
+        [Fact]
         public void All_JoinsEveryPointWithEveryOther()
         {
             // one path 1,3,1, 2,1,2, 3,1,3,2,3 (the next point is reached by the outer loop): ten segments
