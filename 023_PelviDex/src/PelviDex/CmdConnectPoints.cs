@@ -251,7 +251,7 @@ namespace PelviDex
           {
             defstring = UserPrompt.CustomInput("Enter elevation value for walls (Relative Coordinates).", "Custom Elevation", defstring);
             newelev = UnitConversion.get_dimensionFootInches(IF.getDoc(curUIDoc), defstring);
-          } while (newelev == 0.0);
+          } while (newelev == 0.0 && !double.TryParse(defstring.Trim().TrimEnd('\'', '"'), out _));
 
           // The entered value is relative to the chosen tree node; either a Revit transform or a
           // site matrix maps it back before the offset from the level is taken.
