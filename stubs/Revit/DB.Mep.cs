@@ -22,7 +22,14 @@ namespace Autodesk.Revit.DB
         public SketchPlane SketchPlane { get; internal set; }
     }
 
-    public partial class MEPCurveType : ElementType { public MEPCurveType(Document doc) : base(doc) { } }
+    public enum ConnectorProfileType { Invalid = -1, Round = 0, Rectangular = 1, Oval = 2 }
+
+    public partial class MEPCurveType : ElementType
+    {
+        public MEPCurveType(Document doc) : base(doc) { }
+        /// <summary>The profile of the type's elements.</summary>
+        public ConnectorProfileType Shape { get; set; }
+    }
 
     public partial class MEPCurve
     {

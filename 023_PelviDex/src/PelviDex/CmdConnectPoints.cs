@@ -299,7 +299,7 @@ namespace PelviDex
       else if (TagType == 6)
       {
         EID = RevitConstants.FirstFlexDuctType(IF.getDoc(curUIDoc));
-        if (IF.getIntegerElementId(EID) == 122024)
+        if ((RevitConstants.GetElement(EID, IF.getDoc(curUIDoc)) as FlexDuctType)?.Shape == ConnectorProfileType.Round)
         {
           string defstring = "4\"";
 
