@@ -161,7 +161,7 @@ namespace PelviDex
                 if (!lElem.Contains(familyId))
                     lElem.Add(familyId);
             }
-            // Mode 0 gathers every instance of the seed families, then keeps only the families
+            // Mode 0 gathers every instance of the seed families, then keeps only the instances
             // whose family-and-type string the user ticks.
             if (runDialog.m_intHow == 0)
             {
@@ -170,11 +170,10 @@ namespace PelviDex
                 foreach (ElementId eID in lElem)
                     SameBy.Add(RevitConstants.GetFamilyInstances(doc, eID));
                 List<string> TypeValues = new List<string>();
-                foreach (KeyValuePair<ElementId, List<Element>> keyValuePair in SameBy)
+                foreach (Element instanceOfType in SameBy.SelectMany(keyValuePair => keyValuePair.Value))
                 {
-                    // Each family's instance list is assumed to be non-empty, because Value[0] is
-                    // read directly. A type string is taken from the first instance only.
-                    FamilyInstance elementSummary = keyValuePair.Value[0] as FamilyInstance;
+                    // Every instance offers its type string, so each type in the family is listed once.
+                    FamilyInstance elementSummary = instanceOfType as FamilyInstance;
                     if (elementSummary != null)
                     {
                         string str1 = elementSummary.get_Parameter(BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM).AsValueString();
@@ -194,11 +193,11 @@ namespace PelviDex
                     if (ListBox1.Selected.Count == 0)
                         return false;
                     List<string> Selected = ListBox1.Selected;
-                    foreach (KeyValuePair<ElementId, List<Element>> keyValuePair in SameBy)
+                    foreach (Element instanceOfType in SameBy.SelectMany(keyValuePair => keyValuePair.Value))
                     {
-                        FamilyInstance elementSummary = keyValuePair.Value[0] as FamilyInstance;
+                        FamilyInstance elementSummary = instanceOfType as FamilyInstance;
                         if (elementSummary != null && Selected.Contains(elementSummary.get_Parameter(BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM).AsValueString()))
-                            SelElements.AddRange(keyValuePair.Value);
+                            SelElements.Add(elementSummary);
                     }
                 }
             }
@@ -218,9 +217,9 @@ namespace PelviDex
                 foreach (ElementId eID in lElem)
                     SameBy.Add(RevitConstants.GetFamilyInstances(doc, eID));
                 List<string> TypeValues = new List<string>();
-                foreach (KeyValuePair<ElementId, List<Element>> keyValuePair in SameBy)
+                foreach (Element instanceOfType in SameBy.SelectMany(keyValuePair => keyValuePair.Value))
                 {
-                    FamilyInstance elementSummary = keyValuePair.Value[0] as FamilyInstance;
+                    FamilyInstance elementSummary = instanceOfType as FamilyInstance;
                     if (elementSummary != null)
                     {
                         string str1 = elementSummary.get_Parameter(BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM).AsValueString();
@@ -240,9 +239,9 @@ namespace PelviDex
                         return false;
                     List<string> Selected = ListBox1.Selected;
                     List<ElementId> ElemIds = new List<ElementId>();
-                    foreach (KeyValuePair<ElementId, List<Element>> keyValuePair in SameBy)
+                    foreach (Element instanceOfType in SameBy.SelectMany(keyValuePair => keyValuePair.Value))
                     {
-                        FamilyInstance elementSummary = keyValuePair.Value[0] as FamilyInstance;
+                        FamilyInstance elementSummary = instanceOfType as FamilyInstance;
                         if (elementSummary != null && Selected.Contains(elementSummary.get_Parameter(BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM).AsValueString()))
                             ElemIds.Add(elementSummary.Symbol.Id);
                     }

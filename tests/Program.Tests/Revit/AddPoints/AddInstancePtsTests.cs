@@ -1,6 +1,11 @@
 extern alias revit;
 
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using revit::Autodesk.Revit.DB;
+using revit::Autodesk.Revit.UI;
+using revit::PelviDex;
 using revit::Stubs.Revit;
 using revit::Support;
 using Xunit;
@@ -27,6 +32,32 @@ namespace Program.Tests.Revit.AddPoints
             }
             Assert.Equal(("A1", 0.0, "2001", "duct riser"), (point.LookupParameter("Mark").AsString(), point.LookupParameter("Offset").AsDouble(),
                 point.LookupParameter("PointNumber").AsString(), point.LookupParameter("PointDescription").AsString()));
+        }
+
+        [Fact]
+        public void ByType_OffersEachTypeOfTheFamilyAndMarksOnlyTheTickedOnes()
+        {
+            Document doc = ModelFile.Load(Program.Tests.Revit.RevitStartTests.Data("tower.json"));
+            var family = doc.Add(new Family(doc) { Name = "Fixture" });
+            var a = doc.Add(new FamilySymbol(doc, family) { Name = "A" });
+            var b = doc.Add(new FamilySymbol(doc, family) { Name = "B" });
+            var seed = doc.Add(new FamilyInstance(doc, a) { Location = new LocationPoint(new XYZ(30, 0, 0)) });
+            doc.Add(new FamilyInstance(doc, b) { Location = new LocationPoint(new XYZ(40, 0, 0)) });
+            // AddPts opens its own transactions, so it runs outside the one PointCommandsTests.Work opens
+            var cmd = new CmdAddInstancePts();
+            var uiapp = new UIApplication(new revit::Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(doc) };
+            uiapp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { seed.Id });
+            typeof(CmdAddInstancePts).GetField("m_revit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(cmd, new ExternalCommandData(uiapp));
+            bool done = Ui.Run(() =>
+            {
+                global::Stubs.Hosts.DialogDriver.Attach(new Queue<string>(new[] { "> cbHow=All of chosen types", "> cbLabelMode=Family and type",
+                    "> cbFamily=Duct Pt", "> click OK", "> lstItems=Fixture: B", "> click OK" }), s => { });
+                try { return (bool)typeof(CmdAddInstancePts).GetMethod("AddPts", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cmd, null); }
+                finally { global::Stubs.Hosts.DialogDriver.Detach(); }
+            });
+            Assert.True(done);
+            Assert.Equal(new[] { "(40, 0, 0)" }, Program.Tests.Revit.PointCommandsTests.Placed(doc, "Fixture B").Select(p => ((LocationPoint)p.Location).Point.ToString()));
+            Assert.Empty(Program.Tests.Revit.PointCommandsTests.Placed(doc, "Fixture A"));
         }
 
         [Fact]
