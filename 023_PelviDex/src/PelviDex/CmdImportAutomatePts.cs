@@ -259,12 +259,14 @@ public class CmdImportAutomatePts : IExternalCommand {
             // dialog or an early return leaves the document untouched.
             trans.Start("Import Existing Objects");
             try {
-                // Exceptions from the import are swallowed. The transaction still refreshes and
-                // commits whatever was created before the failure, and the command reports
-                // success.
+                // An exception from the import rolls back whatever was created before the failure,
+                // and the command reports it as failed.
                 RevitMainApp.revitAuto.drawPoints(document);
             }
-            catch {
+            catch (Exception ex) {
+                m_errorMessage = ex.Message;
+                trans.RollBack();
+                return false;
             }
             m_revit.Application.ActiveUIDocument.Document.Regenerate();
             trans.Commit();
