@@ -36,6 +36,23 @@ namespace Program.Tests.Revit
         }
 
         [Fact]
+        public void CompareTo_ByEastingPutsTheLargerEastingFirst()
+        {
+            LocationPointRev.SortingBy = revit::Support.Level2.Gamma;
+            try
+            {
+                var pts = new[] { 10.0, 30, 20 }.Select(x => new LocationPointRev { Location = new XYZ(x, 0, 0) }).ToList();
+                pts.Sort();
+                Assert.Equal(new[] { 30.0, 20, 10 }, pts.Select(p => p.Easting));
+                BuildingControlPoint.SortingBy = revit::Support.Level2.Gamma;
+                var cps = new[] { 10.0, 30, 20 }.Select(x => new BuildingControlPoint { Location = new XYZ(x, 0, 0) }).ToList();
+                cps.Sort();
+                Assert.Equal(new[] { 30.0, 20, 10 }, cps.Select(p => p.Easting));
+            }
+            finally { LocationPointRev.SortingBy = BuildingControlPoint.SortingBy = revit::Support.Level2.PointNumber; }
+        }
+
+        [Fact]
         public void BuildingControlPoint_ReadsControlPointsOnly()
         {
             Document doc = Tower();

@@ -295,7 +295,7 @@ namespace DRADATOR.ModelRev
                     // default - sort by easting then northing 
                     if (other.Easting > this.Easting)
                     {
-                        return 0;
+                        return 1;
                     }
                     if (other.Easting == this.Easting)
                     {   // if eastings are the same - sort by northing

@@ -903,7 +903,7 @@ namespace DRADATOR.ModelRev
                 // Northing decides, again with other compared against this.
                 default:
                     if (other.Easting > this.EastingToDecimalFeet)
-                        return 0;
+                        return 1;
                     else if (other.Easting == this.EastingToDecimalFeet)
                     {
                         double db = other.Northing;
