@@ -36,6 +36,13 @@ namespace Program.Tests.Revit
         }
 
         [Fact]
+        public void GetDuctHangerItem_QuoteBeforeHangerLeavesTheLengthZero()
+        {
+            var lp = new LocationPointRev { Type = "Rod Pt", PointDesc = "3/8\" Rod Hanger 24" };
+            Assert.Equal(0, lp.GetDuctHangerItem().LengthNeeded);
+        }
+
+        [Fact]
         public void CompareTo_ByEastingPutsTheLargerEastingFirst()
         {
             LocationPointRev.SortingBy = revit::Support.Level2.Gamma;

@@ -509,7 +509,7 @@ namespace DRADATOR.Model
                         {
                         endIdx = pointDesc_.LastIndexOf("in");
                         }
-                    if (endIdx != -1)
+                    if (endIdx > hangerIdx)
                         {
                         // The size is the text between "Hanger " and the last inch mark. For
                         // example, "Hanger 3/8\"" gives "3/8".
@@ -531,7 +531,7 @@ namespace DRADATOR.Model
                         {
                         endIdx = pointDesc_.LastIndexOf("in");
                         }
-                    if (endIdx != -1)
+                    if (endIdx > hangerIdx)
                         {
                         int lengthStartIdx = hangerIdx + "Hanger ".Length;
                         int lengthEndIdx = endIdx - lengthStartIdx;
@@ -557,7 +557,7 @@ namespace DRADATOR.Model
                         {
                         endIdx = pointDesc_.LastIndexOf("in");
                         }
-                    if (endIdx != -1)
+                    if (endIdx > hangerIdx)
                         {
                         int lengthStartIdx = hangerIdx + "Hanger ".Length;
                         int lengthEndIdx = endIdx - lengthStartIdx;

@@ -642,7 +642,7 @@ namespace DRADATOR.ModelRev
                 if (posHangerValue != -1)
                 {
                     int endMarker = pointDesc_.LastIndexOf(@"""");
-                    if (endMarker != -1)
+                    if (endMarker > posHangerValue)
                     {
                         int lengthStart = posHangerValue + ("Hanger ".Length);
                         int lengthLength = endMarker - lengthStart;
@@ -660,7 +660,7 @@ namespace DRADATOR.ModelRev
                 {
                     //match "Hanger " followed by any number and a "
                     endMarker = pointDesc_.LastIndexOf(@"""");
-                    if (endMarker != -1)
+                    if (endMarker > posHangerValue)
                     {
                         int lengthStart = posHangerValue + ("Hanger ".Length);
                         int lengthLength = endMarker - lengthStart;
@@ -688,7 +688,7 @@ namespace DRADATOR.ModelRev
                 {
                     //match "Hanger " followed by any number and a "
                     int endMarker = pointDesc_.LastIndexOf(@"""");
-                    if (endMarker != -1)
+                    if (endMarker > posHangerValue)
                     {
                         int lengthStart = posHangerValue + ("Hanger ".Length);
                         int lengthLength = endMarker - lengthStart;
