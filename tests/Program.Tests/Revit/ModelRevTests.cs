@@ -36,6 +36,14 @@ namespace Program.Tests.Revit
         }
 
         [Fact]
+        public void LocationPointRev_LinkedPointTakesItsLevelFromTheLink()
+        {
+            var lp = new LocationPointRev();
+            Assert.True(lp.CreateLocationPointFromBlk(El(Tower(), 1001), new Document("host"), true));
+            Assert.Equal("Level 1", lp.Level);
+        }
+
+        [Fact]
         public void GetDuctHangerItem_QuoteBeforeHangerLeavesTheLengthZero()
         {
             var lp = new LocationPointRev { Type = "Rod Pt", PointDesc = "3/8\" Rod Hanger 24" };

@@ -294,13 +294,13 @@ namespace DRADATOR.ModelRev
                 // "-1" is the string form of an invalid element id; only real levels are looked
                 // up.
                 if (e.LevelId.ToString() != "-1")
-                    Level = doc.GetElement(e.LevelId).Name;
+                    Level = e.Document.GetElement(e.LevelId).Name;
             }
             if (e.CreatedPhaseId != null)
             {
                 // Same invalid-id check for the creation phase.
                 if (e.CreatedPhaseId.ToString() != "-1")
-                    Phase = doc.GetElement(e.CreatedPhaseId).Name;
+                    Phase = e.Document.GetElement(e.CreatedPhaseId).Name;
             }
             // Parameter names are matched without regard to case, and the last matching parameter
             // wins.
