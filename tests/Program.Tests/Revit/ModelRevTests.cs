@@ -1,9 +1,12 @@
 extern alias revit;
 
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using revit::Autodesk.Revit.DB;
+using revit::Autodesk.Revit.UI;
 using revit::DRADATOR.ModelRev;
 using revit::Stubs.Revit;
 using Xunit;
@@ -78,6 +81,19 @@ namespace Program.Tests.Revit
             Assert.Equal((100.0, 200.0), (cp.Easting, cp.Northing));
             Assert.False(new BuildingControlPoint().CreateBuildingControlPointFromBlk(El(doc, 1001), doc, true));
             Assert.Equal(new[] { 1101L }, BuildingControlPoint.GetBlocks(doc, false).Select(e => e.Id.Value));
+        }
+
+        [Fact]
+        public void DeletePoints_DeletesTheChosenPoint()
+        {
+            Document doc = Tower();
+            var uiapp = new UIApplication(new revit::Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(doc) };
+            var cp = new BuildingControlPoint();
+            Assert.True(cp.CreateBuildingControlPointFromBlk(El(doc, 1101), doc, true));
+            object manager = typeof(PointSetFactory).GetMethod("Create", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { new ExternalCommandData(uiapp), new List<BuildingControlPoint> { cp } });
+            manager.GetType().GetMethod("DeletePoints").Invoke(manager, new object[] { new BindingList<object> { cp } });
+            Assert.Null(El(doc, 1101));
         }
 
         [Fact]

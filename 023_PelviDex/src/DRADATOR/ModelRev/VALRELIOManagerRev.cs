@@ -195,8 +195,8 @@ namespace DRADATOR.ModelRev
         }
 
         /// <summary>
-        /// Deletes only points whose element is a family instance and whose sub-component call
-        /// returns null. Everything else in the list is skipped.
+        /// Deletes only points whose element is a family instance without sub-components.
+        /// Everything else in the list is skipped.
         /// </summary>
         public void DeletePoints(System.ComponentModel.BindingList<object> parameters)
         {
@@ -208,7 +208,7 @@ namespace DRADATOR.ModelRev
                 if (e != null)
                 {
                     var el = e.GetSubComponentIds();
-                    if (el == null)
+                    if (el.Count == 0)
                     {
                         points.Add(pt.BlockId_);
                     }
