@@ -593,6 +593,15 @@ namespace PelviDex
                     return HiltiUtils.UpdateHpl30(outputFile.FullName, pointRecs, drawingFile, selectJob, optionsXmlFile, createJobThumbnailImageFn);
                 };
 
+                // The job form stays open after the command has returned, so each export is queued
+                // through the external event and runs when Revit takes API calls again.
+                jobForm.RunExportFn = export =>
+                {
+                    RevitMainApp.exEventHandler.jobExport = export;
+                    RevitMainApp.exEventHandler.Request.Make(GridSlot.ExportJob);
+                    RevitMainApp.exEvent.Raise();
+                };
+
                 jobForm.SetJobName(exportPts.fileName);
 
                 if (relToProjInt)

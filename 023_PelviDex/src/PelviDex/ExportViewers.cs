@@ -51,7 +51,8 @@ namespace PelviDex
 
     /// <summary>
     /// Writes a Hilti job: New job writes a new project file, Add to job adds the points to an existing
-    /// one (through the export functions the command sets), with an optional drawing; the outcome is logged.
+    /// one (through the export functions the command sets, run by its RunExportFn), with an optional drawing;
+    /// the outcome is logged.
     /// </summary>
     public class HiltiJobForm : Form
     {
@@ -61,6 +62,7 @@ namespace PelviDex
         public TextBox txtLog = new TextBox { Name = "txtLog", Left = 10, Top = 130, Width = 400, Height = 150, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
         public Func<string, Maybe<FileInfo>, FileInfo, Union2<Maybe<FileInfo>, Exception>> ExportHiltiFileFn;
         public Func<string, Maybe<FileInfo>, FileInfo, Union2<Maybe<FileInfo>, Exception>> ExportPointFileFn;
+        public Action<Action> RunExportFn;
 
         public HiltiJobForm()
         {
@@ -69,8 +71,8 @@ namespace PelviDex
             Height = 330;
             var btnNew = new Button { Name = "btnNew", Text = "New job", Left = 10, Top = 100 };
             var btnAdd = new Button { Name = "btnAdd", Text = "Add to job", Left = 100, Top = 100 };
-            btnNew.Click += (s, e) => Export(ExportHiltiFileFn);
-            btnAdd.Click += (s, e) => Export(ExportPointFileFn);
+            btnNew.Click += (s, e) => RunExportFn(() => Export(ExportHiltiFileFn));
+            btnAdd.Click += (s, e) => RunExportFn(() => Export(ExportPointFileFn));
             Controls.AddRange(new Control[] { txtJob, txtOutput, txtDrawing, btnNew, btnAdd, txtLog });
         }
 

@@ -1,7 +1,7 @@
 namespace Support
 {
     /// <summary>
-    /// The requests of the external event, 0 through 7.
+    /// The requests of the external event, 0 through 8.
     /// </summary>
     public enum GridSlot
     {
@@ -12,6 +12,7 @@ namespace Support
         ClearDrawingServers = 4,
         ClearAndAddServers = 5,
         ZoomToCoordinate = 6,
-        PlacePointWithFence = 7
+        PlacePointWithFence = 7,
+        ExportJob = 8
     }
 }

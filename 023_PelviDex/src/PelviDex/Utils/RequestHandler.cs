@@ -35,6 +35,7 @@ public class RequestHandler : IExternalEventHandler
 	public IntPtr hitHwnd              { get; set; }
 
 	public Action<List<Guid>> callback { get; set; }
+	public Action jobExport { get; set; }
 
 	public CounterHolder Request
 	{
@@ -98,6 +99,11 @@ public class RequestHandler : IExternalEventHandler
 			case GridSlot.PlacePointWithFence:
 			{
 				CreateLayoutPointWithFence.atHitPoint(callback, zoomXYZ, uiapp, ownerWindow);
+				break;
+			}
+			case GridSlot.ExportJob:
+			{
+				jobExport();
 				break;
 			}
 			default:
