@@ -1,5 +1,5 @@
 // Stand-in for the Revit API transactions (Autodesk.Revit.DB.Transaction, TransactionGroup,
-// TransactionStatus): one open transaction per document; Commit keeps the changes, RollBack undoes them.
+// SubTransaction, TransactionStatus): one open transaction per document; Commit keeps the changes, RollBack undoes them.
 using System;
 using System.Collections.Generic;
 
@@ -42,6 +42,39 @@ namespace Autodesk.Revit.DB
             for (int i = undo.Count - 1; i >= 0; i--) undo[i]();
             doc.openTransaction = null;
             doc.Log($"transaction '{name}' rolled back");
+            return Status = TransactionStatus.RolledBack;
+        }
+        public void Dispose()
+        {
+            if (Status == TransactionStatus.Started) RollBack();
+        }
+    }
+
+    /// <summary>A part of the open transaction: RollBack undoes only what was done since its Start.</summary>
+    public class SubTransaction : IDisposable
+    {
+        private readonly Document doc;
+        private Transaction outer;
+        private int mark;
+        public SubTransaction(Document doc) { this.doc = doc; }
+        public TransactionStatus Status { get; private set; } = TransactionStatus.Uninitialized;
+        public TransactionStatus Start()
+        {
+            outer = doc.openTransaction ?? throw new Exceptions.ApplicationException("A sub-transaction needs an open transaction.");
+            mark = outer.undo.Count;
+            return Status = TransactionStatus.Started;
+        }
+        public TransactionStatus Commit()
+        {
+            if (Status != TransactionStatus.Started)
+                throw new Exceptions.ApplicationException("The sub-transaction has not been started.");
+            return Status = TransactionStatus.Committed;
+        }
+        public TransactionStatus RollBack()
+        {
+            if (Status != TransactionStatus.Started)
+                throw new Exceptions.ApplicationException("The sub-transaction has not been started.");
+            for (int i = outer.undo.Count - 1; i >= mark; i--) { outer.undo[i](); outer.undo.RemoveAt(i); }
             return Status = TransactionStatus.RolledBack;
         }
         public void Dispose()

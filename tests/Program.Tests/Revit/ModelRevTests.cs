@@ -92,7 +92,20 @@ namespace Program.Tests.Revit
             Assert.True(cp.CreateBuildingControlPointFromBlk(El(doc, 1101), doc, true));
             object manager = typeof(PointSetFactory).GetMethod("Create", BindingFlags.NonPublic | BindingFlags.Static)
                 .Invoke(null, new object[] { new ExternalCommandData(uiapp), new List<BuildingControlPoint> { cp } });
-            manager.GetType().GetMethod("DeletePoints").Invoke(manager, new object[] { new BindingList<object> { cp } });
+            Ui.Run(() =>
+            {
+                global::Stubs.Hosts.DialogDriver.Attach(new Queue<string>(), s => { });   // an error box is closed, not waited on
+                try
+                {
+                    using (var t = new Transaction(doc, "Manage Points"))   // the command's transaction, open while its table is shown
+                    {
+                        t.Start();
+                        manager.GetType().GetMethod("DeletePoints").Invoke(manager, new object[] { new BindingList<object> { cp } });
+                        t.Commit();
+                    }
+                }
+                finally { global::Stubs.Hosts.DialogDriver.Detach(); }
+            });
             Assert.Null(El(doc, 1101));
         }
 

@@ -76,13 +76,13 @@ namespace DRADATOR.ModelRev
         }
 
         /// <summary>
-        /// Applies a prefix to every listed point inside one transaction. An empty answer becomes a
-        /// choice between cancelling and clearing.
+        /// Applies a prefix to every listed point inside one sub-transaction of the command's open
+        /// transaction. An empty answer becomes a choice between cancelling and clearing.
         /// </summary>
         public void SetPrefix(System.ComponentModel.BindingList<object> parameters)
         {
-            Transaction trans = new Transaction(doc);
-            if (trans.Start("Set PT Prefix") == TransactionStatus.Started)
+            SubTransaction trans = new SubTransaction(doc);
+            if (trans.Start() == TransactionStatus.Started)
             {
                 // The configured prefixes are copied into a list so the picklist can offer them. A
                 // null configuration leaves the picklist empty.
@@ -127,7 +127,7 @@ namespace DRADATOR.ModelRev
                 }
                 trans.Commit();
             }
-            // This runs after the transaction has finished, so the saved configuration sees the
+            // This runs after the sub-transaction has finished, so the saved configuration sees the
             // new prefixes.
             doc.SaveConfig();
             uidoc.UpdateAllOpenViews();
@@ -144,8 +144,8 @@ namespace DRADATOR.ModelRev
 
             // If the dialog is cancelled, nothing opens and no view changes.
             if (dialog.ShowDialog() != DialogResult.OK) { return; }
-            Transaction trans = new Transaction(doc);
-            if (trans.Start("Set PT Color") == TransactionStatus.Started)
+            SubTransaction trans = new SubTransaction(doc);
+            if (trans.Start() == TransactionStatus.Started)
             {
                 var allpatterns = new FilteredElementCollector(doc)
                 .OfClass(typeof(FillPatternElement))
@@ -215,13 +215,13 @@ namespace DRADATOR.ModelRev
                 }
 
             }
-            // With nothing to delete, no transaction is opened.
+            // With nothing to delete, no sub-transaction is opened.
             if (points.Count != 0)
             {
                 try
                 {
-                    Transaction trans = new Transaction(doc);
-                    if (trans.Start("Delete PTS") == TransactionStatus.Started)
+                    SubTransaction trans = new SubTransaction(doc);
+                    if (trans.Start() == TransactionStatus.Started)
                     {
                         doc.Delete(points);
                         trans.Commit();
